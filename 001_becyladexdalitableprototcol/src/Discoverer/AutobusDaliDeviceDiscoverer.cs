@@ -1,0 +1,77 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using be.cyladex.communication;
+using be.cyladex.communication.Interfaces;
+using be.cyladex.communication.Messages;
+using be.cyladex.nbtbase.Extensions;
+
+namespace be.cyladex.dalitable.prototcol.Discoverer
+{
+    /// <summary>
+    /// Lists the TDS13621 interfaces known to one bus connection.
+    /// </summary>
+    internal sealed class AutobusDaliDeviceDiscoverer : IDaliDeviceDiscoverer
+    {
+        public ITdsConnectionService TdsConnectionService { get; private set; }
+       
+        public AutobusDaliDeviceDiscoverer(ITdsConnectionService centralUnitConnection)
+        {
+            TdsConnectionService = centralUnitConnection;
+        }
+
+        public void Dispose()
+        {
+               
+        }
+
+        /// <summary>
+        /// Example: central 1, bus 2, address 105 gives "A2 O05"; address 7 gives "A2 I07".
+        /// Addresses from 100 up are shown with the O prefix after subtracting 100.
+        /// </summary>
+        private string GetAdressDisplayString(byte central, byte bus, byte autobusAdress)
+        {
+            var char1 = Convert.ToChar((byte)(central + 64));
+            var x = (int)autobusAdress;
+            if (x >= 100)
+                x -= 100;
+            var str = x.ToString();
+            var num = str.PadLeft(2, '0');
+            if (autobusAdress >= 100)
+                num = "O" + num;
+            else
+                num = "I" + num;
+            return string.Join("", char1.ToString(), bus.ToString()," ", num.ToString());
+        }
+
+        public IEnumerable<DaliDeviceInfo> GetDaliDeviceInfos()
+        {
+            // Without an IP connection no interfaces are listed.
+            if (TdsConnectionService.ConnectionStatus != ConnectionStatus.CONNECTION_IP)
+                return new List<DaliDeviceInfo>();
+
+            var interfaceInfosTask = TdsConnectionService.GetInterfaceInfos(0);
+            try
+            {
+                interfaceInfosTask.Wait();
+                // Blocks until the interface list arrives; any failure, including the wait, yields
+                // an empty list.
+                return interfaceInfosTask.Result.Where(y => y.GetTdsNumber() == 13621).Select(y =>
+                {
+                    var deviceInfo = new AutoBusDeviceInfo()
+                    {
+                        DeviceType = DaliDeviceType.TDS13621,
+                        Id = $"{y.BusNumber} {y.AutoBusAdress}",
+                        DisplayString = $"TDS13621 ({GetAdressDisplayString(y.CentralUnit, y.BusNumber, y.AutoBusAdress)})",
+                        InterfaceInfo = y,
+                        IsAlive = true,
+                        ConnectionService = TdsConnectionService
+                    };
+                    return deviceInfo;
+                }).ToList();
+            }
+            catch (Exception) { }
+            return new List<DaliDeviceInfo>();
+        }
+    }
+}

@@ -1,0 +1,18 @@
+namespace be.cyladex.guitable.guitable
+{
+    using System.Drawing;
+    using System.Windows.Forms;
+    using System.Timers;
+
+    using Timer = System.Timers.Timer;
+    using IContainerControl = be.cyladex.guitable.rendering.IContainerControl;
+
+    /// <summary>
+    /// A control drawn onto a shared Graphics instead of by Windows. Hit testing is done with a
+    /// screen point.
+    /// </summary>
+    public interface IRenderedControl {
+        void PaintToBitmap(Graphics g, IRenderedControl activeControl);
+        bool CheckPerformClickAtPoint(Point Screenpoint);
+    }
+}

@@ -1,0 +1,16 @@
+using be.cyladex.nbtfile.doip.user;
+using be.cyladex.prosoft.Classes.cloud.Models;
+using be.cyladex.nbtfile.users;
+
+namespace be.cyladex.prosoft.Classes.Extensions
+{
+    public static class UserEx
+    {
+        public static InstallationUser ToInstallationUser(this User user)
+        {
+
+            return new InstallationUser();
+        }
+
+    }
+}

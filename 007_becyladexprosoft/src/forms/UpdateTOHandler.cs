@@ -1,0 +1,4 @@
+namespace be.cyladex.prosoft.forms
+{
+	public delegate void UpdateTOHandler(bool visible, int fnc, int key);
+}

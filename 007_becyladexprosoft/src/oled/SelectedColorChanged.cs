@@ -1,0 +1,7 @@
+namespace be.cyladex.prosoft.oled
+{
+	/// <summary>
+	/// The sender is passed so one handler can serve several panels.
+	/// </summary>
+	public delegate void SelectedColorChanged(ColorPanel sender);
+}

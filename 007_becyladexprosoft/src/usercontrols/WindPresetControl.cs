@@ -1,0 +1,115 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+
+using be.cyladex.nbtbase.classes;
+using be.cyladex.nbtfile.doip;
+using be.cyladex.nbtfile.exceptions;
+using be.cyladex.prosoft.Extensions;
+namespace be.cyladex.prosoft.usercontrols
+{
+    public partial class WindPresetControl : UserControl
+    {
+        private bool _initializing;
+        private TTSensor _currentSensor;
+        private InputInterface _inputInterface;
+
+        /// <summary>
+        /// Setting the sensor or InputInterface reloads both preset lists. This is skipped while no
+        /// sensor is assigned.
+        /// </summary>
+        public TTSensor CurrentSensor { get { return _currentSensor; } set { _currentSensor = value; InitSensorPresets(); } }
+        public InputInterface InputInterface
+        {
+            get { return _inputInterface; }
+            set
+            {
+                _inputInterface = value;                
+                InitSensorPresets();
+            }
+        }
+        public WindPresetControl()
+        {
+            InitializeComponent();
+        }
+
+        private void InitSensorPresets()
+        {
+            if (this.CurrentSensor == null) return;
+
+            udPresetDay.Tag = "DAY";
+            udPresetNight.Tag = "NIGHT";
+
+            this.InitPresetUpDownControl( udPresetDay, Presets.Day, this.CurrentSensor, this.CurrentSensor.GetDay() );
+            this.InitPresetUpDownControl( udPresetNight, Presets.Night, this.CurrentSensor, this.CurrentSensor.GetNight() );
+
+            _initializing = false;
+        }
+
+        /// <summary>
+        /// Puts the sensor's preset items in the box and selects the item GetNearestValue returns
+        /// for the stored value. When the index changes, SelectedItemChanged stores that item's
+        /// value in the sensor.
+        /// </summary>
+        private void InitPresetUpDownControl( DomainUpDown dud, Presets prst, TTSensor sens, float val )
+        {
+            sens.InitPresetUpDownControl( dud, prst );
+            dud.SelectedItem = dud.Items.OfType<DudObject>().GetNearestValue( val );
+        }
+        #region "Synchronize Domainupdown with keyboard input"
+        /// <summary>
+        /// Index -1 means the text typed before leaving matches no item. The text is parsed and the
+        /// nearest item selected; any exception or empty selection rebuilds both boxes from the
+        /// sensor.
+        /// </summary>
+        private void SynchronizeUnderlayingValueWithTextOfPreset(DomainUpDown dud)
+        {
+            if (this.CurrentSensor == null) return;
+            if (dud.SelectedIndex == -1)
+            {
+                float temp = 0.0f;
+                try
+                {
+                    string strValue = dud.Text.Trim();
+                    temp = (float)NumberHelper.GetDoubleFromText(strValue);
+                    dud.SelectedItem = dud.Items.OfType<DudObject>().GetNearestValue(temp);
+
+                    if (dud.SelectedIndex == -1) throw new InvalidValueException();
+                }
+                catch (Exception)
+                {
+                    InitSensorPresets();
+                }
+            }
+        }
+        #endregion        
+        private void udPresetDay_Leave(object sender, EventArgs e)
+        {
+            this.SynchronizeUnderlayingValueWithTextOfPreset(udPresetDay);
+        }
+
+        private void udPresetDay_SelectedItemChanged(object sender, EventArgs e)
+        {
+            // No selected item means the text is still unmatched typing; it is handled on Leave.
+            if (udPresetDay.SelectedItem == null) return;
+            if (this.CurrentSensor == null) return;
+
+            float fIndex = ((DudObject)udPresetDay.SelectedItem).GetFloatIndex();
+            this.CurrentSensor.SetDay(fIndex);
+        }
+
+        private void udPresetNight_Leave(object sender, EventArgs e)
+        {
+            this.SynchronizeUnderlayingValueWithTextOfPreset(udPresetNight);
+        }
+
+        private void udPresetNight_SelectedItemChanged(object sender, EventArgs e)
+        {
+            if (udPresetNight.SelectedItem == null) return;
+            if (this.CurrentSensor == null) return;
+
+            float fIndex = ((DudObject)udPresetNight.SelectedItem).GetFloatIndex(); 
+            this.CurrentSensor.SetNight(fIndex);
+        }
+    }
+}

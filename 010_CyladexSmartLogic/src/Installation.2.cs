@@ -1,0 +1,15 @@
+using System;
+
+using be.cyladex.nbtbase.classes;
+
+namespace Cyladex.SmartLogic
+{
+    /// <summary>
+    /// Reports a result for address adr: an error code, a payload and the originating installation.
+    /// </summary>
+    public delegate void InstallationExtReportEventHandler(TTAdres adr, int err, byte[] data, Installation inst);
+    /// <summary>
+    /// Raised when the installation's port connection state changes.
+    /// </summary>
+    public delegate void InstallationTDSPortStatusChanged(Installation inst, Boolean connected);
+}

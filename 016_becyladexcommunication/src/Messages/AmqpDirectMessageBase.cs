@@ -1,0 +1,7 @@
+namespace be.cyladex.communication.Messages
+{
+    public abstract class AmqpDirectMessageBase {
+        public string[] Headers { get; set; }
+        public string[] RawBoy { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+using be.cyladex.communication.Messages.Base;
+using be.cyladex.communication.MessageConverters.Attributes;
+
+namespace be.cyladex.communication.Messages
+{
+    public class LicenseResultMessage {
+        [PropertyOrder(1)]
+        public byte LicenceResponse { get; set; }
+
+    }
+}

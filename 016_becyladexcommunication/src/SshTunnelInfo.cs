@@ -1,0 +1,8 @@
+namespace be.cyladex.communication 
+{
+    public class SshTunnelInfo
+    {
+        public string SshRelayServerName {get;set;}
+        public int SshRelayServerPort {get;set;}
+    }
+}

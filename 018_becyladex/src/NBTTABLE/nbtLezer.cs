@@ -1,0 +1,1930 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using be.cyladex.guitable.guitable;
+using be.cyladex.oledtable.oledtable;
+using be.cyladex.irtable.irtable;
+using be.cyladex.nbtbase.interfaces;
+using be.cyladex.nbtfile.interfaces;
+using be.cyladex.nbtbase.classes;
+
+namespace NBTTABLE
+{
+	public class nbtLezer : ILogProvider, IDisposable
+	{
+		private global::System.IO.Stream s;
+		private global::System.Resources.ResourceManager RsmText = new global::System.Resources.ResourceManager("be.cyladex.resources.Resources.MainForm", typeof(global::be.cyladex.resources.Resources.ProsoftNames).Assembly);
+	
+		private global::System.Resources.ResourceManager RsmPro = new global::System.Resources.ResourceManager("be.cyladex.resources.Resources.ProsoftNames", typeof(global::be.cyladex.resources.Resources.ProsoftNames).Assembly);
+
+		public event be.cyladex.nbtfile.doip.IRDB_Duplicates_Read_Handler IRDB_Duplicates_Read;
+		public event be.cyladex.nbtfile.doip.OLED_Duplicates_Read_Handler OLED_Duplicates_Read;
+		public event be.cyladex.nbtfile.doip.GUI_Button_V1_Read_Handler GUI_Button_V1_Read;
+		public event GUI_Duplicate_Image_Read_Handler GUI_Duplicate_Image_Read;
+		public event be.cyladex.nbtfile.doip.Protected_File_Handler Protected_File_Read;
+
+        private global::System.Reactive.Subjects.ReplaySubject<LogEntry> _relayLogStream = new System.Reactive.Subjects.ReplaySubject<LogEntry>(TimeSpan.FromSeconds(30));
+        public IObservable<LogEntry> LogStream { get { return _relayLogStream; } }
+
+
+        private int max_iinterfaces;
+
+        private int max_audiozones;
+
+        private int max_transfncs;
+
+        private int max_timedfncs;
+
+        private int max_ifelsefncs;
+
+        private int max_fanfncs;
+
+        private int max_motorfncs;
+
+        private int max_localmoods;
+
+        private int max_timedlmoods;
+
+        private int max_generalmoods;
+
+        private int max_sensors;
+
+        private int max_conditions;
+
+        private int max_messages;
+
+        private int max_ointerfaces;
+
+        private int max_procesfncs;
+
+        private int max_flags;
+
+        private int servuscount;
+
+		private string mDirName;
+
+		public nbtLezer(string dir)
+		{
+			this.mDirName = dir;
+		}
+
+		public int[] CheckFileVersion(string filename)
+		{
+			try
+			{
+				this.s = global::System.IO.File.Open(filename, global::System.IO.FileMode.Open, global::System.IO.FileAccess.Read);
+				byte b = (byte)this.s.ReadByte();
+				byte b2 = (byte)this.s.ReadByte();
+				byte b3 = (byte)this.s.ReadByte();
+				bool flag = b != 75 || b2 != 38 || (b3 != 80 && b3 != 78);
+				if (flag)
+				{
+					this.s.Close();
+					this.s.Dispose();
+					return null;
+				}
+				bool flag2 = b3 == 80;
+				if (flag2)
+				{
+					byte b4 = (byte)this.s.ReadByte();
+					this.s.Close();
+					this.s.Dispose();
+					return new int[]
+					{
+						(int)b4
+					};
+				}
+				bool flag3 = b3 == 78;
+				if (flag3)
+				{
+					int[] array = new int[4];
+					for (int i = 0; i < 4; i++)
+					{
+						array[i] = (int)((byte)this.s.ReadByte());
+					}
+					this.s.Close();
+					this.s.Dispose();
+					return array;
+				}
+			}
+			catch (Exception ex)
+			{
+
+                _relayLogStream.OnNext(new LogEntry(Origin.File,"read nbt",this.GetType().Name,string.Format("Could not check the file version from file {0}. {1}",filename,ex),ex.StackTrace,global::System.Diagnostics.EventLogEntryType.Error));
+				bool flag4 = this.s != null;
+				if (flag4)
+				{
+					this.s.Close();
+					this.s.Dispose();
+				}
+				throw;
+			}
+			return null;
+		}
+
+		public int CheckSystem(string filename)
+		{
+			try
+			{
+				this.s = global::System.IO.File.Open(filename, global::System.IO.FileMode.Open, global::System.IO.FileAccess.Read);
+				byte b = (byte)this.s.ReadByte();
+				byte b2 = (byte)this.s.ReadByte();
+				byte b3 = (byte)this.s.ReadByte();
+				bool flag = b != 75 || b2 != 38 || (b3 != 80 && b3 != 78);
+				if (flag)
+				{
+					this.s.Close();
+					return 3;
+				}
+				bool flag2 = b3 == 80;
+				if (flag2)
+				{
+					byte b4 = (byte)this.s.ReadByte();
+				}
+				else
+				{
+					byte b5 = (byte)this.s.ReadByte();
+					byte b6 = (byte)this.s.ReadByte();
+					byte b7 = (byte)this.s.ReadByte();
+					byte b8 = (byte)this.s.ReadByte();
+				}
+				int result = this.s.ReadByte();
+				this.s.Close();
+				return result;
+			}
+			catch (Exception ex)
+			{
+				bool flag3 = this.s != null;
+				if (flag3)
+				{
+					this.s.Close();
+				}
+
+                _relayLogStream.OnNext(new LogEntry(Origin.File, "read nbt", this.GetType().Name, string.Format("Could not extract the system number from file {0}. {1}", filename, ex), ex.StackTrace, global::System.Diagnostics.EventLogEntryType.Error));
+				throw;
+			}
+		}
+
+		public be.cyladex.nbtfile.doip.DoipTable readTables(string filename, be.cyladex.nbtfile.doip.IniReader rd, ICoolingSystemTypeService coolingSystemTypes, IHeatingSystemTypeService heatingSystemTypes, ITdsInterfaceService tdsInterfaceService)
+		{
+			return this.readTables(filename, false, rd, coolingSystemTypes, heatingSystemTypes, tdsInterfaceService);
+		}
+
+		public be.cyladex.nbtfile.doip.DoipTable readTables(string filename, bool import, be.cyladex.nbtfile.doip.IniReader inr, ICoolingSystemTypeService coolingSystemTypes, IHeatingSystemTypeService heatingSystemTypes, ITdsInterfaceService tdsInterfaceService)
+		{
+			be.cyladex.nbtfile.doip.DoipTable result;
+			try
+			{
+				this.s = global::System.IO.File.Open(filename, global::System.IO.FileMode.Open, global::System.IO.FileAccess.Read);
+				global::System.Runtime.Serialization.IFormatter formatter = new global::System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+				byte b = (byte)this.s.ReadByte();
+				byte b2 = (byte)this.s.ReadByte();
+				byte b3 = (byte)this.s.ReadByte();
+				bool flag = b != 75 || b2 != 38 || (b3 != 80 && b3 != 78);
+				if (flag)
+				{
+					global::System.Windows.Forms.MessageBox.Show("nbtlezer: No NBT file");
+					result = null;
+				}
+				else
+				{
+					bool flag2 = true;
+					byte[] array = new byte[1];
+					bool flag3 = b3 == 80;
+					if (flag3)
+					{
+						flag2 = false;
+						array = new byte[]
+						{
+							(byte)this.s.ReadByte()
+						};
+					}
+					else
+					{
+						bool flag4 = b3 == 78;
+						if (flag4)
+						{
+							array = new byte[]
+							{
+								(byte)this.s.ReadByte(),
+								(byte)this.s.ReadByte(),
+								(byte)this.s.ReadByte(),
+								(byte)this.s.ReadByte()
+							};
+							bool flag5 = array[0] == 3 && array[1] == 0 && array[2] == 0 && array[3] == 0;
+							if (flag5)
+							{
+								flag2 = false;
+							}
+						}
+					}
+					int num = this.s.ReadByte();
+					bool flag6 = num != 3 && num != 5 && num != 6;
+					if (flag6)
+					{
+						bool flag7 = num == 1;
+						if (flag7)
+						{
+							bool flag8 = global::System.Windows.Forms.MessageBox.Show(this.RsmText.GetString("msbText40").Replace("\\n", "\n"), "CYLADEX " + this.RsmPro.GetString("Domotic_System"), global::System.Windows.Forms.MessageBoxButtons.YesNo, global::System.Windows.Forms.MessageBoxIcon.Exclamation) != global::System.Windows.Forms.DialogResult.Yes;
+							if (flag8)
+							{
+								this.s.Close();
+								result = null;
+								return result;
+							}
+						}
+						else
+						{
+							bool flag9 = num == 0;
+							if (flag9)
+							{
+								bool flag10 = global::System.Windows.Forms.MessageBox.Show(this.RsmText.GetString("msbText41").Replace("\\n", "\n"), "CYLADEX " + this.RsmPro.GetString("Domotic_System"), global::System.Windows.Forms.MessageBoxButtons.YesNo, global::System.Windows.Forms.MessageBoxIcon.Exclamation) != global::System.Windows.Forms.DialogResult.Yes;
+								if (flag10)
+								{
+									this.s.Close();
+									result = null;
+									return result;
+								}
+							}
+							else
+							{
+								global::System.Windows.Forms.MessageBox.Show("nbtlezer: No MICROS, MICROS+ or DOIP1 file");
+								this.s.Close();
+								result = null;
+								return result;
+							}
+						}
+					}
+					this.setVars(num);
+					bool flag11 = !flag2;
+					if (flag11)
+					{
+						Tables tables = new Tables(num);
+						bool flag12 = array.Length == 1 && array[0] == 73;
+						if (flag12)
+						{
+							for (int i = 0; i < 251; i++)
+							{
+								byte[] array2 = new byte[53];
+								this.s.Read(array2, 0, 53);
+							}
+							tables.iinterfaces = this.readIInterface();
+							tables.audiozones = this.readAudioZone();
+							tables.transfncs = this.readTransFnc();
+							tables.timedfncs = this.readTimedFnc();
+							tables.ifelsefncs = this.readIfElseFnc();
+							tables.fanfncs = this.readFanFnc();
+							tables.motorfncs = this.readMotorFnc();
+							tables.localmoods = this.readLocalMood();
+							tables.timedlmoods = this.readTimedLMood();
+							tables.generalmoods = this.readGeneralMood();
+							tables.sensors = this.readSensor();
+							tables.baudrate = this.readVBLong();
+							tables.glbVar.nameKl = this.readString(50);
+							tables.glbVar.adres1Kl = this.readString(50);
+							tables.glbVar.adres2Kl = this.readString(50);
+							tables.glbVar.nameIns = this.readString(50);
+							tables.glbVar.adres1Ins = this.readString(50);
+							tables.glbVar.adres2Ins = this.readString(50);
+							tables.taal = this.readVBLong();
+							tables.glbVar.outpWait = this.s.ReadByte();
+							tables.glbVar.dlaLong = this.s.ReadByte();
+							int[] array3 = new int[7];
+							for (int j = 0; j < 7; j++)
+							{
+								array3[j] = this.s.ReadByte();
+							}
+							tables.glbVar.workdays = new int[7];
+							for (int k = 0; k < 7; k++)
+							{
+								tables.glbVar.workdays[k] = array3[k];
+							}
+							tables.glbVar.verwarming = this.s.ReadByte();
+							tables.glbVar.koeling = this.s.ReadByte();
+							tables.glbVar.SetDeltaTemp(ProsoftClass.GetFloatValue(this.s.ReadByte(), true, 1));
+							tables.glbVar.SetVriesTemp(ProsoftClass.GetFloatValue(this.s.ReadByte(), false, 1));
+							tables.glbVar.SetAnalogDelta(ProsoftClass.GetFloatValue(this.s.ReadByte(), true, 1));
+							tables.glbVar.hysHum = this.s.ReadByte();
+							tables.glbVar.hysLux = this.s.ReadByte();
+							int[] array4 = new int[7];
+							for (int l = 0; l < 7; l++)
+							{
+								array4[l] = this.s.ReadByte();
+							}
+							tables.glbVar.TeltoString = array4;
+							int[] array5 = new int[7];
+							for (int m = 0; m < 7; m++)
+							{
+								array5[m] = this.s.ReadByte();
+							}
+							tables.glbVar.TeltoNummer = array5;
+							tables.glbVar.outpStart = this.readFncSet();
+							tables.glbVar.autoZomertijd = this.s.ReadByte();
+							tables.glbVar.fadeIn = this.s.ReadByte();
+							tables.glbVar.fadeOut = this.s.ReadByte();
+							tables.res1 = this.s.ReadByte();
+							tables.res2 = this.s.ReadByte();
+							tables.res3 = this.s.ReadByte();
+							tables.active = this.s.ReadByte();
+							tables.type = this.s.ReadByte();
+							tables.initstr = this.readString(50);
+							tables.telnr = this.readString(50);
+							tables.callbacknr = this.readString(50);
+							tables.conditions = this.readCondition(tables.sensors);
+							tables.glbVar.service = this.readService();
+							tables.messages = this.readMessage();
+							tables.ointerfaces = this.readOInterface();
+							tables.procesfncs = this.readProcesFnc();
+							tables.flags = this.readFlag();
+							tables.seczones = this.readSecZone();
+							tables.rooms = this.readRoom();
+							this.servuscount = this.s.ReadByte();
+							bool flag13 = this.servuscount > 0;
+							if (flag13)
+							{
+								List<byte> list = new List<byte>();
+								for (int n = 0; n < 100; n++)
+								{
+									list.Add((byte)this.s.ReadByte());
+								}
+								tables.SrvAdr = list;
+								tables.servussen = this.readServus(this.servuscount, list);
+								tables.tvs = this.readTuner();
+								tables.radios = this.readTuner();
+								tables.cameras = this.readCamera();
+							}
+							int[] array6 = new int[101];
+							for (int num2 = 0; num2 < 101; num2++)
+							{
+								array6[num2] = this.s.ReadByte();
+							}
+							b = (byte)this.s.ReadByte();
+							b2 = (byte)this.s.ReadByte();
+							b3 = (byte)this.s.ReadByte();
+							this.s.Close();
+							bool flag14 = b != 75 || b2 != 38 || b3 != 80;
+							if (flag14)
+							{
+								global::System.Windows.Forms.MessageBox.Show("nbtlezer: No NBT file");
+								result = null;
+								return result;
+							}
+							tables = be.cyladex.nbtfile.doip.GConvertor.RecalTableToMicPlus(tables);
+							result = this.ConvertToDoipTabel(tables, coolingSystemTypes, heatingSystemTypes);
+							return result;
+						}
+						else
+						{
+							bool flag15 = array.Length == 1 && (array[0] == 75 || array[0] == 76 || array[0] == 80);
+							if (flag15)
+							{
+								formatter.Binder = new nbtLezer.VersionBinder();
+								tables = (Tables)formatter.Deserialize(this.s);
+								tables.InitNonSerialized();
+								tables.mSystem = num;
+								b = (byte)this.s.ReadByte();
+								b2 = (byte)this.s.ReadByte();
+								b3 = (byte)this.s.ReadByte();
+								this.s.Close();
+								bool flag16 = b != 75 || b2 != 38 || b3 != 80;
+								if (flag16)
+								{
+									global::System.Windows.Forms.MessageBox.Show("No NBT file");
+									result = null;
+									return result;
+								}
+								tables = be.cyladex.nbtfile.doip.GConvertor.RecalTableToMicPlus(tables);
+								be.cyladex.nbtfile.doip.DoipTable doipTable = this.ConvertToDoipTabel(tables, coolingSystemTypes, heatingSystemTypes);
+                                doipTable = be.cyladex.nbtfile.interfaces.Fix.FixTools.InitializateHeatSystemTypes(be.cyladex.nbtfile.interfaces.Fix.FixTools.FixFanCeilingSweepLevel(be.cyladex.nbtfile.interfaces.Fix.FixTools.FixSensorMinimumMaxium(be.cyladex.nbtfile.interfaces.Fix.FixTools.FixSensorZoneRangeOverlapsBecauseOfAircoIp(be.cyladex.nbtfile.interfaces.Fix.FixTools.FixAudioZoneAudioSourceLink(be.cyladex.nbtfile.interfaces.Fix.FixTools.FixCtcTunableWhiteReferences(doipTable))), tdsInterfaceService)), coolingSystemTypes, heatingSystemTypes);
+								this.LoadGui(doipTable, filename);
+								result = doipTable;
+								return result;
+							}
+							bool flag17 = array.Length == 4 && array[0] == 3;
+							if (flag17)
+							{
+								formatter.Binder = new nbtLezer.VersionBinder();
+								tables = (Tables)formatter.Deserialize(this.s);
+								tables.InitNonSerialized();
+								b = (byte)this.s.ReadByte();
+								b2 = (byte)this.s.ReadByte();
+								b3 = (byte)this.s.ReadByte();
+								this.s.Close();
+								bool flag18 = b != 75 || b2 != 38 || b3 != 78;
+								if (flag18)
+								{
+									global::System.Windows.Forms.MessageBox.Show("No NBT file");
+									result = null;
+									return result;
+								}
+                                be.cyladex.nbtfile.doip.DoipTable doipTable2 = this.ConvertToDoipTabel(tables, coolingSystemTypes, heatingSystemTypes);
+                                this.LoadGui(doipTable2, filename);
+								result = doipTable2;
+								return result;
+							}
+						}
+					}
+					else
+					{
+						int num3 = (int)this.s.Position;
+						this.s.Close();
+						bool flag19 = inr == null;
+						if (flag19)
+						{
+							inr = new be.cyladex.nbtfile.doip.IniReader(this.mDirName);
+						}
+						try
+						{
+							inr.IRDB_Duplicates_Read += new be.cyladex.nbtfile.doip.IRDB_Duplicates_Read_Handler(this.FireIRDB_Duplicates_Read);
+							inr.GUI_Button_V1_Read += new be.cyladex.nbtfile.doip.GUI_Button_V1_Read_Handler(this.FireGUI_Button_V1_Read);
+							inr.OLED_Duplicates_Read += new be.cyladex.nbtfile.doip.OLED_Duplicates_Read_Handler(this.FireOLED_Duplicates_Read);
+							inr.GUI_Duplicate_Image_Read += new be.cyladex.guitable.guitable.GUI_Duplicate_Image_Read_Handler(this.FireGUI_Duplicate_Image_Read);
+							inr.Protected_File_Read += new be.cyladex.nbtfile.doip.Protected_File_Handler(this.FireProtected_File_Handler);
+							be.cyladex.nbtfile.doip.DoipTable doipTable3 = inr.ReadFromDisk(filename, num3, import, coolingSystemTypes, heatingSystemTypes);
+							bool flag20 = doipTable3 != null;
+							if (flag20)
+							{
+								bool flag21 = !import;
+								if (flag21)
+								{
+									doipTable3.CheckTable();
+									bool mRGB_GUI_RECALL = inr.mRGB_GUI_RECALL;
+									if (mRGB_GUI_RECALL)
+									{
+										global::System.Windows.Forms.MessageBox.Show(this.RsmText.GetString("msbText24"), "CYLADEX " + this.RsmPro.GetString("Domotic_System"));
+									}
+								}
+								result = doipTable3;
+								return result;
+							}
+							result = null;
+							return result;
+						}
+						finally
+						{
+							inr.IRDB_Duplicates_Read -= new be.cyladex.nbtfile.doip.IRDB_Duplicates_Read_Handler(this.FireIRDB_Duplicates_Read);
+							inr.GUI_Button_V1_Read -= new be.cyladex.nbtfile.doip.GUI_Button_V1_Read_Handler(this.FireGUI_Button_V1_Read);
+							inr.OLED_Duplicates_Read -= new be.cyladex.nbtfile.doip.OLED_Duplicates_Read_Handler(this.FireOLED_Duplicates_Read);
+							inr.GUI_Duplicate_Image_Read -= new be.cyladex.guitable.guitable.GUI_Duplicate_Image_Read_Handler(this.FireGUI_Duplicate_Image_Read);
+							inr.Protected_File_Read -= this.FireProtected_File_Handler;
+						}
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+                _relayLogStream.OnNext(new LogEntry(Origin.File, "read nbt", this.GetType().Name, string.Format("Failed to read tables. {0}", ex.Message), ex.StackTrace, global::System.Diagnostics.EventLogEntryType.Error));
+                throw;
+			}
+			this.s.Close();
+			result = null;
+			return result;
+		}
+
+		private void FireProtected_File_Handler(IPassWordRequester ipass, int i)
+		{
+			bool flag = this.Protected_File_Read != null;
+			if (flag)
+			{
+				this.Protected_File_Read.Invoke(ipass, i);
+			}
+		}
+
+		private void FireGUI_Duplicate_Image_Read(GuiButton sender, string dir, string name, bool motor, string ImageIcon)
+		{
+			bool flag = this.GUI_Duplicate_Image_Read != null;
+			if (flag)
+			{
+				this.GUI_Duplicate_Image_Read.Invoke(sender, dir, name, motor, ImageIcon);
+			}
+		}
+
+		private void FireOLED_Duplicates_Read(SortedList<string, OLEDIcon> duplicates, be.cyladex.nbtfile.doip.DoipTable table)
+		{
+			bool flag = this.OLED_Duplicates_Read != null;
+			if (flag)
+			{
+				this.OLED_Duplicates_Read.Invoke(duplicates, table);
+			}
+		}
+
+		private void FireIRDB_Duplicates_Read(SortedList<string, SerialBrand> duplicates, be.cyladex.nbtfile.doip.DoipTable table)
+		{
+			bool flag = this.IRDB_Duplicates_Read != null;
+			if (flag)
+			{
+				this.IRDB_Duplicates_Read.Invoke(duplicates, table);
+			}
+		}
+
+		private void FireGUI_Button_V1_Read(int skin, GuiButton gb, be.cyladex.nbtfile.doip.DoipTable tabel)
+		{
+			bool flag = this.GUI_Button_V1_Read != null;
+			if (flag)
+			{
+				this.GUI_Button_V1_Read.Invoke(skin, gb, tabel);
+			}
+		}
+
+		private be.cyladex.nbtfile.doip.DoipTable ConvertToDoipTabel(Tables tabel, ICoolingSystemTypeService coolingSystemTypes, IHeatingSystemTypeService heatingSystemTypes)
+		{
+			be.cyladex.nbtfile.doip.DoipTable doipTable = new be.cyladex.nbtfile.doip.DoipTable(tabel.mSystem);
+			bool flag = tabel.mSystem == 0 || tabel.mSystem == 1;
+			if (flag)
+			{
+				doipTable.mOldCentral = tabel.mSystem;
+				tabel.mSystem = 5;
+				foreach (OInterface oInterface in tabel.ointerfaces.Values)
+				{
+					int num = oInterface.GetKind();
+					if ((num >= 111 && num <= 114) || num == 131)
+					{
+						doipTable.mOldCentralBus = oInterface.mAdres.Autobus;
+					}
+					if (doipTable.mOldCentralBus != 0)
+					{
+						break;
+					}
+				}
+			}
+			foreach (OInterface oInterface2 in tabel.ointerfaces.Values)
+			{
+				doipTable.ointerfaces.Add(oInterface2.mAdres.GetHashCode(), oInterface2.ConvertToOutputInterface());
+			}
+			foreach (AudioZone audioZone in tabel.audiozones.Values)
+			{
+				doipTable.audiozones.Add(tabel.audiozones.Keys[tabel.audiozones.IndexOfValue(audioZone)], audioZone.ConvertToTTAudioZone());
+			}
+			foreach (KeyValuePair<int, Sensor> keyValuePair in tabel.sensors)
+			{
+				bool flag2 = keyValuePair.Value.Name == null;
+				if (flag2)
+				{
+					keyValuePair.Value.Name = "Sensor " + keyValuePair.Key.ToString();
+				}
+				be.cyladex.nbtfile.doip.TTSensor ttsensor = keyValuePair.Value.ConvertToTTSensor(tabel.sensors.Keys[tabel.sensors.IndexOfValue(keyValuePair.Value)]);
+				doipTable.Sensors.Add(tabel.sensors.Keys[tabel.sensors.IndexOfValue(keyValuePair.Value)] | 4096, ttsensor);
+			}
+			foreach (IInterface iinterface in tabel.iinterfaces.Values)
+			{
+				doipTable.InputInterfaces.Add(iinterface.mAdres.GetHashCode(), iinterface.ConvertToInputInterface(doipTable));
+			}
+			foreach (be.cyladex.guitable.guitable.GuiTable guiTable in tabel.guis)
+			{
+				doipTable.AddGUI(guiTable.ConvertToDoipGuiTable());
+			}
+			foreach (KeyValuePair<int, TransFnc> keyValuePair2 in tabel.transfncs)
+			{
+				bool flag3 = keyValuePair2.Value.Name == null;
+				if (flag3)
+				{
+					keyValuePair2.Value.Name = "TRA " + keyValuePair2.Key.ToString();
+				}
+				doipTable.transfncs.Add(tabel.transfncs.Keys[tabel.transfncs.IndexOfValue(keyValuePair2.Value)], keyValuePair2.Value.ConvertToTTTransFnc(doipTable, (short)tabel.transfncs.Keys[tabel.transfncs.IndexOfValue(keyValuePair2.Value)]));
+			}
+			foreach (KeyValuePair<int, TimedFnc> keyValuePair3 in tabel.timedfncs)
+			{
+				bool flag4 = keyValuePair3.Value.Name == null;
+				if (flag4)
+				{
+					keyValuePair3.Value.Name = "TMD " + keyValuePair3.Key.ToString();
+				}
+				doipTable.timedfncs.Add(tabel.timedfncs.Keys[tabel.timedfncs.IndexOfValue(keyValuePair3.Value)], keyValuePair3.Value.ConvertToTTTimedFnc(doipTable, (short)tabel.timedfncs.Keys[tabel.timedfncs.IndexOfValue(keyValuePair3.Value)]));
+			}
+			foreach (KeyValuePair<int, IfElseFnc> keyValuePair4 in tabel.ifelsefncs)
+			{
+				bool flag5 = keyValuePair4.Value.Name == null;
+				if (flag5)
+				{
+					keyValuePair4.Value.Name = "IFE " + keyValuePair4.Key.ToString();
+				}
+				doipTable.ifelsefncs.Add(tabel.ifelsefncs.Keys[tabel.ifelsefncs.IndexOfValue(keyValuePair4.Value)], keyValuePair4.Value.ConvertToTTIfElseFnc(doipTable, (short)tabel.ifelsefncs.Keys[tabel.ifelsefncs.IndexOfValue(keyValuePair4.Value)]));
+			}
+			foreach (KeyValuePair<int, FanFnc> keyValuePair5 in tabel.fanfncs)
+			{
+				bool flag6 = keyValuePair5.Value.Name == null;
+				if (flag6)
+				{
+					keyValuePair5.Value.Name = "FAN " + keyValuePair5.Key.ToString();
+				}
+				doipTable.fanfncs.Add(tabel.fanfncs.Keys[tabel.fanfncs.IndexOfValue(keyValuePair5.Value)], keyValuePair5.Value.ConvertToTTFanFnc(doipTable, (short)tabel.fanfncs.Keys[tabel.fanfncs.IndexOfValue(keyValuePair5.Value)]));
+			}
+			foreach (KeyValuePair<int, MotorFnc> keyValuePair6 in tabel.motorfncs)
+			{
+				bool flag7 = keyValuePair6.Value.Name == null;
+				if (flag7)
+				{
+					keyValuePair6.Value.Name = "MTR " + keyValuePair6.Key.ToString();
+				}
+				doipTable.motorfncs.Add(tabel.motorfncs.Keys[tabel.motorfncs.IndexOfValue(keyValuePair6.Value)], keyValuePair6.Value.ConvertToTTMotorFnc((short)tabel.motorfncs.Keys[tabel.motorfncs.IndexOfValue(keyValuePair6.Value)], doipTable));
+			}
+			foreach (KeyValuePair<int, LocalMood> keyValuePair7 in tabel.localmoods)
+			{
+				bool flag8 = keyValuePair7.Value.Name == null;
+				if (flag8)
+				{
+					keyValuePair7.Value.Name = "LMD " + keyValuePair7.Key.ToString();
+				}
+				doipTable.localmoods.Add(tabel.localmoods.Keys[tabel.localmoods.IndexOfValue(keyValuePair7.Value)], keyValuePair7.Value.ConvertToTTLocalmood(doipTable, 8, tabel.localmoods.Keys[tabel.localmoods.IndexOfValue(keyValuePair7.Value)]));
+			}
+			foreach (RGBDimmer rgbdimmer in tabel.rgbDimmers.Values)
+			{
+				doipTable.rgbDimmers.Add(tabel.rgbDimmers.Keys[tabel.rgbDimmers.IndexOfValue(rgbdimmer)], (be.cyladex.nbtfile.doip.TTRGBDimmerBase)rgbdimmer.ConvertToTTRGB(doipTable, tabel.rgbDimmers.Keys[tabel.rgbDimmers.IndexOfValue(rgbdimmer)]));
+			}
+			foreach (KeyValuePair<int, LocalMood> keyValuePair8 in tabel.timedlmoods)
+			{
+				bool flag9 = keyValuePair8.Value.Name == null;
+				if (flag9)
+				{
+					keyValuePair8.Value.Name = "TMD " + keyValuePair8.Key.ToString();
+				}
+				doipTable.timedlmoods.Add(tabel.timedlmoods.Keys[tabel.timedlmoods.IndexOfValue(keyValuePair8.Value)], keyValuePair8.Value.ConvertToTTLocalmood(doipTable, 9, tabel.timedlmoods.Keys[tabel.timedlmoods.IndexOfValue(keyValuePair8.Value)]));
+			}
+			foreach (KeyValuePair<int, GeneralMood> keyValuePair9 in tabel.generalmoods)
+			{
+				bool flag10 = keyValuePair9.Value.Name == null;
+				if (flag10)
+				{
+					keyValuePair9.Value.Name = "GMD " + keyValuePair9.Key.ToString();
+				}
+				be.cyladex.nbtfile.doip.TTGeneralMood ttgeneralMood = keyValuePair9.Value.ConvertToTTGeneralMood(doipTable, tabel.generalmoods.Keys[tabel.generalmoods.IndexOfValue(keyValuePair9.Value)]);
+				doipTable.generalmoods.Add(ttgeneralMood.GetHashCode(), ttgeneralMood);
+			}
+			foreach (Condition condition in tabel.conditions.Values)
+			{
+				doipTable.conditions.Add(tabel.conditions.Keys[tabel.conditions.IndexOfValue(condition)], condition.ConvertToTTCondition(doipTable, (short)tabel.conditions.Keys[tabel.conditions.IndexOfValue(condition)]));
+			}
+			foreach (Message message in tabel.messages.Values)
+			{
+				doipTable.messages.Add(tabel.messages.Keys[tabel.messages.IndexOfValue(message)], message.ConvetToTTMessage((short)tabel.messages.Keys[tabel.messages.IndexOfValue(message)]));
+			}
+			foreach (ProcesFnc procesFnc in tabel.procesfncs.Values)
+			{
+				doipTable.procesfncs.Add(tabel.procesfncs.Keys[tabel.procesfncs.IndexOfValue(procesFnc)], procesFnc.ConvertToTTProcesFnc(doipTable, (short)tabel.procesfncs.Keys[tabel.procesfncs.IndexOfValue(procesFnc)]));
+			}
+			foreach (Flag flag11 in tabel.flags.Values)
+			{
+				doipTable.flags.Add(tabel.flags.Keys[tabel.flags.IndexOfValue(flag11)], flag11.ConvertToTTFlag(tabel.flags.Keys[tabel.flags.IndexOfValue(flag11)]));
+			}
+			doipTable.seczones = tabel.seczones;
+			foreach (KeyValuePair<int, Room> keyValuePair10 in tabel.rooms)
+			{
+				doipTable.rooms.Add(keyValuePair10.Key, keyValuePair10.Value);
+			}
+			doipTable.servussen = tabel.servussen;
+			foreach (Servus servus in doipTable.servussen.Values)
+			{
+				bool flag12 = servus.rooms.mCen == null;
+				if (flag12)
+				{
+					servus.rooms.mCen = new int[50];
+					for (int i = 0; i < 8; i++)
+					{
+						for (int j = 0; j < 50; j++)
+						{
+							servus.icons[i, j].mCen = new int[50];
+							for (int k = 0; k < 50; k++)
+							{
+								servus.icons[i, j].mCen[k] = 1;
+							}
+						}
+					}
+				}
+			}
+			doipTable.tvs = tabel.tvs;
+			doipTable.radios = tabel.radios;
+			int[] cen = doipTable.cameras.cen;
+			doipTable.cameras = tabel.cameras;
+			doipTable.cameras.cen = cen;
+			List<global::System.Drawing.Color> colors = new List<global::System.Drawing.Color>();
+			doipTable.GlbVar.UpdateOldValues(tabel.glbVar, doipTable, heatingSystemTypes, coolingSystemTypes);
+			doipTable.GlbVar.mColors = colors;
+			doipTable.SrvAdr = tabel.SrvAdr;
+			doipTable.clocks = new SortedList<int, be.cyladex.nbtfile.doip.TTClockLine>();
+			for (int l = 0; l < tabel.clocks.Count; l++)
+			{
+				be.cyladex.nbtfile.doip.TTClockLine ttclockLine = tabel.clocks.Values[l].ConvertToTTClock(doipTable);
+				doipTable.clocks.Add(ttclockLine.mAdres.GetHashCode(), ttclockLine);
+			}
+			for (int m = 0; m < tabel.cards.Count; m++)
+			{
+				doipTable.cards.Add(tabel.cards[m].ConvertToTTCard());
+			}
+			doipTable.guilics = tabel.guilics;
+			doipTable.Centrales.Clear();
+			for (int n = 0; n < tabel.centrales.Count; n++)
+			{
+				doipTable.Centrales.Add(tabel.centrales.Keys[n], tabel.centrales.Values[n].ConvertToDoipTable());
+			}
+			doipTable.Centrales[1].IpAdres = tabel.mIPaddress;
+			doipTable.Centrales[1].PortNr = tabel.mPortNr;
+			doipTable.baudrate = tabel.baudrate;
+			doipTable.taal = tabel.taal;
+			doipTable.res1 = tabel.res1;
+			doipTable.res2 = tabel.res2;
+			doipTable.res3 = tabel.res3;
+			doipTable.active = tabel.active;
+			doipTable.type = tabel.type;
+			doipTable.mSystem = tabel.mSystem;
+			doipTable.CheckTable();
+			doipTable.NbtMetaData.SetVersionToMicrosCompactProject();
+			return be.cyladex.nbtfile.doip.GConvertor.RecalTable(doipTable);
+		}
+
+		public SortedList<int, be.cyladex.nbtfile.doip.TTClockLine> ReadKlokken(string filename, be.cyladex.nbtfile.doip.DoipTable tabel)
+		{
+			SortedList<int, be.cyladex.nbtfile.doip.TTClockLine> result;
+			try
+			{
+				this.s = global::System.IO.File.Open(filename, global::System.IO.FileMode.Open, global::System.IO.FileAccess.Read);
+				global::System.Runtime.Serialization.IFormatter formatter = new global::System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+				byte b = (byte)this.s.ReadByte();
+				byte b2 = (byte)this.s.ReadByte();
+				byte b3 = (byte)this.s.ReadByte();
+				bool flag = b != 84 || b2 != 68 || b3 != 83;
+				if (flag)
+				{
+					global::System.Windows.Forms.MessageBox.Show("nbtlezer: No Clk file");
+					result = new SortedList<int, be.cyladex.nbtfile.doip.TTClockLine>();
+				}
+				else
+				{
+					SortedList<int, be.cyladex.nbtfile.doip.TTClockLine> sortedList = new SortedList<int, be.cyladex.nbtfile.doip.TTClockLine>();
+					byte b4 = (byte)this.s.ReadByte();
+					byte b5 = (byte)this.s.ReadByte();
+					bool flag2 = b4 == 2;
+					if (flag2)
+					{
+						for (int i = 0; i < 100; i++)
+						{
+							int num = this.s.ReadByte();
+							int num2 = this.s.ReadByte();
+							int num3 = this.s.ReadByte();
+							int num4 = this.s.ReadByte();
+							int num5 = this.s.ReadByte();
+							int num6 = this.s.ReadByte();
+							int num7 = this.s.ReadByte();
+							int num8 = this.s.ReadByte();
+							be.cyladex.nbtbase.classes.FncSet fncSet = this.readFncSet();
+							be.cyladex.nbtbase.classes.TTFncSet ttfncSet = be.cyladex.nbtfile.doip.GConvertor.ConvertFncSet(fncSet, tabel);
+							int num9 = this.s.ReadByte();
+							int num10 = this.s.ReadByte();
+							bool flag3 = num5 > 90;
+							if (flag3)
+							{
+								num5 += 1900;
+							}
+							else
+							{
+								num5 += global::System.DateTime.Now.Year - global::System.DateTime.Now.Year % 100;
+							}
+							DateTime dateTime = default(DateTime);
+							try
+							{
+								bool flag4 = tabel.GetDevice(new TTAdres(1, ttfncSet.mFnc, ttfncSet.Load)) != null;
+								if (flag4)
+								{
+									dateTime = new DateTime(num5, num4, num3, num2, num, 0);
+									bool flag5 = ttfncSet.mFnc != 0;
+									if (flag5)
+									{
+										short nextFunctionAdress = (short)tabel.GetNextFunctionAdress(69, 1);
+										be.cyladex.nbtfile.doip.TTClockLine ttclockLine = new be.cyladex.nbtfile.doip.TTClockLine(dateTime, ttfncSet, num8, num7, num6, 0, 1, nextFunctionAdress, false, "");
+										ttclockLine.SetDays(tabel.GlbVar.GetWorkWeekendDays());
+										sortedList.Add(ttclockLine.mAdres.GetHashCode(), ttclockLine);
+									}
+								}
+							}
+							catch (Exception)
+							{
+							}
+						}
+					}
+					else
+					{
+						bool flag6 = b4 == 1;
+						if (flag6)
+						{
+							for (int j = 0; j < 100; j++)
+							{
+								int num11 = this.s.ReadByte();
+								int num12 = this.s.ReadByte();
+								int num13 = this.s.ReadByte();
+								int num14 = this.s.ReadByte();
+								int num15 = this.s.ReadByte();
+								int num16 = this.s.ReadByte();
+								int num17 = this.s.ReadByte();
+								int num18 = this.s.ReadByte();
+								int num19 = this.s.ReadByte();
+								int num20 = this.s.ReadByte();
+								int num21 = this.s.ReadByte();
+								int num22 = this.s.ReadByte();
+								int num23 = this.s.ReadByte();
+								bool flag7 = tabel.TryGetDevice(1, num19, num20) != null;
+								if (flag7)
+								{
+									be.cyladex.nbtbase.classes.FncSet fncSet2 = this.CheckOldFnc(new be.cyladex.nbtbase.classes.FncSet(num19, num20, 0, (float)num21, 1), tabel);
+									bool flag8 = num15 > 90;
+									if (flag8)
+									{
+										num15 += 1900;
+									}
+									else
+									{
+										num15 += global::System.DateTime.Now.Year - global::System.DateTime.Now.Year % 100;
+									}
+									DateTime dateTime2 = default(DateTime);
+									try
+									{
+										dateTime2 = new DateTime(num15, num14, num13, num12, num11, 0);
+										bool flag9 = fncSet2.GetFnc() != 0;
+										if (flag9)
+										{
+											short nextFunctionAdress2 = (short)tabel.GetNextFunctionAdress(69, 1);
+											be.cyladex.nbtfile.doip.TTClockLine ttclockLine2 = new be.cyladex.nbtfile.doip.TTClockLine(dateTime2, be.cyladex.nbtfile.doip.GConvertor.ConvertFncSet(fncSet2, tabel), num18, num17, num16, 0, 1, nextFunctionAdress2, false, "");
+											ttclockLine2.SetDays(tabel.GlbVar.GetWorkWeekendDays());
+											sortedList.Add(ttclockLine2.mAdres.GetHashCode(), ttclockLine2);
+										}
+									}
+									catch (Exception)
+									{
+									}
+								}
+							}
+						}
+					}
+					b = (byte)this.s.ReadByte();
+					b2 = (byte)this.s.ReadByte();
+					b3 = (byte)this.s.ReadByte();
+					this.s.Close();
+					bool flag10 = b != 84 || b2 != 68 || b3 != 83;
+					if (flag10)
+					{
+						global::System.Windows.Forms.MessageBox.Show("nbtlezer: No Clk file");
+						result = new SortedList<int, be.cyladex.nbtfile.doip.TTClockLine>();
+					}
+					else
+					{
+						result = sortedList;
+					}
+				}
+			}
+			catch (Exception)
+			{
+				this.s.Close();
+				result = new SortedList<int, be.cyladex.nbtfile.doip.TTClockLine>();
+			}
+			return result;
+		}
+
+		private be.cyladex.nbtbase.classes.FncSet CheckOldFnc(be.cyladex.nbtbase.classes.FncSet fs, be.cyladex.nbtfile.doip.DoipTable tabel)
+		{
+			be.cyladex.nbtbase.classes.FncSet result;
+			try
+			{
+				int[] array = new int[]
+				{
+					1,
+					2,
+					4,
+					5,
+					8,
+					14,
+					20,
+					29,
+					59,
+					117,
+					234,
+					586,
+					1172,
+					1759,
+					3516,
+					7031,
+					10
+				};
+				switch (fs.GetFnc())
+				{
+				case 2:
+				{
+					be.cyladex.nbtfile.doip.BusAdres busaddrFromDimmer = tabel.GetBusaddrFromDimmer(fs.GetLd() - 1, 1);
+					int num = 1;
+					num += num * 16;
+					break;
+				}
+				case 32:
+				case 33:
+				case 34:
+				case 35:
+				case 36:
+				case 37:
+				case 38:
+				case 39:
+				case 40:
+				case 41:
+				case 42:
+				case 43:
+				case 44:
+				case 45:
+				case 46:
+				case 47:
+				case 48:
+				case 49:
+				{
+					fs.SetOpt(fs.GetFnc());
+					bool flag = fs.GetFnc() == 44;
+					if (flag)
+					{
+						fs.SetOpt(44 + (int)fs.GetLvl());
+						fs.SetLvl(255f);
+					}
+					bool flag2 = fs.GetOpt() == 36;
+					if (flag2)
+					{
+						fs.SetOpt(38);
+					}
+					fs.SetFnc(66);
+					fs.SetLd(fs.GetLd() - 1);
+					break;
+				}
+				case 21:
+				case 22:
+				case 23:
+				case 24:
+				case 25:
+				case 26:
+				case 27:
+				case 29:
+					fs.SetOpt(fs.GetFnc());
+					fs.SetFnc(65);
+					fs.SetLd(fs.GetLd() - 1);
+					break;
+				}
+				result = fs;
+			}
+			catch (Exception)
+			{
+				result = new be.cyladex.nbtbase.classes.FncSet();
+			}
+			return result;
+		}
+
+		private ObjectList<int, IInterface> readIInterface()
+		{
+			ObjectList<int, IInterface> objectList = new ObjectList<int, IInterface>(this.max_iinterfaces);
+			int num;
+			for (int i = 0; i < this.max_iinterfaces; i++)
+			{
+				string text = this.readString(50);
+				num = this.readVBInt();
+				bool flag = !text.Trim().Equals("");
+				if (flag)
+				{
+					objectList.Add(i, new IInterface(text, num));
+					objectList[i].setAudiozone(this.readVBInt());
+					objectList[i].setSensorzone(this.readVBInt());
+					objectList[i].setOptions(this.readVBInt());
+				}
+				else
+				{
+					this.readVBInt();
+					this.readVBInt();
+					this.readVBInt();
+				}
+				for (int j = 0; j < 8; j++)
+				{
+					bool swBit = true;
+					bool swDimmer = true;
+					bool swMemory = false;
+					bool swEditMood = false;
+					be.cyladex.nbtbase.classes.FncSet fncSet = this.readFncSet();
+					fncSet.SetLvl(3f);
+					be.cyladex.nbtbase.classes.FncSet fncSet2 = this.readFncSet();
+					fncSet2.SetLvl(3f);
+					string text2 = this.readString(50).Trim();
+					string text3 = this.readString(7).Trim();
+					string text4 = this.readString(7).Trim();
+					int with = this.readVBInt();
+					bool flag2 = (with & 128) == 0;
+					if (flag2)
+					{
+						swBit = false;
+					}
+					bool flag3 = (with & 64) == 0;
+					if (flag3)
+					{
+						swDimmer = false;
+					}
+					bool flag4 = (with & 32) > 0;
+					if (flag4)
+					{
+						swMemory = true;
+					}
+					bool flag5 = (with & 16) > 0;
+					if (flag5)
+					{
+						swEditMood = true;
+					}
+					bool flag6 = !text.Trim().Equals("");
+					if (flag6)
+					{
+						objectList[i].addSw(j, fncSet, fncSet2, text2, text3, text4, swBit, swDimmer, swMemory, swEditMood);
+					}
+				}
+			}
+			return objectList;
+		}
+
+		private ObjectList<int, AudioZone> readAudioZone()
+		{
+			ObjectList<int, AudioZone> objectList = new ObjectList<int, AudioZone>(this.max_audiozones);
+			for (int i = 1; i <= this.max_audiozones; i++)
+			{
+				int num = this.s.ReadByte();
+				int num2 = this.s.ReadByte();
+				string text = this.readString(50);
+				bool flag = !text.Trim().Equals("");
+				if (flag)
+				{
+					objectList.Add(i, new AudioZone(num, num2, text));
+				}
+			}
+			return objectList;
+		}
+
+		private ObjectList<int, TransFnc> readTransFnc()
+		{
+			ObjectList<int, TransFnc> objectList = new ObjectList<int, TransFnc>(this.max_transfncs);
+			for (int i = 0; i < this.max_transfncs; i++)
+			{
+				string text = this.readString(50);
+				be.cyladex.nbtbase.classes.FncSet fncSet = this.readFncSet();
+				bool flag = !text.Trim().Equals("");
+				if (flag)
+				{
+					objectList.Add(i, new TransFnc(text, fncSet));
+				}
+			}
+			return objectList;
+		}
+
+		private ObjectList<int, TimedFnc> readTimedFnc()
+		{
+			ObjectList<int, TimedFnc> objectList = new ObjectList<int, TimedFnc>(this.max_timedfncs);
+			for (int i = 0; i < this.max_timedfncs; i++)
+			{
+				be.cyladex.nbtbase.classes.FncSet fncSet = this.readFncSet();
+				string text = this.readString(50);
+				bool flag = !text.Trim().Equals("");
+				if (flag)
+				{
+					objectList.Add(i, new TimedFnc(text, fncSet));
+				}
+			}
+			return objectList;
+		}
+
+		private ObjectList<int, IfElseFnc> readIfElseFnc()
+		{
+			ObjectList<int, IfElseFnc> objectList = new ObjectList<int, IfElseFnc>(this.max_ifelsefncs);
+			for (int i = 0; i < this.max_ifelsefncs; i++)
+			{
+				string text = this.readString(50);
+				be.cyladex.nbtbase.classes.FncSet fncSet = this.readFncSet();
+				be.cyladex.nbtbase.classes.FncSet fncSet2 = this.readFncSet();
+				be.cyladex.nbtbase.classes.FncSet fncSet3 = this.readFncSet();
+				bool flag = !text.Trim().Equals("");
+				if (flag)
+				{
+					objectList.Add(i, new IfElseFnc(text, fncSet, fncSet2, fncSet3));
+				}
+			}
+			return objectList;
+		}
+
+		private ObjectList<int, FanFnc> readFanFnc()
+		{
+			ObjectList<int, FanFnc> objectList = new ObjectList<int, FanFnc>(this.max_fanfncs);
+			for (int i = 0; i < this.max_fanfncs; i++)
+			{
+				be.cyladex.nbtbase.classes.FncSet fncSet = this.readFncSet();
+				be.cyladex.nbtbase.classes.FncSet fncSet2 = this.readFncSet();
+				string text = this.readString(50);
+				int num = this.s.ReadByte();
+				bool flag = !text.Trim().Equals("");
+				if (flag)
+				{
+					objectList.Add(i, new FanFnc(fncSet, fncSet2, text, num));
+				}
+			}
+			return objectList;
+		}
+
+		private ObjectList<int, MotorFnc> readMotorFnc()
+		{
+			ObjectList<int, MotorFnc> objectList = new ObjectList<int, MotorFnc>(this.max_motorfncs);
+			for (int i = 0; i < this.max_motorfncs; i++)
+			{
+				be.cyladex.nbtbase.classes.FncSet fncSet = this.readFncSet();
+				be.cyladex.nbtbase.classes.FncSet fncSet2 = this.readFncSet();
+				string text = this.readString(50);
+				bool flag = !text.Trim().Equals("");
+				if (flag)
+				{
+					objectList.Add(i, new MotorFnc(fncSet, fncSet2, text));
+				}
+			}
+			return objectList;
+		}
+
+		private FunctionList<int, LocalMood> readLocalMood()
+		{
+			FunctionList<int, LocalMood> functionList = new FunctionList<int, LocalMood>(this.max_localmoods);
+			for (int i = 0; i < this.max_localmoods; i++)
+			{
+					be.cyladex.nbtbase.classes.FncSet[] array = new be.cyladex.nbtbase.classes.FncSet[10];
+				for (int j = 0; j < 10; j++)
+				{
+					array[j] = this.readFncSet();
+				}
+				int num = this.s.ReadByte();
+				string text = this.readString(50);
+				int num2 = this.s.ReadByte();
+				int num3 = this.s.ReadByte();
+				bool flag = !text.Trim().Equals("");
+				if (flag)
+				{
+					functionList.Add(i, new LocalMood(array, num, num2, num3, text, 8));
+				}
+			}
+			return functionList;
+		}
+
+		private FunctionList<int, LocalMood> readTimedLMood()
+		{
+			FunctionList<int, LocalMood> functionList = new FunctionList<int, LocalMood>(this.max_timedlmoods);
+			for (int i = 0; i < this.max_timedlmoods; i++)
+			{
+				int num = this.s.ReadByte();
+				be.cyladex.nbtbase.classes.FncSet[] array = new be.cyladex.nbtbase.classes.FncSet[10];
+				for (int j = 0; j < 10; j++)
+				{
+					array[j] = this.readFncSet();
+				}
+				string text = this.readString(50);
+				int num2 = this.s.ReadByte();
+				int num3 = this.s.ReadByte();
+				bool flag = !text.Trim().Equals("");
+				if (flag)
+				{
+					functionList.Add(i, new LocalMood(array, num, num2, num3, text, 9));
+				}
+			}
+			return functionList;
+		}
+
+		private FunctionList<int, GeneralMood> readGeneralMood()
+		{
+			int num = 240;
+			int num2 = 120;
+			FunctionList<int, GeneralMood> functionList = new FunctionList<int, GeneralMood>(this.max_generalmoods);
+			for (int i = 0; i < this.max_generalmoods; i++)
+			{
+				int[] array = new int[num + 1];
+				int[] array2 = new int[num2 + 1];
+				be.cyladex.nbtbase.classes.FncSet[] array3 = new be.cyladex.nbtbase.classes.FncSet[6];
+				for (int j = 0; j <= num; j++)
+				{
+					array[j] = this.s.ReadByte();
+				}
+				for (int k = 0; k <= num2; k++)
+				{
+					array2[k] = this.s.ReadByte();
+				}
+				for (int l = 0; l <= 5; l++)
+				{
+					array3[l] = this.readFncSet();
+				}
+				string text = this.readString(50);
+				int num3 = this.s.ReadByte();
+				int num4 = this.s.ReadByte();
+				bool flag = !text.Trim().Equals("");
+				if (flag)
+				{
+					functionList.Add(i, new GeneralMood(array, array2, array3, text, num3, num4));
+				}
+			}
+			return functionList;
+		}
+
+		private ObjectList<int, Sensor> readSensor()
+		{
+			ObjectList<int, Sensor> objectList = new ObjectList<int, Sensor>(this.max_sensors);
+			for (int i = 1; i <= this.max_sensors; i++)
+			{
+				byte b = (byte)this.s.ReadByte();
+				int bm = (int)(b & 7);
+				byte sensor = (byte)(((int)b & 248) / 8);
+				byte extra1 = (byte)this.s.ReadByte();
+				byte extra2 = (byte)this.s.ReadByte();
+				byte sonde = (byte)this.s.ReadByte();
+				int[] data = new int[2];
+				for (int j = 0; j < 2; j++)
+				{
+					data[j] = (byte)this.s.ReadByte();
+				}
+				int[] low = new int[2];
+				for (int k = 0; k < 2; k++)
+				{
+					low[k] = (byte)this.s.ReadByte();
+				}
+				int[] medium = new int[2];
+				for (int l = 0; l < 2; l++)
+				{
+					medium[l] = (byte)this.s.ReadByte();
+				}
+				int[] high = new int[2];
+				for (int m = 0; m < 2; m++)
+				{
+					high[m] = (byte)this.s.ReadByte();
+				}
+				string text = this.readString(50);
+				bool flag = !text.Trim().Equals("");
+				if (flag)
+				{
+					objectList.Add(i, new Sensor(bm, sensor, extra1, extra2, sonde, data, low, medium, high, text));
+				}
+			}
+			return objectList;
+		}
+
+		private ObjectList<int, Condition> readCondition(ObjectList<int, Sensor> sens)
+		{
+			ObjectList<int, Condition> objectList = new ObjectList<int, Condition>(this.max_conditions);
+			for (int i = 0; i < this.max_conditions; i++)
+			{
+				string text;
+				be.cyladex.nbtbase.classes.FncSet[] array = new be.cyladex.nbtbase.classes.FncSet[6];
+				int[] array2 = new int[6];
+				text = this.readString(50);
+				for (int j = 0; j < 6; j++)
+				{
+					array[j] = this.readFncSet();
+					bool flag2 = array[j].GetFnc() == 28;
+					if (flag2)
+					{
+						float num;
+						int sensType = sens[(int)array[j].GetLd()].GetSensType();
+						switch (sensType)
+						{
+						case 1:
+						case 6:
+						case 101:
+							num = (array[j].GetLvl() - 80f) / 2f;
+							break;
+						case 3:
+						case 4:
+						case 5:
+							num = (float)(Math.Pow(10.0, (double)array[j].GetLvl() / 40.0) - 1.0);
+							break;
+						default:
+							num = array[j].GetLvl();
+							break;
+						}
+						array[j].SetLvl(num);
+					}
+				}
+				for (int k = 0; k < 6; k++)
+				{
+					array2[k] = this.readVBInt();
+				}
+				bool flag3 = !text.Trim().Equals("");
+				if (flag3)
+				{
+					objectList.Add(i, new Condition(text, array, array2));
+				}
+			}
+			return objectList;
+		}
+
+		private Service readService()
+		{
+			be.cyladex.nbtbase.classes.FncSet fncSet = this.readFncSet();
+			int heatingService = this.s.ReadByte();
+			return new Service(fncSet, heatingService);
+		}
+
+		private ObjectList<int, Message> readMessage()
+		{
+			ObjectList<int, Message> objectList = new ObjectList<int, Message>(this.max_messages);
+			for (int i = 0; i < this.max_messages; i++)
+			{
+				string text = this.readString(50);
+				string text2 = this.readString(16);
+				string text3 = this.readString(16);
+				int num = this.s.ReadByte();
+				int num2 = this.s.ReadByte();
+				bool flag = !text.Trim().Equals("");
+				if (flag)
+				{
+					objectList.Add(i, new Message(text, text2, text3, num, num2));
+				}
+			}
+			return objectList;
+		}
+
+		private ObjectList<int, OInterface> readOInterface()
+		{
+			ObjectList<int, OInterface> objectList = new ObjectList<int, OInterface>();
+			for (int i = 0; i < this.max_ointerfaces; i++)
+			{
+				string text = this.readString(50);
+				int num = this.s.ReadByte();
+				int num2 = this.s.ReadByte();
+				Output[] array = new Output[8];
+				for (int j = 0; j < 8; j++)
+				{
+					string text2 = this.readString(50);
+					int num3 = this.s.ReadByte();
+					int num4 = this.readVBInt();
+					int num5 = this.s.ReadByte();
+					int num6 = this.s.ReadByte();
+					int num7 = this.s.ReadByte();
+					int num8 = this.s.ReadByte();
+					array[j] = new Output(text2, num3, num4, num5, num6, 1);
+				}
+				bool flag = !text.Trim().Equals("");
+				if (flag)
+				{
+					OInterface value = new OInterface(text, num, num2, array);
+					objectList.Add(i, value);
+				}
+			}
+			return objectList;
+		}
+
+		private ObjectList<int, ProcesFnc> readProcesFnc()
+		{
+			ObjectList<int, ProcesFnc> objectList = new ObjectList<int, ProcesFnc>(this.max_procesfncs);
+			for (int i = 0; i < this.max_procesfncs; i++)
+			{
+				string text = this.readString(50);
+				be.cyladex.nbtbase.classes.FncSet fncSet = this.readFncSet();
+				be.cyladex.nbtbase.classes.FncSet fncSet2 = this.readFncSet();
+				int num = this.readVBInt();
+				bool flag = !text.Trim().Equals("");
+				if (flag)
+				{
+					objectList.Add(i, new ProcesFnc(text, fncSet, fncSet2, num));
+				}
+			}
+			return objectList;
+		}
+
+		private FunctionList<int, Flag> readFlag()
+		{
+			FunctionList<int, Flag> functionList = new FunctionList<int, Flag>(this.max_flags);
+			for (int i = 0; i < this.max_flags; i++)
+			{
+				string text = this.readString(50);
+				int num = this.s.ReadByte();
+				int num2 = this.s.ReadByte();
+				bool flag = !text.Trim().Equals("");
+				if (flag)
+				{
+					functionList.Add(i, new Flag(text, num, num2));
+				}
+			}
+			return functionList;
+		}
+
+		private ObjectList<int, SecZone> readSecZone()
+		{
+			ObjectList<int, SecZone> objectList = new ObjectList<int, SecZone>(512);
+			for (int i = 0; i < 512; i++)
+			{
+				string text = this.readString(50);
+				bool flag = !text.Trim().Equals("");
+				if (flag)
+				{
+					objectList.Add(i, new SecZone(text));
+				}
+			}
+			return objectList;
+		}
+
+		private ObjectList<int, Room> readRoom()
+		{
+			ObjectList<int, Room> objectList = new ObjectList<int, Room>(50);
+			for (int i = 0; i < 50; i++)
+			{
+				string text = this.readString(25);
+				int num = this.s.ReadByte();
+				int[] array = new int[6];
+				for (int j = 0; j < 6; j++)
+				{
+					array[j] = this.s.ReadByte();
+				}
+				bool flag = !text.Trim().Equals("");
+				if (flag)
+				{
+					objectList.Add(i, new Room(text, num, array));
+				}
+			}
+			return objectList;
+		}
+
+		private SortedList<int, Servus> readServus(int aantal, List<byte> serAdr)
+		{
+			SortedList<int, Servus> sortedList = new SortedList<int, Servus>();
+			for (byte b = 1; b <= (byte)aantal; b += 1)
+			{
+				ItemList[,] array = new ItemList[8, 50];
+				ItemList itemList = this.readItemList();
+				for (int i = 0; i < 8; i++)
+				{
+					for (int j = 0; j < 50; j++)
+					{
+						ItemList itemList2 = this.readItemList();
+						array[i, j] = itemList2;
+					}
+				}
+				for (int k = 0; k < 8; k++)
+				{
+					for (int l = 0; l < 50; l++)
+					{
+						for (int m = 0; m < array[k, l].count; m++)
+						{
+							bool flag = array[k, l].fnc[m] == 20;
+							if (flag)
+							{
+								array[k, l].load[m] += 1;
+							}
+							bool flag2 = array[k, l].fnc[m] == 31;
+							if (flag2)
+							{
+								array[k, l].load[m] += 1;
+							}
+						}
+					}
+				}
+				sortedList.Add(serAdr.IndexOf(b), new Servus(itemList, array));
+			}
+			return sortedList;
+		}
+
+		private Tuner readTuner()
+		{
+			int[] array = new int[50];
+			string[] array2 = new string[50];
+			for (int i = 0; i < 50; i++)
+			{
+				array[i] = this.readVBInt();
+			}
+			for (int j = 0; j < 50; j++)
+			{
+				array2[j] = this.readString(25);
+			}
+			return new Tuner(array, array2);
+		}
+
+		private Camera readCamera()
+		{
+			int[] array = new int[50];
+			string[] array2 = new string[50];
+			int[] array3 = new int[50];
+			int[] array4 = new int[50];
+			string[] array5 = new string[50];
+			string[] array6 = new string[50];
+			for (int i = 0; i < 50; i++)
+			{
+				array[i] = this.readVBInt();
+			}
+			for (int j = 0; j < 50; j++)
+			{
+				array2[j] = this.readString(25);
+			}
+			for (int k = 0; k < 50; k++)
+			{
+				array3[k] = this.s.ReadByte();
+			}
+			for (int l = 0; l < 50; l++)
+			{
+				array4[l] = this.s.ReadByte();
+			}
+			for (int m = 0; m < 50; m++)
+			{
+				array5[m] = this.readString(5);
+			}
+			for (int n = 0; n < 50; n++)
+			{
+				array6[n] = this.readString(5);
+			}
+			return new Camera(array, array2, array3, array4, array5, array6);
+		}
+
+		private ItemList readItemList()
+		{
+			int[] array = new int[50];
+			int[] array2 = new int[50];
+			int[] array3 = new int[50];
+			int[] array4 = new int[50];
+			for (int i = 0; i < 50; i++)
+			{
+				array[i] = this.s.ReadByte();
+			}
+			for (int j = 0; j < 50; j++)
+			{
+				array2[j] = this.s.ReadByte();
+			}
+			for (int k = 0; k < 50; k++)
+			{
+				array3[k] = this.s.ReadByte();
+			}
+			for (int l = 0; l < 50; l++)
+			{
+				array4[l] = 1;
+			}
+			int num = this.s.ReadByte();
+			ItemList result = new ItemList(array, array2, array3, num, array4);
+			return result;
+		}
+
+		private string readString(int l)
+		{
+			byte[] array = new byte[l];
+			int count = this.s.Read(array, 0, l);
+			string result;
+			if (array[0] == 0)
+			{
+				result = "";
+			}
+			else
+			{
+				result = this.bytesToString(array, 0, l);
+			}
+			return result;
+		}
+
+		private int readVBInt()
+		{
+			byte[] buffer = new byte[2];
+			int num = this.s.Read(buffer, 0, 2);
+			return this.vbIntToInt(buffer);
+		}
+
+		private int readVBLong()
+		{
+			byte[] buffer = new byte[4];
+			int num = this.s.Read(buffer, 0, 4);
+			return this.vbLongToInt(buffer);
+		}
+
+		private be.cyladex.nbtbase.classes.FncSet readFncSet()
+		{
+			byte[] buffer = new byte[2];
+			int num = this.s.Read(buffer, 0, 2);
+			int num2 = this.vbIntToInt(buffer);
+			num = this.s.Read(buffer, 0, 2);
+			int num3 = this.vbIntToInt(buffer);
+			num = this.s.Read(buffer, 0, 2);
+			int num4 = this.vbIntToInt(buffer);
+			num = this.s.Read(buffer, 0, 2);
+			int num5 = this.vbIntToInt(buffer);
+			num = this.s.Read(buffer, 0, 2);
+			int num6 = this.vbIntToInt(buffer);
+			if (num2 == 65 || num2 == 28 || num2 == 111 || num2 == 66 || num2 == 20)
+			{
+				num4++;
+			}
+			return new be.cyladex.nbtbase.classes.FncSet(num2, num4, num3, (float)num5, num6, 1);
+		}
+
+		private string bytesToString(byte[] buffer, int offset, int count)
+		{
+			string text = "";
+			for (int i = offset; i < count; i++)
+			{
+				text += ((char)buffer[i]).ToString();
+			}
+			return text.Trim();
+		}
+
+		private int vbIntToInt(byte[] buffer)
+		{
+			int num = 0;
+			return num + (int)(buffer[1] * 256) + (int)buffer[0];
+		}
+
+		private int vbLongToInt(byte[] buffer)
+		{
+			int num = 0;
+			return num + (int)buffer[3] * 256 * 256 * 256 + (int)buffer[2] * 256 * 256 + (int)buffer[1] * 256 + (int)buffer[0];
+		}
+
+		private void setVars(int system)
+		{
+			switch (system)
+			{
+			case 0:
+				this.max_iinterfaces = 100;
+				this.max_audiozones = 32;
+				this.max_transfncs = 25;
+				this.max_timedfncs = 70;
+				this.max_ifelsefncs = 50;
+				this.max_fanfncs = 10;
+				this.max_motorfncs = 88;
+				this.max_localmoods = 160;
+				this.max_timedlmoods = 10;
+				this.max_generalmoods = 20;
+				this.max_sensors = 36;
+				this.max_conditions = 40;
+				this.max_messages = 20;
+				this.max_ointerfaces = 67;
+				this.max_procesfncs = 40;
+				this.max_flags = 50;
+				break;
+			case 1:
+				this.max_iinterfaces = 51;
+				this.max_audiozones = 16;
+				this.max_transfncs = 25;
+				this.max_timedfncs = 40;
+				this.max_ifelsefncs = 40;
+				this.max_fanfncs = 10;
+				this.max_motorfncs = 56;
+				this.max_localmoods = 130;
+				this.max_timedlmoods = 10;
+				this.max_generalmoods = 20;
+				this.max_sensors = 24;
+				this.max_conditions = 35;
+				this.max_messages = 50;
+				this.max_ointerfaces = 36;
+				this.max_procesfncs = 30;
+				this.max_flags = 45;
+				break;
+			default:
+				this.max_iinterfaces = 36;
+				this.max_audiozones = 10;
+				this.max_transfncs = 25;
+				this.max_timedfncs = 30;
+				this.max_ifelsefncs = 30;
+				this.max_fanfncs = 10;
+				this.max_motorfncs = 32;
+				this.max_localmoods = 100;
+				this.max_timedlmoods = 10;
+				this.max_generalmoods = 20;
+				this.max_sensors = 18;
+				this.max_conditions = 30;
+				this.max_messages = 50;
+				this.max_ointerfaces = 23;
+				this.max_procesfncs = 20;
+				this.max_flags = 40;
+				break;
+			}
+		}
+
+		private void LoadGui(be.cyladex.nbtfile.doip.DoipTable tempTables, string filename)
+		{
+			bool flag = tempTables.guis != null && tempTables.guis.Count > 0;
+			if (flag)
+			{
+				global::System.IO.FileInfo fileInfo = new global::System.IO.FileInfo(filename);
+				string directoryName = fileInfo.DirectoryName;
+				string text = fileInfo.Name;
+				text = text.Replace(".nbt", "");
+				bool flag2 = !global::System.IO.Directory.Exists(directoryName + "\\" + text + ".data");
+				if (flag2)
+				{
+					string text2 = this.RsmText.GetString("msbText19") + "\n" + this.RsmText.GetString("msbText20");
+					bool flag3 = global::System.Windows.Forms.MessageBox.Show(text2, "CYLADEX " + this.RsmPro.GetString("Domotic_System"), global::System.Windows.Forms.MessageBoxButtons.YesNo, global::System.Windows.Forms.MessageBoxIcon.Exclamation, global::System.Windows.Forms.MessageBoxDefaultButton.Button2) == global::System.Windows.Forms.DialogResult.Yes;
+					if (flag3)
+					{
+						foreach (be.cyladex.guitable.guitable.DoipGuiTable doipGuiTable in tempTables.guis.Values)
+						{
+							foreach (be.cyladex.guitable.guitable.GuiPage guiPage in doipGuiTable.mPages)
+							{
+								guiPage.SetImage("");
+								foreach (global::be.cyladex.guitable.guitable.GuiButton guiButton in guiPage.mItems)
+								{
+									global::System.IO.FileInfo fileInfo2 = new global::System.IO.FileInfo(global::System.Windows.Forms.Application.ExecutablePath);
+									string text3 = "Cyladex";
+									bool flag4 = guiButton.mName.Substring(0, 1) == "U";
+									if (flag4)
+									{
+										text3 = "User";
+									}
+									string text4 = "";
+									string a = guiButton.mName.Substring(1, 1);
+									string text5 = a;
+									if (text5 != null)
+									{
+										if (!(text5 == "L"))
+										{
+											if (!(text5 == "D"))
+											{
+												if (!(text5 == "M"))
+												{
+													if (!(text5 == "C"))
+													{
+														if (!(text5 == "S"))
+														{
+															if (!(text5 == "A"))
+															{
+																if (text5 == "U")
+																{
+																	text4 = "Urls";
+																}
+															}
+															else
+															{
+																text4 = "Audio";
+															}
+														}
+														else
+														{
+															text4 = "Sensors";
+														}
+													}
+													else
+													{
+														text4 = "Motors";
+													}
+												}
+												else
+												{
+													text4 = "Moods";
+												}
+											}
+											else
+											{
+												text4 = "Devices";
+											}
+										}
+										else
+										{
+											text4 = "Lights";
+										}
+									}
+									try
+									{
+										bool mMotor = guiButton.mMotor;
+										if (mMotor)
+										{
+											guiButton.SetImageFromFilePath(fileInfo2.DirectoryName + "\\GUI Icons\\" + text3 + "\\" + text4 + "\\" + guiButton.mName.Substring(2) + "-opening.gif");
+										}
+										else
+										{
+											guiButton.SetImageFromFilePath(fileInfo2.DirectoryName + "\\GUI Icons\\" + text3 + "\\" + text4 + "\\" + guiButton.mName.Substring(2) + "-on.gif");
+										}
+									}
+									catch (Exception)
+									{
+									}
+								}
+							}
+						}
+					}
+					else
+					{
+						bool flag5 = tempTables == null;
+						if (flag5)
+						{
+							tempTables = new be.cyladex.nbtfile.doip.DoipTable(3);
+						}
+					}
+				}
+				else
+				{
+					foreach (be.cyladex.guitable.guitable.DoipGuiTable doipGuiTable2 in tempTables.guis.Values)
+					{
+						foreach (be.cyladex.guitable.guitable.GuiPage guiPage2 in doipGuiTable2.mPages)
+						{
+							guiPage2.SetImage(string.Concat(new string[]
+							{
+								directoryName,
+								"\\",
+								text,
+								".data\\GUI_",
+								tempTables.guis.IndexOfValue(doipGuiTable2).ToString(),
+								"\\PAGE_",
+								doipGuiTable2.mPages.IndexOf(guiPage2).ToString(),
+								guiPage2.GetImageExt()
+							}));
+						}
+					}
+				}
+			}
+		}
+
+		public void Dispose()
+		{
+            _relayLogStream.OnCompleted();
+		}
+
+		private sealed class VersionBinder : global::System.Runtime.Serialization.SerializationBinder
+		{
+			public override global::System.Type BindToType(string assemblyName, string typeName)
+			{
+				global::System.Type type = null;
+				typeName = typeName.Replace("ProsoftNET275", "PROSOFT276");
+				typeName = typeName.Replace("PROSOFT.NET", "PROSOFT276");
+				typeName = typeName.Replace("PROSOFT276", "PROSOFT277");
+				typeName = typeName.Replace("PROSOFT277", "PROSOFT280");
+				typeName = typeName.Replace("PROSOFT280", "PROSOFT300");
+				typeName = typeName.Replace("PROSOFT300", "PROSOFT301");
+				typeName = typeName.Replace("PROSOFT301", "PROSOFT302");
+				typeName = typeName.Replace("PROSOFT302", "NbtFile");
+				string fullName = global::System.Reflection.Assembly.GetExecutingAssembly().FullName;
+				string typeName2 = string.Format("{0}, {1}", typeName, fullName);
+				type = global::System.Type.GetType(typeName2);
+				bool flag = type == null;
+				if (flag)
+				{
+					typeName2 = string.Format("{0}, {1}", typeName, assemblyName);
+					type = global::System.Type.GetType(typeName2);
+				}
+				bool flag2 = type == null;
+				if (flag2)
+				{
+					bool flag3 = typeName.Contains("GuiTable");
+					if (flag3)
+					{
+						bool flag4 = typeName.Contains("System.Collections.Generic.List");
+						if (flag4)
+						{
+							type = typeof(List<GuiTable>);
+						}
+						else
+						{
+							type = typeof(GuiTable);
+						}
+					}
+					else
+					{
+						bool flag5 = typeName.Contains("GuiLicense");
+						if (flag5)
+						{
+							bool flag6 = typeName.Contains("System.Collections.Generic.List");
+							if (flag6)
+							{
+								type = typeof(List<GuiLicense>);
+							}
+							else
+							{
+								type = typeof(GuiLicense);
+							}
+						}
+						else
+						{
+							bool flag7 = typeName.Contains("Prosoft.Page");
+							if (flag7)
+							{
+								bool flag8 = typeName.Contains("System.Collections.Generic.List");
+								if (flag8)
+								{
+									type = typeof(List<Page>);
+								}
+								else
+								{
+									type = typeof(Page);
+								}
+							}
+							else
+							{
+								bool flag9 = typeName.Contains("Prosoft.GuiItem");
+								if (flag9)
+								{
+									bool flag10 = typeName.Contains("System.Collections.Generic.List");
+									if (flag10)
+									{
+										type = typeof(List<GuiItem>);
+									}
+									else
+									{
+										type = typeof(GuiItem);
+									}
+								}
+								else
+								{
+									bool flag11 = typeName == "NBTTABLE.FncSet";
+									if (flag11)
+									{
+										type = typeof(be.cyladex.nbtbase.classes.FncSet);
+									}
+									else
+									{
+										bool flag12 = typeName == "Prosoft.GuiIcon";
+										if (flag12)
+										{
+											type = typeof(GuiIcon);
+										}
+									}
+								}
+							}
+						}
+					}
+				}
+				return type;
+			}
+		}
+	}
+}

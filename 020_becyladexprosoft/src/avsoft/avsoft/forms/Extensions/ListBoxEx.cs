@@ -1,0 +1,22 @@
+using System;
+using System.Windows.Forms;
+
+namespace be.cyladex.prosoft.avsoft.avsoft.forms.Extensions
+{
+    public static class ListBoxEx 
+    {
+        public static bool TryGetKeyOfSelectedItem(this ListBox listBox, out int key)
+        {
+            key = -1;
+            try
+            {
+                key = ((nbtbase.classes.CmbObject)listBox.SelectedItem).Index;
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using Newtonsoft.Json;
+using System;
+
+namespace OpusTable
+{
+    /// <summary>
+    /// Floors are not mergable; a room merge replaces its Floor reference outright.
+    /// </summary>
+    public class Floor : ICloneable
+    {
+        [JsonProperty("id")]
+        public int Index { get; set; }
+        [JsonProperty("name")]
+        public string Name { get; set; }
+        [JsonProperty("sort_order")]
+        public int SortOrder { get; set; }
+
+        public object Clone()
+        {
+            return new Floor { Name = Name, SortOrder = SortOrder, Index = Index };
+        }
+    }
+}
