@@ -13,9 +13,7 @@ namespace GUISOFT
     using ttsip.Common;
     using System.Net.NetworkInformation;
     using System.Reflection;
-    using GUISOFT.Windows.Dialogs;
     using ttsip.Builder;
-    using SmartLogic;
     using be.cyladex.logger;
 
     /// <summary>

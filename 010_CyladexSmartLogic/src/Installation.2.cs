@@ -8,8 +8,4 @@ namespace Cyladex.SmartLogic
     /// Reports a result for address adr: an error code, a payload and the originating installation.
     /// </summary>
     public delegate void InstallationExtReportEventHandler(TTAdres adr, int err, byte[] data, Installation inst);
-    /// <summary>
-    /// Raised when the installation's port connection state changes.
-    /// </summary>
-    public delegate void InstallationTDSPortStatusChanged(Installation inst, Boolean connected);
 }

@@ -409,7 +409,7 @@ namespace Cyladex.SmartLogic
         {
             get
             {
-                return this.ZeroArrow != MotorArrows.NONE;
+                return this.ZeroArrow != MotorArrows.ARROW_NONE;
             }
         }
     }

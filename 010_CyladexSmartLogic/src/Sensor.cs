@@ -4,7 +4,6 @@ using System;
 using be.cyladex.nbtbase;
 using System.Xml.Serialization;
 using be.cyladex.nbtbase.constants;
-using be.cyladex.nbtbase.util;
 
 namespace Cyladex.SmartLogic
 {
@@ -20,6 +19,20 @@ namespace Cyladex.SmartLogic
         public bool mShowRealTime;
 
         public int mType;                   //Type of sensor
+
+        // Sensor kinds, as the switches below and nbtbase's Sensors enum number them.
+        public const int TYPE_TEMPERATURE_SENSOR = 1;
+        public const int TYPE_LIGHT_SENSOR_U = 3;
+        public const int TYPE_LIGHT_SENSOR_NU = 4;
+        public const int TYPE_LIGHT_SENSOR_UV = 5;
+        public const int TYPE_TEMPERATURE_SENSOR_485 = 6;
+        public const int TYPE_DAILY_VARYING_ANALOG_METER = 7;
+        public const int TYPE_PULSE_COUNTER = 8;
+        public const int TYPE_24h_PULSE_COUNTER = 9;
+        public const int TYPE_TEMPERATURE_SENSOR_UPDATABLE_MEM = 101;
+        public const int TYPE_WIND_SPEED_SENSOR = 102;
+        public const int TYPE_WIND_DIRECTION_SENSOR = 108;
+        public const int TYPE_RAIN_SENSOR = 109;
 
         public int mSignal;                 //Type of signal 
         public int mDecimals;               //Decimals behind the comma

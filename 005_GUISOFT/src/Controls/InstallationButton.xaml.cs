@@ -6,7 +6,6 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Ink;
 using Cyladex.SmartLogic;
-using GUISOFT.Settings;
 using be.cyladex.logger;
 
 namespace GUISOFT.Controls

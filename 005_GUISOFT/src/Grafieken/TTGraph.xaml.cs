@@ -4,17 +4,12 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Windows.Controls;
 using GUISOFT.Classes;
-using be.cyladex.adressen;
 using System.Windows;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using System.Threading;
-using be.cyladex.interpreters;
-using GUISOFT.Venster;
 using be.cyladex.logger;
 using System.Windows.Input;
-using GUISOFT.GeneratedCode;
-using GUISOFT.UserControls;
 using Cyladex.SmartLogic;
 using be.cyladex.nbtbase.classes;
 

@@ -1,4 +1,3 @@
-using beIT.MemoryDB;
 using be.cyladex.logger;
 using System;
 using System.Collections.Generic;
