@@ -9,5 +9,6 @@ namespace be.cyladex.communication
 		/// The value is part of the wire protocol. Changing it breaks the peers.
 		/// </summary>
 		Ready = 0x05, //started with m in keeping network alive
+		DALI_RECEIVED_ANSWER = 0x06,
 	}
 }

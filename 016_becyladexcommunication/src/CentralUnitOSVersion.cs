@@ -10,5 +10,9 @@ namespace be.cyladex.communication
 		/// </summary>
 		G2 = 2,
 		G3 = 3,
+		G1 = 1,
+		HomeWorks = G3,
+		V12_PLUS = 4,
+		v350 = 5,
 	}
 }

@@ -10,6 +10,22 @@ namespace be.cyladex.communication
         /// </summary>
         Local = 0x00,
 		Remote = 0x01,
-		Tunnel = 0x02
+		Tunnel = 0x02,
+		/// <summary>
+		/// Names other callers use for the modes above, then the modes that have no value yet.
+		/// </summary>
+		Direct = Local,
+		LOCAL = Local,
+		TCP = Local,
+		Amqp = Remote,
+		REMOTE = Remote,
+		Cloud = Tunnel,
+		CLOUD = Tunnel,
+		CLOUD_CONNECTION = Tunnel,
+		None = 0x03,
+		TelegramGateway = 0x04,
+		Simulator = 0x05,
+		Receive = 0x06,
+		DISCONNECTED_AFTER_LOGIN = 0x07
 	}
 }

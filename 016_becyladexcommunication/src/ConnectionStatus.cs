@@ -12,6 +12,15 @@ namespace be.cyladex.communication
         Closed = 0x01,
         Connecting = 0x02,
         Connected = 0x03,
-        Running = 0x04
+        Running = 0x04,
+        /// <summary>
+        /// Names other callers use for the states above.
+        /// </summary>
+        Starting = Connected,
+        CONNECTED = Connected,
+        RUNNING = Running,
+        CONNECTION_IP = Running,
+        Disconnected = Closed,
+        DISCONNECTED = Closed
     }
 }

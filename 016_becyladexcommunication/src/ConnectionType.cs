@@ -9,5 +9,12 @@ namespace be.cyladex.communication
         Usb = 1,
         Ip = 2,
         Relay = 3,
+        ListenToUsb = Usb,
+        ListenToIp = Ip,
+        RemoteIp = Relay,
+        RELAY_SOCKET = Relay,
+        Ethernet = 4,
+        SerialPort = 5,
+        Android = 6,
     }
 }

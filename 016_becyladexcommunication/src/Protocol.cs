@@ -35,6 +35,10 @@ namespace be.cyladex.communication
         /// The only code at 0x80 or above.
         /// </summary>
         InterfaceMemoryProgressReport = 0x86,
+        Request = 0x87,
+        Nack = 0x88,
+        InterfaceInfoResult = 0x89,
+        ExtendedOutputReportSecured = 0x8A,
     };
 }
 

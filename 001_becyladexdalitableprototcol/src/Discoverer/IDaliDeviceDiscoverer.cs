@@ -18,6 +18,7 @@ namespace be.cyladex.dalitable.prototcol.Discoverer
         /// </summary>
         Undifined,
         TDS20620V2,
-        TDS13621
+        TDS13621,
+        DALI_ROUTER
     }
 }

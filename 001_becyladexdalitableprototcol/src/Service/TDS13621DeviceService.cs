@@ -131,7 +131,7 @@ namespace be.cyladex.dalitable.prototcol.Service
 
         public override void RestoreDaliDriverState()
         {
-            DeviceInfo.ConnectionService.SendInterfaceRawMessage(DeviceInfo.InterfaceInfo.CentralUnit, DeviceInfo.InterfaceInfo.BusNumber, DeviceInfo.InterfaceInfo.AutoBusAdress, (byte)BusCommand.DALI_RECEIVED_ANSWER, null);
+            DeviceInfo.ConnectionService.SendInterfaceRawMessage(DeviceInfo.InterfaceInfo.CentralUnit, DeviceInfo.InterfaceInfo.BusNumber, DeviceInfo.InterfaceInfo.AutoBusAdress, BusCommand.DALI_RECEIVED_ANSWER, null);
         }
 
         /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Threading.Tasks;
-using be.cyladex.communication.com.cyladex.securityframework.certificates;
 using be.cyladex.nbtbase.Attributes;
 using be.cyladex.nbtbase.interfaces;
 using be.cyladex.nbtbase.MetaData;

@@ -1,4 +1,3 @@
-using be.cyladex.communication.Messages.Base;
 using be.cyladex.communication.MessageConverters.Attributes;
 
 namespace be.cyladex.communication.Messages

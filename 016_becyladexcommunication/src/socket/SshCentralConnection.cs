@@ -23,11 +23,6 @@ namespace be.cyladex.communication.socket
 {
     #region #region
 
-    public enum CentralUnitOSVersion
-    {
-        G1, G2, G3
-    }
-
     public sealed class SshCentralConnection : ICentralConnectionService<CentralConnectionInfo>, INotifyPropertyChanged, ILogProvider, IDisposable
     {
         public int ProsoftCentralUnitId { get; private set; }

@@ -441,7 +441,7 @@ namespace be.cyladex.communication.socket
         {
             try
             {
-                _lastRecievedMessage = e.Body;
+                _lastRecievedMessage = e.Body.ToArray();
 
                 var routingKeyParts = e.RoutingKey.Split(_routingKeysplitOptions, StringSplitOptions.RemoveEmptyEntries);
 
@@ -450,31 +450,31 @@ namespace be.cyladex.communication.socket
 
                 if (e.RoutingKey == _routingKeyActiveInterfaceTest)
                 {
-                    ProcessMessageDoip(e.Body);
+                    ProcessMessageDoip(e.Body.ToArray());
                     return;
                 }
                 if (e.RoutingKey == _routingKeyUpgradeInterfaceReport)
                 {
-                    ProcessMessageDoip(e.Body);
+                    ProcessMessageDoip(e.Body.ToArray());
                     return;
                 }
                 if (e.RoutingKey == _routingKeyInterfaceMessages)
                 {
-                    ProcessMessageDoip(e.Body);
+                    ProcessMessageDoip(e.Body.ToArray());
                     return;
                 }
                 if (e.RoutingKey == _routingkeyProgramMemmoryReport)
                 {
-                    ProcessMessageDoip(e.Body);
+                    ProcessMessageDoip(e.Body.ToArray());
                     return;
                 }
                 int interfaceNumber = 0;
                 int userId;
                 var convertedUserId = int.TryParse(routingKeyParts[1], out userId);
                 if (routingKeyParts.Length > 2 && routingKeyParts[0] == _installationId.ToString() && convertedUserId && int.TryParse(routingKeyParts[2], out interfaceNumber))
-                    ProcessMessageDoip(e.Body);
+                    ProcessMessageDoip(e.Body.ToArray());
                 else if (routingKeyParts.Length > 3 && routingKeyParts[0] == _installationId.ToString() && convertedUserId && e.RoutingKey.Contains(_amqpQueueName))
-                    ProcessDirectMessages(e.Body);
+                    ProcessDirectMessages(e.Body.ToArray());
                 else
                     throw new ArgumentException(string.Format("Cannot identify protocol from amqp message. RoutingKey={0}", e.RoutingKey));
             }

@@ -88,11 +88,11 @@ namespace be.cyladex.communication.socket
 
             }
         }
-        public int BelvevikCentralUnitId { get; private set; }
+        public int ProsoftCentralUnitId { get; private set; }
 
         protected TdsBaseConnectionMananger(int belvevikCentralUnitId)
         {
-            BelvevikCentralUnitId = belvevikCentralUnitId;
+            ProsoftCentralUnitId = belvevikCentralUnitId;
             LogStream = _relayLogStream;
         }
 
@@ -178,7 +178,7 @@ namespace be.cyladex.communication.socket
             {
                 InterfaceMessageListReport -= handler;
                 resultOfInterfaceInfoList.SetCanceled();
-                throw new Exception($"Unable to request report message to central unit {BelvevikCentralUnitId}");
+                throw new Exception($"Unable to request report message to central unit {ProsoftCentralUnitId}");
             }
             // Timeout of 10 seconds. Cancelling the task does not detach the handler; it stays on
             // InterfaceMessageListReport until a list arrives.
@@ -245,7 +245,7 @@ namespace be.cyladex.communication.socket
             {
                 ExtReport -= handler;
                 newTask.SetCanceled();
-                throw new Exception($"Unable to request report message to central unit {BelvevikCentralUnitId}");
+                throw new Exception($"Unable to request report message to central unit {ProsoftCentralUnitId}");
             }
           
             // After 10 seconds an unanswered request is cancelled. The handler is only removed
@@ -342,7 +342,7 @@ namespace be.cyladex.communication.socket
             switch (receivedMessage.TdsPortCommand)
             {
                 case TdsPortCommands.LicenseRequest:
-                    _relayLogStream.OnNext(new LogEntry(Origin.TDS, "Connection", GetType().Name, $"Recieved licence request from central unit {BelvevikCentralUnitId}", EventLogEntryType.Information) { CentralUnitIdentifier = BelvevikCentralUnitId.ToString() });
+                    _relayLogStream.OnNext(new LogEntry(Origin.TDS, "Connection", GetType().Name, $"Recieved licence request from central unit {ProsoftCentralUnitId}", EventLogEntryType.Information) { CentralUnitIdentifier = ProsoftCentralUnitId.ToString() });
                     // The licence reply is sent before the status changes, so Running is reported
                     // only after the send has been attempted.
                     SendLicenseMessage(receivedMessage);
@@ -373,7 +373,7 @@ namespace be.cyladex.communication.socket
                 case TdsPortCommands.LicenseResult:
                     {
                         var licence = _licenceResultMessageConverter.MessageAsBytesToMessageObject(receivedMessage.GetData());
-                        if (licence.LicenceResponse == LicenseResult.Licensed)
+                        if ((LicenseResult)licence.LicenceResponse == LicenseResult.Licensed)
                             ConnectionStatus = ConnectionStatus.Running;
                         else
                             ConnectionStatus = ConnectionStatus.Closed;
@@ -490,7 +490,7 @@ namespace be.cyladex.communication.socket
             }
             catch (Exception ex)
             {
-                _relayLogStream.OnNext(new LogEntry(Origin.TDS, "sent message", GetType().Name, $"Invalid message for interface subscription for central unit {BelvevikCentralUnitId}. {ex.Message}", ex.StackTrace, EventLogEntryType.Information) { CentralUnitIdentifier = BelvevikCentralUnitId.ToString() });
+                _relayLogStream.OnNext(new LogEntry(Origin.TDS, "sent message", GetType().Name, $"Invalid message for interface subscription for central unit {ProsoftCentralUnitId}. {ex.Message}", ex.StackTrace, EventLogEntryType.Information) { CentralUnitIdentifier = ProsoftCentralUnitId.ToString() });
                 return -1;
             }
         }
@@ -720,15 +720,15 @@ namespace be.cyladex.communication.socket
                 // INFO, DEBUG, ERROR. Every occurrence of that keyword is removed from the text.
                 // DEBUG is logged as Information.
                 if (rawMessageFromDoip.Contains("WARNING"))
-                    logEntryToLog = new LogEntry(Origin.DOIP, "DOIP", GetType().Name, rawMessageFromDoip.Replace("WARNING", ""), EventLogEntryType.Warning) { CentralUnitIdentifier = BelvevikCentralUnitId.ToString() };
+                    logEntryToLog = new LogEntry(Origin.DOIP, "DOIP", GetType().Name, rawMessageFromDoip.Replace("WARNING", ""), EventLogEntryType.Warning) { CentralUnitIdentifier = ProsoftCentralUnitId.ToString() };
                 else if (rawMessageFromDoip.Contains("INFO"))
-                    logEntryToLog = new LogEntry(Origin.DOIP, "DOIP", GetType().Name, rawMessageFromDoip.Replace("INFO", ""), EventLogEntryType.Information) { CentralUnitIdentifier = BelvevikCentralUnitId.ToString() };
+                    logEntryToLog = new LogEntry(Origin.DOIP, "DOIP", GetType().Name, rawMessageFromDoip.Replace("INFO", ""), EventLogEntryType.Information) { CentralUnitIdentifier = ProsoftCentralUnitId.ToString() };
                 else if (rawMessageFromDoip.Contains("DEBUG"))
-                    logEntryToLog = new LogEntry(Origin.DOIP, "DOIP", GetType().Name, rawMessageFromDoip.Replace("DEBUG", ""), EventLogEntryType.Information) { CentralUnitIdentifier = BelvevikCentralUnitId.ToString() };
+                    logEntryToLog = new LogEntry(Origin.DOIP, "DOIP", GetType().Name, rawMessageFromDoip.Replace("DEBUG", ""), EventLogEntryType.Information) { CentralUnitIdentifier = ProsoftCentralUnitId.ToString() };
                 else if (rawMessageFromDoip.Contains("ERROR"))
-                    logEntryToLog = new LogEntry(Origin.DOIP, "DOIP", GetType().Name, rawMessageFromDoip.Replace("ERROR", ""), EventLogEntryType.Error) { CentralUnitIdentifier = BelvevikCentralUnitId.ToString() };
+                    logEntryToLog = new LogEntry(Origin.DOIP, "DOIP", GetType().Name, rawMessageFromDoip.Replace("ERROR", ""), EventLogEntryType.Error) { CentralUnitIdentifier = ProsoftCentralUnitId.ToString() };
                 else
-                    logEntryToLog = new LogEntry(Origin.DOIP, "DOIP", GetType().Name, rawMessageFromDoip, EventLogEntryType.Information) { CentralUnitIdentifier = BelvevikCentralUnitId.ToString() };
+                    logEntryToLog = new LogEntry(Origin.DOIP, "DOIP", GetType().Name, rawMessageFromDoip, EventLogEntryType.Information) { CentralUnitIdentifier = ProsoftCentralUnitId.ToString() };
            
             _relayLogStream.OnNext(logEntryToLog);
 

@@ -9,7 +9,6 @@ namespace be.cyladex.communication.socket {
     using Messages;
     using EventArgs;
     using Interfaces;
-    using Communication;
     using messageconverter = MessageConverters;
 
     public class TdsSocketConnectionManager : TdsBaseConnectionMananger {
