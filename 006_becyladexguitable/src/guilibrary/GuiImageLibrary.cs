@@ -16,6 +16,11 @@ namespace be.cyladex.guitable.guilibrary
 	/// plus the motor flag is passed around.
 	/// </summary>
 	public class GuiImageLibrary {
+		public static string GetLibraryPathForIcon()
+		{
+			return GetLibraryPathForIcon("");
+		}
+
 		public static string GetLibraryPathForIcon(string ImageIcon)
 		{
 			return (Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\CYLADEX\PROSOFT\GUI Icons\" + ImageIcon);

@@ -7,14 +7,9 @@ using System.Runtime.Serialization;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 
-using be.cyladex.messengers.IP.Handshaking;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.constants;
-using be.cyladex.nbtbase.includes;
 using be.cyladex.nbtbase.interfaces;
-using be.cyladex.guitable.taskers;
-using be.cyladex.guitable.globals;
-using be.cyladex.guitable.languages;
 using be.cyladex.guitable.guilibrary;
 using be.cyladex.guitable.exceptions;
 
@@ -36,6 +31,8 @@ namespace be.cyladex.guitable.guitable
         public bool mReadOnly = false;
         public String mTarget = "";
         public GuiPage mPageTarget = null;
+        public const int NO_ICON = 0;
+        public const int LIGHT = 1;
         public static int ACTION_RADIUS = 9;
         public static int DRAW_ACTION_RADIUS = 6;
         public static int MINIMUM_BUTTON_SIZE = 16;

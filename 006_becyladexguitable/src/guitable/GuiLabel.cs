@@ -8,6 +8,19 @@ namespace be.cyladex.guitable.guitable
     /// </summary>
     public class GuiLabel : Label, IRenderedControl
     {
+        /// <summary>
+        /// Caption position of a GuiButton (mTextLoc), in the order of the item form's list.
+        /// </summary>
+        public static class Loc
+        {
+            public const int None = 0;
+            public const int Top = 1;
+            public const int Right = 2;
+            public const int Bottom = 3;
+            public const int Left = 4;
+            public const int Center = 5;
+        }
+
         public GuiLabel()
         {
         }

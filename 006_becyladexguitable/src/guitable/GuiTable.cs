@@ -14,6 +14,21 @@ namespace be.cyladex.guitable.guitable
     [Serializable]
     public class GuiTable
     {
+        /// <summary>
+        /// Panel types, as TDS numbers: floor-plan GUI, iSGUI, GUI+ and control tower.
+        /// </summary>
+        public const int MFP = 15100;
+        public const int GP = 15101;
+        public const int FTP = 15105;
+        public const int FTPPT = 15111;
+
+        public enum TDS_RECORD { TDS15105 = 15105 }
+
+        /// <summary>
+        /// MAIOR display types, numbered by screen size (the MAIOR-10 flag of older files gives 10).
+        /// </summary>
+        public enum VDS_MAIOR_TYPE { MAIOR_15 = 15, MAIOR_19 = 19 }
+
         public List<Page> pages;
         public string mName = "";
         public string mPath = "";

@@ -5,7 +5,6 @@ namespace be.cyladex.guitable.guitable
     using System.Timers;
 
     using Timer = System.Timers.Timer;
-    using IContainerControl = be.cyladex.guitable.rendering.IContainerControl;
 
     /// <summary>
     /// A control drawn onto a shared Graphics instead of by Windows. Hit testing is done with a

@@ -133,7 +133,7 @@ namespace be.cyladex.prosoft.forms
         private CredentialChangingDialog mCcd;
 
         private CentralUnit _activeCentral;
-        public SortedList<int, guitable.GuiRoom> guirooms;
+        public SortedList<int, be.cyladex.guitable.guitable.GuiRoom> guirooms;
 
         #region Rooms
 
@@ -144,7 +144,7 @@ namespace be.cyladex.prosoft.forms
         #endregion
 
         #region GUI creation
-        public guitable.RasteredImagePanel pnlGUI;
+        public be.cyladex.guitable.guitable.RasteredImagePanel pnlGUI;
         private Thread GuiThread;
         private Thread OLEDThread;
         private TreeNode nodeNotUsed;

@@ -6,6 +6,7 @@ using System.Drawing.Text;
 using System.Drawing.Drawing2D;
 using be.cyladex.prosoft.forms;
 using be.cyladex.nbtfile.doip;
+using be.cyladex.guitable.guitable;
 
 namespace be.cyladex.prosoft.usercontrols {
     #region TIMESOFT_Day_Panel
