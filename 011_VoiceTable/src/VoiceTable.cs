@@ -17,6 +17,14 @@ namespace VoiceTable
         public List<Room> Rooms { get; set; }
 
         /// <summary>
+        /// Action of a voice message button (FormMain.6).
+        /// </summary>
+        public enum Mode
+        {
+            START
+        }
+
+        /// <summary>
         /// Deep copy: each room and its functions are cloned, so merging into the copy leaves this
         /// table untouched.
         /// </summary>

@@ -124,7 +124,7 @@ namespace be.cyladex.prosoft.forms
                             }
                             else if (gi.mFncSet.mFnc == (int)eq_func.EQ_VOICE_MESSAGE)
                             {
-                                gi.mFncSet.Act = (byte)VoiceTable.Mode.START;
+                                gi.mFncSet.Act = (byte)VoiceTable.VoiceTable.Mode.START;
                                 gi.SetImage(imgDefaultIcons[gi.mIcon]);
                             }
                             else
