@@ -220,7 +220,7 @@ namespace OpusTable
         /// <summary>
         /// Copies into this model's own credentials type, replacing any existing object.
         /// </summary>
-        public void SetSipCredentials(be.cyladex.nbtbase.interfaces.SipCredentials sipCredentials)
+        public void SetSipCredentials(global::OpusTable.SipCredentials sipCredentials)
         {
             SipCredentials = new SipCredentials
             {
@@ -232,11 +232,11 @@ namespace OpusTable
             };
         }
 
-        public be.cyladex.nbtbase.interfaces.SipCredentials GetSipCredentials()
+        public global::OpusTable.SipCredentials GetSipCredentials()
         {
             // With no credentials, returns an empty instance instead of null.
-            if (SipCredentials == null) return new be.cyladex.nbtbase.interfaces.SipCredentials();
-        	return new be.cyladex.nbtbase.interfaces.SipCredentials
+            if (SipCredentials == null) return new global::OpusTable.SipCredentials();
+        	return new global::OpusTable.SipCredentials
             {
                 HostName = SipCredentials.HostName,
                 Port = SipCredentials.Port,

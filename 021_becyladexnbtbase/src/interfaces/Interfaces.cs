@@ -53,7 +53,10 @@ namespace be.cyladex.nbtbase.interfaces
 	{
 		Add,
 		Remove,
-		Edit
+		Edit,
+		Added = 3,
+		Deleted = 4,
+		Removed = 5
 	}
 
 	/// <summary>
@@ -355,14 +358,14 @@ namespace be.cyladex.nbtbase.interfaces
 		/// </summary>
 		/// <param name="sipCredentials"></param>
 		/// <version>3.3.8878.17955</version>
-		void SetSipCredentials(SipCredentials sipCredentials);
+		void SetSipCredentials(global::OpusTable.SipCredentials sipCredentials);
 
 		/// <summary>
 		/// Returns the SIP Credentials
 		/// </summary>
 		/// <returns></returns>
 		/// <version>3.3.8878.17955</version>
-		SipCredentials GetSipCredentials();
+		global::OpusTable.SipCredentials GetSipCredentials();
 	}
 
 	/// <summary>
