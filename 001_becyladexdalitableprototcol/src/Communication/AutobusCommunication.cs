@@ -3,8 +3,6 @@ using System.Threading.Tasks;
 using be.cyladex.communication.Interfaces;
 using be.cyladex.communication.socket;
 using be.cyladex.dalitable.prototcol.Discoverer;
-using be.cyladex.nbtbase.Interfaces;
-using be.cyladex.nbtbase.Logging;
 
 using TaskExtensions = be.cyladex.nbtbase.Extensions.TaskEx;
 

@@ -12,7 +12,6 @@ using be.cyladex.communication.Exceptions;
 using be.cyladex.communication.Extensions;
 using be.cyladex.communication.Interfaces;
 using be.cyladex.nbtbase.classes;
-using be.cyladex.nbtbase.DataSinks;
 using be.cyladex.nbtbase.interfaces;
 using be.cyladex.nbtbase.MetaData;
 using Renci.SshNet;

@@ -13,7 +13,6 @@ using be.cyladex.communication.MessageConverters;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.interfaces;
 using be.cyladex.nbtbase.Extensions;
-using be.cyladex.nbtbase.log;
 
 namespace be.cyladex.communication.socket
 {

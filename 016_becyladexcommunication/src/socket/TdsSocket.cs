@@ -2,8 +2,6 @@ using be.cyladex.communication.EventArgs;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.Extensions;
 using be.cyladex.nbtbase.interfaces;
-using be.cyladex.nbtbase.log;
-using be.cyladex.nbtbase.repository;
 using System;
 using System.Linq;
 using System.Diagnostics;

@@ -24,8 +24,8 @@ namespace be.cyladex.nbtbase.classes
         {
         }
 
-        public LogEntry(Origin origin, string module, string className, string message, EventLogEntryType entryType)
-            : this(origin, module, className, message, null, entryType)
+        public LogEntry(Origin origin, string module, string classname, string message, EventLogEntryType type)
+            : this(origin, module, classname, message, null, type)
         {
         }
 
@@ -35,14 +35,14 @@ namespace be.cyladex.nbtbase.classes
             DateTime = dateTime;
         }
 
-        public LogEntry(Origin origin, string module, string className, string message, string stackTrace, EventLogEntryType entryType)
+        public LogEntry(Origin origin, string module, string classname, string message, string stackTrace, EventLogEntryType type)
         {
             Origin = origin;
             Module = module;
-            ClassName = className;
+            ClassName = classname;
             Message = message;
             StackTrace = stackTrace;
-            EntryType = entryType;
+            EntryType = type;
             DateTime = DateTime.Now;
         }
     }
