@@ -1,6 +1,7 @@
 namespace be.cyladex.communication
 {
     using be.cyladex.resources;
+    using Resources = be.cyladex.resources.Resources;
 
     using be.cyladex.nbtbase.Attributes;
     /// <summary>

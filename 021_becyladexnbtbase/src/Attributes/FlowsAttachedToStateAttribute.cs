@@ -10,7 +10,7 @@ namespace be.cyladex.nbtbase.Attributes
     public class FlowsAttachedToStateAttribute : Attribute
     {
         /// <summary> ctor </summary>
-        public FlowsAttachedToStateAttribute(String[] flowAttachedToState)
+        public FlowsAttachedToStateAttribute(params String[] flowAttachedToState)
         {
             // The array is stored as given, not copied, so later changes by the caller show
             // through.
