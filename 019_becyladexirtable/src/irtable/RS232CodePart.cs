@@ -168,6 +168,11 @@ namespace be.cyladex.irtable.irtable
             return res;
         }
 
+        internal override convertors.HexToIrConvertor GetHexToIrConvertor()
+        {
+            throw new Exceptions.InvalidCodePartTypeException();
+        }
+
         #endregion
     }
 }

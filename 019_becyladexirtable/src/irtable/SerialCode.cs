@@ -6,7 +6,6 @@ using System.IO.Ports;
 using System.Resources;
 
 using be.cyladex.irtable.communication;
-using be.cyladex.irtable.configuration;
 using be.cyladex.irtable.Exceptions;
 using be.cyladex.irtable.irtable.convertors;
 using be.cyladex.irtable.irtable.serialtype;

@@ -17,7 +17,6 @@ using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.strings;
 using be.cyladex.nbtbase.usercontrols;
 using be.cyladex.nbtfile.doip;
-using be.cyladex.nbtfile.handlers;
 using be.cyladex.nbtfile.userControls;
 using be.cyladex.nbtfile.interfaces;
 using System.Resources;
@@ -26,9 +25,6 @@ using be.cyladex.resources.Resources;
 
 namespace be.cyladex.prosoft.avsoft
 {
-    public delegate void SaveNeededHandler();       // Delegate 
-    public delegate void SelectedInterfaceChangedHandler(InputInterface interf);       // Delegate 
-    public delegate InputInterface AddInterfaceHandler(List<InterfaceGroup> interfaceGroup);
 
     public partial class FrmAVSOFT : UserControl
     {

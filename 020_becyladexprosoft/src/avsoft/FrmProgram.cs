@@ -809,7 +809,7 @@ namespace be.cyladex.prosoft.avsoft
             // throws.
             if (ii.mIRtable.mOutputs[0].mDevices.Count > 0)//if there is AVSOFT1 (ID300-485 bus) or einige devi ces
             {
-                SerialBrand serialBrand = SerialLibrary.mSerialBrands[(int)ii.mIRtable.mOutputs[0].mDevices[0].mBrand];
+                SerialBrand serialBrand = SerialLibrary.mSerialBrands[ii.mIRtable.mOutputs[0].mDevices[0].mBrand];
                 SerialTypeAV serialType = (SerialTypeAV)serialBrand.mTypes[ii.mIRtable.mOutputs[0].mDevices[0].mType];
                 
                 // Bytes 12..14 hold this interface's indexes for the device's first zone, source
@@ -879,7 +879,7 @@ namespace be.cyladex.prosoft.avsoft
                 byteCode = new ByteCode();
                 if (ii.mIRtable.mOutputs[1].mDevices.Count > 0)
                 {
-                    SerialBrand serialBrand = SerialLibrary.mSerialBrands[(int)ii.mIRtable.mOutputs[1].mDevices[0].mBrand];
+                    SerialBrand serialBrand = SerialLibrary.mSerialBrands[ii.mIRtable.mOutputs[1].mDevices[0].mBrand];
                     SerialTypeAV serialType = (SerialTypeAV)serialBrand.mTypes[ii.mIRtable.mOutputs[1].mDevices[0].mType];
                     ByteCode rs232bytecode = serialType.GetRS232SetupCode();
                     // The exact-type test means a subclass of SerialTypeAmplifier does not get
@@ -916,7 +916,7 @@ namespace be.cyladex.prosoft.avsoft
 
             if (ii.mIRtable.mOutputs[0].mDevices.Count > 0)
             {
-                SerialBrand serialBrand = SerialLibrary.mSerialBrands[(int)ii.mIRtable.mOutputs[0].mDevices[0].mBrand];
+                SerialBrand serialBrand = SerialLibrary.mSerialBrands[ii.mIRtable.mOutputs[0].mDevices[0].mBrand];
                 SerialType serialType = serialBrand.mTypes[ii.mIRtable.mOutputs[0].mDevices[0].mType];
 
                 // One setup block is produced for each of up to 6 receive codes of output 0's

@@ -13,10 +13,8 @@ using be.cyladex.irtable.irtable;
 using be.cyladex.irtable.irtable.serialtype;
 using be.cyladex.irtable.Exceptions;
 
-using be.cyladex.nbtbase.nbt;
 using be.cyladex.nbtbase.forms;
 using be.cyladex.nbtbase.classes;
-using be.cyladex.nbtbase.nbt.parameter;
 using be.cyladex.nbtbase.usercontrols;
 
 using be.cyladex.resources.Resources;
@@ -27,7 +25,6 @@ using be.cyladex.nbtfile.doip;
 using be.cyladex.prosoft.avsoft.avsoft.interfaces;
 using be.cyladex.irtable;
 using be.cyladex.prosoft.avsoft.avsoft.communication;
-using be.cyladex.prosoft.avsoft.avsoft.other;
 using be.cyladex.prosoft.avsoft.avsoft.forms;
 using be.cyladex.prosoft.avsoft.avsoft.userControls;
 

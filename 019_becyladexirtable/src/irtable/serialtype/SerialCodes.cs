@@ -15,13 +15,28 @@ namespace be.cyladex.irtable.irtable.serialtype
         IR_455_TDS14042 = 2,
         RS232 = 3,
         IP = 4,
-        IR = 5
+        IR = 5,
+        // Other names for the carriers above, as callers use them: TDS14042 and IR_38kHz the
+        // 36 kHz learner, IRcookie and _40_38 the IR cookie, RS232_38kHz and Bus the serial port.
+        TDS14042 = IR_36_TDS14042,
+        IR_38kHz = IR_36_TDS14042,
+        IRcookie = IR,
+        _40_38 = IR,
+        RS232_38kHz = RS232,
+        Bus = RS232,
+        RS232_WithTiming = 6,
+        RS232_Contact = 7
     }
 
     public enum SerialFunctionType
     {
         AV = 1,
-        HVAC = 2
+        HVAC = 2,
+        AudioVideo = AV,
+        AVDevice = AV,
+        // An IR device on the IR cookie (interface kind 60) is an AV device.
+        IR = AV,
+        HVACDevice = HVAC
     }
 
     /// <summary>
@@ -44,6 +59,15 @@ namespace be.cyladex.irtable.irtable.serialtype
         DENON_HEOS = 2,
         SONOS = 3,
         BOSE = 4, 
-        UNCONTROLLED_SOURCE = 255
+        UNCONTROLLED_SOURCE = 255,
+        // Other names: upnp is the NuVo driver (its discovery searches NuVo zones).
+        upnp = NUVO_PX,
+        denon = DENON_HEOS,
+        Heos = DENON_HEOS,
+        sonos = SONOS,
+        bose = BOSE,
+        // A driver of which one output may hold the same type more than once; 5 is left out, as
+        // ZoneLinkType.MULTI_ZONE has it.
+        Pronto = 6
     }
 }

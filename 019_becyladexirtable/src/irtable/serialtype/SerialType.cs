@@ -56,6 +56,7 @@ namespace be.cyladex.irtable.irtable.serialtype
 	{
 		//various datafile definitions
 		public const int PROT_UNI_1 = 4;	//die 4 van VersieVandeTaalFile
+		public const string SEPARATOR = ";";
 
 		public const int BAUD_9600 = 4;
 		public const int BAUD_19200 = 5;

@@ -36,7 +36,7 @@ namespace be.cyladex.irtable.irtable.serialtype
 		/// Builds an IR climate type from one parsed table line. The four mode flags and swing are
 		/// parsed with bool.Parse, so a missing or non-boolean field throws.
 		/// </summary>
-		public SerialTypeHVAC(string[] line, bool cyladex) : this(line[(int)SwitchSourceLineParts.brand], CarrierType.IR)
+		public SerialTypeHVAC(string[] line, bool cyladex) : this(line[(int)SwitchSourceLineParts.type], CarrierType.IR)
 		{
 			this.mCyladex = cyladex;
 			ModeAndSpeed.SetMode(Sensors.air, bool.Parse(line[(int)SwitchSourceLineParts.mode_air]));

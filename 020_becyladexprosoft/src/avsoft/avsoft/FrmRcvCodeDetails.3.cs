@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using be.cyladex.irtable.irtable;
 using be.cyladex.prosoft.avsoft.avsoft.classes;
 using be.cyladex.prosoft.avsoft.exceptions;
-using be.cyladex.irtable.irtable.creators.variables;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.irtable.irtable.serialtype;
 namespace be.cyladex.prosoft.avsoft.avsoft

@@ -8,10 +8,6 @@ using be.cyladex.irtable.irtable.serialtype;
 using be.cyladex.prosoft.avsoft.avsoft.classes;
 using be.cyladex.prosoft.avsoft.exceptions;
 using System.Resources;
-using be.cyladex.prosoft.avsoft.avsoft.Classes;
-using be.cyladex.prosoft.avsoft.Variables;
-using PT_AVSOFT.Variables;
-using be.cyladex.prosoft.avsoft.avsoft.unitclasses.elements.variables;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.usercontrols;
 

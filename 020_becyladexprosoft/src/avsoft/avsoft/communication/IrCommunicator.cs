@@ -113,7 +113,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft.communication
 
                 if (handler != null)
                 {
-                    handler((object)this, interfStatus);
+                    handler(this, interfStatus);
                 }
             }
             catch (Exception e)

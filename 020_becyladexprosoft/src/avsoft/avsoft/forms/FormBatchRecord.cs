@@ -10,7 +10,6 @@ using be.cyladex.nbtbase.constants.events;
 using be.cyladex.nbtbase.usercontrols;
 using be.cyladex.prosoft.avsoft.avsoft.classes;
 using be.cyladex.prosoft.avsoft.avsoft.communication;
-using be.cyladex.prosoft.avsoft.avsoft.forms.custom;
 using be.cyladex.resources.Resources;
 using be.cyladex.irtable.irtable.serialtype;
 

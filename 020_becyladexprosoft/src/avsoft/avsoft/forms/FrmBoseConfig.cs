@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using be.cyladex.nbtbase.constants;
 using be.cyladex.nbtbase.exceptions;
 using be.cyladex.nbtfile.doip;
-using be.cyladex.prosoft.avsoft.avsoft.custom_classes;
 using be.cyladex.prosoft.avsoft.avsoft.interfaces;
 
 namespace be.cyladex.prosoft.avsoft.avsoft.forms

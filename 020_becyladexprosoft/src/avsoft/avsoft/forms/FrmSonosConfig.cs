@@ -4,7 +4,6 @@ using be.cyladex.nbtbase.constants;
 using be.cyladex.nbtbase.exceptions;
 using be.cyladex.nbtbase.usercontrols;
 using be.cyladex.nbtfile.doip;
-using be.cyladex.prosoft.avsoft.avsoft.custom_classes;
 using be.cyladex.prosoft.avsoft.avsoft.interfaces;
 
 namespace be.cyladex.prosoft.avsoft.avsoft.forms

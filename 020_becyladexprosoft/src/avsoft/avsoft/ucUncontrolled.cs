@@ -7,9 +7,9 @@ using be.cyladex.irtable.irtable;
 using be.cyladex.irtable.irtable.serialtype;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtfile.doip.interfaces.audio;
-using be.cyladex.belvevik.avsoft.resources;
+using be.cyladex.prosoft.avsoft.resources;
 
-namespace be.cyladex.belvevik.avsoft.avsoft
+namespace be.cyladex.prosoft.avsoft.avsoft
 {
     public class ucUncontrolled : ucAudioOutput
     {

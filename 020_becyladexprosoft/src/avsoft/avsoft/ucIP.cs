@@ -15,10 +15,10 @@ using be.cyladex.nbtfile.doip.interfaces;
 using be.cyladex.nbtfile.doip.interfaces.audio;
 using be.cyladex.irtable.irtable.serialtype;
 using be.cyladex.nbtbase.classes;
-using be.cyladex.belvevik.avsoft.avsoft.forms;
+using be.cyladex.prosoft.avsoft.avsoft.forms;
 using be.cyladex.nbtbase.usercontrols;
 
-namespace be.cyladex.belvevik.avsoft.avsoft
+namespace be.cyladex.prosoft.avsoft.avsoft
 {
     /// <summary>
     /// Settings panel for an IP audio output. At most one controlled device is kept on it: the add
@@ -246,7 +246,7 @@ namespace be.cyladex.belvevik.avsoft.avsoft
                                         // For these three drivers the search button opens a config
                                         // dialog instead of discovery (see UPnPSearchBtnClicked),
                                         // so its text is replaced.
-                                        System.Resources.ResourceManager RmIRSoft = new System.Resources.ResourceManager("be.cyladex.belvevik.avsoft.resources.avsoft", typeof(be.cyladex.belvevik.avsoft.resources.avsoft).Assembly);
+                                        System.Resources.ResourceManager RmIRSoft = new System.Resources.ResourceManager("be.cyladex.prosoft.avsoft.resources.avsoft", typeof(be.cyladex.prosoft.avsoft.resources.avsoft).Assembly);
                                         ad.SearchButton.Text = RmIRSoft.GetString("INTERFACE_CONFIG");
                                     }
 

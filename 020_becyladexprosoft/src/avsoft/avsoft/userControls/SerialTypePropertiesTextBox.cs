@@ -1,7 +1,7 @@
 using System.Windows.Forms;
 using be.cyladex.irtable.irtable.serialtype;
 
-namespace be.cyladex.belvevik.avsoft.avsoft.userControls
+namespace be.cyladex.prosoft.avsoft.avsoft.userControls
 {
     public class SerialTypePropertiesTextBox : TextBox
     {

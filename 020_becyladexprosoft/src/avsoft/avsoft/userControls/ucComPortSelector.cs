@@ -1,11 +1,11 @@
 using System;
 using System.Windows.Forms;
-using be.cyladex.belvevik.avsoft.resources;
+using be.cyladex.prosoft.avsoft.resources;
 using System.IO.Ports;
 using System.ComponentModel;
 using be.cyladex.nbtbase.classes;
 
-namespace be.cyladex.belvevik.avsoft.avsoft.userControls
+namespace be.cyladex.prosoft.avsoft.avsoft.userControls
 {
     /// <summary>
     /// Drop-down of the serial ports present on this machine, preselecting the port stored in

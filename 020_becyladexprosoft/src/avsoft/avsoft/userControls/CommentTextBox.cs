@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using be.cyladex.irtable.irtable.serialtype;
 
-namespace be.cyladex.belvevik.avsoft.avsoft.userControls
+namespace be.cyladex.prosoft.avsoft.avsoft.userControls
 {
     /// <summary>
     /// Text box that edits a device's comment lines.

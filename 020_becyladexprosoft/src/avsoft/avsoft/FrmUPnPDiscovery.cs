@@ -7,9 +7,9 @@ using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.usercontrols;
 using be.cyladex.nbtfile.doip;
 
-using BelvevikNames = be.cyladex.resources.Resources.BelvevikNames;
+using ProsoftNames = be.cyladex.resources.Resources.ProsoftNames;
 
-namespace be.cyladex.belvevik.avsoft.avsoft
+namespace be.cyladex.prosoft.avsoft.avsoft
 {
     /// <summary>
     /// Dialog that searches for UPnP receivers on a worker thread and lets the user pick one. It
@@ -17,7 +17,7 @@ namespace be.cyladex.belvevik.avsoft.avsoft
     /// </summary>
     public class FrmUPnPDiscovery : Form
     {
-        System.Resources.ResourceManager RmIR = new System.Resources.ResourceManager("be.cyladex.resources.Resources.IRSoftRes", typeof(BelvevikNames).Assembly);
+        System.Resources.ResourceManager RmIR = new System.Resources.ResourceManager("be.cyladex.resources.Resources.IRSoftRes", typeof(ProsoftNames).Assembly);
 
         private delegate void AddListViewItemCallback(BusAdres text);
         private delegate void UpdateDiscoveryStatusCallback(int status);
@@ -68,7 +68,7 @@ namespace be.cyladex.belvevik.avsoft.avsoft
         {
             UpdateDiscoveryStatus(1);
 
-            foundUpnpDevices = be.cyladex.belvevik.avsoft.avsoft.classes.UPnPDiscovery.Discover("urn:schemas-nuvotechnologies-com:device:Zone:1",
+            foundUpnpDevices = be.cyladex.prosoft.avsoft.avsoft.classes.UPnPDiscovery.Discover("urn:schemas-nuvotechnologies-com:device:Zone:1",
                 "239.255.255.250", 1900, 3);
 
             foreach (BusAdres ip in foundUpnpDevices.Values)
