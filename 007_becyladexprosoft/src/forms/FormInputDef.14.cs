@@ -110,7 +110,7 @@ namespace be.cyladex.prosoft.forms
             if ((object) InputInterface is IDummyOpusInterface<ISipCredentials>)
             {
                 ((IDummyOpusInterface<ISipCredentials>) (object) InputInterface).GetTable()
-                    .SetSipCredentials(new be.cyladex.nbtbase.interfaces.SipCredentials
+                    .SetSipCredentials(new SipCredentials
                     {
                         HostName = opusSipSettings.SipServer,
                         Port = opusSipSettings.PortId,
