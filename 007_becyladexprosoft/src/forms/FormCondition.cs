@@ -95,7 +95,7 @@ namespace be.cyladex.prosoft.forms
 				// form is not created.
 				mKey=WorkspaceContext.Current.DoipTableManager.DoipTable.GetNextFunctionAdress(60);
 				if (mKey==-1) throw new Exception(RsmC.GetString("msbText1"));
-				ResourceManager RMPC=new ResourceManager("be.cyladex.resources.NBTRes.ProsoftRes",typeof(be.cyladex.resources.Resources.ProsoftNames).Assembly);
+				ResourceManager RMPC=new ResourceManager("be.cyladex.resources.NBTRes.ProSoftRes",typeof(be.cyladex.resources.Resources.ProsoftNames).Assembly);
 				this.mCondition=new TTCondition(RMPC.GetString("IDS_Cond")+" "+mKey.ToString(),(short)mKey);
 				WorkspaceContext.Current.DoipTableManager.DoipTable.conditions.Add(mKey,mCondition);
 			}

@@ -86,7 +86,7 @@ namespace be.cyladex.prosoft.forms
                 // is never shown.
                 mKey = WorkspaceContext.Current.DoipTableManager.DoipTable.GetNextFunctionAdress(15);
                 if (mKey == -1) throw new Exception(RsmF.GetString("msbText1"));
-                ResourceManager RsmB = new ResourceManager("be.cyladex.resources.NBTRes.ProsoftRes", typeof(ProsoftNames).Assembly);
+                ResourceManager RsmB = new ResourceManager("be.cyladex.resources.NBTRes.ProSoftRes", typeof(ProsoftNames).Assembly);
                 // The default name is the resource text plus the key, e.g. key 12 gives
                 // "<IDS_Flag> 12".
                 mFlag = new TTFlag(RsmB.GetString("IDS_Flag") + " " + mKey, (short)mKey);

@@ -22,7 +22,7 @@ namespace be.cyladex.prosoft.forms
         private SortedList<int, Label> mRelaisConfigLabels;
 
         private static System.Resources.ResourceManager mRsmMan = new System.Resources.ResourceManager("be.cyladex.resources.Resources.ProsoftNames", typeof(be.cyladex.resources.Resources.ProsoftNames).Assembly);
-        private static System.Resources.ResourceManager mRsmPSTxt = new System.Resources.ResourceManager("be.cyladex.resources.NBTRes.ProSoftRe",
+        private static System.Resources.ResourceManager mRsmPSTxt = new System.Resources.ResourceManager("be.cyladex.resources.NBTRes.ProSoftRes",
          typeof(be.cyladex.resources.NBTRes.ProSoftRes).Assembly);
 
         private TTVentilation mVentilationFunction;

@@ -1276,7 +1276,7 @@ namespace NBTTABLE
         /// </summary>
         public List<byte> GetTVIntTB(DoipTable tabel, int Key)
         {
-            ResourceManager ResManager = new ResourceManager("be.cyladex.resources.NBTRES.TvInterface", typeof(ProsoftNames).Assembly);
+            ResourceManager ResManager = new ResourceManager("be.cyladex.resources.NBTRes.TvInterface", typeof(ProsoftNames).Assembly);
             List<byte> fnclist = new List<byte>();
             List<byte> loadlist = new List<byte>();
             List<byte> optionlist = new List<byte>();
