@@ -1,6 +1,6 @@
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using be.cyladex.prosoft.Annotations;
+using JetBrains.Annotations;
 using be.cyladex.prosoft.Classes.cloud.Interfaces;
 
 namespace be.cyladex.prosoft.Classes

@@ -88,7 +88,7 @@ namespace be.cyladex.prosoft.Classes.cloud.rest
             if (string.IsNullOrEmpty(_xrfTokenSupplier.XsrfToken))
                 SetXsrfToken(client, credentials);
 
-            var request = new RestRequest(string.Format($"{_deviceUrl}{deviceId}/", Method.DELETE));
+            var request = new RestRequest($"{_deviceUrl}{deviceId}/", Method.DELETE);
             request.Credentials = credentials;
             request.AddHeader("X-XSRF-TOKEN", _xrfTokenSupplier.XsrfToken);
             request.AddCookie("XSRF-TOKEN", _xrfTokenSupplier.XsrfToken);
