@@ -70,3 +70,14 @@ namespace GUISOFT.Grafieken
         }
     }
 }
+
+namespace GUISOFT.Grafieken
+{
+    /// <summary>
+    /// Function numbers of the log folders the graphs read beside those of nbtbase's Functions.
+    /// </summary>
+    public enum enumFunctions : byte
+    {
+        PULSE_COUNTER_KW = 251
+    }
+}
