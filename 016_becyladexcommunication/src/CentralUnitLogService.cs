@@ -2,6 +2,7 @@ using be.cyladex.communication.Extensions;
 using be.cyladex.communication.Interfaces;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.Extensions;
+using TaskEx = System.Threading.Tasks.Task;
 using be.cyladex.nbtbase.interfaces;
 using ICSharpCode.SharpZipLib.Checksum;
 using ICSharpCode.SharpZipLib.Zip;

@@ -6,7 +6,7 @@ using be.cyladex.dalitable.prototcol.Discoverer;
 using be.cyladex.nbtbase.Interfaces;
 using be.cyladex.nbtbase.Logging;
 
-using TaskExtensions = be.cyladex.nbtbase.Extensions.TaskEx;
+using TaskExtensions = System.Threading.Tasks.Task;
 
 namespace be.cyladex.dalitable.prototcol.Communication
 {

@@ -12,6 +12,7 @@ using be.cyladex.dalitable.prototcol.Discoverer;
 using be.cyladex.nbtbase.classes;
 using System.Diagnostics;
 using be.cyladex.nbtbase.Extensions;
+using TaskEx = System.Threading.Tasks.Task;
 using be.cyladex.nbtbase.interfaces;
 
 namespace be.cyladex.dalitable.prototcol.Service

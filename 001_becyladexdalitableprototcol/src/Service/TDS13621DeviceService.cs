@@ -4,6 +4,7 @@ using be.cyladex.communication;
 using be.cyladex.dalitable.prototcol.Communication;
 using be.cyladex.dalitable.prototcol.Discoverer;
 using be.cyladex.nbtbase.Extensions;
+using TaskEx = System.Threading.Tasks.Task;
 using System.Diagnostics;
 using be.cyladex.nbtbase.classes;
 using System.Threading.Tasks;

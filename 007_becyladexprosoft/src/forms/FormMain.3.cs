@@ -30,6 +30,7 @@ using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtfile.singletons;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.Extensions;
+using TaskEx = System.Threading.Tasks.Task;
 using be.cyladex.nbtbase.tables;
 
 using OpusTable;

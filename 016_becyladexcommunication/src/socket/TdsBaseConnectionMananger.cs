@@ -13,6 +13,7 @@ using be.cyladex.communication.MessageConverters;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.interfaces;
 using be.cyladex.nbtbase.Extensions;
+using TaskEx = System.Threading.Tasks.Task;
 using be.cyladex.nbtbase.log;
 
 namespace be.cyladex.communication.socket

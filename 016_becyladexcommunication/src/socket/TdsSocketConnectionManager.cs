@@ -6,6 +6,7 @@ namespace be.cyladex.communication.socket {
     using System.Threading.Tasks;
     using nbtbase.classes;
     using nbtbase.Extensions;
+    using TaskEx = System.Threading.Tasks.Task;
     using Messages;
     using EventArgs;
     using Interfaces;
