@@ -6,7 +6,6 @@ using System.IO;
 
 using be.cyladex.nbtfile.doip;
 
-using be.cyladex.mood;
 using be.cyladex.print.print;
 using be.cyladex.resources.Resources;
 using be.cyladex.nbtbase.classes;

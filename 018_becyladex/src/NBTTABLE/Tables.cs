@@ -6,16 +6,11 @@ using System.Collections;
 using System.Resources;
 using System.Windows.Forms;
 
-using NbtBase.Classes;
 using System.Runtime.Serialization;
 using be.cyladex.nbtfile.doip;
-using be.cyladex.nbtbase.resources;
 using be.cyladex.guitable.guitable;
-using be.cyladex.nbtfile.nodes;
-using be.cyladex.nbtfile.resources;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtfile.classes;
-using be.cyladex.nbtfile.gui;
 using be.cyladex.resources.Resources;
 using Belvevik;
 using NBTTABLE;

@@ -1,14 +1,12 @@
-using be.cyladex.audio.classes;
-using be.cyladex.dalitable.dalitable;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.resources.Resources;
-using be.cyladex.scenariosmodule.scenariomodule;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Resources;
 using System.Windows.Forms;
+using be.cyladex.dalitable.dalitable;
 
 namespace be.cyladex.nbtfile.classes
 {

@@ -59,6 +59,11 @@ namespace be.cyladex.nbtfile.classes {
             }
         }
 
+        internal void WriteData(params Object[] objects)
+        {
+            WriteData((IEnumerable<Object>)objects);
+        }
+
         /// <summary>
         /// Every field ends with ';', so {"a","b"} becomes "a;b;".
         /// </summary>

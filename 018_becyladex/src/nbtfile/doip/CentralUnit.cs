@@ -5,7 +5,6 @@ using System.Resources;
 using System.Reflection;
 using System.Net;
 using System.ComponentModel;
-using AurusTFT;
 using be.cyladex.print.print;
 using be.cyladex.nbtfile.interfaces;
 using System.Security.Cryptography;

@@ -4,11 +4,8 @@ using System.Linq;
 using System.ComponentModel;
 using be.cyladex.irtable.irtable;
 using be.cyladex.irtable.irtable.serialtype;
-using be.cyladex.nbtfile.Resources;
 using be.cyladex.nbtfile.doip.interfaces;
 using be.cyladex.nbtfile.doip.interfaces.audio;
-using static be.cyladex.nbtfile.Constants;
-using be.cyladex.nbtfile.doip.interfaces.grouptermostates;
 
 
 namespace be.cyladex.nbtfile.doip

@@ -7,16 +7,12 @@ using be.cyladex.irtable;
 using be.cyladex.irtable.irtable;
 using be.cyladex.irtable.irtable.serialtype;
 using be.cyladex.irtable.Extensions;
-using be.cyladex.nbtfile.Classes;
-using be.cyladex.nbtfile.doip.Assemblers;
 using be.cyladex.nbtfile.doip.Definitions;
 using be.cyladex.nbtfile.doip.Extensions;
 using be.cyladex.nbtfile.doip.groups;
 using be.cyladex.nbtfile.doip.interfaces;
 using be.cyladex.nbtfile.doip.interfaces.audio;
-using be.cyladex.nbtfile.doip.Translation;
 using be.cyladex.nbtfile.interfaces;
-using be.cyladex.nbtfile.UDLicense;
 using System.IO.Compression;
 using be.cyladex.nbtbase.classes;
 

@@ -9,7 +9,6 @@ using System.Linq;
 using System;
 using System.Collections.Generic;
 using be.cyladex.nbtfile.doip.groups;
-using be.cyladex.nbtfile.services.presetExporter;
 
 
 

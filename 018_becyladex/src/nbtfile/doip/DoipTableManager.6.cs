@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using be.cyladex.nbtbase.base_classes;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtfile.doip.interfaces.audio;
 using be.cyladex.guitable;

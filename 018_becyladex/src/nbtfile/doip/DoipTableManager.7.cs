@@ -6,18 +6,14 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Security.Permissions;
 
-using be.cyladex.audiotable;
-using be.cyladex.audiotable.regieTable20;
-using be.cyladex.audiotable.regieTable21;
-using be.cyladex.dalitable.dalitable;
 using be.cyladex.guitable;
 using be.cyladex.irtable.irtable;
 using be.cyladex.irtable.irtable.serialtype;
-using be.cyladex.nbtfile.configuration;
 using be.cyladex.nbtfile.doip.interfaces.audio;
 using be.cyladex.nbtfile.interfaces;
 using be.cyladex.oledtable;
 using System.Reactive.Linq;
+using be.cyladex.dalitable.dalitable;
 
 namespace be.cyladex.nbtfile.doip
 {

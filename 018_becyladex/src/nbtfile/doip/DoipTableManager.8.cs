@@ -4,95 +4,27 @@ using System.Linq;
 using System.ComponentModel;
 using System.Collections.Concurrent;
 using System.Collections.Specialized;
-using Irtable.serialtype;
 
-using be.cyladex.nbtbase.foundation.lan;
 using be.cyladex.nbtbase.constants;
-using be.cyladex.nbtbase.enums;
-using be.cyladex.nbtbase.tools;
 using be.cyladex.nbtbase.interfaces;
 
 using be.cyladex.nbtfile.interfaces;
 using be.cyladex.nbtfile.interfaces.Fix;
-using be.cyladex.nbtfile.tools;
-using be.cyladex.nbtfile.interpreter;
 using be.cyladex.nbtfile.doip.interfaces;
-using be.cyladex.nbtfile.doip.defaulttables;
-using be.cyladex.nbtfile.doip.taskitems;
-using be.cyladex.nbtfile.doip.controls;
-using be.cyladex.nbtfile.doip.videodoorphones;
-using be.cyladex.nbtfile.doip.tools.common;
-using be.cyladex.nbtfile.doip.moods;
-using be.cyladex.nbtfile.doip.control;
-using be.cyladex.nbtfile.doip.dimmers;
-using be.cyladex.nbtfile.doip.audio;
-using be.cyladex.nbtfile.doip.audio.sources;
-using be.cyladex.nbtfile.doip.hmi;
-using be.cyladex.nbtfile.doip.ventfncs;
-using be.cyladex.nbtfile.doip.events.triggers;
-using be.cyladex.nbtfile.doip.events;
-using be.cyladex.nbtfile.doip.events.scheduler;
 using be.cyladex.nbtfile.doip.Extensions;
-using be.cyladex.nbtfile.doip.hmi.templates;
-using be.cyladex.nbtfile.doip.funcs;
 using be.cyladex.nbtfile.doip.motors;
-using be.cyladex.nbtfile.doip.heatpumps;
-using be.cyladex.nbtfile.doip.misc;
-using be.cyladex.nbtfile.doip.misc.statematrix;
-using be.cyladex.nbtfile.doip.control.controlfnc;
-using be.cyladex.nbtfile.doip.control.controlfnc.countdown;
-using be.cyladex.nbtfile.doip.control.controlfnc.executor;
-using be.cyladex.nbtfile.doip.control.controlfnc.logics;
-using be.cyladex.nbtfile.doip.control.controlfnc.ramp;
-using be.cyladex.nbtfile.doip.control.controlfnc.shutterramp;
-using be.cyladex.nbtfile.doip.control.controlfnc.dimmers.commonsend;
-using be.cyladex.nbtfile.doip.control.controlfnc.dimmers.cummulative;
-using be.cyladex.nbtfile.doip.control.controlfnc.dimmers.curvemanual;
-using be.cyladex.nbtfile.doip.control.controlfnc.dimmers.curveschedule;
-using be.cyladex.nbtfile.doip.control.controlfnc.dimmers.tunable;
-using be.cyladex.nbtfile.doip.control.controlfnc.dimmers.ventilationfunc;
-using be.cyladex.nbtfile.doip.control.controlfnc.dimmers.rgb;
-using be.cyladex.nbtfile.doip.control.controlfcn.lightdirector;
-using be.cyladex.nbtfile.doip.fir;
-using be.cyladex.nbtfile.doip.wind;
-using be.cyladex.nbtfile.doip.sensors;
-using be.cyladex.nbtfile.doip.pv;
-using be.cyladex.nbtfile.doip.zones;
-using be.cyladex.nbtfile.doip.taskdummy;
 using NBTTABLE = be.cyladex.nbtfile.doip;
 using System.Reactive;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Reactive.Threading.Tasks;
 
-using be.cyladex.nbtfile.props;
 using be.cyladex.irtable.irtable;
-using Irtable.irtable;
-using Irtable.irtable.serialtype;
 using be.cyladex.irtable.irtable.serialtype;
-using OledTable;
-using DaliTable;
 using VoiceTable;
 using OpusTable;
 using be.cyladex.nbtfile.doip.interfaces.audio;
-using be.cyladex.nbtfile.logs;
 
-using be.cyladex.nbtfile.doip.sensors.gas;
-using be.cyladex.doipfile.doip.savis;
-using be.cyladex.nbtfile.doip.scenes;
-using be.cyladex.nbtfile.doip.ventilatie;
-using be.cyladex.nbtfile.doip.OperatingModeSynchronization;
-using be.cyladex.nbtfile.doip.doppelganger;
-using be.cyladex.nbtfile.doip.geofencing;
-using be.cyladex.nbtfile.doip.shading;
-using be.cyladex.nbtfile.doip.motorfuncs;
-using be.cyladex.nbtfile.doip.filters;
-using be.cyladex.nbtfile.doip.accesscontrol;
-using be.cyladex.nbtfile.doip.chimneysweep;
-using be.cyladex.nbtfile.doip.fancoil;
-using be.cyladex.nbtfile.doip.generalonoff;
-using be.cyladex.nbtfile.doip.modbus;
-using be.cyladex.nbtfile.doip.tools.sharing;
 
 
 namespace be.cyladex.nbtfile.doip
@@ -335,6 +267,31 @@ namespace be.cyladex.nbtfile.doip
             // notifications must use that overload.
             ReplaySubject<ItemChanged> subject = null;
             return GetOpusTable(opusInterface, defaultOpusTableGenerator, getDefaultName, out subject);
+          }
+
+          /// <summary>
+          /// Builds the table the generator makes from the current project. An interface without a
+          /// table gets it as is; an existing table is copied and the generated one merged into the
+          /// copy, every change going to changes. The interface keeps the result.
+          /// </summary>
+          public T GetOpusTable<T, U>(IOpusInterface<T> opusInterface, U defaultOpusTableGenerator, Func<string> getDefaultName, out ReplaySubject<ItemChanged> changes)
+                     where T : ICloneable, IMergable
+                     where U : be.cyladex.nbtbase.interfaces.ITableArtifactGeneratorT<T, DoipTable, IOpusInterface<T>>
+          {
+            changes = new ReplaySubject<ItemChanged>();
+            T generated = defaultOpusTableGenerator.GetArtifact(DoipTable, opusInterface);
+            if (String.IsNullOrEmpty(opusInterface.ConfigurationName)) opusInterface.ConfigurationName = getDefaultName();
+            if (opusInterface.OpusTable == null)
+            {
+              changes.OnCompleted();
+              opusInterface.OpusTable = generated;
+              opusInterface.IsOpusTableAutoGenerated = true;
+              return generated;
+            }
+            T table = (T)opusInterface.OpusTable.Clone();
+            table.Merge(generated, changes);
+            opusInterface.OpusTable = table;
+            return table;
           }
 
 

@@ -6,15 +6,10 @@ using be.cyladex.nbtbase;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtfile.doip.groups;
 using be.cyladex.nbtfile.doip.interfaces.audio;
-using be.cyladex.nbtfile.import;
 using be.cyladex.nbtfile.interfaces;
-using be.cyladex.nbtfile.material;
-using be.cyladex.nbtfile.model.venta.project.presets;
-using be.cyladex.nbtfile.model.venta.project.properties;
 using be.cyladex.nbtfile.users;
 using be.cyladex.irtable.irtable;
 using be.cyladex.irtable.irtable.serialtype;
-using AudioBinding = be.cyladex.nbtfile.doip.interfaces.audio.AudioBinding;
 
 namespace be.cyladex.nbtfile.doip
 {

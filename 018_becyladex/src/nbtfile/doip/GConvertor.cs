@@ -3,20 +3,15 @@ using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.constants;
 using be.cyladex.nbtfile;
 using be.cyladex.nbtfile.doip;
-using be.cyladex.nbtfile.doip.cards;
-using be.cyladex.nbtfile.doip.coils;
 using be.cyladex.nbtfile.doip.interfaces;
-using be.cyladex.nbtfile.doip.interfaces.analog;
-using be.cyladex.nbtfile.doip.lcd;
 using be.cyladex.nbtfile.doip.motors;
-using be.cyladex.nbtfile.doip.rgb;
 using be.cyladex.nbtfile.users;
-using be.cyladex.nbtfile.doip.ventilations;
 using Belvevik;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using static NBTTABLE.Tables;
+using NBTTABLE;
 
 namespace be.cyladex.nbtfile.doip
 {

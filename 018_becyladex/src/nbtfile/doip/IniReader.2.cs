@@ -14,7 +14,6 @@ using be.cyladex.nbtfile.doip.interfaces;
 using NBTTABLE;
 using System.Reactive;
 using System.Reactive.Subjects;
-using be.cyladex.nbtbase.extensions;
 using System.Xml.Serialization;
 
 namespace be.cyladex.nbtfile.doip

@@ -4,7 +4,6 @@ using System.IO;
 using System.Windows.Forms;
 using System.Text;
 using System.Drawing;
-using be.cyladex.nbtfile.doip.helpers;
 using be.cyladex.nbtfile.doip.motors;
 using be.cyladex.nbtfile.interfaces;
 using be.cyladex.nbtfile.exceptions;

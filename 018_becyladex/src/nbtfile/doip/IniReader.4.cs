@@ -9,7 +9,6 @@ namespace be.cyladex.nbtfile.doip
     using System.Windows.Forms;
     using be.cyladex.nbtbase.classes;
     using be.cyladex.nbtbase.constants;
-    using be.cyladex.nbtbase.helper;
     using be.cyladex.nbtbase.interfaces;
     using be.cyladex.nbtfile.doip.interfaces;
     using be.cyladex.nbtfile.doip.interfaces.audio;
@@ -18,7 +17,6 @@ namespace be.cyladex.nbtfile.doip
     using be.cyladex.nbtfile.interfaces;
     using be.cyladex.irtable.irtable;
     using NBTTABLE;
-    using Resources;
 
     public partial class IniReader : IPassWordRequester, ILogProvider, IDisposable
     {

@@ -14,35 +14,18 @@ using System.Threading;
 using be.cyladex.irtable.irtable;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.constants;
-using be.cyladex.nbtbase.extensions;
 using be.cyladex.nbtbase.interfaces;
-using be.cyladex.nbtfile.ConstForAudio;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtfile.doip.Extensions;
-using be.cyladex.nbtfile.doip.functions;
-using be.cyladex.nbtfile.doip.functions.curves.sinus;
-using be.cyladex.nbtfile.doip.functions.management;
-using be.cyladex.nbtfile.doip.functions.mood.localmood;
-using be.cyladex.nbtfile.doip.functions.teleo;
-using be.cyladex.nbtfile.doip.functions.timed;
-using be.cyladex.nbtfile.doip.functions.trans;
 using be.cyladex.nbtfile.doip.groups;
 using be.cyladex.nbtfile.doip.interfaces;
 using be.cyladex.nbtfile.doip.interfaces.audio;
 using be.cyladex.nbtfile.doip.motors;
-using be.cyladex.nbtfile.doip.screens;
-using be.cyladex.nbtfile.doip.sensors;
 using be.cyladex.nbtfile.energy;
 using be.cyladex.nbtfile.interfaces;
-using be.cyladex.nbtfile.mail;
-using be.cyladex.nbtfile.quad;
-using be.cyladex.nbtfile.quad.Extensions;
-using be.cyladex.nbtfile.util;
 using ICSharpCode.SharpZipLib.GZip;
 using ICSharpCode.SharpZipLib.Zip;
 using NBTTABLE;
-using Oled;
-using Resources;
 
 #endregion
 

@@ -10,14 +10,6 @@ using System.Windows.Forms;
 using be.cyladex.nbtfile.users;
 using be.cyladex.nbtbase.interfaces;
 using be.cyladex.nbtbase.classes;
-using be.cyladex.nbtfile.withWS.ISensors;
-using be.cyladex.nbtfile.withWS.ICardsReader;
-using be.cyladex.nbtfile.doip.iosroles;
-using be.cyladex.nbtfile.doip.conversions;
-using be.cyladex.nbtfile.security;
-using be.cyladex.nbtfile.withWS.IAMS;
-using be.cyladex.nbtfile.withDB.Resources.Resources.Interfaces;
-using be.cyladex.nbtbase.classes.ir;
 
 namespace be.cyladex.nbtfile.doip
 {

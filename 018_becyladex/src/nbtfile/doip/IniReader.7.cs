@@ -1,10 +1,7 @@
 using System;
-using be.cyladex.nbtbase.systems;
 using System.Windows.Forms;
 using System.Drawing;
-using BigEndian;
 
-using Ini.NET;
 using System.Xml;
 using System.IO;
 using be.cyladex.nbtbase.classes;
@@ -15,11 +12,6 @@ namespace be.cyladex.nbtfile.doip
 {
     public partial class IniReader : IPassWordRequester, ILogProvider, IDisposable
     {
-        public bool changedAudioZoneLoad = false;
-        public bool mRGB_GUI_RECALL = false;
-
-        private ResourceManager RsmPic;
-
         /// <summary>
         /// Reads a saved interface folder into a new DoipGuiTable, merges its licences and
         /// colour-light dimmers into tabel, adds the interface, and returns tabel. Any parse

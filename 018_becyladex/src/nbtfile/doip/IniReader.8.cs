@@ -15,9 +15,7 @@ using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.interfaces;
 using be.cyladex.nbtfile.doip.interfaces;
 using be.cyladex.oledtable.oledtable;
-using be.cyladex.optable;
 using ICSharpCode.SharpZipLib.Zip;
-using Resources;
 
 namespace be.cyladex.nbtfile.doip
 {

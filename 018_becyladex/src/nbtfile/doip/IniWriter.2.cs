@@ -6,14 +6,10 @@ using System.Linq;
 using System.Windows.Forms;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtfile.classes;
-using be.cyladex.nbtfile.doip.exceptions;
-using be.cyladex.nbtfile.doip.exceptions.checkExceptions;
 using be.cyladex.nbtfile.doip.groups;
 using be.cyladex.nbtfile.doip.interfaces;
 using be.cyladex.nbtfile.doip.motors;
 using be.cyladex.nbtfile.interfaces;
-using NbtBase;
-using NbtBase.Interfaces;
 using Image = System.Drawing.Image;
 
 namespace be.cyladex.nbtfile.doip

@@ -6,23 +6,14 @@ using System.Reactive.Subjects;
 using System.Security.Cryptography;
 using System.Windows.Forms;
 using System.Xml;
-using be.cyladex.guitable.Util;
-using be.cyladex.guitable.chartobject;
 using be.cyladex.guitable.guitable;
 using be.cyladex.irtable.irtable;
-using be.cyladex.nbtbase.Utilities;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.interfaces;
 using be.cyladex.nbtfile.classes;
-using be.cyladex.nbtfile.commands;
-using be.cyladex.nbtfile.doip.audio;
-using be.cyladex.nbtfile.doip.dali;
 using be.cyladex.nbtfile.doip.Definitions;
 using be.cyladex.nbtfile.doip.groups;
 using be.cyladex.nbtfile.doip.motors;
-using be.cyladex.nbtfile.doip.oled;
-using be.cyladex.nbtfile.doip.sensor;
-using be.cyladex.nbtfile.doip.video;
 using be.cyladex.nbtfile.interfaces;
 
 

@@ -1,16 +1,12 @@
-using BASE_TABLE;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.interfaces;
 using be.cyladex.nbtfile.classes;
 using be.cyladex.nbtfile.doip.interfaces;
 using be.cyladex.nbtfile.interfaces;
 using be.cyladex.resources.Resources;
-using GUITABLE;
 using ICSharpCode.SharpZipLib.Checksum;
 using ICSharpCode.SharpZipLib.Zip;
-using IRTABLE;
 using NBTTABLE;
-using OLEDTABLE;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -28,12 +24,6 @@ namespace be.cyladex.nbtfile.doip
     public partial class IniWriter : ILogProvider, IDisposable
     {
         #region Properties
-        /// <summary>
-        /// This is shared by all instances. It must be set before WriteToDisk builds an archive,
-        /// since the archive password is decoded from it.
-        /// </summary>
-        internal static byte[] b_array;
-
         public IDictionary<string, FileInfo> OpusProjectToArtifactMapping { get; private set; }
         public IDictionary<string, FileInfo> VoiceProjectToArtifactMapping { get; private set; }
 

@@ -9,9 +9,7 @@ using be.cyladex.nbtfile.classes;
 using be.cyladex.nbtfile.doip.motors;
 using be.cyladex.nbtbase.usercontrols;
 using be.cyladex.nbtfile.interfaces;
-using static be.cyladex.nbtfile.doip.NBTTABLE;
 using be.cyladex.nbtbase.constants;
-using be.cyladex.nbtfile.classes.extentions;
 
 namespace be.cyladex.nbtfile.doip
 {
@@ -355,7 +353,7 @@ namespace be.cyladex.nbtfile.doip
 		/// <summary>
 		/// Add an Output to the interface.
 		/// </summary>
-		public virtual void AddOutput(int index, Output outp)
+		public virtual void AddOutput(int index, NBTTABLE.Output outp)
 		{
 		}
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Resources;
 using System.Xml;
-using be.cyladex.dalitable.dalitable;
 using be.cyladex.nbtbase.constants;
 using be.cyladex.nbtbase.exceptions;
 using be.cyladex.nbtbase.interfaces;
@@ -12,6 +11,7 @@ using be.cyladex.nbtfile.interfaces;
 using be.cyladex.print.print;
 using be.cyladex.resources.Resources;
 using be.cyladex.nbtbase.classes;
+using be.cyladex.dalitable.dalitable;
 
 namespace be.cyladex.nbtfile.doip
 {
@@ -871,6 +871,15 @@ namespace be.cyladex.nbtfile.doip
 				throw new TTException("Failed to create TDS13620 binary");
 			}
 		}
+
+        /// <summary>
+        /// The interface record of local.ini, as IniWriter writes it before the channel lines.
+        /// </summary>
+        public override void WriteToNbt(NbtStreamWriter stwr, DoipTable table)
+        {
+            stwr.WriteData("I", GetKind(), Name, Address.CentralUnit, Address.Autobus, Address.AutobusAddress, mRelStart, mDimStart,
+                mMotStart, InpStart, SensStart, AudZoneStart, AudSourceStart, OtherDeviceStart, mFanStart, mRgbStart, mTcStart, mDimCount);
+        }
 
         public override BusAdres CreateAddress(CentralUnit centrale, DoipTable table)
         {

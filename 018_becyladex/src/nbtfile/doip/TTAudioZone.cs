@@ -11,7 +11,6 @@ namespace be.cyladex.nbtfile.doip
     using System.Reactive.Linq;
     using be.cyladex.irtable.irtable;
 using be.cyladex.nbtfile.users;
-using be.cyladex.nbtfile.doip.oled;
 
     /// <summary>
     /// Audio zone device with eight selectable source inputs; every instance is created with

@@ -1,6 +1,4 @@
 using be.cyladex.nbtbase.classes;
-using be.cyladex.nbtfile.doip.oled;
-using be.cyladex.nbtfile.doip.touchpanel;
 using be.cyladex.resources.Resources;
 using System.Collections.Generic;
 using System.Linq;

@@ -6,6 +6,7 @@ using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtfile.interfaces;
 using be.cyladex.print.print;
 using be.cyladex.resources.Resources;
+using be.cyladex.nbtfile.classes;
 
 namespace be.cyladex.nbtfile.doip
 {

@@ -5,7 +5,6 @@ namespace be.cyladex.nbtfile.doip
     using System.Resources;
     using System.Windows.Forms;
     using be.cyladex.nbtbase.classes;
-    using be.cyladex.nbtfile.forms;
     using be.cyladex.nbtfile.doip.interfaces;
     using be.cyladex.nbtfile.users;
     using be.cyladex.print.print;

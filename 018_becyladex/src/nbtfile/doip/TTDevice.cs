@@ -13,6 +13,21 @@ namespace be.cyladex.nbtfile.doip
     /// </summary>
     public abstract class TTDevice : ICloneable, IOledDevice, IDeviceSearchable, INotifyPropertyChanged
     {
+        /// <summary>Function codes of the devices that are numbered per central unit.</summary>
+        public enum FunctionTypes
+        {
+            COLOR_LIGHT = 25,
+            DAY_LIGHT = 26,
+            AUDIO_ZONE = 31,
+            MOTOR_GROUP = 40,
+            RGB_GROUP = 41,
+            TC_GROUP = 42,
+            AUDIO_SOURCE = 119,
+            OTHER_DEVICE = 129,
+            RGB = 217,
+            TUNABLE_LIGHT = 220
+        }
+
         private string mName = "";
 
         public TTAdres mAdres;

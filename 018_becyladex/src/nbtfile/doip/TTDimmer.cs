@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Schema;
-using be.cyladex.exceptions;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.constants;
 using be.cyladex.print.print;

@@ -6,7 +6,6 @@ using System.Resources;
 using System.Collections.Generic;
 using be.cyladex.nbtfile.interfaces;
 using be.cyladex.nbtbase.classes;
-using be.cyladex.nbtbase.extensions;
 using be.cyladex.print.print;
 using be.cyladex.nbtfile.usercontrols;
 using be.cyladex.resources.Resources;

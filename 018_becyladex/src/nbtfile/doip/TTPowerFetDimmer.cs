@@ -1,5 +1,3 @@
-using be.cyladex.debug;
-using be.cyladex.enums;
 using be.cyladex.nbtbase;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.constants;

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.constants;
-using be.cyladex.nbtbase.constants.actions;
 using be.cyladex.nbtfile.classes;
 using be.cyladex.nbtfile.doip.interfaces;
 using be.cyladex.nbtfile.exceptions;

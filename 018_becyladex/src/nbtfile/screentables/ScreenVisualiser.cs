@@ -11,7 +11,6 @@ using NBTTABLE;
 using System.Net.Mail;
 using be.cyladex.nbtfile.Properties;
 using System.Resources;
-using be.cyladex.aurustft.classes;
 
 namespace be.cyladex.nbtfile.screentables
 {

@@ -22,7 +22,7 @@ namespace be.cyladex.nbtfile.userControls
     /// start-of-signal action, the second the long-press or end-of-signal action. Both selectors
     /// share the same table, sensor zones and parent settings.
     /// </summary>
-    public class DualFncSelector : FncSelectorContainer
+    public partial class DualFncSelector : FncSelectorContainer
     {
         private const int NOT_ASSIGNED = -1;
 

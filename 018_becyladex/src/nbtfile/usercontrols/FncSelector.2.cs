@@ -5,7 +5,6 @@ using System.Resources;
 using System.Linq;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.constants;
-using be.cyladex.nbtbase.locations;
 using be.cyladex.nbtbase.usercontrols;
 using be.cyladex.nbtfile.doip;
 

@@ -9,12 +9,10 @@ using be.cyladex.irtable.irtable;
 using be.cyladex.irtable.irtable.serialtype;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.constants;
-using be.cyladex.nbtbase.enums;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtfile.doip.groups;
 using be.cyladex.nbtfile.doip.interfaces;
 using be.cyladex.nbtfile.doip.service;
-using be.cyladex.nbtfile.properties;
 
 #endregion
 

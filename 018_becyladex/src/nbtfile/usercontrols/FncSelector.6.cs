@@ -6,24 +6,16 @@ using System.Data;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using be.cyladex.nbtfile.doip.eib;
 using be.cyladex.irtable.irtable;
-using be.cyladex.nbtbase.usercontrols.fncselector;
-using be.cyladex.irtable.Properties;
 using be.cyladex.nbtbase.constants;
 using be.cyladex.nbtfile.doip.groups;
 using be.cyladex.nbtfile.doip.interfaces;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtfile.doip.Extensions;
-using be.cyladex.nbtfile.doip.Helpers;
 using be.cyladex.irtable.irtable.serialtype;
-using Guitable.Settings;
-using DALI_Helper;
 using System.Reactive.Linq;
-using be.cyladex.nbtfile.forms;
 using be.cyladex.oledtable.oledtable;
-using Properties;
 
 
 namespace be.cyladex.nbtfile.usercontrols

@@ -4,17 +4,13 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
 using be.cyladex.nbtbase.constants;
-using be.cyladex.nbtbase.functionlib;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.usercontrols;
-using be.cyladex.nbtbase.Utilities;
 using be.cyladex.nbtfile.exceptions;
 using System.Drawing;
 using be.cyladex.nbtfile.doip;
 using System.Reactive.Linq;
-using be.cyladex.nbtfile.constants;
 using be.cyladex.nbtfile.Properties;
-using be.cyladex.nbtfile.guitable;
 
 namespace be.cyladex.nbtfile.usercontrols
 {

@@ -7,10 +7,8 @@ using System.Linq;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.constants;
-using be.cyladex.nbtbase.language;
 using be.cyladex.nbtbase.forms;
 using be.cyladex.nbtfile.doip.Extensions;
-using be.cyladex.nbtbase.controls;
 using be.cyladex.nbtfile.interfaces;
 
 namespace be.cyladex.nbtfile.usercontrols

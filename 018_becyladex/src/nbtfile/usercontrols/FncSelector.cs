@@ -1,16 +1,13 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using be.cyladex.nbtbase.blactions;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.usercontrols;
-using be.cyladex.nbtbase.extensions;
 using System.Drawing;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtfile.doip.Extensions;
 using be.cyladex.nbtfile.interfaces;
 using be.cyladex.nbtfile.Properties;
-using be.cyladex.nbtbase.blforms;
 using be.cyladex.nbtbase.constants;
 
 namespace be.cyladex.nbtfile.usercontrols
@@ -30,9 +27,6 @@ namespace be.cyladex.nbtfile.usercontrols
         public const string LAYOUT_CONDITION_LIKE = "Condition_Like";
         public const string LAYOUT_DUAL_LINE_CONDITION = "DualLineCondition";
         #endregion
-
-        private static readonly System.Resources.ResourceManager RsmPSTxt = new System.Resources.ResourceManager(
-            typeof(Resources.Strings));
 
         private TTLineSeparatedComboBox cmbFunction;
         private ImageComboBox cmbLoad;

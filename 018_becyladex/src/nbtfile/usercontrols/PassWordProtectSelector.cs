@@ -7,7 +7,6 @@ using be.cyladex.resources.Resources;
 using System.Resources;
 
 using be.cyladex.nbtfile.users;
-using be.cyladex.resources.Util;
 
 namespace be.cyladex.nbtfile.userControls
 {

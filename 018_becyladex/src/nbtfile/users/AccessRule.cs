@@ -2,7 +2,6 @@ using System;
 using System.Reflection;
 using System.Text;
 using be.cyladex.nbtfile.doip;
-using be.cyladex.nbtfile.doip.functions;
 using be.cyladex.nbtfile.interfaces;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtfile.classes;

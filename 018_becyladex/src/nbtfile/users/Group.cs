@@ -2,7 +2,6 @@ using System;
 using System.Xml;
 using be.cyladex.nbtfile.classes;
 using be.cyladex.nbtfile.doip;
-using be.cyladex.nbtfile.doip.functions.load;
 
 namespace be.cyladex.nbtfile.users
 {

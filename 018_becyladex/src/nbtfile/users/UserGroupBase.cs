@@ -2,7 +2,6 @@ using System;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtfile.classes;
 using be.cyladex.nbtfile.doip;
-using be.cyladex.nbtfile.function;
 using be.cyladex.nbtbase.interfaces;
 using be.cyladex.print.print;
 

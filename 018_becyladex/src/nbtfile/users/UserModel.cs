@@ -4,8 +4,6 @@ using System.ComponentModel;
 using be.cyladex.nbtbase.classes;
 using System.Reflection;
 using System.Text.RegularExpressions;
-using be.cyladex.utils;
-using be.cyladex.nbtfile.function;
 using System.Drawing;
 using System.Resources;
 using be.cyladex.resources.Resources;

@@ -6,9 +6,7 @@ using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.constants;
 using be.cyladex.nbtfile.doip.interfaces;
 using be.cyladex.nbtfile.doip.motors;
-using be.cyladex.nbtfile.factories;
 using be.cyladex.nbtfile.interfaces;
-using be.cyladex.nbtfile.util;
 
 namespace be.cyladex.nbtfile.doip.groups
 {

@@ -3,9 +3,7 @@ using System.Linq;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.constants;
 using be.cyladex.nbtfile.doip.interfaces;
-using be.cyladex.nbtfile.factories;
 using be.cyladex.nbtfile.interfaces;
-using be.cyladex.nbtfile.util;
 
 namespace be.cyladex.nbtfile.doip.groups
 {

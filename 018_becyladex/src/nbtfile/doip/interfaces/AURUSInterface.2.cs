@@ -10,13 +10,9 @@ using be.cyladex.nbtfile.screentables;
 using be.cyladex.nbtfile.exceptions;
 using be.cyladex.nbtbase.interfaces;
 using be.cyladex.nbtbase.classes;
-using be.cyladex.nbtbase.tables.others;
-using be.cyladex.nbtfile.dataSynchro;
 using be.cyladex.print.print;
 using be.cyladex.nbtfile;
-using be.cyladex.nbtfile.constants;
 using be.cyladex.nbtbase;
-using be.cyladex.digitalTable;
 
 namespace be.cyladex.nbtfile.doip.interfaces
 {

@@ -7,7 +7,6 @@ using be.cyladex.nbtbase.constants;
 using be.cyladex.print.print;
 using be.cyladex.nbtfile.classes;
 using be.cyladex.nbtfile.doip.buttons;
-using be.cyladex.nbtfile.doip.sensors;
 using Convert = System.Convert;
 using String = System.String;
 

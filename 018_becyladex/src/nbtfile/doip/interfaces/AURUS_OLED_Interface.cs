@@ -6,7 +6,6 @@ using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.interfaces;
 using be.cyladex.nbtfile.classes;
 using be.cyladex.nbtfile.doip.buttons;
-using be.cyladex.nbtfile.SmartFiles;
 using be.cyladex.print.print;
 using System;
 using System.Collections;

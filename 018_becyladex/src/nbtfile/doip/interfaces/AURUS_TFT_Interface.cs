@@ -12,14 +12,11 @@ using be.cyladex.nbtfile.screentables;
 using be.cyladex.nbtfile.exceptions;
 using be.cyladex.nbtbase.interfaces;
 using be.cyladex.nbtbase.classes;
-using be.cyladex.nbtbase.tables.others;
 using be.cyladex.aurustft.table;
-using be.cyladex.nbtfile.dataSynchro;
 using be.cyladex.print.print;
 using be.cyladex.nbtfile;
-using be.cyladex.nbtfile.constants;
 using be.cyladex.nbtbase;
-using be.cyladex.digitalTable;
+using be.cyladex.nbtfile.interfaces;
 
 namespace be.cyladex.nbtfile.doip.interfaces
 {

@@ -5,13 +5,10 @@ using be.cyladex.nbtbase.classes;
 using be.cyladex.print.print;
 using System.Drawing;
 using be.cyladex.nbtfile.classes;
-using readfile;
 using System.Resources;
-using OledTable.classes;
 using be.cyladex.nbtfile.doip.buttons;
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.GZip;
-using DoIp.interfaces;
 
 namespace be.cyladex.nbtfile.doip.interfaces
 {

@@ -7,7 +7,6 @@ using System.Resources;
 using System.Drawing;
 using System.Collections.Generic;
 using be.cyladex.nbtfile;
-using be.cyladex.nbtfile.constants;
 
 namespace be.cyladex.nbtfile.doip.interfaces
 {

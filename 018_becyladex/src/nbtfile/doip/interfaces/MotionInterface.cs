@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.constants;
 using be.cyladex.nbtfile.classes;
-using be.cyladex.nbtfile.enabler;
 using System.ComponentModel;
 
 namespace be.cyladex.nbtfile.doip.interfaces

@@ -9,7 +9,6 @@ using be.cyladex.nbtfile.doip.buttons;
 using be.cyladex.nbtfile.classes;
 using be.cyladex.nbtbase.constants;
 
-using be.cyladex.nbtfile.xmlClasses;
 
 using be.cyladex.resources;
 using be.cyladex.resources.Resources;

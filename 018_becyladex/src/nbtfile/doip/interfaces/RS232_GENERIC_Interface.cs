@@ -7,7 +7,6 @@ using System.Drawing;
 using be.cyladex.nbtfile.classes;
 using be.cyladex.nbtbase.constants;
 using be.cyladex.nbtfile.doip.buttons;
-using be.cyladex.nbtfile.enabler;
 
 namespace be.cyladex.nbtfile.doip.interfaces
 {

@@ -6,7 +6,6 @@ using System.Resources;
 using System.Drawing;
 using System.Collections.Generic;
 using be.cyladex.print.print;
-using be.cyladex.nbtfile.constants;
 using be.cyladex.nbtfile;
 
 namespace be.cyladex.nbtfile.doip.interfaces

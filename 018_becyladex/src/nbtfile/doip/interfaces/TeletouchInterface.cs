@@ -4,7 +4,6 @@ using System.Resources;
 using System.Drawing;
 using System.Collections.Generic;
 using be.cyladex.nbtfile;
-using be.cyladex.nbtfile.constants;
 using be.cyladex.nbtfile.classes;
 using be.cyladex.print.print;
 using be.cyladex.nbtbase.constants;

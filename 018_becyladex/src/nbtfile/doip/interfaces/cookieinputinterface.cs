@@ -6,11 +6,7 @@ using be.cyladex.nbtfile.classes;
 using be.cyladex.nbtbase.constants;
 using be.cyladex.resources.Resources;
 using be.cyladex.nbtfile.doip.buttons;
-using be.cyladex.nbtfile.doip.hvac;
 using be.cyladex.nbtbase.exceptions;
-using be.cyladex.nbtfile.programming;
-using be.cyladex.nbtfile.triggers;
-using be.cyladex.nbtfile.triggers.events;
 using be.cyladex.print.print;
 
 namespace be.cyladex.nbtfile.doip.interfaces

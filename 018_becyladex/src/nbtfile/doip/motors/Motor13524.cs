@@ -1,6 +1,7 @@
 using System;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtfile.classes;
+using be.cyladex.nbtbase.constants;
 
 namespace be.cyladex.nbtfile.doip.motors
 {

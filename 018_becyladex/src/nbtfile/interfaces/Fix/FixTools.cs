@@ -8,7 +8,6 @@ using be.cyladex.nbtbase.constants;
 using be.cyladex.nbtbase.Extensions;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtfile.doip.Extensions;
-using be.cyladex.nbtfile.doip.extensions;
 using be.cyladex.nbtfile.doip.motors;
 using be.cyladex.nbtfile.doip.interfaces;
 using be.cyladex.nbtfile.doip.Definitions;

@@ -7,9 +7,6 @@ using be.cyladex.irtable.irtable.serialtype;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.constants;
 using be.cyladex.nbtfile.classes;
-using be.cyladex.nbtfile.doip.interfaces.audio.control;
-using be.cyladex.nbtfile.factories;
-using be.cyladex.nbtfile.util;
 using be.cyladex.print.print;
 
 namespace be.cyladex.nbtfile.doip.interfaces.audio

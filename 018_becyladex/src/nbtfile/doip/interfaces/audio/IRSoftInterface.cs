@@ -5,7 +5,6 @@ using be.cyladex.irtable.irtable;
 using be.cyladex.nbtbase.constants;
 using be.cyladex.nbtfile.classes;
 using be.cyladex.nbtfile.doip.buttons;
-using be.cyladex.nbtfile.util;
 using be.cyladex.print.print;
 using be.cyladex.resources.Resources;
 

@@ -9,7 +9,6 @@ using be.cyladex.irtable.irtable.serialtype;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.constants;
 using be.cyladex.nbtfile.classes;
-using be.cyladex.nbtfile.doip.services;
 using be.cyladex.nbtfile.doip.interfaces.helper;
 
 namespace be.cyladex.nbtfile.doip.interfaces.audio

@@ -1,0 +1,274 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml;
+using be.cyladex.nbtbase.interfaces;
+
+namespace be.cyladex.dalitable.dalitable
+{
+    /// <summary>
+    /// One dimmer channel of a DALI output interface: a single ballast, or a DALI group of
+    /// several ballasts.
+    /// </summary>
+    public class DaliDimmer : ICloneable
+    {
+        private readonly List<int> mBallasts = new List<int>();
+        private bool mGroup;
+
+        public DaliDimmer(int ballast)
+        {
+            if (ballast >= 0) mBallasts.Add(ballast);
+        }
+
+        public bool isGroup()
+        {
+            return mGroup;
+        }
+
+        internal void SetGroup(bool group)
+        {
+            mGroup = group;
+        }
+
+        /// <summary>The ballast of a single-ballast dimmer, or -1.</summary>
+        public int GetBallastAddress()
+        {
+            return mBallasts.Count == 0 ? -1 : mBallasts[0];
+        }
+
+        public List<int> GetBallastAddresses()
+        {
+            return new List<int>(mBallasts);
+        }
+
+        internal List<int> Ballasts
+        {
+            get { return mBallasts; }
+        }
+
+        public DaliDimmer Clone()
+        {
+            DaliDimmer d = new DaliDimmer(-1);
+            d.mBallasts.AddRange(mBallasts);
+            d.mGroup = mGroup;
+            return d;
+        }
+
+        object ICloneable.Clone()
+        {
+            return Clone();
+        }
+    }
+
+    /// <summary>
+    /// The DALI (or DMX, DSI) set-up of a TDS13620 output interface: which ballasts, by their
+    /// short address 0 to 63, each dimmer channel drives, and the names given to the ballasts.
+    /// A group dimmer uses one of the 16 DALI groups.
+    /// </summary>
+    public class DaliTable : IXMLWritable
+    {
+        public const int MAX_BALLASTS = 64;
+        public const int MAX_GROUPS = 16;
+
+        /// <summary>1 DALI, 3 DMX, 4 DSI.</summary>
+        public int mProtocol = 1;
+        private readonly int mDimStart;
+        private readonly SortedList<int, DaliDimmer> mDimmers = new SortedList<int, DaliDimmer>();
+        private readonly SortedList<int, string> mNames = new SortedList<int, string>();
+
+        public DaliTable(int dimStart)
+        {
+            mDimStart = dimStart;
+        }
+
+        /// <summary>A table whose first count channels each drive the ballast of the same number.</summary>
+        public DaliTable(int dimStart, int count) : this(dimStart)
+        {
+            for (int i = 0; i < count; i++) mDimmers.Add(i, new DaliDimmer(i));
+        }
+
+        public DaliTable Clone()
+        {
+            DaliTable t = new DaliTable(mDimStart);
+            t.mProtocol = mProtocol;
+            foreach (var kv in mDimmers) t.mDimmers.Add(kv.Key, kv.Value.Clone());
+            foreach (var kv in mNames) t.mNames.Add(kv.Key, kv.Value);
+            return t;
+        }
+
+        public DaliDimmer GetDaliDimmer(int index)
+        {
+            return mDimmers.ContainsKey(index) ? mDimmers[index] : null;
+        }
+
+        public bool GetDimmerAvailable(int dimCount)
+        {
+            return mDimmers.Count < dimCount;
+        }
+
+        public void AddDimmer(int index)
+        {
+            List<int> free = GetAvailableAddresses();
+            mDimmers[index] = new DaliDimmer(free.Count == 0 ? -1 : free[0]);
+        }
+
+        public void RemoveDimmer(int index)
+        {
+            mDimmers.Remove(index);
+        }
+
+        public List<int> GetAllAddresses()
+        {
+            return Enumerable.Range(0, MAX_BALLASTS).ToList();
+        }
+
+        /// <summary>The ballast addresses no dimmer uses yet.</summary>
+        public List<int> GetAvailableAddresses()
+        {
+            HashSet<int> used = new HashSet<int>(mDimmers.Values.SelectMany(d => d.Ballasts));
+            return GetAllAddresses().Where(a => !used.Contains(a)).ToList();
+        }
+
+        /// <summary>The index of the dimmer that drives the ballast, or -1.</summary>
+        public int GetDimmerForBallast(int address)
+        {
+            foreach (var kv in mDimmers)
+                if (kv.Value.Ballasts.Contains(address)) return kv.Key;
+            return -1;
+        }
+
+        public bool GetGroupAvailable()
+        {
+            return mDimmers.Values.Count(d => d.isGroup()) < MAX_GROUPS;
+        }
+
+        public void SetBallastAddress(int index, int address)
+        {
+            DaliDimmer d = GetDaliDimmer(index);
+            if (d == null) return;
+            d.Ballasts.Clear();
+            d.Ballasts.Add(address);
+            d.SetGroup(false);
+        }
+
+        public void AddBallastToDimmer(int index, int address)
+        {
+            DaliDimmer d = GetDaliDimmer(index);
+            if (d == null || d.Ballasts.Contains(address)) return;
+            int owner = GetDimmerForBallast(address);
+            if (owner >= 0) mDimmers[owner].Ballasts.Remove(address);
+            d.Ballasts.Add(address);
+            d.SetGroup(true);
+        }
+
+        public void RemoveBallastFromDimmer(int index, int address)
+        {
+            DaliDimmer d = GetDaliDimmer(index);
+            if (d != null) d.Ballasts.Remove(address);
+        }
+
+        /// <summary>A group dimmer keeps only its first ballast.</summary>
+        public void ChangeToSingleBallast(DaliDimmer dimmer)
+        {
+            int first = dimmer.GetBallastAddress();
+            dimmer.Ballasts.Clear();
+            if (first >= 0) dimmer.Ballasts.Add(first);
+            dimmer.SetGroup(false);
+        }
+
+        public string GetBallastName(int address)
+        {
+            return mNames.ContainsKey(address) ? mNames[address] : "Ballast " + address;
+        }
+
+        public void SetBallastName(int address, string name)
+        {
+            mNames[address] = name;
+        }
+
+        public void ClearBallastName(int address)
+        {
+            mNames.Remove(address);
+        }
+
+        /// <summary>Drops ballasts outside the address range and empty group dimmers.</summary>
+        public void Validate()
+        {
+            foreach (DaliDimmer d in mDimmers.Values)
+            {
+                d.Ballasts.RemoveAll(a => a < 0 || a >= MAX_BALLASTS);
+                if (d.isGroup() && d.Ballasts.Count <= 1) d.SetGroup(false);
+            }
+        }
+
+        /// <summary>
+        /// The table as the central unit reads it: the protocol, the number of dimmers, then per
+        /// dimmer its channel, 1 for a group, the number of ballasts and their addresses.
+        /// </summary>
+        public List<byte> GetDaliTableBytes()
+        {
+            List<byte> r = new List<byte> { (byte)mProtocol, (byte)mDimmers.Count };
+            foreach (var kv in mDimmers)
+            {
+                r.Add((byte)kv.Key);
+                r.Add((byte)(kv.Value.isGroup() ? 1 : 0));
+                r.Add((byte)kv.Value.Ballasts.Count);
+                r.AddRange(kv.Value.Ballasts.Select(b => (byte)b));
+            }
+            return r;
+        }
+
+        public void WriteToXml(XmlTextWriter writer)
+        {
+            writer.WriteStartElement("DALITABLE");
+            writer.WriteAttributeString("protocol", mProtocol.ToString());
+            foreach (var kv in mDimmers)
+            {
+                writer.WriteStartElement("DIMMER");
+                writer.WriteAttributeString("index", kv.Key.ToString());
+                writer.WriteAttributeString("group", kv.Value.isGroup().ToString());
+                writer.WriteAttributeString("ballasts", string.Join(",", kv.Value.Ballasts));
+                writer.WriteEndElement();
+            }
+            foreach (var kv in mNames)
+            {
+                writer.WriteStartElement("BALLAST");
+                writer.WriteAttributeString("address", kv.Key.ToString());
+                writer.WriteAttributeString("name", kv.Value);
+                writer.WriteEndElement();
+            }
+            writer.WriteEndElement();
+        }
+
+        public void ReadFromXml(XmlNode xmlNode)
+        {
+            XmlElement table = xmlNode.Name == "DALITABLE" ? (XmlElement)xmlNode : (XmlElement)xmlNode.SelectSingleNode(".//DALITABLE");
+            if (table == null) return;
+            mDimmers.Clear();
+            mNames.Clear();
+            int p;
+            if (int.TryParse(table.GetAttribute("protocol"), out p)) mProtocol = p;
+            foreach (XmlNode n in table.GetElementsByTagName("DIMMER"))
+            {
+                var kv = ReadNbtDimmer(n);
+                mDimmers[kv.Key] = kv.Value;
+            }
+            foreach (XmlElement n in table.GetElementsByTagName("BALLAST"))
+                mNames[int.Parse(n.GetAttribute("address"))] = n.GetAttribute("name");
+        }
+
+        /// <summary>One DIMMER element: its index and the dimmer it describes.</summary>
+        public KeyValuePair<int, DaliDimmer> ReadNbtDimmer(XmlNode node)
+        {
+            XmlElement e = (XmlElement)node;
+            DaliDimmer d = new DaliDimmer(-1);
+            foreach (string b in e.GetAttribute("ballasts").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+                d.Ballasts.Add(int.Parse(b));
+            bool g;
+            d.SetGroup(bool.TryParse(e.GetAttribute("group"), out g) && g);
+            int index;
+            int.TryParse(e.GetAttribute("index"), out index);
+            return new KeyValuePair<int, DaliDimmer>(index, d);
+        }
+    }
+}
