@@ -13,6 +13,7 @@ using be.cyladex.communication.MessageConverters;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.interfaces;
 using be.cyladex.nbtbase.Extensions;
+using TaskEx = System.Threading.Tasks.Task;
 
 namespace be.cyladex.communication.socket
 {
