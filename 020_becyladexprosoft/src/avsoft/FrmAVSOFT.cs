@@ -14,7 +14,6 @@ using be.cyladex.communication.socket;
 using be.cyladex.irtable.irtable.serialtype;
 using be.cyladex.irtable.irtable;
 using be.cyladex.nbtbase.classes;
-using be.cyladex.nbtbase.strings;
 using be.cyladex.nbtbase.usercontrols;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtfile.userControls;

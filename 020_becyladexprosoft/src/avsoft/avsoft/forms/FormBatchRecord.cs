@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Resources;
 using be.cyladex.irtable.irtable;
 using be.cyladex.nbtbase.constants;
-using be.cyladex.nbtbase.constants.events;
 using be.cyladex.nbtbase.usercontrols;
 using be.cyladex.prosoft.avsoft.avsoft.classes;
 using be.cyladex.prosoft.avsoft.avsoft.communication;

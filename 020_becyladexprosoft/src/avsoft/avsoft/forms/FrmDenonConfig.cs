@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using be.cyladex.resources.Resources;
 using be.cyladex.nbtbase.constants;
 using be.cyladex.nbtbase.usercontrols;
-using be.cyladex.nbtbase.images;
 using be.cyladex.nbtfile.doip;
 
 
