@@ -1,7 +1,11 @@
 using System;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Xml;
 using be.cyladex.aurustft.table;
+using be.cyladex.guitable.exceptions;
+using be.cyladex.guitable.guilibrary;
 using be.cyladex.nbtbase.classes;
 using Xunit;
 
@@ -14,6 +18,42 @@ namespace Tests
 			string dir = Path.Combine(Path.GetTempPath(), "p006_" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
 			return dir;
+		}
+
+		static void SaveGif(string file, Color color)
+		{
+			using (var bmp = new Bitmap(8, 8))
+			{
+				using (var g = Graphics.FromImage(bmp)) g.Clear(color);
+				bmp.Save(file, ImageFormat.Gif);
+			}
+		}
+
+		// Import GUI images: a new on/off set is copied into the user library (as FormMain's import
+		// does: check, then add); a set of the same name with other pictures is reported as a clash.
+		[Fact]
+		public void ImportedGuiImageSetIsFoundInTheLibraryAndAClashIsReported()
+		{
+			string category = "Test" + Guid.NewGuid().ToString("N");
+			string src = TempDir();
+			SaveGif(Path.Combine(src, "Lamp-on.gif"), Color.Yellow);
+			SaveGif(Path.Combine(src, "Lamp-off.gif"), Color.Gray);
+			string other = TempDir();
+			SaveGif(Path.Combine(other, "Lamp-on.gif"), Color.Red);
+			try
+			{
+				Assert.False(GuiImageLibrary.CheckImageInLibrary(src, "Lamp-on.gif", false, category));
+				GuiImageLibrary.AddImageToLibrary(src, "Lamp-on.gif", false, category, true);
+
+				Assert.True(GuiImageLibrary.CheckImageInLibrary(src, "Lamp-on.gif", false, category));
+				Assert.True(File.Exists(Path.Combine(GuiImageLibrary.GetLibraryPathForIcon(category).Replace('\\', '/'), "Lamp-off.gif")));
+				Assert.Throws<ImageExistInLibraryException>(() => GuiImageLibrary.CheckImageInLibrary(other, "Lamp-on.gif", false, category));
+			}
+			finally
+			{
+				string lib = GuiImageLibrary.GetLibraryPathForIcon(category).Replace('\\', '/');
+				if (Directory.Exists(lib)) Directory.Delete(lib, true);
+			}
 		}
 
 		// TFT favourites and rooms: the table written as the interface's XML file and read back as the
