@@ -15,6 +15,7 @@ using be.cyladex.nbtbase.interfaces;
 using be.cyladex.prosoft.Classes.cloud.Interfaces;
 using be.cyladex.prosoft.Classes.cloud.Models;
 using be.cyladex.nbtfile.users;
+using User = be.cyladex.nbtfile.users.User;
 using be.cyladex.nbtfile.users.cloud;
 using be.cyladex.nbtfile.classes;
 using be.cyladex.nbtfile.doip.Interfaces;

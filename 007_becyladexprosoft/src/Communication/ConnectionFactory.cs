@@ -31,9 +31,9 @@ namespace be.cyladex.prosoft.Communication
             else
             {
                 if (connectionMode == ConnectionMode.Amqp)
-                    connectionService.ListenOnce<object, System.ComponentModel.PropertyChangedEventArgs>("PropertyChanged", OnInitialiazeSubscribeToErrors, new Func<object, System.ComponentModel.PropertyChangedEventArgs, bool>(OnInitialiazeSubscribeToTdsMessageCondition));
+                    connectionService.ListenOnce<System.ComponentModel.PropertyChangedEventArgs>("PropertyChanged", OnInitialiazeSubscribeToErrors, new Func<object, System.ComponentModel.PropertyChangedEventArgs, bool>(OnInitialiazeSubscribeToTdsMessageCondition));
                 else
-                    connectionService.ListenOnce<object, System.ComponentModel.PropertyChangedEventArgs>("PropertyChanged", OnInitialiazeSubscribeToLogsAndErrors, new Func<object, System.ComponentModel.PropertyChangedEventArgs, bool>(OnInitialiazeSubscribeToTdsMessageCondition));
+                    connectionService.ListenOnce<System.ComponentModel.PropertyChangedEventArgs>("PropertyChanged", OnInitialiazeSubscribeToLogsAndErrors, new Func<object, System.ComponentModel.PropertyChangedEventArgs, bool>(OnInitialiazeSubscribeToTdsMessageCondition));
             }
 
             return connectionService;

@@ -765,7 +765,7 @@ namespace be.cyladex.prosoft.connections
 			// from the unit.
 			Ssh.RunCommand("rm -r " + _opusHomePath);
 			CreateRemoteDir(_opusHomePath);
-			foreach (KeyValuePair<string, FileInfo> projectArtifactMappingInfo in WorkspaceContext.Current.DoipWriter.OpusProjectToArtifactMapping)
+			foreach (KeyValuePair<string, FileInfo> projectArtifactMappingInfo in ((IProsoftWorkspaceContext)WorkspaceContext.Current).DoipWriter.OpusProjectToArtifactMapping)
             {
 				// The remote subfolder is named after the artifact's local parent folder:
 				// "C:\w\proj1\a.opus" goes to "<_opusHomePath>/proj1/a.opus". Artifacts whose
@@ -788,7 +788,7 @@ namespace be.cyladex.prosoft.connections
 
 			Ssh.RunCommand("rm -r " + _voiceHomePath);
 			CreateRemoteDir(_voiceHomePath);
-			foreach (KeyValuePair<string, FileInfo> projectArtifactMappingInfo in WorkspaceContext.Current.DoipWriter.VoiceProjectToArtifactMapping)
+			foreach (KeyValuePair<string, FileInfo> projectArtifactMappingInfo in ((IProsoftWorkspaceContext)WorkspaceContext.Current).DoipWriter.VoiceProjectToArtifactMapping)
 			{
 				// Voice files go flat into one folder, so equal file names overwrite each other.
 				Scp.Upload(projectArtifactMappingInfo.Value, _voiceHomePath + "/" + projectArtifactMappingInfo.Value.Name);

@@ -456,7 +456,7 @@ namespace be.cyladex.prosoft.connections
         private int mCurrentDay = 0;
         private double mProcent = 0;
 
-        public Renci.SshNet.Common.ConnectionInfo SshConnectionInfo { get; set; }
+        public Renci.SshNet.ConnectionInfo SshConnectionInfo { get; set; }
 
         private void InitializeTdsConnection()
         {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
+using ConnectionStatus = be.cyladex.prosoft.connections.ConnectionStatus;
 using be.cyladex.nbtbase.Attributes;
 using be.cyladex.nbtfile.doip;
 using System.Reflection;
