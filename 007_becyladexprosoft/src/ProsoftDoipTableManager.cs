@@ -20,13 +20,7 @@ using be.cyladex.nbtfile.users.cloud;
 using be.cyladex.nbtfile.classes;
 using be.cyladex.nbtfile.doip.Interfaces;
 using be.cyladex.nbtfile.interfaces.repositories;
-using be.cyladex.nbtfile.classes.repositories;
-using be.cyladex.nbtfile.classes.repositories.interfaceTypes;
-using be.cyladex.nbtfile.classes.repositories.heatingSystems;
-using be.cyladex.nbtfile.classes.HelperClasses;
-using be.cyladex.nbtfile.classes.XmlCustomInputTypes;
 using be.cyladex.nbtbase.ObjectSystem;
-using be.cyladex.nbtfile.classes.HelperClasses.Reflection;
 using be.cyladex.nbtfile.doip.Definitions;
 
 namespace be.cyladex.prosoft

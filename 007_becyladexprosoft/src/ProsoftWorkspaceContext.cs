@@ -5,7 +5,6 @@ using NBTTABLE;
 using System.Reactive.Subjects;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.prosoft.Classes.cloud.Interfaces;
-using be.cyladex.nbtbase.Repositories;
 using be.cyladex.nbtfile.doip;
 using System.IO;
 using be.cyladex.nbtfile.doip.interfaces;
@@ -15,7 +14,6 @@ using Newtonsoft.Json;
 using be.cyladex.nbtfile.doip.Interfaces;
 using be.cyladex.nbtfile.users.cloud;
 using be.cyladex.nbtfile.classes;
-using be.cyladex.prosoft.Classes.Repositories;
 using be.cyladex.communication.Interfaces;
 
 namespace be.cyladex.prosoft

@@ -1086,7 +1086,7 @@ namespace be.cyladex.prosoft
             }
 
             // Update centralunit dns
-            if (e.PropertyName == "DoipTable" && DoipTableManager.DoipTable != null && ConnectionMode == ConnectionMode.Local)
+            if (e.PropertyName == "DoipTable" && DoipTableManager.DoipTable != null && ConnectionMode == ConnectionMode.Local && Installation != null)
             {
                 // In Local mode the public address of each matching remote central unit, matched
                 // by IdInProsoft, is copied into the project. If the unit raises PropertyChanged

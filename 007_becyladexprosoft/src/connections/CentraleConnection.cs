@@ -24,9 +24,6 @@ using be.cyladex.nbtfile.extensions;
 using be.cyladex.prosoft.Classes;
 using be.cyladex.prosoft.Communication;
 using be.cyladex.prosoft.forms;
-using be.cyladex.prosoft.nodes;
-using be.cyladex.prosoft.forms.Progress;
-using be.cyladex.prosoft.progress4;
 using be.cyladex.resources.Resources;
 
 using Renci.SshNet;

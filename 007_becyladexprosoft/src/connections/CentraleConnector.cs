@@ -17,7 +17,6 @@ using System.Web.UI;
 using be.cyladex.prosoft.Classes.cloud;
 using System.Reactive.Subjects;
 using System.Reactive.Threading.Tasks;
-using be.cyladex.prosoft.forms.components.interfaces;
 using System.Security;
 using Config = be.cyladex.nbtbase.constants.Config;
 using C = be.cyladex.nbtbase.constants;

@@ -6,7 +6,6 @@ using be.cyladex.nbtbase.constants;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtfile.interfaces;
 using be.cyladex.nbtfile.utils;
-using be.cyladex.prosoft.Classes.UI_Module;
 using be.cyladex.prosoft.Extensions;
 using Function = OpusTable.Function;
 using OpusTable;

@@ -3,12 +3,7 @@ using System.Linq;
 using System.Windows.Forms;
 using be.cyladex.communication;
 using be.cyladex.prosoft;
-using be.cyladex.prosoft.Database;
 using be.cyladex.prosoft.connections;
-using be.cyladex.prosoft.webservice;
-using be.cyladex.prosoft.webservice.webdaliservice;
-using be.cyladex.prosoft.webservice.websaloonservice;
-using be.cyladex.prosoft.webservice.websofsservice.requestcontenttypes;
 using System.Resources;
 
 namespace be.cyladex.prosoft.Classes.ToolstripBuilder

@@ -1,0 +1,77 @@
+using System;
+using System.IO;
+using be.cyladex.prosoft.Classes;
+using be.cyladex.prosoft.Classes.Exceptions;
+using Xunit;
+
+namespace Tests
+{
+	// 007's workspace and services: the credential store the workspace loads at start.
+	// The store writes cloud.ini and device.ini under the machine's common application data
+	// folder, the same files the program uses, so every test leaves them cleared.
+	public class Part007CoreTests
+	{
+		private static void EnsureStoreFolder()
+		{
+			Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "CYLADEX", "PROSOFT"));
+		}
+
+		// The cloud login and the device login are protected (DPAPI; Mono's managed
+		// ProtectedData on Linux) and read back as saved; clearing removes them.
+		[Fact]
+		public void CredentialStoreKeepsCloudAndDeviceLoginsUntilCleared()
+		{
+			EnsureStoreFolder();
+			var store = new CredentialStore();
+			try
+			{
+				store.SaveCloudUserCredentials("installer@example.org", "s3cret");
+				store.SaveDeviceCredentials(42, "installer@example.org", "ui_15000_42", "devicePassword");
+
+				var cloud = store.GetSavedCloudUserCredentials();
+				long id;
+				var device = store.GetSavedDeviceCredentials(out id);
+
+				Assert.Equal("installer@example.org", cloud.UserName);
+				Assert.Equal("s3cret", cloud.Password);
+				Assert.Equal("ui_15000_42", device.UserName);
+				Assert.Equal("devicePassword", device.Password);
+				Assert.Equal(42, id);
+				Assert.DoesNotContain("devicePassword", File.ReadAllText(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "CYLADEX", "PROSOFT", "device.ini")));
+			}
+			finally
+			{
+				store.ClearPersistancyCloudCredentials();
+				store.ClearPersistancyDeviceCredentials();
+			}
+
+			Assert.False(store.HasCloudCredentialsStored());
+			Assert.Null(store.GetSavedCloudUserCredentials());
+		}
+
+		// A device login belongs to the cloud user that stored it: another user gets the
+		// mismatch, with the stored device id.
+		[Fact]
+		public void DeviceLoginOfAnotherCloudUserIsRefused()
+		{
+			EnsureStoreFolder();
+			var store = new CredentialStore();
+			try
+			{
+				store.SaveCloudUserCredentials("first@example.org", "one");
+				store.SaveDeviceCredentials(7, "first@example.org", "ui_15000_7", "two");
+				store.SaveCloudUserCredentials("second@example.org", "three");
+
+				long id;
+				var ex = Assert.Throws<StoredDeviceCredentialsMissMatchException>(() => store.GetSavedDeviceCredentials(out id));
+				Assert.Equal(7, ex.SavedDeviceId);
+				Assert.Equal("first@example.org", ex.SavedCloudUserAttachedToDevice);
+			}
+			finally
+			{
+				store.ClearPersistancyCloudCredentials();
+				store.ClearPersistancyDeviceCredentials();
+			}
+		}
+	}
+}
