@@ -4,7 +4,7 @@ using be.cyladex.communication.Interfaces;
 using be.cyladex.communication.socket;
 using be.cyladex.dalitable.prototcol.Discoverer;
 
-using TaskExtensions = be.cyladex.nbtbase.Extensions.TaskEx;
+using TaskExtensions = System.Threading.Tasks.Task;
 
 namespace be.cyladex.dalitable.prototcol.Communication
 {
