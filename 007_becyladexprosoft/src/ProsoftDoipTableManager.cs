@@ -15,17 +15,12 @@ using be.cyladex.nbtbase.interfaces;
 using be.cyladex.prosoft.Classes.cloud.Interfaces;
 using be.cyladex.prosoft.Classes.cloud.Models;
 using be.cyladex.nbtfile.users;
+using User = be.cyladex.nbtfile.users.User;
 using be.cyladex.nbtfile.users.cloud;
 using be.cyladex.nbtfile.classes;
 using be.cyladex.nbtfile.doip.Interfaces;
 using be.cyladex.nbtfile.interfaces.repositories;
-using be.cyladex.nbtfile.classes.repositories;
-using be.cyladex.nbtfile.classes.repositories.interfaceTypes;
-using be.cyladex.nbtfile.classes.repositories.heatingSystems;
-using be.cyladex.nbtfile.classes.HelperClasses;
-using be.cyladex.nbtfile.classes.XmlCustomInputTypes;
 using be.cyladex.nbtbase.ObjectSystem;
-using be.cyladex.nbtfile.classes.HelperClasses.Reflection;
 using be.cyladex.nbtfile.doip.Definitions;
 
 namespace be.cyladex.prosoft

@@ -24,9 +24,6 @@ using be.cyladex.nbtfile.extensions;
 using be.cyladex.prosoft.Classes;
 using be.cyladex.prosoft.Communication;
 using be.cyladex.prosoft.forms;
-using be.cyladex.prosoft.nodes;
-using be.cyladex.prosoft.forms.Progress;
-using be.cyladex.prosoft.progress4;
 using be.cyladex.resources.Resources;
 
 using Renci.SshNet;
@@ -456,7 +453,7 @@ namespace be.cyladex.prosoft.connections
         private int mCurrentDay = 0;
         private double mProcent = 0;
 
-        public Renci.SshNet.Common.ConnectionInfo SshConnectionInfo { get; set; }
+        public Renci.SshNet.ConnectionInfo SshConnectionInfo { get; set; }
 
         private void InitializeTdsConnection()
         {
