@@ -327,10 +327,12 @@ namespace be.cyladex.nbtbase.constants
 		TEMP_SENSOR_NORMAL = 214,
 		Underfloor = UnderFloor,
 		WIND_SENSOR = 215,
-		air = 32781,
-		passive = 32782,
-		water_radiators = 32783,
-		water_underfloor = 32784
+		// The HVAC modes as an .irdb SETUP line names its fields (SerialTypeHVAC): heating,
+		// cooling, ventilation and dry, stored under the values HvacModeAndSpeedProperties uses.
+		water_radiators = NO,
+		water_underfloor = TEMP,
+		air = VOCHT,
+		passive = DARK
 	}
 
 	public enum SensorSpeeds : int
