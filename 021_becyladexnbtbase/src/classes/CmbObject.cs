@@ -25,6 +25,11 @@ namespace be.cyladex.nbtbase.classes
         {
             return Name;
         }
+
+        public virtual object Clone()
+        {
+            return new CmbObject(Index, Name, AddingSeparator);
+        }
     }
 
     /// <summary>

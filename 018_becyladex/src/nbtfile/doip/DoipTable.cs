@@ -8,6 +8,8 @@ using be.cyladex.nbtfile.interfaces;
 using be.cyladex.nbtfile.Mitsubishi;
 using be.cyladex.nbtfile.users;
 using be.cyladex.nbtfile.doip.metadata;
+using be.cyladex.nbtfile.doip.groups;
+using be.cyladex.nbtfile.doip.motors;
 using NBTTABLE;
 
 namespace be.cyladex.nbtfile.doip
