@@ -23,7 +23,7 @@ namespace be.cyladex.nbtfile.doip
     {
         public enum ICON { TCC2 }
         public enum TABLE { ITEM }
-        public enum ITEM { REGIME }
+        public enum ITEM { REGIME = (int)nbtbase.constants.Functions.CLKFNC }
 
         public event PropertyChangedEventHandler PropertyChanged;
         public event EventHandler<PreviewPropertyChangedEventArgs> PreviewPropertyChanged;
