@@ -41,15 +41,15 @@ namespace be.cyladex.nbtfile.doip
             switch (fnc)
             {
                 case (int)Functions.REL:
-                    return FindOutput(cen, fnc, ld, ii => ii.mRelays.Values);
+                    return FindOutput(cen, ld, ii => ii.mRelays.Values);
                 case (int)Functions.DIM:
-                    return FindOutput(cen, fnc, ld, ii => ii.mDimmers.Values);
+                    return FindOutput(cen, ld, ii => ii.mDimmers.Values);
                 case (int)Functions.MOTOR:
                 case (int)Functions.MTRUPDOWN:
                     // A motor function goes before a module motor with the same number.
-                    return (TTDevice)FindMotorFunction(cen, ld) ?? FindOutput(cen, fnc, ld, ii => ii.mMotors.Values);
+                    return (TTDevice)FindMotorFunction(cen, ld) ?? FindOutput(cen, ld, ii => ii.mMotors.Values);
                 case (int)Functions.BUSMOTOR:
-                    return (TTDevice)FindOutput(cen, fnc, ld, ii => ii.mMotors.Values) ?? FindMotorFunction(cen, ld);
+                    return (TTDevice)FindOutput(cen, ld, ii => ii.mMotors.Values) ?? FindMotorFunction(cen, ld);
                 case (int)Functions.PROCES: return FindDevice(procesfncs, cen, ld);
                 case (int)Functions.IFELSE: return FindDevice(ifelsefncs, cen, ld);
                 case (int)Functions.TIMED: return FindDevice(timedfncs, cen, ld);
@@ -92,7 +92,7 @@ namespace be.cyladex.nbtfile.doip
                     return new TTDisplayDev((byte)Math.Max(cen, 0), (byte)fnc, (short)ld);
                 case (int)Functions.TPBEEP:
                     InputInterface buzzerInterface = InputInterfaces.Values.FirstOrDefault(ii =>
-                        (cen < 0 || ii.Address.CentralUnit == cen) && ii.Address.GetHashCodeNC() == ld);
+                        ii.Address != null && (cen < 0 || ii.Address.CentralUnit == cen) && ii.Address.GetHashCodeNC() == ld);
                     return buzzerInterface == null ? null : new TTBuzzer(buzzerInterface);
                 case (int)Functions.SERVICE:
                     return ServiceDevice.GetServiceDevice((short)ld);
@@ -391,7 +391,7 @@ namespace be.cyladex.nbtfile.doip
         {
             foreach (FieldInfo field in typeof(Icons).GetFields(BindingFlags.Public | BindingFlags.Static))
             {
-                if ((int)field.GetValue(null) != icon)
+                if (Convert.ToInt32(field.GetValue(null)) != icon)
                     continue;
                 ResourceLocationAttribute location = field.GetCustomAttributes(typeof(ResourceLocationAttribute), false)
                     .OfType<ResourceLocationAttribute>().FirstOrDefault();
@@ -627,17 +627,18 @@ namespace be.cyladex.nbtfile.doip
             return FindDevice(motorfncs, cen, ld);
         }
 
-        private TTOutput FindOutput<T>(int cen, int fnc, int ld, Func<OutputInterface, IEnumerable<T>> outputs) where T : TTOutput
+        /// <summary>
+        /// The output with this load on the central unit, taken from each output interface by
+        /// outputs; for central unit 0 (the one connected) any central unit will do.
+        /// </summary>
+        private TTOutput FindOutput<T>(int cen, int ld, Func<OutputInterface, IEnumerable<T>> outputs) where T : TTOutput
         {
-            foreach (OutputInterface oi in ointerfaces.Values)
-            {
-                if (cen >= 0 && oi.Address != null && oi.Address.CentralUnit != cen && cen != 0)
-                    continue;
-                T output = outputs(oi).FirstOrDefault(o => o != null && o.Load == ld && IsCentralUnitMatch(o, cen));
-                if (output != null)
-                    return output;
-            }
-            return null;
+            List<T> candidates = ointerfaces.Values.SelectMany(oi => outputs(oi))
+                .Where(o => o != null && o.Load == ld).ToList();
+            T found = candidates.FirstOrDefault(o => IsCentralUnitMatch(o, cen));
+            if (found == null && cen == 0)
+                found = candidates.FirstOrDefault();
+            return found;
         }
 
         private static TTDeviceList<int, TTDevice> ToDeviceList<T>(TTDeviceList<int, T> list) where T : TTDevice, ICloneable

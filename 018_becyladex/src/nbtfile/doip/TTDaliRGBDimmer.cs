@@ -158,7 +158,7 @@ namespace be.cyladex.nbtfile.doip
             // Columns are the RGB label, the short function name and the load display text, placed
             // at offsets 10, 100 and 140.
             string[] print = new string[]{prosoftrm.GetString("RGB"), sn.FncShort[DaliDimmer.mFnc],
-                tabel.GetDisplayString(DaliDimmer.mFnc,DaliDimmer.Load,DaliDimmer.Centrale)};
+                tabel.GetDisplayString(DaliDimmer.Centrale, DaliDimmer.mFnc, DaliDimmer.Load)};
             element.AddText(print, new int[] { 10, 100, 140 }, 3);
         }
     }

@@ -141,7 +141,7 @@ namespace be.cyladex.nbtfile.doip
 
             // The argument order here is fnc, load, centrale, while the Calculation print passes
             // centrale, fnc, load.
-            element.AddText(new string[] { rman.GetString("TC"), temp.FncShort[DaliDimmer.mFnc], tabel.GetDisplayString(DaliDimmer.mFnc, DaliDimmer.Load, DaliDimmer.Centrale) }, new int[] { 10, 100, 140 }, 3);
+            element.AddText(new string[] { rman.GetString("TC"), temp.FncShort[DaliDimmer.mFnc], tabel.GetDisplayString(DaliDimmer.Centrale, DaliDimmer.mFnc, DaliDimmer.Load) }, new int[] { 10, 100, 140 }, 3);
 
         }
             
