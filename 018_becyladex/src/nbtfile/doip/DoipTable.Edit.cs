@@ -284,11 +284,8 @@ namespace be.cyladex.nbtfile.doip
             {
                 case 3: AddNumbers(used, procesfncs, cen); break;
                 case 4: AddNumbers(used, ifelsefncs, cen); break;
-                case 5:
-                case 12:
-                    AddNumbers(used, timedfncs, cen);
-                    AddNumbers(used, motionDetectors, cen);
-                    break;
+                case 5: AddNumbers(used, timedfncs, cen); break;
+                case 12: AddNumbers(used, motionDetectors, cen); break;
                 case 6:
                 case 55:
                     AddNumbers(used, motorfncs, cen);
@@ -1223,7 +1220,7 @@ namespace be.cyladex.nbtfile.doip
                 case 9: return timedlmoods.GetDeviceWithKey(key);
                 case 10: return generalmoods.GetDeviceWithKey(key);
                 case 11: return transfncs.GetDeviceWithKey(key);
-                case 12: return timedfncs.ContainsKey(key) ? (TTDevice)timedfncs[key] : motionDetectors.GetDeviceWithKey(key);
+                case 12: return motionDetectors.GetDeviceWithKey(key);
                 case 13: return dimmerGroups.GetDeviceWithKey(key);
                 case 15: return flags.GetDeviceWithKey(key);
                 case 19: return ventfncs.GetDeviceWithKey(key);
@@ -1259,7 +1256,7 @@ namespace be.cyladex.nbtfile.doip
                 case 9: return timedlmoods.Remove(key);
                 case 10: return generalmoods.Remove(key);
                 case 11: return transfncs.Remove(key);
-                case 12: return timedfncs.ContainsKey(key) ? timedfncs.Remove(key) : motionDetectors.Remove(key);
+                case 12: return motionDetectors.Remove(key);
                 case 13: return dimmerGroups.Remove(key);
                 case 15: return flags.Remove(key);
                 case 19: return ventfncs.Remove(key);
