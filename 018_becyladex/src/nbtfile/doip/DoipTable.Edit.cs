@@ -693,6 +693,15 @@ namespace be.cyladex.nbtfile.doip
         }
 
         /// <summary>
+        /// The direct dimmer (kind 252) sits on the board of a MICROS central unit (type 3, as
+        /// InitTabel builds it); it can be added while that central unit has none.
+        /// </summary>
+        public bool AddDirectDimmerInterfacePossible(CentralUnit c)
+        {
+            return c.Type == 3 && !ointerfaces.Values.Any(o => o.Address.CentralUnit == c.Nr && o.GetKind() == 252);
+        }
+
+        /// <summary>
         /// Outputs (relays, dimmers and motors) on the central unit of this interface, the
         /// interface itself left out.
         /// </summary>
@@ -794,8 +803,8 @@ namespace be.cyladex.nbtfile.doip
         #region Function checks
 
         /// <summary>
-        /// Whether the function exists on a central unit (-1: on any). Rooms, TV and radio presets
-        /// with a frequency and cameras with a function count as well.
+        /// Whether the function exists on a central unit (-1: on any). Rooms, and TV presets, radio
+        /// presets and cameras that have a frequency, count as well.
         /// </summary>
         public bool FunctionExist(int fnc, int ld, int cen)
         {
@@ -808,7 +817,7 @@ namespace be.cyladex.nbtfile.doip
                 case 156:
                     return ld >= 0 && ld < radios.frequentie.Length && radios.frequentie[ld] != 0;
                 case 157:
-                    return ld >= 0 && cameras.fnc != null && ld < cameras.fnc.Length && cameras.fnc[ld] != 0;
+                    return ld >= 0 && ld < cameras.frequentie.Length && cameras.frequentie[ld] != 0;
             }
             if (cen >= 0)
                 return TryGetDevice(cen, fnc, ld) != null;
@@ -1161,12 +1170,14 @@ namespace be.cyladex.nbtfile.doip
         private int FindMainInterfaceKey(int key)
         {
             InputInterface ii = InputInterfaces[key];
+            // Walks back over the extra interfaces of the same kind before this one.
             for (int i = 1; i <= 4; i++)
             {
                 if (!InputInterfaces.ContainsKey(key - i)) break;
                 InputInterface before = InputInterfaces[key - i];
-                if (!IsExtraInterface(before, ii) && before.GetMaxExtraCount() == 0) break;
-                if (before.GetMaxExtraCount() >= i && IsExtraInterface(before, ii)) return key - i;
+                if (IsExtraInterface(before, ii))
+                    return before.GetMaxExtraCount() >= i ? key - i : key;
+                if (before.GetKind() != ii.GetKind()) break;
             }
             return key;
         }
@@ -1199,8 +1210,9 @@ namespace be.cyladex.nbtfile.doip
             bool deleted = false;
             if (device != null && (fnc == 217 || DeleteResult(device.Name)))
                 deleted = RemoveFunction(fnc, key);
-            if (device != null)
-                DeleteReference(fnc, device.Load, key >= 0x10000 ? device.Centrale : -1);
+            // A key below 0x10000 is the number itself, valid on every central unit.
+            if (device != null && key >= 0x10000)
+                DeleteReference(fnc, device.Load, device.Centrale);
             else
                 DeleteReference(fnc, key, -1);
             return deleted;
