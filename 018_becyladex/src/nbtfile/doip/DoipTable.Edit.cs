@@ -146,7 +146,10 @@ namespace be.cyladex.nbtfile.doip
             return 99 * Centrales.Count;
         }
 
-        /// <summary>Highest number of a function kind; the kinds numbered per central unit go up to 4095.</summary>
+        /// <summary>
+        /// Highest number of a function kind; the newer kinds numbered per central unit go up to
+        /// 4095. A kind without a list has none (0), as in NBTTABLE.Tables.
+        /// </summary>
         private int GetMaxForFunction(int fnc)
         {
             switch (fnc)
@@ -167,7 +170,23 @@ namespace be.cyladex.nbtfile.doip
                 case 10: return GetMaxGMD();
                 case 60: return GetMaxCond();
                 case 69: return GetMaxClocks();
-                default: return MAX_CENTRAL_LOAD;
+                case 13:
+                case 19:
+                case 20:
+                case 22:
+                case 23:
+                case 25:
+                case 26:
+                case 27:
+                case 31:
+                case 40:
+                case 41:
+                case 42:
+                case 119:
+                case 129:
+                case 218:
+                case 220: return MAX_CENTRAL_LOAD;
+                default: return 0;
             }
         }
 
@@ -517,7 +536,7 @@ namespace be.cyladex.nbtfile.doip
 
         /// <summary>
         /// False when the central unit carries 124 physical modules on its buses 1 to 4, or, for an
-        /// output, when its outputs reach 504 (four per motor module, eight per other module).
+        /// output, when its outputs (relays, dimmers and motors) reach 504.
         /// </summary>
         public bool InterfaceFree(CentralUnit c, bool output)
         {
@@ -530,11 +549,8 @@ namespace be.cyladex.nbtfile.doip
             {
                 int d = 0;
                 foreach (OutputInterface o in ointerfaces.Values)
-                {
-                    if (o.Address.CentralUnit != c.Nr) continue;
-                    if (o.GetGroup() == 4) d += 4;
-                    else d += 8;
-                }
+                    if (o.Address.CentralUnit == c.Nr)
+                        d += o.mRelays.Count + o.mDimmers.Count + o.mMotors.Count;
                 if (d >= 504) return false;
             }
             return true;
@@ -747,25 +763,17 @@ namespace be.cyladex.nbtfile.doip
         }
 
         /// <summary>
-        /// Whether the outputs on bus 0 of a MICROS central unit fit the PICOS model: 0 when they
-        /// do (relays on modules 100 and 101, at most four dimmers on module 105), 1 when some do
-        /// not. With onlyNamed, only outputs that have a name count.
+        /// Whether the outputs on bus 0 of a MICROS central unit fit a PICOS: its relay modules
+        /// stay or move to the bus, but its dimmer module keeps four dimmers. 0 when at most four
+        /// dimmers are on bus 0, 1 when more are (with onlyNamed, only dimmers with a name count).
         /// </summary>
         public int isPicosOutputInRange(int cen, bool onlyNamed)
         {
-            foreach (OutputInterface o in ointerfaces.Values)
-            {
-                if (o.Address.CentralUnit != cen || o.Address.Autobus != 0) continue;
-                int adr = o.Address.AutobusAddress;
-                List<TTOutput> outside = new List<TTOutput>();
-                if (adr != 100 && adr != 101)
-                    outside.AddRange(o.mRelays.Values);
-                outside.AddRange(adr == 105 ? o.mDimmers.Values.Skip(4) : o.mDimmers.Values);
-                outside.AddRange(o.mMotors.Values);
-                if (outside.Any(x => !onlyNamed || !string.IsNullOrEmpty(x.Name)))
-                    return 1;
-            }
-            return 0;
+            int dimmers = ointerfaces.Values
+                .Where(o => o.Address.CentralUnit == cen && o.Address.Autobus == 0)
+                .SelectMany(o => o.mDimmers.Values)
+                .Count(x => !onlyNamed || !string.IsNullOrEmpty(x.Name));
+            return dimmers > 4 ? 1 : 0;
         }
 
         /// <summary>
@@ -790,7 +798,7 @@ namespace be.cyladex.nbtfile.doip
         {
             HashSet<int> result = new HashSet<int>();
             foreach (int sensorKey in ii.Sensors.Keys)
-                result.Add(sensorKey >= 0x10000 ? sensorKey & 0xFFFF : sensorKey & 0x0FFF);
+                result.Add(sensorKey & 0x0FFF);
             if (ii.SensStart > 0)
                 AddRange(result, ii.SensStart, ii.TotalSensorZoneCount);
             return result;
