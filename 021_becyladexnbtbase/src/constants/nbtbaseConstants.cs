@@ -1173,7 +1173,8 @@ namespace be.cyladex.nbtbase.constants
         VOICE_ZONE = 235,
         Ventilation = VENTILATION,
         VirtualKey = 236,
-        Weather = 237
+        Weather = 237,
+        Sequence = 238
     }
 
     /// <summary> The general settings that will fit in every NBT file.</summary>
