@@ -11,7 +11,7 @@ namespace be.cyladex.nbtbase.classes
     /// mIrSoftPort, debug, AT_CYLADEX) are read from SettingsFile when the class is first used
     /// and saved by WriteSettings.
     /// </summary>
-    public static class ClsGlb
+    public class ClsGlb
     {
         // Day of week, as System.DayOfWeek; SUNDAY_C is Sunday's index in the workdays array
         // (Monday is 0).
