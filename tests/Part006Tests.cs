@@ -4,9 +4,12 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Xml;
 using be.cyladex.aurustft.table;
+using be.cyladex.guitable;
+using be.cyladex.guitable.guitable;
 using be.cyladex.guitable.exceptions;
 using be.cyladex.guitable.guilibrary;
 using be.cyladex.nbtbase.classes;
+using be.cyladex.oledtable.oledtable;
 using Xunit;
 
 namespace Tests
@@ -86,6 +89,70 @@ namespace Tests
 			Assert.Equal(1, back.GetItemScreenIconOnRoom(lamp, 3));
 			Assert.Equal("Kitchen", back.GetFavoritesVisuals()[0].mText);
 			Assert.Equal("home@example.org", back.GetEmailRecipients());
+		}
+
+		// Design a GUI: pages numbered as FormGui adds them, items, a copy; the copy loses its
+		// duplicate item and an iSGUI's buttons are stacked in one column per icon as on loading.
+		[Fact]
+		public void CopiedIsguiKeepsPagesDropsDuplicatesAndStacksButtons()
+		{
+			var gui = new DoipGuiTable { TDS = GuiTable.GP };
+			gui.SetName("Home");
+			var ground = new GuiPage("Ground", gui.GetNextPageIndex());
+			gui.mPages.Add(ground);
+			gui.mPages.Add(new GuiPage("First", gui.GetNextPageIndex()));
+			ground.mItems.Add(new GuiButton(new TTAdres(1, 2, 6), GuiButton.LIGHT) { Top = 300, Height = 40 });
+			ground.mItems.Add(new GuiButton(new TTAdres(1, 2, 5), GuiButton.LIGHT) { Top = -1, Height = 40 });
+			ground.mItems.Add(new GuiButton(new TTAdres(1, 2, 6), GuiButton.LIGHT) { Top = 80, Height = 40 });
+
+			var copy = (DoipGuiTable)gui.Clone();
+			copy.RemoveDuplicates();
+			ISguiFixer.Instance.FixGuiTable(copy);
+
+			Assert.Equal(new[] { 1, 2 }, copy.mPages.ConvertAll(p => p.GetIndex()).ToArray());
+			Assert.Equal(3, ground.mItems.Count);
+			var items = copy.mPages[0].mItems;
+			Assert.Equal(2, items.Count);
+			Assert.Equal(new TTAdres(1, 2, 6), items[0].mFncSet.GetTTAdres());
+			Assert.Equal(new[] { 25, 65 }, new[] { items[0].Top, items[1].Top });
+			Assert.Equal(15, items[1].Left);
+			Assert.False(copy.IsFloorPlanBased());
+		}
+
+		// A ControlTower GUI (TDS 15111) holds a single page: switching to it drops the others.
+		[Fact]
+		public void ControlTowerGuiKeepsOnlyItsFirstPage()
+		{
+			var gui = new DoipGuiTable();
+			gui.mPages.Add(new GuiPage("One", 1));
+			gui.mPages.Add(new GuiPage("Two", 2));
+
+			gui.TDS = GuiTable.FTPPT;
+
+			Assert.Equal("One", Assert.Single(gui.mPages).mName);
+		}
+
+		// OLED button pages: FormOLED edits a clone; a landscape pair coupled below ends four
+		// buttons on; the table sent to the panel gets the alarm and sensor pages.
+		[Fact]
+		public void OledTableEditedAsCloneAndSentWithAlarmAndSensorPages()
+		{
+			var table = new OLEDTable();
+			table.setVertical(false);
+			var edited = (OLEDTable)table.Clone();
+			edited.mPages[0].mButtons[1].IsCoupled = OLEDButton.COUPLE_BELOW;
+			edited.mPages[0].mButtons[5].mText.Add("Blinds");
+
+			Assert.Equal("First page", edited.mPages[0].mName);
+			Assert.Equal(0, table.mPages[0].mButtons[1].IsCoupled);
+			Assert.Equal("Blinds", edited.getCoupledButton(0, 1).mText[0]);
+
+			OLEDTable sent = edited.getTableForTransmit("alarm01");
+			Assert.Equal(6, sent.mPages.Length);
+			Assert.Equal(4, edited.mPages.Length);
+			Assert.Equal("alarm01", sent.mPages[4].mButtons[0].mImageName);
+			Assert.Equal(OLEDButton.COUPLE_BELOW, sent.mPages[4].mButtons[0].IsCoupled);
+			Assert.Equal("OK", sent.mPages[5].mButtons[3].mText[0]);
 		}
 	}
 }
