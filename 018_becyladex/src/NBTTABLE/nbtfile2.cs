@@ -158,6 +158,9 @@ namespace NBTTABLE
     [Obsolete("Vervangen door NbtObject in be.cyladex.nbtfile.doip")]
     public class TTObject : ICloneable, INotifyPropertyChanged
     {
+        /// <summary>Function codes under which local.ini lines and function sets store a device.</summary>
+        public enum ObjectTypes { Relay = 1, Dimmer = 2, LocalMood = 8, ASTRONOMY_CLOCK = 27, RgbDimmer = 217, TcDimmer = 220 }
+
         public string mName;
         public string Name {
             get { return mName; }

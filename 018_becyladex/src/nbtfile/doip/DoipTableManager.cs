@@ -10,6 +10,7 @@ using be.cyladex.nbtfile.interfaces;
 using be.cyladex.nbtfile.users;
 using be.cyladex.irtable.irtable;
 using be.cyladex.irtable.irtable.serialtype;
+using MetaData = be.cyladex.nbtbase.MetaData;
 
 namespace be.cyladex.nbtfile.doip
 {

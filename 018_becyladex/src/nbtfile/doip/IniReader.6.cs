@@ -10,6 +10,7 @@ using System.Windows.Forms;
 using be.cyladex.nbtfile.users;
 using be.cyladex.nbtbase.interfaces;
 using be.cyladex.nbtbase.classes;
+using MetaData = be.cyladex.nbtbase.MetaData;
 
 namespace be.cyladex.nbtfile.doip
 {

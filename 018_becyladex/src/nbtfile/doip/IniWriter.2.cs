@@ -11,6 +11,8 @@ using be.cyladex.nbtfile.doip.interfaces;
 using be.cyladex.nbtfile.doip.motors;
 using be.cyladex.nbtfile.interfaces;
 using Image = System.Drawing.Image;
+using static NBTTABLE.TTObject;
+using TTObject = NBTTABLE.TTObject;
 
 namespace be.cyladex.nbtfile.doip
 {

@@ -15,6 +15,7 @@ using be.cyladex.nbtfile.classes;
 using be.cyladex.nbtfile.doip.groups;
 using be.cyladex.nbtfile.doip.motors;
 using be.cyladex.nbtfile.users;
+using MetaData = be.cyladex.nbtbase.MetaData;
 
 namespace be.cyladex.nbtfile.doip
 {

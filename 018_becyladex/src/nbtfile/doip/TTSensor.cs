@@ -113,27 +113,27 @@ namespace be.cyladex.nbtfile.doip
         /// </summary>
         public bool HasPresetsAvailable()
         {
-            switch ((ProSoftSensorConstants.SensorType)mType)
+            switch ((Sensors)mType)
             {
-                case ProSoftSensorConstants.SensorType.IRCookie_For_GUI:
-                case ProSoftSensorConstants.SensorType.Airzone:
-                case ProSoftSensorConstants.SensorType.IRCookie:
-                case ProSoftSensorConstants.SensorType.IRCookieSens:
+                case Sensors.IRCookie_For_GUI:
+                case Sensors.Airzone:
+                case Sensors.IRCookie:
+                case Sensors.IRCookieSens:
                     return true;
-                case ProSoftSensorConstants.SensorType.Underfloor:
-                case ProSoftSensorConstants.SensorType.TEMP_SENSOR_NORMAL:
-                case ProSoftSensorConstants.SensorType.PT100:
+                case Sensors.Underfloor:
+                case Sensors.TEMP_SENSOR_NORMAL:
+                case Sensors.PT100:
                     return GetFnc(0) != 0 || GetFnc(1) != 0;
-                case ProSoftSensorConstants.SensorType.LIGHT_SENSOR:
-                case ProSoftSensorConstants.SensorType.LIGHT_SENSOR_NORMAL:
-                case ProSoftSensorConstants.SensorType.SUN:
-                case ProSoftSensorConstants.SensorType.ColorLight:
-                case ProSoftSensorConstants.SensorType.HUMIDITY_SENSOR:
-                case ProSoftSensorConstants.SensorType.WIND_SENSOR:
-                case ProSoftSensorConstants.SensorType.INPUT_INTERFACE:
-                case ProSoftSensorConstants.SensorType.INPUT_INTERFACE_WITH_MEM:
-                case ProSoftSensorConstants.SensorType.INPUT_INTERFACE_INCREM:
-                case ProSoftSensorConstants.SensorType.INPUT_INTERFACE_DECREM:
+                case Sensors.LIGHT_SENSOR:
+                case Sensors.LIGHT_SENSOR_NORMAL:
+                case Sensors.SUN:
+                case Sensors.ColorLight:
+                case Sensors.HUMIDITY_SENSOR:
+                case Sensors.WIND_SENSOR:
+                case Sensors.INPUT_INTERFACE:
+                case Sensors.INPUT_INTERFACE_WITH_MEM:
+                case Sensors.INPUT_INTERFACE_INCREM:
+                case Sensors.INPUT_INTERFACE_DECREM:
                     return GetFnc(0) != 0;
             }
             return false;
@@ -207,9 +207,9 @@ namespace be.cyladex.nbtfile.doip
         {
             get
             {
-                if (mType == (byte)ProSoftSensorConstants.SensorType.IRCookie || mType == (byte)ProSoftSensorConstants.SensorType.IRCookieSens)
+                if (mType == (byte)Sensors.IRCookie || mType == (byte)Sensors.IRCookieSens)
                     return mStepSize;
-                if (mType == (byte)ProSoftSensorConstants.SensorType.IRCookie_For_GUI)
+                if (mType == (byte)Sensors.IRCookie_For_GUI)
                     return 10;
                 if (IsTemperatureSensor())
                     return 5;
@@ -245,7 +245,7 @@ namespace be.cyladex.nbtfile.doip
                         return 3;
                     return 1;
                 }
-                if (mType == (byte)ProSoftSensorConstants.SensorType.Airzone)
+                if (mType == (byte)Sensors.Airzone)
                     return 1;
                 return mSpeedCount;
             }
@@ -254,7 +254,7 @@ namespace be.cyladex.nbtfile.doip
 
         public bool HasMeasuredValue
         {
-            get { return mType != (byte)ProSoftSensorConstants.SensorType.IRCookie_For_GUI; }
+            get { return mType != (byte)Sensors.IRCookie_For_GUI; }
         }
 
         /// <summary>
@@ -267,7 +267,7 @@ namespace be.cyladex.nbtfile.doip
             {
                 if (SpeedCount == 0 || SpeedCount == 1)
                     return false;
-                if (mType == (byte)ProSoftSensorConstants.SensorType.IRCookie_For_GUI)
+                if (mType == (byte)Sensors.IRCookie_For_GUI)
                     return mExternalAutoSpeed;
                 return true;
             }
@@ -277,11 +277,11 @@ namespace be.cyladex.nbtfile.doip
         {
             get
             {
-                switch ((ProSoftSensorConstants.SensorType)mType)
+                switch ((Sensors)mType)
                 {
-                    case ProSoftSensorConstants.SensorType.IRCookieSens:
+                    case Sensors.IRCookieSens:
                         return true;
-                    case ProSoftSensorConstants.SensorType.IRCookie_For_GUI:
+                    case Sensors.IRCookie_For_GUI:
                         return mHasSwing;
                 }
                 return false;
@@ -293,11 +293,11 @@ namespace be.cyladex.nbtfile.doip
         {
             get
             {
-                switch ((ProSoftSensorConstants.SensorType)mType)
+                switch ((Sensors)mType)
                 {
-                    case ProSoftSensorConstants.SensorType.IRCookieSens:
-                    case ProSoftSensorConstants.SensorType.IRCookie:
-                    case ProSoftSensorConstants.SensorType.IRCookie_For_GUI:
+                    case Sensors.IRCookieSens:
+                    case Sensors.IRCookie:
+                    case Sensors.IRCookie_For_GUI:
                         return mAllowDry;
                 }
                 return false;
@@ -309,17 +309,17 @@ namespace be.cyladex.nbtfile.doip
         {
             get
             {
-                switch ((ProSoftSensorConstants.SensorType)mType)
+                switch ((Sensors)mType)
                 {
-                    case ProSoftSensorConstants.SensorType.IRCookieSens:
-                    case ProSoftSensorConstants.SensorType.IRCookie:
-                    case ProSoftSensorConstants.SensorType.IRCookie_For_GUI:
+                    case Sensors.IRCookieSens:
+                    case Sensors.IRCookie:
+                    case Sensors.IRCookie_For_GUI:
                         return mAllowVentilation;
-                    case ProSoftSensorConstants.SensorType.Airzone:
+                    case Sensors.Airzone:
                         return true;
-                    case ProSoftSensorConstants.SensorType.TEMP_SENSOR_NORMAL:
-                    case ProSoftSensorConstants.SensorType.PT100:
-                    case ProSoftSensorConstants.SensorType.Underfloor:
+                    case Sensors.TEMP_SENSOR_NORMAL:
+                    case Sensors.PT100:
+                    case Sensors.Underfloor:
                         if (mFnc[1] == (int)Actions.SetFanCoil || mFnc[0] == (int)Actions.SetFanCoil)
                             return mAllowVentilation;
                         break;
@@ -337,17 +337,17 @@ namespace be.cyladex.nbtfile.doip
         {
             get
             {
-                switch ((ProSoftSensorConstants.SensorType)mType)
+                switch ((Sensors)mType)
                 {
-                    case ProSoftSensorConstants.SensorType.IRCookieSens:
-                    case ProSoftSensorConstants.SensorType.IRCookie:
-                    case ProSoftSensorConstants.SensorType.IRCookie_For_GUI:
+                    case Sensors.IRCookieSens:
+                    case Sensors.IRCookie:
+                    case Sensors.IRCookie_For_GUI:
                         return mAllowCooling;
-                    case ProSoftSensorConstants.SensorType.Airzone:
+                    case Sensors.Airzone:
                         return true;
-                    case ProSoftSensorConstants.SensorType.TEMP_SENSOR_NORMAL:
-                    case ProSoftSensorConstants.SensorType.PT100:
-                    case ProSoftSensorConstants.SensorType.Underfloor:
+                    case Sensors.TEMP_SENSOR_NORMAL:
+                    case Sensors.PT100:
+                    case Sensors.Underfloor:
                         if (mFnc[1] == (int)Actions.SetFanCoil)
                             return mAllowCooling;
                         return mFnc[1] != 0;
@@ -361,17 +361,17 @@ namespace be.cyladex.nbtfile.doip
         {
             get
             {
-                switch ((ProSoftSensorConstants.SensorType)mType)
+                switch ((Sensors)mType)
                 {
-                    case ProSoftSensorConstants.SensorType.IRCookieSens:
-                    case ProSoftSensorConstants.SensorType.IRCookie:
-                    case ProSoftSensorConstants.SensorType.IRCookie_For_GUI:
+                    case Sensors.IRCookieSens:
+                    case Sensors.IRCookie:
+                    case Sensors.IRCookie_For_GUI:
                         return mAllowHeating;
-                    case ProSoftSensorConstants.SensorType.Airzone:
+                    case Sensors.Airzone:
                         return true;
-                    case ProSoftSensorConstants.SensorType.TEMP_SENSOR_NORMAL:
-                    case ProSoftSensorConstants.SensorType.PT100:
-                    case ProSoftSensorConstants.SensorType.Underfloor:
+                    case Sensors.TEMP_SENSOR_NORMAL:
+                    case Sensors.PT100:
+                    case Sensors.Underfloor:
                         if (mFnc[0] == (int)Actions.SetFanCoil)
                             return mAllowHeating;
                         return mFnc[0] != 0;
@@ -505,18 +505,18 @@ namespace be.cyladex.nbtfile.doip
         /// </summary>
         internal int GetSensTypeForGUI()
         {
-            switch ((ProSoftSensorConstants.SensorType)mType)
+            switch ((Sensors)mType)
             {
-                case ProSoftSensorConstants.SensorType.IRCookie:
-                case ProSoftSensorConstants.SensorType.IRCookie_For_GUI:
+                case Sensors.IRCookie:
+                case Sensors.IRCookie_For_GUI:
                     return 101;
-                case ProSoftSensorConstants.SensorType.Underfloor:
+                case Sensors.Underfloor:
                     return 1;
-                case (ProSoftSensorConstants.SensorType.PT100):
+                case (Sensors.PT100):
                     return 1;
-                case ProSoftSensorConstants.SensorType.ColorLight:
+                case Sensors.ColorLight:
                     return 5;
-                case ProSoftSensorConstants.SensorType.InputInterface:
+                case Sensors.InputInterface:
                     return 7;
                 default:
                     return mType;
@@ -836,9 +836,9 @@ namespace be.cyladex.nbtfile.doip
             }
             switch (mType)
             {
-                case (byte)ProSoftSensorConstants.SensorType.LIGHT_SENSOR:
-                case (byte)ProSoftSensorConstants.SensorType.LIGHT_SENSOR_NORMAL:
-                case (byte)ProSoftSensorConstants.SensorType.SUN:
+                case (byte)Sensors.LIGHT_SENSOR:
+                case (byte)Sensors.LIGHT_SENSOR_NORMAL:
+                case (byte)Sensors.SUN:
                     // Log-scale lux encoding, the same as in GetTDSValueFromLevel.
                     return (byte)Math.Round(Math.Log10(val + 1) * 40, 0);
                 default:
@@ -1122,7 +1122,7 @@ namespace be.cyladex.nbtfile.doip
 
             switch (mType)
             {
-                case (byte)ProSoftSensorConstants.SensorType.IRCookieSens:
+                case (byte)Sensors.IRCookieSens:
 
                     var sensCookie = tabel.GetInputInterface(this);
                     typeStr = "IP sensor";
@@ -1135,54 +1135,54 @@ namespace be.cyladex.nbtfile.doip
                             typeStr = resMan.GetString("MitsubishiSensor"); ;
                     }
                     break;
-                case (byte)ProSoftSensorConstants.SensorType.IRCookie:
+                case (byte)Sensors.IRCookie:
                     typeStr = resMan.GetString("ModbusSensor");
                     break;
-                case (byte)ProSoftSensorConstants.SensorType.Airzone:
+                case (byte)Sensors.Airzone:
                     typeStr = resMan.GetString("AirzoneSensor");
                     break;
-                case (byte)ProSoftSensorConstants.SensorType.HUMIDITY_SENSOR:
+                case (byte)Sensors.HUMIDITY_SENSOR:
                     typeStr = resMan.GetString("HumSensor");
                     break;
-                case (byte)ProSoftSensorConstants.SensorType.PT100:
+                case (byte)Sensors.PT100:
                     typeStr = resMan.GetString("PT100");
                     break;
-                case (byte)ProSoftSensorConstants.SensorType.TEMP_SENSOR_NORMAL:
+                case (byte)Sensors.TEMP_SENSOR_NORMAL:
                     if (iface is AURUSInterface)
                         typeStr = resMan.GetString("AURUS_TEMPSENS");
                     else
                         typeStr = resMan.GetString("TempSensor");
                     break;
-                case (byte)ProSoftSensorConstants.SensorType.LIGHT_SENSOR:
+                case (byte)Sensors.LIGHT_SENSOR:
                     typeStr = resMan.GetString("LightSensDark");
                     break;
-                case (byte)ProSoftSensorConstants.SensorType.LIGHT_SENSOR_NORMAL:
+                case (byte)Sensors.LIGHT_SENSOR_NORMAL:
                     if (iface is AURUSInterface)
                         typeStr = resMan.GetString("AURUS_LIGHTSENS");
                     else
                         typeStr = resMan.GetString("LightSensNormal");
                     break;
-                case (byte)ProSoftSensorConstants.SensorType.SUN:
+                case (byte)Sensors.SUN:
                     typeStr = resMan.GetString("LightSensSun");
                     break;
-                case (byte)ProSoftSensorConstants.SensorType.Underfloor:
+                case (byte)Sensors.Underfloor:
                     typeStr = resMan.GetString("UnderfloorSensor");
                     break;
-                case (byte)ProSoftSensorConstants.SensorType.IRCookie_For_GUI:
+                case (byte)Sensors.IRCookie_For_GUI:
                     typeStr = resMan.GetString("IR_COOKIE_SENSOR");
                     break;
 
-                case (byte)ProSoftSensorConstants.SensorType.INPUT_INTERFACE:
+                case (byte)Sensors.INPUT_INTERFACE:
                     break;
-                case (byte)ProSoftSensorConstants.SensorType.INPUT_INTERFACE_WITH_MEM:
+                case (byte)Sensors.INPUT_INTERFACE_WITH_MEM:
                     break;
-                case (byte)ProSoftSensorConstants.SensorType.INPUT_INTERFACE_INCREM:
+                case (byte)Sensors.INPUT_INTERFACE_INCREM:
                     break;
-                case (byte)ProSoftSensorConstants.SensorType.INPUT_INTERFACE_DECREM:
+                case (byte)Sensors.INPUT_INTERFACE_DECREM:
                     break;
-                case (byte)ProSoftSensorConstants.SensorType.ColorLight:
+                case (byte)Sensors.ColorLight:
                     break;
-                case (byte)ProSoftSensorConstants.SensorType.WIND_SENSOR:
+                case (byte)Sensors.WIND_SENSOR:
                     break;
             }
 
@@ -1193,19 +1193,19 @@ namespace be.cyladex.nbtfile.doip
                 var delta = tabel.GlbVar.getDeltaTempVal();
 
                 string[] xdata;
-                if(mType == (byte)ProSoftSensorConstants.SensorType.Airzone)
+                if(mType == (byte)Sensors.Airzone)
                 {
                     xdata = new[]{"Airzone System address: " + mSystemNr , "Airzone zone: " + mExternalZoneNr};
                     element.AddText(xdata, new[] { 10, 4 }, 5);
                     element.AddBlankLine();
                 }
-                else if (mType == (byte)ProSoftSensorConstants.SensorType.IRCookie)
+                else if (mType == (byte)Sensors.IRCookie)
                 {
                     xdata = new[]{resMan.GetString("HVAC_GROUP") + " " + mSystemNr, resMan.GetString("HVAC_ZONE") + mExternalZoneNr};
                     element.AddText(xdata, new[] { 10, 4 }, 5);
                     element.AddBlankLine();
                 }
-                else if(mType == (byte)ProSoftSensorConstants.SensorType.IRCookieSens)
+                else if(mType == (byte)Sensors.IRCookieSens)
                 {
                     string titleStr = "";
                     string valStr = "";
@@ -1326,7 +1326,7 @@ namespace be.cyladex.nbtfile.doip
                         }
                     }
                 }
-                else if (mType == (byte)ProSoftSensorConstants.SensorType.IRCookie || mType == (byte)ProSoftSensorConstants.SensorType.IRCookieSens)
+                else if (mType == (byte)Sensors.IRCookie || mType == (byte)Sensors.IRCookieSens)
                 {
                     element.AddBlankLine();
 
@@ -1435,7 +1435,7 @@ namespace be.cyladex.nbtfile.doip
             if (!demo) return false;
             if (IsTemperatureSensor())
                 return true;
-            if (mType == (byte)ProSoftSensorConstants.SensorType.INPUT_INTERFACE_WITH_MEM)
+            if (mType == (byte)Sensors.INPUT_INTERFACE_WITH_MEM)
                 return true;
             return false;
         }
@@ -1445,11 +1445,11 @@ namespace be.cyladex.nbtfile.doip
 
         public bool IsCyladexTemperatureSensor()
         {
-            switch ((ProSoftSensorConstants.SensorType)mType)
+            switch ((Sensors)mType)
             {
-                case ProSoftSensorConstants.SensorType.TEMP_SENSOR_NORMAL:
-                case (ProSoftSensorConstants.SensorType.PT100):
-                case (ProSoftSensorConstants.SensorType.Underfloor):
+                case Sensors.TEMP_SENSOR_NORMAL:
+                case (Sensors.PT100):
+                case (Sensors.Underfloor):
                     return true;
             }
             return false;
@@ -1457,15 +1457,15 @@ namespace be.cyladex.nbtfile.doip
 
         public bool IsTemperatureSensor()
         {
-            switch ((ProSoftSensorConstants.SensorType)mType)
+            switch ((Sensors)mType)
             {
-                case ProSoftSensorConstants.SensorType.TEMP_SENSOR_NORMAL:
-                case (ProSoftSensorConstants.SensorType.PT100):
-                case (ProSoftSensorConstants.SensorType.Underfloor):
-                case (ProSoftSensorConstants.SensorType.Airzone):
-                case (ProSoftSensorConstants.SensorType.IRCookieSens):
-                case (ProSoftSensorConstants.SensorType.IRCookie):
-                case (ProSoftSensorConstants.SensorType.IRCookie_For_GUI):
+                case Sensors.TEMP_SENSOR_NORMAL:
+                case (Sensors.PT100):
+                case (Sensors.Underfloor):
+                case (Sensors.Airzone):
+                case (Sensors.IRCookieSens):
+                case (Sensors.IRCookie):
+                case (Sensors.IRCookie_For_GUI):
                     return true;
             }
             return false;
@@ -1494,12 +1494,12 @@ namespace be.cyladex.nbtfile.doip
 
         public bool IsLightSensor()
         {
-            switch ((ProSoftSensorConstants.SensorType)mType)
+            switch ((Sensors)mType)
             {
-                case (ProSoftSensorConstants.SensorType.LIGHT_SENSOR):
-                case (ProSoftSensorConstants.SensorType.LIGHT_SENSOR_NORMAL):
-                case (ProSoftSensorConstants.SensorType.SUN):
-                case (ProSoftSensorConstants.SensorType.ColorLight):
+                case (Sensors.LIGHT_SENSOR):
+                case (Sensors.LIGHT_SENSOR_NORMAL):
+                case (Sensors.SUN):
+                case (Sensors.ColorLight):
                     return true;
             }
             return false;
@@ -1507,23 +1507,23 @@ namespace be.cyladex.nbtfile.doip
 
         public bool IsWindSensor()
         {
-            return mType == (int)ProSoftSensorConstants.SensorType.WIND_SENSOR;
+            return mType == (int)Sensors.WIND_SENSOR;
         }
         public bool IsAnalogSensor()
         {
-            return mType == (byte)ProSoftSensorConstants.SensorType.INPUT_INTERFACE || mType == (byte)ProSoftSensorConstants.SensorType.INPUT_INTERFACE_WITH_MEM;
+            return mType == (byte)Sensors.INPUT_INTERFACE || mType == (byte)Sensors.INPUT_INTERFACE_WITH_MEM;
         }
         public bool IsHumiditySensor()
         {
-            return mType == (byte)ProSoftSensorConstants.SensorType.HUMIDITY_SENSOR;
+            return mType == (byte)Sensors.HUMIDITY_SENSOR;
         }
 
         public bool IsPulseCounter()
         {
             switch (mType)
             {
-                case (byte)ProSoftSensorConstants.SensorType.INPUT_INTERFACE_INCREM://incrementele pulsen
-                case (byte)ProSoftSensorConstants.SensorType.INPUT_INTERFACE_DECREM:
+                case (byte)Sensors.INPUT_INTERFACE_INCREM://incrementele pulsen
+                case (byte)Sensors.INPUT_INTERFACE_DECREM:
                     return true;
             }
             return false;
@@ -1541,10 +1541,10 @@ namespace be.cyladex.nbtfile.doip
         {
             // External climate types always count as controlled. Own sensors need a positive
             // heating or cooling function.
-            if (mFnc[0] <= 0 && mFnc[1] <= 0 && mType != (byte)ProSoftSensorConstants.SensorType.Airzone
-                && mType != (byte)ProSoftSensorConstants.SensorType.IRCookieSens
-                && mType != (byte)ProSoftSensorConstants.SensorType.IRCookie
-                && mType != (byte)ProSoftSensorConstants.SensorType.IRCookie_For_GUI)
+            if (mFnc[0] <= 0 && mFnc[1] <= 0 && mType != (byte)Sensors.Airzone
+                && mType != (byte)Sensors.IRCookieSens
+                && mType != (byte)Sensors.IRCookie
+                && mType != (byte)Sensors.IRCookie_For_GUI)
                 return false;
             return true;
         }
@@ -1552,23 +1552,23 @@ namespace be.cyladex.nbtfile.doip
         {
             switch (mType)
             {
-                case (byte)ProSoftSensorConstants.SensorType.HUMIDITY_SENSOR:
-                case (byte)ProSoftSensorConstants.SensorType.LIGHT_SENSOR:
-                case (byte)ProSoftSensorConstants.SensorType.LIGHT_SENSOR_NORMAL:
-                case (byte)ProSoftSensorConstants.SensorType.SUN:
-                case (byte)ProSoftSensorConstants.SensorType.INPUT_INTERFACE:
-                case (byte)ProSoftSensorConstants.SensorType.INPUT_INTERFACE_WITH_MEM:
-                case (byte)ProSoftSensorConstants.SensorType.INPUT_INTERFACE_INCREM:
-                case (byte)ProSoftSensorConstants.SensorType.INPUT_INTERFACE_DECREM:
-                case (byte)ProSoftSensorConstants.SensorType.ColorLight:
-                case (byte)ProSoftSensorConstants.SensorType.WIND_SENSOR:
+                case (byte)Sensors.HUMIDITY_SENSOR:
+                case (byte)Sensors.LIGHT_SENSOR:
+                case (byte)Sensors.LIGHT_SENSOR_NORMAL:
+                case (byte)Sensors.SUN:
+                case (byte)Sensors.INPUT_INTERFACE:
+                case (byte)Sensors.INPUT_INTERFACE_WITH_MEM:
+                case (byte)Sensors.INPUT_INTERFACE_INCREM:
+                case (byte)Sensors.INPUT_INTERFACE_DECREM:
+                case (byte)Sensors.ColorLight:
+                case (byte)Sensors.WIND_SENSOR:
                     return false;
 
-                case (byte)ProSoftSensorConstants.SensorType.PT100:
-                case (byte)ProSoftSensorConstants.SensorType.Underfloor:
-                case (byte)ProSoftSensorConstants.SensorType.Airzone:
-                case (byte)ProSoftSensorConstants.SensorType.IRCookieSens:
-                case (byte)ProSoftSensorConstants.SensorType.IRCookie:
+                case (byte)Sensors.PT100:
+                case (byte)Sensors.Underfloor:
+                case (byte)Sensors.Airzone:
+                case (byte)Sensors.IRCookieSens:
+                case (byte)Sensors.IRCookie:
                     return IsControlled();
 
             }
@@ -1634,9 +1634,9 @@ namespace be.cyladex.nbtfile.doip
             }
             switch (mType)
             {
-                case (byte)ProSoftSensorConstants.SensorType.LIGHT_SENSOR:
-                case (byte)ProSoftSensorConstants.SensorType.LIGHT_SENSOR_NORMAL:
-                case (byte)ProSoftSensorConstants.SensorType.SUN:
+                case (byte)Sensors.LIGHT_SENSOR:
+                case (byte)Sensors.LIGHT_SENSOR_NORMAL:
+                case (byte)Sensors.SUN:
 
 
                     // Light is stored on a log scale: the raw value is log10(lux + 1) × 40,
@@ -1651,16 +1651,16 @@ namespace be.cyladex.nbtfile.doip
                     value = (float)(Math.Pow(10, res / 40f) - 1);
                     break;
 
-                case (byte)ProSoftSensorConstants.SensorType.HUMIDITY_SENSOR:
+                case (byte)Sensors.HUMIDITY_SENSOR:
 
                     // res is still 0 at this point, so this check always passes and the humidity
                     // value is returned as 0.
                     if (!(res >= 0) || !(res <= 100))
                         throw new InvalidValueException();
                     break;
-                case (byte)ProSoftSensorConstants.SensorType.INPUT_INTERFACE:
-                case (byte)ProSoftSensorConstants.SensorType.WIND_SENSOR:
-                case (byte)ProSoftSensorConstants.SensorType.INPUT_INTERFACE_WITH_MEM:
+                case (byte)Sensors.INPUT_INTERFACE:
+                case (byte)Sensors.WIND_SENSOR:
+                case (byte)Sensors.INPUT_INTERFACE_WITH_MEM:
                     // Both bounds are exclusive, so a setpoint exactly equal to mMinimum or
                     // mMaximum throws.
                     if (value < mMaximum && value > mMinimum)
@@ -1687,8 +1687,8 @@ namespace be.cyladex.nbtfile.doip
                     }
                     else throw new InvalidValueException();
                     break;
-                case (byte)ProSoftSensorConstants.SensorType.INPUT_INTERFACE_INCREM:
-                case (byte)ProSoftSensorConstants.SensorType.INPUT_INTERFACE_DECREM:
+                case (byte)Sensors.INPUT_INTERFACE_INCREM:
+                case (byte)Sensors.INPUT_INTERFACE_DECREM:
                     if (ShowRealTime)
                     {
                         if (value >= 0 && value < 32500)
@@ -1799,7 +1799,7 @@ namespace be.cyladex.nbtfile.doip
                         + ";" + GetSensMinTemp());
 
                     break;
-                case (byte)ProSoftSensorConstants.SensorType.IRCookie_For_GUI:
+                case (byte)Sensors.IRCookie_For_GUI:
                     stwr.WriteLine("o;" + mExternalZoneNr
                                    + ";" + SpeedCount + ";" + mExternalAutoSpeed + ";" +
                         this.AllowHeating + ";" + AllowCooling + ";" + AllowVentilation + ";" + AllowDry + ";" + mExternalAutoMode
@@ -1943,7 +1943,7 @@ namespace be.cyladex.nbtfile.doip
                     break;
                 case (byte)Sensors.ColorLight:
                     break;
-                case (byte)ProSoftSensorConstants.SensorType.IRCookie_For_GUI:
+                case (byte)Sensors.IRCookie_For_GUI:
                     break;
             }
         }
@@ -2234,7 +2234,7 @@ namespace be.cyladex.nbtfile.doip
                 case (byte)Sensors.IRCookieSens:
                 case (byte)Sensors.PT100:
                 case (byte)Sensors.Underfloor:
-                case (byte)ProSoftSensorConstants.SensorType.IRCookie_For_GUI:
+                case (byte)Sensors.IRCookie_For_GUI:
                     // StepSize is in tenths of a degree, so 5 gives 0.5 °C steps. The list runs
                     // from the maximum down to the minimum.
                     var step = StepSize / 10f;

@@ -21,6 +21,7 @@ using be.cyladex.nbtbase.interfaces;
 using be.cyladex.nbtbase.usercontrols;
 using be.cyladex.nbtfile.users.cloud;
 using be.cyladex.nbtfile.CustomEventArgs;
+using MetaData = be.cyladex.nbtbase.MetaData;
 
 namespace be.cyladex.nbtfile.users
 {
