@@ -196,7 +196,7 @@ namespace be.cyladex.nbtfile.doip
 
                                     int cse, bus, add;
 
-                                    switch (kind)
+                                    switch ((Groups)kind)
                                     {
                                         #region motor
 
@@ -1028,7 +1028,7 @@ namespace be.cyladex.nbtfile.doip
                                 var nbtOldVal = Int32.Parse(splitted[3]);
                                 var secondDesc = splitted[4];
 
-                                switch (type)
+                                switch ((Groups)type)
                                 {
                                     case Groups.TTMOTOR:
                                         bt = null;
@@ -1322,7 +1322,7 @@ namespace be.cyladex.nbtfile.doip
                                 var nbtOr = Int32.Parse(splitted[3]);
                                 var descr = splitted[4];
 
-                                switch (type)
+                                switch ((Groups)type)
                                 {
                                     case Groups.TTMOTOR:
 
@@ -1430,7 +1430,7 @@ namespace be.cyladex.nbtfile.doip
                                                 // Sensor functions that raise or lower the
                                                 // temperature have no loads, so all three loads are
                                                 // set to -1.
-                                                if (Sens.GetFnc(i) == Groups.TEMP_INC || Sens.GetFnc(i) == Groups.TEMP_DEC)
+                                                if (Sens.GetFnc(i) == (int)Groups.TEMP_INC || Sens.GetFnc(i) == (int)Groups.TEMP_DEC)
                                                 {
                                                     Sens.SetLd1(i, -1);
                                                     Sens.SetLd2(i, -1);

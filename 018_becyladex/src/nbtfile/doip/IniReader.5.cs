@@ -26,6 +26,7 @@ using be.cyladex.nbtfile.interfaces;
 using ICSharpCode.SharpZipLib.GZip;
 using ICSharpCode.SharpZipLib.Zip;
 using NBTTABLE;
+using static be.cyladex.nbtfile.doip.TTMessage;
 
 #endregion
 

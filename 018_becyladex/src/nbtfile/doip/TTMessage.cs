@@ -23,6 +23,12 @@ namespace be.cyladex.nbtfile.doip {
 		public const byte ALARM = 1;
 		public const byte EMAIL = 2;
 
+		/// <summary>Message kinds under the names older files and converters use.</summary>
+		public static class MessageType
+		{
+			public const byte LCD = MESSAGE, ADR_LCD = MESSAGE, Alpha = MESSAGE, InBox = ALARM, ADR_ALARM = ALARM, WhatsApp = 3;
+		}
+
 
 		public SortedList<int,LcdInfo> mInterfaces = new SortedList<int, LcdInfo>();
         public List<string> mEMailAdressen = new List<string>();

@@ -15,6 +15,13 @@ namespace be.cyladex.nbtfile.doip
 {
     public class TTSensor : TTMultiRoomScreenDevice, ICloneable, IPrintable
     {
+        /// <summary>Sensor kinds (mType) as the writer and the function selector name them.</summary>
+        public enum SensorType
+        {
+            HEATEDFLOOR = Sensors.UnderFloor, ENERGY = Sensors.POWER,
+            ELEGRO = 216, VENTILCONVECTOR = 217, AIRCONDITION = 218, HEATINGP = 219
+        }
+
         #region Sensorwaarden
 
         private float mSensMaxTemp = 0;

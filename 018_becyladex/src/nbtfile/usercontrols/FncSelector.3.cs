@@ -13,6 +13,8 @@ using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtfile.doip.groups;
 using be.cyladex.nbtfile.doip.interfaces;
 using be.cyladex.nbtfile.doip.service;
+using be.cyladex.guitable.guitable;
+using TTMessageType = be.cyladex.nbtfile.doip.TTMessage.MessageType;
 
 #endregion
 
@@ -91,7 +93,7 @@ namespace be.cyladex.nbtfile.usercontrols
             break;
           case (int)TTFunctions.WindGuard:
             foreach (TTSensor sens in tabel.Sensors.Values)
-              if (sens.GetSensType() == (int)TTSensorType.WindSensor)
+              if (sens.GetSensType() == (int)Sensors.WIND_SENSOR)
                 sortlist.Add(new SortItem((int)TTFunctions.Sensor, (int)sens.Load, (int)sens.Centrale));
             break;
           case (int)TTFunctions.RGBResult:
@@ -479,7 +481,7 @@ namespace be.cyladex.nbtfile.usercontrols
                                             kvp.Value.Address.CentralUnit));
             }
 
-            foreach (KeyValuePair<int, TTGUI> kvp in tabel.guis)
+            foreach (KeyValuePair<int, DoipGuiTable> kvp in tabel.guis)
             {
               // Bticino GUIs are added with centrale 0 because they are not tied to a central
               // unit.

@@ -10,6 +10,7 @@ using be.cyladex.nbtfile.doip.interfaces;
 using be.cyladex.irtable.irtable;
 using be.cyladex.irtable.irtable.serialtype;
 using be.cyladex.guitable.guitable;
+using SensorType = be.cyladex.nbtfile.doip.TTSensor.SensorType;
 
 namespace be.cyladex.nbtfile.usercontrols
 {

@@ -14,6 +14,13 @@ namespace be.cyladex.nbtfile.doip.interfaces
 {
 	public class AURUS_6_TEMP_Interface : AURUS_OLED_BASE
 	{
+		/// <summary>
+		/// SENDACTION is the function whose load carries the action (30, sent as the load, as
+		/// getDevNrCenAct does); a temperature sensor is looked up under the sensor function 20.
+		/// </summary>
+		private enum Key { SENDACTION = 30 }
+		private enum TemperatureSensorType { TemperatureOnly = 20 }
+
 #region print					
 		public override bool IsMessageTP() { return false; }
 		public override Image GetImage(ResourceManager RsmPic)		{ return (Image)RsmPic.GetObject("TDS12028"); 		}

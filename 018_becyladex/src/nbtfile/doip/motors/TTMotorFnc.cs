@@ -19,6 +19,9 @@ namespace be.cyladex.nbtfile.doip.motors
 	/// </summary>
 	public class TTMotorFnc : TTMotorBase, ICloneable, IPrintable
 	{
+        /// <summary>Function code of a motor function (the parent code FormMotors gives its selector).</summary>
+        private enum Key { MotorFunction = 6 }
+
 		#region Public functions
 		#region Properties
 		/// <summary>

@@ -15,6 +15,8 @@ namespace be.cyladex.nbtfile.doip.viewModels
     /// </summary>
     public class TTFanCoilModel : ViewModelBase
     {
+        private enum TTMode { HEATING = Sensors.MODE_HEAT, COOLING = Sensors.MODE_COOL, VENTILATION = Sensors.MODE_VENT }
+
         private TTFanCoil mFcu;
 
         public TTFanCoilModel(TTFanCoil fcu) : 
