@@ -11,6 +11,9 @@ namespace be.cyladex.nbtfile.doip
 {
     public class TTGeneralMood : TTScreenDevice, ICloneable, IPrintable
     {
+        /// <summary>Regime modes a general mood can set, Last_sent to Off; Auto and Night follow them.</summary>
+        public enum Modes { Last_sent = 0, Off = 2, Auto = 6, Night = 7 }
+
         #region Local Variables
         /// <summary>
         /// Level tables keyed by table number; each array holds one level per relay output, indexed

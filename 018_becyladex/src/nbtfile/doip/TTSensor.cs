@@ -523,7 +523,7 @@ namespace be.cyladex.nbtfile.doip
                     return 1;
                 case Sensors.ColorLight:
                     return 5;
-                case Sensors.InputInterface:
+                case Sensors.INPUT_INTERFACE:
                     return 7;
                 default:
                     return mType;

@@ -46,6 +46,15 @@ namespace be.cyladex.nbtfile.usercontrols
 
         private enum VariableActions { VVreg = 1 }
 
+        /// <summary>Functions whose loads are listed per output interface; a blinder is a motor.</summary>
+        private enum FunctionFunction { FncRelay = Functions.REL, FncDimmer = Functions.DIM, FncBlinder = Functions.MOTOR, FncStairlight = 243, FncPwmLight = 244 }
+
+        /// <summary>Parent codes of the scenario editors.</summary>
+        private enum Function { FncMultiscenario = 245, ExtendedMultiScenario = 246 }
+
+        /// <summary>Output interface kinds (low byte) whose channels are switched lights or plain switches.</summary>
+        private enum AddressType { Light = 247, Switch = 248 }
+
         /// <summary>
         /// Function codes (mFnc) the level list is chosen by; the commented numbers in the switch
         /// and the device each case reads give most of them.
@@ -64,7 +73,8 @@ namespace be.cyladex.nbtfile.usercontrols
             ACT_FAN_ON_OFF = (int)Actions.ON, ACT_FAN_STEP = (int)Actions.ACTIONS_SPEED_NEXT, ACT_FAN_SPEED = (int)Actions.ACTIONS_SPEED_SET,
             ACT_FAN_UP = (int)Actions.ACTIONS_SPEED_UP, ACT_FAN_DOWN = (int)Actions.ACTIONS_SPEED_DOWN, ACT_FAN_MODE = 14,
             ACTION_INCOMING_VIDEODOORBELL = 1, ACTION_ACTIVITY_VIDEODOORBELL = 2, ACTION_INCOMING_PHONECALL_VIDEODOORBELL = 3,
-            ACTION_SHOW_OLED_PAGE = 4, FNC_RESET = 5;
+            ACTION_SHOW_OLED_PAGE = 4, FNC_RESET = 5,
+            ACT_TRIGGER_COUNTING = 1, ACT_LOAD_COUNTER = 2, ACT_TRIGGER_COUNTER = 3;
 
         /// <summary>Loads: none, and the beep and MP3 outputs of an interface.</summary>
         private const int BUSDEVICE_NONE = -1, INTERFACE_BEEP = 1, INTERFACE_MP3 = 2;

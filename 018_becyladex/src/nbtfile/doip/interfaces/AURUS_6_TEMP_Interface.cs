@@ -67,10 +67,10 @@ namespace be.cyladex.nbtfile.doip.interfaces
 		{
 			// Defaults only for keys 4 and 5, short and long press; mButtons must already hold at
 			// least six buttons.
-			mButtons[4].SetSFncSet(new TTFncSet((byte)Key.SENDACTION, 22, Address.CentralUnit ,0,0xff, 0));
-            mButtons[5].SetSFncSet(new TTFncSet((byte)Key.SENDACTION, 21, Address.CentralUnit, 0, 0xff, 0));
-            mButtons[4].SetLFncSet(new TTFncSet((byte)Key.SENDACTION, 31, Address.CentralUnit, 0, 0xff, 0));
-			mButtons[5].SetLFncSet(new TTFncSet((byte)Key.SENDACTION, 104, Address.CentralUnit, 0, 0xff, 0));
+			mButtons[4].SetSFncSet(new TTFncSet((byte)Key.SENDACTION, 22, (byte)Address.CentralUnit ,0,0xff, 0));
+            mButtons[5].SetSFncSet(new TTFncSet((byte)Key.SENDACTION, 21, (byte)Address.CentralUnit, 0, 0xff, 0));
+            mButtons[4].SetLFncSet(new TTFncSet((byte)Key.SENDACTION, 31, (byte)Address.CentralUnit, 0, 0xff, 0));
+			mButtons[5].SetLFncSet(new TTFncSet((byte)Key.SENDACTION, 104, (byte)Address.CentralUnit, 0, 0xff, 0));
 		}
 
         protected override List<int> GetDisplayActions()
