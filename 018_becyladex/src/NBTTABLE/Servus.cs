@@ -20,6 +20,14 @@ namespace NBTTABLE
     [Serializable]
     public class Servus
     {
+        /// <summary>Function codes of the items a servus screen lists (the Functions values).</summary>
+        private enum Functionality
+        {
+            Relay = Functions.REL, Dimmer = Functions.DIM, Motor = Functions.MOTOR, CentralMood = Functions.LMD,
+            CentralTLM = Functions.TLM, GroupMood = Functions.GMD, Flag = Functions.FLAG, Sensor = Functions.SENSOR,
+            SourceVolume = Functions.AUDZONE, Room = Functions.ROOM
+        }
+
         public ItemList rooms;
         public ItemList[,] icons;
         /// <summary>

@@ -42,14 +42,14 @@ namespace be.cyladex.nbtfile.doip
         /// Always addressed on central unit 0; the given sets are stored without copying.
         /// </summary>
         public TTIfElseFnc(String name, Int16 nr, TTFncSet condition, TTFncSet contrue, TTFncSet confalse):
-            base(name, new TTAdres((byte)0, NBTTABLE.ClsGlb.TYPE_CONDITIONAL_FUNCTION, nr))   
+            base(name, new TTAdres((byte)0, ClsGlb.TYPE_CONDITIONAL_FUNCTION, nr))   
         {
             mCondition = condition;
             mContrue = contrue;
             mConfalse = confalse;
         }
         public TTIfElseFnc(String name, Int16 nr):
-            base(name, new TTAdres((byte)0, NBTTABLE.ClsGlb.TYPE_CONDITIONAL_FUNCTION, nr))    
+            base(name, new TTAdres((byte)0, ClsGlb.TYPE_CONDITIONAL_FUNCTION, nr))    
         {
             // Default condition built from fixed parameters; both branches start as empty function
             // sets.
