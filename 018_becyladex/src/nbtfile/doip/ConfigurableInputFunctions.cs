@@ -14,6 +14,26 @@ namespace be.cyladex.nbtfile.doip
         GALAXY = 6,
         PULSE = 7,
         MOTION = 8,
-        EXTRA = 9
+        EXTRA = 9,
+        // Names the interfaces and the input form use: the same function under its other name,
+        // else a value of its own.
+        ButtonFunction = BUTTON,
+        Heating = HEAT,
+        Cooling = COOL,
+        Humidity = HUMIDITY,
+        Settings = SETTINGS,
+        Galaxy = GALAXY,
+        Pulse = PULSE,
+        NONE = 10,
+        State = 11,
+        TrigEvent = 12,
+        NbtInput = 13,
+        LockZoneActivate = 14,
+        external_IC = 15,
+        DAYLIGHT = 16,
+        GALAXY_MOD_SEC_ZONE = 17,
+        MOTION_SENSOR = 18,
+        MOTION_SENSOR_LINKED = 19,
+        Aurus = 20
     }
 }

@@ -12,6 +12,9 @@ namespace be.cyladex.nbtfile.doip.service
     /// </summary>
     public class NoActionService : ServiceDevice
     {
+        /// <summary>The timer actions, in the order of the legacy Tables.Services names.</summary>
+        private enum NoActionServiceDeviceActions { RESET = 0, CONTROL = 1 }
+
         public NoActionService(string name, TTAdres address) : base(name, address) { }
 
         /// <summary>
