@@ -530,6 +530,18 @@ namespace be.cyladex.print.print
             AddPrimitive(new PrintMultipleText(text, align, opt));
         }
 
+        /// <summary>Text at the left margin (align 1), as AddBlankLine writes it.</summary>
+        public void AddText(string buf, int opt)
+        {
+            AddText(buf, opt, 1);
+        }
+
+        /// <summary>Columns in the plain data style (opt 5).</summary>
+        public void AddText(string[] text, int[] align)
+        {
+            AddText(text, align, 5);
+        }
+
         public void AddPageBreak()
         {
             AddPrimitive(new PrintPageBreak());
@@ -543,6 +555,12 @@ namespace be.cyladex.print.print
         public void AddData(string dataName, string dataValue, int opt, int align)
         {
             AddText(dataName + " " + dataValue, opt, align);
+        }
+
+        /// <summary>A data line at the usual data indent (align 10).</summary>
+        public void AddData(string dataName, string dataValue, int opt)
+        {
+            AddData(dataName, dataValue, opt, 10);
         }
 
         public void AddData(string dataName1, string dataValue1, string dataName2, string dataValue2, int opt, int align)

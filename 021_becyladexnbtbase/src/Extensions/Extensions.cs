@@ -43,6 +43,15 @@ namespace be.cyladex.nbtbase.Extensions
         }
     }
 
+    public static class FloatEx
+    {
+        /// <summary>The value with a '.' decimal point whatever the culture, as the .nbt readers parse it.</summary>
+        public static string FloatToCultureInvariantString(this float value)
+        {
+            return value.ToString(System.Globalization.CultureInfo.InvariantCulture);
+        }
+    }
+
     public static class LongEx
     {
         /// <summary>

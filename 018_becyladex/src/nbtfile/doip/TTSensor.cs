@@ -5,6 +5,7 @@ using System.Windows.Forms;
 
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.constants;
+using be.cyladex.nbtbase.Extensions;
 using be.cyladex.nbtfile.classes;
 using be.cyladex.nbtfile.doip.interfaces;
 using be.cyladex.nbtfile.exceptions;
@@ -21,6 +22,12 @@ namespace be.cyladex.nbtfile.doip
             HEATEDFLOOR = Sensors.UnderFloor, ENERGY = Sensors.POWER,
             ELEGRO = 216, VENTILCONVECTOR = 217, AIRCONDITION = 218, HEATINGP = 219
         }
+
+        /// <summary>Functions a heating or cooling output can be driven by (Functions values).</summary>
+        private enum Fncs { LOCAL_MOOD = Functions.LMD, FLAG = Functions.FLAG }
+
+        /// <summary>Screen categories: a thermostat's icon 11 counts as 15 (TTScreenDevice), a plain sensor's icon is 3.</summary>
+        private enum IconFamily { GRAY_SENSOR = Icons.SENSOR, TEMP_SENSOR = 15 }
 
         #region Sensorwaarden
 
