@@ -158,6 +158,9 @@ namespace NBTTABLE
     [Obsolete("Vervangen door NbtObject in be.cyladex.nbtfile.doip")]
     public class TTObject : ICloneable, INotifyPropertyChanged
     {
+        /// <summary>Function codes under which local.ini lines and function sets store a device.</summary>
+        public enum ObjectTypes { Relay = 1, Dimmer = 2, LocalMood = 8, ASTRONOMY_CLOCK = 27, RgbDimmer = 217, TcDimmer = 220 }
+
         public string mName;
         public string Name {
             get { return mName; }
@@ -527,6 +530,18 @@ namespace be.cyladex.print.print
             AddPrimitive(new PrintMultipleText(text, align, opt));
         }
 
+        /// <summary>Text at the left margin (align 1), as AddBlankLine writes it.</summary>
+        public void AddText(string buf, int opt)
+        {
+            AddText(buf, opt, 1);
+        }
+
+        /// <summary>Columns in the plain data style (opt 5).</summary>
+        public void AddText(string[] text, int[] align)
+        {
+            AddText(text, align, 5);
+        }
+
         public void AddPageBreak()
         {
             AddPrimitive(new PrintPageBreak());
@@ -540,6 +555,12 @@ namespace be.cyladex.print.print
         public void AddData(string dataName, string dataValue, int opt, int align)
         {
             AddText(dataName + " " + dataValue, opt, align);
+        }
+
+        /// <summary>A data line at the usual data indent (align 10).</summary>
+        public void AddData(string dataName, string dataValue, int opt)
+        {
+            AddData(dataName, dataValue, opt, 10);
         }
 
         public void AddData(string dataName1, string dataValue1, string dataName2, string dataValue2, int opt, int align)

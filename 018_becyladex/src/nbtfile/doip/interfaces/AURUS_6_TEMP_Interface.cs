@@ -14,6 +14,13 @@ namespace be.cyladex.nbtfile.doip.interfaces
 {
 	public class AURUS_6_TEMP_Interface : AURUS_OLED_BASE
 	{
+		/// <summary>
+		/// SENDACTION is the function whose load carries the action (30, sent as the load, as
+		/// getDevNrCenAct does); a temperature sensor is looked up under the sensor function 20.
+		/// </summary>
+		private enum Key { SENDACTION = 30 }
+		private enum TemperatureSensorType { TemperatureOnly = 20 }
+
 #region print					
 		public override bool IsMessageTP() { return false; }
 		public override Image GetImage(ResourceManager RsmPic)		{ return (Image)RsmPic.GetObject("TDS12028"); 		}
@@ -60,10 +67,10 @@ namespace be.cyladex.nbtfile.doip.interfaces
 		{
 			// Defaults only for keys 4 and 5, short and long press; mButtons must already hold at
 			// least six buttons.
-			mButtons[4].SetSFncSet(new TTFncSet((byte)Key.SENDACTION, 22, Address.CentralUnit ,0,0xff, 0));
-            mButtons[5].SetSFncSet(new TTFncSet((byte)Key.SENDACTION, 21, Address.CentralUnit, 0, 0xff, 0));
-            mButtons[4].SetLFncSet(new TTFncSet((byte)Key.SENDACTION, 31, Address.CentralUnit, 0, 0xff, 0));
-			mButtons[5].SetLFncSet(new TTFncSet((byte)Key.SENDACTION, 104, Address.CentralUnit, 0, 0xff, 0));
+			mButtons[4].SetSFncSet(new TTFncSet((byte)Key.SENDACTION, 22, (byte)Address.CentralUnit ,0,0xff, 0));
+            mButtons[5].SetSFncSet(new TTFncSet((byte)Key.SENDACTION, 21, (byte)Address.CentralUnit, 0, 0xff, 0));
+            mButtons[4].SetLFncSet(new TTFncSet((byte)Key.SENDACTION, 31, (byte)Address.CentralUnit, 0, 0xff, 0));
+			mButtons[5].SetLFncSet(new TTFncSet((byte)Key.SENDACTION, 104, (byte)Address.CentralUnit, 0, 0xff, 0));
 		}
 
         protected override List<int> GetDisplayActions()
