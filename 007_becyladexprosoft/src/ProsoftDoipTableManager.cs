@@ -18,9 +18,6 @@ using be.cyladex.nbtfile.users;
 using User = be.cyladex.nbtfile.users.User;
 using be.cyladex.nbtfile.users.cloud;
 using be.cyladex.nbtfile.classes;
-using be.cyladex.nbtfile.doip.Interfaces;
-using be.cyladex.nbtfile.interfaces.repositories;
-using be.cyladex.nbtbase.ObjectSystem;
 using be.cyladex.nbtfile.doip.Definitions;
 
 namespace be.cyladex.prosoft

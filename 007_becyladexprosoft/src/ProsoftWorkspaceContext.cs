@@ -11,7 +11,6 @@ using be.cyladex.nbtfile.doip.interfaces;
 using be.cyladex.prosoft.Interfaces;
 using System.Xml.Serialization;
 using Newtonsoft.Json;
-using be.cyladex.nbtfile.doip.Interfaces;
 using be.cyladex.nbtfile.users.cloud;
 using be.cyladex.nbtfile.classes;
 using be.cyladex.communication.Interfaces;

@@ -1,5 +1,4 @@
 using System;
-using be.cyladex.communication.eib.overip;
 using be.cyladex.communication.Interfaces;
 using be.cyladex.communication.socket;
 using be.cyladex.nbtbase.classes;

@@ -7,7 +7,6 @@ using be.cyladex.nbtbase.constants;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtfile.doip.motors;
-using be.cyladex.nbtfile.doip.hcom;
 using be.cyladex.prosoft.connections;
 
 namespace be.cyladex.prosoft.Classes

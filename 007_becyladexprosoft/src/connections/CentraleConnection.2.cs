@@ -17,7 +17,6 @@ using be.cyladex.communication.Interfaces;
 using be.cyladex.nbtbase;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.interfaces;
-using be.cyladex.nbtbase.libraries;
 using be.cyladex.prosoft;
 using be.cyladex.prosoft.Classes;
 using be.cyladex.prosoft.Communication;

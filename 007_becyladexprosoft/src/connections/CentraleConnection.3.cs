@@ -1,21 +1,17 @@
-using OpusTable.Commands.Responses;
 using System;
 using System.ComponentModel;
-using System.Device.Location;
 using System.Diagnostics;
 using System.Linq;
 using System.Net.Sockets;
 using System.Security.Cryptography.X509Certificates;
 using System.Timers;
 using System.Windows.Forms;
-using be.cyladex.nbtfile.constants;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.interfaces;
 using be.cyladex.prosoft.Classes;
 using be.cyladex.prosoft.forms;
 using be.cyladex.prosoft.Classes.Extensions;
-using OpusTable.Commands;
 using be.cyladex.prosoft.Classes.cloud.Models;
 using System.Reactive.Subjects;
 

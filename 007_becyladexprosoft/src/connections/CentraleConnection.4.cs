@@ -31,7 +31,6 @@ using Renci.SshNet.Common;
 using RestSharp;
 using VideoImageProvider;
 using Timer = System.Windows.Forms.Timer;
-using TimeZone = be.cyladex.communication.TimeZone;
 
 namespace be.cyladex.prosoft.connections
 {

@@ -1,4 +1,3 @@
-using Equin.ApplicationFramework;
 using Renci.SshNet;
 using System;
 using System.Net.NetworkInformation;

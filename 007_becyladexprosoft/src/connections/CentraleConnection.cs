@@ -16,7 +16,6 @@ using be.cyladex.communication;
 using be.cyladex.communication.Interfaces;
 using be.cyladex.communication.socket;
 using be.cyladex.nbtbase.classes;
-using be.cyladex.nbtbase.extensions;
 using be.cyladex.nbtbase.interfaces;
 using be.cyladex.nbtbase.MetaData;
 using be.cyladex.nbtfile.doip;

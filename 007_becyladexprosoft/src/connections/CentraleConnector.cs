@@ -18,7 +18,6 @@ using be.cyladex.prosoft.Classes.cloud;
 using System.Reactive.Subjects;
 using System.Reactive.Threading.Tasks;
 using System.Security;
-using Config = be.cyladex.nbtbase.constants.Config;
 using C = be.cyladex.nbtbase.constants;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.communication.socket;

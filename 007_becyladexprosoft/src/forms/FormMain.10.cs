@@ -22,7 +22,6 @@ using be.cyladex.nbtfile.doip.support;
 using be.cyladex.prosoft.interfacehelpers;
 using be.cyladex.prosoft.opc;
 using be.cyladex.prosoft.setup;
-using Equin.ApplicationFramework;
 using System.Security.Cryptography;
 
 namespace be.cyladex.prosoft.forms

@@ -34,7 +34,6 @@ using System.Linq;
 using be.cyladex.pagetable;
 using be.cyladex.timertable;
 using be.cyladex.prosoft.forms.gui;
-using Equin.ApplicationFramework;
 using be.cyladex.doiptable.interfaces;
 using be.cyladex.nbtbase.interfaces;
 using System.ComponentModel;

@@ -22,7 +22,6 @@ using be.cyladex.guitable.guitable;
 using System.ComponentModel;
 using System.Reactive.Linq;
 using be.cyladex.nbtbase.comm;
-using Equin.ApplicationFramework;
 using be.cyladex.generators.hardware;
 using Newtonsoft.Json;
 using be.cyladex.utility.blockly_code;

@@ -161,7 +161,6 @@ using be.cyladex.vaulttable.audio;
 using be.cyladex.voicetable.source;
 using NbtFile;
 using NHL.Controls;
-using Equin.ApplicationFramework;
 using Prosoft.Compare;
 using Prosoft.MdiForm;
 using Renci.SshNet;

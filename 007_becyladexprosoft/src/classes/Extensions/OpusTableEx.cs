@@ -5,7 +5,6 @@ using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.constants;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtfile.interfaces;
-using be.cyladex.nbtfile.utils;
 using be.cyladex.prosoft.Extensions;
 using Function = OpusTable.Function;
 using OpusTable;

@@ -1,4 +1,3 @@
-using be.cyladex.nbtfile.doip.user;
 using be.cyladex.prosoft.Classes.cloud.Models;
 using be.cyladex.nbtfile.users;
 using User = be.cyladex.nbtfile.users.User;

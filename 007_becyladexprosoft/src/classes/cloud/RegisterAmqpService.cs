@@ -1,5 +1,4 @@
 using System;
-using be.cyladex.communication.Classes.Amqp;
 using be.cyladex.communication.Interfaces;
 using be.cyladex.prosoft.Classes.cloud.Interfaces;
 
