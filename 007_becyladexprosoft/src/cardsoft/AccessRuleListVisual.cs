@@ -4,7 +4,6 @@ using be.cyladex.prosoft.forms;
 using be.cyladex.nbtfile.users;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.prosoft.Classes;
-using be.cyladex.nbtfile.users.interfaces;
 using be.cyladex.nbtfile.doip.interfaces;
 using be.cyladex.nbtfile.userControls;
 using be.cyladex.nbtbase.classes;

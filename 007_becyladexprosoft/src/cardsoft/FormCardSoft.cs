@@ -2,10 +2,8 @@ using System;
 using System.Windows.Forms;
 using be.cyladex.prosoft.forms;
 using be.cyladex.nbtfile.doip;
-using be.cyladex.nbtfile.users.interfaces;
 using be.cyladex.nbtfile.users;
 using be.cyladex.nbtfile.doip.interfaces;
-using be.cyladex.nbtfile.PropertyGridItems;
 using be.cyladex.prosoft.Classes;
 using be.cyladex.nbtbase.classes;
 

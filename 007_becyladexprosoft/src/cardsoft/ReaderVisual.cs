@@ -9,11 +9,7 @@ using System.Resources;
 using be.cyladex.resources.Resources;
 using be.cyladex.nbtfile.doip.interfaces;
 using be.cyladex.nbtfile.users;
-using be.cyladex.nbtfile.defines;
 using be.cyladex.nbtfile.usercontrols;
-using be.cyladex.nbtfile.library;
-using be.cyladex.nbtfile.filter;
-using be.cyladex.nbtfile.library.interfaces;
 
 namespace be.cyladex.prosoft.cardsoft
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using be.cyladex.nbtbase.classes;
 using System.Threading;
-using be.cyladex.communication.ports;
 using be.cyladex.communication.Interfaces;
 
 namespace be.cyladex.prosoft.diagnostics

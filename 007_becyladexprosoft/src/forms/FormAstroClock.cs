@@ -1,14 +1,11 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
-using System.Device.Location;
 using System.Diagnostics;
 using System.Globalization;
 
-using be.cyladex.dali.doip;
 using be.cyladex.prosoft.Classes;
 using be.cyladex.nbtfile.doip;
-using be.cyladex.nbtfile.file;
 using Microsoft.Win32;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtfile.usercontrols;

@@ -7,10 +7,7 @@ using System.Windows.Forms;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.prosoft.Classes;
-using be.cyladex.prosoft.control.actiondito;
-using be.cyladex.prosoft.forms.Extensions;
 using be.cyladex.prosoft.forms.gui;
-using be.cyladex.prosoft.Terminal;
 using be.cyladex.prosoft.usercontrols;
 
 namespace be.cyladex.prosoft.forms

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.prosoft.connections;
 using be.cyladex.nbtfile.doip;
-using be.cyladex.prosoft.ssh;
 
 namespace be.cyladex.prosoft.forms {
     public partial class FormComError : Form {

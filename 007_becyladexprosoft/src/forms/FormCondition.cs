@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using be.cyladex.nbtbase.contracts;
 using System.Xml.Linq;
 using System.Resources;
 using be.cyladex.nbtbase.classes;
@@ -10,7 +9,6 @@ using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtfile;
 using be.cyladex.prosoft.Classes;
 using be.cyladex.nbtfile.usercontrols;
-using be.cyladex.prosoft.Classes.Common;
 using be.cyladex.resources.NBTRes;
 using be.cyladex.resources.Resources;
 

@@ -13,8 +13,6 @@ using be.cyladex.nbtfile.doip.motors;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtfile.interfaces;
 using be.cyladex.nbtbase.constants;
-using be.cyladex.nbtfile.doip.genericObjects;
-using be.cyladex.nbtfile.doip.io;
 
 using be.cyladex.guitable.guitable;
 using be.cyladex.nbtbase.forms;
@@ -22,12 +20,9 @@ using be.cyladex.nbtbase.usercontrols;
 
 using NBTTABLE = be.cyladex.nbtfile;
 
-using be.cyladex.nbtbase.Utils;
 using be.cyladex.prosoft.connections;
 
-using Log_DataNet2;
 using be.cyladex.nbtbase.Extensions;
-using be.cyladex.prosoft.videoimageprovider;
 
 
 

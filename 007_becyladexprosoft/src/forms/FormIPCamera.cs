@@ -6,7 +6,6 @@ using be.cyladex.prosoft.forms;
 using be.cyladex.prosoft.Classes;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtfile.doip;
-using be.cyladex.nbtfile.housecentral;
 using be.cyladex.nbtbase.usercontrols;
 using VideoImageProvider;
 using CameraAdvancedOptions = be.cyladex.prosoft.forms.CameraAdvancedOptions;

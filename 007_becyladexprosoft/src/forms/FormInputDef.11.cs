@@ -7,19 +7,10 @@ using System.Windows.Forms;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.constants;
 using be.cyladex.nbtbase.usercontrols;
-using be.cyladex.nbtfile.classes.soft400;
-using be.cyladex.nbtfile.constants;
-using be.cyladex.nbtfile.constants.soft;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtfile.doip.interfaces;
-using be.cyladex.nbtfile.doip.modbus;
-using be.cyladex.nbtfile.doip.zigbee;
-using be.cyladex.nbtfile.manager;
 using be.cyladex.nbtfile.usercontrols;
 using be.cyladex.nbtfile.userControls;
-using GUI_Faalkar;
-using GUI_Faalkar.UserControls;
-using Log_DataNet2;
 namespace be.cyladex.prosoft.forms
 {
     public partial class FormInputDef : Form

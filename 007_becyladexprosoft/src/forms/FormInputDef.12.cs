@@ -5,21 +5,13 @@ using System.Windows.Forms;
 using be.cyladex.irtable.irtable;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.constants;
-using be.cyladex.nbtbase.controlstothandle;
 using be.cyladex.nbtbase.usercontrols;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtfile.doip.Definitions;
-using be.cyladex.nbtfile.doip.factories;
-using be.cyladex.nbtfile.doip.factories.definitionFactories;
 using be.cyladex.nbtfile.doip.interfaces;
-using be.cyladex.nbtfile.doip.interfaces.telegram;
-using be.cyladex.nbtfile.doip.interfaces.telegram.interfacetelegramTypes;
 using be.cyladex.nbtfile.interfaces;
 using be.cyladex.prosoft.avsoft;
-using be.cyladex.prosoft.functional;
-using be.cyladex.prosoft.tcpmodbus.devices;
 using be.cyladex.prosoft.usercontrols;
-using be.cyladex.prosoft.usercontrols.productdescriptions.interfaces;
 
 namespace be.cyladex.prosoft.forms
 {

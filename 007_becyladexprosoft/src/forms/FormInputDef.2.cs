@@ -4,31 +4,17 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using be.cyladex.nbtfile.doip;
-using be.cyladex.nbtbase.resources;
 using System.Collections;
-using be.cyladex.nbtfile.doip.devices;
 using be.cyladex.nbtfile.doip.interfaces;
 using be.cyladex.nbtfile.exceptions;
-using be.cyladex.tasksystem.aur.oled;
-using be.cyladex.tasksystem.oled;
-using be.cyladex.tasksystem.tft;
-using be.cyladex.prosoft.languages;
 using be.cyladex.prosoft.usercontrols;
 using be.cyladex.nbtbase.constants;
 using be.cyladex.nbtbase.classes;
 using System.Text;
-using be.cyladex.prosoft.utils;
 using be.cyladex.nbtfile.userControls;
 using be.cyladex.nbtfile.usercontrols;
-using be.cyladex.nbtfile.userControls.doip;
 using be.cyladex.prosoft.oled;
-using be.cyladex.nbtfile.userControls.doip.interfaces;
 using be.cyladex.oledtable.oledtable;
-using be.cyladex.prosoft.forms.aurus;
-using be.cyladex.prosoft.com.opus;
-using be.cyladex.prosoft.model;
-using be.cyladex.prosoft.utils.keyset;
-using be.cyladex.prosoft.restclient;
 
 namespace be.cyladex.prosoft.forms
 {

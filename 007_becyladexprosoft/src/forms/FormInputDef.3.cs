@@ -6,24 +6,12 @@ using System.Reactive.Threading.Tasks;
 using System.Resources;
 using NBTTABLE;
 using be.cyladex.nbtbase.classes;
-using be.cyladex.nbtbase.config;
 using be.cyladex.nbtbase.constants;
 using be.cyladex.nbtbase.exceptions;
-using be.cyladex.nbtbase.helpers;
 using be.cyladex.nbtbase.interfaces;
-using be.cyladex.nbtbase.objects;
-using be.cyladex.nbtbase.objectsx;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtfile.doip.interfaces;
-using be.cyladex.nbtfile.doip.messages;
-using be.cyladex.nbtfile.doip.networking;
-using be.cyladex.nbtfile.doip.networking.messages;
-using be.cyladex.nbtfile.doip.objects;
-using be.cyladex.nbtfile.readers;
-using be.cyladex.nbtfile.repo;
 using be.cyladex.nbtfile.userControls;
-using be.cyladex.prosoft.properties;
-using be.cyladex.prosoft.workspace;
 
 namespace be.cyladex.prosoft.forms
 {

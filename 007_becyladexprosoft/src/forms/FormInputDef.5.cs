@@ -6,23 +6,13 @@ using System.Linq;
 using System.Resources;
 using System.Windows.Forms;
 using be.cyladex.nbtbase.classes;
-using be.cyladex.nbtbase.communication.udp.state;
 using be.cyladex.nbtbase.constants;
 using be.cyladex.nbtbase.usercontrols;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtfile.doip.interfaces;
-using be.cyladex.nbtfile.doip.sensors;
-using be.cyladex.nbtfile.doip.sensors.climate;
-using be.cyladex.nbtfile.doip.sensors.faradaykey;
-using be.cyladex.nbtfile.FLX.typenumbers.inputs;
 using be.cyladex.nbtfile.userControls;
 using be.cyladex.oledtable.oledtable;
 using be.cyladex.prosoft.forms.gui;
-using be.cyladex.prosoft.forms.languages;
-using be.cyladex.prosoft.nodes;
-using be.cyladex.ttlib;
-using be.cyladex.ttlib.log;
-using ErrorEventArgs = be.cyladex.nbtfile.errors.ErrorEventArgs;
 
 namespace be.cyladex.prosoft.forms
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using be.cyladex.nbtbase.classes;
-using be.cyladex.nbtbase.macros;
 using be.cyladex.nbtfile;
 using be.cyladex.nbtfile.classes;
 using be.cyladex.nbtfile.usercontrols;
@@ -10,15 +9,10 @@ using be.cyladex.prosoft.classes;
 using MessageBox = System.Windows.Forms.MessageBox;
 using System.Linq;
 using be.cyladex.nbtbase.constants;
-using be.cyladex.nbtbase.Infrastructure.Services.Translation;
 using be.cyladex.nbtbase.usercontrols;
-using be.cyladex.nbtfile.Auracast.Configuration;
-using be.cyladex.nbtfile.constants;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtfile.doip.Definitions;
 using be.cyladex.nbtfile.doip.interfaces;
-using be.cyladex.nbtfile.enum_t;
-using be.cyladex.nbtfile.HVAC.modes;
 using be.cyladex.prosoft.Classes;
 
 namespace be.cyladex.prosoft.forms

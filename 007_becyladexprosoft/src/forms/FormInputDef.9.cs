@@ -11,9 +11,6 @@ using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtfile.doip.Definitions;
 using be.cyladex.nbtfile.doip.interfaces;
 using be.cyladex.nbtfile.exceptions;
-using be.cyladex.prosoft.additional;
-using be.cyladex.prosoft.language;
-using BindingList = System.ComponentModel.BindingList<be.cyladex.nbtfile.doip.DigitalDisplay.TDigitalDisplayValue>;
 
 #endregion
 

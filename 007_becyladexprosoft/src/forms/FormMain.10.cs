@@ -4,24 +4,12 @@ using System.Data;
 using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
-using Communication;
-using Communication.Helpers;
-using Communication.Helpers.Advanced;
-using label.cgsecurity;
-using NbtFile;
 using Newtonsoft.Json;
-using nbt;
 using be.cyladex.guitable.guitable;
-using be.cyladex.nbtbase.childjoins;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.constants;
-using be.cyladex.nbtbase.helpers;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtfile.doip.motors;
-using be.cyladex.nbtfile.doip.support;
-using be.cyladex.prosoft.interfacehelpers;
-using be.cyladex.prosoft.opc;
-using be.cyladex.prosoft.setup;
 using System.Security.Cryptography;
 
 namespace be.cyladex.prosoft.forms

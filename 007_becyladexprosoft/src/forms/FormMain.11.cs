@@ -4,23 +4,12 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
-using be.cyladex.classes;
-using be.cyladex.forms;
 using be.cyladex.nbtbase;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.constants;
 using be.cyladex.nbtfile;
 using be.cyladex.nbtfile.doip;
-using be.cyladex.nbttable;
 using be.cyladex.prosoft.classes;
-using be.cyladex.prosoft.constants;
-using be.cyladex.prosoft.controls;
-using be.cyladex.prosoft.factory;
-using be.cyladex.prosoft.managers;
-using be.cyladex.prosoft.project_management;
-using be.cyladex.prosoft.resources;
-using be.cyladex.prosoft.shop_assistant;
-using be.cyladex.prosoft.winstructures;
 
 namespace be.cyladex.prosoft.forms
 {

@@ -8,16 +8,10 @@ using System.Windows.Forms;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtbase.classes;
 using NBTTABLE;
-using be.cyladex.prosoft.exporttools.DupplicateOutputFinder;
-using be.cyladex.prosoft.solutiontree;
-using be.cyladex.prosoft.screens;
 using be.cyladex.nbtbase.constants;
 using be.cyladex.nbtfile;
-using DistrFilter = be.cyladex.nbtbase.constants.DistrFilter;
-using SwitchType = be.cyladex.nbtbase.constants.SwitchType;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using Dapuitslovenproject;
 
 #endregion
 

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtfile.doip.Extensions;
 
-using Log_DataNet2;
 
 namespace be.cyladex.prosoft.forms
 {

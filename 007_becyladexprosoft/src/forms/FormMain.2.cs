@@ -13,12 +13,9 @@ namespace be.cyladex.prosoft.forms
     using System.Text;
 
     using be.cyladex.nbtfile.classes;
-    using be.cyladex.communication.xmodem;
     using be.cyladex.communication.Messages;
-    using be.cyladex.communication.routers;
 
     using be.cyladex.prosoft.diagnostics;
-    using be.cyladex.prosoft.communication.routers;
     using be.cyladex.prosoft.connections;
     using be.cyladex.nbtfile.doip;
     using System.Resources;

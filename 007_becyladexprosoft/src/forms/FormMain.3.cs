@@ -14,51 +14,30 @@ using System.Diagnostics;
 
 using be.cyladex.communication;
 using be.cyladex.communication.Messages;
-using be.cyladex.communication.local;
 using be.cyladex.communication.socket;
 
 using be.cyladex.nbtbase.usercontrols;
 using be.cyladex.prosoft.diagnostics;
-using be.cyladex.prosoft.networking;
 
-using AureusTT;
 
 using be.cyladex.nbtbase;
 using be.cyladex.nbtfile;
 using be.cyladex.nbtfile.classes;
 using be.cyladex.nbtfile.doip;
-using be.cyladex.nbtfile.singletons;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.Extensions;
 using TaskEx = System.Threading.Tasks.Task;
-using be.cyladex.nbtbase.tables;
 
 using OpusTable;
 
-using AVSOFT;
 using be.cyladex.prosoft.forms;
-using be.cyladex.prosoft.VideoImageProvider;
 
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
-using be.cyladex.nbtbase.Rest;
-using be.cyladex.nbtbase.common;
 using Renci.SshNet;
-using be.cyladex.nbtbase.Messages;
-using be.cyladex.prosoft.events;
 using be.cyladex.prosoft;
-using NbtInterfaces;
 
-using be.cyladex.prosoft.forms.CarrierScan;
 
-using be.cyladex.prosoft.control;
-using be.cyladex.prosoft.tables;
-using be.cyladex.prosoft.Commands;
-using be.cyladex.prosoft.events.Messages.FromService;
-using Resources;
-using be.cyladex.nbtbase.Images;
-using Irtable;
-using be.cyladex.prosoft.forms.LinkedFunctions;
 
 namespace be.cyladex.prosoft.forms {
 	public partial class FormMain : Form, INotifyPropertyChanged {

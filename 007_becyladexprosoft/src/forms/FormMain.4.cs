@@ -12,41 +12,17 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Resources;
 
-using be.cyladex.chat;
-using be.cyladex.classes;
-using be.cyladex.club_1000;
-using be.cyladex.discovermdns;
-using be.cyladex.log_data;
-using be.cyladex.multimedia_server;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.interfaces;
-using be.cyladex.ProsoftNET.Properties;
 using be.cyladex.prosoft.classes;
-using be.cyladex.webserver;
 using be.cyladex.guitable.guitable;
 using be.cyladex.guitable.guilibrary;
 using be.cyladex.nbtfile.screentables;
-using be.cyladex.nbtbase.classes.communications;
 using be.cyladex.nbtfile;
-using be.cyladex.socket;
-using SoftwareUpdateFramework;
-using be.cyladex.socket2;
 using be.cyladex.nbtfile.interfaces;
-using be.cyladex.avsoft.classes;
-using be.cyladex.halosmarthome;
 using be.cyladex.nbtbase;
-using be.cyladex.ttmultimedia;
-using be.cyladex.videoimageprovider;
-using be.cyladex.nbtfile.screentables.impl;
 using be.cyladex.dalitable;
-using be.cyladex.webhook;
-using be.cyladex.end2endtable;
 using be.cyladex.guitable;
-using be.cyladex.halosmarthome.Classes;
-using be.cyladex.prosoft4.TTAutoUpdater;
-using be.cyladex.prosoft4.forms;
-using be.cyladex.webhook.Messages;
-using be.cyladex.prosoft4.forms.configurationArea;
 
 namespace be.cyladex.prosoft.forms
 {

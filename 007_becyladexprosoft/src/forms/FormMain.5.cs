@@ -14,31 +14,17 @@ using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.interfaces;
 
 using be.cyladex.communication;
-using be.cyladex.communication.protocol;
 
-using be.cyladex.xmltable;
-using be.cyladex.doiptable;
-using be.cyladex.doiptable.interfaces;
 
-using be.cyladex.optable;
 using be.cyladex.dalitable;
 using be.cyladex.irtable;
 using be.cyladex.guitable.guitable;
-using be.cyladex.NbtFile;
-using be.cyladex.alarmtable.alarmtable;
-using be.cyladex.weathertable.weathertable;
-using be.cyladex.systemtable;
 
-using System.Device.Location;
 using System.Linq;
-using be.cyladex.pagetable;
-using be.cyladex.timertable;
 using be.cyladex.prosoft.forms.gui;
-using be.cyladex.doiptable.interfaces;
 using be.cyladex.nbtbase.interfaces;
 using System.ComponentModel;
 using System.Text;
-using AutoUpdater;
 using be.cyladex.prosoft.forms;
 using System.Windows.Input;
 using be.cyladex.nbtfile.screentables;

@@ -5,31 +5,14 @@ using System.Text;
 using System.Windows.Forms;
 using System.Drawing;
 
-using be.cyladex.utility;
 using be.cyladex.nbtbase.classes;
-using be.cyladex.nbtbase.node;
-using be.cyladex.nbtbase.param;
-using be.cyladex.nbtbase.nbt;
 using be.cyladex.nbtfile.doip;
-using be.cyladex.nbtfile.config;
-using be.cyladex.opustable.classes;
-using be.cyladex.opustable.misc;
-using be.cyladex.opustable.hardware;
-using be.cyladex.opustable.visible;
-using be.cyladex.generators;
 
 using be.cyladex.guitable.guitable;
 using System.ComponentModel;
 using System.Reactive.Linq;
-using be.cyladex.nbtbase.comm;
-using be.cyladex.generators.hardware;
 using Newtonsoft.Json;
-using be.cyladex.utility.blockly_code;
-using be.cyladex.prosoft.forms.rules;
-using be.cyladex.prosoft.forms.rules.rule_code;
 using be.cyladex.prosoft.forms.gui;
-using be.cyladex.present;
-using be.cyladex.guitable.guitable.labelcontents;
 
 namespace be.cyladex.prosoft.forms
 {

@@ -9,33 +9,16 @@ using System.Windows.Forms;
 using System.Security.Permissions;
 using System.Diagnostics;
 using System.Reactive.Linq;
-using Be.Windows.Forms;
 
 using Microsoft.Win32;
 using be.cyladex.guitable;
 using be.cyladex.guitable.guitable;
 using be.cyladex.nbtbase.classes;
-using be.cyladex.nbtbase.nbt;
 using be.cyladex.nbtbase.usercontrols;
 using be.cyladex.nbtfile.doip;
-using be.cyladex.nbtfile.doip.devices;
-using be.cyladex.nbtfile.doip.io;
 using be.cyladex.nbtfile.doip.motors;
-using be.cyladex.nbtfile.doip.thermostats;
-using be.cyladex.prosoft.doip;
 using be.cyladex.prosoft.forms.gui;
-using be.cyladex.prosoft.forms.gui.adding;
-using be.cyladex.prosoft.forms.gui.dragging;
-using be.cyladex.prosoft.forms.gui.scenario;
-using be.cyladex.prosoft.forms.gui.tools;
-using be.cyladex.prosoft.forms.gui.view;
-using be.cyladex.prosoft.forms.gui.view.icons;
-using be.cyladex.prosoft.forms.gui.view.tabs;
-using be.cyladex.prosoft.forms.gui.view.tabs.icon_view;
-using be.cyladex.prosoft.forms.gui.view.tabs.preview_view;
-using be.cyladex.prosoft.forms.gui.view.tabs.widgets;
 using be.cyladex.prosoft.Interfaces;
-using be.cyladex.prosoft.io;
 using be.cyladex.prosoft.usercontrols;
 
 namespace be.cyladex.prosoft.forms

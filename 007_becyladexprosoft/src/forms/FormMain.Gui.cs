@@ -4,7 +4,6 @@ using System.IO;
 using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
-using Communication;
 using be.cyladex.guitable;
 using be.cyladex.guitable.guitable;
 using be.cyladex.guitable.guilibrary;

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtbase.usercontrols;
-using be.cyladex.cyladex_prosoft.forms;
 using be.cyladex.prosoft.usercontrols;
 using be.cyladex.prosoft.classes;
 

@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtfile.doip.groups;
-using be.cyladex.nbtfile.general;
 using be.cyladex.resources;
 using System;
 using System.Collections.Generic;
@@ -11,7 +10,6 @@ using System.Drawing;
 using System.Linq;
 using be.cyladex.nbtfile.doip.motors;
 using be.cyladex.prosoft.Classes;
-using be.cyladex.prosoft.Referenties;
 
 namespace be.cyladex.prosoft.forms
 {

@@ -20,7 +20,6 @@ using be.cyladex.nbtbase.interfaces;
 using be.cyladex.nbtfile.interfaces;
 using be.cyladex.prosoft.Classes;
 using be.cyladex.prosoft.Classes.cloud.Models;
-using be.cyladex.prosoft.Classes.StaticClasses.cloud;
 using be.cyladex.prosoft.Communication;
 using be.cyladex.prosoft.Properties;
 

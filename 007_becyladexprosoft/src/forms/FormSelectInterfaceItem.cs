@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using be.cyladex.nbtfile.doip.Definitions;
-using be.cyladex.nbtfile.tools;
-using be.cyladex.prosoft.objecttypes.definitions;
 using be.cyladex.nbtbase.classes;
 using System;
 using System.Windows.Forms;

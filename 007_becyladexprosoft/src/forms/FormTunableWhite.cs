@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtfile.usercontrols;
-using be.cyladex.nbttable;
 using be.cyladex.resources;
 using NBTTABLE;
 

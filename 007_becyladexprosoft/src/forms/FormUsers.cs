@@ -4,35 +4,17 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using be.cyladex.license;
 using be.cyladex.nbtbase;
 using be.cyladex.nbtbase.classes;
-using be.cyladex.nbtbase.communication.nbt;
 using be.cyladex.nbtbase.csv;
-using be.cyladex.nbtbase.enums;
-using be.cyladex.nbtbase.events;
 using be.cyladex.nbtbase.exceptions;
 using be.cyladex.nbtbase.usercontrols;
 using be.cyladex.nbtfile.csv;
 using be.cyladex.nbtfile.csv.extensions;
-using be.cyladex.nbtfile.enums;
 using be.cyladex.nbtfile.exceptions;
 using be.cyladex.nbtfile.users;
 using be.cyladex.nbtfile.users.cloud;
-using be.cyladex.nbtfile.users.events;
-using be.cyladex.prosoft.model;
-using be.cyladex.prosoft.model.nbtFile;
-using be.cyladex.prosoft.model.nbtFile.DoipDriver;
-using be.cyladex.prosoft.view;
-using be.cyladex.prosoft.view.enums;
-using be.cyladex.prosoft.view.events;
-using be.cyladex.prosoft.view.forms;
-using be.cyladex.prosoft.view.usercontrols;
-using ComboBox = be.cyladex.nbtbase.classes.ComboBox;
-using DataTableReader = be.cyladex.instaQueryClient.communication.DataTableReader;
-using ExportArgs = be.cyladex.nbtbase.csv.ExportArgs;
 using Timer = System.Threading.Timer;
-using be.cyladex.prosoft.service;
 
 namespace be.cyladex.prosoft.forms
 {

@@ -11,7 +11,6 @@ namespace be.cyladex.prosoft.usercontrols
 	using be.cyladex.nbtfile.classes;
 	using be.cyladex.nbtfile.doip;
 	using be.cyladex.nbtfile.doip.viewModels;
-	using be.cyladex.nbtfile.timechannel;
 	using be.cyladex.nbtfile.userControls;
 	using be.cyladex.nbtfile.usercontrols;
 	using be.cyladex.nbtbase.classes;

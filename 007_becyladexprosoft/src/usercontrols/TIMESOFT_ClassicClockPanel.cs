@@ -4,29 +4,12 @@ using System.Resources;
 using System.Reflection;
 using be.cyladex.nbtbase.constants;
 using be.cyladex.nbtbase.classes;
-using be.cyladex.nbtbase.tools;
 using be.cyladex.nbtfile.doip;
-using be.cyladex.nbtbase.doip;
-using be.cyladex.nbtbase.controls;
-using be.cyladex.prosoft.controls;
 using be.cyladex.nbtfile;
-using be.cyladex.nbtbase.monitor;
-using be.cyladex.nbtfile.misc;
-using be.cyladex.logdatanet.model;
 using be.cyladex.resources.Resources;
-using be.cyladex.io.File;
 using be.cyladex.irtable.irtable;
-using be.cyladex.video.DateImageProvider;
-using System.Device.Location;
-using be.cyladex.nbtfile.doip.conditionals;
 using be.cyladex.prosoft.Extensions;
-using be.cyladex.nbtfile.doip.timer;
-using be.cyladex.nbtfile.doip.curtain;
-using be.cyladex.playground.document;
 using be.cyladex.prosoft.usercontrols;
-using be.cyladex.prosoft.DIALOGs;
-using be.cyladex.video.imageprovider;
-using be.cyladex.nbtfile.doip.playground;
 
 namespace be.cyladex.prosoft.usercontrols
 {

@@ -11,9 +11,6 @@ using be.cyladex.nbtfile.doip.Definitions;
 using be.cyladex.irtable.irtable;
 using be.cyladex.irtable.irtable.serialtype;
 using be.cyladex.nbtfile.exceptions;
-using be.cyladex.nbtfile.misc;
-using be.cyladex.nbtbase.misc;
-using be.cyladex.io.File;
 using System;
 using be.cyladex.prosoft.Extensions;
 using System.ComponentModel;
@@ -21,14 +18,9 @@ using System.Drawing;
 using System.Windows.Forms;
 using be.cyladex.prosoft.usercontrols;
 using be.cyladex.nbtbase.usercontrols;
-using be.cyladex.nbtbase.monitor;
 using be.cyladex.nbtbase.constants;
-using be.cyladex.nbtbase.controls;
 using be.cyladex.nbtfile.doip;
-using be.cyladex.nbtfile.doip.groups.delay;
-using be.cyladex.nbtfile.doip.groups.clock;
 using be.cyladex.nbtbase.classes;
-using be.cyladex.nbtfile.doip.timer;
 
 namespace be.cyladex.prosoft.usercontrols
 {

@@ -9,8 +9,6 @@ using be.cyladex.nbtfile.doip;
 using be.cyladex.prosoft.Classes;
 using be.cyladex.prosoft.Classes.cloud.Models;
 using be.cyladex.prosoft.Classes.Extensions;
-using be.cyladex.prosoft.cloud.api.RestSharpClient;
-using be.cyladex.prosoft.forms.Extensions;
 
 namespace be.cyladex.prosoft.forms.cloud
 {

@@ -9,15 +9,12 @@ using System.Windows.Forms;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Reactive.Linq;
-using Log_DataNet2;
 using be.cyladex.prosoft.Classes.cloud.Models;
 using System.Linq.Expressions;
-using be.cyladex.prosoft.Classes.cloud.Helper;
 using be.cyladex.prosoft.Classes.cloud.Interfaces;
 using be.cyladex.nbtbase.constants;
 using be.cyladex.nbtbase.usercontrols;
 using be.cyladex.prosoft.Classes.Extensions;
-using Equin.ApplicationFramework;
 
 namespace be.cyladex.prosoft.forms.cloud
 {

@@ -3,9 +3,6 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.prosoft.Classes.cloud.Interfaces;
-using be.cyladex.prosoft.Classes.cloud.Interfaces.CloudServices;
-using be.cyladex.communication.interfaces;
-using be.cyladex.nbtbase.Configuration;
 using be.cyladex.nbtbase.usercontrols;
 using be.cyladex.prosoft.Classes.Exceptions;
 

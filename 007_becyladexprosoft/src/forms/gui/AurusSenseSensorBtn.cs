@@ -1,5 +1,4 @@
 using System.Resources;
-using be.cyladex.prosoft.OLED;
 
 namespace be.cyladex.prosoft.forms.gui
 {

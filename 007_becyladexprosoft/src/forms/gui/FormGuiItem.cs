@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using System.Resources;
 
 using be.cyladex.guitable.guitable;
-using be.cyladex.guitable.classes;
 using be.cyladex.prosoft.Classes;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtfile.usercontrols;

@@ -3,7 +3,6 @@ using System.Resources;
 using System.Windows.Forms;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtbase.usercontrols;
-using be.cyladex.prosoft.domain;
 using be.cyladex.resources.Resources;
 
 namespace be.cyladex.prosoft.forms.gui

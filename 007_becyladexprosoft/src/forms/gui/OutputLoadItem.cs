@@ -10,7 +10,6 @@ using be.cyladex.nbtbase.constants;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.prosoft.Classes;
 using NBTTABLE;
-using Resources;
 
 namespace be.cyladex.prosoft.forms.gui
 {

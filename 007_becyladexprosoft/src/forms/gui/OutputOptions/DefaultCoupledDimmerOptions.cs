@@ -4,10 +4,8 @@ using System.Resources;
 
 using be.cyladex.prosoft.forms.IInterfaces;
 
-using be.cyladex.prosoft.forms.gui.Attributes;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtbase.constants;
-using Log_DataNet;
 using be.cyladex.resources.Resources;
 
 namespace be.cyladex.prosoft.forms.gui.OutputOptions

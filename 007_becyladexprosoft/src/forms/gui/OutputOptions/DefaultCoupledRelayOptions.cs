@@ -1,7 +1,5 @@
 using System;
-using Log_DataNet;
 using be.cyladex.prosoft.forms.IInterfaces;
-using be.cyladex.prosoft.forms.gui.Attributes;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtbase.constants;
 using be.cyladex.resources.Resources;

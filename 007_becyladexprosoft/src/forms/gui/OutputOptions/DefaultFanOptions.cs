@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using be.cyladex.nbtbase.constants;
-using be.cyladex.prosoft.forms.gui.Attributes;
 using be.cyladex.prosoft.forms.IInterfaces;
 using be.cyladex.nbtfile.doip;
 

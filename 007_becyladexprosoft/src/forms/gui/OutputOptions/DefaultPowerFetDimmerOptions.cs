@@ -6,7 +6,6 @@ using System.Resources;
 using System.Windows.Forms;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtfile.doip;
-using be.cyladex.prosoft.forms.gui.Attributes;
 using be.cyladex.prosoft.forms.IInterfaces;
 
 namespace be.cyladex.prosoft.forms.gui.OutputOptions

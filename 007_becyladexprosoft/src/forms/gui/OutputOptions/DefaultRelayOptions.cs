@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using be.cyladex.nbtfile.doip;
-using be.cyladex.prosoft.forms.gui.Attributes;
 using be.cyladex.prosoft.forms.IInterfaces;
 
 namespace be.cyladex.prosoft.forms.gui.OutputOptions
