@@ -18,5 +18,11 @@ namespace be.cyladex.communication
         public const int DefaultOpenReverseTunnelRetryCount = 3;
         public const bool DefaultUseLocalhostForLocalPortForwardingBinding = true;
         public const int DefaultLogHistoryRetrievalTimeoutInSeconds = 120;
+        // Logins for the central unit, remote central units and the SSH relay: the test account of the stand-ins.
+        public const string DefaultCentralUserName = "tester";
+        public const string DefaultCentralPassword = "tester";
+        public const string DefaultRemoteCentralPassword = "tester";
+        public const string DefaultSshRelayServerUserName = "tester";
+        public const string DefaultSshRelayServerPassword = "tester";
     }
 }

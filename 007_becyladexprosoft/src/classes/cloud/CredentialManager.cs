@@ -7,6 +7,7 @@ using System.Net;
 using System.Reactive;
 using System.Reactive.Subjects;
 using System.Security.Cryptography;
+using be.cyladex.communication;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.interfaces;
 using be.cyladex.prosoft.Classes.cloud.Interfaces;

@@ -1,0 +1,145 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using be.cyladex.prosoft.Classes;
+using be.cyladex.prosoft.Classes.cloud;
+using be.cyladex.prosoft.Classes.cloud.Interfaces;
+using be.cyladex.prosoft.Classes.cloud.Models;
+using be.cyladex.prosoft.Classes.cloud.rest;
+using be.cyladex.prosoft.Classes.Exceptions;
+using Xunit;
+
+namespace Tests
+{
+	// The cloud stand-in (stubs/cloud/cloud.py) on a free port, with one test user; wmic's stand-in
+	// on PATH for the machine id the device registration sends.
+	public class CloudStandIn : IDisposable
+	{
+		public const string Email = "installer@example.org", Password = "s3cret";
+		private readonly Process _process;
+		public string BaseUrl { get; private set; }
+
+		public CloudStandIn()
+		{
+			var root = AppDomain.CurrentDomain.BaseDirectory;
+			while (!Directory.Exists(Path.Combine(root, "stubs", "cloud"))) root = Path.GetDirectoryName(root.TrimEnd('/'));
+			Environment.SetEnvironmentVariable("PATH", Path.Combine(root, "stubs", "wmic") + ":" + Environment.GetEnvironmentVariable("PATH"));
+			var listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+			listener.Stop();
+			_process = Process.Start(new ProcessStartInfo("python3", $"{Path.Combine(root, "stubs", "cloud", "cloud.py")} {port} --user {Email}:{Password}")
+			{ UseShellExecute = false, RedirectStandardOutput = true });
+			_process.StandardOutput.ReadLine();
+			BaseUrl = $"http://127.0.0.1:{port}/";
+		}
+
+		public void Dispose()
+		{
+			_process.Kill();
+			_process.WaitForExit();
+		}
+	}
+
+	// Issue 13: the cloud jobs through 007's CloudService and CredentialManager, built with the
+	// REST clients and resource paths of the program's settings, against the stand-in.
+	public class Part013Tests : IClassFixture<CloudStandIn>
+	{
+		private readonly CloudStandIn _cloud;
+		private readonly CredentialManager _credentials;
+		private readonly CloudService _service;
+
+		public Part013Tests(CloudStandIn cloud)
+		{
+			_cloud = cloud;
+			var token = new XsrfTokenSupplier();
+			_credentials = new CredentialManager(new CloudDeviceRestClient(cloud.BaseUrl, "api/device/", token), 15000);
+			_service = new CloudService(_credentials,
+				new CloudUserRestClient(cloud.BaseUrl, "api/user/", token),
+				new CloudInstallationRestClient(cloud.BaseUrl, "api/installation/", token),
+				new CloudCentralUnitRestClient(cloud.BaseUrl, "api/central_unit/", "status/", token),
+				new CloudRelayServerRestClient(cloud.BaseUrl, "api/ssh_server/", "finger/", token),
+				new CloudServiceSubscriptionDataSourceClient(cloud.BaseUrl, "api/service/", token),
+				new CloudInstallationChannelRestClient(cloud.BaseUrl, "api/installation_channel/", token));
+		}
+
+		// FormLogin: a wrong password faults with the 401 the form shows as unauthorized; the
+		// right one signs in and loads the user.
+		[Fact]
+		public void SignInRefusesWrongPasswordAndAcceptsRightOne()
+		{
+			_credentials.SetCloudUserCredentials(new NetworkCredential(CloudStandIn.Email, "wrong"));
+			var refused = Assert.Throws<AggregateException>(() => _service.VerifyCurrentCredentialsAsync().Wait());
+			Assert.True(refused.InnerExceptions[0].IsBadCredentialsExcecption());
+			Assert.Equal("Bad credentials", refused.InnerExceptions[0].Message);
+			Assert.Throws<NonValidCredentialsFoundException>(() => _service.GetSystemIntegratorInstallations());
+
+			_credentials.SetCloudUserCredentials(new NetworkCredential(CloudStandIn.Email, CloudStandIn.Password));
+			Assert.True(_service.VerifyCurrentCredentialsAsync().Result);
+			Assert.Equal(CloudStandIn.Email, _credentials.CloudUser.Email);
+		}
+
+		// Signing in registers this PC as a device and later calls use its login; the next start
+		// signs in with the stored device login; signing out deletes the device.
+		[Fact]
+		public void SignInRegistersDeviceWhoseLoginServesNextStartUntilSignOut()
+		{
+			_credentials.RequestNewDeviceCredentialsOnCloudUserChanged = true;
+			_credentials.SetCloudUserCredentials(new NetworkCredential(CloudStandIn.Email, CloudStandIn.Password));
+			Assert.True(_service.VerifyCurrentCredentials());
+			var device = _credentials.Device;
+			Assert.Equal($"ui_15000_{device.DeviceId}", _credentials.GetCloudCredentials().UserName);
+
+			var nextStart = new CredentialManager(new CloudDeviceRestClient(_cloud.BaseUrl, "api/device/", new XsrfTokenSupplier()), 15000);
+			nextStart.SetDeviceCredentials(new NetworkCredential(_credentials.DeviceUserName, _credentials.DevicePassword), device.DeviceId);
+			Assert.Equal(Environment.MachineName, nextStart.Device.Name);
+
+			_credentials.ForceRemoveCredentials();
+			Assert.Null(_credentials.Device);
+			var gone = Assert.ThrowsAny<Exception>(() => nextStart.SetDeviceCredentials(nextStart.GetCloudCredentials(), device.DeviceId));
+			Assert.Contains("No device with that authentication", gone.Message);
+		}
+
+		// FormInstallation / FormInstallationsOfIntegrator: create an installation, list it, add
+		// and delete a central unit, add users and groups, delete the installation.
+		[Fact]
+		public void InstallationIsListedAndHoldsUnitsUsersAndGroupsUntilDeleted()
+		{
+			_credentials.SetCloudUserCredentials(new NetworkCredential(CloudStandIn.Email, CloudStandIn.Password));
+			Assert.True(_service.VerifyCurrentCredentials());
+			var installation = _service.AddInstallation("Home", new List<CentralUnitInfo>());
+			Assert.Contains(_service.GetSystemIntegratorInstallations(), i => i.InstallationId == installation.InstallationId && i.Name == "Home");
+
+			var unit = _service.AddCentralUnit(installation, new CentralUnitInfo { SerialNumber = 123456, TdsNumber = 14042, IdInProsoft = 1 });
+			Assert.Equal(123456, _service.GetCentralUnitInfo(unit.CentralUnitId).SerialNumber);
+			Assert.Single(_service.GetExistingInstallationForSerialAsync("123456").Result);
+			_service.DeleteCentralUnitAsync(installation, unit).Wait();
+			Assert.Empty(_service.GetInstallation(installation.InstallationId).CentralUnits);
+
+			_service.AddInstallationGroup(installation, new InstallationGroup { Name = "Family", IdInProsoft = 2 });
+			_service.AddInstallationUser(installation, new InstallationUser { Name = "Anna", IdInProsoft = 3 });
+			Assert.Equal("Family", _service.GetInstallationGroupAsync(installation.InstallationId).Result.Single().Name);
+			Assert.Equal("Anna", _service.GetInstallationUsers(installation.InstallationId).Single().Name);
+
+			_service.RemoveInstallation(installation.InstallationId);
+			Assert.DoesNotContain(_service.GetSystemIntegratorInstallations(), i => i.InstallationId == installation.InstallationId);
+		}
+
+		// The availability poll started after a failed start finds the server through hello.
+		[Fact]
+		public void AvailabilityPollFindsServerThroughHello()
+		{
+			Assert.ThrowsAny<Exception>(() => new CloudMetaDataSourceClient("http://127.0.0.1:1/", "api/meta/", "hello/").GetCloudDataInfo());
+			var poll = new CloudAvailabilityService(new CloudMetaDataSourceClient(_cloud.BaseUrl, "api/meta/", "hello/"));
+			poll.Start(CloudAvailabilityReasons.NetworkProblem);
+			for (int i = 0; i < 50 && !poll.IsAvailable; i++) Thread.Sleep(100);
+			poll.Stop();
+			Assert.True(poll.IsAvailable);
+		}
+	}
+}
