@@ -1,0 +1,4 @@
+#!/bin/sh
+# Central unit stand-in: stops the project.
+rm -f /cyladex/jprosoft/jprosoft.run
+echo "$(date '+%F %T') INFO stopped" >> /logs/jprosoft.log
