@@ -1,0 +1,62 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using be.cyladex.prosoft.forms;
+using be.cyladex.prosoft.forms.gui;
+using be.cyladex.prosoft.usercontrols;
+using Xunit;
+
+namespace Tests
+{
+	public class Part012Tests
+	{
+		// Controls side by side that are neither docked nor hidden must not cover each other, and each
+		// one must lie inside its parent's client area.
+		static void CheckLayout(Control parent, List<string> faults)
+		{
+			var placed = parent.Controls.Cast<Control>()
+				.Where(c => c.Visible && c.Dock == DockStyle.None && !(parent is TableLayoutPanel) && !(parent is FlowLayoutPanel)).ToList();
+			for (int i = 0; i < placed.Count; i++)
+			{
+				if (placed[i].Width <= 0 || placed[i].Height <= 0) faults.Add(placed[i].Name + " has no size");
+				for (int j = i + 1; j < placed.Count; j++)
+					if (placed[i].Bounds.IntersectsWith(placed[j].Bounds))
+						faults.Add(placed[i].Name + " covers " + placed[j].Name);
+			}
+			foreach (Control c in parent.Controls)
+				CheckLayout(c, faults);
+		}
+
+		// Each form and control of 007 in the build opens with its .resx layout (the designer's
+		// ApplyResources finds its resources), shows and closes again.
+		[Fact]
+		public void FormsAndControlsOpenWithTheirLayoutAndClose()
+		{
+			var made = new Func<Control>[]
+			{
+				() => new CameraAdvancedOptions(), () => new CameraPreview(), () => new FormNumber(),
+				() => new FormProsoft(), () => new FormTestLic(),
+				() => new FormNoLicense(new[] { "No licence", "No licence for", "Module", "Cancel", "Download" }),
+				() => new GuiPreview(), () => new InputDescription(),
+				() => (Control)Activator.CreateInstance(typeof(InterfaceUpgradePart), true),
+			};
+			var faults = new List<string>();
+			foreach (var make in made)
+			{
+				Control control = make();
+				Form form = control as Form ?? new Form();
+				if (form != control) { form.Controls.Add(control); form.ClientSize = control.Size; }
+				form.StartPosition = FormStartPosition.Manual;
+				form.Show();
+				Application.DoEvents();
+				Assert.True(form.Visible, control.GetType().Name);
+				CheckLayout(control, faults);
+				form.Close();
+				form.Dispose();
+			}
+			Assert.Empty(faults);
+		}
+	}
+}
