@@ -613,7 +613,6 @@ namespace be.cyladex.prosoft.forms
             if (btn != null && !InitForm) BtnSwitch_Click(btn, null);
         }
 
-        private bool mDraggabaleControlBusy = false;
         private void tbcAurusOLED_SizeChanged(object sender, EventArgs e)
         {
             // Setting ItemSize or Size can raise SizeChanged again; the flag stops that from

@@ -219,7 +219,7 @@ namespace be.cyladex.prosoft.forms {
 			else CreateAndShowReceiveFrom(true, connection);
 		}
 
-		public void UpdateDiagnosticsStatusForConnection(CentraleConnection cc, ConnectionStatus connectionStatus) {
+		public void UpdateDiagnosticsStatusForConnection(CentraleConnection cc, connections.ConnectionStatus connectionStatus) {
 			if (cc == null) {
 				SetTechGuiInvisible();
 				tsbMonitor.Enabled = false;
@@ -243,7 +243,7 @@ namespace be.cyladex.prosoft.forms {
 
 						return;
 				}
-				if (connectionStatus == ConnectionStatus.RUNNING) {
+				if (connectionStatus == connections.ConnectionStatus.RUNNING) {
 					tsbMonitor.Enabled = true;
 					monitorToolStripMenuItem.Enabled = true;
 

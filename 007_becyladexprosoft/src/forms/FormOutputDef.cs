@@ -20,7 +20,6 @@ using be.cyladex.nbtfile.doip.viewModels;
 using be.cyladex.nbtfile.usercontrols;
 using be.cyladex.nbtfile.userControls;
 using be.cyladex.prosoft.Classes;
-using be.cyladex.prosoft.Classes.Resources;
 using be.cyladex.prosoft.forms.gui;
 using be.cyladex.prosoft.forms.gui.OutputOptions;
 using be.cyladex.prosoft.forms.IInterfaces;

@@ -15,6 +15,7 @@ using be.cyladex.prosoft.Classes.cloud.Interfaces;
 using be.cyladex.nbtbase.constants;
 using be.cyladex.nbtbase.usercontrols;
 using be.cyladex.prosoft.Classes.Extensions;
+using Equin.ApplicationFramework;
 
 namespace be.cyladex.prosoft.forms.cloud
 {

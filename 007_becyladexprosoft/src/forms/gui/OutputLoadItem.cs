@@ -21,7 +21,7 @@ namespace be.cyladex.prosoft.forms.gui
         /// the first arrival in the room box is redirected.
         /// </summary>
         private bool _gotoTextField = true;
-        private Interfaces _ttInterface;
+        private global::be.cyladex.nbtbase.constants.Interfaces _ttInterface;
         private TTOutput _output;
         /// <summary>
         /// True only while the new-room dialog is open, so that only a room added from this row
@@ -68,7 +68,7 @@ namespace be.cyladex.prosoft.forms.gui
         /// Each interface offers its own icon set, so a new value rebuilds the icon list and
         /// reselects the output's icon.
         /// </summary>
-        public Interfaces TTInterface
+        public global::be.cyladex.nbtbase.constants.Interfaces TTInterface
         {
             get { return _ttInterface; }
             set

@@ -191,7 +191,7 @@ namespace be.cyladex.prosoft.forms.gui
         ///     Sets the interface.
         /// </summary>
         /// <param name="ttInterface"> The Interface</param>
-        public void SetTTInterface(Interfaces ttInterface)
+        public void SetTTInterface(global::be.cyladex.nbtbase.constants.Interfaces ttInterface)
         {
             foreach (var outputLoadItem in Controls.OfType<OutputLoadItem>())
                 outputLoadItem.TTInterface = ttInterface;

@@ -10,7 +10,7 @@ using be.cyladex.resources.Resources;
 
 namespace be.cyladex.prosoft.forms.gui.OutputOptions
 {
-    [OutputOptions(typeof(TTDimmer), false, Interfaces.PLUGIN)]
+    [OutputOptions(typeof(TTDimmer), false, global::be.cyladex.nbtbase.constants.Interfaces.PLUGIN)]
     public partial class DefaultCoupledDimmerOptions : UserControl, TTInterfaceScreenPart
     {
 

@@ -8,7 +8,7 @@ using System.Resources;
 
 namespace be.cyladex.prosoft.forms.gui.OutputOptions
 {
-    [OutputOptions(typeof(TTRelay), false, Interfaces.PLUGIN)]
+    [OutputOptions(typeof(TTRelay), false, global::be.cyladex.nbtbase.constants.Interfaces.PLUGIN)]
     public partial class DefaultCoupledRelayOptions : UserControl, TTInterfaceScreenPart
     {
 
