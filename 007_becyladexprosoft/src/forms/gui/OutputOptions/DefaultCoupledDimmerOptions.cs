@@ -4,15 +4,13 @@ using System.Resources;
 
 using be.cyladex.prosoft.forms.IInterfaces;
 
-using be.cyladex.prosoft.forms.gui.Attributes;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtbase.constants;
-using Log_DataNet;
 using be.cyladex.resources.Resources;
 
 namespace be.cyladex.prosoft.forms.gui.OutputOptions
 {
-    [OutputOptions(typeof(TTDimmer), false, Interfaces.PLUGIN)]
+    [OutputOptions(typeof(TTDimmer), false, global::be.cyladex.nbtbase.constants.Interfaces.PLUGIN)]
     public partial class DefaultCoupledDimmerOptions : UserControl, TTInterfaceScreenPart
     {
 
