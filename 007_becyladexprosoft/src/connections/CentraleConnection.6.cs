@@ -23,6 +23,7 @@ using be.cyladex.nbtbase;
 using be.cyladex.nbtbase.MetaData;
 using be.cyladex.nbtbase.interfaces;
 using System.Resources;
+using System.Threading.Tasks;
 
 namespace be.cyladex.prosoft.connections
 {
@@ -1139,6 +1140,125 @@ namespace be.cyladex.prosoft.connections
             bRet[0] = prosoft[0] | modules[0] | system[0] | http[0];
             bRet[1] = prosoft[1] | modules[1] | system[1] | http[1];
             return bRet;
+        }
+
+        /// <summary>
+        /// Compares the version read from the unit's .ver file with the version of the package in
+        /// bin\TDS10012. [0] is set when the package is newer (upgrade), [1] when it is older
+        /// (downgrade). Without a package nothing is proposed; an unreadable unit version ("-")
+        /// counts as an upgrade.
+        /// </summary>
+        private bool[] CheckVersion(string centralVersion, string fileVersion, FileInfo file)
+        {
+            var result = new bool[2];
+            if (file == null || string.IsNullOrEmpty(fileVersion))
+                return result;
+            if (string.IsNullOrEmpty(centralVersion) || centralVersion.Trim() == "-")
+            {
+                result[0] = true;
+                return result;
+            }
+
+            string[] central = centralVersion.Trim().Split('.');
+            string[] package = fileVersion.Trim().Split('.');
+            for (int i = 0; i < Math.Max(central.Length, package.Length); i++)
+            {
+                int c = i < central.Length ? ParseVersionPart(central[i]) : 0;
+                int p = i < package.Length ? ParseVersionPart(package[i]) : 0;
+                if (p > c)
+                {
+                    result[0] = true;
+                    break;
+                }
+                if (p < c)
+                {
+                    result[1] = true;
+                    break;
+                }
+            }
+            return result;
+        }
+
+        private static int ParseVersionPart(string part)
+        {
+            // Only the leading digits count, so "53b" reads as 53.
+            var digits = new string(part.TakeWhile(char.IsDigit).ToArray());
+            return digits.Length == 0 ? 0 : int.Parse(digits);
+        }
+
+        /// <summary>
+        /// True when the unit's software differs from the packages this program carries.
+        /// </summary>
+        public bool GetUpDownGrade()
+        {
+            return mUpdownGrade[0] || mUpdownGrade[1];
+        }
+
+        /// <summary>
+        /// Restarts the unit. 1 when the command went out (the session dropping while the unit
+        /// goes down counts as sent), 2 when there is no session to send it on.
+        /// </summary>
+        public int ForceReboot()
+        {
+            SshClient ssh = Ssh;
+            try
+            {
+                if ((ssh == null || !ssh.IsConnected) && _currentCentralUnitConnection != null)
+                {
+                    ssh = _currentCentralUnitConnection.GetSshClient(new be.cyladex.communication.CentralConnectionStatusInfo());
+                    if (!ssh.IsConnected)
+                        ssh.Connect();
+                }
+                if (ssh == null || !ssh.IsConnected)
+                    return ComErrorReport.T_FAILED;
+
+                var cmd = ssh.CreateCommand("sudo reboot");
+                cmd.CommandTimeout = new TimeSpan(0, 0, SD_FORMAT_NOPARTITIONS);
+                cmd.Execute();
+            }
+            catch (SshConnectionException)
+            {
+            }
+            catch (SshOperationTimeoutException)
+            {
+            }
+            catch (Exception exc)
+            {
+                _relayLogStream.OnNext(new LogEntry(Origin.Prosoft, "Reboot", GetType().Name, string.Format("Failed to reboot central unit {0}. {1}", Central.Nr, exc.Message), exc.StackTrace, System.Diagnostics.EventLogEntryType.Error));
+                return ComErrorReport.T_FAILED;
+            }
+            _relayLogStream.OnNext(new LogEntry(Origin.Prosoft, "Reboot", GetType().Name, string.Format("Sent reboot to central unit {0}", Central.Nr), System.Diagnostics.EventLogEntryType.Information));
+            return ComErrorReport.T_SUCCES;
+        }
+
+        private be.cyladex.communication.Interfaces.ICentralConnectionService<be.cyladex.communication.Interfaces.ICentralConnectionInfo> CurrentCentralUnitConnection
+        {
+            get
+            {
+                if (_currentCentralUnitConnection == null)
+                    throw new InvalidOperationException(string.Format("Central unit {0} is not connected", Central.Nr));
+                return _currentCentralUnitConnection;
+            }
+        }
+
+        public Task<bool> IsG3Central()
+        {
+            return CurrentCentralUnitConnection.IsG3Central();
+        }
+
+        public Task<DateTime> GetCentralUnitOsVersionDateAsync()
+        {
+            return CurrentCentralUnitConnection.GetCentralUnitOsVersionDateAsync();
+        }
+
+        public Task<int> GetConnectionCheckingResultAsync(IProgress<string> progressReporter)
+        {
+            return CurrentCentralUnitConnection.GetConnectionCheckingResultAsync(progressReporter);
+        }
+
+        public Task StartFactoryReset(string ipAddress)
+        {
+            return CurrentCentralUnitConnection.StartFactoryReset(ipAddress);
         }
     }
 }

@@ -915,5 +915,223 @@ namespace be.cyladex.prosoft.connections
 
             return true;
         }
+    
+        #region Password
+
+        // Where the unit keeps its password file, and the copy on the data partition that a reset
+        // to factory settings leaves in place: while that copy exists the unit is rooted.
+        private const string RootIniPath = "/cyladex/jprosoft/root.ini";
+        private const string RootIniKeptPath = "/data/prosoft/root.ini";
+
+        private string mNewHash = "";
+        private bool mRootRequest;
+
+        /// <summary>
+        /// Shared by all connections: in cloud mode only one connection at a time reads its unit's
+        /// data over the relay.
+        /// </summary>
+        private static readonly object SyncRoot = new object();
+
+        /// <summary>
+        /// Reads the unit's password state. A unit without root.ini is not protected. A protected
+        /// unit asks the user for the password through the main form, once per connection; the
+        /// connection thread waits until Resume wakes it. False when the user cancels or the
+        /// connection is stopped meanwhile.
+        /// </summary>
+        private bool CheckRoot()
+        {
+            Protected = RemoteFileExists(RootIniPath);
+            Rooted = Protected && RemoteFileExists(RootIniKeptPath);
+            if (!Protected || mHash != "")
+                return true;
+
+            mCancelSecureLogin = false;
+            mWaitingForPassword = true;
+            Parent.FrmMain.GetRoot(this, 0);
+            try
+            {
+                while (mWaitingForPassword && !mNeedToStop)
+                    Thread.Sleep(500);
+            }
+            catch (ThreadInterruptedException)
+            {
+            }
+            mWaitingForPassword = false;
+
+            if (mNeedToStop || mCancelSecureLogin)
+            {
+                mCancelSecureLogin = false;
+                return false;
+            }
+            return mHash != "";
+        }
+
+        private bool RemoteFileExists(string path)
+        {
+            var cmd = Ssh.RunCommand("test -f " + ShellQuote(path));
+            return cmd.ExitStatus == 0;
+        }
+
+        public void SetPwd(string pwd)
+        {
+            mHash = pwd ?? "";
+        }
+
+        public void CancelProtectedAction()
+        {
+            mCancelSecureLogin = true;
+        }
+
+        /// <summary>
+        /// Queues writing a new password hash on the unit; true when the connection thread took
+        /// the job, so a result will follow through PwdUpdateCompleteEvent.
+        /// </summary>
+        internal bool SetPwd(string pwd, bool change)
+        {
+            return QueuePasswordJob(DA_PWD_CHANGE, () => mNewHash = pwd);
+        }
+
+        internal bool ClearPwd()
+        {
+            return QueuePasswordJob(DA_PWD_CLEAR, null);
+        }
+
+        internal bool RootPwd(bool root)
+        {
+            return QueuePasswordJob(DA_PWD_ROOT, () => mRootRequest = root);
+        }
+
+        private bool QueuePasswordJob(int action, Action prepare)
+        {
+            if (mThread == null || !mThread.IsAlive || !IsConnectedOrRunning())
+                return false;
+            if (prepare != null)
+                prepare();
+            mDownloadAct = action;
+            mThread.Interrupt();
+            return true;
+        }
+
+        /// <summary>
+        /// Writes root.ini on the unit in the form the project writer uses for its own root.ini,
+        /// and keeps the rooted copy in step.
+        /// </summary>
+        private int SetPwd()
+        {
+            try
+            {
+                string local = WorkFolderService.WorkFolderPath + "\\root" + Central.Nr + ".ini";
+                File.WriteAllText(local, "TTHIF\n" + "u;root;" + be.cyladex.nbtfile.users.UserTable.GetEncrypted(mNewHash) + "\nTTHIF\n", System.Text.Encoding.ASCII);
+                Ssh.RunCommand("sudo chmod -R 777 /cyladex/jprosoft/");
+                PutFile(new FileInfo(local), RootIniPath);
+                if (Rooted)
+                    Ssh.RunCommand("cp " + ShellQuote(RootIniPath) + " " + ShellQuote(RootIniKeptPath));
+                File.Delete(local);
+                if (!RemoteFileExists(RootIniPath))
+                    return SET_PASSWORD_FAILED;
+                mHash = mNewHash;
+                Protected = true;
+                return SET_PASSWORD_OK;
+            }
+            catch (Exception exc)
+            {
+                _relayLogStream.OnNext(new LogEntry(Origin.Prosoft, "ChangePassword", GetType().Name, string.Format("Failed to set the password on central unit {0}. {1}", Central.Nr, exc.Message), exc.StackTrace, EventLogEntryType.Error));
+                return SET_PASSWORD_FAILED;
+            }
+        }
+
+        /// <summary>
+        /// Removes the password from the unit, the rooted copy included.
+        /// </summary>
+        private int ClearPwdThr()
+        {
+            try
+            {
+                Ssh.RunCommand("sudo chmod -R 777 /cyladex/jprosoft/");
+                Ssh.RunCommand("rm -f " + ShellQuote(RootIniPath) + " " + ShellQuote(RootIniKeptPath));
+                if (RemoteFileExists(RootIniPath) || RemoteFileExists(RootIniKeptPath))
+                    return CLEAR_PASWORD_FAILED;
+                mHash = "";
+                Protected = false;
+                Rooted = false;
+                return CLEAR_PASWORD_OK;
+            }
+            catch (Exception exc)
+            {
+                _relayLogStream.OnNext(new LogEntry(Origin.Prosoft, "ClearPassword", GetType().Name, string.Format("Failed to clear the password on central unit {0}. {1}", Central.Nr, exc.Message), exc.StackTrace, EventLogEntryType.Error));
+                return CLEAR_PASWORD_FAILED;
+            }
+        }
+
+        /// <summary>
+        /// Rooting keeps a copy of root.ini on the data partition, so a reset to factory settings
+        /// no longer removes the password; unrooting removes that copy.
+        /// </summary>
+        private int RootPwd()
+        {
+            try
+            {
+                if (mRootRequest)
+                {
+                    if (!RemoteFileExists(RootIniPath))
+                        return ROOT_PASSWORD_FAILED;
+                    Ssh.RunCommand("mkdir -p /data/prosoft");
+                    Ssh.RunCommand("cp " + ShellQuote(RootIniPath) + " " + ShellQuote(RootIniKeptPath));
+                }
+                else
+                    Ssh.RunCommand("rm -f " + ShellQuote(RootIniKeptPath));
+
+                Rooted = RemoteFileExists(RootIniKeptPath);
+                return Rooted == mRootRequest ? ROOT_PASSWORD_OK : ROOT_PASSWORD_FAILED;
+            }
+            catch (Exception exc)
+            {
+                _relayLogStream.OnNext(new LogEntry(Origin.Prosoft, "RootPassword", GetType().Name, string.Format("Failed to change the password reset setting on central unit {0}. {1}", Central.Nr, exc.Message), exc.StackTrace, EventLogEntryType.Error));
+                return ROOT_PASSWORD_FAILED;
+            }
+        }
+        #endregion
+
+        /// <summary>
+        /// Connections sort by their central unit's number.
+        /// </summary>
+        public int CompareTo(object obj)
+        {
+            var other = obj as CentraleConnection;
+            if (other == null)
+                return 1;
+            return Central.Nr.CompareTo(other.Central.Nr);
+        }
+
+        private void FirePropertyChanged(string propertyName)
+        {
+            var handler = PropertyChanged;
+            if (handler != null)
+                handler(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        private void OnCentralChanged()
+        {
+            FirePropertyChanged("Central");
+        }
+
+        private void OnConnectionStatusChanged()
+        {
+            _relayLogStream.OnNext(new LogEntry(Origin.Prosoft, "Connection", GetType().Name, string.Format("Central unit {0} is {1}", Central == null ? 0 : Central.Nr, ConnectionStatus), EventLogEntryType.Information));
+        }
+
+        private void OnSshTunnelInfoChanged()
+        {
+            FirePropertyChanged("SshTunnelInfo");
+        }
+
+        /// <summary>
+        /// A change of the tunnel's state shows as a change of the tracker, which the connector
+        /// follows to refresh the toolbar.
+        /// </summary>
+        private void TunnelStatusTracker_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            FirePropertyChanged("TunnelStatusTracker");
+        }
     }
 }
