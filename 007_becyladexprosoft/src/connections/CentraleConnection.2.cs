@@ -395,7 +395,7 @@ namespace be.cyladex.prosoft.connections
 													if (SdCardPartitions == 1)
 														Parent.ShowMessageBox(this,
 															WorkspaceContext.Current.TranslationResourceService.GetResourceManager("be.cyladex.resources.Resources.MainForm").GetString("msbText127"),
-															MessageBoxButtons.OK, MessageBoxIcon.Information);
+															MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
 													root = CheckRoot();
 												}
 
@@ -634,7 +634,7 @@ namespace be.cyladex.prosoft.connections
 										|| ConnectionStatus == ConnectionStatus.RUNNING)
 									{
 										// Connection lost report
-										if ((Scp == null || Ssh == null) || _currentCentralUnitConnection?.ConnectionStatus == be.cyladex.communication.ConnectionStatus.NOT_CONNECTED)
+										if ((Scp == null || Ssh == null) || _currentCentralUnitConnection?.ConnectionStatus == be.cyladex.communication.ConnectionStatus.NotConnected)
 										{
 											ConnectionStatus = ConnectionStatus.NOT_CONNECTED;
 											Scp = null;

@@ -54,7 +54,7 @@ namespace be.cyladex.prosoft.connections
             var needRestartWitchShutDown = false;
             // A missing or disconnected TDS port forces the full restart path at the end instead
             // of a plain reload.
-            if (TdsPort == null || TdsPort.ConnectionStatus != ConnectionStatus.Connected)
+            if (TdsPort == null || TdsPort.ConnectionStatus != be.cyladex.communication.ConnectionStatus.Connected)
                 needRestartWitchShutDown = true;
             // HomeWorks units are driven through sudo and systemctl. The /dev/iocmd commands are
             // only sent to other units, except the servus readback.

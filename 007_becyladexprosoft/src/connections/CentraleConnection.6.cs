@@ -1224,10 +1224,10 @@ namespace be.cyladex.prosoft.connections
             }
             catch (Exception exc)
             {
-                _relayLogStream.OnNext(new LogEntry(Origin.Prosoft, "Reboot", GetType().Name, string.Format("Failed to reboot central unit {0}. {1}", Central.Nr, exc.Message), exc.StackTrace, System.Diagnostics.EventLogEntryType.Error));
+                _relayLogStream.OnNext(new be.cyladex.nbtbase.classes.LogEntry(be.cyladex.nbtbase.classes.Origin.Prosoft, "Reboot", GetType().Name, string.Format("Failed to reboot central unit {0}. {1}", Central.Nr, exc.Message), exc.StackTrace, System.Diagnostics.EventLogEntryType.Error));
                 return ComErrorReport.T_FAILED;
             }
-            _relayLogStream.OnNext(new LogEntry(Origin.Prosoft, "Reboot", GetType().Name, string.Format("Sent reboot to central unit {0}", Central.Nr), System.Diagnostics.EventLogEntryType.Information));
+            _relayLogStream.OnNext(new be.cyladex.nbtbase.classes.LogEntry(be.cyladex.nbtbase.classes.Origin.Prosoft, "Reboot", GetType().Name, string.Format("Sent reboot to central unit {0}", Central.Nr), System.Diagnostics.EventLogEntryType.Information));
             return ComErrorReport.T_SUCCES;
         }
 

@@ -475,7 +475,7 @@ namespace be.cyladex.prosoft.connections
                         WorkspaceContext.Current.AddTdsCentralUnitConnection(Central.GetSerialNumberAsInt(), TdsPort);
                     }
                 }
-                else if (TdsPort.ConnectionStatus != be.cyladex.communication.ConnectionStatus.CONNECTED && TdsPort.ConnectionStatus != be.cyladex.communication.ConnectionStatus.CONNECTING)
+                else if (TdsPort.ConnectionStatus != be.cyladex.communication.ConnectionStatus.CONNECTED && TdsPort.ConnectionStatus != be.cyladex.communication.ConnectionStatus.Connecting)
                 {
                     if (_currentCentralUnitConnection.ConnectionInfo.ConnectionMode == ConnectionMode.TCP)
                         this.Central.IpAdres = this._currentCentralUnitConnection.ConnectionInfo.ConnectionIp;

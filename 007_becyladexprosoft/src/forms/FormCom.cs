@@ -280,6 +280,9 @@ namespace be.cyladex.prosoft.forms
                         case CentraleConnection.SD_CHECK_NOPARTITIONS: return "SD card has no partitions";
                         case CentraleConnection.SD_CHECK_NOT_NECESARRY: return "SD card needs no check";
                         case CentraleConnection.SD_CHECK_CORRUPTION: return "SD card is corrupt, format it";
+                        case CentraleConnection.SD_CHECK_STUCK: return "SD card is read-only, format it";
+                        case (int)ConnectionResult.TX_SD_CHECK_FINISHED: return "SD card checked";
+                        case (int)ConnectionResult.TX_SD_CHECK_FINISHED_1: return "SD card checked, faults remain, format it";
                         default: return "SD card check ended (" + result + ")";
                     }
                 case ConnectionDisplay.ACTION_FORMATSD:

@@ -42,18 +42,18 @@ namespace be.cyladex.prosoft.forms {
                     ComErrorReport cerCerrorReport = mConnections.Values[i];
                     //update SD-kaart needed
                     if (cerCerrorReport.RecommendSDFormat &&
-                        (cerCerrorReport.TransmitUpgradeError == ComErrorReport.Fout ||
-                        cerCerrorReport.DownloadError == ComErrorReport.Fout)) {
+                        (cerCerrorReport.TransmitUpgradeError == ComErrorReport.T_FAILED ||
+                        cerCerrorReport.DownloadError == ComErrorReport.T_FAILED)) {
                         // The format hint is only shown when it is recommended and either the
                         // upgrade transfer or the nbt download failed. It is the first item of the
                         // group.
                         ListViewItem lviNeedsFormat = new ListViewItem((RsmText.GetString("SDFormatNeeded")),
                                                                         lvgCentral);
-                        lviNeedsFormat.ImageIndex = ComErrorReport.Waarschuwing;
+                        lviNeedsFormat.ImageIndex = ComErrorReport.T_WARNING;
                         this.lsvResult.Items.Add(lviNeedsFormat);
                     }
                     //update applicatie
-                    if (cerCerrorReport.TransmitUpgradeError != ComErrorReport.Ok) {
+                    if (cerCerrorReport.TransmitUpgradeError != ComErrorReport.T_SUCCES) {
                         ListViewItem lviTransmitAppError = new ListViewItem((RsmText.GetString("TransmitAppUpgrade")),
                                                                             lvgCentral);
                         // Status codes are used directly as image indices, so their values must
@@ -61,7 +61,7 @@ namespace be.cyladex.prosoft.forms {
                         lviTransmitAppError.ImageIndex = cerCerrorReport.TransmitUpgradeError;
                         this.lsvResult.Items.Add(lviTransmitAppError);
                     }
-                    if (cerCerrorReport.InstallUpgradeError != ComErrorReport.Ok) {
+                    if (cerCerrorReport.InstallUpgradeError != ComErrorReport.T_SUCCES) {
                         ListViewItem lviInstallAppError = new ListViewItem((RsmText.GetString("InstallUpgrade")),
                                                                             lvgCentral);
                         lviInstallAppError.ImageIndex = cerCerrorReport.InstallUpgradeError;
@@ -92,9 +92,9 @@ namespace be.cyladex.prosoft.forms {
                             string inputName = "I " + mlInputInterfaces[iScreenAdres].Address
                                 + " " + mParent.FrmMain.ShortNames.IntShort[mlInputInterfaces[iScreenAdres].GetKind()]
                                 + " " + mlInputInterfaces[iScreenAdres].Name;
-                            if (cerCerrorReport.ServusCreateErrors[iScreenAdres] == ComErrorReport.Ok) {
+                            if (cerCerrorReport.ServusCreateErrors[iScreenAdres] == ComErrorReport.T_SUCCES) {
                                 ListViewItem lviServusOk = new ListViewItem(inputName, lvgCentral);
-                                lviServusOk.ImageIndex = ComErrorReport.Ok;
+                                lviServusOk.ImageIndex = ComErrorReport.T_SUCCES;
                                 this.lsvResult.Items.Add(lviServusOk);
                             } else {
                                 // Create code 1 means the transmit code decides the item. Any
@@ -135,7 +135,7 @@ namespace be.cyladex.prosoft.forms {
                                                 break;
                                         }
                                         ListViewItem lviServusOk = new ListViewItem(inputName + "   " + errorMsg, lvgCentral);
-                                        lviServusOk.ImageIndex = ComErrorReport.Fout;
+                                        lviServusOk.ImageIndex = ComErrorReport.T_FAILED;
                                         this.lsvResult.Items.Add(lviServusOk);
                                     }
                                 } else {
@@ -143,7 +143,7 @@ namespace be.cyladex.prosoft.forms {
                                                                                         ((iScreenAdres & 0xF00) >> 8).ToString(),
                                                                                         (iScreenAdres & 0xFF).ToString());
                                     ListViewItem lviServusOk = new ListViewItem(inputName + "   " + errorMsg, lvgCentral);
-                                    lviServusOk.ImageIndex = ComErrorReport.Fout;
+                                    lviServusOk.ImageIndex = ComErrorReport.T_FAILED;
                                     this.lsvResult.Items.Add(lviServusOk);
                                 }
                             }
@@ -152,7 +152,7 @@ namespace be.cyladex.prosoft.forms {
                     if (cerCerrorReport.ServusTransmitErros.Count > 0) {
                     }
                     //Opstarten
-                    if (cerCerrorReport.StartUpError != ComErrorReport.Ok) {
+                    if (cerCerrorReport.StartUpError != ComErrorReport.T_SUCCES) {
                         ListViewItem lviStartUpError = new ListViewItem(RsmText.GetString("Starting"), lvgCentral);
                         lviStartUpError.ImageIndex = cerCerrorReport.StartUpError;
                         this.lsvResult.Items.Add(lviStartUpError);
@@ -161,7 +161,7 @@ namespace be.cyladex.prosoft.forms {
                     // A driver upgrade failure adds a restart hint, always with the error icon.
                     if (cerCerrorReport.UpgradeDriversFailed) {
                         ListViewItem lviUpgradeDriversFailed = new ListViewItem(RsmText.GetString("RestartNeeded"), lvgCentral);
-                        lviUpgradeDriversFailed.ImageIndex = ComErrorReport.Fout;
+                        lviUpgradeDriversFailed.ImageIndex = ComErrorReport.T_FAILED;
                         this.lsvResult.Items.Add(lviUpgradeDriversFailed);
                     }
 
