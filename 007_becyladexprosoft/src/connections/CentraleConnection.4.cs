@@ -714,7 +714,7 @@ namespace be.cyladex.prosoft.connections
                                         // kinds use the version 3 servus table.
                                         if (((be.cyladex.nbtfile.doip.Interface)WorkspaceContext.Current
                                             .DoipTableManager.DoipTable.InputInterfaces[intnr]).Kind ==
-                                            Interfaces.tvint)
+                                            be.cyladex.nbtbase.constants.Interfaces.tvint)
                                         {
                                             SERVUSTB.Complete = WorkspaceContext.Current.DoipTableManager.DoipTable
                                                 .servussen[intnr].GetTVIntTB(WorkspaceContext.Current.DoipTableManager
