@@ -692,7 +692,7 @@ namespace be.cyladex.prosoft.connections
             // Automatic fallback applies only when the open installation has the cloud
             // communication subscription. Without it, a failing local link keeps retrying locally.
             if (WorkspaceContext.Current is { Installation: { ServiceSubScriptions: { } installationSubscriptions } } &&
-                installationSubscriptions.Any(x => x.Service.ServiceName == C.ServiceSubscriptions.CloudProsoftCommunication.ToString()))
+                installationSubscriptions.Any(x => x.Service.ServiceName == C.ServiceSubscriptions.remote_prosoft_connection.ToString()))
             {
 
                 // Switching needs a local link that is down, has tried at least three times and
