@@ -1115,9 +1115,14 @@ namespace be.cyladex.prosoft.connections
             FirePropertyChanged("Central");
         }
 
+        /// <summary>
+        /// Reaching the unit is logged; the searching and failing in between are logged where
+        /// they happen.
+        /// </summary>
         private void OnConnectionStatusChanged()
         {
-            _relayLogStream.OnNext(new LogEntry(Origin.Prosoft, "Connection", GetType().Name, string.Format("Central unit {0} is {1}", Central == null ? 0 : Central.Nr, ConnectionStatus), EventLogEntryType.Information));
+            if (IsConnectedOrRunning())
+                _relayLogStream.OnNext(new LogEntry(Origin.Prosoft, "Connection", GetType().Name, string.Format("Central unit {0} is {1}", Central == null ? 0 : Central.Nr, ConnectionStatus), EventLogEntryType.Information));
         }
 
         private void OnSshTunnelInfoChanged()
