@@ -31,7 +31,6 @@ namespace be.cyladex.prosoft.forms
         private readonly FormCom mParent;
         private readonly object mLock = new object();
         private bool mNbt = true;
-        private bool mUpgrade;
         private readonly SortedList<int, int> mServus = new SortedList<int, int>();
         // Item index in clbTables for each servus key.
         private readonly SortedList<int, int> mServusItems = new SortedList<int, int>();
@@ -111,8 +110,7 @@ namespace be.cyladex.prosoft.forms
             mUpdatingItems = true;
             clbTables.Items.Clear();
             clbTables.Items.Add("NBT file", mNbt);
-            mUpgrade = Connection != null && Connection.mUpgrade;
-            clbTables.Items.Add("Software upgrade", mUpgrade);
+            clbTables.Items.Add("Software upgrade", Connection != null && Connection.mUpgrade);
             lock (mLock)
             {
                 mServus.Clear();
@@ -142,7 +140,8 @@ namespace be.cyladex.prosoft.forms
                 if (e.Index == ITEM_NBT)
                     mNbt = check;
                 else if (e.Index == ITEM_UPGRADE)
-                    mUpgrade = check;
+                    // The connection decides the upgrade from the versions; the item only shows it.
+                    e.NewValue = e.CurrentValue;
                 else
                 {
                     int i = mServusItems.IndexOfValue(e.Index);
@@ -230,8 +229,6 @@ namespace be.cyladex.prosoft.forms
 
         public void SetUpgradeChecked(bool upgrade)
         {
-            lock (mLock)
-                mUpgrade = upgrade;
             SetItemChecked(ITEM_UPGRADE, upgrade);
         }
 
