@@ -1,5 +1,6 @@
 using be.cyladex.nbtbase.interfaces;
 using be.cyladex.prosoft.usercontrols;
+using OpusTable;
 
 namespace be.cyladex.prosoft.Extensions
 {

@@ -1,3 +1,5 @@
+using be.cyladex.nbtbase.classes;
+
 namespace be.cyladex.prosoft.Classes {
     /// <summary>
     /// Resource key that also carries a typed payload, set at construction.

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
+using System.Device.Location;
 using System.Diagnostics;
 using System.Globalization;
 

@@ -1,5 +1,4 @@
 using System;
-using be.cyladex.nbtbase.constants;
 
 namespace be.cyladex.prosoft.forms.gui
 {
@@ -11,7 +10,7 @@ namespace be.cyladex.prosoft.forms.gui
     [AttributeUsage(AttributeTargets.Class)]
     public class OutputOptionsAttribute : Attribute
     {
-        public OutputOptionsAttribute(Type outputType, bool isDefault, params Interfaces[] interfaceKinds)
+        public OutputOptionsAttribute(Type outputType, bool isDefault, params global::be.cyladex.nbtbase.constants.Interfaces[] interfaceKinds)
         {
             OutputType = outputType;
             IsDefault = isDefault;
@@ -22,6 +21,6 @@ namespace be.cyladex.prosoft.forms.gui
 
         public bool IsDefault { get; private set; }
 
-        public Interfaces[] InterfaceKinds { get; private set; }
+        public global::be.cyladex.nbtbase.constants.Interfaces[] InterfaceKinds { get; private set; }
     }
 }
