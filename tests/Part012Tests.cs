@@ -37,7 +37,7 @@ namespace Tests
 			var made = new Func<Control>[]
 			{
 				() => new CameraAdvancedOptions(), () => new CameraPreview(), () => new FormNumber(),
-				() => new FormProsoft(), () => new FormTestLic(),
+				() => new FormProsoft(), () => new FormTestLic(), () => new FormDocumentation(0, "index.html"),
 				() => new FormNoLicense(new[] { "No licence", "No licence for", "Module", "Cancel", "Download" }),
 				() => new GuiPreview(), () => new InputDescription(),
 				() => (Control)Activator.CreateInstance(typeof(InterfaceUpgradePart), true),
