@@ -8,6 +8,10 @@ using be.cyladex.prosoft.forms.gui;
 using be.cyladex.prosoft.usercontrols;
 using Xunit;
 
+// Forms and their resources are opened by several test classes; under Mono two threads loading the
+// resource reader for the first time at once fail with a TypeLoadException, so the classes run in turn.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests
 {
 	public class Part012Tests
