@@ -6,6 +6,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using be.cyladex.prosoft;
 using be.cyladex.prosoft.Classes;
 using be.cyladex.prosoft.Classes.cloud;
 using be.cyladex.prosoft.Classes.cloud.Interfaces;
@@ -21,7 +22,10 @@ namespace Tests
 	public class CloudStandIn : IDisposable
 	{
 		public const string Email = "installer@example.org", Password = "s3cret";
+		// The relay server's host key (ed25519 public key, its key bytes 1..32).
+		public const string RelayKey = "AAAAC3NzaC1lZDI1NTE5AAAAIAECAwQFBgcICQoLDA0ODxAREhMUFRYXGBkaGxwdHh8g";
 		private readonly Process _process;
+		private readonly string _keyFile = Path.GetTempFileName();
 		public string BaseUrl { get; private set; }
 
 		public CloudStandIn()
@@ -33,7 +37,8 @@ namespace Tests
 			listener.Start();
 			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
 			listener.Stop();
-			_process = Process.Start(new ProcessStartInfo("python3", $"{Path.Combine(root, "stubs", "cloud", "cloud.py")} {port} --user {Email}:{Password}")
+			File.WriteAllText(_keyFile, "ssh-ed25519 " + RelayKey + " relay\n");
+			_process = Process.Start(new ProcessStartInfo("python3", $"{Path.Combine(root, "stubs", "cloud", "cloud.py")} {port} --user {Email}:{Password} --relay 127.0.0.1={_keyFile}")
 			{ UseShellExecute = false, RedirectStandardOutput = true });
 			_process.StandardOutput.ReadLine();
 			BaseUrl = $"http://127.0.0.1:{port}/";
@@ -43,6 +48,7 @@ namespace Tests
 		{
 			_process.Kill();
 			_process.WaitForExit();
+			File.Delete(_keyFile);
 		}
 	}
 
@@ -140,6 +146,38 @@ namespace Tests
 			for (int i = 0; i < 50 && !poll.IsAvailable; i++) Thread.Sleep(100);
 			poll.Stop();
 			Assert.True(poll.IsAvailable);
+		}
+	
+		// Issue 15, its cloud part: the relay's host key fingerprint as the repository hands it to
+		// the SSH host key check (MD5 of the key, as SSH.NET reports it).
+		[Fact]
+		public void RelayServerFingerprintMatchesItsHostKey()
+		{
+			_credentials.SetCloudUserCredentials(new NetworkCredential(CloudStandIn.Email, CloudStandIn.Password));
+			Assert.True(_service.VerifyCurrentCredentials());
+			var relays = new SshRelayServerRepository(_service);
+			for (int i = 0; i < 50 && relays["127.0.0.1"] == null; i++) Thread.Sleep(100);
+
+			var finger = relays.GetSshFinger("127.0.0.1", "ssh-ed25519").Split(':').Select(x => Convert.ToByte(x, 16));
+			Assert.Equal(System.Security.Cryptography.MD5.Create().ComputeHash(Convert.FromBase64String(CloudStandIn.RelayKey)), finger);
+		}
+
+		// Issue 15, its cloud part: registering for AMQP asks for the installation's channel of
+		// this device; the first time the cloud has none and the channel is created, then found.
+		[Fact]
+		public void ChannelOfDeviceIsCreatedOnceThenFound()
+		{
+			_credentials.RequestNewDeviceCredentialsOnCloudUserChanged = true;
+			_credentials.SetCloudUserCredentials(new NetworkCredential(CloudStandIn.Email, CloudStandIn.Password));
+			Assert.True(_service.VerifyCurrentCredentials());
+			var installation = _service.AddInstallation("Remote", new List<CentralUnitInfo>());
+
+			var created = _service.AddChannelInfo(installation, _credentials.Device);
+			var found = _service.AddChannelInfo(installation, _credentials.Device);
+
+			Assert.Equal(created.ChannelInfoId, found.ChannelInfoId);
+			Assert.Equal(_credentials.Device.DeviceId, found.Device.DeviceId);
+			_credentials.ForceRemoveCredentials();
 		}
 	}
 }
