@@ -13,6 +13,9 @@ using be.cyladex.prosoft.Classes.cloud.Interfaces;
 using be.cyladex.prosoft.Classes.cloud.Models;
 using be.cyladex.prosoft.Classes.cloud.rest;
 using be.cyladex.prosoft.Classes.Exceptions;
+using be.cyladex.communication.Exceptions;
+using be.cyladex.communication.Extensions;
+using RestSharp;
 using Xunit;
 
 namespace Tests
@@ -178,6 +181,35 @@ namespace Tests
 			Assert.Equal(created.ChannelInfoId, found.ChannelInfoId);
 			Assert.Equal(_credentials.Device.DeviceId, found.Device.DeviceId);
 			_credentials.ForceRemoveCredentials();
+		}
+	
+		// Issue 15, its cloud part: the tunnel the central unit posted to the cloud reaches the
+		// reverse-tunnel connection through SshTunnelService, and deleting it leaves no valid info.
+		[Fact]
+		public void TunnelPostedByUnitIsGivenToProgramUntilDeleted()
+		{
+			_credentials.SetCloudUserCredentials(new NetworkCredential(CloudStandIn.Email, CloudStandIn.Password));
+			Assert.True(_service.VerifyCurrentCredentials());
+			var installation = _service.AddInstallation("Tunnel", new List<CentralUnitInfo>());
+			var unit = _service.AddCentralUnit(installation, new CentralUnitInfo { SerialNumber = 123457, TdsNumber = 14042, IdInProsoft = 1, Password = "unitPassword" });
+
+			// The central unit's side: sign in with its password, post its reverse tunnel.
+			var unitClient = new RestClient(_cloud.BaseUrl);
+			var token = unitClient.Execute(new RestRequest("api/meta/hello/")).Cookies.First(c => c.Name == "XSRF-TOKEN").Value;
+			var post = new RestRequest("api/central_unit/ssh_tunnel/", Method.POST) { Credentials = new NetworkCredential("cu_123457", "unitPassword") };
+			post.AddHeader("X-XSRF-TOKEN", token);
+			post.AddCookie("XSRF-TOKEN", token);
+			post.AddJsonBody(new { sshTunnelHost = "127.0.0.1", sshTunnelPort = 40022 });
+			Assert.Equal(HttpStatusCode.OK, unitClient.Execute(post).StatusCode);
+
+			var tunnels = new SshTunnelService(_service);
+			var info = tunnels.GetSshTunnelInfo(unit.CentralUnitId).Validate(null);
+			Assert.Equal("127.0.0.1", info.SshRelayServerName);
+			Assert.Equal(40022, info.SshRelayServerPort);
+			Assert.True(_service.IsCentralUnitConnectedToCloud(unit.CentralUnitId));
+
+			tunnels.DeleteSshTunnelInfo(unit.CentralUnitId);
+			Assert.Throws<InvalidTunnelInfoException>(() => tunnels.GetSshTunnelInfo(unit.CentralUnitId).Validate(null));
 		}
 	}
 }

@@ -10,11 +10,17 @@ error bodies {timestamp,status,error,message,path} as IRestResponseEx.Validate r
 
 The seed file holds what the cloud knows before the program calls it:
   {"users": [{"email", "password", "firstName", "surName", "language"}],
-   "centralUnits": [{"serialNumber", "connected", "sshTunnelHost", "sshTunnelPort"}],   (units that phoned home)
+   "centralUnits": [{"serialNumber", "connected", "sshTunnelHost", "sshTunnelPort", "jprosoftVersion"}],
+   (what units told the cloud themselves)
    "relayServers": [{"hostname", "keys": ["/etc/ssh/ssh_host_rsa_key.pub", ...]}],
    "services": [{"serviceName", "systemRequirements": [...]}]}
 A relay's fingerprints are the MD5 of its host keys, as SSH.NET reports them. Resource paths are
 the program's settings (Cloud*Resource in App.config); --settings reads them from a config file.
+
+The central unit's own side (the unit stand-in calls it; the program does not): once the program has
+added the unit to an installation, the unit signs in as cu_<serial> with the password the program
+registered for it and posts its reverse tunnel, POST <CentralUnit>ssh_tunnel/ {"sshTunnelHost",
+"sshTunnelPort"} (XSRF token as above); from then on it counts as connected.
 """
 import base64, hashlib, json, re, sys, threading, time, uuid, platform
 import xml.etree.ElementTree as ET
@@ -52,6 +58,12 @@ class Store:
             field = {'ssh-rsa': 'rsaFingerprint', 'ssh-dss': 'dsaFingerprint', 'ssh-ed25519': 'ed25519Fingerprint'}.get(kind, 'ecdsaFingerprint')
             fp[field] = ':'.join(md5[i:i + 2] for i in range(0, 32, 2))
         self.relays.append(dict(hostname=host, **fp))
+
+
+def unit_view(s, cu):
+    known = s.known_units.get(cu['serialNumber'], {})
+    return dict(cu, sshTunnelHost=known.get('sshTunnelHost'), sshTunnelPort=known.get('sshTunnelPort', 0),
+                jprosoftVersion=known.get('jprosoftVersion'))
 
 
 def public_user(u):
@@ -95,7 +107,7 @@ class Handler(BaseHTTPRequestHandler):
                     extra.append(('Set-Cookie', 'XSRF-TOKEN=%s; Path=/' % token))
                 try:
                     body = json.loads(raw) if raw else None
-                    status, result = route(self.store, method, path, query, body, lambda: self.principal())
+                    status, result = route(self.store, method, path, query, body, self)
                 except (ValueError, KeyError, TypeError, AttributeError) as e:
                     raise Failure(400, 'Bad request: %r' % e)
             self.reply(status, result, extra)
@@ -120,6 +132,15 @@ class Handler(BaseHTTPRequestHandler):
             raise Failure(401, 'No device with that authentication', [('WWW-Authenticate', 'Basic realm="cloud"')])
         raise Failure(401, 'Bad credentials', [('WWW-Authenticate', 'Basic realm="cloud"')])
 
+    def unit(self):
+        """A central unit: cu_<serial> with the password registered when it was added to an installation."""
+        name, _, password = base64.b64decode(self.headers.get('Authorization', 'Basic ')[6:]).decode('utf-8').partition(':')
+        m = re.fullmatch(r'cu_(\d+)', name)
+        if m and any(cu['serialNumber'] == int(m.group(1)) and cu['password'] == password
+                     for inst in self.store.installations.values() for cu in inst['centralUnits']):
+            return int(m.group(1))
+        raise Failure(401, 'Bad credentials', [('WWW-Authenticate', 'Basic realm="cloud"')])
+
     def reply(self, status, obj, headers):
         data = json.dumps(obj).encode()
         self.send_response(status)
@@ -131,11 +152,16 @@ class Handler(BaseHTTPRequestHandler):
         self.wfile.write(data)
 
 
-def route(s, method, path, query, body, principal):
+def route(s, method, path, query, body, handler):
     P = PATHS
     if method == 'GET' and path == P['Meta'] + P['Hello']:
         return 200, dict(time=int(time.time() * 1000), os=platform.system())
-    user, device = principal()
+    if path == P['CentralUnit'] + 'ssh_tunnel/' and method == 'POST':
+        serial = handler.unit()
+        s.known_units.setdefault(serial, {}).update(connected=True, sshTunnelHost=body['sshTunnelHost'],
+                                                    sshTunnelPort=int(body['sshTunnelPort']))
+        return 200, s.known_units[serial]
+    user, device = handler.principal()
     email = user['email']
 
     def visible(inst):
@@ -149,6 +175,7 @@ def route(s, method, path, query, body, principal):
 
     def view(inst):
         out = {k: v for k, v in inst.items() if k not in ('roles', 'groups')}
+        out['centralUnits'] = [unit_view(s, cu) for cu in inst['centralUnits']]
         out['users'] = [public_user(s.users[e]) for e in inst['roles']]
         return out
 
@@ -215,7 +242,7 @@ def route(s, method, path, query, body, principal):
             for cu in inst['centralUnits']:
                 if cu['centralUnitID'] == body.get('centralUnitID') or cu['serialNumber'] == body.get('serialNumber'):
                     inst['centralUnits'].remove(cu)
-                    return 200, cu
+                    return 200, unit_view(s, cu)
             raise Failure(404, 'No centralUnit with that centralUnitID')
         if part == 'installation_user/' and method == 'GET':
             return 200, inst['installationUsers']
@@ -239,19 +266,18 @@ def route(s, method, path, query, body, principal):
     if path.startswith(P['CentralUnit']):
         rest = path[len(P['CentralUnit']):]
         if rest == '' and method == 'GET':
-            return 200, [cu for i in s.installations.values() if visible(i) for cu in i['centralUnits']]
+            return 200, [unit_view(s, cu) for i in s.installations.values() if visible(i) for cu in i['centralUnits']]
         m = re.fullmatch(r'(\d+)/(ssh_tunnel/|%s)?' % re.escape(P['CentralUnitStatus']), rest)
         if m:
             cu = unit_of(int(m.group(1)))
-            known = s.known_units.get(cu['serialNumber'], {})
+            known = s.known_units.setdefault(cu['serialNumber'], {})
             if m.group(2) is None and method == 'GET':
-                return 200, cu
+                return 200, unit_view(s, cu)
             if m.group(2) == P['CentralUnitStatus'] and method == 'GET':
                 return 200, dict(connected=bool(known.get('connected')))
             if m.group(2) == 'ssh_tunnel/' and method == 'DELETE':
                 known.pop('sshTunnelHost', None), known.pop('sshTunnelPort', None)
-                cu['sshTunnelHost'], cu['sshTunnelPort'] = None, 0
-                return 200, cu
+                return 200, unit_view(s, cu)
 
     if path == P['SshRelayServer'] + P['SshRelayServerFinger'] and method == 'GET':
         return 200, s.relays
@@ -283,18 +309,15 @@ def route(s, method, path, query, body, principal):
 
 
 def add_unit(s, inst, body):
-    """A unit added to an installation; what the unit itself told the cloud (tunnel) joins it."""
+    """A unit added to an installation; what the unit itself tells the cloud (unit_view) joins it."""
     serial = body.get('serialNumber')
     for cu in list(inst['centralUnits']):
         if cu['serialNumber'] == serial:
             inst['centralUnits'].remove(cu)
-    known = s.known_units.setdefault(serial, {})
     cu = dict(centralUnitID=s.next_id('centralUnit'), idInProsoft=body.get('idInProsoft'), password=body.get('password'),
-              serialNumber=serial, tdsNumber=body.get('tdsNumber'), installationID=inst['installationID'],
-              sshTunnelHost=known.get('sshTunnelHost'), sshTunnelPort=known.get('sshTunnelPort', 0),
-              jprosoftVersion=known.get('jprosoftVersion'))
+              serialNumber=serial, tdsNumber=body.get('tdsNumber'), installationID=inst['installationID'])
     inst['centralUnits'].append(cu)
-    return cu
+    return unit_view(s, cu)
 
 
 def main(argv):
