@@ -6,7 +6,7 @@ their credentials after a 401), XSRF-TOKEN cookie / X-XSRF-TOKEN header on chang
 error bodies {timestamp,status,error,message,path} as IRestResponseEx.Validate reads them.
 
   python3 cloud.py PORT [--seed FILE.json] [--user EMAIL:PASSWORD]... [--relay HOST=KEY.pub[,KEY.pub]]...
-                        [--settings App.config]
+                        [--settings App.config] [--amqp http://ADMIN:PASSWORD@127.0.0.1:15672/VHOST]
 
 The seed file holds what the cloud knows before the program calls it:
   {"users": [{"email", "password", "firstName", "surName", "language"}],
@@ -21,11 +21,19 @@ The central unit's own side (the unit stand-in calls it; the program does not): 
 added the unit to an installation, the unit signs in as cu_<serial> with the password the program
 registered for it and posts its reverse tunnel, POST <CentralUnit>ssh_tunnel/ {"sshTunnelHost",
 "sshTunnelPort"} (XSRF token as above); from then on it counts as connected.
+
+With --amqp the stand-in keeps the AMQP broker (RabbitMQ's management API) in step after every change,
+as the cloud registers devices for AMQP: per installation with a channel or a unit the topic exchanges
+X.<id>.IN (program to unit) and X.<id>.OUT (unit to program); a broker login per device
+(ui_<tds>_<id>, its password) publishing to X.<id>.IN and reading X.<id>.OUT of its channels'
+installations, with its queues Q.ui_<tds>_<pid>_<installation>_...; and per central unit
+(cu_<serial>, its cloud password) the reverse, with its queues Q.cu_<serial>...
 """
 import base64, hashlib, json, re, sys, threading, time, uuid, platform
 import xml.etree.ElementTree as ET
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
-from urllib.parse import urlsplit, parse_qs
+import urllib.request
+from urllib.parse import urlsplit, parse_qs, quote, unquote
 
 PATHS = {'User': 'api/user/', 'Device': 'api/device/', 'Installation': 'api/installation/',
          'CentralUnit': 'api/central_unit/', 'CentralUnitStatus': 'status/', 'SshRelayServer': 'api/ssh_server/',
@@ -39,6 +47,7 @@ class Store:
         self.ids = {}
         self.users, self.devices, self.installations, self.channels = {}, {}, {}, {}
         self.known_units, self.relays, self.services, self.tokens = {}, [], [], set()
+        self.broker = None
 
     def next_id(self, kind):
         self.ids[kind] = self.ids.get(kind, 0) + 1
@@ -58,6 +67,45 @@ class Store:
             field = {'ssh-rsa': 'rsaFingerprint', 'ssh-dss': 'dsaFingerprint', 'ssh-ed25519': 'ed25519Fingerprint'}.get(kind, 'ecdsaFingerprint')
             fp[field] = ':'.join(md5[i:i + 2] for i in range(0, 32, 2))
         self.relays.append(dict(hostname=host, **fp))
+
+
+class Broker:
+    def __init__(self, url):
+        u = urlsplit(url)
+        self.base = '%s://%s:%d/api/' % (u.scheme, u.hostname, u.port)
+        self.auth = 'Basic ' + base64.b64encode(('%s:%s' % (unquote(u.username), unquote(u.password))).encode()).decode()
+        self.vhost = quote(unquote(u.path[1:]) or '/', safe='')
+        self.logins = set()
+
+    def call(self, method, path, body=None):
+        data = json.dumps(body).encode() if body is not None else None
+        request = urllib.request.Request(self.base + path, data, {'Authorization': self.auth, 'Content-Type': 'application/json'}, method=method)
+        urllib.request.urlopen(request, timeout=10).read()
+
+    def login(self, name, password, queues, read, write):
+        self.call('PUT', 'users/' + quote(name, safe=''), dict(password=password, tags=''))
+        self.call('PUT', 'permissions/%s/%s' % (self.vhost, quote(name, safe='')),
+                  dict(configure='^%s$' % queues, read='^(%s|%s)$' % (queues, read), write='^(%s|%s)$' % (queues, write)))
+
+    def sync(self, s):
+        logins = {}
+        for dev in s.devices.values():
+            ids = '|'.join(str(i) for (i, d) in s.channels if d == dev['deviceID']) or 'none'
+            name = 'ui_%s_%s' % (dev['tdsNumber'], dev['deviceID'])
+            logins[name] = (dev['password'], r'Q\.ui_%s_\d+_(%s)_.*' % (dev['tdsNumber'], ids), r'X\.(%s)\.OUT' % ids, r'X\.(%s)\.IN' % ids)
+        for inst in s.installations.values():
+            iid = inst['installationID']
+            if inst['centralUnits'] or any(i == iid for (i, d) in s.channels):
+                for direction in ('IN', 'OUT'):
+                    self.call('PUT', 'exchanges/%s/X.%s.%s' % (self.vhost, iid, direction), dict(type='topic', durable=True))
+            for cu in inst['centralUnits']:
+                logins['cu_%s' % cu['serialNumber']] = (cu['password'], r'Q\.cu_%s.*' % cu['serialNumber'], r'X\.%s\.IN' % iid, r'X\.%s\.OUT' % iid)
+        logins = {name: login for name, login in logins.items() if login[0]}   # no password, no broker login
+        for name, (password, queues, read, write) in logins.items():
+            self.login(name, password, queues, read, write)
+        for name in self.logins - set(logins):
+            self.call('DELETE', 'users/' + quote(name, safe=''))
+        self.logins = set(logins)
 
 
 def unit_view(s, cu):
@@ -108,6 +156,10 @@ class Handler(BaseHTTPRequestHandler):
                 try:
                     body = json.loads(raw) if raw else None
                     status, result = route(self.store, method, path, query, body, self)
+                    if method != 'GET' and self.store.broker:
+                        self.store.broker.sync(self.store)
+                except urllib.error.URLError as e:
+                    raise Failure(502, 'AMQP broker: %s' % e)
                 except (ValueError, KeyError, TypeError, AttributeError) as e:
                     raise Failure(400, 'Bad request: %r' % e)
             self.reply(status, result, extra)
@@ -342,6 +394,8 @@ def main(argv):
         elif opt == '--relay':
             host, _, keys = val.partition('=')
             store.add_relay(host, keys.split(','))
+        elif opt == '--amqp':
+            store.broker = Broker(val)
         elif opt == '--settings':
             for add in ET.parse(val).iter('add'):
                 key = add.get('key', '')
