@@ -9,7 +9,8 @@ error bodies {timestamp,status,error,message,path} as IRestResponseEx.Validate r
                         [--settings App.config] [--amqp http://ADMIN:PASSWORD@127.0.0.1:15672/VHOST]
 
 The seed file holds what the cloud knows before the program calls it:
-  {"users": [{"email", "password", "firstName", "surName", "language"}],
+  {"users": [{"email", "password", "firstName", "surName", "language",
+              "subscriptions": [{"serviceName", "duration" (ms)}]}],   (services the user's new installations get)
    "centralUnits": [{"serialNumber", "connected", "sshTunnelHost", "sshTunnelPort", "jprosoftVersion"}],
    (what units told the cloud themselves)
    "relayServers": [{"hostname", "keys": ["/etc/ssh/ssh_host_rsa_key.pub", ...]}],
@@ -20,7 +21,7 @@ the program's settings (Cloud*Resource in App.config); --settings reads them fro
 The central unit's own side (the unit stand-in calls it; the program does not): once the program has
 added the unit to an installation, the unit signs in as cu_<serial> with the password the program
 registered for it and posts its reverse tunnel, POST <CentralUnit>ssh_tunnel/ {"sshTunnelHost",
-"sshTunnelPort"} (XSRF token as above); from then on it counts as connected.
+"sshTunnelPort"[, "jprosoftVersion"]} (XSRF token as above); from then on it counts as connected.
 
 With --amqp the stand-in keeps the AMQP broker (RabbitMQ's management API) in step after every change,
 as the cloud registers devices for AMQP: per installation with a channel or a unit the topic exchanges
@@ -48,6 +49,7 @@ class Store:
         self.users, self.devices, self.installations, self.channels = {}, {}, {}, {}
         self.known_units, self.relays, self.services, self.tokens = {}, [], [], set()
         self.broker = None
+        self.plans = {}   # per user: the services its installations are subscribed to
 
     def next_id(self, kind):
         self.ids[kind] = self.ids.get(kind, 0) + 1
@@ -58,6 +60,7 @@ class Store:
         self.users[u['email']] = dict(userID=uid, email=u['email'], firstName=u.get('firstName', ''),
                                       surName=u.get('surName', ''), language=u.get('language', 'en'),
                                       proPending=False, proType=None, password=u['password'])
+        self.plans[u['email']] = u.get('subscriptions', [])
 
     def add_relay(self, host, keyfiles):
         fp = {}
@@ -212,6 +215,8 @@ def route(s, method, path, query, body, handler):
         serial = handler.unit()
         s.known_units.setdefault(serial, {}).update(connected=True, sshTunnelHost=body['sshTunnelHost'],
                                                     sshTunnelPort=int(body['sshTunnelPort']))
+        if body.get('jprosoftVersion'):
+            s.known_units[serial]['jprosoftVersion'] = body['jprosoftVersion']
         return 200, s.known_units[serial]
     user, device = handler.principal()
     email = user['email']
@@ -248,7 +253,7 @@ def route(s, method, path, query, body, handler):
         if rest == '' and method == 'POST':
             did = s.next_id('device')
             s.devices[did] = dict(deviceID=did, name=body.get('name'), user=public_user(user), installations=[],
-                                  tdsNumber=body.get('tdsNumber'), password=body.get('password'),
+                                  tdsNumber=body.get('tdsNumber', 0), password=body.get('password'),
                                   machineIdentifier=body.get('machineIdentifier'))
             return 200, {k: v for k, v in s.devices[did].items() if k != 'password'}
         m = re.fullmatch(r'(\d+)/', rest)
@@ -269,7 +274,9 @@ def route(s, method, path, query, body, handler):
         if rest == '' and method == 'POST':
             iid = s.next_id('installation')
             s.installations[iid] = dict(installationID=iid, name=body.get('name'), centralUnits=[], installationUsers=[],
-                                        serviceSubscriptions=[], roles={email: 'si'}, groups=[])
+                                        roles={email: 'si'}, groups=[], serviceSubscriptions=[
+                dict(serviceSubscriptionID=s.next_id('subscription'), service=dict(serviceName=p['serviceName']),
+                     activated=int(time.time() * 1000), duration=p.get('duration', 0)) for p in s.plans[email]])
             for cu in body.get('centralUnits') or []:
                 add_unit(s, s.installations[iid], cu)
             return 200, view(s.installations[iid])
@@ -366,8 +373,8 @@ def add_unit(s, inst, body):
     for cu in list(inst['centralUnits']):
         if cu['serialNumber'] == serial:
             inst['centralUnits'].remove(cu)
-    cu = dict(centralUnitID=s.next_id('centralUnit'), idInProsoft=body.get('idInProsoft'), password=body.get('password'),
-              serialNumber=serial, tdsNumber=body.get('tdsNumber'), installationID=inst['installationID'])
+    cu = dict(centralUnitID=s.next_id('centralUnit'), idInProsoft=body.get('idInProsoft', 0), password=body.get('password'),
+              serialNumber=serial, tdsNumber=body.get('tdsNumber', 0), installationID=inst['installationID'])
     inst['centralUnits'].append(cu)
     return unit_view(s, cu)
 
