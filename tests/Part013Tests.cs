@@ -6,6 +6,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using System.Xml.Linq;
 using be.cyladex.prosoft;
 using be.cyladex.prosoft.Classes;
 using be.cyladex.prosoft.Classes.cloud;
@@ -20,8 +21,9 @@ using Xunit;
 
 namespace Tests
 {
-	// The cloud stand-in (stubs/cloud/cloud.py) on a free port, with one test user; wmic's stand-in
-	// on PATH for the machine id the device registration sends.
+	// The cloud stand-in (stubs/cloud/cloud.py) on a free port, with one test user and the resource
+	// paths of the program's settings (App.config, built as Prosoft.dll.config); wmic's stand-in on
+	// PATH for the machine id the device registration sends.
 	public class CloudStandIn : IDisposable
 	{
 		public const string Email = "installer@example.org", Password = "s3cret";
@@ -30,6 +32,7 @@ namespace Tests
 		private readonly Process _process;
 		private readonly string _keyFile = Path.GetTempFileName();
 		public string BaseUrl { get; private set; }
+		public Func<string, string> Setting { get; private set; }
 
 		public CloudStandIn()
 		{
@@ -41,7 +44,10 @@ namespace Tests
 			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
 			listener.Stop();
 			File.WriteAllText(_keyFile, "ssh-ed25519 " + RelayKey + " relay\n");
-			_process = Process.Start(new ProcessStartInfo("python3", $"{Path.Combine(root, "stubs", "cloud", "cloud.py")} {port} --user {Email}:{Password} --relay 127.0.0.1={_keyFile}")
+			var config = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Prosoft.dll.config");
+			var settings = XDocument.Load(config).Descendants("add").ToDictionary(x => (string)x.Attribute("key"), x => (string)x.Attribute("value"));
+			Setting = key => settings[key];
+			_process = Process.Start(new ProcessStartInfo("python3", $"{Path.Combine(root, "stubs", "cloud", "cloud.py")} {port} --user {Email}:{Password} --relay 127.0.0.1={_keyFile} --settings {config}")
 			{ UseShellExecute = false, RedirectStandardOutput = true });
 			_process.StandardOutput.ReadLine();
 			BaseUrl = $"http://127.0.0.1:{port}/";
@@ -67,14 +73,15 @@ namespace Tests
 		{
 			_cloud = cloud;
 			var token = new XsrfTokenSupplier();
-			_credentials = new CredentialManager(new CloudDeviceRestClient(cloud.BaseUrl, "api/device/", token), 15000);
+			Func<string, string> s = cloud.Setting;
+			_credentials = new CredentialManager(new CloudDeviceRestClient(cloud.BaseUrl, s("CloudDeviceResource"), token), int.Parse(s("TdsNumber")));
 			_service = new CloudService(_credentials,
-				new CloudUserRestClient(cloud.BaseUrl, "api/user/", token),
-				new CloudInstallationRestClient(cloud.BaseUrl, "api/installation/", token),
-				new CloudCentralUnitRestClient(cloud.BaseUrl, "api/central_unit/", "status/", token),
-				new CloudRelayServerRestClient(cloud.BaseUrl, "api/ssh_server/", "finger/", token),
-				new CloudServiceSubscriptionDataSourceClient(cloud.BaseUrl, "api/service/", token),
-				new CloudInstallationChannelRestClient(cloud.BaseUrl, "api/installation_channel/", token));
+				new CloudUserRestClient(cloud.BaseUrl, s("CloudUserResource"), token),
+				new CloudInstallationRestClient(cloud.BaseUrl, s("CloudInstallationResource"), token),
+				new CloudCentralUnitRestClient(cloud.BaseUrl, s("CloudCentralUnitResource"), s("CloudCentralUnitStatusResource"), token),
+				new CloudRelayServerRestClient(cloud.BaseUrl, s("CloudSshRelayServerResource"), s("CloudSshRelayServerFingerResource"), token),
+				new CloudServiceSubscriptionDataSourceClient(cloud.BaseUrl, s("CloudServiceSubscriptionResource"), token),
+				new CloudInstallationChannelRestClient(cloud.BaseUrl, s("CloudInstallationChannelResource"), token));
 		}
 
 		// FormLogin: a wrong password faults with the 401 the form shows as unauthorized; the
@@ -102,9 +109,9 @@ namespace Tests
 			_credentials.SetCloudUserCredentials(new NetworkCredential(CloudStandIn.Email, CloudStandIn.Password));
 			Assert.True(_service.VerifyCurrentCredentials());
 			var device = _credentials.Device;
-			Assert.Equal($"ui_15000_{device.DeviceId}", _credentials.GetCloudCredentials().UserName);
+			Assert.Equal($"ui_{_cloud.Setting("TdsNumber")}_{device.DeviceId}", _credentials.GetCloudCredentials().UserName);
 
-			var nextStart = new CredentialManager(new CloudDeviceRestClient(_cloud.BaseUrl, "api/device/", new XsrfTokenSupplier()), 15000);
+			var nextStart = new CredentialManager(new CloudDeviceRestClient(_cloud.BaseUrl, _cloud.Setting("CloudDeviceResource"), new XsrfTokenSupplier()), int.Parse(_cloud.Setting("TdsNumber")));
 			nextStart.SetDeviceCredentials(new NetworkCredential(_credentials.DeviceUserName, _credentials.DevicePassword), device.DeviceId);
 			Assert.Equal(Environment.MachineName, nextStart.Device.Name);
 
@@ -143,8 +150,8 @@ namespace Tests
 		[Fact]
 		public void AvailabilityPollFindsServerThroughHello()
 		{
-			Assert.ThrowsAny<Exception>(() => new CloudMetaDataSourceClient("http://127.0.0.1:1/", "api/meta/", "hello/").GetCloudDataInfo());
-			var poll = new CloudAvailabilityService(new CloudMetaDataSourceClient(_cloud.BaseUrl, "api/meta/", "hello/"));
+			Assert.ThrowsAny<Exception>(() => new CloudMetaDataSourceClient("http://127.0.0.1:1/", _cloud.Setting("CloudMetaResource"), _cloud.Setting("CloudHelloResource")).GetCloudDataInfo());
+			var poll = new CloudAvailabilityService(new CloudMetaDataSourceClient(_cloud.BaseUrl, _cloud.Setting("CloudMetaResource"), _cloud.Setting("CloudHelloResource")));
 			poll.Start(CloudAvailabilityReasons.NetworkProblem);
 			for (int i = 0; i < 50 && !poll.IsAvailable; i++) Thread.Sleep(100);
 			poll.Stop();
@@ -195,8 +202,8 @@ namespace Tests
 
 			// The central unit's side: sign in with its password, post its reverse tunnel.
 			var unitClient = new RestClient(_cloud.BaseUrl);
-			var token = unitClient.Execute(new RestRequest("api/meta/hello/")).Cookies.First(c => c.Name == "XSRF-TOKEN").Value;
-			var post = new RestRequest("api/central_unit/ssh_tunnel/", Method.POST) { Credentials = new NetworkCredential("cu_123457", "unitPassword") };
+			var token = unitClient.Execute(new RestRequest(_cloud.Setting("CloudMetaResource") + _cloud.Setting("CloudHelloResource"))).Cookies.First(c => c.Name == "XSRF-TOKEN").Value;
+			var post = new RestRequest(_cloud.Setting("CloudCentralUnitResource") + "ssh_tunnel/", Method.POST) { Credentials = new NetworkCredential("cu_123457", "unitPassword") };
 			post.AddHeader("X-XSRF-TOKEN", token);
 			post.AddCookie("XSRF-TOKEN", token);
 			post.AddJsonBody(new { sshTunnelHost = "127.0.0.1", sshTunnelPort = 40022 });
