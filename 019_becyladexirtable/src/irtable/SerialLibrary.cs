@@ -44,6 +44,8 @@ namespace be.cyladex.irtable.irtable
                         AddReadType(brandName, type, duplicates);
                         brandName = parts[(int)SwitchSourceLineParts.brand];
                         type = CreateSerialType(parts, cyladex);
+                        // the layout of these files is the one of PROT_UNI_1
+                        if (type != null) type.mDataFileEncoding = SerialType.PROT_UNI_1;
                     }
                     else if (type == null)
                         continue;
@@ -96,9 +98,17 @@ namespace be.cyladex.irtable.irtable
             byte sourceControl = GetByte(parts, SwitchSourceLineParts.sourceControl);
             bool ip = protocol == "IPASCII" || protocol == "IPHEX" || protocol == "DEDICATED";
             if (ip && devtype != "OTH")
-                return SerialTypeAV.CreateSerialTypeAV(name, protocol, devtype, parts[(int)SwitchSourceLineParts.ipPort],
+            {
+                SerialTypeAV ipType = SerialTypeAV.CreateSerialTypeAV(name, protocol, devtype, parts[(int)SwitchSourceLineParts.ipPort],
                     GetByte(parts, SwitchSourceLineParts.ipDriver), GetByte(parts, SwitchSourceLineParts.ipOption),
                     zones, sources, sourceControl, queries, rcvCodes, cyladex, new byte[] { recStart }, new byte[] { recStop });
+                if (ipType == null) return null;
+                // an IP line carries no baud rate or resend count: they keep the values of a new
+                // type, so a type read back equals the one written
+                ipType.mBaudRate = SerialType.BAUD_19200;
+                ipType.mResendCycles = 1;
+                return ipType;
+            }
 
             SerialTypeAV av = SerialTypeAV.CreateSerialTypeAV(name, protocol, GetByte(parts, SwitchSourceLineParts.communication),
                 GetByte(parts, SwitchSourceLineParts.baud), GetByte(parts, SwitchSourceLineParts.links),

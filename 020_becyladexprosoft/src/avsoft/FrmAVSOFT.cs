@@ -179,7 +179,7 @@ namespace be.cyladex.prosoft.avsoft
             }
             catch (System.Exception ex)
             {
-                // The reader is closed only on failure. On success the stream stays open.
+                // ReadIrdbFile closes the reader once read; here it is closed when reading failed.
                 if (sr != null) sr.Close();
                 MessageBox.Show("Failed to read IR database (" + ex.Message + ")");
             }
