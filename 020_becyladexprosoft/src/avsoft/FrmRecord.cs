@@ -13,13 +13,11 @@ using be.cyladex.irtable.irtable;
 using be.cyladex.irtable.irtable.serialtype;
 using be.cyladex.irtable.Exceptions;
 
-using be.cyladex.nbtbase.forms;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.usercontrols;
 
 using be.cyladex.resources.Resources;
 
-using be.cyladex.resources.@interface;
 using be.cyladex.communication.socket;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.prosoft.avsoft.avsoft.interfaces;
