@@ -8,6 +8,10 @@ using be.cyladex.prosoft.forms.gui;
 using be.cyladex.prosoft.usercontrols;
 using Xunit;
 
+// Forms and their resources are opened by several test classes; under Mono two threads loading the
+// resource reader for the first time at once fail with a TypeLoadException, so the classes run in turn.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests
 {
 	public class Part012Tests
@@ -37,7 +41,7 @@ namespace Tests
 			var made = new Func<Control>[]
 			{
 				() => new CameraAdvancedOptions(), () => new CameraPreview(), () => new FormNumber(),
-				() => new FormProsoft(), () => new FormTestLic(),
+				() => new FormProsoft(), () => new FormTestLic(), () => new FormDocumentation(0, "index.html"),
 				() => new FormNoLicense(new[] { "No licence", "No licence for", "Module", "Cancel", "Download" }),
 				() => new GuiPreview(), () => new InputDescription(),
 				() => (Control)Activator.CreateInstance(typeof(InterfaceUpgradePart), true),
