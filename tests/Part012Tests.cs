@@ -16,8 +16,8 @@ namespace Tests
 {
 	public class Part012Tests
 	{
-		// Controls side by side that are neither docked nor hidden must not cover each other, and each
-		// one must lie inside its parent's client area.
+		// Controls side by side that are neither docked nor hidden must not cover each other and have a
+		// size; tables have a style for each column and row.
 		static void CheckLayout(Control parent, List<string> faults)
 		{
 			var placed = parent.Controls.Cast<Control>()
@@ -29,6 +29,10 @@ namespace Tests
 					if (placed[i].Bounds.IntersectsWith(placed[j].Bounds))
 						faults.Add(placed[i].Name + " covers " + placed[j].Name);
 			}
+			// The code adjusts table rows and columns through their styles (FormInputDef, FormSelectInterfaceItem).
+			var table = parent as TableLayoutPanel;
+			if (table != null && (table.ColumnStyles.Count < table.ColumnCount || table.RowStyles.Count < table.RowCount))
+				faults.Add(table.Name + " lacks column or row styles");
 			foreach (Control c in parent.Controls)
 				CheckLayout(c, faults);
 		}
