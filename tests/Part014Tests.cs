@@ -1,0 +1,132 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Xml.Linq;
+using be.cyladex.communication;
+using be.cyladex.communication.socket;
+using ICSharpCode.SharpZipLib.Zip;
+using Renci.SshNet.Common;
+using Xunit;
+
+namespace Tests
+{
+	// Starts the central unit stand-in (stubs/centralunit/start: sshd on 127.0.0.1:55955, the
+	// unit's tree under /run/centralunit/root) for the tests of this class, and stops it after.
+	public sealed class CentralUnitStandIn : IDisposable
+	{
+		public const string UnitRoot = "/run/centralunit/root";
+
+		public CentralUnitStandIn() { Run("start"); }
+
+		public void Dispose() { Run("stop"); }
+
+		private static void Run(string script)
+		{
+			var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+			while (dir != null && !File.Exists(Path.Combine(dir.FullName, "stubs", "centralunit", script)))
+				dir = dir.Parent;
+			if (dir == null) throw new FileNotFoundException("stubs/centralunit/" + script);
+			var info = new ProcessStartInfo("bash", Path.Combine(dir.FullName, "stubs", "centralunit", script)) { UseShellExecute = false, RedirectStandardError = true };
+			using (var process = Process.Start(info))
+			{
+				var error = process.StandardError.ReadToEnd();
+				process.WaitForExit();
+				if (process.ExitCode != 0) throw new InvalidOperationException("stubs/centralunit/" + script + ": " + error);
+			}
+		}
+	}
+
+	// 016's SSH connection to a central unit, as 007 opens it for transmit, receive and logs
+	// (ConnectionFactory.GetSshCentralConnection): the project's unit address and SSH port (a
+	// CentralUnit's PortNr, 55955 by default) and the login from the program's settings.
+	public class Part014Tests : IClassFixture<CentralUnitStandIn>
+	{
+		private static SshCentralConnection Connect()
+		{
+			var settings = XDocument.Load(typeof(SshCentralConnection).Assembly.Location + ".config").Descendants("add").ToDictionary(x => (string)x.Attribute("key"), x => (string)x.Attribute("value"));
+			var login = new NetworkCredential(settings["CentralUserName"], settings["CentralPassword"]);
+			return new SshCentralConnection("127.0.0.1", 55955, login, false, null, 1);
+		}
+
+		private static string NewFolder()
+		{
+			var dir = Path.Combine(Path.GetTempPath(), "p014-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			return dir;
+		}
+
+		// Transmit as CentraleConnection does it: the file to /data/log/temp, copied into
+		// /cyladex/jprosoft, the unit restarted; then Receive brings the project back.
+		[Fact]
+		public void TransmittedProjectComesBackOnReceive()
+		{
+			var dir = NewFolder();
+			File.WriteAllText(Path.Combine(dir, "local.ini"), "[central]\nnr=1\nname=Hall\n");
+			using (var connection = Connect())
+			{
+				var status = new CentralConnectionStatusInfo();
+				connection.GetScpClient(status).Upload(new FileInfo(Path.Combine(dir, "local.ini")), "/data/log/temp/local.ini");
+				var ssh = connection.GetSshClient(status);
+				ssh.RunCommand("cp /data/log/temp/local.ini /cyladex/jprosoft/local.ini");
+				ssh.RunCommand("rm /cyladex/jprosoft/jprosoft.run");
+				Assert.Equal(0, ssh.RunCommand("sudo systemctl restart nanos").ExitStatus);
+
+				var back = Path.Combine(dir, "back");
+				Directory.CreateDirectory(back);
+				connection.GetNbtFileFromCentralAsync(back, status).Wait();
+
+				Assert.Equal(File.ReadAllText(Path.Combine(dir, "local.ini")), File.ReadAllText(Path.Combine(back, "local.ini")));
+				Assert.StartsWith("5.1.0 ", File.ReadAllText(CentralUnitStandIn.UnitRoot + "/cyladex/jprosoft/jprosoft.run"));
+				Assert.Equal(State.Disconnected, status.CurrentState);
+			}
+		}
+
+		// Receive from a unit that holds no project: local.ini is required, so the SCP error
+		// comes through instead of an empty project.
+		[Fact]
+		public void ReceiveWithoutProjectOnTheUnitFails()
+		{
+			using (var connection = Connect())
+			{
+				connection.GetSshClient(new CentralConnectionStatusInfo()).RunCommand("rm -f /cyladex/jprosoft/local.ini");
+				var error = Assert.Throws<AggregateException>(() => connection.GetNbtFileFromCentralAsync(NewFolder(), new CentralConnectionStatusInfo()).Wait());
+				Assert.IsType<ScpException>(error.InnerException);
+			}
+		}
+
+		// The unit's logs: today's log goes into the zip, the logs of past days into the doip
+		// log folder (year/month/doip-day.log), found through getlogdiroutput.sh.
+		[Fact]
+		public void LogsOfTheUnitAreRead()
+		{
+			var dir = NewFolder();
+			var doipLogs = Path.Combine(dir, "doip");
+			using (var connection = Connect())
+			using (var logs = new CentralUnitLogService(connection, dir, doipLogs, 120))
+			{
+				var zip = Path.Combine(dir, "logs.zip");
+				Assert.Equal(CentralUnitLogService.LOG_SUCCES, logs.GetLogs(zip, int.MaxValue, new LogServiceStatusInfo()));
+
+				using (var archive = new ZipFile(zip))
+				{
+					var today = archive.GetEntry("today.log");
+					Assert.NotNull(today);
+					Assert.Equal(File.ReadAllText(CentralUnitStandIn.UnitRoot + "/cyladex/httpdir/gui_data/templog/doip.log"), new StreamReader(archive.GetInputStream(today)).ReadToEnd());
+					Assert.NotNull(archive.GetEntry("cyladex.log"));
+				}
+				Assert.Equal(File.ReadAllText(CentralUnitStandIn.UnitRoot + "/cyladex/httpdir/gui_data/2025/06/doip-15.log"), File.ReadAllText(Path.Combine(doipLogs, "2025", "06", "doip-15.log")));
+				Assert.True(File.Exists(Path.Combine(doipLogs, "2025", "06", "doip-14.log")));
+			}
+		}
+
+		// getsn.sh prints "SN:<serial>"; the connection strips the prefix.
+		[Fact]
+		public void SerialNumberComesFromGetsn()
+		{
+			using (var connection = Connect())
+				Assert.Equal(File.ReadAllText(CentralUnitStandIn.UnitRoot + "/sys/devices/soc0/serial_number").Trim(), connection.GetSerialNumber());
+		}
+	}
+}
