@@ -121,6 +121,17 @@ namespace Tests
 			}
 		}
 
+		// Factory reset: the unit is told in /boot (moved there through sudo) where to report its
+		// progress (this PC, UDP 6666) and which image to reset from.
+		[Fact]
+		public void FactoryResetLeavesItsOrdersInBoot()
+		{
+			using (var connection = Connect())
+				connection.StartFactoryReset("127.0.0.1").Wait();
+			Assert.Equal("127.0.0.1:6666", File.ReadAllText(CentralUnitStandIn.UnitRoot + "/boot/network_console.txt"));
+			Assert.True(File.Exists(CentralUnitStandIn.UnitRoot + "/boot/factory_reset.txt"));
+		}
+
 		// getsn.sh prints "SN:<serial>"; the connection strips the prefix.
 		[Fact]
 		public void SerialNumberComesFromGetsn()
