@@ -132,12 +132,20 @@ namespace Tests
 			Assert.True(File.Exists(CentralUnitStandIn.UnitRoot + "/boot/factory_reset.txt"));
 		}
 
-		// getsn.sh prints "SN:<serial>"; the connection strips the prefix.
+		// The unit's identity and OS: getsn.sh prints "SN:<serial>" (the prefix is cut),
+		// getdoipid.sh the doip GUID; /etc/os-release names a G3 unit and dates its OS in
+		// VERSION_ID (third '-' part), which decides the log and reset paths.
 		[Fact]
-		public void SerialNumberComesFromGetsn()
+		public void UnitIdentityAndOsComeFromTheUnit()
 		{
 			using (var connection = Connect())
+			{
 				Assert.Equal(File.ReadAllText(CentralUnitStandIn.UnitRoot + "/sys/devices/soc0/serial_number").Trim(), connection.GetSerialNumber());
+				Assert.Equal(Guid.Parse(File.ReadAllText(CentralUnitStandIn.UnitRoot + "/cyladex/system/doipid")), connection.GetDoipIdentifier());
+				Assert.True(connection.IsG3Central().Result);
+				Assert.Equal(CentralUnitOSVersion.G3, connection.GetCentralUnitOSVersion());
+				Assert.Equal(new DateTime(2024, 1, 15), connection.GetCentralUnitOsVersionDateAsync().Result);
+			}
 		}
 	}
 }
