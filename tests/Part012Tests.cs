@@ -8,12 +8,16 @@ using be.cyladex.prosoft.forms.gui;
 using be.cyladex.prosoft.usercontrols;
 using Xunit;
 
+// Forms and their resources are opened by several test classes; under Mono two threads loading the
+// resource reader for the first time at once fail with a TypeLoadException, so the classes run in turn.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests
 {
 	public class Part012Tests
 	{
-		// Controls side by side that are neither docked nor hidden must not cover each other, and each
-		// one must lie inside its parent's client area.
+		// Controls side by side that are neither docked nor hidden must not cover each other and have a
+		// size; tables have a style for each column and row.
 		static void CheckLayout(Control parent, List<string> faults)
 		{
 			var placed = parent.Controls.Cast<Control>()
@@ -25,6 +29,10 @@ namespace Tests
 					if (placed[i].Bounds.IntersectsWith(placed[j].Bounds))
 						faults.Add(placed[i].Name + " covers " + placed[j].Name);
 			}
+			// The code adjusts table rows and columns through their styles (FormInputDef, FormSelectInterfaceItem).
+			var table = parent as TableLayoutPanel;
+			if (table != null && (table.ColumnStyles.Count < table.ColumnCount || table.RowStyles.Count < table.RowCount))
+				faults.Add(table.Name + " lacks column or row styles");
 			foreach (Control c in parent.Controls)
 				CheckLayout(c, faults);
 		}
@@ -37,7 +45,7 @@ namespace Tests
 			var made = new Func<Control>[]
 			{
 				() => new CameraAdvancedOptions(), () => new CameraPreview(), () => new FormNumber(),
-				() => new FormProsoft(), () => new FormTestLic(),
+				() => new FormProsoft(), () => new FormTestLic(), () => new FormDocumentation(0, "index.html"),
 				() => new FormNoLicense(new[] { "No licence", "No licence for", "Module", "Cancel", "Download" }),
 				() => new GuiPreview(), () => new InputDescription(),
 				() => (Control)Activator.CreateInstance(typeof(InterfaceUpgradePart), true),
