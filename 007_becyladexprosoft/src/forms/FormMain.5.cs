@@ -30,6 +30,7 @@ using System.Windows.Input;
 using be.cyladex.nbtfile.screentables;
 using be.cyladex.nbtbase.usercontrols;
 using be.cyladex.nbtfile.doip;
+using System.Device.Location;
 
 namespace be.cyladex.prosoft.forms
 {

@@ -29,6 +29,7 @@ using Directory = System.IO.Directory;
 using File = System.IO.File;
 using Clipboard = System.Windows.Forms.Clipboard;
 using Timer = System.Timers.Timer;
+using System.Device.Location;
 
 namespace be.cyladex.prosoft.forms
 {

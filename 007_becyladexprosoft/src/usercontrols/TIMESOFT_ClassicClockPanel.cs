@@ -10,6 +10,7 @@ using be.cyladex.resources.Resources;
 using be.cyladex.irtable.irtable;
 using be.cyladex.prosoft.Extensions;
 using be.cyladex.prosoft.usercontrols;
+using System.Device.Location;
 
 namespace be.cyladex.prosoft.usercontrols
 {
