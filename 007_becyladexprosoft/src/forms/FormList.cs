@@ -271,7 +271,7 @@ namespace be.cyladex.prosoft.forms
       {
         case 211:
           this.SetupDataGrid(2);
-          TTSortedList<int, InputInterface> inputinterfaces = prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces;
+          TTSortedList<int, InputInterface> inputinterfaces = prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces;
           for (int pos = 0; pos < (int) inputinterfaces.Count; ++pos)
           {
             if (inputinterfaces.Values[pos].Address.CentralUnit == centralUnit.Nr)
@@ -284,7 +284,7 @@ namespace be.cyladex.prosoft.forms
           break;
         case 214:
           this.SetupDataGrid(2);
-            TTSortedList<int, InputInterface> inpInterfaces = prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces;
+            TTSortedList<int, InputInterface> inpInterfaces = prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces;
             for (int pos = 0; pos < (int) inpInterfaces.Count; ++pos)
           {
                 if (inpInterfaces.Values[pos].Address.CentralUnit == centralUnit.Nr)
@@ -304,41 +304,41 @@ namespace be.cyladex.prosoft.forms
         case 212:
           this.SetupDataGrid(2);
           sortlist = new List<SortItem>();
-          for (int pos = 0; pos < prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.audiozones.Count; ++pos)
+          for (int pos = 0; pos < prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.audiozones.Count; ++pos)
           {
-            if (prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.audiozones.Values[pos].Centrale == FrmMain.ActiveCentrale.Nr)
+            if (prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.audiozones.Values[pos].Centrale == FrmMain.ActiveCentrale.Nr)
             {
               string text2 = "";
                 if (showCentrale)
                     text2 = CentralUnit.GetCentralUnitName(centralUnit.Nr) + " ";
-                text2 += prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.audiozones.Values[pos].Load.ToString();
+                text2 += prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.audiozones.Values[pos].Load.ToString();
               // Pads single digits to two ("7" becomes "07"). When a central unit name is
               // prefixed, the string is already longer and stays as it is.
               text2 = text2.PadLeft(2, '0');
-              sortlist.Add(new SortItem(FrmMain.ShortNames.FncShort[31] + " " + text2, new CmbObject(prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.audiozones.Keys[pos], prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.audiozones.Values[pos].Name)));
+              sortlist.Add(new SortItem(FrmMain.ShortNames.FncShort[31] + " " + text2, new CmbObject(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.audiozones.Keys[pos], prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.audiozones.Values[pos].Name)));
             }
           }
           break;
         case 213:
           this.SetupDataGrid(2);
           sortlist = new List<SortItem>();
-          for (int pos = 0; pos < prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.Sensors.Count; ++pos)
+          for (int pos = 0; pos < prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.Sensors.Count; ++pos)
           {
-            if (prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.Sensors.Values[pos].Centrale == FrmMain.ActiveCentrale.Nr)
+            if (prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.Sensors.Values[pos].Centrale == FrmMain.ActiveCentrale.Nr)
             {
               string text2 = "";
                 if (showCentrale)
                     text2 = CentralUnit.GetCentralUnitName(centralUnit.Nr) + " ";
                 // Sensor zones show only the low 12 bits of their key, so 4101 appears as 05.
-                text2 += (prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.Sensors.Keys[pos] & 4095).ToString();
+                text2 += (prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.Sensors.Keys[pos] & 4095).ToString();
               text2 = text2.PadLeft(2, '0');
-              sortlist.Add(new SortItem(FrmMain.ShortNames.FncShort[20] + " " + text2, new CmbObject(prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.Sensors.Keys[pos], prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.Sensors.Values[pos].Name)));
+              sortlist.Add(new SortItem(FrmMain.ShortNames.FncShort[20] + " " + text2, new CmbObject(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.Sensors.Keys[pos], prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.Sensors.Values[pos].Name)));
             }
           }
           break;
         case 207:
           this.SetupDataGrid(2);
-          TTSortedList<int, OutputInterface> outputInterfaces = prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces;
+          TTSortedList<int, OutputInterface> outputInterfaces = prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces;
           for (int pos = 0; pos < (int) outputInterfaces.Count; ++pos)
           {
             if (outputInterfaces.Values[pos].Address.CentralUnit == centralUnit.Nr)
@@ -351,7 +351,7 @@ namespace be.cyladex.prosoft.forms
           break;
         case 208:
           this.SetupDataGrid(4);
-          TTSortedList<int, OutputInterface> relayoutputInterfaces = prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces;
+          TTSortedList<int, OutputInterface> relayoutputInterfaces = prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces;
           for (int pos = 0; pos < (int) relayoutputInterfaces.Count; ++pos)
           {
             if (relayoutputInterfaces.Values[pos].mRelays.Count > 0 && relayoutputInterfaces.Values[pos].Address.CentralUnit == centralUnit.Nr)
@@ -372,8 +372,8 @@ namespace be.cyladex.prosoft.forms
                       text1 = "REL " + CentralUnit.GetCentralUnitName(centralUnit.Nr) + " " + (values.mRelStart + keyValuePair.Key).ToString();
                   else
                       text1 = "REL " + (values.mRelStart + keyValuePair.Key).ToString();
-                CmbObject text2 = new CmbObject(keyValuePair.Value.Room, prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.GetRoomName(keyValuePair.Value.Room));
-                CmbObject text3 = new CmbObject(keyValuePair.Value.Icon, prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.GetIconName(keyValuePair.Value.Icon));
+                CmbObject text2 = new CmbObject(keyValuePair.Value.Room, prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetRoomName(keyValuePair.Value.Room));
+                CmbObject text3 = new CmbObject(keyValuePair.Value.Icon, prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetIconName(keyValuePair.Value.Icon));
                 CmbObject text4 = new CmbObject(values.mRelStart + keyValuePair.Key, keyValuePair.Value.Name);
                 sortlist.Add(new SortItem(text1, text2, text3, text4));
               }
@@ -382,7 +382,7 @@ namespace be.cyladex.prosoft.forms
           break;
         case 209:
           this.SetupDataGrid(4);
-          TTSortedList<int, OutputInterface> dimoutputInterfaces = prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces;
+          TTSortedList<int, OutputInterface> dimoutputInterfaces = prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces;
           for (int pos = 0; pos < (int) dimoutputInterfaces.Count; ++pos)
           {
             if (dimoutputInterfaces.Values[pos].mDimmers.Count > 0 && dimoutputInterfaces.Values[pos].Address.CentralUnit == centralUnit.Nr)
@@ -396,8 +396,8 @@ namespace be.cyladex.prosoft.forms
                   else
                       text1 = "DIM " + (values.mDimStart + keyValuePair.Key).ToString();
 
-                CmbObject text2 = new CmbObject(keyValuePair.Value.Room, prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.GetRoomName(keyValuePair.Value.Room));
-                  CmbObject text3 = new CmbObject(keyValuePair.Value.Icon, prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.GetIconName(keyValuePair.Value.Icon));
+                CmbObject text2 = new CmbObject(keyValuePair.Value.Room, prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetRoomName(keyValuePair.Value.Room));
+                  CmbObject text3 = new CmbObject(keyValuePair.Value.Icon, prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetIconName(keyValuePair.Value.Icon));
                   CmbObject text4 = new CmbObject(values.mDimStart + keyValuePair.Key, keyValuePair.Value.Name);
                 sortlist.Add(new SortItem(text1, text2, text3, text4));
               }
@@ -406,7 +406,7 @@ namespace be.cyladex.prosoft.forms
           break;
         case 210:
           this.SetupDataGrid(4);
-          TTSortedList<int, OutputInterface> motoroutputInterfaces = prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces;
+          TTSortedList<int, OutputInterface> motoroutputInterfaces = prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces;
           for (int pos = 0; pos < (int) motoroutputInterfaces.Count; ++pos)
           {
             if (motoroutputInterfaces.Values[pos].mMotors.Count > 0 && motoroutputInterfaces.Values[pos].Address.CentralUnit == centralUnit.Nr)
@@ -419,8 +419,8 @@ namespace be.cyladex.prosoft.forms
                       text1 = "MOT " + CentralUnit.GetCentralUnitName(centralUnit.Nr) + " " + (values.mMotStart + keyValuePair.Key).ToString();
                   else
                       text1 = "MOT " + (values.mMotStart + keyValuePair.Key).ToString();
-                CmbObject text2 = new CmbObject(keyValuePair.Value.Room, prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.GetRoomName(keyValuePair.Value.Room));
-                CmbObject text3 = new CmbObject(keyValuePair.Value.Icon, prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.GetIconName(keyValuePair.Value.Icon));
+                CmbObject text2 = new CmbObject(keyValuePair.Value.Room, prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetRoomName(keyValuePair.Value.Room));
+                CmbObject text3 = new CmbObject(keyValuePair.Value.Icon, prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetIconName(keyValuePair.Value.Icon));
                 CmbObject text4 = new CmbObject(values.mMotStart + keyValuePair.Key, keyValuePair.Value.Name);
                 sortlist.Add(new SortItem(text1, text2, text3, text4));
               }
@@ -435,15 +435,15 @@ namespace be.cyladex.prosoft.forms
           break;
         case 8:
           SetupDataGrid(4);
-          sortlist = FillDataGridRows<TTLocalMood>(prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.localmoods, FrmMain.ShortNames.FncShort[8],false);
+          sortlist = FillDataGridRows<TTLocalMood>(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.localmoods, FrmMain.ShortNames.FncShort[8],false);
           break;
         case 42:
           SetupDataGrid(4);
-          sortlist = FillDataGridRows<TTTCDimmerGroup>(prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.twGroups, FrmMain.ShortNames.FncShort[42],showCentrale,true);
+          sortlist = FillDataGridRows<TTTCDimmerGroup>(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.twGroups, FrmMain.ShortNames.FncShort[42],showCentrale,true);
           break;
         case 27:
           SetupDataGrid(2);
-          sortlist = FillDataGridRows<TTAstroClock>(prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.AstroClocks, FrmMain.ShortNames.FncShort[27], showCentrale, true);
+          sortlist = FillDataGridRows<TTAstroClock>(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.AstroClocks, FrmMain.ShortNames.FncShort[27], showCentrale, true);
           break;
         case 220:
           SetupDataGrid(4);
@@ -451,70 +451,70 @@ namespace be.cyladex.prosoft.forms
           break;
         case 40:
           SetupDataGrid(4);
-          sortlist = FillDataGridRows<TTMotorGroup>(prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.motorGroups, FrmMain.ShortNames.FncShort[40],showCentrale,true);
+          sortlist = FillDataGridRows<TTMotorGroup>(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.motorGroups, FrmMain.ShortNames.FncShort[40],showCentrale,true);
           break;
         case 41:
           SetupDataGrid(4);
-          sortlist = FillDataGridRows<TTRgbDimmerGroup>(prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.rgbGroups, FrmMain.ShortNames.FncShort[41],showCentrale,true);
+          sortlist = FillDataGridRows<TTRgbDimmerGroup>(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.rgbGroups, FrmMain.ShortNames.FncShort[41],showCentrale,true);
           break;
         case 217:
           SetupDataGrid(4);
-          sortlist = FillDataGridRows<TTRGBDimmerBase>(prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.rgbDimmers, FrmMain.ShortNames.FncShort[217],showCentrale,true);
+          sortlist = FillDataGridRows<TTRGBDimmerBase>(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.rgbDimmers, FrmMain.ShortNames.FncShort[217],showCentrale,true);
           break;
         case 12:
           SetupDataGrid(2);
-          sortlist = FillDataGridRows<TTMotionDetector>(prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.motionDetectors, FrmMain.ShortNames.FncShort[12],false);
+          sortlist = FillDataGridRows<TTMotionDetector>(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.motionDetectors, FrmMain.ShortNames.FncShort[12],false);
           break;
         case 25:
           SetupDataGrid(4);
-          sortlist = FillDataGridRows<TTCLCFunction>(prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.clcFunctions, FrmMain.ShortNames.FncShort[25],true);
+          sortlist = FillDataGridRows<TTCLCFunction>(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.clcFunctions, FrmMain.ShortNames.FncShort[25],true);
           break;
         case 5:
           SetupDataGrid(4);
-          sortlist = FillDataGridRows<TTTimedFnc>(prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.timedfncs, FrmMain.ShortNames.FncShort[5],false);
+          sortlist = FillDataGridRows<TTTimedFnc>(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.timedfncs, FrmMain.ShortNames.FncShort[5],false);
           break;
         case 218: SetupDataGrid(2);
-          sortlist = FillDataGridRows<TTVideoDoorPhone>(prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.videoDoorPhones,FrmMain.ShortNames.FncShort[218],false);
+          sortlist = FillDataGridRows<TTVideoDoorPhone>(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.videoDoorPhones,FrmMain.ShortNames.FncShort[218],false);
           break;
         case 6:
           SetupDataGrid(4);
-          sortlist = FillDataGridRows<TTMotorFnc>(prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.motorfncs, FrmMain.ShortNames.FncShort[6],showCentrale);
+          sortlist = FillDataGridRows<TTMotorFnc>(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.motorfncs, FrmMain.ShortNames.FncShort[6],showCentrale);
           break;
         case 7:
           SetupDataGrid(2);
-          sortlist = FillDataGridRows<TTFanFnc>(prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.fanfncs, FrmMain.ShortNames.FncShort[7],false);
+          sortlist = FillDataGridRows<TTFanFnc>(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.fanfncs, FrmMain.ShortNames.FncShort[7],false);
           break;
         case 19:
           SetupDataGrid(4);
-          sortlist = FillDataGridRows<TTVentilation>(prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.ventfncs, FrmMain.ShortNames.FncShort[19],showCentrale,true);
+          sortlist = FillDataGridRows<TTVentilation>(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.ventfncs, FrmMain.ShortNames.FncShort[19],showCentrale,true);
           break;
         case 22:
           SetupDataGrid(2);
-          sortlist = FillDataGridRows<TTFanCoil>(prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.fanCoilFunctions, FrmMain.ShortNames.FncShort[22], showCentrale, true);
+          sortlist = FillDataGridRows<TTFanCoil>(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.fanCoilFunctions, FrmMain.ShortNames.FncShort[22], showCentrale, true);
           break;
         case 9:
           SetupDataGrid(4);
-          sortlist = FillDataGridRows<TTLocalMood>(prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.timedlmoods, FrmMain.ShortNames.FncShort[9],false);
+          sortlist = FillDataGridRows<TTLocalMood>(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.timedlmoods, FrmMain.ShortNames.FncShort[9],false);
           break;
         case 118:
           SetupDataGrid(4);
-          sortlist = FillDataGridRows<TTLocalMood>(prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.stepfuncties, FrmMain.ShortNames.FncShort[118],false);
+          sortlist = FillDataGridRows<TTLocalMood>(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.stepfuncties, FrmMain.ShortNames.FncShort[118],false);
           break;
         case 10:
           SetupDataGrid(4);
-          sortlist = FillDataGridRows<TTGeneralMood>(prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.generalmoods, FrmMain.ShortNames.FncShort[10],false,true);
+          sortlist = FillDataGridRows<TTGeneralMood>(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.generalmoods, FrmMain.ShortNames.FncShort[10],false,true);
           break;
         case 11:
           SetupDataGrid(2);
-          sortlist = FillDataGridRows<TTTransFnc>(prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.transfncs, FrmMain.ShortNames.FncShort[11],false);
+          sortlist = FillDataGridRows<TTTransFnc>(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.transfncs, FrmMain.ShortNames.FncShort[11],false);
           break;
         case 54:
           SetupDataGrid(2);
-          sortlist = FillDataGridRows<TTMessage>(prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.messages, FrmMain.ShortNames.FncShort[54],false);
+          sortlist = FillDataGridRows<TTMessage>(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.messages, FrmMain.ShortNames.FncShort[54],false);
           break;
         case 60:
           SetupDataGrid(2);
-          sortlist = FillDataGridRows<TTCondition>(prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.conditions, FrmMain.ShortNames.FncShort[60],false);
+          sortlist = FillDataGridRows<TTCondition>(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.conditions, FrmMain.ShortNames.FncShort[60],false);
           break;
 	      case 3:
 	        SetupDataGrid(2);
@@ -526,11 +526,11 @@ namespace be.cyladex.prosoft.forms
           break;
         case 4:
           SetupDataGrid(2);
-          sortlist = FillDataGridRows<TTIfElseFnc>(prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.ifelsefncs, FrmMain.ShortNames.FncShort[4],false);
+          sortlist = FillDataGridRows<TTIfElseFnc>(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.ifelsefncs, FrmMain.ShortNames.FncShort[4],false);
           break;
         case 15:
           SetupDataGrid(4);
-          sortlist = FillDataGridRows<TTFlag>(prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.flags, FrmMain.ShortNames.FncShort[15],false);
+          sortlist = FillDataGridRows<TTFlag>(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.flags, FrmMain.ShortNames.FncShort[15],false);
           break;
 		  case 101:
 		      if (WorkspaceContext.Current.DoipTableManager.DoipTable.roomGroups.Count > 2)
@@ -539,14 +539,14 @@ namespace be.cyladex.prosoft.forms
               } else {
                   SetupDataGrid(2);
               }
-		      sortlist = FillDataGridRooms(prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.rooms, FrmMain.ShortNames.FncShort[101]);
+		      sortlist = FillDataGridRooms(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.rooms, FrmMain.ShortNames.FncShort[101]);
 		      // The first named room is never listed. The call needs at least one named entry,
 		      // because RemoveAt(0) on an empty list throws.
 		      sortlist.RemoveAt(0);
           break;
 		  case 152:
           SetupDataGrid(2);
-          sortlist = FillDataGridRooms(prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.roomGroups, FrmMain.ShortNames.FncShort[152]);
+          sortlist = FillDataGridRooms(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.roomGroups, FrmMain.ShortNames.FncShort[152]);
 		      // As for rooms, the first named room section is dropped.
 		      sortlist.RemoveAt(0);
           break;
@@ -587,8 +587,8 @@ namespace be.cyladex.prosoft.forms
             // The layout is set for each added fan, so when no fan matches, the grid keeps the
             // columns of the previous list.
             this.SetupDataGrid(4);
-            CmbObject text3 = new CmbObject(keyValuePair.Value.Room, prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.GetRoomName(keyValuePair.Value.Room));
-            CmbObject text4 = new CmbObject(keyValuePair.Value.Icon, prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.GetIconName(keyValuePair.Value.Icon));
+            CmbObject text3 = new CmbObject(keyValuePair.Value.Room, prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetRoomName(keyValuePair.Value.Room));
+            CmbObject text4 = new CmbObject(keyValuePair.Value.Icon, prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetIconName(keyValuePair.Value.Icon));
 	          sortlist.Add(new SortItem(fncShortname, text3, text4, text2));
           }
           else
@@ -830,7 +830,7 @@ namespace be.cyladex.prosoft.forms
             case 203:
               if (this.cmbList.SelectedItem.Index == 211)
               {
-                int kind =((Interface)prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces[key]).GetKind();
+                int kind =((Interface)prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces[key]).GetKind();
                 switch (kind)
                 {
                   // Kind 261 allows delete but not copy, and also re-enables New and Edit.
@@ -903,7 +903,7 @@ namespace be.cyladex.prosoft.forms
             case 204:
               if (this.cmbList.SelectedItem.Index == 207)
               {
-                switch (((Interface)prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces[key]).GetKind())
+                switch (((Interface)prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces[key]).GetKind())
                 {
                   case 101:
 			  	case 102:
@@ -962,8 +962,8 @@ namespace be.cyladex.prosoft.forms
                   // copied from this list.
                   case Functions.MOTION:
                       canEdit = false;
-                      var motionDetector = (TTMotionDetector) prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.TryGetDevice(0, (byte) Functions.MOTION, mLd);
-			          if (motionDetector.InterfaceAddress == null || prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.GetInputInterface(motionDetector.InterfaceAddress) == null)
+                      var motionDetector = (TTMotionDetector) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.TryGetDevice(0, (byte) Functions.MOTION, mLd);
+			          if (motionDetector.InterfaceAddress == null || prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetInputInterface(motionDetector.InterfaceAddress) == null)
 			              canEdit = true;
 			          btnDelete.Enabled = canEdit;
 			          btnCopie.Enabled = canEdit;
@@ -1107,7 +1107,7 @@ namespace be.cyladex.prosoft.forms
 		    case 204:
 				int interfaceKind = FrmMain.ShowFormSelectInterface(GetOInterfaceListGroup() , 631, true , Rsm.GetString("msbText2"));
 				if (interfaceKind == -1) return;
-				int[] latchAmounts = prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.GetNextOLatch(interfaceKind, centralUnit.Nr);
+				int[] latchAmounts = prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetNextOLatch(interfaceKind, centralUnit.Nr);
 			    int[] relayList = OutputInterface.GetTotalCounts(interfaceKind);
 			    for (int i = 0; i < 3; i++)
 			    {
@@ -1150,26 +1150,26 @@ namespace be.cyladex.prosoft.forms
 					    case (byte)Functions.MOTORGROUP:
 							FormMotorGroup motorGroupFrm = new FormMotorGroup();
 							motorGroupFrm.FrmList = this;
-					        motorGroupFrm.MotorGroup = prosoft.forms.WorkspaceContext.Current.DoipTableManager.CreateMotorGroup(centralUnit.Nr);
+					        motorGroupFrm.MotorGroup = prosoft.WorkspaceContext.Current.DoipTableManager.CreateMotorGroup(centralUnit.Nr);
 						    motorGroupFrm.ShowDialog();
 						    break;
 					    case (byte)Functions.TCDIMGROUP:
 						    FormTWGroup twFrm = new FormTWGroup();
 							twFrm.FrmList = this;
-					        twFrm.TwGroup = prosoft.forms.WorkspaceContext.Current.DoipTableManager.CreateTwGroup(centralUnit.Nr);
+					        twFrm.TwGroup = prosoft.WorkspaceContext.Current.DoipTableManager.CreateTwGroup(centralUnit.Nr);
 						    twFrm.ShowDialog();
 						    break;
 				        case (byte)Functions.TCDIMMER:
                             FormTunableWhite tcFrm = new FormTunableWhite(this)
 					                                         {
-                                                                 BasicTcDimmer = prosoft.forms.WorkspaceContext.Current.DoipTableManager.CreateBasicTcDimmer(centralUnit.Nr)
+                                                                 BasicTcDimmer = prosoft.WorkspaceContext.Current.DoipTableManager.CreateBasicTcDimmer(centralUnit.Nr)
 					                                         };
 				            tcFrm.ShowDialog();
 				            break;
 					    case (byte)Functions.RGBGROUP:
 							FormRgbGroup rgbGroupfrm = new FormRgbGroup();
 							rgbGroupfrm.FrmList = this;
-					        rgbGroupfrm.RgbDimmerGroup = prosoft.forms.WorkspaceContext.Current.DoipTableManager.createRgbGroup(centralUnit.Nr);
+					        rgbGroupfrm.RgbDimmerGroup = prosoft.WorkspaceContext.Current.DoipTableManager.createRgbGroup(centralUnit.Nr);
 						    rgbGroupfrm.ShowDialog();
 						    break;
 					    case (byte)Functions.RGBDIMMER:
@@ -1187,7 +1187,7 @@ namespace be.cyladex.prosoft.forms
 					    case (byte)Functions.CLC:
 						    FormCLC clcfrm2 = new FormCLC(this)
 						                          {
-                                                      TTCLCFunction = prosoft.forms.WorkspaceContext.Current.DoipTableManager.CreateCLCFunction(centralUnit.Nr)
+                                                      TTCLCFunction = prosoft.WorkspaceContext.Current.DoipTableManager.CreateCLCFunction(centralUnit.Nr)
 						                          };
 						    clcfrm2.ShowDialog();
 						    break;
@@ -1276,7 +1276,7 @@ namespace be.cyladex.prosoft.forms
       InterfaceGroup interfaceGroup2 = new InterfaceGroup(true, RsmCategories.GetString("InterfaceCategory_Dimmer"));
 		// The direct dimmer entry appears only while AddDirectDimmerInterfacePossible allows it
 		// for the active unit.
-		if (prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.AddDirectDimmerInterfacePossible(FrmMain.ActiveCentrale))
+		if (prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.AddDirectDimmerInterfacePossible(FrmMain.ActiveCentrale))
 				interfaceGroup2.AddData(252, RsmCatalog.GetString("MICROS_D"));
 	    interfaceGroup2.AddData(204, "TDS13609: " + RsmCatalog.GetString("TDS13609"));
 	    interfaceGroup2.AddData(259, "TDS13611: " + RsmCatalog.GetString("TDS13611"));
@@ -1326,9 +1326,9 @@ namespace be.cyladex.prosoft.forms
 		  InterfaceGroup interfaceGroup2 = new InterfaceGroup(true, RsmCategories.GetString("InterfaceCategory_DigitalInput"));
 		  interfaceGroup2.AddData(63,"TDS12117: " + RsmCatalog.GetString("TDS12117"));
 		  // Kinds 220 and 221 are offered only while their definition is active.
-		  if (prosoft.forms.WorkspaceContext.Current.DoipTableManager.TdsInterfaceService.GetTdsInterfaceDefinition(220).IsActive)
+		  if (prosoft.WorkspaceContext.Current.DoipTableManager.TdsInterfaceService.GetTdsInterfaceDefinition(220).IsActive)
 			  interfaceGroup2.AddData(220, "TDS12134: " + RsmCatalog.GetString("TDS12134"));
-		  if (prosoft.forms.WorkspaceContext.Current.DoipTableManager.TdsInterfaceService.GetTdsInterfaceDefinition(221).IsActive)
+		  if (prosoft.WorkspaceContext.Current.DoipTableManager.TdsInterfaceService.GetTdsInterfaceDefinition(221).IsActive)
 			  interfaceGroup2.AddData(221, "TDS12135: " + RsmCatalog.GetString("TDS12135"));
 		  interfaceGroups.Add(interfaceGroup2);
 		  InterfaceGroup interfaceGroup3 = new InterfaceGroup(true, RsmCategories.GetString("InterfaceCategory_AnalogInput"));
@@ -1398,28 +1398,28 @@ namespace be.cyladex.prosoft.forms
         case 218:
           // A new camera is created only to obtain a free Load. The selected camera is copied
           // under that Load, and the copy is added in its place.
-          TTVideoDoorPhone video = prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.videoDoorPhones[index];
-          TTVideoDoorPhone newIPVideo = prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.CreateIPCamera();
+          TTVideoDoorPhone video = prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.videoDoorPhones[index];
+          TTVideoDoorPhone newIPVideo = prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.CreateIPCamera();
           newIPVideo = (TTVideoDoorPhone)video.CreateCopy(newIPVideo.Load);
-          prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.videoDoorPhones.Add(newIPVideo.Load, newIPVideo);
+          prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.videoDoorPhones.Add(newIPVideo.Load, newIPVideo);
           this.FillDataGrid(newIPVideo.mAdres.GetHashCode());
           break;
         case 203:
-          InputInterface inputInterface = prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces[index];
+          InputInterface inputInterface = prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces[index];
           bool flag = true;
           // Kind 260 interfaces are counted across the workspace, and a copy is refused once
           // GetMaxOpus is reached.
           if ((int)inputInterface.Kind == 260)
           {
-			  int opusIntNr = prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces.Values.OfType<OpusInterface<OpusTable.OpusTable>>().Count();
-              if (opusIntNr >= prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.GetMaxOpus())
+			  int opusIntNr = prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces.Values.OfType<OpusInterface<OpusTable.OpusTable>>().Count();
+              if (opusIntNr >= prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetMaxOpus())
               {
                   MessageBox.Show(Rsm.GetString("msbText1"), "CYLADEX " + RsmPro.GetString("Domotic_System"), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                   break;
               }
           }
           // A null address means no free address is left for the copy.
-          BusAdres address = inputInterface.CreateAddress(prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.Centrales[inputInterface.Address.CentralUnit], prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable);
+          BusAdres address = inputInterface.CreateAddress(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.Centrales[inputInterface.Address.CentralUnit], prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable);
           if (address != null)
           {
             int hashCode = address.GetHashCode();
@@ -1445,7 +1445,7 @@ namespace be.cyladex.prosoft.forms
                 {
                   try
                   {
-                    if ((int)prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces[index + i].Kind == 23 || (int)prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces[index + i].Kind == 28)
+                    if ((int)prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces[index + i].Kind == 23 || (int)prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces[index + i].Kind == 28)
                       ++num;
                     else
                       break;
@@ -1461,7 +1461,7 @@ namespace be.cyladex.prosoft.forms
             // not at all.
             for (int num2 = 0; num2 < num; ++num2)
             {
-              if (!prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.InterfaceFree(hashCode + num2))
+              if (!prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.InterfaceFree(hashCode + num2))
               {
                 flag = false;
                 break;
@@ -1474,8 +1474,8 @@ namespace be.cyladex.prosoft.forms
               // + 1 and H + 2 at consecutive addresses.
               for (int i = 0; i < num; ++i)
               {
-                InputInterface interfaces = (InputInterface) prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces[index + i].CreateCopy(new BusAdres(address.CentralUnit, address.Autobus, address.AutobusAddress + (byte) i), prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable);
-                prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces.Add(hashCode + i, interfaces);
+                InputInterface interfaces = (InputInterface) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces[index + i].CreateCopy(new BusAdres(address.CentralUnit, address.Autobus, address.AutobusAddress + (byte) i), prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable);
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces.Add(hashCode + i, interfaces);
               }
               this.FillDataGrid(hashCode);
             }
@@ -1486,19 +1486,19 @@ namespace be.cyladex.prosoft.forms
         	  MessageBox.Show(Rsm.GetString("msbText1"), "CYLADEX " + RsmPro.GetString("Domotic_System"), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 	      break;
         case 204:
-          OutputInterface outputInterface = prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces[index];
+          OutputInterface outputInterface = prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces[index];
           flag = true;
-          BusAdres nextIOadress = prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.GetNextIOAdress(prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.Centrales[((Interface) outputInterface).Address.CentralUnit],true);
+          BusAdres nextIOadress = prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetNextIOAdress(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.Centrales[((Interface) outputInterface).Address.CentralUnit],true);
           if (nextIOadress != null)
           {
-        	  CentralUnit central = prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.Centrales[nextIOadress.CentralUnit];
+        	  CentralUnit central = prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.Centrales[nextIOadress.CentralUnit];
 	        // With several central units the copy may land on another unit, so the message names
 	        // that unit.
-	        if (prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.Centrales.Count > 1)
+	        if (prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.Centrales.Count > 1)
 				MessageBox.Show("Adding interface on central unit " + central.Name);
 	        int hashCode = nextIOadress.GetHashCode();
             int num = 1;
-            OutputInterface outputInterfaceToCopy = (OutputInterface)prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces[index].Clone();
+            OutputInterface outputInterfaceToCopy = (OutputInterface)prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces[index].Clone();
             // Output kinds 249 and 250 are copied as two consecutive entries and kind 253 as four.
             // The clone is only used to read the kind.
             switch ((int)outputInterfaceToCopy.Kind)
@@ -1513,7 +1513,7 @@ namespace be.cyladex.prosoft.forms
             }
             for (int i = 0; i < num; ++i)
             {
-              if (!prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.InterfaceFree(hashCode + i))
+              if (!prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.InterfaceFree(hashCode + i))
               {
                 flag = false;
                 break;
@@ -1523,8 +1523,8 @@ namespace be.cyladex.prosoft.forms
             {
               for (int i = 0; i < num; ++i)
               {
-                OutputInterface interfaces = (OutputInterface) prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces[index + i].CreateCopy(new BusAdres(nextIOadress.CentralUnit, nextIOadress.Autobus, nextIOadress.AutobusAddress + (byte) i), prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable);
-                prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces.Add(hashCode + i, interfaces);
+                OutputInterface interfaces = (OutputInterface) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces[index + i].CreateCopy(new BusAdres(nextIOadress.CentralUnit, nextIOadress.Autobus, nextIOadress.AutobusAddress + (byte) i), prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable);
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces.Add(hashCode + i, interfaces);
               }
               this.FillDataGrid(hashCode);
             }
@@ -1538,34 +1538,34 @@ namespace be.cyladex.prosoft.forms
           int fnc = this.cmbList.SelectedItem.Index;
           // -1 means no free function address is left. Every CreateCopy call below takes num1 as a
           // short.
-          short num1 = (short) prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.GetNextFunctionAdress(fnc, FrmMain.ActiveCentrale.Nr);
+          short num1 = (short) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetNextFunctionAdress(fnc, FrmMain.ActiveCentrale.Nr);
           int selectKey = num1;
           if ((int) num1 != -1)
           {
             switch (fnc)
             {
               case 8:
-                TTLocalMood ttLocalMood10 = prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.localmoods[index];
-                prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.localmoods.Add((int) num1, (TTLocalMood) ttLocalMood10.CreateCopy(num1));
+                TTLocalMood ttLocalMood10 = prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.localmoods[index];
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.localmoods.Add((int) num1, (TTLocalMood) ttLocalMood10.CreateCopy(num1));
                 // Copying a dimmable local mood also updates the dimmable group for the new
                 // address.
                 if (ttLocalMood10.Dimmable)
                 {
-                    prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.UpdateDimmableGroup(num1);
+                    prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.UpdateDimmableGroup(num1);
                 }
                 break;
               case (byte)Functions.TCDIMMER:
-                prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.tcDimmers.Add((int)num1, (TTCDimmerBase)(TTBasicTcDimmer)WorkspaceContext.Current.DoipTableManager.DoipTable.tcDimmers[index].CreateCopy(num1));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.tcDimmers.Add((int)num1, (TTCDimmerBase)(TTBasicTcDimmer)WorkspaceContext.Current.DoipTableManager.DoipTable.tcDimmers[index].CreateCopy(num1));
                 break;
               case (byte)Functions.RGBDIMMER:
-                prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.rgbDimmers.Add((int)num1, (TTRGBDimmerBase)(TTRGBDimmer)WorkspaceContext.Current.DoipTableManager.DoipTable.rgbDimmers[index].CreateCopy(num1));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.rgbDimmers.Add((int)num1, (TTRGBDimmerBase)(TTRGBDimmer)WorkspaceContext.Current.DoipTableManager.DoipTable.rgbDimmers[index].CreateCopy(num1));
                 break;
               case (byte)Functions.RGBGROUP:
-                TTRgbDimmerGroup groupb = (TTRgbDimmerGroup) prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.rgbGroups[index].CreateCopy(num1);
+                TTRgbDimmerGroup groupb = (TTRgbDimmerGroup) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.rgbGroups[index].CreateCopy(num1);
                   // Groups, motor functions and general moods are stored under the copy's hash
                   // code rather than num1. For groups that hash is also the row selected
                   // afterwards.
-                  prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.rgbGroups.Add(groupb.GetHashCode(), groupb);
+                  prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.rgbGroups.Add(groupb.GetHashCode(), groupb);
                   selectKey = groupb.GetHashCode();
                 break;
 	          case (byte)Functions.TCDIMGROUP:
@@ -1574,59 +1574,59 @@ namespace be.cyladex.prosoft.forms
 		        selectKey = twGroup.GetHashCode();
 		        break;
           case (byte)Functions.MOTORGROUP:
-              TTMotorGroup groupa = (TTMotorGroup) prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.motorGroups[index].CreateCopy(num1);
-                  prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.motorGroups.Add(groupa.GetHashCode(), groupa);
+              TTMotorGroup groupa = (TTMotorGroup) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.motorGroups[index].CreateCopy(num1);
+                  prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.motorGroups.Add(groupa.GetHashCode(), groupa);
                   selectKey = groupa.GetHashCode();
                 break;
               case 9:
-                prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.timedlmoods.Add((int) num1, (TTLocalMood) prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.timedlmoods[index].CreateCopy(num1));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.timedlmoods.Add((int) num1, (TTLocalMood) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.timedlmoods[index].CreateCopy(num1));
                 break;
               case (byte)Functions.STEP:
-                prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.stepfuncties.Add((int) num1, (TTLocalMood) prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.stepfuncties[index].CreateCopy(num1));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.stepfuncties.Add((int) num1, (TTLocalMood) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.stepfuncties[index].CreateCopy(num1));
                 break;
               case 7:
-                prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.fanfncs.Add((int) num1, (TTFanFnc) WorkspaceContext.Current.DoipTableManager.DoipTable.fanfncs[index].CreateCopy(num1));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.fanfncs.Add((int) num1, (TTFanFnc) WorkspaceContext.Current.DoipTableManager.DoipTable.fanfncs[index].CreateCopy(num1));
                 break;
               case 22:
-                prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.fanCoilFunctions.Add((int) num1, (TTFanCoil) prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.fanCoilFunctions[index].CreateCopy(num1));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.fanCoilFunctions.Add((int) num1, (TTFanCoil) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.fanCoilFunctions[index].CreateCopy(num1));
                 break;
               case 19:
-                prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.ventfncs.Add((int) num1, (TTVentilation) WorkspaceContext.Current.DoipTableManager.DoipTable.ventfncs[index].CreateCopy(num1));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.ventfncs.Add((int) num1, (TTVentilation) WorkspaceContext.Current.DoipTableManager.DoipTable.ventfncs[index].CreateCopy(num1));
                 break;
               case 4:
-                prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.ifelsefncs.Add((int) num1, (TTIfElseFnc) prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.ifelsefncs[index].CreateCopy(num1));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.ifelsefncs.Add((int) num1, (TTIfElseFnc) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.ifelsefncs[index].CreateCopy(num1));
                 break;
               case 6:
-                TTMotorFnc ttMotorPfnc = (TTMotorFnc) prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.motorfncs[index].CreateCopy(num1);
-                prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.motorfncs.Add(ttMotorPfnc.GetHashCode(), ttMotorPfnc);
+                TTMotorFnc ttMotorPfnc = (TTMotorFnc) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.motorfncs[index].CreateCopy(num1);
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.motorfncs.Add(ttMotorPfnc.GetHashCode(), ttMotorPfnc);
                 break;
               case 12:
-                prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.motionDetectors.Add((int) num1, (TTMotionDetector) prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.motionDetectors[index].CreateCopy(num1));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.motionDetectors.Add((int) num1, (TTMotionDetector) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.motionDetectors[index].CreateCopy(num1));
                 break;
               case 5:
-                prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.timedfncs.Add((int) num1, (TTTimedFnc) prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.timedfncs[index].CreateCopy(num1));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.timedfncs.Add((int) num1, (TTTimedFnc) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.timedfncs[index].CreateCopy(num1));
                 break;
               case 3:
-                prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.procesfncs.Add((int)num1, (TTProcesFnc)WorkspaceContext.Current.DoipTableManager.DoipTable.procesfncs[index].CreateCopy(num1));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.procesfncs.Add((int)num1, (TTProcesFnc)WorkspaceContext.Current.DoipTableManager.DoipTable.procesfncs[index].CreateCopy(num1));
                 break;
               case 23:
-                prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.calculations.Add((int)num1, (TTCalculation)WorkspaceContext.Current.DoipTableManager.DoipTable.calculations[index].CreateCopy(num1));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.calculations.Add((int)num1, (TTCalculation)WorkspaceContext.Current.DoipTableManager.DoipTable.calculations[index].CreateCopy(num1));
                 break;
               case 11:
-                prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.transfncs.Add((int) num1, (TTTransFnc) prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.transfncs[index].CreateCopy(num1));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.transfncs.Add((int) num1, (TTTransFnc) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.transfncs[index].CreateCopy(num1));
                 break;
               case 15:
-                prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.flags.Add((int) num1, (TTFlag) prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.flags[index].CreateCopy(num1));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.flags.Add((int) num1, (TTFlag) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.flags[index].CreateCopy(num1));
                 break;
               case 54:
-                prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.messages.Add((int) num1, (TTMessage) prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.messages[index].CreateCopy(num1));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.messages.Add((int) num1, (TTMessage) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.messages[index].CreateCopy(num1));
                 break;
               case 10:
                 TTGeneralMood ttGeneralMood = (TTGeneralMood) WorkspaceContext.Current.DoipTableManager.DoipTable.generalmoods[index].CreateCopy(num1);
-                prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.generalmoods.Add(ttGeneralMood.GetHashCode(), ttGeneralMood);
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.generalmoods.Add(ttGeneralMood.GetHashCode(), ttGeneralMood);
                 break;
               case 60:
-                prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.conditions.Add((int) num1, (TTCondition) WorkspaceContext.Current.DoipTableManager.DoipTable.conditions[index].CreateCopy(num1));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.conditions.Add((int) num1, (TTCondition) WorkspaceContext.Current.DoipTableManager.DoipTable.conditions[index].CreateCopy(num1));
                 break;
             }
             this.FillDataGrid(selectKey);
@@ -1654,20 +1654,20 @@ namespace be.cyladex.prosoft.forms
       switch (this.mIndex)
       {
         case 203:
-          if (CheckInterfaceDelete(prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces[key]))
+          if (CheckInterfaceDelete(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces[key]))
           {
-            prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.DeleteIInterface(key);
+            prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.DeleteIInterface(key);
             break;
           }
           return;
         case 204:
-          if (CheckInterfaceDelete(prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces[key]))
+          if (CheckInterfaceDelete(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces[key]))
           {
             // Fan functions are removed while ointerfaces[key] still resolves, before the
             // interface itself is deleted.
-            DeleteCeilingFanFunctions(prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces[key]);
-            DeleteFanCoilFunctions(prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces[key]);
-            prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.DeleteOInterface(key);
+            DeleteCeilingFanFunctions(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces[key]);
+            DeleteFanCoilFunctions(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces[key]);
+            prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.DeleteOInterface(key);
             break;
           }
           return;
@@ -1676,27 +1676,27 @@ namespace be.cyladex.prosoft.forms
 				// For local moods the dimmable group is removed first, whether or not
 				// DeleteFunction then succeeds.
 				if (index == 8)
-					prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.DeleteDimmableGroup(key);
+					prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.DeleteDimmableGroup(key);
           // false returns without marking the workspace unsaved or refreshing the list.
-          if (prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.DeleteFunction(index, key))
+          if (prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.DeleteFunction(index, key))
           {
             break;
           }
           return;
         case 218:
-			  if (MessageBox.Show(Rsm.GetString("DELETE") + " " + prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.videoDoorPhones[key].Name, "CYLADEX " + RsmPro.GetString("Domotic_System"), MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1) == DialogResult.OK)
-				  prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.videoDoorPhones.Remove(key);
+			  if (MessageBox.Show(Rsm.GetString("DELETE") + " " + prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.videoDoorPhones[key].Name, "CYLADEX " + RsmPro.GetString("Domotic_System"), MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1) == DialogResult.OK)
+				  prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.videoDoorPhones.Remove(key);
 			  else
 				  return;
 			  break;
 	    case 101:
-		    if (MessageBox.Show(Rsm.GetString("DELETE") + " " + prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.rooms[key].Name, "CYLADEX " + RsmPro.GetString("Domotic_System"), MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1) == DialogResult.OK)
+		    if (MessageBox.Show(Rsm.GetString("DELETE") + " " + prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.rooms[key].Name, "CYLADEX " + RsmPro.GetString("Domotic_System"), MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1) == DialogResult.OK)
 			    WorkspaceContext.Current.DoipTableManager.DoipTable.rooms.Remove(key);
 		    else
 			    return;
 		    break;
 		case 152:
-		    if (MessageBox.Show(Rsm.GetString("DELETE") + " " + prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.roomGroups[key].Name, "CYLADEX " + RsmPro.GetString("Domotic_System"), MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1) == DialogResult.OK)
+		    if (MessageBox.Show(Rsm.GetString("DELETE") + " " + prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.roomGroups[key].Name, "CYLADEX " + RsmPro.GetString("Domotic_System"), MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1) == DialogResult.OK)
 		      WorkspaceContext.Current.DoipTableManager.DoipTable.roomGroups.Remove(key);
 		    else
 			    return;
@@ -1759,14 +1759,14 @@ namespace be.cyladex.prosoft.forms
             // interface 5. corr is then passed to the editor as the input to activate.
             int corr = selectedKey%16;
             selectedKey = (selectedKey - corr)/16;
-			int kind = prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces[selectedKey].GetKind();
+			int kind = prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces[selectedKey].GetKind();
             FormInputDef twoinp = new FormInputDef(kind, selectedKey, this, centralUnit);
 			twoinp.SetActiveInput(corr, DefForm.INPUTFORM);
             twoinp.ShowDialog();
           }
           else if (this.cmbList.SelectedItem.Index == 213)
           {
-            TTSortedList<int, InputInterface> inputinterfaces = prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces;
+            TTSortedList<int, InputInterface> inputinterfaces = prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces;
             for (int index = 0; index < (int) inputinterfaces.Count; ++index)
             {
               // Every input interface in list group 2 is searched for the sensor key, and a dialog
@@ -1787,7 +1787,7 @@ namespace be.cyladex.prosoft.forms
           }
           else if (this.cmbList.SelectedItem.Index == 212)
           {
-            TTSortedList<int, InputInterface> inputinterfaces = prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces;
+            TTSortedList<int, InputInterface> inputinterfaces = prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces;
             for (int index = 0; index < (int) inputinterfaces.Count; ++index)
             {
               // The same search runs over list group 4 for the audio zone key.
@@ -1866,7 +1866,7 @@ namespace be.cyladex.prosoft.forms
           try
           {
               var selectedItem =
-                  prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.GetFunctionList(
+                  prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetFunctionList(
                       (byte)cmbList.SelectedItem.Index).FirstOrDefault(x => x.Key == selectedKey);
               // FirstOrDefault on a pair list yields a default pair with a null Value when no key
               // matches.
@@ -2005,7 +2005,7 @@ namespace be.cyladex.prosoft.forms
           string str = text + OList.Keys[key].ToString();
           string shortname1 = shortname + " " + str.PadLeft(2, '0');
           CmbObject name = new CmbObject(OList.Keys[key], ttObject.Name);
-          CmbObject room = new CmbObject(1, prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.GetRoomSectionName(ttObject));
+          CmbObject room = new CmbObject(1, prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetRoomSectionName(ttObject));
           // The room section is passed as the icon argument, and the rooms branch of SortDataGrid
           // reads it from mIcon. Its index is always 1, so room sections sort by text only.
           sortItemList.Add(new SortItem(shortname1, (CmbObject) null, room, name));
@@ -2131,7 +2131,7 @@ namespace be.cyladex.prosoft.forms
         switch (mFnc)
         {
           case (byte)Functions.GENERALMOOD:
-			TTGeneralMood gmd = ((TTGeneralMood)prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.generalmoods[mLd]);
+			TTGeneralMood gmd = ((TTGeneralMood)prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.generalmoods[mLd]);
             centrale = gmd.Centrale;
             break;
 			case 208:
@@ -2257,7 +2257,7 @@ namespace be.cyladex.prosoft.forms
           case 8:
             if (dtgList.SelectedRows.Count > 0)
             {
-			    var lmd = prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.localmoods[key];
+			    var lmd = prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.localmoods[key];
                 if (lmd.mToggle)
                 {
                   this.dudLevel.Enabled = true;
@@ -2292,7 +2292,7 @@ namespace be.cyladex.prosoft.forms
         return ld;
       } else if (fnc == 52)
       {
-        TTSortedList<int, InputInterface> inputinterfaces = prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces;
+        TTSortedList<int, InputInterface> inputinterfaces = prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces;
         // For inputs the list key is 16 * interface key + index, and the bus load is that
         // interface's InpStart plus the index. Key 83 on an interface with InpStart 33 gives load
         // 36.
@@ -2533,7 +2533,7 @@ namespace be.cyladex.prosoft.forms
 			  centrale = FrmMain.ActiveCentrale.Nr;
           break;
         case 10:
-            var generalmood = prosoft.forms.WorkspaceContext.Current.DoipTableManager.DoipTable.generalmoods[num];
+            var generalmood = prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.generalmoods[num];
             centrale = ((TTDevice) generalmood).Centrale;
             break;
       }
