@@ -12,6 +12,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using static NBTTABLE.Tables;
 using NBTTABLE;
+using Message = NBTTABLE.Message;
 
 namespace be.cyladex.nbtfile.doip
 {
@@ -1587,7 +1588,7 @@ namespace be.cyladex.nbtfile.doip
                     break;
                     #endregion
             }
-            switch (fncSet.mFnc)
+            switch ((int)fncSet.mFnc)
             {
                 #region centrale
                 // After the first switch, the remapped function sets point at central unit 1 and

@@ -456,7 +456,7 @@ namespace be.cyladex.nbtfile.doip
 			PrepareInterfaceForBinaryOrXML(tabel);
 			// The binary file is written only for BINARY_XML; the XML file is written for every
 			// action.
-			if (writeaction == (int) Table.Write_Action.BINARY_XML) //Write binary if action is all
+			if (writeaction == (int) NBTTABLE.Table.Write_Action.BINARY_XML) //Write binary if action is all
 				succes &= WriteInterfaceDataBinary(tabel.DoipTable, path);
 
 			// The &= still runs the XML write after a failed binary write, so one failure does not

@@ -201,7 +201,7 @@ namespace be.cyladex.nbtfile.doip
 				{
 					for (int i = 0; i < mRelCount; i++)
 					{
-						mRelays.Add(i, new TTRelay("", 0, 0, Address.CentralUnit, (short)(mRelStart + i), 0, false));
+						mRelays.Add(i, new TTRelay("", 0, 0, (byte)Address.CentralUnit, (short)(mRelStart + i), 0, false));
 					}
 				}
 					break;
@@ -214,7 +214,7 @@ namespace be.cyladex.nbtfile.doip
 				{
 					for (int i = 0; i < DimCount; i++)
 					{
-						mDimmers.Add(i, new TTDimmer("", 0, 0, Address.CentralUnit, (short)(mDimStart + i), 0, true, 0));
+						mDimmers.Add(i, new TTDimmer("", 0, 0, (byte)Address.CentralUnit, (short)(mDimStart + i), 0, true, 0));
 					}
 				}
 					break;
@@ -224,7 +224,7 @@ namespace be.cyladex.nbtfile.doip
 				{
 					for (int i = 0; i < DimCount; i++)
 					{
-						mDimmers.Add(i, new TTDimmer("", 0, 0, Address.CentralUnit, (short)(mDimStart + i), 0));
+						mDimmers.Add(i, new TTDimmer("", 0, 0, (byte)Address.CentralUnit, (short)(mDimStart + i), 0));
 					}
 				}
 					break;
@@ -233,7 +233,7 @@ namespace be.cyladex.nbtfile.doip
                     {
                         for (int i = 0; i < DimCount; i++)
                         {
-                            mDimmers.Add(i, new TTPowerFetDimmer("", 0, 0, Address.CentralUnit, (short)(mDimStart + i), 0));
+                            mDimmers.Add(i, new TTPowerFetDimmer("", 0, 0, (byte)Address.CentralUnit, (short)(mDimStart + i), 0));
                         }
                     }
                     break;
@@ -241,12 +241,12 @@ namespace be.cyladex.nbtfile.doip
 				{
 					for (int i = 0; i < DimCount; i++)
 					{
-						mDimmers.Add(i, new TTDimmer("", 0, 0, Address.CentralUnit, (short)(mDimStart + i), 0, true, 0));
+						mDimmers.Add(i, new TTDimmer("", 0, 0, (byte)Address.CentralUnit, (short)(mDimStart + i), 0, true, 0));
 					}
 
 					for (int i = 0; i < mRelCount; i++)
 					{
-						mRelays.Add(i, new TTRelay("", 0, 0, Address.CentralUnit, (short)(mRelStart + i), 0, true));
+						mRelays.Add(i, new TTRelay("", 0, 0, (byte)Address.CentralUnit, (short)(mRelStart + i), 0, true));
 					}
 				}
 					break;
@@ -254,7 +254,7 @@ namespace be.cyladex.nbtfile.doip
 				{
 					for (int i = 0; i < mRelCount; i++)
 					{
-						mRelays.Add(i, new TTRelay("", 0, 0, Address.CentralUnit, (short)(mRelStart + i), 0, true));
+						mRelays.Add(i, new TTRelay("", 0, 0, (byte)Address.CentralUnit, (short)(mRelStart + i), 0, true));
 					}
 				}
 					break;
@@ -275,7 +275,7 @@ namespace be.cyladex.nbtfile.doip
 						for (int i = 0; i < mRelCount; i++)
 						{
 							// Only these relays get a default name, built from their position.
-							mRelays.Add(i, new TTRelay("TDS135XX R" + i, 0, 0, Address.CentralUnit, (short)(mRelStart + i), 0, true));
+							mRelays.Add(i, new TTRelay("TDS135XX R" + i, 0, 0, (byte)Address.CentralUnit, (short)(mRelStart + i), 0, true));
 						}
 					}
 					break;
@@ -302,7 +302,7 @@ namespace be.cyladex.nbtfile.doip
 		{
 			for (int i = 0; i < mMotCount; i++)
 			{
-				TTMotor Motor = TTMotor.CreateMotor(Kind, Address.CentralUnit, (short) (mMotStart + i), PositionEnabled);
+				TTMotor Motor = TTMotor.CreateMotor(Kind, (byte)Address.CentralUnit, (short) (mMotStart + i), PositionEnabled);
 				mMotors.Add(i, Motor);
 			}
 		}

@@ -28,14 +28,14 @@ using be.cyladex.nbtfile.users;
         public TTAudZoneInput[] mInputs = new TTAudZoneInput[8];
 
         public TTAudioZone(int kind, int Param, string name, int cen, short load)
-            : base(name, 9, new List<int>(), (byte)cen, 31, (int)load)
+            : base(name, 9, new List<int>(), (byte)cen, 31, load)
         {
             this.mKind = kind;
             this.mParam = Param;
             for (int i = 0; i < 8; i++) this.mInputs[i] = new TTAudZoneInput(0, false, -1);
         }
         public TTAudioZone(string name, int cen, short load)
-            : base(name, 9, new List<int>(), (byte)cen, 31, (int)load)
+            : base(name, 9, new List<int>(), (byte)cen, 31, load)
         {
             this.mKind = 0;
             this.mParam = 0;

@@ -81,7 +81,7 @@ namespace be.cyladex.nbtfile.doip
             List<byte> list = new List<byte>();
             list.AddRange(mAdres.GetScreenBytes());
             // The icon number is cast to a byte, so only values up to 255 survive.
-            list.Add((byte)ProsoftClass.GetScreenIconNr(Icon, 51, absoluteIcons: true));
+            list.Add((byte)ProsoftClass.GetScreenIconNr(Icon, 51, true));
             list.AddRange(BitConverter.GetBytes(GetScreenOptionShort(demo)));
             list.AddRange(GetScreenNameBytes());
             return list;

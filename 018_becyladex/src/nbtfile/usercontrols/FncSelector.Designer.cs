@@ -33,7 +33,7 @@ namespace be.cyladex.nbtfile.usercontrols
                             {
                                 foreach (var o in ointerface.mRelays)
                                 {
-                                    if (ointerface.Kind == (byte)AddressType.Switch && o.Value.Option)
+                                    if (ointerface.GetKind() == (byte)AddressType.Switch && o.Value.Option)
                                         continue;
 
                                     if (o.Value.Name.Trim() != "")

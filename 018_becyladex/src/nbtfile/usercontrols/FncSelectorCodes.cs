@@ -52,8 +52,8 @@ namespace be.cyladex.nbtfile.usercontrols
         /// <summary>Parent codes of the scenario editors.</summary>
         private enum Function { FncMultiscenario = 245, ExtendedMultiScenario = 246 }
 
-        /// <summary>Output interface kinds (low byte) whose channels are switched lights or plain switches.</summary>
-        private enum AddressType { Light = 247, Switch = 248 }
+        /// <summary>Output interface kinds whose channels are switched lights or plain switches (values no listed kind uses).</summary>
+        private enum AddressType { Light = 208, Switch = 209 }
 
         /// <summary>
         /// Function codes (mFnc) the level list is chosen by; the commented numbers in the switch

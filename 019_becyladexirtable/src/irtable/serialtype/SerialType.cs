@@ -421,7 +421,7 @@ namespace be.cyladex.irtable.irtable.serialtype
 		/// Zone numbers are stored one-based, so a zero-based number is raised by one; a STRING
 		/// code is never returned.
 		/// </summary>
-		public SerialCode GetSerialCode(String codename, int znSrcNr, bool zeroBased){
+		public SerialCode GetSerialCode(String codename, int znSrcNr, bool zeroBased = false){
 			if (zeroBased)
 				znSrcNr++;
 			foreach (SerialCode i in mSerialCodes) {

@@ -6,6 +6,7 @@ using be.cyladex.nbtfile.doip.buttons;
 using be.cyladex.nbtbase.constants;
 using be.cyladex.resources.Resources;
 using be.cyladex.print.print;
+using Resources = be.cyladex.resources.Resources;
 
 namespace be.cyladex.nbtfile.doip.interfaces{
     /// <summary>
