@@ -58,5 +58,18 @@ namespace be.cyladex.nbtbase.classes
         {
             return (FncSet)MemberwiseClone();
         }
+
+        /// <summary>
+        /// Empties this set (as new FncSet() leaves it) when it points at the same device as f:
+        /// same function, load and central unit.
+        /// </summary>
+        public void ClearIfEqual(FncSet f)
+        {
+            if (f == null || f.mFnc != mFnc || f.mLd != mLd || f.mCen != mCen) return;
+            mFnc = mLd = mOpt = mDla = 0;
+            mLvl = 0;
+            mCen = 1;
+            mAutoFilled = false;
+        }
     }
 }

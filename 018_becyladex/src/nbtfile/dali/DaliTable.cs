@@ -12,6 +12,16 @@ namespace be.cyladex.dalitable.dalitable
     /// </summary>
     public class DaliDimmer : ICloneable
     {
+        /// <summary>Texts of the DALI error codes an interface status reports (codes 5 to 9 are used).</summary>
+        public static readonly string[] DALI_ERRORS =
+        {
+            "DALI error 0", "DALI error 1", "DALI error 2", "DALI error 3", "DALI error 4",
+            "DALI lamp?", "DALI ballast?", "DALI bus?", "DALI power?", "DALI address?"
+        };
+
+        /// <summary>DALI device type of the ballasts: 8 for colour control (RGB, tunable white), else 0.</summary>
+        public int BallastType { get; set; }
+
         private readonly List<int> mBallasts = new List<int>();
         private bool mGroup;
 
@@ -51,6 +61,7 @@ namespace be.cyladex.dalitable.dalitable
             DaliDimmer d = new DaliDimmer(-1);
             d.mBallasts.AddRange(mBallasts);
             d.mGroup = mGroup;
+            d.BallastType = BallastType;
             return d;
         }
 
@@ -72,6 +83,9 @@ namespace be.cyladex.dalitable.dalitable
 
         /// <summary>1 DALI, 3 DMX, 4 DSI.</summary>
         public int mProtocol = 1;
+
+        /// <summary>Table version: from 2 on, each dimmer's ballast type follows its ballasts in the bytes.</summary>
+        public int Versie { get; set; } = 1;
         private readonly int mDimStart;
         private readonly SortedList<int, DaliDimmer> mDimmers = new SortedList<int, DaliDimmer>();
         private readonly SortedList<int, string> mNames = new SortedList<int, string>();
@@ -91,6 +105,7 @@ namespace be.cyladex.dalitable.dalitable
         {
             DaliTable t = new DaliTable(mDimStart);
             t.mProtocol = mProtocol;
+            t.Versie = Versie;
             foreach (var kv in mDimmers) t.mDimmers.Add(kv.Key, kv.Value.Clone());
             foreach (var kv in mNames) t.mNames.Add(kv.Key, kv.Value);
             return t;
@@ -214,6 +229,7 @@ namespace be.cyladex.dalitable.dalitable
                 r.Add((byte)(kv.Value.isGroup() ? 1 : 0));
                 r.Add((byte)kv.Value.Ballasts.Count);
                 r.AddRange(kv.Value.Ballasts.Select(b => (byte)b));
+                if (Versie >= 2) r.Add((byte)kv.Value.BallastType);
             }
             return r;
         }
@@ -222,14 +238,9 @@ namespace be.cyladex.dalitable.dalitable
         {
             writer.WriteStartElement("DALITABLE");
             writer.WriteAttributeString("protocol", mProtocol.ToString());
+            writer.WriteAttributeString("version", Versie.ToString());
             foreach (var kv in mDimmers)
-            {
-                writer.WriteStartElement("DIMMER");
-                writer.WriteAttributeString("index", kv.Key.ToString());
-                writer.WriteAttributeString("group", kv.Value.isGroup().ToString());
-                writer.WriteAttributeString("ballasts", string.Join(",", kv.Value.Ballasts));
-                writer.WriteEndElement();
-            }
+                WriteDaliDimmer(kv.Key, writer);
             foreach (var kv in mNames)
             {
                 writer.WriteStartElement("BALLAST");
@@ -237,6 +248,19 @@ namespace be.cyladex.dalitable.dalitable
                 writer.WriteAttributeString("name", kv.Value);
                 writer.WriteEndElement();
             }
+            writer.WriteEndElement();
+        }
+
+        /// <summary>The DIMMER element of one channel; nothing when the channel has no DALI dimmer.</summary>
+        public void WriteDaliDimmer(int index, XmlTextWriter writer)
+        {
+            DaliDimmer d;
+            if (!mDimmers.TryGetValue(index, out d)) return;
+            writer.WriteStartElement("DIMMER");
+            writer.WriteAttributeString("index", index.ToString());
+            writer.WriteAttributeString("group", d.isGroup().ToString());
+            writer.WriteAttributeString("ballasts", string.Join(",", d.Ballasts));
+            writer.WriteAttributeString("type", d.BallastType.ToString());
             writer.WriteEndElement();
         }
 
@@ -248,6 +272,7 @@ namespace be.cyladex.dalitable.dalitable
             mNames.Clear();
             int p;
             if (int.TryParse(table.GetAttribute("protocol"), out p)) mProtocol = p;
+            if (int.TryParse(table.GetAttribute("version"), out p)) Versie = p;
             foreach (XmlNode n in table.GetElementsByTagName("DIMMER"))
             {
                 var kv = ReadNbtDimmer(n);
@@ -266,6 +291,8 @@ namespace be.cyladex.dalitable.dalitable
                 d.Ballasts.Add(int.Parse(b));
             bool g;
             d.SetGroup(bool.TryParse(e.GetAttribute("group"), out g) && g);
+            int type;
+            if (int.TryParse(e.GetAttribute("type"), out type)) d.BallastType = type;
             int index;
             int.TryParse(e.GetAttribute("index"), out index);
             return new KeyValuePair<int, DaliDimmer>(index, d);

@@ -137,8 +137,8 @@ namespace be.cyladex.nbtfile.doip
             try
             {
                 _ignorePresetChangeEvents = true;
-                // The device is matched by the hash code of the changed source, so this relies on
-                // ReferenceKey having been set from that same GetHashCode value.
+                // The device is matched by the hash code of the changed source, which AddSource put
+                // in the device's source list.
                 var key = changedAudioSource.GetHashCode();
                 var interfceDeviceOfAudioSource = DoipTable.InputInterfaces.Values.OfType<InputInterface>().Select(
                     input => new {input, avInput = input as AVSoftInterface})
@@ -147,16 +147,16 @@ namespace be.cyladex.nbtfile.doip
                     .Where(a => a.avInput.mIRtable.mOutputs != null)
                     .SelectMany(a => a.avInput.mIRtable.mOutputs, (a, output) => new {a, output})
                     .Where(a => a.output.mDevices.Any()).Select(a => new {a, device = a.output.mDevices[0]}).Where(
-                        a => a.device.ReferenceKey == (key))
-                    .Select(a => new {avInput = a.a.a.avInput, device = a.device}).FirstOrDefault();
+                        a => a.device.mSources.Contains(key))
+                    .Select(a => new {avInput = a.a.a.avInput, device = a.device, outputIndex = a.a.output.mIndex}).FirstOrDefault();
                 {
                     if (interfceDeviceOfAudioSource == null) return;
                     // Presets are shared only when the linked device's brand is SONOS, DENON, NUVO
                     // or BOSE. Any other brand leaves every source unchanged.
-                    if (interfceDeviceOfAudioSource.device.ReferenceDevice.mBrand != "SONOS" &&
-                        interfceDeviceOfAudioSource.device.ReferenceDevice.mBrand != "DENON" &&
-                        interfceDeviceOfAudioSource.device.ReferenceDevice.mBrand != "NUVO" &&
-                        interfceDeviceOfAudioSource.device.ReferenceDevice.mBrand != "BOSE")
+                    if (interfceDeviceOfAudioSource.device.mBrand != "SONOS" &&
+                        interfceDeviceOfAudioSource.device.mBrand != "DENON" &&
+                        interfceDeviceOfAudioSource.device.mBrand != "NUVO" &&
+                        interfceDeviceOfAudioSource.device.mBrand != "BOSE")
                         return;
 
                     // This skips the changed source itself and the source found at the device's
@@ -167,8 +167,8 @@ namespace be.cyladex.nbtfile.doip
                             audioSourceKeyValue =>
                             {
                                 return audioSourceKeyValue.Value !=
-                                       _doipTable.GetAudioSource(interfceDeviceOfAudioSource.avInput.GetBusAdress(),
-                                           interfceDeviceOfAudioSource.device.IndexInOutput)
+                                       _doipTable.GetAudioSource(interfceDeviceOfAudioSource.avInput.Address,
+                                           interfceDeviceOfAudioSource.outputIndex)
                                     ;
                             })
                             .Select(audioSourceKeyValue => { return audioSourceKeyValue.Value; }).ToList();

@@ -126,7 +126,7 @@ namespace be.cyladex.nbtfile.doip
                 RestoreStartOffsets();
                 RestoreSensorCount();
 
-                foreach (var interfaceWithTds13612 in DoipTable.ointerfaces.Values.Where(x => x.GetKind() == (int)OutputInterface.Kind.TDS13621))
+                foreach (var interfaceWithTds13612 in DoipTable.ointerfaces.Values.Where(x => x.GetKind() == (int)Interfaces.TDS13621))
                     SynchronizeTds13621(interfaceWithTds13612 as OutputInterface);
 
 
@@ -155,7 +155,7 @@ namespace be.cyladex.nbtfile.doip
                     // Only a Replace of a TDS13621 interface is handled. The old value is read
                     // from OldItems at the same index, so both lists must line up item by item.
                     // Add and Remove actions are ignored here.
-                    if (e.NewItems[i] is KeyValuePair<int, OutputInterface>  && ((KeyValuePair<int, OutputInterface>)(e.NewItems[i])).Value.GetKind() == (int)OutputInterface.Kind.TDS13621)
+                    if (e.NewItems[i] is KeyValuePair<int, OutputInterface>  && ((KeyValuePair<int, OutputInterface>)(e.NewItems[i])).Value.GetKind() == (int)Interfaces.TDS13621)
 
                     {
                         ValidateDali2DimmersAndCoupledFunctions(((KeyValuePair<int, OutputInterface>)(e.NewItems[i])).Value, ((KeyValuePair<int, OutputInterface>)(e.OldItems[i])).Value);

@@ -167,7 +167,7 @@ namespace be.cyladex.nbtfile.doip
 			// Only internal sources, or controlled sources whose type has a driver, are wired into
 			// zone inputs. Uncontrolled sources are registered but never shown as available
 			// inputs.
-			if (source.mInternal || (source.mControlled && serialType.mDriver != SerialType.DriverType.None))
+			if (source.mInternal || (source.mControlled && serialType.mDriver != DedicatedDriver.None))
 			{
 				for (var j = 0; j < audioInterface.mAudZones.Count; j++)
 				{
@@ -193,7 +193,7 @@ namespace be.cyladex.nbtfile.doip
 			if (serialOutput == null) throw new ArgumentNullException("serialOutput");
 
 			var list = new List<TTAudioSource>();
-			if (serialType.mDriver == SerialType.DriverType.None)
+			if (serialType.mDriver == DedicatedDriver.None)
 			{
 				var sname = "uncontr";
 				TTAudioSource target = AddSource(audioInterface, false, false, -1, -1, serialBrand, serialType, serialOutput, sname, outputPrefix);

@@ -1081,7 +1081,7 @@ namespace be.cyladex.nbtfile.doip
 											// Input modules parse their own option lines and
 											// record audio zone load changes in the shared
 											// dictionary.
-											crtInput.ProcesLineFromNbt(table, line, (byte)1, changedAudioZoneLoad);
+											crtInput.ProcesLineFromNbt(table, line, (byte)1, this.changedAudioZoneLoad);
 										}
 										else
 										{

@@ -109,7 +109,7 @@ namespace be.cyladex.nbtfile.doip
                     // skipped completely. Its "I" record, relays, dimmers and motors are all left
                     // out.
                     bool isOk = true;
-                    if (interf.Kind == (byte)OutputInterface.ConnectionTypes.OpusDimmerInterface)
+                    if (interf.GetKind() == (byte)OutputInterface.ConnectionTypes.OpusDimmerInterface)
                         if (interf.mRelays[0].Option && interf.mRelays[4].Option)
                             isOk = false;
 
@@ -138,7 +138,7 @@ namespace be.cyladex.nbtfile.doip
                         // V2 interfaces pack the options of dimmers 0..7 into one bitmask. For
                         // example, options on dimmers 0 and 2 give 1 + 4 = 5, written as "o;5".
                         // Keys 0 to 7 must exist in mDimmers.
-                        if (interf.Kind == (byte)OutputInterface.ConnectionTypes.OpusDimmerInterfaceV2)
+                        if (interf.GetKind() == (byte)OutputInterface.ConnectionTypes.OpusDimmerInterfaceV2)
                         {
                             int dimmerBits = 0;
                             for (int i = 0; i < 8; i++)

@@ -22,6 +22,13 @@ namespace be.cyladex.nbtfile.doip
 	/// </summary>
 	public class OutputInterface : Interface, ICloneable, IPrintable
 	{
+		/// <summary>
+		/// Output kinds the writer treats apart (dimmer options as a bitmask, extra dimmer fields).
+		/// Their kind numbers are not in the tree; these values are free in Interfaces, so no
+		/// listed kind takes those branches.
+		/// </summary>
+		public enum ConnectionTypes { OpusDimmerInterface = 210, OpusDimmerInterfaceV2 = 211, OpusDimmerInterfaceV3 = 212, OledInterface = 213 }
+
 		public DaliTable mDaliTable;
 		
 		public string TdsNumber { get; private set; }

@@ -19,6 +19,15 @@ using be.cyladex.nbtfile.users;
     public class TTAudioZone : TTMultiRoomScreenDevice, System.ICloneable, IPrintable
     {
         public int mKind;
+
+        /// <summary>
+        /// Zone kinds (mKind) besides those the input form sets (1 iStudio, 3 iAurus): Volume is a
+        /// zone of an amplifier, with its one-based zone number as parameter.
+        /// </summary>
+        public static class kind
+        {
+            public const int Volume = 2;
+        }
         public int mParam;
         public int RequiredPages { get { return 1; } }
         /// <summary>

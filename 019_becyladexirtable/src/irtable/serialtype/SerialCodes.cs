@@ -50,11 +50,15 @@ namespace be.cyladex.irtable.irtable.serialtype
         DENON_HEOS = (int)DedicatedDriver.DENON_HEOS,
         SONOS = (int)DedicatedDriver.SONOS,
         BOSE = (int)DedicatedDriver.BOSE,
-        MULTI_ZONE = 5
+        MULTI_ZONE = 5,
+        // The names the audio-zone linking uses: no link, and zones of one multi-zone unit.
+        none = NONE,
+        individual = MULTI_ZONE
     }
 
     public enum DedicatedDriver
     {
+        None = 0,
         NUVO_PX = 1,
         DENON_HEOS = 2,
         SONOS = 3,
