@@ -5,9 +5,9 @@ namespace be.cyladex.nbtbase.classes
 {
     /// <summary>
     /// Base of the editing models: keeps a copy of the model as it was when editing began, so
-    /// RestoreModelState can put it back, and raises PropertyChanged.
+    /// RestoreModelState can put it back; PropertyChanged and ObjectsAreEquals come from ModelBase.
     /// </summary>
-    public abstract class ViewModelBase : INotifyPropertyChanged
+    public abstract class ViewModelBase : ModelBase
     {
         protected ViewModelBase(ICloneable model)
         {
@@ -17,14 +17,7 @@ namespace be.cyladex.nbtbase.classes
         /// <summary>The copy taken when the model was handed in.</summary>
         public object ModelState { get; private set; }
 
-        public event PropertyChangedEventHandler PropertyChanged;
-
         /// <summary>Copies the saved state back into the model.</summary>
         public abstract void RestoreModelState();
-
-        protected void OnPropertyChanged(string propertyName)
-        {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
-        }
     }
 }

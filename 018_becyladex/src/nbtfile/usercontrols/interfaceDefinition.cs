@@ -14,6 +14,15 @@ namespace be.cyladex.nbtfile.userControls
 {
     public partial class InterfaceDefinition : UserControl
     {
+        /// <summary>
+        /// Kinds of IP-addressed interfaces; a Bluetooth one has no port. No Bluetooth kind is
+        /// listed in Interfaces, so this value is one no listed kind uses.
+        /// </summary>
+        private static class DigitalInterfaceType
+        {
+            public const be.cyladex.nbtbase.constants.Interfaces Bluetooth = (be.cyladex.nbtbase.constants.Interfaces)214;
+        }
+
         #region initializing
 
         private static System.Resources.ResourceManager mResources = new System.Resources.ResourceManager("be.cyladex.resources.Resources.InputDefForm", typeof(ProsoftNames).Assembly);
