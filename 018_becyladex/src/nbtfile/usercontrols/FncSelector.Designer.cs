@@ -7,7 +7,6 @@ using System.Linq;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.constants;
-using be.cyladex.nbtbase.forms;
 using be.cyladex.nbtfile.doip.Extensions;
 using be.cyladex.nbtfile.interfaces;
 
