@@ -794,13 +794,13 @@ namespace be.cyladex.nbtfile.doip
                         switch (type)
                         {
                            // Function types missing from this switch are read but create nothing.
-                           case ((int) Functions.FUNCTION_ENERGY_MANAGEMENT):
+                           case ((int) Functions.ENERGY):
 
                               dev = new EnergyManagement();
                               dev.InitFromNbt(buffer, 3);
                               table.mEnergyManagement = (EnergyManagement) dev;
                               break;
-                           case (int) (Functions.FUNCTION_LOCAL_MOOD):
+                           case (int) (Functions.LMD):
                               var state = bool.Parse(pars[4]);
                               bool isDimmable;
                               // isLine ends up true only when field 5 parses to true. A missing or
@@ -809,33 +809,33 @@ namespace be.cyladex.nbtfile.doip
                               else
                                  isLine = bool.TryParse(pars[5], out isDimmable);
                               if (!isDimmable) isLine = false;
-                              fnc = new TTLocalMood(funcName, (short) fncNr, (int) Functions.FUNCTION_LOCAL_MOOD);
+                              fnc = new TTLocalMood(funcName, (short) fncNr, (int) Functions.LMD);
                               ((TTLocalMood) fnc).mToggle = state;
                               ((TTLocalMood) fnc).Dimmable = isLine;
                               table.localmoods.Add(fncNr, (TTLocalMood) fnc);
                               break;
-                           case (int) (Functions.FUNCTION_GENERAL_MOOD):
+                           case (int) (Functions.GMD):
                               var input = int.Parse(pars[4]);
                               var recall = bool.Parse(pars[5]);
                               fnc = new TTGeneralMood(funcName, (byte) input, (short) fncNr, recall);
                               table.generalmoods.Add(fnc.GetHashCode(), (TTGeneralMood) fnc);
                               break;
-                           case (int) (Functions.FUNCTION_TIMED_LMOOD):
+                           case (int) (Functions.TLM):
                               state = bool.Parse(pars[4]);
                               fnc = new TTLocalMood(funcName, (short) fncNr,
-                                 (int) Functions.FUNCTION_TIMED_LMOOD);
+                                 (int) Functions.TLM);
                               ((TTLocalMood) fnc).mToggle = state;
                               table.timedlmoods.Add(fncNr, (TTLocalMood) fnc);
                               break;
-                           case (int) (Functions.FUNCTION_SCENARIO):
+                           case (int) (Functions.STEP):
                               state = bool.Parse(pars[4]);
                               fnc = new TTLocalMood(funcName, (short) fncNr,
-                                 (int) Functions.FUNCTION_SCENARIO);
+                                 (int) Functions.STEP);
                               ((TTLocalMood) fnc).mToggle = state;
                               table.stepfuncties.Add(fncNr, (TTLocalMood) fnc);
                               break;
 
-                           case (int) (Functions.FUNCTION_RGB_DAC):
+                           case (int) (Functions.RGB):
                               if (pars.Length < 6)
                               {
                                  input = int.Parse(pars[4]);
@@ -861,7 +861,7 @@ namespace be.cyladex.nbtfile.doip
                               }
                               break;
 
-                           case (int) (Functions.FUNCTION_TC_DAC):
+                           case (int) (Functions.TW):
                               input = int.Parse(pars[4]);
                               if (pars[5] == "1")
                               {
@@ -885,23 +885,23 @@ namespace be.cyladex.nbtfile.doip
                               table.tcDimmers.Add(fnc.GetHashCode(), fnc as TTCDimmerBase);
                               break;
 
-                           case (int) (Functions.FUNCTION_MOTOR_GROUP):
+                           case (int) (Functions.MOTORGROUP):
                               input = int.Parse(pars[4]);
                               fnc = new TTMotorGroup(funcName, (byte) input, short.Parse(pars[2]));
                               table.motorGroups.Add(fnc.GetHashCode(), (TTMotorGroup) fnc);
                               break;
-                           case (int) (Functions.FUNCTION_TC_GROUP):
+                           case (int) (Functions.TWGROUP):
                               input = int.Parse(pars[4]);
                               fnc = new TTTCDimmerGroup(funcName, (byte) input, short.Parse(pars[2]));
                               table.twGroups.Add(fnc.GetHashCode(), (TTTCDimmerGroup) fnc);
                               break;
-                           case (int) (Functions.FUNCTION_RGB_GROUP):
+                           case (int) (Functions.RGBGROUP):
                               input = int.Parse(pars[4]);
                               fnc = new TTRgbDimmerGroup(funcName, (byte) input, short.Parse(pars[2]));
                               table.rgbGroups.Add(fnc.GetHashCode(), (TTRgbDimmerGroup) fnc);
                               break;
 
-                           case (int) (Functions.FUNCTION_ASTRO_CLOCK):
+                           case (int) (Functions.ASTRO_CLOCK):
                               input = int.Parse(pars[4]);
                               var timezone = int.Parse(pars[5]);
                               // Commas are turned into points so coordinates parse the same in any
@@ -913,14 +913,14 @@ namespace be.cyladex.nbtfile.doip
                               table.AstroClocks.Add(fnc.GetHashCode(), (TTAstroClock) fnc);
                               break;
 
-                           case (int) (Functions.FUNCTION_CLC):
+                           case (int) (Functions.CLC):
                               input = int.Parse(pars[4]);
                               fnc = new TTCLCFunction(funcName, (byte) input, short.Parse(pars[5]), int.Parse(pars[6]),
                                  int.Parse(pars[7]));
                               table.clcFunctions.Add(fnc.GetHashCode(), fnc as TTCLCFunction);
                               break;
 
-                           case (int) (Functions.FUNCTION_DAYLIGHT_CURVE):
+                           case (int) (Functions.CTC):
                               input = int.Parse(pars[4]);
                               var type2 = pars[6];
                               if (type2 == "sin")
@@ -933,49 +933,49 @@ namespace be.cyladex.nbtfile.doip
 
                               break;
 
-                           case (int) (Functions.FUNCTION_TRANSLATION):
+                           case (int) (Functions.TRANS):
 
                               fnc = new TTTransFnc(funcName, (short) fncNr);
                               table.transfncs.Add(fncNr, (TTTransFnc) fnc);
                               break;
 
-                           case (int) (Functions.FUNCTION_TIMED_FUNCTION):
+                           case (int) (Functions.TIMED):
 
                               fnc = new TTTimedFnc(funcName, (short) fncNr, 0, 0);
                               table.timedfncs.Add(fncNr, (TTTimedFnc) fnc);
                               break;
 
-                           case (int) (Functions.FUNCTION_MOTION_DETECTOR):
+                           case (int) (Functions.MOTION):
 
                               fnc = new TTMotionDetector(funcName, (short) fncNr);
                               table.motionDetectors.Add(fncNr, (TTMotionDetector) fnc);
                               break;
 
-                           case (int) (Functions.FUNCTION_COMPARISON):
+                           case (int) (Functions.IFELSE):
 
                               fnc = new TTIfElseFnc(funcName, (short) fncNr);
                               table.ifelsefncs.Add(fncNr, (TTIfElseFnc) fnc);
                               break;
 
-                           case (int) (Functions.FUNCTION_CONDITION):
+                           case (int) (Functions.COND):
 
                               fnc = new TTCondition(funcName, (short) fncNr);
                               table.conditions.Add(fncNr, (TTCondition) fnc);
                               break;
 
-                           case (int) (Functions.FUNCTION_PROCESS):
+                           case (int) (Functions.PROCES):
 
                               fnc = new TTProcesFnc(funcName, (short) fncNr);
                               table.procesfncs.Add(fncNr, (TTProcesFnc) fnc);
                               break;
 
-                           case (int) (Functions.FUNCTION_MSG_FLAG):
+                           case (int) (Functions.FLAG):
 
                               fnc = new TTFlag(funcName, (short) fncNr);
                               table.flags.Add(fncNr, (TTFlag) fnc);
                               break;
 
-                           case (int) (Functions.FUNCTION_MOTOR):
+                           case (int) (Functions.MOTOR):
 
                               dev = new TTMotorFnc();
                               dev.InitFromNbt(buffer, 3);
@@ -985,31 +985,31 @@ namespace be.cyladex.nbtfile.doip
                               table.motorfncs.Add(motorFnc.mAdres.Centrale << 16 | motorFnc.mAdres.mNr, motorFnc);
                               break;
 
-                           case (int) (Functions.FUNCTION_CALCULATION):
+                           case (int) (Functions.CALCULATION):
                               dev = new TTCalculation();
                               dev.InitFromNbt(buffer, 3);
                               table.calculations.Add(fncNr, (TTCalculation) dev);
                               break;
 
-                           case (int) (Functions.FUNCTION_FAN_VENTILATION):
+                           case (int) (Functions.FAN):
 
                               fnc = new TTFanFnc(funcName, (short) fncNr);
                               table.fanfncs.Add(fncNr, (TTFanFnc) fnc);
                               break;
 
-                           case (int) (Functions.FUNCTION_VENTILATION):
+                           case (int) (Functions.VENTILATION):
                               input = int.Parse(pars[4]);
                               fnc = new TTVentilation(funcName, (short)fncNr, (byte) input);
                               table.ventfncs.Add(fncNr, (TTVentilation)fnc);
                               break;
 
-                           case (int)(Functions.FUNCTION_FAN_COIL):
+                           case (int)(Functions.FAN_COIL):
                               input = int.Parse(pars[4]);
                               fnc = new TTFanCoil(funcName, (short)fncNr, (byte) input);
                               table.fanCoilFunctions.Add(fncNr, (TTFanCoil)fnc);
                               break;
 
-                           case (int) (Functions.FUNCTION_MSG):
+                           case (int) (Functions.TPDISP):
 
                               fnc = new TTMessage(funcName, (short) fncNr);
                               // Newer files store a numeric message type. Older ones store a bool:
@@ -1029,7 +1029,7 @@ namespace be.cyladex.nbtfile.doip
                               table.messages.Add(fncNr, (TTMessage) fnc);
                               break;
 
-                           case ((int) Functions.FUNCTION_DIM_GROUP):
+                           case ((int) Functions.DIM_GROUP):
 
                               fnc = new TTDimGroup(funcName, (short) fncNr, 0, 0);
                               table.dimmerGroups.Add(fncNr, (TTDimGroup) fnc);
@@ -1252,47 +1252,47 @@ namespace be.cyladex.nbtfile.doip
                               fncNr;
                         switch (type)
                         {
-                           case (int) (Functions.FUNCTION_GENERAL_MOOD):
+                           case (int) (Functions.GMD):
                               fnc = table.generalmoods[TTGeneralMood.GenerateLookUpKey(byte.Parse(pars[4]), int.Parse(pars[2]))];
                               // fncNr is replaced by the hash key here but is not used again in
                               // this pass.
                               fncNr = fnc.GetHashCode();
                               break;
 
-                           case ((int) Functions.FUNCTION_DIM_GROUP):
+                           case ((int) Functions.DIM_GROUP):
                               fnc = table.dimmerGroups[fncNr];
                               arraysize = fncNr;
                               break;
 
-                           case ((int) Functions.FUNCTION_ENERGY_MANAGEMENT):
+                           case ((int) Functions.ENERGY):
                               dev = table.mEnergyManagement;
                               break;
 
-                           case (int) (Functions.FUNCTION_RGB_DAC):
+                           case (int) (Functions.RGB):
                               fnc = table.rgbDimmers[TTRGBDimmer.GenerateLookUpKey(byte.Parse(pars[4]), int.Parse(pars[2]))];
                               fncNr = fnc.GetHashCode();
                               break;
 
-                           case (int) (Functions.FUNCTION_TC_DAC):
+                           case (int) (Functions.TW):
                               fnc = table.tcDimmers[TTCDimmerBase.GenerateLookUpKey(byte.Parse(pars[4]), int.Parse(pars[2]))];
                               fncNr = fnc.GetHashCode();
                               break;
 
-                           case (int) (Functions.FUNCTION_MOTOR_GROUP):
+                           case (int) (Functions.MOTORGROUP):
                               fnc = table.motorGroups[TTMotorGroup.GenerateLookUpKey(byte.Parse(pars[4]), int.Parse(pars[2]))];
                               fncNr = fnc.GetHashCode();
                               break;
-                           case (int) (Functions.FUNCTION_TC_GROUP):
+                           case (int) (Functions.TWGROUP):
                               fnc = table.twGroups[TTTCDimmerGroup.GenerateLookUpKey(byte.Parse(pars[4]), int.Parse(pars[2]))];
                               fncNr = fnc.GetHashCode();
                               break;
 
-                           case (int) (Functions.FUNCTION_RGB_GROUP):
+                           case (int) (Functions.RGBGROUP):
                               fnc = table.rgbGroups[TTRgbDimmerGroup.GenerateLookUpKey(byte.Parse(pars[4]), int.Parse(pars[2]))];
                               fncNr = fnc.GetHashCode();
                               break;
 
-                           case (int) (Functions.FUNCTION_ASTRO_CLOCK):
+                           case (int) (Functions.ASTRO_CLOCK):
                               fnc = table.AstroClocks[TTAstroClock.GenerateLookUpKey(byte.Parse(pars[4]), int.Parse(pars[2]))];
                               fncNr = fnc.GetHashCode();
                               break;
@@ -1344,7 +1344,7 @@ namespace be.cyladex.nbtfile.doip
                               // A non-short-circuit & is used, so pars[2] is read even when
                               // pars[1] is not "d".
                               if ((pars[1].Equals("d")) &
-                                  pars[2].Equals(((int) Functions.FUNCTION_DIM_GROUP).ToString()))
+                                  pars[2].Equals(((int) Functions.DIM_GROUP).ToString()))
                               {
                                  var chanid = int.Parse(pars[4]);
                                  // The sub-group must already exist. Dim groups are all created in
@@ -1356,7 +1356,7 @@ namespace be.cyladex.nbtfile.doip
                            else if (fnc.GetType() == typeof (TTLocalMood))
                            {
                               if ((pars[1].Equals("d")) &&
-                                  pars[2].Equals(((int) Functions.FUNCTION_DIM_GROUP).ToString()))
+                                  pars[2].Equals(((int) Functions.DIM_GROUP).ToString()))
                                  continue;
                               var set = ReadTTFncSet(pars, true);
                               // Sets fill the first empty slot, one with mFnc 0. An eleventh set
@@ -1726,17 +1726,17 @@ namespace be.cyladex.nbtfile.doip
                               fncNr;
                         switch (type)
                         {
-                           case (int) (Functions.FUNCTION_LOCAL_MOOD):
+                           case (int) (Functions.LMD):
                               arraysize = fncNr;
                               fnc = table.GetFunctionWithNumber(Functions.FUNCTION_LOCAL_MOOD, fncNr, false);
                               break;
 
-                           case (int) (Functions.FUNCTION_GENERAL_MOOD):
+                           case (int) (Functions.GMD):
                               fnc = table.generalmoods[TTGeneralMood.GenerateLookUpKey(byte.Parse(pars[4]), int.Parse(pars[2]))];
                               fncNr = fnc.GetHashCode();
                               break;
 
-                           case (int) (Functions.FUNCTION_VENTILATION):
+                           case (int) (Functions.VENTILATION):
                               fnc = table.ventfncs[fncNr];
                               //add multi speed fan to its automatic speed fan array
                               var fnset = ((TTVentilation) fnc).FunctionSetList.Values[0];
@@ -1747,7 +1747,7 @@ namespace be.cyladex.nbtfile.doip
                                  ownerInter.mFans.Add(fncNr, (TTVentilation) fnc);
                               break;
 
-                           case (int)(Functions.FUNCTION_FAN_COIL):
+                           case (int)(Functions.FAN_COIL):
                               fnc = table.fanCoilFunctions[fncNr];
                               //add multi speed fan to its automatic speed fan array
                               fnset = ((TTFanCoil)fnc).FunctionSetList.Values[0];
@@ -1761,43 +1761,43 @@ namespace be.cyladex.nbtfile.doip
                                  ownerInter.mFans.Add(fncNr, (TTFanCoil)fnc);
                               break;
 
-                           case ((int) Functions.FUNCTION_ENERGY_MANAGEMENT):
+                           case ((int) Functions.ENERGY):
 
                               dev = table.mEnergyManagement;
                               break;
 
-                           case (int) (Functions.FUNCTION_TC_DAC):
+                           case (int) (Functions.TW):
                               fnc = table.tcDimmers[TTCDimmerBase.GenerateLookUpKey(byte.Parse(pars[4]), int.Parse(pars[2]))];
                               fncNr = fnc.GetHashCode();
                               break;
 
-                           case (int) (Functions.FUNCTION_RGB_DAC):
+                           case (int) (Functions.RGB):
                               fnc =
                                  table.rgbDimmers[TTRGBDimmer.GenerateLookUpKey(byte.Parse(pars[4]), int.Parse(pars[2]))];
                               fncNr = fnc.GetHashCode();
                               break;
 
-                           case (int) (Functions.FUNCTION_ASTRO_CLOCK):
+                           case (int) (Functions.ASTRO_CLOCK):
                               fnc =
                                  table.AstroClocks[
                                     TTAstroClock.GenerateLookUpKey(byte.Parse(pars[4]), int.Parse(pars[2]))];
                               fncNr = fnc.GetHashCode();
                               break;
 
-                           case (int) (Functions.FUNCTION_MOTOR_GROUP):
+                           case (int) (Functions.MOTORGROUP):
                               fnc =
                                  table.motorGroups[TTMotorGroup.GenerateLookUpKey(byte.Parse(pars[4]), int.Parse(pars[2]))];
                               fncNr = fnc.GetHashCode();
                               break;
 
-                           case (int) (Functions.FUNCTION_RGB_GROUP):
+                           case (int) (Functions.RGBGROUP):
                               fnc =
                                  table.rgbGroups[
                                     TTRgbDimmerGroup.GenerateLookUpKey(byte.Parse(pars[4]), int.Parse(pars[2]))];
                               fncNr = fnc.GetHashCode();
                               break;
 
-                           case (int) (Functions.FUNCTION_TC_GROUP):
+                           case (int) (Functions.TWGROUP):
                               fnc =
                                  table.twGroups[TTTCDimmerGroup.GenerateLookUpKey(byte.Parse(pars[4]), int.Parse(pars[2]))];
                               fncNr = fnc.GetHashCode();
