@@ -329,8 +329,9 @@ namespace be.cyladex.nbtfile.doip
 
         private static bool IsInsideFolder(string baseDir, string path)
         {
+            // Under Mono the full path ends in '/', which also closes the folder name.
             string root = Path.GetFullPath(baseDir + @"\");
-            if (!root.EndsWith(@"\"))
+            if (!root.EndsWith(@"\") && !root.EndsWith("/"))
                 root += @"\";
             return Path.GetFullPath(path).StartsWith(root, StringComparison.OrdinalIgnoreCase);
         }
