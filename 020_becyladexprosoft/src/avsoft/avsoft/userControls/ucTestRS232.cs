@@ -16,7 +16,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft.userControls {
         public ucTestRS232() {
             btnRecord.Visible = false;
             btnBatchRecord.Visible = false;
-            ucComPort.Width = 120;
+            ucComPort.Width = 150;
             pnlButtons.Controls.Add(ucComPort);
             pnlButtons.Controls.SetChildIndex(ucComPort, 0);
         }
