@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Windows.Forms;
 using System.Xml;
 using be.cyladex.aurustft.table;
 using be.cyladex.guitable;
@@ -10,6 +11,7 @@ using be.cyladex.guitable.exceptions;
 using be.cyladex.guitable.guilibrary;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.oledtable.oledtable;
+using be.cyladex.prosoft.forms.gui;
 using Xunit;
 
 namespace Tests
@@ -153,6 +155,23 @@ namespace Tests
 			Assert.Equal("alarm01", sent.mPages[4].mButtons[0].mImageName);
 			Assert.Equal(OLEDButton.COUPLE_BELOW, sent.mPages[4].mButtons[0].IsCoupled);
 			Assert.Equal("OK", sent.mPages[5].mButtons[3].mText[0]);
+		}
+
+		// Create GUI files without a licence: the test export goes on only once the code the form
+		// shows is typed back.
+		[Fact]
+		public void TestExportFormAcceptsTheCodeItShows()
+		{
+			using (var form = new FormTestLic())
+			{
+				form.Show();
+				string[] code = form.Controls["lblCode"].Text.Split(new[] { " - " }, StringSplitOptions.None);
+				for (int i = 0; i < 4; i++) form.Controls["textBox" + (i + 2)].Text = code[i];
+
+				((Button)form.Controls["btnOK"]).PerformClick();
+
+				Assert.True(form.mOk);
+			}
 		}
 	}
 }
