@@ -1,4 +1,5 @@
 using System.Resources;
+using be.cyladex.prosoft.OLED;
 
 namespace be.cyladex.prosoft.forms.gui
 {
