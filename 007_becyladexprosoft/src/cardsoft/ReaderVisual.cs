@@ -10,6 +10,7 @@ using be.cyladex.resources.Resources;
 using be.cyladex.nbtfile.doip.interfaces;
 using be.cyladex.nbtfile.users;
 using be.cyladex.nbtfile.usercontrols;
+using be.cyladex.nbtfile.userControls;
 
 namespace be.cyladex.prosoft.cardsoft
 {
