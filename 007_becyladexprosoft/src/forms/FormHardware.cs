@@ -18,7 +18,6 @@ using be.cyladex.guitable.guitable;
 using be.cyladex.nbtbase.forms;
 using be.cyladex.nbtbase.usercontrols;
 
-using NBTTABLE = be.cyladex.nbtfile;
 
 using be.cyladex.prosoft.connections;
 
@@ -127,15 +126,15 @@ namespace be.cyladex.prosoft.forms
 				btnSearch.Enabled = false;
 				btnConfigure.Enabled = false;
 			}
-			if (this.mCentrale.Type == (int) CentralUnit.Type.MICROS)
+			if (this.mCentrale.Type == (int) SYSTEMS.MICROS)
 			{
 				rdbMicrosPlus.Checked = true;
 			}
-			else if (this.mCentrale.Type == (int) CentralUnit.Type.NANO)
+			else if (this.mCentrale.Type == (int) SYSTEMS.NANOS)
 			{
 				rdbDoip.Checked = true;
 			}
-			else if (this.mCentrale.Type == (int) CentralUnit.Type.PICOS)
+			else if (this.mCentrale.Type == (int) SYSTEMS.PICOS)
 			{
 				rdbPicos.Checked = true;
 			}
@@ -213,18 +212,18 @@ namespace be.cyladex.prosoft.forms
 			CentralUnit naw = null;
 			if (this.rdbMicrosPlus.Checked)
 			{
-				this.mCentrale.Type = (byte) CentralUnit.Type.MICROS;
-				naw = new CentralUnit(nr, (byte) CentralUnit.Type.MICROS, microsDefinition.Alias);
+				this.mCentrale.Type = (byte) SYSTEMS.MICROS;
+				naw = new CentralUnit(nr, (byte) SYSTEMS.MICROS, microsDefinition.Alias);
 			}
 			else if (this.rdbDoip.Checked)
 			{
-				this.mCentrale.Type = (byte) CentralUnit.Type.NANO;
-				naw = new CentralUnit(nr, (byte) CentralUnit.Type.NANO, nanoDefinition.Alias);
+				this.mCentrale.Type = (byte) SYSTEMS.NANOS;
+				naw = new CentralUnit(nr, (byte) SYSTEMS.NANOS, nanoDefinition.Alias);
 			}
 			else if (this.rdbPicos.Checked)
 			{
-				this.mCentrale.Type = (byte) CentralUnit.Type.PICOS;
-				naw = new CentralUnit(nr, (byte) CentralUnit.Type.PICOS, picoDefinition.Alias);
+				this.mCentrale.Type = (byte) SYSTEMS.PICOS;
+				naw = new CentralUnit(nr, (byte) SYSTEMS.PICOS, picoDefinition.Alias);
 			}
 			// The replacement gets its connection check and is marked as added, so its type stays
 			// editable.
@@ -271,7 +270,7 @@ namespace be.cyladex.prosoft.forms
 					break;
 				}
 			}
-			CentralUnit naw = new CentralUnit(nr, (byte) CentralUnit.Type.NANO, nanoDefinition.Alias);
+			CentralUnit naw = new CentralUnit(nr, (byte) SYSTEMS.NANOS, nanoDefinition.Alias);
 			this.tabel.AddCentralUnit(nr, naw);
 			this.FrmMain.mConnector.CheckConnectionForCentralUnit(naw);
 			AddedCentrals.Add(naw.Nr);
@@ -382,17 +381,17 @@ namespace be.cyladex.prosoft.forms
 						foreach (InputInterface iface in this.tabel.InputInterfaces.Values)
 						{
 							//eerst kijken of de tabel al een keypad of een decoder interface heeft
-							if (iface.Kind == Interfaces.IT_Detectors_Keypad)
+							if (iface.Kind == be.cyladex.nbtbase.constants.Interfaces.IT_Detectors_Keypad)
 								heeftKeypad = true;
-							else if (iface.Kind == Interfaces.IT_DECODER)
+							else if (iface.Kind == be.cyladex.nbtbase.constants.Interfaces.IT_DECODER)
 								heeftDecoder = true;
 						}
 						foreach (InputInterface interfaceForImporte in importedTable.InputInterfaces.Values)
 						{
 							//eerst kijken of de tabel al een keypad of een decoder interface heeft
-							if (interfaceForImporte.Kind == Interfaces.IT_Detectors_Keypad)
+							if (interfaceForImporte.Kind == be.cyladex.nbtbase.constants.Interfaces.IT_Detectors_Keypad)
 								nieuwHeeftKeypad = true;
-							else if (interfaceForImporte.Kind == Interfaces.IT_DECODER)
+							else if (interfaceForImporte.Kind == be.cyladex.nbtbase.constants.Interfaces.IT_DECODER)
 								nieuwHeeftDecoder = true;
 						}
 						//RGB
@@ -404,7 +403,7 @@ namespace be.cyladex.prosoft.forms
 						// call further down depends on them being complete.
 						for (int i = 0; i < importedTable.rgbDimmers.Count; i++)
 						{
-							int adres = this.tabel.GetNextFunctionAdress((int) Functies.RGB_DIMMER);
+							int adres = this.tabel.GetNextFunctionAdress((int) Functions.RGB);
 							tabel.rgbDimmers.Add(adres, importedTable.rgbDimmers.Values[i]);
 							this.tabel.rgbDimmers[adres].UpdateCentralUnitAdress(nr);
 							rgbs.Add(importedTable.rgbDimmers.Keys[i], adres);
@@ -414,7 +413,7 @@ namespace be.cyladex.prosoft.forms
 						SortedList<int, int> lmds = new SortedList<int, int>();
 						for (int i = 0; i < importedTable.localmoods.Count; i++)
 						{
-							int adres = this.tabel.GetNextFunctionAdress((int) Functies.LOCALMOOD);
+							int adres = this.tabel.GetNextFunctionAdress((int) Functions.LMD);
 							this.tabel.localmoods.Add(adres, importedTable.localmoods.Values[i]);
 							lmds.Add(importedTable.localmoods.Keys[i], adres);
 						}
@@ -423,7 +422,7 @@ namespace be.cyladex.prosoft.forms
 						SortedList<int, int> gmds = new SortedList<int, int>();
 						for (int i = 0; i < importedTable.generalmoods.Count; i++)
 						{
-							int adres = this.tabel.GetNextFunctionAdress((int) Functies.GENERALMOOD);
+							int adres = this.tabel.GetNextFunctionAdress((int) Functions.GMD);
 							this.tabel.generalmoods.Add(adres, importedTable.generalmoods.Values[i]);
 							this.tabel.generalmoods[adres].Centrale = nr;
 							gmds.Add(importedTable.generalmoods.Keys[i], adres);
@@ -433,7 +432,7 @@ namespace be.cyladex.prosoft.forms
 						SortedList<int, int> tlms = new SortedList<int, int>();
 						for (int i = 0; i < importedTable.timedlmoods.Count; i++)
 						{
-							int adres = this.tabel.GetNextFunctionAdress((int) Functies.TIMEDLOCALMOOD);
+							int adres = this.tabel.GetNextFunctionAdress((int) Functions.TLM);
 							this.tabel.timedlmoods.Add(adres, importedTable.timedlmoods.Values[i]);
 							tlms.Add(importedTable.timedlmoods.Keys[i], adres);
 						}
@@ -442,7 +441,7 @@ namespace be.cyladex.prosoft.forms
 						SortedList<int, int> steps = new SortedList<int, int>();
 						for (int i = 0; i < importedTable.stepfuncties.Count; i++)
 						{
-							int adres = this.tabel.GetNextFunctionAdress((int) Functies.STEP);
+							int adres = this.tabel.GetNextFunctionAdress((int) Functions.STEP);
 							this.tabel.stepfuncties.Add(adres, importedTable.stepfuncties.Values[i]);
 							steps.Add(importedTable.stepfuncties.Keys[i], adres);
 						}
@@ -451,7 +450,7 @@ namespace be.cyladex.prosoft.forms
 						SortedList<int, int> cons = new SortedList<int, int>();
 						for (int i = 0; i < importedTable.conditions.Count; i++)
 						{
-							int adres = this.tabel.GetNextFunctionAdress((int) Functies.CONDITION);
+							int adres = this.tabel.GetNextFunctionAdress((int) Functions.COND);
 							this.tabel.conditions.Add(adres, importedTable.conditions.Values[i]);
 							cons.Add(importedTable.conditions.Keys[i], adres);
 						}
@@ -460,7 +459,7 @@ namespace be.cyladex.prosoft.forms
 						SortedList<int, int> fans = new SortedList<int, int>();
 						for (int adr = 0; adr < importedTable.fanfncs.Count; adr++)
 						{
-							int nieuwadres = this.tabel.GetNextFunctionAdress((int) Functies.FAN);
+							int nieuwadres = this.tabel.GetNextFunctionAdress((int) Functions.FAN);
 							this.tabel.fanfncs.Add(nieuwadres, importedTable.fanfncs.Values[adr]);
 							fans.Add(importedTable.fanfncs.Keys[adr], nieuwadres);
 						}
@@ -469,7 +468,7 @@ namespace be.cyladex.prosoft.forms
 						SortedList<int, int> flags = new SortedList<int, int>();
 						for (int adr = 0; adr < importedTable.flags.Count; adr++)
 						{
-							int nieuwadres = this.tabel.GetNextFunctionAdress((int) Functies.FLAG);
+							int nieuwadres = this.tabel.GetNextFunctionAdress((int) Functions.FLAG);
 							this.tabel.flags.Add(nieuwadres, importedTable.flags.Values[adr]);
 							flags.Add(importedTable.flags.Keys[adr], nieuwadres);
 						}
@@ -478,7 +477,7 @@ namespace be.cyladex.prosoft.forms
 						SortedList<int, int> ifs = new SortedList<int, int>();
 						for (int adr = 0; adr < importedTable.ifelsefncs.Count; adr++)
 						{
-							int nieuwadres = this.tabel.GetNextFunctionAdress((int) Functies.IF_ELSE);
+							int nieuwadres = this.tabel.GetNextFunctionAdress((int) Functions.IFELSE);
 							this.tabel.ifelsefncs.Add(nieuwadres, importedTable.ifelsefncs.Values[adr]);
 							ifs.Add(importedTable.ifelsefncs.Keys[adr], nieuwadres);
 						}
@@ -501,7 +500,7 @@ namespace be.cyladex.prosoft.forms
 								tempVal.Add(newIntKey, new LcdInfo(newIntKey, lcd.mVisible));
 							}
 							temp.mInterfaces = tempVal;
-							int adres = tabel.GetNextFunctionAdress((int) Functies.MESSAGE);
+							int adres = tabel.GetNextFunctionAdress((int) Functions.TPDISP);
 							tabel.messages.Add(adres, importedTable.messages.Values[i]);
 							mess.Add(importedTable.messages.Keys[i], adres);
 						}
@@ -523,7 +522,7 @@ namespace be.cyladex.prosoft.forms
 						SortedList<int, int> pros = new SortedList<int, int>();
 						for (int i = 0; i < importedTable.procesfncs.Count; i++)
 						{
-							int adres = tabel.GetNextFunctionAdress((int) Functies.PROCES);
+							int adres = tabel.GetNextFunctionAdress((int) Functions.PROCES);
 							this.tabel.procesfncs.Add(adres, importedTable.procesfncs.Values[i]);
 							pros.Add(importedTable.procesfncs.Keys[i], adres);
 						}
@@ -560,7 +559,7 @@ namespace be.cyladex.prosoft.forms
 						SortedList<int, int> times = new SortedList<int, int>();
 						for (int i = 0; i < importedTable.timedfncs.Count; i++)
 						{
-							int adres = tabel.GetNextFunctionAdress((int) Functies.TIMEDFNC);
+							int adres = tabel.GetNextFunctionAdress((int) Functions.TIMED);
 							this.tabel.timedfncs.Add(adres, importedTable.timedfncs.Values[i]);
 							times.Add(importedTable.timedfncs.Keys[i], adres);
 						}
@@ -569,7 +568,7 @@ namespace be.cyladex.prosoft.forms
 						SortedList<int, int> trans = new SortedList<int, int>();
 						for (int i = 0; i < importedTable.transfncs.Count; i++)
 						{
-							int adres = tabel.GetNextFunctionAdress((int) Functies.TRANSFER);
+							int adres = tabel.GetNextFunctionAdress((int) Functions.TRANS);
 							this.tabel.transfncs.Add(adres, importedTable.transfncs.Values[i]);
 							trans.Add(importedTable.transfncs.Keys[i], adres);
 						}
@@ -662,13 +661,13 @@ namespace be.cyladex.prosoft.forms
 										int fnc = sensor.GetFnc(index);
 										switch (fnc)
 										{
-											case (int) Functies.RELAY:
-											case (int) Functies.DIMMER:
-											case (int) Functies.SEC_ON:
-											case (int) Functies.SEC_OFF:
+											case (int) Functions.REL:
+											case (int) Functions.DIM:
+											case (int) Functions.SECZONE1:
+											case (int) Functions.SECZONE2:
 												break;
-											case (int) Functies.LOCALMOOD:
-											case (int) Functies.COND_VOER:
+											case (int) Functions.LMD:
+											case (int) Functions.COND:
 												fncSet = new FncSet(sensor.GetFnc(index), sensor.GetLd1(index), nr);
 												fncSet = recalc.Recal(fncSet);
 												sensor.SetLd1(index, fncSet.GetLd());
@@ -715,19 +714,19 @@ namespace be.cyladex.prosoft.forms
 							// are stored under nr and bank 1 is then cleared. GetRelais and
 							// GetDimmers must return no more than RELAIS_COUNT + 1 values, or the
 							// copy overruns.
-							int[] rels = new int[Odefaults.RELAIS_COUNT + 1];
+							int[] rels = new int[(int) Micros.max_relais + 1];
 							int[] oldrel = mood.GetRelais(1);
-							int[] dimmers = new int[Odefaults.RELAIS_COUNT + 1];
+							int[] dimmers = new int[(int) Micros.max_relais + 1];
 							int[] olddim = mood.GetDimmers(1);
 							int counter = 0;
 							for (counter = 0; counter < oldrel.Length; counter++)
 								rels[counter] = oldrel[counter];
 							for (; counter < rels.Length; counter++)
-								rels[counter] = Moods.CLEARBIT;
+								rels[counter] = (int) Levels.UNCOUPLED;
 							for (counter = 0; counter < olddim.Length; counter++)
 								dimmers[counter] = olddim[counter];
 							for (; counter < dimmers.Length; counter++)
-								dimmers[counter] = Moods.CLEARBIT;
+								dimmers[counter] = (int) Levels.UNCOUPLED;
 							mood.SetRelais(rels, nr);
 							mood.SetDimmers(dimmers, nr);
 							mood.Clear(1);
@@ -892,13 +891,13 @@ namespace be.cyladex.prosoft.forms
 								}
 								freeAdres++;
 							}
-							TTLocalMood newLmd = new TTLocalMood("AUTO START LMD", (short) freeAdres, (byte) Functies.LOCALMOOD);
+							TTLocalMood newLmd = new TTLocalMood("AUTO START LMD", (short) freeAdres, (byte) Functions.LMD);
 							newLmd.mToggle = false;
 							newLmd.mOutput[0] = tabel.GlbVar.outpStart;
 							newLmd.mOutput[1] = importedTable.GlbVar.outpStart;
 							//we moeten de recalc niet meer gebruiken omdat we in de andere tabel al de juiste mood banken gebruiken
 							tabel.localmoods.Add(freeAdres, newLmd);
-							tabel.GlbVar.outpStart = new be.cyladex.nbtbase.classes.TTFncSet((byte) Functies.LOCALMOOD, (short) freeAdres, 0, 0, 255, 0);
+							tabel.GlbVar.outpStart = new be.cyladex.nbtbase.classes.TTFncSet((byte) Functions.LMD, (short) freeAdres, 0, 0, 255, 0);
 						}
 						else
 						{
@@ -970,7 +969,7 @@ namespace be.cyladex.prosoft.forms
 				// Grid rows are added in the order of Centrales.Values, so the row position picks
 				// the same central here.
 				CentralUnit toConvert = tabel.Centrales.Values[index];
-				if (toConvert.Type != (byte) CentralUnit.Type.MICROS)
+				if (toConvert.Type != (byte) SYSTEMS.MICROS)
 					MessageBox.Show(FrmMain.RsmPro.GetString("G3_OnlyMicros"), "CYLADEX " + FrmMain.RsmPro.GetString("Domotic_System"));
 				else
 				{
@@ -991,7 +990,7 @@ namespace be.cyladex.prosoft.forms
 						// mSystem is changed only when central 1 is converted.
 						if (toConvert.Nr == 1)
 							tabel.mSystem = 5;
-						toConvert.Type = (byte) CentralUnit.Type.NANO;
+						toConvert.Type = (byte) SYSTEMS.NANOS;
 						toConvert.SerialNumber = "";
 						toConvert.Name = "PALAS G3";
 						//outputs 1
@@ -1005,7 +1004,7 @@ namespace be.cyladex.prosoft.forms
 						tabel.DeleteOInterface(adres);
 						BusAdres bAdres = tabel.GetNextIOAdress(toConvert, true);
 						int newAdres = bAdres.GetHashCode();
-						tabel.ointerfaces.Add(newAdres, new OutputInterface(rsmCatalog.GetString("TDS13510") + " Relay 1-8", (short) Odefaults.R8DEFAULT, bAdres, old.mRelStart, 0, 0, 0));
+						tabel.ointerfaces.Add(newAdres, new OutputInterface(rsmCatalog.GetString("TDS13510") + " Relay 1-8", (short) be.cyladex.nbtbase.constants.Interfaces.TDS13510, bAdres, old.mRelStart, 0, 0, 0));
 						tabel.ointerfaces[newAdres].mRelays = rel1;
 						//outputs 2
 						adres = (new BusAdres(toConvert.Nr, 0, 101)).GetHashCode();
@@ -1014,7 +1013,7 @@ namespace be.cyladex.prosoft.forms
 						tabel.DeleteOInterface(adres);
 						bAdres = tabel.GetNextIOAdress(toConvert, true);
 						newAdres = bAdres.GetHashCode();
-						tabel.ointerfaces.Add(newAdres, new OutputInterface(rsmCatalog.GetString("TDS13510") + " Relay 9-16", (short) Odefaults.R8DEFAULT, bAdres, old.mRelStart, 0, 0, 0));
+						tabel.ointerfaces.Add(newAdres, new OutputInterface(rsmCatalog.GetString("TDS13510") + " Relay 9-16", (short) be.cyladex.nbtbase.constants.Interfaces.TDS13510, bAdres, old.mRelStart, 0, 0, 0));
 						tabel.ointerfaces[newAdres].mRelays = rel2;
 						//outputs 3
 						adres = (new BusAdres(toConvert.Nr, 0, 102)).GetHashCode();
@@ -1023,7 +1022,7 @@ namespace be.cyladex.prosoft.forms
 						tabel.DeleteOInterface(adres);
 						bAdres = tabel.GetNextIOAdress(toConvert, true);
 						newAdres = bAdres.GetHashCode();
-						tabel.ointerfaces.Add(newAdres, new OutputInterface(rsmCatalog.GetString("TDS13510") + " Relay 17-24", (short) Odefaults.R8DEFAULT, bAdres, old.mRelStart, 0, 0, 0));
+						tabel.ointerfaces.Add(newAdres, new OutputInterface(rsmCatalog.GetString("TDS13510") + " Relay 17-24", (short) be.cyladex.nbtbase.constants.Interfaces.TDS13510, bAdres, old.mRelStart, 0, 0, 0));
 						tabel.ointerfaces[newAdres].mRelays = rel3;
 						//outputs 4
 						adres = (new BusAdres(toConvert.Nr, 0, 103)).GetHashCode();
@@ -1034,7 +1033,7 @@ namespace be.cyladex.prosoft.forms
 							tabel.DeleteOInterface(adres);
 							bAdres = tabel.GetNextIOAdress(toConvert, true);
 							newAdres = bAdres.GetHashCode();
-							tabel.ointerfaces.Add(newAdres, new OutputInterface(rsmCatalog.GetString("TDS13510") + " Relay 25-32", (short) Odefaults.R8DEFAULT, bAdres, old.mRelStart, 0, 0, 0));
+							tabel.ointerfaces.Add(newAdres, new OutputInterface(rsmCatalog.GetString("TDS13510") + " Relay 25-32", (short) be.cyladex.nbtbase.constants.Interfaces.TDS13510, bAdres, old.mRelStart, 0, 0, 0));
 							tabel.ointerfaces[newAdres].mRelays = rel4;
 						}
 						//outputs 5
@@ -1046,7 +1045,7 @@ namespace be.cyladex.prosoft.forms
 							tabel.DeleteOInterface(adres);
 							bAdres = tabel.GetNextIOAdress(toConvert, true);
 							newAdres = bAdres.GetHashCode();
-							tabel.ointerfaces.Add(newAdres, new OutputInterface(rsmCatalog.GetString("TDS13510") + " Relay 33-40", (short) Odefaults.R8DEFAULT, bAdres, old.mRelStart, 0, 0, 0));
+							tabel.ointerfaces.Add(newAdres, new OutputInterface(rsmCatalog.GetString("TDS13510") + " Relay 33-40", (short) be.cyladex.nbtbase.constants.Interfaces.TDS13510, bAdres, old.mRelStart, 0, 0, 0));
 							tabel.ointerfaces[newAdres].mRelays = rel5;
 						}
 						//dimmers 1
@@ -1058,7 +1057,7 @@ namespace be.cyladex.prosoft.forms
 							tabel.DeleteOInterface(adres);
 							bAdres = tabel.GetNextIOAdress(toConvert, true);
 							newAdres = bAdres.GetHashCode();
-							tabel.ointerfaces.Add(newAdres, new OutputInterface(rsmCatalog.GetString("TDS13609") + " Dimmer 1-8", (short) Odefaults.D4DEFAULT, bAdres, 0, old.mDimStart, 0, 0));
+							tabel.ointerfaces.Add(newAdres, new OutputInterface(rsmCatalog.GetString("TDS13609") + " Dimmer 1-8", (short) be.cyladex.nbtbase.constants.Interfaces.TDS13609, bAdres, 0, old.mDimStart, 0, 0));
 							tabel.ointerfaces[newAdres].mDimmers = dim1;
 						}
 						//dimmers 2
@@ -1070,7 +1069,7 @@ namespace be.cyladex.prosoft.forms
 							tabel.DeleteOInterface(adres);
 							bAdres = tabel.GetNextIOAdress(toConvert, true);
 							newAdres = bAdres.GetHashCode();
-							tabel.ointerfaces.Add(newAdres, new OutputInterface(rsmCatalog.GetString("TDS13609") + " Dimmer 9-16", (short) Odefaults.D4DEFAULT, bAdres, 0, old.mDimStart, 0, 0));
+							tabel.ointerfaces.Add(newAdres, new OutputInterface(rsmCatalog.GetString("TDS13609") + " Dimmer 9-16", (short) be.cyladex.nbtbase.constants.Interfaces.TDS13609, bAdres, 0, old.mDimStart, 0, 0));
 							tabel.ointerfaces[newAdres].mDimmers = dim2;
 						}
 						//dimmers 3
@@ -1082,7 +1081,7 @@ namespace be.cyladex.prosoft.forms
 							tabel.DeleteOInterface(adres);
 							bAdres = tabel.GetNextIOAdress(toConvert, true);
 							newAdres = bAdres.GetHashCode();
-							tabel.ointerfaces.Add(newAdres, new OutputInterface(rsmCatalog.GetString("TDS13609") + " Dimmer 1-8", (short) Odefaults.D4DEFAULT, bAdres, 0, old.mDimStart, 0, 0));
+							tabel.ointerfaces.Add(newAdres, new OutputInterface(rsmCatalog.GetString("TDS13609") + " Dimmer 1-8", (short) be.cyladex.nbtbase.constants.Interfaces.TDS13609, bAdres, 0, old.mDimStart, 0, 0));
 							tabel.ointerfaces[newAdres].mDimmers = dim3;
 						}
 						//inputs 1 en 2
@@ -1114,7 +1113,7 @@ namespace be.cyladex.prosoft.forms
 						tabel.DeleteIInterface(adres);
 						bAdres = tabel.GetNextIOAdress(toConvert, false);
 						newAdres = bAdres.GetHashCode();
-						this.tabel.InputInterfaces.Add(newAdres, InputInterface.CreateInputInterface(rsmCatalog.GetString("TDS12117") + " inputs 1-16", (short) Kinds.Input16, bAdres, 1, 0, 0, 0, 0));
+						this.tabel.InputInterfaces.Add(newAdres, InputInterface.CreateInputInterface(rsmCatalog.GetString("TDS12117") + " inputs 1-16", (short) be.cyladex.nbtbase.constants.Interfaces.TDS12117, bAdres, 1, 0, 0, 0, 0));
 						// Buttons are placed by their order in the list, at keys 0 to Count - 1.
 						// Each key is removed first so that Add does not meet an existing entry.
 						for (int i = 0; i < buttons.Count; i++)
@@ -1146,7 +1145,7 @@ namespace be.cyladex.prosoft.forms
 							}
 						}
 						tabel.DeleteIInterface(adres);
-						InputInterface newInput = tabel.CreateInterface((short) Kinds.Input16, toConvert);
+						InputInterface newInput = tabel.CreateInterface((short) be.cyladex.nbtbase.constants.Interfaces.TDS12117, toConvert);
 						newAdres = newInput.Address.GetHashCode();
 						this.tabel.InputInterfaces.Add(newAdres, newInput);
 						this.tabel.InputInterfaces[newAdres].Name = rsmCatalog.GetString("TDS12117") + " inputs 17-32";
@@ -1175,7 +1174,7 @@ namespace be.cyladex.prosoft.forms
 						// named after the sensor.
 						if (sensors.Count > 0)
 						{
-							newInput = tabel.CreateInterface((short) Kinds.CookieAd, toConvert);
+							newInput = tabel.CreateInterface((short) be.cyladex.nbtbase.constants.Interfaces.Cookie_AD, toConvert);
 							newAdres = newInput.Address.GetHashCode();
 							this.tabel.InputInterfaces.Add(newAdres, newInput);
 							this.tabel.InputInterfaces[newAdres].AddSensorForIndex(sensors.Values[0], 0);
@@ -1183,7 +1182,7 @@ namespace be.cyladex.prosoft.forms
 							this.tabel.Sensors.Add(sensors.Keys[0], sensors.Values[0]);
 							if (sensors.Count > 1)
 							{
-								newInput = tabel.CreateInterface((short) Kinds.CookieAd, toConvert);
+								newInput = tabel.CreateInterface((short) be.cyladex.nbtbase.constants.Interfaces.Cookie_AD, toConvert);
 								newAdres = newInput.Address.GetHashCode();
 								this.tabel.InputInterfaces.Add(newAdres, newInput);
 								this.tabel.InputInterfaces[newAdres].AddSensorForIndex(sensors.Values[1], 0);
@@ -1214,7 +1213,7 @@ namespace be.cyladex.prosoft.forms
 						}
 						if (toConvert.Nr == 1)
 							tabel.mSystem = 6;
-						toConvert.Type = (byte) CentralUnit.Type.PICOS;
+						toConvert.Type = (byte) SYSTEMS.PICOS;
 						toConvert.SerialNumber = "";
 						toConvert.Name = "DOMUS G3";
 						//outputs 1
@@ -1243,7 +1242,7 @@ namespace be.cyladex.prosoft.forms
 						tabel.DeleteOInterface(adres);
 						BusAdres bAdres = tabel.GetNextIOAdress(toConvert, true);
 						oldAdres = bAdres.GetHashCode();
-						tabel.ointerfaces.Add(oldAdres, new OutputInterface(rsmCatalog.GetString("TDS13510") + " Relay 17-24", (short) Odefaults.R8DEFAULT, bAdres, old.mRelStart, 0, 0, 0));
+						tabel.ointerfaces.Add(oldAdres, new OutputInterface(rsmCatalog.GetString("TDS13510") + " Relay 17-24", (short) be.cyladex.nbtbase.constants.Interfaces.TDS13510, bAdres, old.mRelStart, 0, 0, 0));
 						tabel.ointerfaces[oldAdres].mRelays = rel3;
 						//outputs4
 						adres = (new BusAdres(toConvert.Nr, 0, 103)).GetHashCode();
@@ -1254,7 +1253,7 @@ namespace be.cyladex.prosoft.forms
 							tabel.DeleteOInterface(adres);
 							bAdres = tabel.GetNextIOAdress(toConvert, true);
 							oldAdres = bAdres.GetHashCode();
-							tabel.ointerfaces.Add(oldAdres, new OutputInterface(rsmCatalog.GetString("TDS13510") + " Relay 25-32", (short) Odefaults.R8DEFAULT, bAdres, old.mRelStart, 0, 0, 0));
+							tabel.ointerfaces.Add(oldAdres, new OutputInterface(rsmCatalog.GetString("TDS13510") + " Relay 25-32", (short) be.cyladex.nbtbase.constants.Interfaces.TDS13510, bAdres, old.mRelStart, 0, 0, 0));
 							tabel.ointerfaces[oldAdres].mRelays = rel4;
 						}
 						//outputs 5
@@ -1266,7 +1265,7 @@ namespace be.cyladex.prosoft.forms
 							tabel.DeleteOInterface(adres);
 							bAdres = tabel.GetNextIOAdress(toConvert, true);
 							oldAdres = bAdres.GetHashCode();
-							tabel.ointerfaces.Add(oldAdres, new OutputInterface(rsmCatalog.GetString("TDS13510") + " Relay 33-40", (short) Odefaults.R8DEFAULT, bAdres, old.mRelStart, 0, 0, 0));
+							tabel.ointerfaces.Add(oldAdres, new OutputInterface(rsmCatalog.GetString("TDS13510") + " Relay 33-40", (short) be.cyladex.nbtbase.constants.Interfaces.TDS13510, bAdres, old.mRelStart, 0, 0, 0));
 							tabel.ointerfaces[oldAdres].mRelays = rel5;
 						}
 						//dimmers 1
@@ -1317,7 +1316,7 @@ namespace be.cyladex.prosoft.forms
 							tabel.DeleteOInterface(adres);
 							bAdres = tabel.GetNextIOAdress(toConvert, true);
 							oldAdres = bAdres.GetHashCode();
-							tabel.ointerfaces.Add(oldAdres, new OutputInterface(rsmCatalog.GetString("TDS13609") + " Dimmer 9-16", (short) Odefaults.D4DEFAULT, bAdres, 0, old.mDimStart, 0, 0));
+							tabel.ointerfaces.Add(oldAdres, new OutputInterface(rsmCatalog.GetString("TDS13609") + " Dimmer 9-16", (short) be.cyladex.nbtbase.constants.Interfaces.TDS13609, bAdres, 0, old.mDimStart, 0, 0));
 							tabel.ointerfaces[oldAdres].mDimmers = dim2;
 						}
 						//inputs 1
@@ -1328,7 +1327,7 @@ namespace be.cyladex.prosoft.forms
 						//verwijderen wat nu op staat
 						tabel.DeleteIInterface(adres);
 						adres = (new BusAdres(toConvert.Nr, 0, 1)).GetHashCode();
-						this.tabel.InputInterfaces.Add(adres, InputInterface.CreateInputInterface(rsmTable.GetString("PICOS_I1"), (short) Kinds.Switch86, new BusAdres(toConvert.Nr, 0, 1), 1, 0, 0, 0, 0));
+						this.tabel.InputInterfaces.Add(adres, InputInterface.CreateInputInterface(rsmTable.GetString("PICOS_I1"), (short) be.cyladex.nbtbase.constants.Interfaces.PICOS_IN1, new BusAdres(toConvert.Nr, 0, 1), 1, 0, 0, 0, 0));
 						this.tabel.InputInterfaces[adres].mButtons = teInPutOd1.mButtons;
 						//inputs 2
 						adres = (new BusAdres(toConvert.Nr, 0, 2)).GetHashCode();
@@ -1336,7 +1335,7 @@ namespace be.cyladex.prosoft.forms
 						//verwijderen wat nu op staat
 						tabel.DeleteIInterface(adres);
 						adres = (new BusAdres(toConvert.Nr, 0, 2)).GetHashCode();
-						this.tabel.InputInterfaces.Add(adres, InputInterface.CreateInputInterface(rsmTable.GetString("PICOS_I2"), (short) Kinds.RecessedScenario, new BusAdres(toConvert.Nr, 0, 2), 9, 0, 0, 0, 0));
+						this.tabel.InputInterfaces.Add(adres, InputInterface.CreateInputInterface(rsmTable.GetString("PICOS_I2"), (short) be.cyladex.nbtbase.constants.Interfaces.PICOS_IN2, new BusAdres(toConvert.Nr, 0, 2), 9, 0, 0, 0, 0));
 						this.tabel.InputInterfaces[adres].mButtons = teInPutOd2.mButtons;
 						//inputs 3
 						adres = (new BusAdres(toConvert.Nr, 0, 3)).GetHashCode();
@@ -1344,7 +1343,7 @@ namespace be.cyladex.prosoft.forms
 						//verwijderen wat nu op staat
 						tabel.DeleteIInterface(adres);
 						adres = (new BusAdres(toConvert.Nr, 0, 3)).GetHashCode();
-						this.tabel.InputInterfaces.Add(adres, InputInterface.CreateInputInterface(rsmTable.GetString("PICOS_I3"), (short) Kinds.Switch2LX2LED, new BusAdres(toConvert.Nr, 0, 3), 17, 0, 0, 0, 0));
+						this.tabel.InputInterfaces.Add(adres, InputInterface.CreateInputInterface(rsmTable.GetString("PICOS_I3"), (short) be.cyladex.nbtbase.constants.Interfaces.PICOS_IN3, new BusAdres(toConvert.Nr, 0, 3), 17, 0, 0, 0, 0));
 						//we moeten nog de buttons overkopieren want die bleven niet staan
 						for (int i = 0; i < 4; i++)
 						{
@@ -1360,7 +1359,7 @@ namespace be.cyladex.prosoft.forms
 						}
 						bAdres = tabel.GetNextIOAdress(toConvert, false);
 						oldAdres = bAdres.GetHashCode();
-						this.tabel.InputInterfaces.Add(oldAdres, InputInterface.CreateInputInterface(rsmCatalog.GetString("TDS12134") + " inputs 21-24", (short) Kinds.Input8, bAdres, 21, 0, 0, 0, 0));
+						this.tabel.InputInterfaces.Add(oldAdres, InputInterface.CreateInputInterface(rsmCatalog.GetString("TDS12134") + " inputs 21-24", (short) be.cyladex.nbtbase.constants.Interfaces.TDS12134, bAdres, 21, 0, 0, 0, 0));
 						for (int i = 0; i < 4; i++)
 						{
 							TTButton temp = teInPutOd3.GetButtonAtIndex(i + 4);
@@ -1380,7 +1379,7 @@ namespace be.cyladex.prosoft.forms
 						//inputs 4.1
 						bAdres = tabel.GetNextIOAdress(toConvert, false);
 						oldAdres = bAdres.GetHashCode();
-						this.tabel.InputInterfaces.Add(oldAdres, InputInterface.CreateInputInterface(rsmCatalog.GetString("TDS12134") + " inputs 25-28", (short) Kinds.Input8, bAdres, 25, 0, 0, 0, 0));
+						this.tabel.InputInterfaces.Add(oldAdres, InputInterface.CreateInputInterface(rsmCatalog.GetString("TDS12134") + " inputs 25-28", (short) be.cyladex.nbtbase.constants.Interfaces.TDS12134, bAdres, 25, 0, 0, 0, 0));
 						for (int i = 0; i < 4; i++)
 						{
 							TTButton temp = teInPutOd2.GetButtonAtIndex(i);
@@ -1393,7 +1392,7 @@ namespace be.cyladex.prosoft.forms
 						//inputs 4.2
 						bAdres = tabel.GetNextIOAdress(toConvert, false);
 						oldAdres = bAdres.GetHashCode();
-						this.tabel.InputInterfaces.Add(oldAdres, InputInterface.CreateInputInterface(rsmCatalog.GetString("TDS12134") + " inputs 29-32", (short) Kinds.Input8, bAdres, 29, 0, 0, 0, 0));
+						this.tabel.InputInterfaces.Add(oldAdres, InputInterface.CreateInputInterface(rsmCatalog.GetString("TDS12134") + " inputs 29-32", (short) be.cyladex.nbtbase.constants.Interfaces.TDS12134, bAdres, 29, 0, 0, 0, 0));
 						for (int i = 0; i < 4; i++)
 						{
 							TTButton temp = teInPutOd2.GetButtonAtIndex(i + 4);
@@ -1418,7 +1417,7 @@ namespace be.cyladex.prosoft.forms
 						//verwijderen wat nu op staat
 						tabel.DeleteIInterface(adres);
 						adres = (new BusAdres(toConvert.Nr, 0, 5)).GetHashCode();
-						this.tabel.InputInterfaces.Add(adres, InputInterface.CreateInputInterface(rsmTable.GetString("PICOS_IA"), (short) Kinds.CentralSensorZone, new BusAdres(toConvert.Nr, 0, 5), 0, 1, 0, 0, 0));
+						this.tabel.InputInterfaces.Add(adres, InputInterface.CreateInputInterface(rsmTable.GetString("PICOS_IA"), (short) be.cyladex.nbtbase.constants.Interfaces.PICOS_ANA, new BusAdres(toConvert.Nr, 0, 5), 0, 1, 0, 0, 0));
 						for (int i = 0; i < sensorenOd5.Count; i++)
 						{
 							// The first sensor goes to index 1 of the central sensor zone and all

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtbase.classes;
+using be.cyladex.nbtbase.constants;
 using be.cyladex.nbtbase.usercontrols;
 using be.cyladex.resources.Resources;
 using System.Resources;
@@ -65,7 +66,7 @@ namespace be.cyladex.prosoft.forms
             mKey = key;
             // With no list form given, one is built for the message list, so OK can refresh it and
             // mark the project unsaved.
-            FrmList = new FormList(parent, NbtPreferences.LIST_MESSAGES);
+            FrmList = new FormList(parent, (int)Functions.FUNCTIONS);
             Initialize();
         }
         private void Initialize()
@@ -85,10 +86,10 @@ namespace be.cyladex.prosoft.forms
             ttpTo.SetToolTip(txtTo, Rsm.GetString("ToField"));
             // Checking a radio button raises its CheckedChanged handler, which shows the matching
             // panel. For e-mail that handler also fills the mail fields.
-            if (mMessage.mMessageType != NbtPreferences.MSG_EMAIL)
+            if (mMessage.mMessageType != TTMessage.EMAIL)
             {
                 InitMessage();
-                if (mMessage.mMessageType == NbtPreferences.MSG_ALARM)
+                if (mMessage.mMessageType == TTMessage.ALARM)
                     rdbAlarm.Checked = true;
                 else
                     rdbMessage.Checked = true;
@@ -105,12 +106,12 @@ namespace be.cyladex.prosoft.forms
                 // Reserves the key for a new message. A result of -1 means no free address is
                 // left, and the dialog cannot open.
                 mKey = WorkspaceContext.Current.DoipTableManager.DoipTable.GetNextFunctionAdress(
-                    NbtFunctions.TTFNC_MESSAGE);
+                    (int)Functions.TPDISP);
 
                 if (mKey == -1)
                     throw new Exception(Rsm.GetString("msbText4"));
 
-                mMessage = new TTMessage(FrmList.FrmMain.ShortNames.FncShort[NbtFunctions.TTFNC_MESSAGE] + " " +
+                mMessage = new TTMessage(FrmList.FrmMain.ShortNames.FncShort[(int)Functions.TPDISP] + " " +
                     mKey.ToString(), (short)mKey);
                 
             }
@@ -152,7 +153,7 @@ namespace be.cyladex.prosoft.forms
 
             for (int i = 0; i < WorkspaceContext.Current.DoipTableManager.DoipTable.guis.Count; i++)
             {
-                if (((GUIResult)WorkspaceContext.Current.DoipTableManager.DoipTable.guis.Values[i]).SupportsMessages())
+                if (WorkspaceContext.Current.DoipTableManager.DoipTable.guis.Values[i].SupportsMessages())
                 {
                     bool visiblity = false;
                     try
@@ -160,12 +161,12 @@ namespace be.cyladex.prosoft.forms
                         visiblity = mMessage.mInterfaces[WorkspaceContext.Current.DoipTableManager.DoipTable.guis.Keys[i]].mVisible;
                     }
                     catch (Exception) { }
-                    // A touch panel is listed under the hash code of its bus address, and
-                    // btnOk_Click stores that index as the key in mInterfaces, beside the plain
-                    // input interface keys.
+                    // A touch panel is listed under the hash code of bus address 0/0/key, which is
+                    // its own key (read so above, by IniWriter and by FormMain), and btnOk_Click
+                    // stores that index as the key in mInterfaces, beside the input interface keys.
                     clbInterfaces.Items.Add(new CmbObject(
-                        (new BusAdres(NbtGoTo.GUI_TOUCHPANEL, NbtGoToGUI.TABLE, 
-                            ((NbtObject)WorkspaceContext.Current.DoipTableManager.DoipTable.guis.Values[i]).mKey)).GetHashCode(),
+                        (new BusAdres(0, 0, 
+                            WorkspaceContext.Current.DoipTableManager.DoipTable.guis.Values[i].mKey)).GetHashCode(),
                             WorkspaceContext.Current.DoipTableManager.DoipTable.guis.Values[i].GetName()),
                         visiblity);
                 }
@@ -173,7 +174,7 @@ namespace be.cyladex.prosoft.forms
             dudBeeps.Items.Clear();
             // Holds every value from UBYTE_MAX_VALUE down to 0. With the largest first, the up
             // arrow raises the count.
-            for (int i = TTDataFormat.UBYTE_MAX_VALUE; i >= 0; i--)
+            for (int i = byte.MaxValue; i >= 0; i--)
                 dudBeeps.Items.Add(i);
 
             txbLine1.Text = mMessage.GetText1();
@@ -214,7 +215,7 @@ namespace be.cyladex.prosoft.forms
                 PnlMessageProperties.Visible = true;
                 // CheckedChanged also fires when a button is unchecked, so only the newly checked
                 // button acts.
-                mMessage.mMessageType = NbtPreferences.MSG_MESSAGE;
+                mMessage.mMessageType = TTMessage.MESSAGE;
             }
         }
 
@@ -231,7 +232,7 @@ namespace be.cyladex.prosoft.forms
                 InitMailMessage();
                 pnlMailProperties.Visible = true;
                 PnlMessageProperties.Visible = false;
-                mMessage.mMessageType = NbtPreferences.MSG_EMAIL;
+                mMessage.mMessageType = TTMessage.EMAIL;
 
             }
             else
@@ -250,7 +251,7 @@ namespace be.cyladex.prosoft.forms
             {
                 pnlMailProperties.Visible = false;
                 PnlMessageProperties.Visible = true;
-                mMessage.mMessageType = NbtPreferences.MSG_ALARM;
+                mMessage.mMessageType = TTMessage.ALARM;
             }
         }
 
@@ -366,7 +367,7 @@ namespace be.cyladex.prosoft.forms
                 try
                 {
                     int result = Int32.Parse(dudBeeps.Text);
-                    if (result <= TTDataFormat.UBYTE_MAX_VALUE)
+                    if (result <= byte.MaxValue)
                         mMessage.SetBeeps(result);
                 }
                 catch (Exception) { }

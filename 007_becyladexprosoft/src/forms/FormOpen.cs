@@ -3,6 +3,7 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using be.cyladex.resources.Resources;
+using be.cyladex.nbtbase.constants;
 
 namespace be.cyladex.prosoft.forms
 {
@@ -57,15 +58,15 @@ namespace be.cyladex.prosoft.forms
         }
         private void btnNewMicros_Click(object sender, System.EventArgs e)
         {
-            NewFile(NbtPreferences.SYSTEM_MICROS);
+            NewFile((int)SYSTEMS.MICROS);
         }
         private void btnNewDOIP_Click(object sender, System.EventArgs e)
         {
-            NewFile(NbtPreferences.SYSTEM_COMPACT);
+            NewFile((int)SYSTEMS.NANOS);
         }
         private void btnNewPicos_Click(object sender, System.EventArgs e)
         {
-            NewFile(NbtPreferences.SYSTEM_PICOS);
+            NewFile((int)SYSTEMS.PICOS);
         }
 
         /// <summary>

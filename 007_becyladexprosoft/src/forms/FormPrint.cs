@@ -7,6 +7,7 @@ using be.cyladex.print.print;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtfile.doip.motors;
 using be.cyladex.nbtbase.classes;
+using be.cyladex.nbtbase.constants;
 
 namespace be.cyladex.prosoft.forms
 {
@@ -41,7 +42,7 @@ namespace be.cyladex.prosoft.forms
 		private System.Windows.Forms.RadioButton rdbPrintFunctions;
 		/// <summary>
 		/// Maps each CmbObject.Index shown in clbLists to whether it is checked. It holds
-		/// UnitObjectType values when mLists is true and input interface keys when it is false.
+		/// Functions values when mLists is true and input interface keys when it is false.
 		/// </summary>
 		private readonly SortedList<int, bool> mPrint;
 		/// <summary>
@@ -86,7 +87,7 @@ namespace be.cyladex.prosoft.forms
 			this.FillList(true);
 		}
 		/// <summary>
-		/// With true, fills clbLists with one entry per list type, keyed by UnitObjectType. With
+		/// With true, fills clbLists with one entry per list type, keyed by Functions. With
 		/// false, fills it with one entry per input interface, keyed by its table key.
 		/// </summary>
 		private void FillList(bool list)
@@ -94,37 +95,37 @@ namespace be.cyladex.prosoft.forms
 			this.clbLists.Items.Clear();
 			if (list)
 			{
-                this.clbLists.Items.Add(new CmbObject((int)UnitObjectType.CentralUnit, this.RsmPro.GetString("CentralUnits")));
-                this.clbLists.Items.Add(new CmbObject((int)UnitObjectType.Room, this.RsmPro.GetString("ROOMS")));
-                this.clbLists.Items.Add(new CmbObject((int)UnitObjectType.AudioZone, this.RsmPro.GetString("AUD_ZONES")));
-				this.clbLists.Items.Add(new CmbObject((int)UnitObjectType.SensorZone, this.RsmPro.GetString("SENS_ZONES")));
-                this.clbLists.Items.Add(new CmbObject((int)UnitObjectType.OutputInterface, this.RsmPro.GetString("O_LIST")));
-                this.clbLists.Items.Add(new CmbObject((int)UnitObjectType.Relay, this.RsmPro.GetString("RELAY_LIST")));
-                this.clbLists.Items.Add(new CmbObject((int)UnitObjectType.Dimmer, this.RsmPro.GetString("DIMMER_LIST")));
-                this.clbLists.Items.Add(new CmbObject((int)UnitObjectType.MotorFNC, this.RsmPro.GetString("MOTOR_LIST")));
-                this.clbLists.Items.Add(new CmbObject((int)UnitObjectType.InputInterface, this.RsmPro.GetString("I_LIST")));
-                this.clbLists.Items.Add(new CmbObject((int)UnitObjectType.InputInterfaceFNC, this.RsmPro.GetString("I_INT")));
-                this.clbLists.Items.Add(new CmbObject((int)UnitObjectType.LocalMood, this.RsmPro.GetString("LMD")));
-                this.clbLists.Items.Add(new CmbObject((int)UnitObjectType.TimedLocalMood, this.RsmPro.GetString("TLM")));
-                this.clbLists.Items.Add(new CmbObject((int)UnitObjectType.TimedFNC, this.RsmPro.GetString("IDS_Timed")));
-                this.clbLists.Items.Add(new CmbObject((int)UnitObjectType.MotionDetector, this.RsmPro.GetString("IDS_Motion")));
-                this.clbLists.Items.Add(new CmbObject((int)UnitObjectType.MotorController, this.RsmPro.GetString("IDS_Motor")));
-                this.clbLists.Items.Add(new CmbObject((int)UnitObjectType.FanController, this.RsmPro.GetString("IDS_FanFnc")));
-                this.clbLists.Items.Add(new CmbObject((int)UnitObjectType.Ventilation, this.RsmPro.GetString("IDS_VENTILATION")));
-				this.clbLists.Items.Add(new CmbObject((int)UnitObjectType.FanCoil, this.RsmPro.GetString("IDS_FANCOIL")));
-                this.clbLists.Items.Add(new CmbObject((int)UnitObjectType.GeneralMood, this.RsmPro.GetString("GMD")));
-                this.clbLists.Items.Add(new CmbObject((int)UnitObjectType.TransFNC, this.RsmPro.GetString("IDS_Trans")));
-                this.clbLists.Items.Add(new CmbObject((int)UnitObjectType.Message, this.RsmPro.GetString("IDS_TpDisp")));
-                this.clbLists.Items.Add(new CmbObject((int)UnitObjectType.Condition, this.RsmPro.GetString("COND")));
-                this.clbLists.Items.Add(new CmbObject((int)UnitObjectType.ProcesFNC, this.RsmPro.GetString("IDS_ProcesFnc")));
-                this.clbLists.Items.Add(new CmbObject((int)UnitObjectType.Calculation, this.RsmPro.GetString("Calculation")));
-                this.clbLists.Items.Add(new CmbObject((int)UnitObjectType.IfElseFNC, this.RsmPro.GetString("IDS_IfElseFnc")));
-                this.clbLists.Items.Add(new CmbObject((int)UnitObjectType.Flag, this.RsmPro.GetString("IDS_Flag")));
-                this.clbLists.Items.Add(new CmbObject((int)UnitObjectType.RGBDimmer, this.RsmPro.GetString("IDS_RGB")));
-                this.clbLists.Items.Add(new CmbObject((int)UnitObjectType.StepFNC, this.RsmPro.GetString("IDS_STEP")));
-                this.clbLists.Items.Add(new CmbObject((int)UnitObjectType.Regime, this.RsmPro.GetString("IDS_Regime")));
-                this.clbLists.Items.Add(new CmbObject((int)UnitObjectType.Cardsoft, this.RsmPro.GetString("IDS_Cardsoft")));
-				this.clbLists.Items.Add(new CmbObject((int)UnitObjectType.Options, this.RsmText.GetString("OPTIONS")));
+                this.clbLists.Items.Add(new CmbObject((int)Functions.CENTRALE, this.RsmPro.GetString("CentralUnits")));
+                this.clbLists.Items.Add(new CmbObject((int)Functions.ROOM, this.RsmPro.GetString("ROOMS")));
+                this.clbLists.Items.Add(new CmbObject((int)Functions.AUDZONE, this.RsmPro.GetString("AUD_ZONES")));
+				this.clbLists.Items.Add(new CmbObject((int)Functions.SENSZONES, this.RsmPro.GetString("SENS_ZONES")));
+                this.clbLists.Items.Add(new CmbObject((int)Functions.OINTERFACES, this.RsmPro.GetString("O_LIST")));
+                this.clbLists.Items.Add(new CmbObject((int)Functions.REL, this.RsmPro.GetString("RELAY_LIST")));
+                this.clbLists.Items.Add(new CmbObject((int)Functions.DIM, this.RsmPro.GetString("DIMMER_LIST")));
+                this.clbLists.Items.Add(new CmbObject((int)Functions.BUSMOTOR, this.RsmPro.GetString("MOTOR_LIST")));
+                this.clbLists.Items.Add(new CmbObject((int)Functions.IINTERFACES, this.RsmPro.GetString("I_LIST")));
+                this.clbLists.Items.Add(new CmbObject((int)Functions.IINTERF, this.RsmPro.GetString("I_INT")));
+                this.clbLists.Items.Add(new CmbObject((int)Functions.LMD, this.RsmPro.GetString("LMD")));
+                this.clbLists.Items.Add(new CmbObject((int)Functions.TLM, this.RsmPro.GetString("TLM")));
+                this.clbLists.Items.Add(new CmbObject((int)Functions.TIMED, this.RsmPro.GetString("IDS_Timed")));
+                this.clbLists.Items.Add(new CmbObject((int)Functions.MOTION, this.RsmPro.GetString("IDS_Motion")));
+                this.clbLists.Items.Add(new CmbObject((int)Functions.MOTOR, this.RsmPro.GetString("IDS_Motor")));
+                this.clbLists.Items.Add(new CmbObject((int)Functions.FAN, this.RsmPro.GetString("IDS_FanFnc")));
+                this.clbLists.Items.Add(new CmbObject((int)Functions.VENTILATION, this.RsmPro.GetString("IDS_VENTILATION")));
+				this.clbLists.Items.Add(new CmbObject((int)Functions.FAN_COIL, this.RsmPro.GetString("IDS_FANCOIL")));
+                this.clbLists.Items.Add(new CmbObject((int)Functions.GMD, this.RsmPro.GetString("GMD")));
+                this.clbLists.Items.Add(new CmbObject((int)Functions.TRANS, this.RsmPro.GetString("IDS_Trans")));
+                this.clbLists.Items.Add(new CmbObject((int)Functions.TPDISP, this.RsmPro.GetString("IDS_TpDisp")));
+                this.clbLists.Items.Add(new CmbObject((int)Functions.COND, this.RsmPro.GetString("COND")));
+                this.clbLists.Items.Add(new CmbObject((int)Functions.PROCES, this.RsmPro.GetString("IDS_ProcesFnc")));
+                this.clbLists.Items.Add(new CmbObject((int)Functions.CALCULATION, this.RsmPro.GetString("Calculation")));
+                this.clbLists.Items.Add(new CmbObject((int)Functions.IFELSE, this.RsmPro.GetString("IDS_IfElseFnc")));
+                this.clbLists.Items.Add(new CmbObject((int)Functions.FLAG, this.RsmPro.GetString("IDS_Flag")));
+                this.clbLists.Items.Add(new CmbObject((int)Functions.RGB, this.RsmPro.GetString("IDS_RGB")));
+                this.clbLists.Items.Add(new CmbObject((int)Functions.STEP, this.RsmPro.GetString("IDS_STEP")));
+                this.clbLists.Items.Add(new CmbObject((int)Functions.CLKFNC, this.RsmPro.GetString("IDS_Regime")));
+                this.clbLists.Items.Add(new CmbObject((int)Functions.CARDSOFT, this.RsmPro.GetString("IDS_Cardsoft")));
+				this.clbLists.Items.Add(new CmbObject((int)Functions.OPTION, this.RsmText.GetString("OPTIONS")));
 				this.mLists = true;
 			}
 			else
@@ -133,7 +134,7 @@ namespace be.cyladex.prosoft.forms
 				{
                     // The label is built for the function type of the interface, together with its
                     // central unit.
-                    string tekst = WorkspaceContext.Current.DoipTableManager.DoipTable.MakeString((int)UnitObjectType.InputInterfaceFNC, WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces.Keys[ix], WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces.Values[ix].Address.CentralUnit);
+                    string tekst = WorkspaceContext.Current.DoipTableManager.DoipTable.MakeString((int)Functions.IINTERF, WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces.Keys[ix], WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces.Values[ix].Address.CentralUnit);
 					this.clbLists.Items.Add(new CmbObject(WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces.Keys[ix], tekst));
 				}
 				this.mLists = false;
@@ -141,7 +142,7 @@ namespace be.cyladex.prosoft.forms
 		}
 		/// <summary>
 		/// In list mode mPrint gets its keys only from the clbLists loop below. Every
-		/// UnitObjectType that PrepareEngine looks up must therefore be added in FillList(true), or
+		/// Functions that PrepareEngine looks up must therefore be added in FillList(true), or
 		/// the lookup throws KeyNotFoundException.
 		/// </summary>
 		private void FillPrintList(bool list)
@@ -196,44 +197,44 @@ namespace be.cyladex.prosoft.forms
 			// example, StepFNC and RGBDimmer print before TimedFNC.
 			if (this.mLists)
 			{
-				if (this.mPrint[(int)UnitObjectType.CentralUnit])
+				if (this.mPrint[(int)Functions.CENTRALE])
 				{
 					for (int teller = 0; teller < mdoip.Centrales.Count; teller++)
 					{
 						for (int i = 0; i < mdoip.Centrales.Values[teller].RequiredPages; i++)
-							pe.AddPrintObject(mdoip.Centrales.Values[teller], mdoip.Centrales.Keys[teller], (int)UnitObjectType.CentralUnit, i + 1);
+							pe.AddPrintObject(mdoip.Centrales.Values[teller], mdoip.Centrales.Keys[teller], (int)Functions.CENTRALE, i + 1);
 					}
 				}
-				if (this.mPrint[(int)UnitObjectType.Room])
+				if (this.mPrint[(int)Functions.ROOM])
 				{
 					for (int teller=1;teller<mdoip.rooms.Count;teller++)
 					{
 						for (int i = 0; i < mdoip.rooms.Values[teller].RequiredPages; i++)
-							pe.AddPrintObject(mdoip.rooms.Values[teller], teller, (int)UnitObjectType.Room, i + 1);
+							pe.AddPrintObject(mdoip.rooms.Values[teller], teller, (int)Functions.ROOM, i + 1);
 					}
 				}
-				if (this.mPrint[(int)UnitObjectType.AudioZone])
+				if (this.mPrint[(int)Functions.AUDZONE])
 				{
                     for (int teller = 0; teller < mdoip.audiozones.Count; teller++)
 					{
                         for (int i = 0; i < mdoip.audiozones.Values[teller].RequiredPages; i++)
-                            pe.AddPrintObject(mdoip.audiozones.Values[teller], mdoip.audiozones.Keys[teller], (int)UnitObjectType.AudioZone, i + 1);
+                            pe.AddPrintObject(mdoip.audiozones.Values[teller], mdoip.audiozones.Keys[teller], (int)Functions.AUDZONE, i + 1);
 					}
 				}
-				if (this.mPrint[(int)UnitObjectType.SensorZone])
+				if (this.mPrint[(int)Functions.SENSZONES])
 				{
 					for (int teller = 0; teller < WorkspaceContext.Current.DoipTableManager.DoipTable.Sensors.Count; teller++)
 					{
 						for (int i = 0; i < mdoip.Sensors.Values[teller].RequiredPages; i++)
-							pe.AddPrintObject(mdoip.Sensors.Values[teller], mdoip.Sensors.Keys[teller], (int)UnitObjectType.SensorZone, i + 1);
+							pe.AddPrintObject(mdoip.Sensors.Values[teller], mdoip.Sensors.Keys[teller], (int)Functions.SENSZONES, i + 1);
 					}
 				}
-				if (this.mPrint[(int)UnitObjectType.OutputInterface])
+				if (this.mPrint[(int)Functions.OINTERFACES])
 				{
 					for (int teller=0;teller<mdoip.ointerfaces.Count;teller++)
 					{
 						for (int i = 0; i < mdoip.ointerfaces.Values[teller].RequiredPages; i++)
-							pe.AddPrintObject(mdoip.ointerfaces.Values[teller], mdoip.ointerfaces.Keys[teller], (int)UnitObjectType.OutputInterface);
+							pe.AddPrintObject(mdoip.ointerfaces.Values[teller], mdoip.ointerfaces.Keys[teller], (int)Functions.OINTERFACES);
 					}
 				}
 				{
@@ -241,7 +242,7 @@ namespace be.cyladex.prosoft.forms
                     // This prints them grouped by unit and in start order. The list is cleared for
                     // each unit.
                     SortedList<int, OutputInterface> schakelaars = new SortedList<int, OutputInterface>();
-					if (this.mPrint[(int)UnitObjectType.Relay])
+					if (this.mPrint[(int)Functions.REL])
 					{
 						for (int c = 0; c < mdoip.Centrales.Count; c++)
 						{
@@ -259,7 +260,7 @@ namespace be.cyladex.prosoft.forms
 								foreach (KeyValuePair<int, TTRelay> relays in schakelaars.Values[i].mRelays)
 								{
 									for (int j = 0; j < relays.Value.RequiredPages; j++)
-										pe.AddPrintObject(relays.Value, schakelaars.Keys[i] + relays.Key, (int)UnitObjectType.Relay, j + 1);
+										pe.AddPrintObject(relays.Value, schakelaars.Keys[i] + relays.Key, (int)Functions.REL, j + 1);
 								}
 							}
 						}
@@ -267,7 +268,7 @@ namespace be.cyladex.prosoft.forms
 				}
 				{
 					SortedList<int, OutputInterface> dimmers = new SortedList<int, OutputInterface>();
-					if (this.mPrint[(int)UnitObjectType.Dimmer])
+					if (this.mPrint[(int)Functions.DIM])
 					{
 						for (int c = 0; c < mdoip.Centrales.Count; c++)
 						{
@@ -284,7 +285,7 @@ namespace be.cyladex.prosoft.forms
 								foreach (KeyValuePair<int, TTDimmer> dimmer in dimmers.Values[t].mDimmers)
 								{
 									for (int j = 0; j < dimmer.Value.RequiredPages; j++)
-										pe.AddPrintObject(dimmer.Value, dimmers.Keys[t] + dimmer.Key, (int)UnitObjectType.Dimmer, dimmers.Values[t].Kind == OutputInterfaceType.doipV100);
+										pe.AddPrintObject(dimmer.Value, dimmers.Keys[t] + dimmer.Key, (int)Functions.DIM, dimmers.Values[t].Kind == global::be.cyladex.nbtbase.constants.Interfaces.doipV100);
 								}
 							}
 						}
@@ -292,7 +293,7 @@ namespace be.cyladex.prosoft.forms
 				}
 				{
 					SortedList<int, OutputInterface> motors = new SortedList<int, OutputInterface>();
-					if (this.mPrint[(int)UnitObjectType.MotorFNC])
+					if (this.mPrint[(int)Functions.BUSMOTOR])
 					{
 						for (int c = 0; c < mdoip.Centrales.Count; c++)
 						{
@@ -310,174 +311,174 @@ namespace be.cyladex.prosoft.forms
 								foreach (KeyValuePair<int, TTMotor> motor in motors.Values[teller].mMotors)
 								{
 									for (int j = 0; j < motor.Value.RequiredPages; j++)
-										pe.AddPrintObject(motor.Value, motors.Keys[teller] + motor.Key, (int)UnitObjectType.MotorFNC);
+										pe.AddPrintObject(motor.Value, motors.Keys[teller] + motor.Key, (int)Functions.BUSMOTOR);
 								}
 							}
 						}
 					}
 				}
-				if (this.mPrint[(int)UnitObjectType.InputInterface])
+				if (this.mPrint[(int)Functions.IINTERFACES])
 				{
 					for (int teller = 0; teller < mdoip.InputInterfaces.Count; teller++)
 					{
 						// Exactly one page per interface is added here, whatever its
 						// RequiredPages.
-						pe.AddPrintObject(mdoip.InputInterfaces.Values[teller], mdoip.InputInterfaces.Keys[teller], (int)UnitObjectType.InputInterface, 1);
+						pe.AddPrintObject(mdoip.InputInterfaces.Values[teller], mdoip.InputInterfaces.Keys[teller], (int)Functions.IINTERFACES, 1);
 					}
 				}
-				if (this.mPrint[(int)UnitObjectType.InputInterfaceFNC])
+				if (this.mPrint[(int)Functions.IINTERF])
 				{
 					for (int teller = 0; teller < mdoip.InputInterfaces.Count; teller++)
 					{
 						for (int i = 0; i < mdoip.InputInterfaces.Values[teller].RequiredPages; i++)
-							pe.AddPrintObject(mdoip.InputInterfaces.Values[teller], mdoip.InputInterfaces.Keys[teller], (int)UnitObjectType.InputInterfaceFNC, true, i + 1);
+							pe.AddPrintObject(mdoip.InputInterfaces.Values[teller], mdoip.InputInterfaces.Keys[teller], (int)Functions.IINTERF, true, i + 1);
 					}
 				}
-				if (this.mPrint[(int)UnitObjectType.LocalMood])
+				if (this.mPrint[(int)Functions.LMD])
 				{
 					for (int teller=0;teller<mdoip.localmoods.Count;teller++)
 					{
 						for (int i = 0; i < mdoip.localmoods.Values[teller].RequiredPages; i++)
-							pe.AddPrintObject(mdoip.localmoods.Values[teller], mdoip.localmoods.Keys[teller],(int)UnitObjectType.LocalMood, i + 1);
+							pe.AddPrintObject(mdoip.localmoods.Values[teller], mdoip.localmoods.Keys[teller],(int)Functions.LMD, i + 1);
 					}
 				}
-				if (this.mPrint[(int)UnitObjectType.TimedLocalMood])
+				if (this.mPrint[(int)Functions.TLM])
 				{
 					for (int teller=0;teller<mdoip.timedlmoods.Count;teller++)
 					{
 						for (int i = 0; i < mdoip.timedlmoods.Values[teller].RequiredPages; i++)
-							pe.AddPrintObject(mdoip.timedlmoods.Values[teller], mdoip.timedlmoods.Keys[teller],(int)UnitObjectType.TimedLocalMood, true, i + 1);
+							pe.AddPrintObject(mdoip.timedlmoods.Values[teller], mdoip.timedlmoods.Keys[teller],(int)Functions.TLM, true, i + 1);
 					}
 				}
-				if (this.mPrint[(int)UnitObjectType.StepFNC])
+				if (this.mPrint[(int)Functions.STEP])
 				{
 					for (int teller=0;teller<mdoip.stepfuncties.Count;teller++)
 					{
 						for (int i = 0; i < mdoip.stepfuncties.Values[teller].RequiredPages; i++)
-							pe.AddPrintObject(mdoip.stepfuncties.Values[teller], mdoip.stepfuncties.Keys[teller], (int)UnitObjectType.StepFNC);
+							pe.AddPrintObject(mdoip.stepfuncties.Values[teller], mdoip.stepfuncties.Keys[teller], (int)Functions.STEP);
 					}
 				}
-                if (this.mPrint[(int)UnitObjectType.RGBDimmer])
+                if (this.mPrint[(int)Functions.RGB])
                 {
                     for (int teller = 0; teller < mdoip.rgbDimmers.Count; teller++)
                     {
                         for (int i = 0; i < mdoip.rgbDimmers.Values[teller].RequiredPages; i++)
-                            pe.AddPrintObject(mdoip.rgbDimmers.Values[teller], mdoip.rgbDimmers.Keys[teller], (int)UnitObjectType.RGBDimmer);
+                            pe.AddPrintObject(mdoip.rgbDimmers.Values[teller], mdoip.rgbDimmers.Keys[teller], (int)Functions.RGB);
                     }
                 }
-				if (this.mPrint[(int)UnitObjectType.TimedFNC])
+				if (this.mPrint[(int)Functions.TIMED])
 				{
 					for (int teller=0;teller<mdoip.timedfncs.Count;teller++)
 					{
 						for (int i = 0; i < mdoip.timedfncs.Values[teller].RequiredPages; i++)
-							pe.AddPrintObject(mdoip.timedfncs.Values[teller], mdoip.timedfncs.Keys[teller], (int)UnitObjectType.TimedFNC);
+							pe.AddPrintObject(mdoip.timedfncs.Values[teller], mdoip.timedfncs.Keys[teller], (int)Functions.TIMED);
 					}
 				}
-				if (this.mPrint[(int)UnitObjectType.MotionDetector])
+				if (this.mPrint[(int)Functions.MOTION])
 				{
 					for (int teller=0;teller<mdoip.motionDetectors.Count;teller++)
 					{
 						for (int i = 0; i < mdoip.motionDetectors.Values[teller].RequiredPages; i++)
-							pe.AddPrintObject(mdoip.motionDetectors.Values[teller], mdoip.motionDetectors.Keys[teller], (int)UnitObjectType.MotionDetector);
+							pe.AddPrintObject(mdoip.motionDetectors.Values[teller], mdoip.motionDetectors.Keys[teller], (int)Functions.MOTION);
 					}
 				}
-				if (this.mPrint[(int)UnitObjectType.MotorController])
+				if (this.mPrint[(int)Functions.MOTOR])
 				{
                     for (int teller = 0; teller < mdoip.motorfncs.Count; teller++)
 					{
                         for (int i = 0; i < mdoip.motorfncs.Values[teller].RequiredPages; i++)
-                            pe.AddPrintObject(mdoip.motorfncs.Values[teller], mdoip.motorfncs.Keys[teller], (int)UnitObjectType.MotorController);
+                            pe.AddPrintObject(mdoip.motorfncs.Values[teller], mdoip.motorfncs.Keys[teller], (int)Functions.MOTOR);
 					}
 				}
-				if (this.mPrint[(int)UnitObjectType.FanController])
+				if (this.mPrint[(int)Functions.FAN])
 				{
 					for (int teller=0;teller<mdoip.fanfncs.Count;teller++)
 					{
 						for (int i = 0; i < mdoip.fanfncs.Values[teller].RequiredPages; i++)
-							pe.AddPrintObject(mdoip.fanfncs.Values[teller], mdoip.fanfncs.Keys[teller], (int)UnitObjectType.FanController);
+							pe.AddPrintObject(mdoip.fanfncs.Values[teller], mdoip.fanfncs.Keys[teller], (int)Functions.FAN);
 					}
 				}
-				if (this.mPrint[(int)UnitObjectType.Ventilation])
+				if (this.mPrint[(int)Functions.VENTILATION])
 				{
                     for (int teller = 0; teller < mdoip.ventfncs.Count; teller++)
 					{
                         for (int i = 0; i < mdoip.ventfncs.Values[teller].RequiredPages; i++)
-                            pe.AddPrintObject(mdoip.ventfncs.Values[teller], mdoip.ventfncs.Keys[teller], (int)UnitObjectType.Ventilation);
+                            pe.AddPrintObject(mdoip.ventfncs.Values[teller], mdoip.ventfncs.Keys[teller], (int)Functions.VENTILATION);
 					}
 				}
-				if (this.mPrint[(int)UnitObjectType.FanCoil])
+				if (this.mPrint[(int)Functions.FAN_COIL])
 				{
 					for (int teller=0;teller<mdoip.fanCoilFunctions.Count;teller++)
 					{
 						for (int i = 0; i < mdoip.fanCoilFunctions.Values[teller].RequiredPages; i++)
-							pe.AddPrintObject(mdoip.fanCoilFunctions.Values[teller], mdoip.fanCoilFunctions.Keys[teller], (int)UnitObjectType.FanCoil);
+							pe.AddPrintObject(mdoip.fanCoilFunctions.Values[teller], mdoip.fanCoilFunctions.Keys[teller], (int)Functions.FAN_COIL);
 					}
 				}
-				if (this.mPrint[(int)UnitObjectType.GeneralMood])
+				if (this.mPrint[(int)Functions.GMD])
 				{
 					for (int teller=0;teller<mdoip.generalmoods.Count;teller++)
 					{
 						for (int i = 0; i < mdoip.generalmoods.Values[teller].RequiredPages; i++)
-							pe.AddPrintObject(mdoip.generalmoods.Values[teller], mdoip.generalmoods.Keys[teller], (int)UnitObjectType.GeneralMood);
+							pe.AddPrintObject(mdoip.generalmoods.Values[teller], mdoip.generalmoods.Keys[teller], (int)Functions.GMD);
 					}
 				}
-                if (this.mPrint[(int)UnitObjectType.TransFNC])
+                if (this.mPrint[(int)Functions.TRANS])
 				{
 					for (int teller=0;teller<mdoip.transfncs.Count;teller++)
 					{
 						for (int i = 0; i < mdoip.transfncs.Values[teller].RequiredPages; i++)
-							pe.AddPrintObject(mdoip.transfncs.Values[teller], mdoip.transfncs.Keys[teller], (int)UnitObjectType.TransFNC);
+							pe.AddPrintObject(mdoip.transfncs.Values[teller], mdoip.transfncs.Keys[teller], (int)Functions.TRANS);
 					}
 				}
-                if (this.mPrint[(int)UnitObjectType.Message])
+                if (this.mPrint[(int)Functions.TPDISP])
                 {
                     for (int teller = 0; teller < mdoip.messages.Count; teller++)
                     {
                         for (int i = 0; i < mdoip.messages.Values[teller].RequiredPages; i++)
-                            pe.AddPrintObject(mdoip.messages.Values[teller], mdoip.messages.Keys[teller], (int)UnitObjectType.Message);
+                            pe.AddPrintObject(mdoip.messages.Values[teller], mdoip.messages.Keys[teller], (int)Functions.TPDISP);
                     }
                 }
-                if (this.mPrint[(int)UnitObjectType.Condition])
+                if (this.mPrint[(int)Functions.COND])
 				{
 					for (int teller=0;teller<mdoip.conditions.Count;teller++)
 					{
 						for (int i = 0; i < mdoip.conditions.Values[teller].RequiredPages; i++)
-							pe.AddPrintObject(mdoip.conditions.Values[teller], mdoip.conditions.Keys[teller], (int)UnitObjectType.Condition);
+							pe.AddPrintObject(mdoip.conditions.Values[teller], mdoip.conditions.Keys[teller], (int)Functions.COND);
 					}
 				}
-                if (this.mPrint[(int)UnitObjectType.ProcesFNC])
+                if (this.mPrint[(int)Functions.PROCES])
 				{
 					for (int teller=0;teller<mdoip.procesfncs.Count;teller++)
 					{
 						for (int i = 0; i < mdoip.procesfncs.Values[teller].RequiredPages; i++)
-							pe.AddPrintObject(mdoip.procesfncs.Values[teller], mdoip.procesfncs.Keys[teller], (int)UnitObjectType.ProcesFNC);
+							pe.AddPrintObject(mdoip.procesfncs.Values[teller], mdoip.procesfncs.Keys[teller], (int)Functions.PROCES);
 					}
 				}
-				if (this.mPrint[(int)UnitObjectType.Calculation])
+				if (this.mPrint[(int)Functions.CALCULATION])
 				{
 					for (int teller = 0; teller < mdoip.calculations.Count; teller++)
 					{
 						for (int i = 0; i < mdoip.calculations.Values[teller].RequiredPages; i++)
-							pe.AddPrintObject(mdoip.calculations.Values[teller], mdoip.calculations.Keys[teller], (int)UnitObjectType.Calculation);
+							pe.AddPrintObject(mdoip.calculations.Values[teller], mdoip.calculations.Keys[teller], (int)Functions.CALCULATION);
 					}
 				}
-				if (this.mPrint[(int)UnitObjectType.IfElseFNC])
+				if (this.mPrint[(int)Functions.IFELSE])
 				{
 					for (int teller=0;teller<mdoip.ifelsefncs.Count;teller++)
 					{
 						for (int i = 0; i < mdoip.ifelsefncs.Values[teller].RequiredPages; i++)
-							pe.AddPrintObject(mdoip.ifelsefncs.Values[teller], mdoip.ifelsefncs.Keys[teller], (int)UnitObjectType.IfElseFNC);
+							pe.AddPrintObject(mdoip.ifelsefncs.Values[teller], mdoip.ifelsefncs.Keys[teller], (int)Functions.IFELSE);
 					}
 				}
-				if (this.mPrint[(int)UnitObjectType.Flag])
+				if (this.mPrint[(int)Functions.FLAG])
 				{
 					for (int teller=0;teller<mdoip.flags.Count;teller++)
 					{
 						for (int i = 0; i < mdoip.flags.Values[teller].RequiredPages; i++)
-							pe.AddPrintObject(mdoip.flags.Values[teller], mdoip.flags.Keys[teller], (int)UnitObjectType.Flag);
+							pe.AddPrintObject(mdoip.flags.Values[teller], mdoip.flags.Keys[teller], (int)Functions.FLAG);
 					}
 				}
-				if (this.mPrint[(int)UnitObjectType.Regime])
+				if (this.mPrint[(int)Functions.CLKFNC])
 				{
 					for (int i = 0; i < mdoip.Centrales.Count; i++)
 					{
@@ -512,23 +513,23 @@ namespace be.cyladex.prosoft.forms
 									// unit gives (3 << 8) | 2 = 770, the first clock of a later
 									// list gives 258, and every other clock gives 2. A key of 256
 									// or more would run into the header bits.
-									pe.AddPrintObject(mdoip.clocks[sorted[k]], (headerstyle << 8) | mdoip.Centrales.Keys[i], (int)UnitObjectType.Regime);
+									pe.AddPrintObject(mdoip.clocks[sorted[k]], (headerstyle << 8) | mdoip.Centrales.Keys[i], (int)Functions.CLKFNC);
 								}
 							}
 						}
 					}
 				}
-				if (this.mPrint[(int)UnitObjectType.Cardsoft])
+				if (this.mPrint[(int)Functions.CARDSOFT])
 				{
 					// Users and global options are a single object each, so 0 is passed as the
 					// number.
 					for (int i = 0; i < mdoip.users.RequiredPages; i++)
-						pe.AddPrintObject(mdoip.users, 0, (int)UnitObjectType.Cardsoft);
+						pe.AddPrintObject(mdoip.users, 0, (int)Functions.CARDSOFT);
 				}
-				if (this.mPrint[(int)UnitObjectType.Options])
+				if (this.mPrint[(int)Functions.OPTION])
 				{
 					for (int i = 0; i < mdoip.GlbVar.RequiredPages; i++)
-						pe.AddPrintObject(mdoip.GlbVar, 0, (int)UnitObjectType.Options, true);
+						pe.AddPrintObject(mdoip.GlbVar, 0, (int)Functions.OPTION, true);
 				}
 			}
 			else
@@ -541,7 +542,7 @@ namespace be.cyladex.prosoft.forms
 					{
 						int key = this.mPrint.Keys[teller];
 						for (int i = 0; i < mdoip.InputInterfaces[key].RequiredPages; i++)
-							pe.AddPrintObject(mdoip.InputInterfaces[key], key, (int)UnitObjectType.InputInterfaceFNC, true, i + 1);
+							pe.AddPrintObject(mdoip.InputInterfaces[key], key, (int)Functions.IINTERF, true, i + 1);
 					}
 				}
 			}
@@ -577,17 +578,17 @@ namespace be.cyladex.prosoft.forms
 					switch (((CmbObject)this.clbLists.Items[teller]).Index)
 					{
 							// Lists
-					case (int)UnitObjectType.Relay:
+					case (int)Functions.REL:
 					// The basic preset checks exactly these nine list types and unchecks every
 					// other item.
-					case (int)UnitObjectType.Dimmer:
-					case (int)UnitObjectType.AudioZone:
-					case (int)UnitObjectType.Room:
-					case (int)UnitObjectType.MotorFNC:
-					case (int)UnitObjectType.OutputInterface:
-					case (int)UnitObjectType.InputInterface:
-					case (int)UnitObjectType.SensorZone:
-					case (int)UnitObjectType.CentralUnit:
+					case (int)Functions.DIM:
+					case (int)Functions.AUDZONE:
+					case (int)Functions.ROOM:
+					case (int)Functions.BUSMOTOR:
+					case (int)Functions.OINTERFACES:
+					case (int)Functions.IINTERFACES:
+					case (int)Functions.SENSZONES:
+					case (int)Functions.CENTRALE:
 						this.clbLists.SetItemChecked(teller, true);
 						break;
 					default:
@@ -611,16 +612,16 @@ namespace be.cyladex.prosoft.forms
 					switch (((CmbObject)this.clbLists.Items[teller]).Index)
 					{
 							// Lists
-					case (int)UnitObjectType.Relay:
+					case (int)Functions.REL:
 					// The functions preset unchecks these types and checks every other item.
-					case (int)UnitObjectType.Dimmer:
-					case (int)UnitObjectType.AudioZone:
-					case (int)UnitObjectType.InputInterfaceFNC:
-					case (int)UnitObjectType.Room:
-					case (int)UnitObjectType.MotorFNC:
-					case (int)UnitObjectType.OutputInterface:
-					case (int)UnitObjectType.InputInterface:
-					case (int)UnitObjectType.SensorZone:
+					case (int)Functions.DIM:
+					case (int)Functions.AUDZONE:
+					case (int)Functions.IINTERF:
+					case (int)Functions.ROOM:
+					case (int)Functions.BUSMOTOR:
+					case (int)Functions.OINTERFACES:
+					case (int)Functions.IINTERFACES:
+					case (int)Functions.SENSZONES:
 						this.clbLists.SetItemChecked(teller, false);
 						break;
 					default:
@@ -641,8 +642,8 @@ namespace be.cyladex.prosoft.forms
 					this.FillList(true);
 				for (int teller = 0; teller < this.clbLists.Items.Count; teller++)
 				{
-					if (((CmbObject)this.clbLists.Items[teller]).Index == (int)UnitObjectType.InputInterface
-					    || ((CmbObject)this.clbLists.Items[teller]).Index == (int)UnitObjectType.InputInterfaceFNC)
+					if (((CmbObject)this.clbLists.Items[teller]).Index == (int)Functions.IINTERFACES
+					    || ((CmbObject)this.clbLists.Items[teller]).Index == (int)Functions.IINTERF)
 						this.clbLists.SetItemChecked(teller, true);
 					else
 						this.clbLists.SetItemChecked(teller, false);
