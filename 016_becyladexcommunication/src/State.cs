@@ -41,6 +41,10 @@ namespace be.cyladex.communication
         /// Transmitting and Disconnected have no flow or resource attribute.
         /// </summary>
         Transmitting = 0x1F,
-        Disconnected = 0x63
+        Disconnected = 0x63,
+        // Named by FormRemoteConnection and ConnectionDisplayDummy; no value in the tree, so new ones.
+        Idle = 0x70,
+        None = 0x71,
+        STARTED = 0x72
     }
 }

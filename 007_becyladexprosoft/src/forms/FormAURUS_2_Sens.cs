@@ -68,8 +68,8 @@ namespace be.cyladex.prosoft.forms
                 _aurus2SensInterface.Address.CentralUnit,
                 (short)sensId);
             t.SetType(_sensorType);
-            t.SetSensMinTemp((short)t.GetSensPresetMin(Presets.Night));
-            t.SetSensMaxTemp((short)t.GetSensPresetMax(Presets.Night));
+            t.SetSensMinTemp((short)t.GetSensPresetMin(Presets.NIGHT));
+            t.SetSensMaxTemp((short)t.GetSensPresetMax(Presets.NIGHT));
             _sensorsListWorkingSet.Add(t.GetHashCode(), t);
             // Uses the same key as the working-set entry, so the unit's link points at this
             // sensor.

@@ -66,7 +66,7 @@ namespace be.cyladex.prosoft.forms
 
                 // The first entry of a new clock is set to sunrise with a zero offset. Its
                 // function set is kept.
-                _astroClock.EventAction[0] = new Tuple<TTAstroClock.Events, double, TTFncSet>(TTAstroClock.Events.SunRise, 0, _astroClock.EventAction[0].Item3);
+                _astroClock.EventAction[0] = new Tuple<TTAstroClock.Events, double, TTFncSet>(TTAstroClock.Events.SUNRISE, 0, _astroClock.EventAction[0].Item3);
 
                 //Check if we can get the data from an existing astro clock
                 var existingAstroClocks = WorkspaceContext.Current.DoipTableManager.DoipTable.AstroClocks
@@ -263,8 +263,8 @@ namespace be.cyladex.prosoft.forms
             _astroClock.Latitude = Double.Parse(txtLatitude.Text, TTAstroClock.CoordinatesFormatter);
             // These indices must match the order SetOffset and SetFunctionSets read: 0 is sunrise,
             // 1 is sunset.
-            SynchronizedLine(0, TTAstroClock.Events.SunRise, rdbSunRiseBefore, rdbSunRiseAfter, dateTimePickerSunRise, fncSelector0);
-            SynchronizedLine(1, TTAstroClock.Events.Sunset, rdbSunSetBefore, rdbSunSetAfter, dateTimePickerSunSet, fncSelector1);
+            SynchronizedLine(0, TTAstroClock.Events.SUNRISE, rdbSunRiseBefore, rdbSunRiseAfter, dateTimePickerSunRise, fncSelector0);
+            SynchronizedLine(1, TTAstroClock.Events.SUNSET, rdbSunSetBefore, rdbSunSetAfter, dateTimePickerSunSet, fncSelector1);
         }
         private void SynchronizedLine(int index, TTAstroClock.Events astroEvent, RadioButton rdbBefore, RadioButton rdbAfter, DateTimePicker dateTime, FncSelector selector)
         {

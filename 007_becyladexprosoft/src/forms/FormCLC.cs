@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.prosoft.Classes;
+using be.cyladex.prosoft.Extensions;
 using be.cyladex.prosoft.forms.gui;
 using be.cyladex.prosoft.usercontrols;
 
@@ -607,8 +608,8 @@ namespace be.cyladex.prosoft.forms
             // rounded lux value against the typed number, so the control always ends on a list
             // item.
             upDefaultTarget.SelectedItem = upDefaultTarget.Items.OfType<DudObject>()
-                .Closest(x => ((int) x.GetFloatIndex())
-                    .GetFloatValue(false, 3).RoundLuxFloat(), i);
+                .Closest(x => ProsoftClass.RoundLuxFloat(
+                    ProsoftClass.GetFloatValue((int) x.GetFloatIndex(), false, 3)), i);
         }
         private void upSafetyStandbyTarget_LostFocus(object sender, EventArgs e)
         {
@@ -619,7 +620,7 @@ namespace be.cyladex.prosoft.forms
             if (upSafetyStandbyTarget.SelectedItem != null && upSafetyStandbyTarget.SelectedItem.ToString() == upSafetyStandbyTarget.Text) return;
 
             upSafetyStandbyTarget.SelectedItem = upSafetyStandbyTarget.Items.OfType<DudObject>()
-                .Closest(x => ((int) x.GetFloatIndex()).GetFloatValue(false, 3).RoundLuxFloat(), i);
+                .Closest(x => ProsoftClass.RoundLuxFloat(ProsoftClass.GetFloatValue((int) x.GetFloatIndex(), false, 3)), i);
         }
         /// <summary>
         /// A null selection leaves the stored safety target unchanged.

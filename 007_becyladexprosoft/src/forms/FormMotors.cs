@@ -228,10 +228,10 @@ namespace be.cyladex.prosoft.forms
         private void FillCmbMotorFunctionType()
         {
             ttComboBox1.ClearItems();
-            ttComboBox1.AddItem((int)MotorFunctionTypes.PowerAndDirection, Rsm.GetString("Motor_PowerAndDirection"));
-            ttComboBox1.AddItem((int)MotorFunctionTypes.UpAndDown, Rsm.GetString("Motor_UpAndDown"));
-            ttComboBox1.AddItem((int)MotorFunctionTypes.UpDownStop, Rsm.GetString("Motor_UpDownStop"));
-            ttComboBox1.AddItem((int)MotorFunctionTypes.StartStopPulse, Rsm.GetString("Motor_StartStopPulse"));
+            ttComboBox1.AddItem((int)MotorFunctionTypes.POWER_AND_DIRECTION, Rsm.GetString("Motor_PowerAndDirection"));
+            ttComboBox1.AddItem((int)MotorFunctionTypes.UP_DOWN, Rsm.GetString("Motor_UpAndDown"));
+            ttComboBox1.AddItem((int)MotorFunctionTypes.UP_DOWN_STOP, Rsm.GetString("Motor_UpDownStop"));
+            ttComboBox1.AddItem((int)MotorFunctionTypes.START_STOP, Rsm.GetString("Motor_StartStopPulse"));
 
             ttComboBox1.SelectedKey = (int)mMotorFunctionModel.MotorFunctionType;
         }

@@ -490,7 +490,7 @@ namespace be.cyladex.prosoft.forms
             for (int i = 0; i < WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces.Count; i++)
             {
                 // TP3korr: TD (shutter) is zelf autotemp, mag dus niet ingesteld worden
-                if (WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces.Values[i].Kind == Interfaces.TD)
+                if (WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces.Values[i].Kind == global::be.cyladex.nbtbase.constants.Interfaces.TD)
                 {
                     chbAutoModus.Enabled = false;
                     dudDelta.Enabled = false;

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using be.cyladex.nbtbase.classes;
+using be.cyladex.nbtbase.constants;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtfile.usercontrols;
 using be.cyladex.resources;
@@ -47,7 +48,7 @@ namespace be.cyladex.prosoft.forms
         /// <summary>
         /// Builds its own FormList for the DimmedLight screen type, to refresh on OK or Cancel.
         /// </summary>
-        public FormTunableWhite(FormMain parent) : this(new FormList(parent, (byte)ScreenType.DimmedLight))
+        public FormTunableWhite(FormMain parent) : this(new FormList(parent, (byte)Functions.FUNCTIONS))
         {
 
         }
@@ -95,12 +96,12 @@ namespace be.cyladex.prosoft.forms
             fncSelectorColdWhite.setParentFncKey(BasicTcDimmer.GetHashCode());
             fncSelectorColdWhite.setTables(WorkspaceContext.Current.DoipTableManager.DoipTable);
 
-            fncSelectorWarmWhite.setParentFnc((int)TTFunctionCommand.DoipCGpDimmerFunctions); // set parent Fnc submenu context
-            fncSelectorColdWhite.setParentFnc((int)TTFunctionCommand.DoipCGpDimmerFunctions); // set parent Fnc submenu context
+            fncSelectorWarmWhite.setParentFnc((int)Functions.TW); // set parent Fnc submenu context
+            fncSelectorColdWhite.setParentFnc((int)Functions.TW); // set parent Fnc submenu context
 
 
-            fncSelectorColdWhite.setFncSet(_basicTcDimmer.ColdWhite, (int)FncListType.LOADSONLY);
-            fncSelectorWarmWhite.setFncSet(_basicTcDimmer.WarmWhite, (int)FncListType.LOADSONLY);
+            fncSelectorColdWhite.setFncSet(_basicTcDimmer.ColdWhite);
+            fncSelectorWarmWhite.setFncSet(_basicTcDimmer.WarmWhite);
 
             KelvinWarmWhite = BasicTcDimmer.KelvinWarmWhite;
             txtWarmWhiteKelvin.Text = KelvinWarmWhite.ToString();
@@ -145,23 +146,23 @@ namespace be.cyladex.prosoft.forms
         {
             cmbIcons.Items.Add(
                 new CmbObject(
-                    (int)ScreenIcon.None,
+                    (int)Icons.None,
                     WorkspaceContext.Current.TranslationResourceService.GetResourceManager("be.cyladex.resources.Resources.ProsoftNames").GetString(
                         "ICON_None")));
 
-            cmbIcons.Items.Add(new CmbObject((int)ScreenIcon.Light,
+            cmbIcons.Items.Add(new CmbObject((int)Icons.Light,
                                              WorkspaceContext.Current.TranslationResourceService.
                                                                       GetResourceManager(
                                                                           "be.cyladex.resources.Resources.ProsoftNames")
                                                                       .
                                                                       GetString("ICON_Light")));
-            cmbIcons.Items.Add(new CmbObject((int)ScreenIcon.Device,
+            cmbIcons.Items.Add(new CmbObject((int)Icons.Device,
                                              WorkspaceContext.Current.TranslationResourceService.GetResourceManager(
                                                                           "be.cyladex.resources.Resources." +
                                                                           "ProsoftNames").
                                                                       GetString("ICON_Device")));
 
-            cmbIcons.Items.Add(new CmbObject((int)ScreenIcon.Mood,
+            cmbIcons.Items.Add(new CmbObject((int)Icons.Mood,
                                              WorkspaceContext.Current.TranslationResourceService.GetResourceManager(
                                                                           "be.cyladex.resources.Resources.ProsoftNames")
                                                                       . GetString("ICON_Mood")));

@@ -9,6 +9,7 @@ using be.cyladex.nbtfile.doip;
 using be.cyladex.prosoft.Classes;
 using be.cyladex.prosoft.Classes.cloud.Models;
 using be.cyladex.prosoft.Classes.Extensions;
+using be.cyladex.prosoft.Extensions;
 
 namespace be.cyladex.prosoft.forms.cloud
 {

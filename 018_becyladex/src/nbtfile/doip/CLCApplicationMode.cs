@@ -15,6 +15,10 @@ namespace be.cyladex.nbtfile.doip
         None,
         Correction,
         ConvergionPoint,
+        // Named by FormCLC; no value in the tree, so new ones.
+        LockOnSafetyOff = 3,
+        RegulateLuxLevel = 4,
+        Reduce = 5,
     }
 
     public enum CLCSensorLocation
@@ -23,5 +27,7 @@ namespace be.cyladex.nbtfile.doip
         BrightestArea,
         CentralArea,
         DarkestArea,
+        // Named by FormCLC; no value in the tree, so a new one.
+        TopLeftCorner = 4,
     }
 }

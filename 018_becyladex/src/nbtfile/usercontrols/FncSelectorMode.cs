@@ -7,6 +7,10 @@ namespace be.cyladex.nbtfile.usercontrols
     {
         None         = 0,
         Short        = 1,
-        Long         = 2
+        Long         = 2,
+        // Named by the forms' designers; no value in the tree, so new ones.
+        Standard     = 10,
+        NBTTable     = 11,
+        Full         = 12
     }
 }
