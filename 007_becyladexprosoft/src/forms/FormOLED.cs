@@ -103,19 +103,19 @@ namespace be.cyladex.prosoft.forms{
             lsvIcons.View = View.Tile;
             lsvIcons.TileSize = new Size(32, 32);
             this.oledPanel1.ButtonChanged += new OLEDPanelButtonChanged(oledPanel_ButtonChanged);
-            this.oledPanel1.setPage(this.mTable.mPages[0], (Interfaces) ii.GetKind());
+            this.oledPanel1.setPage(this.mTable.mPages[0], (global::be.cyladex.nbtbase.constants.Interfaces) ii.GetKind());
             this.oledPanel1.mIndex = 0;
             this.oledPanel1.mForm = this;
             this.oledPanel2.ButtonChanged += new OLEDPanelButtonChanged(oledPanel_ButtonChanged);
-            this.oledPanel2.setPage(this.mTable.mPages[1], (Interfaces) ii.GetKind());
+            this.oledPanel2.setPage(this.mTable.mPages[1], (global::be.cyladex.nbtbase.constants.Interfaces) ii.GetKind());
             this.oledPanel2.mIndex = 1;
             this.oledPanel2.mForm = this;
             this.oledPanel3.ButtonChanged += new OLEDPanelButtonChanged(oledPanel_ButtonChanged);
-            this.oledPanel3.setPage(this.mTable.mPages[2], (Interfaces) ii.GetKind());
+            this.oledPanel3.setPage(this.mTable.mPages[2], (global::be.cyladex.nbtbase.constants.Interfaces) ii.GetKind());
             this.oledPanel3.mIndex = 2;
             this.oledPanel3.mForm = this;
             this.oledPanel4.ButtonChanged += new OLEDPanelButtonChanged(oledPanel_ButtonChanged);
-            this.oledPanel4.setPage(this.mTable.mPages[3], (Interfaces) ii.GetKind());
+            this.oledPanel4.setPage(this.mTable.mPages[3], (global::be.cyladex.nbtbase.constants.Interfaces) ii.GetKind());
             this.oledPanel4.mIndex = 3;
             this.oledPanel4.mForm = this;
             for (int i = 0; i < 4; i++)
