@@ -633,8 +633,8 @@ namespace be.cyladex.prosoft.usercontrols
                         mLightSensor = new TTSensor(mInterface.GetInputInterface().GetInterfaceTDSName().Substring(0, 8) + ": Light sensor " + (short)(mInterface.GetInputInterface().SensStart + sensor),
                                                             mInterface.GetInputInterface().Address.CentralUnit, (short)(mInterface.GetInputInterface().SensStart + sensor));
                         mLightSensor.SetType((byte)4);
-                        mLightSensor.SetSensMinTemp((short)mLightSensor.GetSensPresetMin(Presets.sgnTemp));
-                        mLightSensor.SetSensMaxTemp((short)mLightSensor.GetSensPresetMax(Presets.sgnTemp));
+                        mLightSensor.SetSensMinTemp((short)mLightSensor.GetSensPresetMin(Presets.NIGHT));
+                        mLightSensor.SetSensMaxTemp((short)mLightSensor.GetSensPresetMax(Presets.NIGHT));
 
                         if (SensorAdded != null)
                             SensorAdded(mLightSensor, sensor); 

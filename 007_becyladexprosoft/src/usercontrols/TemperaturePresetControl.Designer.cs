@@ -24,6 +24,7 @@ using be.cyladex.nbtbase.classes;
 
 namespace be.cyladex.prosoft.usercontrols
 {
+    using Interfaces = global::be.cyladex.nbtbase.constants.Interfaces; // past the namespace be.cyladex.prosoft.Interfaces
     public class TemperaturePresetControl : UserControl
     {
         private bool _initializing;
@@ -178,7 +179,7 @@ namespace be.cyladex.prosoft.usercontrols
             if (InputInterface.Kind == Interfaces.ITF_HVAC)
             {
                 var maxTemperature = InterfaceTypeDefinition.HVACConfiguration.MaximumTemperature;
-                for (var i = maxTemperature; i >= 20; i -= stp)
+                for (float i = maxTemperature; i >= 20; i -= stp)
                     txtMaxTemperature.Items.Add(new DudObject(i, 1, true));
             }
             else if (InputInterface.Kind == Interfaces.ITF_IR_HVAC)
@@ -252,8 +253,8 @@ namespace be.cyladex.prosoft.usercontrols
             udPresetDay.Tag = "DAY";
             udPresetNight.Tag = "NIGHT";
 
-            InitPresetUpDownControl(udPresetCoolingNight, Presets.COOLINGNIGHT, CurrentSensor, CurrentSensor.GetCoolingNight());
-            InitPresetUpDownControl(udPresetHysteris, Presets.STANDBY, CurrentSensor, CurrentSensor.GetStandby());
+            InitPresetUpDownControl(udPresetCoolingNight, Presets.COOLNIGHT, CurrentSensor, CurrentSensor.GetCoolingNight());
+            InitPresetUpDownControl(udPresetHysteris, Presets.STANDY, CurrentSensor, CurrentSensor.GetStandby());
             InitPresetUpDownControl(udPresetDay, Presets.DAY, CurrentSensor, CurrentSensor.GetDay());
             InitPresetUpDownControl(udPresetNight, Presets.NIGHT, CurrentSensor, CurrentSensor.GetNight());
             udPresetDay_Leave(null, null);

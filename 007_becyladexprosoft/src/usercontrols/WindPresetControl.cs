@@ -40,8 +40,8 @@ namespace be.cyladex.prosoft.usercontrols
             udPresetDay.Tag = "DAY";
             udPresetNight.Tag = "NIGHT";
 
-            this.InitPresetUpDownControl( udPresetDay, Presets.Day, this.CurrentSensor, this.CurrentSensor.GetDay() );
-            this.InitPresetUpDownControl( udPresetNight, Presets.Night, this.CurrentSensor, this.CurrentSensor.GetNight() );
+            this.InitPresetUpDownControl( udPresetDay, Presets.DAY, this.CurrentSensor, this.CurrentSensor.GetDay() );
+            this.InitPresetUpDownControl( udPresetNight, Presets.NIGHT, this.CurrentSensor, this.CurrentSensor.GetNight() );
 
             _initializing = false;
         }

@@ -13,6 +13,7 @@ using NBTTABLE;
 
 namespace be.cyladex.prosoft.forms.gui
 {
+    using Interfaces = global::be.cyladex.nbtbase.constants.Interfaces; // past the namespace be.cyladex.prosoft.Interfaces
     public partial class OutputLoadItem : UserControl, IDisposable, INotifyPropertyChanged
     {
         private bool _mouseEnter;

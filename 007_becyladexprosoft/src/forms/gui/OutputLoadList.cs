@@ -9,6 +9,7 @@ using System.Windows.Forms;
 
 namespace be.cyladex.prosoft.forms.gui
 {
+    using Interfaces = global::be.cyladex.nbtbase.constants.Interfaces; // past the namespace be.cyladex.prosoft.Interfaces
     /// <summary>
     /// This usercontrol can show all 16 Load Controls
     /// You can also change the number of visible items by setting LoadCount property.
