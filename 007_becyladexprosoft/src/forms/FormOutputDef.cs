@@ -20,6 +20,7 @@ using be.cyladex.nbtfile.doip.viewModels;
 using be.cyladex.nbtfile.usercontrols;
 using be.cyladex.nbtfile.userControls;
 using be.cyladex.prosoft.Classes;
+using static be.cyladex.prosoft.Classes.Resources;
 using be.cyladex.prosoft.forms.gui;
 using be.cyladex.prosoft.forms.gui.OutputOptions;
 using be.cyladex.prosoft.forms.IInterfaces;
@@ -1540,32 +1541,32 @@ namespace be.cyladex.prosoft.forms
 
             for (var j = 0; j < (mOInterface as OutputInterface).mFanCount; j++)
             {
-                var mFan = new TTFanCoil("", (short)FncAdress, FrmList.FrmMain.ActiveCentrale.Nr, FanControlType.LCON_LIGHTS_3_FANS_SPEEDS_3_VALVES);
+                var mFan = new TTFanCoil("", (short)FncAdress, FrmList.FrmMain.ActiveCentrale.Nr, FanControlType.LCON_LIGHTS_3_FANS_SPEEDS_3_VALVES, FanSupportedSpeeds.TREE_STEPS);
 
                 var relLoad = mOInterface.mRelays[j * 5].Load;
 
                 //Load Central Kanaal Functietype Zone
-                mFan.FunctionSetList.Add(1, new TTFncSet(1, relLoad, (byte)busAddress.CentralUnit, 0, 255));
+                mFan.FunctionSetList.Add(1, new TTFncSet(1, relLoad, (byte)busAddress.CentralUnit, 0, 255, 0));
 
                 relLoad = mOInterface.mRelays[j * 5 + 1].Load;
 
                 //Load Central Kanaal Functietype Zone
-                mFan.FunctionSetList.Add(2, new TTFncSet(1, relLoad, (byte)busAddress.CentralUnit, 0, 255));
+                mFan.FunctionSetList.Add(2, new TTFncSet(1, relLoad, (byte)busAddress.CentralUnit, 0, 255, 0));
 
                 relLoad = mOInterface.mRelays[j * 5 + 2].Load;
 
                 //Load Central Kanaal Functietype Zone
-                mFan.FunctionSetList.Add(3, new TTFncSet(1, relLoad, (byte)busAddress.CentralUnit, 0, 255));
+                mFan.FunctionSetList.Add(3, new TTFncSet(1, relLoad, (byte)busAddress.CentralUnit, 0, 255, 0));
 
                 relLoad = mOInterface.mRelays[j * 5 + 3].Load;
 
                 //Load Central Kanaal Functietype Zone
-                mFan.FunctionSetList.Add(4, new TTFncSet(1, relLoad, (byte)busAddress.CentralUnit, 0, 255));
+                mFan.FunctionSetList.Add(4, new TTFncSet(1, relLoad, (byte)busAddress.CentralUnit, 0, 255, 0));
 
                 relLoad = mOInterface.mRelays[j * 5 + 4].Load;
 
                 //Load Central Kanaal Functietype Zone
-                mFan.FunctionSetList.Add(5, new TTFncSet(1, relLoad, (byte)busAddress.CentralUnit, 0, 255));
+                mFan.FunctionSetList.Add(5, new TTFncSet(1, relLoad, (byte)busAddress.CentralUnit, 0, 255, 0));
 
                 WorkspaceContext.Current.DoipTableManager.DoipTable.fanCoilFunctions.Add(FncAdress, mFan);
                 mOInterface.mFans.Add(FncAdress, mFan);
@@ -1590,22 +1591,22 @@ namespace be.cyladex.prosoft.forms
                     throw new Exception("error finding next available function address");
 
                 var mFan = new TTVentilation("", (short) FncAdress, 0, 11,
-                    FrmList.FrmMain.ActiveCentrale.Nr);
+                    FrmList.FrmMain.ActiveCentrale.Nr, FanControlType.TDS13522, FanSupportedSpeeds.TREE_STEPS);
 
                 var relLoad = mOInterface.mRelays[j * 3].Load;
 
                 //Load Central Kanaal Functietype HOOG
-                mFan.FunctionSetList.Add(4, new TTFncSet(1, relLoad, (byte) busAddress.CentralUnit, 0, 255));
+                mFan.FunctionSetList.Add(4, new TTFncSet(1, relLoad, (byte) busAddress.CentralUnit, 0, 255, 0));
 
                 relLoad = mOInterface.mRelays[j * 3 + 1].Load;
 
                 //Load Central Kanaal Functietype HALF
-                mFan.FunctionSetList.Add(2, new TTFncSet(1, relLoad, (byte) busAddress.CentralUnit, 0, 255));
+                mFan.FunctionSetList.Add(2, new TTFncSet(1, relLoad, (byte) busAddress.CentralUnit, 0, 255, 0));
 
                 relLoad = mOInterface.mRelays[j * 3 + 2].Load;
 
                 //Load Central Kanaal Functietype LANGZAAM
-                mFan.FunctionSetList.Add(1, new TTFncSet(1, relLoad, (byte) busAddress.CentralUnit, 0, 255));
+                mFan.FunctionSetList.Add(1, new TTFncSet(1, relLoad, (byte) busAddress.CentralUnit, 0, 255, 0));
 
                 WorkspaceContext.Current.DoipTableManager.DoipTable.ventfncs.Add(FncAdress, mFan);
                 mOInterface.mFans.Add(FncAdress, mFan);

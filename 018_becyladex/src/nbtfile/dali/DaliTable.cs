@@ -191,13 +191,19 @@ namespace be.cyladex.dalitable.dalitable
             mNames.Remove(address);
         }
 
-        /// <summary>Drops ballasts outside the address range and empty group dimmers.</summary>
+        /// <summary>
+        /// Drops ballasts outside the address range and ungroups group dimmers left with one
+        /// ballast; a dimmer left without any ballast throws DimmerWithoutBallastException.
+        /// </summary>
         public void Validate()
         {
-            foreach (DaliDimmer d in mDimmers.Values)
+            foreach (var kv in mDimmers)
             {
+                DaliDimmer d = kv.Value;
                 d.Ballasts.RemoveAll(a => a < 0 || a >= MAX_BALLASTS);
                 if (d.isGroup() && d.Ballasts.Count <= 1) d.SetGroup(false);
+                if (d.Ballasts.Count == 0)
+                    throw new be.cyladex.dalitable.exceptions.DimmerWithoutBallastException("DALI dimmer " + kv.Key + " has no ballast");
             }
         }
 

@@ -838,4 +838,13 @@ namespace be.cyladex.nbtfile.userControls {
 		}
 
 	}
+
+    /// <summary>
+    /// A check-box column whose cells are DataGridViewRadioButtonCells (drawn as radio buttons).
+    /// </summary>
+    public class DataGridViewRadioButtonColumn : DataGridViewCheckBoxColumn {
+        public DataGridViewRadioButtonColumn() {
+            CellTemplate = new DataGridViewRadioButtonCell();
+        }
+    }
 }
