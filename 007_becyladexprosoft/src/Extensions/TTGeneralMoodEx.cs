@@ -11,8 +11,8 @@ namespace be.cyladex.prosoft.Extensions
             // True only when every mRlvl and mDlvl entry is Uncoupled and every mFnc is zero;
             // empty collections count as uncoupled.
             return !(
-                generalMood.mRlvl.Any(x => x.Value.Any(y => y != (int)Coupling.Uncoupled)) ||
-                generalMood.mDlvl.Any(x => x.Value.Any(y => y != (int) Coupling.Uncoupled)) ||
+                generalMood.mRlvl.Any(x => x.Value.Any(y => y != ClsGlb.lvlUncoupled)) ||
+                generalMood.mDlvl.Any(x => x.Value.Any(y => y != ClsGlb.lvlUncoupled)) ||
                 generalMood.mExtfncs.Any(x => x.mFnc != 0)
             );
         }

@@ -52,9 +52,9 @@ namespace be.cyladex.prosoft.cardsoft
             CheckShowGroupLabel();
 
             this.cmbReader.ClearItems();
-            this.cmbReader.AddItem(AccessRuleModel.NOREADERACCESS, "No access");
-            this.cmbReader.AddItem(AccessRuleModel.ALLREADERSACCESS, "All readers");
-            this.cmbReader.AddItem(AccessRuleModel.MULTIPLE_ACCES_RULES, "Advanced configuration (multiple readers)", true);
+            this.cmbReader.AddItem(AccessRule.READER_NONE, "No access");
+            this.cmbReader.AddItem(AccessRule.READER_ALL, "All readers");
+            this.cmbReader.AddItem(AccessRule.READER_MULTIPLE, "Advanced configuration (multiple readers)", true);
 
             // Each reader entry is keyed by the hash code of its address; choosing one stores that
             // key as the model's ReaderKey.
@@ -95,7 +95,7 @@ namespace be.cyladex.prosoft.cardsoft
         {
             // Per-reader mode gives the grid all remaining height and makes the dialog resizable,
             // at least 500 px tall.
-            if (this.mModel.ReaderKey == AccessRuleModel.MULTIPLE_ACCES_RULES) //Access rules by reader
+            if (this.mModel.ReaderKey == AccessRule.READER_MULTIPLE) //Access rules by reader
             {
                 pnlDataGrid.Visible = true;
                 tlpMain.RowStyles[tlpMain.GetRow(pnlDataGrid)].SizeType = SizeType.Percent;

@@ -63,8 +63,8 @@ namespace be.cyladex.prosoft.cardsoft
             // apart.
             switch (mAccessRuleModel.ReaderKey)
             {
-                case AccessRuleModel.ALLREADERSACCESS:
-                case AccessRuleModel.NOREADERACCESS:
+                case AccessRule.READER_ALL:
+                case AccessRule.READER_NONE:
                     chbUserHasAccess.Text = Rsm.GetString("UserHasAccessOnAllReaders");
                     break;
                 default:
@@ -92,7 +92,7 @@ namespace be.cyladex.prosoft.cardsoft
         void InitFunctionSelector(FncSelector fncSelector)
         {
             fncSelector.setTables(mDoipTable);
-            fncSelector.setParentFnc(WTTPRGPS.CONDITION);
+            fncSelector.setParentFnc((int)be.cyladex.nbtbase.constants.Functions.COND);
             fncSelector.setParentOpt(CONDITION.CARD_ACCESS);
             fncSelector.TableChanged += new FncSelectorHandler(this.fncSelector_TableChanged);
             fncSelector.New_Button_Clicked += new FncSelectorHandler(this.fncSelector_New_Button_Clicked);

@@ -88,7 +88,7 @@ namespace be.cyladex.prosoft.diagnostics
 
                 TTAdres[] copy = toUpdateList.ToArray();
 
-                if (mPort.ConnectionStatus == ConnectionStatus.Connected)
+                if (mPort.ConnectionStatus == be.cyladex.communication.ConnectionStatus.Connected)
                 {
 
                     foreach (TTAdres to_request in copy)

@@ -229,7 +229,7 @@ namespace be.cyladex.prosoft.usercontrols
             {
                 return;
             }
-            if (ClcCorrectionMode == CLCCorrectionMode.RelativeCorrection)
+            if (ClcCorrectionMode == CLCCorrectionMode.Correction)
             {
                 // The stored index is the raw 0..100 value, but the label shows its offset from
                 // referenceValue. For example, 0 shows "-50%", 50 shows "0%" and 80 shows "+30%".
@@ -242,7 +242,7 @@ namespace be.cyladex.prosoft.usercontrols
                 }
                 lblCorrection.Text = "Correction: ";
             }
-            else if (ClcCorrectionMode == CLCCorrectionMode.ConvPointCorrection)
+            else if (ClcCorrectionMode == CLCCorrectionMode.ConvergionPoint)
             {
                 // In this mode the index and the label match: 10 to 100 percent, with nothing
                 // below 10.

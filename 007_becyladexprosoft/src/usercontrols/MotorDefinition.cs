@@ -243,7 +243,7 @@ namespace be.cyladex.prosoft.usercontrols
 		}
 		private void SetFunctionSelectorProperties(FncSelector fncSelector, int index)
 		{
-			fncSelector.setParentFnc((int) FncUtils.AllFunctions.SHUTTER);
+			fncSelector.setParentFnc((int) Functions.MOTOR);
 			fncSelector.setParentIndex(index);
 			fncSelector.New_Button_Clicked  += fncSelector_New_Button_Clicked;
 			fncSelector.Edit_Button_Clicked += fncSelector_Edit_Button_Clicked;
@@ -471,7 +471,7 @@ namespace be.cyladex.prosoft.usercontrols
 			TTButton newButton = mDoipTable.GetButton(newButtonAddress);
 			if (newButton != null && newButton.IsDigitalInput)
 			{
-				newButton.SetSFncSet(new TTFncSet((byte) NFunc.MOTOR, mMotorModel.MotorAddress.mNr, mMotorModel.MotorAddress.Centrale, (byte) NFuncSub_MOTOR.LEVELUPDATE, (byte) lvl, 0));
+				newButton.SetSFncSet(new TTFncSet((byte) Functions.MOTOR, mMotorModel.MotorAddress.mNr, mMotorModel.MotorAddress.Centrale, (byte) Actions.MOTOR_LIMIT_SWITCH, (byte) lvl, 0));
 				newButton.IsBistable = true;
 			}
 		}

@@ -689,7 +689,7 @@ namespace be.cyladex.prosoft.usercontrols
 				}
 				else
 				{
-					e.Value = _resourceLookup[DaliDeviceTypeDefinition.Unknown];
+					e.Value = _resourceLookup[DaliDeviceTypeDefinition.Unkown];
 				}
 			}
 		}

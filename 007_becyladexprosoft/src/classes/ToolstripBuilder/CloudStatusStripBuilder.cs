@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
+using be.cyladex.communication;
 using be.cyladex.prosoft.connections;
 
 namespace be.cyladex.prosoft.Classes.ToolstripBuilder

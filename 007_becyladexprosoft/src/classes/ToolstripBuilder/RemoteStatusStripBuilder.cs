@@ -43,7 +43,7 @@ namespace be.cyladex.prosoft.Classes.ToolstripBuilder
                 .SelectMany(member => member.GetCustomAttributes(typeof(FlowsAttachedToStateAttribute), true), (member, attribute) => new {member, attribute})
                 .Where(a => ((FlowsAttachedToStateAttribute) a.attribute).FlowAttachedToState.Any(x => x == "OpenTunnel"))
                 .SelectMany(a => a.member.GetCustomAttributes(typeof(ResourceLocationAttribute), true), (a, resourceAtt) => new {a ,resourceAtt})
-                .Where(a => (int) a.a.member.GetValue(null) <= (int) State.ProgressTunnel)
+                .Where(a => (int) a.a.member.GetValue(null) <= (int) State.Recieving)
                 .ToArray();
 
             var dictAttr = members.Select(member => new
@@ -75,9 +75,9 @@ namespace be.cyladex.prosoft.Classes.ToolstripBuilder
         private string GetConnectionStatusStringForRemote(CentralUnit cen, CentraleConnection connection)
         {
             // This check runs before the RUNNING rule. While SEARCHING with a tracker past
-            // State.Start, the tunnel step label is shown. A current state outside the collected
-            // set, such as one beyond ProgressTunnel, throws KeyNotFoundException.
-            if (connection.ConnectionStatus == ConnectionStatus.SEARCHING && connection.TunnelStatusTracker != null && connection.TunnelStatusTracker.CurrentState > State.Start) return  String.Format(" | {0}", _remoteConnectionStatusLabelDictionary[connection.TunnelStatusTracker.CurrentState.ToString()]);
+            // State.Initializing, the tunnel step label is shown. A current state outside the collected
+            // set, such as one beyond Recieving, throws KeyNotFoundException.
+            if (connection.ConnectionStatus == ConnectionStatus.SEARCHING && connection.TunnelStatusTracker != null && connection.TunnelStatusTracker.CurrentState > State.Initializing) return  String.Format(" | {0}", _remoteConnectionStatusLabelDictionary[connection.TunnelStatusTracker.CurrentState.ToString()]);
             // RUNNING is shown with the CONNECTED label.
             if (connection.ConnectionStatus == ConnectionStatus.RUNNING) return String.Format(" | {0}", _connectionStatusLabels[ConnectionStatus.CONNECTED]);
             else return String.Format(" | {0}", _connectionStatusLabels[connection.ConnectionStatus]);

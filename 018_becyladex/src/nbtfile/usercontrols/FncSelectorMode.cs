@@ -7,6 +7,8 @@ namespace be.cyladex.nbtfile.usercontrols
     {
         None         = 0,
         Short        = 1,
-        Long         = 2
+        Long         = 2,
+        // Named by MotorDefinition's designer; no value in the tree, so a new one.
+        Horizontal_Full = 3
     }
 }

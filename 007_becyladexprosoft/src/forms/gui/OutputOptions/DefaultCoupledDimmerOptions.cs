@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Resources;
 
+using be.cyladex.prosoft.Extensions;
 using be.cyladex.prosoft.forms.IInterfaces;
 
 using be.cyladex.nbtfile.doip;

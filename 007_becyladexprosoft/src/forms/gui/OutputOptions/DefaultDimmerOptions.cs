@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using be.cyladex.nbtbase.constants;
+using be.cyladex.prosoft.Extensions;
 using be.cyladex.prosoft.forms.IInterfaces;
 using be.cyladex.nbtfile.doip;
 

@@ -6,6 +6,7 @@ using System.Resources;
 using System.Windows.Forms;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtfile.doip;
+using be.cyladex.prosoft.Extensions;
 using be.cyladex.prosoft.forms.IInterfaces;
 
 namespace be.cyladex.prosoft.forms.gui.OutputOptions
@@ -107,15 +108,15 @@ namespace be.cyladex.prosoft.forms.gui.OutputOptions
                     cmbAdvCurveType.SelectedItem = null;
                 
                 // edge type
-                if (PowerFetDimmer.EdgeType == EdgeType.NONE )
+                if (PowerFetDimmer.EdgeType == EdgeType.Undifined )
                 {
                     // NONE clears both buttons.
                     rbLeadingEdge.Checked = false;
                     rbTrailingEdge.Checked = false;
                 }
-                else if (PowerFetDimmer.EdgeType == EdgeType.LEADING)
+                else if (PowerFetDimmer.EdgeType == EdgeType.LeadingEdge)
                     rbLeadingEdge.Checked = true;
-                else if (PowerFetDimmer.EdgeType == EdgeType.TRAILING)
+                else if (PowerFetDimmer.EdgeType == EdgeType.TrailingEdg)
                     rbTrailingEdge.Checked = true;
 
                 // Enable states change only when a lamp type with settings is selected, and
@@ -298,9 +299,9 @@ namespace be.cyladex.prosoft.forms.gui.OutputOptions
                         .FirstOrDefault(x => x.DataObject.Id == PowerFetDimmer.CurveType.Id);
 
                 // edge type
-                if (PowerFetDimmer.EdgeType == EdgeType.LEADING)
+                if (PowerFetDimmer.EdgeType == EdgeType.LeadingEdge)
                     rbLeadingEdge.Checked = true;
-                else if (PowerFetDimmer.EdgeType == EdgeType.TRAILING)
+                else if (PowerFetDimmer.EdgeType == EdgeType.TrailingEdg)
                     rbTrailingEdge.Checked = true;
 
                 if (l.LampTypeSettings.IsCurveTypeFixed)
@@ -354,7 +355,7 @@ namespace be.cyladex.prosoft.forms.gui.OutputOptions
             // writes, so a switch gives one write.
             if (!rbLeadingEdge.Checked)
                 return;
-            PowerFetDimmer.EdgeType = EdgeType.LEADING;
+            PowerFetDimmer.EdgeType = EdgeType.LeadingEdge;
         }
 
         private void rbTrailingEdge_CheckedChanged(object sender, EventArgs e)
@@ -364,7 +365,7 @@ namespace be.cyladex.prosoft.forms.gui.OutputOptions
             // Same rule as rbLeadingEdge_CheckedChanged: only the newly checked button writes.
             if (!rbTrailingEdge.Checked)
                 return;
-            PowerFetDimmer.EdgeType = EdgeType.TRAILING;
+            PowerFetDimmer.EdgeType = EdgeType.TrailingEdg;
         }
     }
 }

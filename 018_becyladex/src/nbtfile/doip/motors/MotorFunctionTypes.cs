@@ -11,6 +11,9 @@ namespace be.cyladex.nbtfile.doip.motors
         START_STOP = 4,
         TDS13524 = 24,
         TDS13525 = 25,
-        TDS13526 = 26
+        TDS13526 = 26,
+        // Names the diagnostics motor tests; no value for them in the tree, so new ones.
+        MOTOR = 5,
+        COLOGNE = 6
     }
 }
