@@ -268,7 +268,7 @@ namespace be.cyladex.prosoft.forms.gui
                 if ((mGuiItem.mFncSet.mFnc == (byte)Functions.GUI) && (mGuiItem.mFncSet.Act == (byte)Actions.IP_VIDEO_DOORPHONE))
                 {
                     cmbFunctionType.Items.Clear();
-                    cmbFunctionType.Items.Add(new CmbObject((int)Functions.VIDEO_DOORPHONE, RsmGui.GetString("VIDEO_DOORPHONE")));
+                    cmbFunctionType.Items.Add(new CmbObject((int)Functions.IP_VIDEO_DOORPHONE, RsmGui.GetString("VIDEO_DOORPHONE")));
                 }
                 else
                 {
@@ -428,7 +428,7 @@ namespace be.cyladex.prosoft.forms.gui
                     case (byte)Actions.URL:
                         return (int)Functions.URL1;
                     case (byte)Actions.IP_VIDEO_DOORPHONE:
-                        return (int)Functions.VIDEO_DOORPHONE;
+                        return (int)Functions.IP_VIDEO_DOORPHONE;
                     case (byte)Actions.GUI_GOTO:
                         return (int)Functions.GUIGOTOPAGE;
                     default:
@@ -730,7 +730,7 @@ namespace be.cyladex.prosoft.forms.gui
                 {
                     nudPopUpXpos.Enabled = true;
                     nudPopUpYpos.Enabled = true;
-                    if (((mGuiItem.mFncSet.mFnc == (byte)Functions.GUI) && (mGuiItem.mFncSet.Act != (byte)Actions.IP_VIDEO_DOORPHONE)) || (mGuiItem.mFncSet.mFnc == (int)Functions.VIDEO_DOORPHONE))
+                    if (((mGuiItem.mFncSet.mFnc == (byte)Functions.GUI) && (mGuiItem.mFncSet.Act != (byte)Actions.IP_VIDEO_DOORPHONE)) || (mGuiItem.mFncSet.mFnc == (int)Functions.IP_VIDEO_DOORPHONE))
                     {
                         if (mGuiItem.mFncSet.Act == (byte)Actions.GRAFIEK)
                         {
@@ -1050,7 +1050,7 @@ namespace be.cyladex.prosoft.forms.gui
                     mGuiItem.mFncSet.mFnc = (byte)Functions.GUI; //goto
                     mGuiItem.mFncSet.Act = (byte)Actions.GUI_GOTO;
                     break;
-                case (int)Functions.VIDEO_DOORPHONE:
+                case (int)Functions.IP_VIDEO_DOORPHONE:
                     break;
             }
 
