@@ -838,13 +838,4 @@ namespace be.cyladex.nbtfile.userControls {
 		}
 
 	}
-
-    /// <summary>
-    /// A check-box column whose cells are DataGridViewRadioButtonCells (drawn as radio buttons).
-    /// </summary>
-    public class DataGridViewRadioButtonColumn : DataGridViewCheckBoxColumn {
-        public DataGridViewRadioButtonColumn() {
-            CellTemplate = new DataGridViewRadioButtonCell();
-        }
-    }
 }
