@@ -26,6 +26,7 @@ using System.Xml.Linq;
 
 namespace be.cyladex.prosoft.forms
 {
+	using Interfaces = global::be.cyladex.nbtbase.constants.Interfaces;
     /// <summary>
     /// FormInputDef
     /// </summary>

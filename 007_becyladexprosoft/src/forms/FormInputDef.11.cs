@@ -13,6 +13,7 @@ using be.cyladex.nbtfile.usercontrols;
 using be.cyladex.nbtfile.userControls;
 namespace be.cyladex.prosoft.forms
 {
+	using Interfaces = global::be.cyladex.nbtbase.constants.Interfaces;
     public partial class FormInputDef : Form
     {
         #region ZONES EN GROEPEN GEBONDEN METHODS

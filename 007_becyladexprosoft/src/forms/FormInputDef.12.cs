@@ -15,6 +15,7 @@ using be.cyladex.prosoft.usercontrols;
 
 namespace be.cyladex.prosoft.forms
 {
+	using Interfaces = global::be.cyladex.nbtbase.constants.Interfaces;
     public partial class FormInputDef : Form
     {
         private void txbDaikinZoneNr_Leave(object sender, EventArgs e)

@@ -13,6 +13,7 @@ using System.Windows.Forms;
 
 namespace be.cyladex.prosoft.forms
 {
+	using Interfaces = global::be.cyladex.nbtbase.constants.Interfaces;
     public partial class FormInputDef : Form
     {
         private void SetInterfaceOptions()

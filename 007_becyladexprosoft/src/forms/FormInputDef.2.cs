@@ -18,6 +18,7 @@ using be.cyladex.oledtable.oledtable;
 
 namespace be.cyladex.prosoft.forms
 {
+	using Interfaces = global::be.cyladex.nbtbase.constants.Interfaces;
     public partial class FormInputDef : Form
     {
         #region initialize
@@ -322,12 +323,12 @@ namespace be.cyladex.prosoft.forms
                     // from the even one: button 5 checks button 4.
                     if (mInputNr % 2 == 0)
                     {
-                        if ( oledTable.getButton( mInputNr ).IsCoupled == (int)CoupledState.COUPLED ) 
+                        if ( oledTable.getButton( mInputNr ).IsCoupled == OLEDButton.COUPLE_RIGHT ) 
                             bCoupled = true;
                     }
                     else
                     {
-                        if ( oledTable.getButton( coupleNr ).IsCoupled == (int)CoupledState.COUPLED ) 
+                        if ( oledTable.getButton( coupleNr ).IsCoupled == OLEDButton.COUPLE_RIGHT ) 
                             bCoupled = true;
                     }
                 }
@@ -335,11 +336,11 @@ namespace be.cyladex.prosoft.forms
                 {
                     // Vertically the current button can hold the extended state itself, or its
                     // partner holds it.
-                    if ( oledTable.getButton( mInputNr ).IsCoupled == (int)CoupledState.COUPLED 
-                        || oledTable.getButton( mInputNr ).IsCoupled == (int)CoupledState.COUPLED_EXT ) // a button is coupled extended
+                    if ( oledTable.getButton( mInputNr ).IsCoupled == OLEDButton.COUPLE_RIGHT 
+                        || oledTable.getButton( mInputNr ).IsCoupled == OLEDButton.COUPLE_BELOW ) // a button is coupled extended
                         bCoupled = true;
-                    else if ( oledTable.getButton( coupleNr ).IsCoupled == (int)CoupledState.COUPLED_EXT
-                        || oledTable.getButton( coupleNr ).IsCoupled == (int)CoupledState.COUPLED && oledTable.getButton( mInputNr ).IsCoupled == (int)CoupledState.COUPLED_EXT2 ) // b button is coupled extended
+                    else if ( oledTable.getButton( coupleNr ).IsCoupled == OLEDButton.COUPLE_BELOW
+                        || oledTable.getButton( coupleNr ).IsCoupled == OLEDButton.COUPLE_RIGHT && oledTable.getButton( mInputNr ).IsCoupled == OLEDButton.COUPLE_SLAVE ) // b button is coupled extended
                         bCoupled = true;
                 }
 
@@ -347,8 +348,8 @@ namespace be.cyladex.prosoft.forms
                 {
                     // An uncoupled pair may only be offered coupling while both buttons are still
                     // DONTKNOW.
-                    if ( ((AURUS_OLED_Interface) InputInterface).mOledTable.getButton( mInputNr ).IsCoupled != (int)CoupledState.DONTKNOW  // deze knop is te hergebruiken
-                        || ((AURUS_OLED_Interface) InputInterface).mOledTable.getButton( coupleNr ).IsCoupled != (int)CoupledState.DONTKNOW ) b = false; // conflict niet te hergebruiken
+                    if ( ((AURUS_OLED_Interface) InputInterface).mOledTable.getButton( mInputNr ).IsCoupled != OLEDButton.COUPLE_NONE  // deze knop is te hergebruiken
+                        || ((AURUS_OLED_Interface) InputInterface).mOledTable.getButton( coupleNr ).IsCoupled != OLEDButton.COUPLE_NONE ) b = false; // conflict niet te hergebruiken
                 }
 
                 if ( !bCoupled & b )
@@ -459,11 +460,11 @@ namespace be.cyladex.prosoft.forms
 
             else // VERTICAL
             {
-                if (((AURUS_OLED_Interface) InputInterface).mOledTable.getButton(mInputNr).IsCoupled == (int)CoupledState.COUPLED)
+                if (((AURUS_OLED_Interface) InputInterface).mOledTable.getButton(mInputNr).IsCoupled == OLEDButton.COUPLE_RIGHT)
                 {
                     coupleNr = mInputNr + 1;
                 }
-                else if (((AURUS_OLED_Interface)InputInterface).mOledTable.getButton(mInputNr).IsCoupled == (int)CoupledState.COUPLED_EXT2)
+                else if (((AURUS_OLED_Interface)InputInterface).mOledTable.getButton(mInputNr).IsCoupled == OLEDButton.COUPLE_SLAVE)
                 {
                     OLEDButton otherButton = ((AURUS_OLED_Interface)InputInterface).mOledTable.mPages[tbcAurusOLED.SelectedIndex].mButtons[mInputNr % 8];
                     // Searches the page for the button that lists this one as its coupled button,

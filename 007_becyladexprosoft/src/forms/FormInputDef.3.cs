@@ -15,6 +15,7 @@ using be.cyladex.nbtfile.userControls;
 
 namespace be.cyladex.prosoft.forms
 {
+	using Interfaces = global::be.cyladex.nbtbase.constants.Interfaces;
     public partial class FormInputDef : Form
     {
         /// <summary>

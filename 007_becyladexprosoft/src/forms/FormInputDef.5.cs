@@ -16,6 +16,7 @@ using be.cyladex.prosoft.forms.gui;
 
 namespace be.cyladex.prosoft.forms
 {
+	using Interfaces = global::be.cyladex.nbtbase.constants.Interfaces;
     public partial class FormInputDef : Form
     {
         #region dynamic buttons

@@ -15,6 +15,7 @@ using be.cyladex.nbtbase.interfaces;
 
 namespace be.cyladex.prosoft.forms
 {
+	using Interfaces = global::be.cyladex.nbtbase.constants.Interfaces;
     public partial class FormInputDef : Form
     {
         private void dualFncSelectorButton_FncSetLongChangedEvent(TTFncSet fsShort, TTFncSet fslong, bool fsNew)
@@ -116,7 +117,7 @@ namespace be.cyladex.prosoft.forms
             {
                 FormAURUS_2_Sens ar2s = new FormAURUS_2_Sens(InputInterface, (byte)TTFunction.SENSOR, (byte)TTFunction.SENSORIO, sensorzones);
                 ar2s.ShowDialog();
-                if (ar2s.GetResult() == FormResult.OK && ar2s.AurusLightSensor != null)
+                if (ar2s.DialogResult == DialogResult.OK && ar2s.AurusLightSensor != null)
                 {
                     TTAdres ad = new TTAdres(ar2s.AurusLightSensor.Centrale, ar2s.AurusLightSensor.Fnc, ar2s.AurusLightSensor.Load);
                     FunctionSelectorButtonHandler.Handle_New_Press(WorkspaceContext.Current.DoipTableManager.DoipTable, _formList, sender.GetTTFncSet().mFnc, ad);

@@ -7,6 +7,7 @@ using be.cyladex.nbtfile.doip.interfaces;
 using be.cyladex.nbtfile.userControls;
 using be.cyladex.prosoft.Extensions;
 using be.cyladex.prosoft.oled;
+using be.cyladex.oledtable.oledtable;
 using System;
 using System.Linq;
 using System.Resources;
@@ -85,13 +86,13 @@ namespace be.cyladex.prosoft.forms
                 // When mIsOddButton is true the coupled key becomes the base and the current key
                 // the slave (L for horizontal, T for vertical); otherwise the roles are reversed.
                 // Both keys are addressed on the currently selected tab page.
-                if(mIsOddButton)((AURUS_OLED_Interface)InputInterface).mOledTable.mPages[tbcAurusOLED.SelectedIndex].mButtons[coupledKey % 8].IsCoupled = (ushort)TTOledButton.TTCoupleMode.TTBaseCoupleMode;
-                    else ((AURUS_OLED_Interface)InputInterface).mOledTable.mPages[tbcAurusOLED.SelectedIndex].mButtons[mInputNr % 8].IsCoupled = (ushort)TTOledButton.TTCoupleMode.TTBaseCoupleMode;
+                if(mIsOddButton)((AURUS_OLED_Interface)InputInterface).mOledTable.mPages[tbcAurusOLED.SelectedIndex].mButtons[coupledKey % 8].IsCoupled = (coupleHorizontal ? OLEDButton.COUPLE_RIGHT : OLEDButton.COUPLE_BELOW);
+                    else ((AURUS_OLED_Interface)InputInterface).mOledTable.mPages[tbcAurusOLED.SelectedIndex].mButtons[mInputNr % 8].IsCoupled = (coupleHorizontal ? OLEDButton.COUPLE_RIGHT : OLEDButton.COUPLE_BELOW);
 
-                if (coupleHorizontal && mIsOddButton) ((AURUS_OLED_Interface)InputInterface).mOledTable.mPages[tbcAurusOLED.SelectedIndex].mButtons[mInputNr % 8].IsCoupled = (ushort)TTOledButton.TTCoupleMode.TTSlaveLCoupleMode;
-                else if (coupleHorizontal && !mIsOddButton) ((AURUS_OLED_Interface)InputInterface).mOledTable.mPages[tbcAurusOLED.SelectedIndex].mButtons[coupledKey % 8].IsCoupled = (ushort)TTOledButton.TTCoupleMode.TTSlaveLCoupleMode;
-                else if (!coupleHorizontal && mIsOddButton) ((AURUS_OLED_Interface)InputInterface).mOledTable.mPages[tbcAurusOLED.SelectedIndex].mButtons[mInputNr % 8].IsCoupled = (ushort)TTOledButton.TTCoupleMode.TTSlaveTCoupleMode;
-                else if (!coupleHorizontal && !mIsOddButton) ((AURUS_OLED_Interface)InputInterface).mOledTable.mPages[tbcAurusOLED.SelectedIndex].mButtons[coupledKey % 8].IsCoupled = (ushort)TTOledButton.TTCoupleMode.TTSlaveTCoupleMode;
+                if (coupleHorizontal && mIsOddButton) ((AURUS_OLED_Interface)InputInterface).mOledTable.mPages[tbcAurusOLED.SelectedIndex].mButtons[mInputNr % 8].IsCoupled = OLEDButton.COUPLE_SLAVE;
+                else if (coupleHorizontal && !mIsOddButton) ((AURUS_OLED_Interface)InputInterface).mOledTable.mPages[tbcAurusOLED.SelectedIndex].mButtons[coupledKey % 8].IsCoupled = OLEDButton.COUPLE_SLAVE;
+                else if (!coupleHorizontal && mIsOddButton) ((AURUS_OLED_Interface)InputInterface).mOledTable.mPages[tbcAurusOLED.SelectedIndex].mButtons[mInputNr % 8].IsCoupled = OLEDButton.COUPLE_SLAVE;
+                else if (!coupleHorizontal && !mIsOddButton) ((AURUS_OLED_Interface)InputInterface).mOledTable.mPages[tbcAurusOLED.SelectedIndex].mButtons[coupledKey % 8].IsCoupled = OLEDButton.COUPLE_SLAVE;
 
                 //Reset any layout settings on the second button in case they had any
                 ((AURUS_OLED_Interface)InputInterface).mOledTable.mPages[tbcAurusOLED.SelectedIndex].mButtons[coupledKey % 8].mText.Clear();
@@ -367,8 +368,8 @@ namespace be.cyladex.prosoft.forms
             }
             else
             {//not checked we want to uncouple
-                ((AURUS_OLED_Interface)InputInterface).mOledTable.mPages[tbcAurusOLED.SelectedIndex].mButtons[mInputNr % 8].IsCoupled = (ushort)TTOledButton.TTCoupleMode.TTNotCoupled;
-                ((AURUS_OLED_Interface)InputInterface).mOledTable.mPages[tbcAurusOLED.SelectedIndex].mButtons[coupledKey % 8].IsCoupled = (ushort)TTOledButton.TTCoupleMode.TTNotCoupled;
+                ((AURUS_OLED_Interface)InputInterface).mOledTable.mPages[tbcAurusOLED.SelectedIndex].mButtons[mInputNr % 8].IsCoupled = OLEDButton.COUPLE_NONE;
+                ((AURUS_OLED_Interface)InputInterface).mOledTable.mPages[tbcAurusOLED.SelectedIndex].mButtons[coupledKey % 8].IsCoupled = OLEDButton.COUPLE_NONE;
             }
             // Runs after coupling and uncoupling, but not after a declined prompt or the init
             // guard.

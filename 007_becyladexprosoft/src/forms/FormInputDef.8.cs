@@ -17,6 +17,7 @@ using be.cyladex.prosoft.Classes;
 
 namespace be.cyladex.prosoft.forms
 {
+	using Interfaces = global::be.cyladex.nbtbase.constants.Interfaces;
     public partial class FormInputDef : Form
     {
         private void txbAudio_Leave(object sender, EventArgs e)

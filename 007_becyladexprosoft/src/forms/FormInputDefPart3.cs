@@ -11,6 +11,7 @@ using be.cyladex.prosoft.Classes;
 using be.cyladex.prosoft.usercontrols;
 
 namespace be.cyladex.prosoft.forms {
+	using Interfaces = global::be.cyladex.nbtbase.constants.Interfaces;
   public partial class FormInputDef : Form {
     private void FillCoolHeatControlMode() {
       cmbHeating.Items.Clear();

@@ -261,12 +261,12 @@ namespace be.cyladex.prosoft.forms
 
       TreeNode nFan = new TreeNode( RsmText.GetString("LIST_FAN") );
       trView.Nodes.Add( nFan );
-      // Ventilation functions are listed by the shared helper under code TSE_VENTFNC.
-      FillMultiSpeedFansHList<TTVentilation>(WorkspaceContext.Current.DoipTableManager.DoipTable.ventfncs, Functions.TSE_VENTFNC, cen, nFan, notUsed, noOutputs, cash);
+      // Ventilation functions are listed by the shared helper under code VENTILATION.
+      FillMultiSpeedFansHList<TTVentilation>(WorkspaceContext.Current.DoipTableManager.DoipTable.ventfncs, Functions.VENTILATION, cen, nFan, notUsed, noOutputs, cash);
 
       TreeNode nFanCoil = new TreeNode( RsmText.GetString("LIST_FANCOIL") );
-      // Fan-coil functions go through the same helper with TSE_VENTFNC replaced by TSE_FANCOIL.
-      FillMultiSpeedFansHList<TTFanCoil>(WorkspaceContext.Current.DoipTableManager.DoipTable.fanCoilFunctions, Functions.TSE_FANCOIL, cen, nFanCoil, notUsed, noOutputs, cash);
+      // Fan-coil functions go through the same helper with VENTILATION replaced by FAN_COIL.
+      FillMultiSpeedFansHList<TTFanCoil>(WorkspaceContext.Current.DoipTableManager.DoipTable.fanCoilFunctions, Functions.FAN_COIL, cen, nFanCoil, notUsed, noOutputs, cash);
 
       TreeNode nSensor = new TreeNode(RsmText.GetString("LIST_SENSOR"));
       trView.Nodes.Add( nSensor );

@@ -205,14 +205,14 @@ namespace be.cyladex.prosoft.forms
                         for (var j = 0; j < 2; j++)
                             switch (fnc)
                             {
-                                case (int)Functions.FNC_RELAY:
+                                case (int)Functions.REL:
                                     // A relay search matches a channel driving a relay or a dimmer
                                     // on its first load. For function 56 or 57 the relay search
                                     // matches any of the three loads.
                                     switch (a.GetFnc(j))
                                     {
-                                        case (int)Functions.FNC_RELAY:
-                                        case (int)Functions.FNC_DIMMER:
+                                        case (int)Functions.REL:
+                                        case (int)Functions.DIM:
                                             if (a.GetLd1(j) == ld && (a.Centrale == cen || cen == -1)) nodesToAdd.Add(new TreeNode(ShortNames.FncShort[20] + " " + WorkspaceContext.Current.DoipTableManager.DoipTable.MakeString(20, sensors.Keys[i], sensors.Values[i].Centrale), 2, 2));
                                             break;
                                         case 56:
@@ -221,14 +221,14 @@ namespace be.cyladex.prosoft.forms
                                             break;
                                     }
                                     break;
-                                case (int)Functions.FNC_DIMMER:
+                                case (int)Functions.DIM:
                                     // A dimmer search only looks at the second load of a dimmer
                                     // channel.
-                                    if (a.GetFnc(j) == (int)Functions.FNC_DIMMER && a.GetLd2(j) == ld && ((a.Centrale == cen) || cen == -1)) nodesToAdd.Add(new TreeNode(ShortNames.FncShort[20] + " " + WorkspaceContext.Current.DoipTableManager.DoipTable.MakeString(20, sensors.Keys[i], sensors.Values[i].Centrale), 2, 2));
+                                    if (a.GetFnc(j) == (int)Functions.DIM && a.GetLd2(j) == ld && ((a.Centrale == cen) || cen == -1)) nodesToAdd.Add(new TreeNode(ShortNames.FncShort[20] + " " + WorkspaceContext.Current.DoipTableManager.DoipTable.MakeString(20, sensors.Keys[i], sensors.Values[i].Centrale), 2, 2));
                                     break;
                                 // Local moods and function 15 must match both the function and the
                                 // first load.
-                                case (int)Functions.FNC_LMD:
+                                case (int)Functions.LMD:
                                 case 15:
                                     if (a.GetFnc(j) == fnc && a.GetLd1(j) == ld && (a.Centrale == cen || cen == -1)) nodesToAdd.Add(new TreeNode(ShortNames.FncShort[20] + " " + WorkspaceContext.Current.DoipTableManager.DoipTable.MakeString(20, sensors.Keys[i], sensors.Values[i].Centrale), 2, 2));
                                     break;
@@ -280,11 +280,11 @@ namespace be.cyladex.prosoft.forms
                     var found = false;
                     // For relays and dimmers the mood stores a level per load and central, and
                     // ACTION_NOCHANGE means it does not touch that output.
-                    if (fnc == (int)Functions.FNC_RELAY)
+                    if (fnc == (int)Functions.REL)
                     {
                         if (generalmoods.Values[i].GetRlvl(ld, cen) != (int)GeneralMood.ACTION_NOCHANGE) found = true;
                     }
-                    else if (fnc == (int)Functions.FNC_DIMMER)
+                    else if (fnc == (int)Functions.DIM)
                     {
                         if (generalmoods.Values[i].GetDlvl(ld, cen) != (int)GeneralMood.ACTION_NOCHANGE) found = true;
                     }
@@ -354,29 +354,29 @@ namespace be.cyladex.prosoft.forms
                         // If this timed local mood is already an ancestor of trnode, it is shown
                         // as an orange leaf and not searched again. This marks the loop without
                         // recursing into it.
-                        if (FunctionIsParent(trnode, (int)Functions.FNC_TLM, timedlmoods.Keys[i]) == false)
+                        if (FunctionIsParent(trnode, (int)Functions.TLM, timedlmoods.Keys[i]) == false)
                         {
                             if (cachedResults.ContainsKey(timedlmoods.Values[i].mAdres)) trnode.Nodes.Add((TreeNode)cachedResults[timedlmoods.Values[i].mAdres].Clone());
                             else
                             {
-                                noOutputs[(int)Functions.FNC_TLM].Remove(WorkspaceContext.Current.DoipTableManager.DoipTable.timedlmoods.Keys[i]);
-                                var trChild = new TreeNode(ShortNames.FncShort[(int)Functions.FNC_TLM] + " " +
-                                    WorkspaceContext.Current.DoipTableManager.DoipTable.MakeString((int)Functions.FNC_TLM, timedlmoods.Keys[i], -1), 2, 2)
+                                noOutputs[(int)Functions.TLM].Remove(WorkspaceContext.Current.DoipTableManager.DoipTable.timedlmoods.Keys[i]);
+                                var trChild = new TreeNode(ShortNames.FncShort[(int)Functions.TLM] + " " +
+                                    WorkspaceContext.Current.DoipTableManager.DoipTable.MakeString((int)Functions.TLM, timedlmoods.Keys[i], -1), 2, 2)
                                 {
-                                    Tag = new[] { (int)Functions.FNC_TLM, timedlmoods.Keys[i] }
+                                    Tag = new[] { (int)Functions.TLM, timedlmoods.Keys[i] }
                                 };
                                 trnode.Nodes.Add(trChild);
                                 cachedResults.Add(timedlmoods.Values[i].mAdres, trChild);
                                 // The recursion passes -1 as the central, so the next level
                                 // matches outputs on any central.
-                                ZoekFunctie((int)Functions.FNC_TLM, timedlmoods.Keys[i], steps, WorkspaceContext.Current.DoipTableManager.DoipTable.timedlmoods.Values[i].Icon, WorkspaceContext.Current.DoipTableManager.DoipTable.timedlmoods.Values[i].Room, trChild, -1, notUsed: notUsed, noOutputs: noOutputs, cachedResults: cachedResults);
+                                ZoekFunctie((int)Functions.TLM, timedlmoods.Keys[i], steps, WorkspaceContext.Current.DoipTableManager.DoipTable.timedlmoods.Values[i].Icon, WorkspaceContext.Current.DoipTableManager.DoipTable.timedlmoods.Values[i].Room, trChild, -1, notUsed: notUsed, noOutputs: noOutputs, cachedNodes: cachedResults);
                                 if (trChild.Nodes.Count == 0)
-                                    AddToNotUsed((int)Functions.FNC_TLM, timedlmoods.Keys[i], notUsed);
+                                    AddToNotUsed((int)Functions.TLM, timedlmoods.Keys[i], notUsed);
                             }
                         }
                         else
                         {
-                            var trChild = new TreeNode(ShortNames.FncShort[(int)Functions.FNC_TLM] + " " +
+                            var trChild = new TreeNode(ShortNames.FncShort[(int)Functions.TLM] + " " +
                                 WorkspaceContext.Current.DoipTableManager.DoipTable.MakeString(9, timedlmoods.Keys[i], -1), 2, 2)
                             {
                                 ForeColor = System.Drawing.Color.Orange,
@@ -405,19 +405,19 @@ namespace be.cyladex.prosoft.forms
                         if (cachedResults.ContainsKey(stepfuncties.Values[i].mAdres)) trnode.Nodes.Add((TreeNode)cachedResults[stepfuncties.Values[i].mAdres].Clone());
                         else
                         {
-                            noOutputs[(int)Functions.FNC_STEP].Remove(WorkspaceContext.Current.DoipTableManager.DoipTable.stepfuncties.Keys[i]);
-                            var trChild = new TreeNode(ShortNames.FncShort[(int)Functions.FNC_STEP] + " " +
-                                WorkspaceContext.Current.DoipTableManager.DoipTable.MakeString((int)Functions.FNC_STEP, stepfuncties.Keys[i], -1), 2, 2)
+                            noOutputs[(int)Functions.STEP].Remove(WorkspaceContext.Current.DoipTableManager.DoipTable.stepfuncties.Keys[i]);
+                            var trChild = new TreeNode(ShortNames.FncShort[(int)Functions.STEP] + " " +
+                                WorkspaceContext.Current.DoipTableManager.DoipTable.MakeString((int)Functions.STEP, stepfuncties.Keys[i], -1), 2, 2)
                             {
                                 Tag = new[] { 118, stepfuncties.Keys[i] }
                             };
                             trnode.Nodes.Add(trChild);
                             cachedResults.Add(stepfuncties.Values[i].mAdres, trChild);
-                            ZoekFunctie((int)Functions.FNC_STEP, stepfuncties.Keys[i], steps,
+                            ZoekFunctie((int)Functions.STEP, stepfuncties.Keys[i], steps,
                                 WorkspaceContext.Current.DoipTableManager.DoipTable.stepfuncties.Values[i].Icon,
-                                WorkspaceContext.Current.DoipTableManager.DoipTable.stepfuncties.Values[i].Room, trChild, -1, notUsed: notUsed, noOutputs: noOutputs, cachedResults: cachedResults);
+                                WorkspaceContext.Current.DoipTableManager.DoipTable.stepfuncties.Values[i].Room, trChild, -1, notUsed: notUsed, noOutputs: noOutputs, cachedNodes: cachedResults);
                             if (trChild.Nodes.Count == 0)
-                                AddToNotUsed((int)Functions.FNC_STEP, stepfuncties.Keys[i], notUsed);
+                                AddToNotUsed((int)Functions.STEP, stepfuncties.Keys[i], notUsed);
                         }
                     }
                 }
@@ -440,14 +440,14 @@ namespace be.cyladex.prosoft.forms
                         if (cachedResults.ContainsKey(localmoods.Values[i].mAdres)) trnode.Nodes.Add((TreeNode)cachedResults[localmoods.Values[i].mAdres].Clone());
                         else
                         {
-                            noOutputs[(int)Functions.FNC_LMD].Remove(WorkspaceContext.Current.DoipTableManager.DoipTable.localmoods.Keys[i]);
-                            var trChild = new TreeNode(ShortNames.FncShort[(int)Functions.FNC_LMD] + " " +
-                                WorkspaceContext.Current.DoipTableManager.DoipTable.MakeString((int)Functions.FNC_LMD, localmoods.Keys[i], -1), 2, 2) { Tag = new[] { (int)Functions.FNC_LMD, localmoods.Keys[i] } };
+                            noOutputs[(int)Functions.LMD].Remove(WorkspaceContext.Current.DoipTableManager.DoipTable.localmoods.Keys[i]);
+                            var trChild = new TreeNode(ShortNames.FncShort[(int)Functions.LMD] + " " +
+                                WorkspaceContext.Current.DoipTableManager.DoipTable.MakeString((int)Functions.LMD, localmoods.Keys[i], -1), 2, 2) { Tag = new[] { (int)Functions.LMD, localmoods.Keys[i] } };
                             trnode.Nodes.Add(trChild);
                             cachedResults.Add(localmoods.Values[i].mAdres, trChild);
-                            ZoekFunctie((int)Functions.FNC_LMD, localmoods.Keys[i], steps, WorkspaceContext.Current.DoipTableManager.DoipTable.localmoods.Values[i].Icon, WorkspaceContext.Current.DoipTableManager.DoipTable.localmoods.Values[i].Room, trChild, -1, notUsed: notUsed, noOutputs: noOutputs, cachedResults: cachedResults);
+                            ZoekFunctie((int)Functions.LMD, localmoods.Keys[i], steps, WorkspaceContext.Current.DoipTableManager.DoipTable.localmoods.Values[i].Icon, WorkspaceContext.Current.DoipTableManager.DoipTable.localmoods.Values[i].Room, trChild, -1, notUsed: notUsed, noOutputs: noOutputs, cachedNodes: cachedResults);
                             if (trChild.Nodes.Count == 0)
-                                AddToNotUsed((int)Functions.FNC_LMD, localmoods.Keys[i], notUsed);
+                                AddToNotUsed((int)Functions.LMD, localmoods.Keys[i], notUsed);
                         }
                     }
                 }
@@ -458,7 +458,7 @@ namespace be.cyladex.prosoft.forms
                 {
                     // RGB dimmers and TC dimmers can only use a dimmer output, so they are skipped
                     // for every other function.
-                    if (fnc == (int)Functions.FNC_DIMMER)
+                    if (fnc == (int)Functions.DIM)
                     {
                         var found = false;
                         // The central is compared exactly, with no -1 wildcard. A search started
@@ -469,17 +469,17 @@ namespace be.cyladex.prosoft.forms
                             if (cachedResults.ContainsKey(rgbdimmer.Value.mAdres)) trnode.Nodes.Add((TreeNode)cachedResults[rgbdimmer.Value.mAdres].Clone());
                             else
                             {
-                                noOutputs[(int)Functions.FNC_RGBD].Remove(rgbdimmer.Key);
-                                var trChild = new TreeNode(ShortNames.FncShort[(int)Functions.FNC_RGBD] + " " +
-                                    WorkspaceContext.Current.DoipTableManager.DoipTable.GetDisplayString(rgbdimmer.Value.Centrale, (int)Functions.FNC_RGBD, rgbdimmer.Value.Load), 2, 2)
+                                noOutputs[(int)Functions.RGB].Remove(rgbdimmer.Key);
+                                var trChild = new TreeNode(ShortNames.FncShort[(int)Functions.RGB] + " " +
+                                    WorkspaceContext.Current.DoipTableManager.DoipTable.GetDisplayString(rgbdimmer.Value.Centrale, (int)Functions.RGB, rgbdimmer.Value.Load), 2, 2)
                                 {
-                                    Tag = new[] { (int)Functions.FNC_RGBD, rgbdimmer.Key }
+                                    Tag = new[] { (int)Functions.RGB, rgbdimmer.Key }
                                 };
                                 trnode.Nodes.Add(trChild);
                                 cachedResults.Add(rgbdimmer.Value.mAdres, trChild);
-                                ZoekFunctie((int)Functions.FNC_RGBD, rgbdimmer.Value.Load, steps, WorkspaceContext.Current.DoipTableManager.DoipTable.rgbDimmers[rgbdimmer.Key].Icon, WorkspaceContext.Current.DoipTableManager.DoipTable.rgbDimmers[rgbdimmer.Key].Room, trChild, rgbdimmer.Value.Centrale, notUsed, noOutputs, cachedResults);
+                                ZoekFunctie((int)Functions.RGB, rgbdimmer.Value.Load, steps, WorkspaceContext.Current.DoipTableManager.DoipTable.rgbDimmers[rgbdimmer.Key].Icon, WorkspaceContext.Current.DoipTableManager.DoipTable.rgbDimmers[rgbdimmer.Key].Room, trChild, rgbdimmer.Value.Centrale, notUsed, noOutputs, cachedResults);
                                 if (trChild.Nodes.Count == 0)
-                                    AddToNotUsed((int)Functions.FNC_RGBD, rgbdimmer.Key, notUsed);
+                                    AddToNotUsed((int)Functions.RGB, rgbdimmer.Key, notUsed);
                             }
                         }
                     }
@@ -488,7 +488,7 @@ namespace be.cyladex.prosoft.forms
                 var tcDimmers = WorkspaceContext.Current.DoipTableManager.DoipTable.tcDimmers;
                 foreach (var TcDimmer in tcDimmers)
                 {
-                    if (fnc == (int)Functions.FNC_DIMMER)
+                    if (fnc == (int)Functions.DIM)
                     {
                         var found = false;
                         found = TcDimmer.Value.GetAllFunctionSets().Any(x => x.mFnc == fnc && x.Centrale == cen && x.Load == ld);
@@ -497,21 +497,21 @@ namespace be.cyladex.prosoft.forms
                             if (cachedResults.ContainsKey(TcDimmer.Value.mAdres)) trnode.Nodes.Add((TreeNode)cachedResults[TcDimmer.Value.mAdres].Clone());
                             else
                             {
-                                noOutputs[(int)Functions.FNC_TCD].Remove(TcDimmer.Key);
-                                var trChild = new TreeNode(ShortNames.FncShort[(int)Functions.FNC_TCD] + " " +
-                                    WorkspaceContext.Current.DoipTableManager.DoipTable.GetDisplayString(TcDimmer.Value.Centrale, (int)Functions.FNC_TCD, TcDimmer.Value.Load), 2, 2)
+                                noOutputs[(int)Functions.TW].Remove(TcDimmer.Key);
+                                var trChild = new TreeNode(ShortNames.FncShort[(int)Functions.TW] + " " +
+                                    WorkspaceContext.Current.DoipTableManager.DoipTable.GetDisplayString(TcDimmer.Value.Centrale, (int)Functions.TW, TcDimmer.Value.Load), 2, 2)
                                 {
-                                    Tag = new[] { (int)Functions.FNC_TCD, TcDimmer.Key }
+                                    Tag = new[] { (int)Functions.TW, TcDimmer.Key }
                                 };
                                 trnode.Nodes.Add(trChild);
                                 cachedResults.Add(TcDimmer.Value.mAdres, trChild);
-                                ZoekFunctie((int)Functions.FNC_TCD, TcDimmer.Value.Load,
+                                ZoekFunctie((int)Functions.TW, TcDimmer.Value.Load,
                                     steps,
                                     WorkspaceContext.Current.DoipTableManager.DoipTable.tcDimmers[TcDimmer.Key].Icon,
                                     WorkspaceContext.Current.DoipTableManager.DoipTable.tcDimmers[TcDimmer.Key].Room,
                                     trChild, TcDimmer.Value.Centrale, notUsed, noOutputs, cachedResults);
                                 if (trChild.Nodes.Count == 0)
-                                    AddToNotUsed((int)Functions.FNC_TCD, TcDimmer.Key, notUsed);
+                                    AddToNotUsed((int)Functions.TW, TcDimmer.Key, notUsed);
                             }
                         }
                     }
@@ -552,7 +552,7 @@ namespace be.cyladex.prosoft.forms
                             };
                             trnode.Nodes.Add(trChild);
                             cachedResults.Add(clcFunction.Value.mAdres, trChild);
-                            ZoekFunctie(25, clcFunction.Value.Load, steps, WorkspaceContext.Current.DoipTableManager.DoipTable.clcFunctions[clcFunction.Key].Icon, WorkspaceContext.Current.DoipTableManager.DoipTable.clcFunctions[clcFunction.Key].Room, trChild, -1, notUsed: notUsed, noOutputs: noOutputs, cachedResults: cachedResults);
+                            ZoekFunctie(25, clcFunction.Value.Load, steps, WorkspaceContext.Current.DoipTableManager.DoipTable.clcFunctions[clcFunction.Key].Icon, WorkspaceContext.Current.DoipTableManager.DoipTable.clcFunctions[clcFunction.Key].Room, trChild, -1, notUsed: notUsed, noOutputs: noOutputs, cachedNodes: cachedResults);
                         }
                     }
                 }
@@ -565,20 +565,20 @@ namespace be.cyladex.prosoft.forms
                     // A fan function matches on either its light output or its fan output.
                     if ((fanfncs.Values[i].mOutplight.mFnc == fnc && fanfncs.Values[i].mOutplight.Load == ld && ((fanfncs.Values[i].mOutplight.Centrale == cen) || cen == -1)) || fanfncs.Values[i].mOutpfan.mFnc == fnc && fanfncs.Values[i].mOutpfan.Load == ld && (fanfncs.Values[i].mOutpfan.Centrale == cen || cen == -1))
                     {
-                        noOutputs[(int)Functions.FNC_FAN].Remove(WorkspaceContext.Current.DoipTableManager.DoipTable.fanfncs.Keys[i]);
-                        var tr = new TreeNode(ShortNames.FncShort[(int)Functions.FNC_FAN] + " " + WorkspaceContext.Current.DoipTableManager.DoipTable.MakeString((int)Functions.FNC_FAN, fanfncs.Keys[i], -1), 2, 2)
+                        noOutputs[(int)Functions.FAN].Remove(WorkspaceContext.Current.DoipTableManager.DoipTable.fanfncs.Keys[i]);
+                        var tr = new TreeNode(ShortNames.FncShort[(int)Functions.FAN] + " " + WorkspaceContext.Current.DoipTableManager.DoipTable.MakeString((int)Functions.FAN, fanfncs.Keys[i], -1), 2, 2)
                         {
                             Tag = new[] { 7, fanfncs.Keys[i] }
                         };
                         trnode.Nodes.Add(tr);
-                        ZoekFunctie((int)Functions.FNC_FAN, fanfncs.Keys[i], steps, tr, -1, notUsed: notUsed, noOutputs: noOutputs, cachedResults: cachedResults);
+                        ZoekFunctie((int)Functions.FAN, fanfncs.Keys[i], steps, tr, -1, notUsed: notUsed, noOutputs: noOutputs, cachedNodes: cachedResults);
                         if (tr.Nodes.Count == 0)
-                            AddToNotUsed((int)Functions.FNC_FAN, fanfncs.Keys[i], notUsed);
+                            AddToNotUsed((int)Functions.FAN, fanfncs.Keys[i], notUsed);
                     }
                 }
 
                 // Ventilation and fan coil functions are only searched when a relay is the target.
-                if (fnc == (int)Functions.FNC_RELAY)
+                if (fnc == (int)Functions.REL)
                 {
                     SearchRelayInMultiSpeedFans(WorkspaceContext.Current.DoipTableManager.DoipTable.ventfncs, ld, steps, trnode, cen, notUsed, noOutputs, cachedResults);
                     SearchRelayInMultiSpeedFans(WorkspaceContext.Current.DoipTableManager.DoipTable.fanCoilFunctions, ld, steps, trnode, cen, notUsed, noOutputs, cachedResults);
@@ -600,7 +600,7 @@ namespace be.cyladex.prosoft.forms
                         noOutputs[60].Remove(WorkspaceContext.Current.DoipTableManager.DoipTable.conditions.Keys[i]);
                         var tr = new TreeNode(ShortNames.FncShort[60] + " " + WorkspaceContext.Current.DoipTableManager.DoipTable.MakeString(60, conditions.Keys[i], -1), 2, 2) { Tag = new[] { 60, conditions.Keys[i] } };
                         trnode.Nodes.Add(tr);
-                        ZoekFunctie(60, conditions.Keys[i], steps, tr, -1, notUsed: notUsed, noOutputs: noOutputs, cachedResults: cachedResults);
+                        ZoekFunctie(60, conditions.Keys[i], steps, tr, -1, notUsed: notUsed, noOutputs: noOutputs, cachedNodes: cachedResults);
                         if (tr.Nodes.Count == 0)
                             AddToNotUsed(60, conditions.Keys[i], notUsed);
                     }
@@ -624,7 +624,7 @@ namespace be.cyladex.prosoft.forms
                             // The indexer assignment, unlike Add, overwrites an existing entry
                             // instead of throwing.
                             cachedResults[ifelsefncs.Values[i].mAdres] = tr;
-                            ZoekFunctie(4, ifelsefncs.Keys[i], steps, tr, -1, notUsed: notUsed, noOutputs: noOutputs, cachedResults: cachedResults);
+                            ZoekFunctie(4, ifelsefncs.Keys[i], steps, tr, -1, notUsed: notUsed, noOutputs: noOutputs, cachedNodes: cachedResults);
                             if (tr.Nodes.Count == 0)
                                 AddToNotUsed(4, ifelsefncs.Keys[i], notUsed);
                         }
@@ -662,7 +662,7 @@ namespace be.cyladex.prosoft.forms
                                 };
                                 trnode.Nodes.Add(tr);
                                 cachedResults[procesfncs.Values[i].mAdres] = tr;
-                                ZoekFunctie(3, procesfncs.Keys[i], steps, tr, -1, notUsed: notUsed, noOutputs: noOutputs, cachedResults: cachedResults);
+                                ZoekFunctie(3, procesfncs.Keys[i], steps, tr, -1, notUsed: notUsed, noOutputs: noOutputs, cachedNodes: cachedResults);
                                 if (tr.Nodes.Count == 0)
                                     AddToNotUsed(3, procesfncs.Keys[i], notUsed);
                             }
@@ -688,14 +688,14 @@ namespace be.cyladex.prosoft.forms
                             if (WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces.ContainsKey(ld) && WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces[ld].IsMessageTP() ||
                                 WorkspaceContext.Current.DoipTableManager.DoipTable.guis.ContainsKey(ld) && WorkspaceContext.Current.DoipTableManager.DoipTable.guis[ld].SupportsMessages())
                             {
-                                var tr = new TreeNode(ShortNames.FncShort[(int)Functions.FNC_MESSAGE] + " " + WorkspaceContext.Current.DoipTableManager.DoipTable.MakeString(54, messages.Keys[i], -1), 2, 2)
+                                var tr = new TreeNode(ShortNames.FncShort[(int)Functions.TPDISP] + " " + WorkspaceContext.Current.DoipTableManager.DoipTable.MakeString(54, messages.Keys[i], -1), 2, 2)
                                 {
-                                    Tag = new[] { (int)Functions.FNC_MESSAGE, messages.Keys[i] }
+                                    Tag = new[] { (int)Functions.TPDISP, messages.Keys[i] }
                                 };
                                 trnode.Nodes.Add(tr);
-                                ZoekFunctie((int)Functions.FNC_MESSAGE, messages.Keys[i], steps, tr, -1, notUsed: notUsed, noOutputs: noOutputs, cachedResults: cachedResults);
+                                ZoekFunctie((int)Functions.TPDISP, messages.Keys[i], steps, tr, -1, notUsed: notUsed, noOutputs: noOutputs, cachedNodes: cachedResults);
                                 if (tr.Nodes.Count == 0)
-                                    AddToNotUsed((int)Functions.FNC_MESSAGE, messages.Keys[i], notUsed);
+                                    AddToNotUsed((int)Functions.TPDISP, messages.Keys[i], notUsed);
                             }
 
                 var timedfncs = WorkspaceContext.Current.DoipTableManager.DoipTable.timedfncs;
@@ -713,7 +713,7 @@ namespace be.cyladex.prosoft.forms
                             };
                             trnode.Nodes.Add(tr);
                             cachedResults[timedfncs.Values[i].mAdres] = tr;
-                            ZoekFunctie(5, timedfncs.Keys[i], steps, tr, -1, notUsed: notUsed, noOutputs: noOutputs, cachedResults: cachedResults);
+                            ZoekFunctie(5, timedfncs.Keys[i], steps, tr, -1, notUsed: notUsed, noOutputs: noOutputs, cachedNodes: cachedResults);
                             if (tr.Nodes.Count == 0)
                                 AddToNotUsed(5, timedfncs.Keys[i], notUsed);
                         }
@@ -733,7 +733,7 @@ namespace be.cyladex.prosoft.forms
                             var tr = new TreeNode(ShortNames.FncShort[12] + " " + WorkspaceContext.Current.DoipTableManager.DoipTable.MakeString(12, motiondetector.Key, -1), 2, 2) { Tag = new[] { 12, motiondetector.Key } };
                             trnode.Nodes.Add(tr);
                             cachedResults[motiondetector.Value.mAdres] = tr;
-                            ZoekFunctie(12, motiondetector.Key, steps, tr, -1, notUsed: notUsed, noOutputs: noOutputs, cachedResults: cachedResults);
+                            ZoekFunctie(12, motiondetector.Key, steps, tr, -1, notUsed: notUsed, noOutputs: noOutputs, cachedNodes: cachedResults);
                             if (tr.Nodes.Count == 0)
                                 AddToNotUsed(12, motiondetector.Key, notUsed);
                         }
@@ -756,7 +756,7 @@ namespace be.cyladex.prosoft.forms
 
                             trnode.Nodes.Add(tr);
                             cachedResults[transfncs.Values[i].mAdres] = tr;
-                            ZoekFunctie(11, transfncs.Keys[i], steps, tr, -1, notUsed: notUsed, noOutputs: noOutputs, cachedResults: cachedResults);
+                            ZoekFunctie(11, transfncs.Keys[i], steps, tr, -1, notUsed: notUsed, noOutputs: noOutputs, cachedNodes: cachedResults);
                             if (tr.Nodes.Count == 0)
                                 AddToNotUsed(11, transfncs.Keys[i], notUsed);
                         }
@@ -771,7 +771,7 @@ namespace be.cyladex.prosoft.forms
                         // Passes 0 as the step count instead of steps, and a fixed icon of 12.
                         ZoekFunctie(devicekvp.Value.mAdres.mFnc, devicekvp.Value.mAdres.mNr, 0,
                             12,
-                            devicekvp.Value.Room, tr, cen: devicekvp.Value.mAdres.Centrale, notUsed: notUsed, noOutputs: noOutputs, cachedResults: cachedResults);
+                            devicekvp.Value.Room, tr, cen: devicekvp.Value.mAdres.Centrale, notUsed: notUsed, noOutputs: noOutputs, cachedNodes: cachedResults);
                         if (tr.Nodes.Count == 0)
                             AddToNotUsed(devicekvp.Value.mAdres.mFnc, devicekvp.Key, notUsed);
                     }
@@ -798,7 +798,7 @@ namespace be.cyladex.prosoft.forms
                             trnode.Nodes.Add(tr);
                         }
                     }
-                    if (fnc == (int)Functions.FNC_WEATHER)
+                    if (fnc == (int)Functions.SENSOR)
                     {
                         if (pko.Sensors.ContainsKey(ld))
                         {
@@ -817,7 +817,7 @@ namespace be.cyladex.prosoft.forms
                             trnode.Nodes.Add(tr);
                         }
                     }
-                    if (fnc == (int)Functions.FNC_AUDIO)
+                    if (fnc == (int)Functions.AUDZONE)
                     {
                         if (pko.mAudZones.ContainsKey(ld))
                         {
@@ -832,7 +832,7 @@ namespace be.cyladex.prosoft.forms
                             trnode.Nodes.Add(tr);
                         }
                     }
-                    if (fnc == (int)Functions.FNC_RGBD)
+                    if (fnc == (int)Functions.RGB)
                     {
                         if (InputInterfaces.Values[i].mRgbZone == ld)
                         {
@@ -843,14 +843,14 @@ namespace be.cyladex.prosoft.forms
                     }
                 }
 
-                if (fnc == (int)Functions.FNC_WEATHER || fnc == (int)Functions.FNC_AUDIO)
+                if (fnc == (int)Functions.SENSOR || fnc == (int)Functions.AUDZONE)
                 {
                     // Rooms are only searched for weather and audio targets.
                     for (var i = 0; i < WorkspaceContext.Current.DoipTableManager.DoipTable.rooms.Count; i++)
                     {
                         // An audio zone of 0 means the room has none. Both the zone's load and its
                         // central must match, with no -1 wildcard.
-                        if (fnc == (int)Functions.FNC_AUDIO && WorkspaceContext.Current.DoipTableManager.DoipTable.rooms.Values[i].GetAudioZone() > 0)
+                        if (fnc == (int)Functions.AUDZONE && WorkspaceContext.Current.DoipTableManager.DoipTable.rooms.Values[i].GetAudioZone() > 0)
                         {
                             var audioLoad = WorkspaceContext.Current.DoipTableManager.DoipTable.audiozones.GetDeviceWithKey(WorkspaceContext.Current.DoipTableManager.DoipTable.rooms.Values[i].GetAudioZone()).Load;
                             var audioCentral = WorkspaceContext.Current.DoipTableManager.DoipTable.audiozones.GetDeviceWithKey(WorkspaceContext.Current.DoipTableManager.DoipTable.rooms.Values[i].GetAudioZone()).Centrale;
@@ -861,7 +861,7 @@ namespace be.cyladex.prosoft.forms
                                 trnode.Nodes.Add(tr);
                             }
                         }
-                        if (fnc == (int)Functions.FNC_WEATHER)
+                        if (fnc == (int)Functions.SENSOR)
                         {
                             // A room has five sensor zones. If several zones match, the room is
                             // added once for each match.
@@ -883,7 +883,7 @@ namespace be.cyladex.prosoft.forms
                     Servus servus = kvp.Value;
                     switch (fnc)
                     {
-                        case (int)Functions.FNC_WEATHER:
+                        case (int)Functions.SENSOR:
 
                             var found = false;
                             for (var i = 0; i < WorkspaceContext.Current.DoipTableManager.DoipTable.rooms.Count; i++)
@@ -914,7 +914,7 @@ namespace be.cyladex.prosoft.forms
                                 trnode.Nodes.Add(trNode);
                             }
                             break;
-                        case (int)Functions.FNC_AUDIO:
+                        case (int)Functions.AUDZONE:
                             found = false;
                             for (var i = 0; i < WorkspaceContext.Current.DoipTableManager.DoipTable.rooms.Count; i++)
                             {

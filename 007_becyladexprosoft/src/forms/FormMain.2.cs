@@ -16,6 +16,9 @@ namespace be.cyladex.prosoft.forms
     using be.cyladex.communication.Messages;
 
     using be.cyladex.prosoft.diagnostics;
+    using TTAudioZone = be.cyladex.prosoft.diagnostics.TTAudioZone;
+    using TTDimmer = be.cyladex.prosoft.diagnostics.TTDimmer;
+    using TTCalculation = be.cyladex.prosoft.diagnostics.TTCalculation;
     using be.cyladex.prosoft.connections;
     using be.cyladex.nbtfile.doip;
     using System.Resources;

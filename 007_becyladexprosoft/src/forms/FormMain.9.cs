@@ -31,6 +31,7 @@ using Timer = System.Windows.Forms.Timer;
 
 namespace be.cyladex.prosoft.forms
 {
+	using Interfaces = global::be.cyladex.nbtbase.constants.Interfaces;
 	public partial class FormMain : Form, INotifyPropertyChanged
 	{
 		public void FillHList()

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using be.cyladex.nbtbase.classes;
+using be.cyladex.nbtbase.constants;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtbase.usercontrols;
 using be.cyladex.prosoft.usercontrols;
@@ -37,7 +38,7 @@ namespace be.cyladex.prosoft.forms {
                                 // weekend list, where it clashes only when their execute days
                                 // overlap.
                                 if (clockLine.ClockList != clock.ClockList) return clockLine;
-                                if (!(clockLine.ClockList == (int)TTClockList.WorkDay || clockLine.ClockList == (int)TTClockList.Weekend)) return clockLine;
+                                if (!(clockLine.ClockList == (int)Clocks.LST_WORKD || clockLine.ClockList == (int)Clocks.LST_WKEND)) return clockLine;
                                 if (clockLine.ExcuteDaysOverlapWithClock(clock)) return clockLine;
                             } else {
                                 if (clockLine.Date.Equals(clock.Date)) return clockLine;
@@ -540,9 +541,9 @@ namespace be.cyladex.prosoft.forms {
             tsbShowCont.BackgroundImage = img;
             tsbShowSpecial.BackgroundImage = img;
 
-            ShowTabel[(int)TTClockList.Continues] = select;
-            ShowTabel[(int)TTClockList.Presence] = select;
-            ShowTabel[(int)TTClockList.Special] = select;
+            ShowTabel[(int)Clocks.LST_CONT] = select;
+            ShowTabel[(int)Clocks.LST_SIMU] = select;
+            ShowTabel[(int)Clocks.LST_SPEC] = select;
         }
 
         /// <summary>
@@ -555,8 +556,8 @@ namespace be.cyladex.prosoft.forms {
             tsbShowWorkday.BackgroundImage = img;
             tsbShowWeekend.BackgroundImage = img;
 
-            ShowTabel[(int)TTClockList.WorkDay] = select;
-            ShowTabel[(int)TTClockList.Weekend] = select;
+            ShowTabel[(int)Clocks.LST_WORKD] = select;
+            ShowTabel[(int)Clocks.LST_WKEND] = select;
         }
 
         private Image GetDefaultRegimeBackGround(bool selected) {
@@ -602,19 +603,19 @@ namespace be.cyladex.prosoft.forms {
         private void SelectCorrespondingToolStripMenuItem(int index) {
             ToolStripMenuItem item = null;
             switch (index) {
-                case (int)TTClockList.Continues:
+                case (int)Clocks.LST_CONT:
                     item = showContiniousClocksToolStripMenuItem;
                     break;
-                case (int)TTClockList.WorkDay:
+                case (int)Clocks.LST_WORKD:
                     item = showWorkdayClocksToolStripMenuItem;
                     break;
-                case (int)TTClockList.Weekend:
+                case (int)Clocks.LST_WKEND:
                     item = showWeekendClocksToolStripMenuItem;
                     break;
-                case (int)TTClockList.Presence:
+                case (int)Clocks.LST_SIMU:
                     item = showPrescenceSimulationTableToolStripMenuItem;
                     break;
-                case (int)TTClockList.Special:
+                case (int)Clocks.LST_SPEC:
                     item = showSpecialClockTableToolStripMenuItem;
                     break;
             }
@@ -674,23 +675,23 @@ namespace be.cyladex.prosoft.forms {
         }
 
         private void newContClocktoolStripButton_Click(object sender, EventArgs e) {
-            newClock(sender, (int)TTClockList.Continues);
+            newClock(sender, (int)Clocks.LST_CONT);
         }
 
         private void newWorkClocktoolStripButton_Click(object sender, EventArgs e) {
-            newClock(sender, (int)TTClockList.WorkDay);
+            newClock(sender, (int)Clocks.LST_WORKD);
         }
 
         private void newWkndClocktoolStripButton_Click(object sender, EventArgs e) {
-            newClock(sender, (int)TTClockList.Weekend);
+            newClock(sender, (int)Clocks.LST_WKEND);
         }
 
         private void newPresClocktoolStripButton_Click(object sender, EventArgs e) {
-            newClock(sender, (int)TTClockList.Presence);
+            newClock(sender, (int)Clocks.LST_SIMU);
         }
 
         private void newSpecClocktoolStripButton_Click(object sender, EventArgs e) {
-            newClock(sender, (int)TTClockList.Special);
+            newClock(sender, (int)Clocks.LST_SPEC);
         }
 
         private void trvClocks_MouseDoubleClick(object sender, MouseEventArgs e) {

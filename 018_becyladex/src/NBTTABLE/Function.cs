@@ -152,6 +152,9 @@ namespace NBTTABLE
     [Serializable()]
     public class GeneralMood : Function, ICloneable, IPrintable
     {
+        /// <summary>Level of a channel the mood leaves as it is (uncoupled).</summary>
+        public const int ACTION_NOCHANGE = 3;
+
         private int[] mRlvl;
 
         private int[] mDlvl;

@@ -756,6 +756,27 @@ namespace be.cyladex.nbtbase.classes
 
         public static TTFncSet Empty = new TTFncSet();
 
+        /// <summary>
+        /// Function codes of a set (mFnc) under the names the OLED coupling uses. Each takes the
+        /// Functions code whose loads or actions its callers use; Blocked has no number in the tree.
+        /// </summary>
+        public enum TTFnc
+        {
+            TTNoFunction = (int)Functions.NO,
+            TTNonDimmableFnc = (int)Functions.REL,
+            TTDimmableFnc = (int)Functions.DIM,
+            TTLocalDimmableFnc = (int)Functions.DIM_GROUP,
+            TTMasterFnc = (int)Functions.SENSOR,        // acts TEMPUP/TEMPDOWN/TEMPNACHT/TEMPDAG, SENS_DETAILS
+            TTMemoryMasterFnc = (int)Functions.AUDZONE, // acts AUDIOUP/AUDIODOWN, AUD_NEXT/AUD_PREV
+            TTLocalDIO = (int)Functions.FAN,            // acts ACTIONS_SPEED_UP/DOWN/SET
+            TTDoIPProScript = (int)Functions.PROCES,
+            TTLCD = (int)Functions.LCD,
+            TTDoipRGBDimmerFnc = (int)Functions.RGB,    // rgbDimmers
+            TTDoipCDimmerFnc = (int)Functions.TW,       // tcDimmers
+            TTDoipCDimmerGroupFnc = (int)Functions.TWGROUP, // twGroups
+            TTBlockedFnc = 239
+        }
+
 
     }
 }
