@@ -113,7 +113,7 @@ namespace be.cyladex.guitable.guitable
             }
         }
 
-        public void PaintToBitmap(IRenderedControl sender, bool refresh)
+        public void PaintToBitmap(IRenderedControl sender = null, bool refresh = true)
         {
             // Nothing is composed while the panel is being initialised or when mTDS is 15101.
             if (mInitPanel || mTDS == 15101) return;

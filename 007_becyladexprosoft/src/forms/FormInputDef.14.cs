@@ -12,6 +12,7 @@ using be.cyladex.prosoft.usercontrols;
 
 namespace be.cyladex.prosoft.forms
 {
+	using Interfaces = global::be.cyladex.nbtbase.constants.Interfaces;
     public partial class FormInputDef : Form
     {
         /// <summary>
@@ -25,8 +26,8 @@ namespace be.cyladex.prosoft.forms
             {
                 // TC2 and KNX_MCA interfaces are exempt from the address check, and a
                 // whitespace-only address counts as empty.
-                if ((int) InputInterface.Kind != InterfaceConstant.INTERFACE_TC2 &&
-                    (int) InputInterface.Kind != InterfaceConstant.INTERFACE_KNX_MCA &&
+                if ((int) InputInterface.Kind != (int)Interfaces.TC2 &&
+                    (int) InputInterface.Kind != (int)Interfaces.KNX_MCA &&
                     string.IsNullOrEmpty(InputInterface.Address.IpAddress.Trim()))
                 {
                     MessageBox.Show(RsmInt.GetString("msbText7"), @"CYLADEX " + RsmPro.GetString("Domotic_System"));
@@ -51,7 +52,7 @@ namespace be.cyladex.prosoft.forms
             }
 
 
-            if (InputInterface.GetKind() == InterfaceConstant.INTERFACE_AURUS_SENSE)
+            if (InputInterface.GetKind() == (int)Interfaces.AURUS_SENSE)
             {
                 // This reads the interface back from the table under OldKey, so for a new
                 // interface it must run after the Add above.
@@ -59,7 +60,7 @@ namespace be.cyladex.prosoft.forms
                     ((AURUS_SENSE_Interface)
                         WorkspaceContext.Current.DoipTableManager.DoipTable.GetInputInterface(OldKey)).MotionInterface);
             }
-            else if (InputInterface.GetKind() == InterfaceConstant.INTERFACE_CEILING_SENSOR)
+            else if (InputInterface.GetKind() == (int)Interfaces.CEILING_SENSOR)
             {
                 AURUS_Motion_Detector1.ConfirmData(
                     ((CEILING_SENSOR_Interface)

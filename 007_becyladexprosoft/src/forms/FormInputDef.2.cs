@@ -81,9 +81,10 @@ namespace be.cyladex.prosoft.forms
             // Keys are tenths of a degree: 5 shows as 0,5°C and 10 as 1,0°C.
             cmbHVACResolution.AddItem(5, "0,5°C");
             cmbHVACResolution.AddItem(10, "1,0°C");
-            cmbSpeedMode.AddItem(new CmbObject((int)TTDeviceHVAC.SpeedControl.OnlyLow, RsmInt.GetString("SPEED_NOCONTROL")));
-            cmbSpeedMode.AddItem(new CmbObject((int)TTDeviceHVAC.SpeedControl.LowHigh, RsmInt.GetString("SPEED_LOWHIGH")));
-            cmbSpeedMode.AddItem(new CmbObject((int)TTDeviceHVAC.SpeedControl.LowMedHigh, RsmInt.GetString("SPEED_LOWMEDHIGH")));
+            // Keys are the number of fan speeds (SpeedCount); with one speed there is no speed control.
+            cmbSpeedMode.AddItem(new CmbObject(1, RsmInt.GetString("SPEED_NOCONTROL")));
+            cmbSpeedMode.AddItem(new CmbObject(2, RsmInt.GetString("SPEED_LOWHIGH")));
+            cmbSpeedMode.AddItem(new CmbObject(3, RsmInt.GetString("SPEED_LOWMEDHIGH")));
 
             // On this scale a lower value is brighter: 0 is maximum and 240 is minimum.
             cmbLedsOn.Items.Add(new CmbObject(0, RsmInt.GetString("LEDS_MAX")));
@@ -94,15 +95,15 @@ namespace be.cyladex.prosoft.forms
             cmbLedsNight.Items.Add(new CmbObject(7, RsmInt.GetString("LEDS_MED")));
             cmbLedsNight.Items.Add(new CmbObject(0, RsmInt.GetString("LEDS_MIN")));
             cmbLedsNight.Items.Add(new CmbObject(15, RsmInt.GetString("LEDS_OFF")));
-            cmbTftBrightness.AddItem(new CmbObject((int)Brightness.MAX, RsmInt.GetString("LEDS_MAX")));
-            cmbTftBrightness.AddItem(new CmbObject((int)Brightness.MED, RsmInt.GetString("LEDS_MED")));
-            cmbTftBrightness.AddItem(new CmbObject((int)Brightness.MIN, RsmInt.GetString("LEDS_MIN")));
+            cmbTftBrightness.AddItem(new CmbObject(0, RsmInt.GetString("LEDS_MAX")));
+            cmbTftBrightness.AddItem(new CmbObject(128, RsmInt.GetString("LEDS_MED")));
+            cmbTftBrightness.AddItem(new CmbObject(240, RsmInt.GetString("LEDS_MIN")));
             // Keys are minutes: 360 is 6 h and 60 is 1 h.
             cmbTftDisplayOFFTimeout.AddItem(new CmbObject(360, "6 h"));
             cmbTftDisplayOFFTimeout.AddItem(new CmbObject(60, "1 h"));
             cmbTftDisplayOFFTimeout.AddItem(new CmbObject(15, "15 min"));
             cmbTftDisplayOFFTimeout.AddItem(new CmbObject(5, "5 min"));
-            cmbTftDisplayOFFTimeout.AddItem(new CmbObject((int)DisplayOFFTimeout.MINUTE1, "1 min"));
+            cmbTftDisplayOFFTimeout.AddItem(new CmbObject(1, "1 min"));
             // Filled from 60 down to 1, so index 0 is 60 min and each key equals its minutes.
             for (int i = 60; i > 0; i--) cmbOledOffTimeout.Items.Add(new CmbObject(i, i.ToString() + " min"));
 
@@ -317,7 +318,7 @@ namespace be.cyladex.prosoft.forms
                 bool b = true;
                 bool bCoupled = false;
                 var oledTable = ((AURUS_OLED_Interface) InputInterface).mOledTable;
-                if (InputInterface.Orientation == Orientation.HORIZONTAL)
+                if (InputInterface.Orientation == 1)
                 {
                     // Horizontal pairs are even and odd buttons, and the coupled state is read
                     // from the even one: button 5 checks button 4.
@@ -355,7 +356,7 @@ namespace be.cyladex.prosoft.forms
                 if ( !bCoupled & b )
                 {
                     bool bCanCouple = ButtonCanCouple();
-                    if ( InputInterface.Orientation == Orientation.HORIZONTAL )
+                    if ( InputInterface.Orientation == 1 )
                     inputDescription.chbCoupleHorizontal.Enabled = bCanCouple;
                     else
                         inputDescription.chbCoupleVertical.Enabled = bCanCouple;
@@ -389,8 +390,8 @@ namespace be.cyladex.prosoft.forms
                     // A partner with a different function loses the coupling.
                     if (tempFs.mFnc != tempFs2.mFnc)
                         RemoveOLEDCoupling( coupleNr );
-                    if (tempFs.mFnc == (int)Function.TEMPCTRLCOUPLED ||
-                        tempFs.mFnc == (int)Function.OVERRIDESYSTEMCOUPLED)
+                    if (tempFs.mFnc == (int)Functions.TEMPCTRLCOUPLED ||
+                        tempFs.mFnc == (int)Functions.OVERRIDESYSTEMCOUPLED)
                     {
                         // Coupled temperature and override functions share the first three data
                         // values with the partner.
@@ -398,7 +399,7 @@ namespace be.cyladex.prosoft.forms
                         tempFs2.Data[1] = tempFs.Data[1];
                         tempFs2.Data[2] = tempFs.Data[2];
                     }
-                    else if ( tempFs.mFnc != (int)Function.LCDBACKLIGHT 
+                    else if ( tempFs.mFnc != (int)Functions.LCDBACKLIGHT 
                         && ( tempFs.Load != tempFs2.Load || tempFs.Centrale != tempFs2.Centrale ) )
                     {
                         tempFs2.Centrale = tempFs.Centrale; // add context to hvac actions -> centrale equals context
@@ -434,7 +435,7 @@ namespace be.cyladex.prosoft.forms
             currentButton.IsCoupled = 0;
             currentButton.ArrowName = null;
 
-            if (InputInterface.Orientation == Orientation.HORIZONTAL) inputDescription.chbCoupleHorizontal.Checked = false;
+            if (InputInterface.Orientation == 1) inputDescription.chbCoupleHorizontal.Checked = false;
             else
                 inputDescription.chbCoupleVertical.Checked = false;
         }
@@ -445,7 +446,7 @@ namespace be.cyladex.prosoft.forms
             // Returns 0 when a COUPLED_EXT2 button finds no button coupled to it.
             int coupleNr = 0;
 
-            if (InputInterface.Orientation == Orientation.HORIZONTAL)
+            if (InputInterface.Orientation == 1)
             {
                 // Horizontal partners are neighbours: 6 pairs with 7 and 7 with 6.
                 if (mInputNr%2 == 0)
@@ -506,14 +507,14 @@ namespace be.cyladex.prosoft.forms
             bool bCanCouple = false;
             TTFncSet tempFs = InputInterface.GetFncSet(mInputNr, true);
             TTFncSet tempFs2 = InputInterface.GetFncSet(mInputNr, false);
-            if (tempFs.mFnc != (int)Function.NONE && tempFs.Load != -1)
+            if (tempFs.mFnc != (int)Functions.NO && tempFs.Load != -1)
             {
                 TTDevice d = WorkspaceContext.Current.DoipTableManager.DoipTable.GetDevice( tempFs.GetTTAdres() );
                 // A function whose device is not in the table cannot be coupled.
                 if ( d == null ) return false;
                 bCanCouple = d.CanUseCoupledOledButtons( (Actions)tempFs.Act, true );
             }
-            else if (tempFs2.mFnc != (int)Function.NONE && tempFs2.Load != -1)
+            else if (tempFs2.mFnc != (int)Functions.NO && tempFs2.Load != -1)
             {
                 TTDevice d = WorkspaceContext.Current.DoipTableManager.DoipTable.GetDevice(tempFs2.GetTTAdres());
                 if ( d == null ) return false;
@@ -528,7 +529,7 @@ namespace be.cyladex.prosoft.forms
             // Builds a new set, so the caller's fs is never changed.
             TTFncSet tempFs = new TTFncSet(fs.mFnc, fs.Load, fs.Centrale, fs.Act, fs.Lvl, fs.mOpt);
             //Als het geen ohmglas110 betreft dan retourneert hij de fnc set die intern in gegeven was
-            if ( fs.mFnc != (int)Function.DEVICELOCAL ) return tempFs;
+            if ( fs.mFnc != (int)Functions.LCD ) return tempFs;
             // Loads are swapped in fixed pairs, so 88 becomes 89 and 89 becomes 88; any load not
             // listed stays as it is.
             switch (fs.Load)
@@ -663,7 +664,7 @@ namespace be.cyladex.prosoft.forms
 
             // A door phone is listed only if it has a camera, a function, or a DTMF door.
             cmbBellPushButton.Items.AddRange(WorkspaceContext.Current.DoipTableManager.DoipTable.videoDoorPhones
-                .Where(x => x.Value.HasCamera || x.Value.mFncSet.mFnc != (int)Function.NONE || !string.IsNullOrEmpty(x.Value.DTMFDoor))
+                .Where(x => x.Value.HasCamera || x.Value.mFncSet.mFnc != (int)Functions.NO || !string.IsNullOrEmpty(x.Value.DTMFDoor))
                 .Select(x => new CmbObject(x.Key, x.Value.Name)).ToArray());
 
             // With no matching entry the selection is null and nothing is shown as chosen.

@@ -81,8 +81,8 @@ namespace be.cyladex.prosoft.forms
             // stays mapped.
             if (selectedZoneindex == 0)
             {
-                InputInterface.GetFncSet(mInputNr).mFnc = 0;
-                InputInterface.GetFncSet(mInputNr).Load = 0;
+                InputInterface.GetFncSet(mInputNr, true).mFnc = 0;
+                InputInterface.GetFncSet(mInputNr, true).Load = 0;
                 txbGalaxyZoneName.Visible = false;
                 lblGalaxyZoneName.Visible = false;
                 dualFncSelectorButton.EnableShortFncSelector = false;
@@ -107,13 +107,13 @@ namespace be.cyladex.prosoft.forms
                 // "3035" (index 285) becomes function 189, load 29.
                 if (selectedZoneindex < 256)
                 {
-                    InputInterface.GetFncSet(mInputNr).mFnc = 61;
-                    InputInterface.GetFncSet(mInputNr).Load = (short)selectedZoneindex;
+                    InputInterface.GetFncSet(mInputNr, true).mFnc = 61;
+                    InputInterface.GetFncSet(mInputNr, true).Load = (short)selectedZoneindex;
                 }
                 else
                 {
-                    InputInterface.GetFncSet(mInputNr).mFnc = 189;
-                    InputInterface.GetFncSet(mInputNr).Load = (short)(selectedZoneindex - 256);
+                    InputInterface.GetFncSet(mInputNr, true).mFnc = 189;
+                    InputInterface.GetFncSet(mInputNr, true).Load = (short)(selectedZoneindex - 256);
                 }
             }
         }

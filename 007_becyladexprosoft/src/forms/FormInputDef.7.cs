@@ -270,7 +270,7 @@ namespace be.cyladex.prosoft.forms
                     // Types not listed here, ProScript included, are never swapped.
                     if (!coupleHorizontal)
                     {
-                        switch (fncSet.mFnc)
+                        switch ((ushort)fncSet.mFnc)
                         {
                             case (ushort)TTFncSet.TTFnc.TTDoipRGBDimmerFnc:
                                 {

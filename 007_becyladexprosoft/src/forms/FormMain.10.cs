@@ -470,8 +470,8 @@ namespace be.cyladex.prosoft.forms
         TreeNode node = new TreeNode( WorkspaceContext.Current.DoipTableManager.DoipTable.GetDisplayString( WorkspaceContext.Current.DoipTableManager.DoipTable.flags.Values[ i ] , true , true ) , 0, 0 );
         nFlag.Nodes.Add( node );
         ZoekFunctie( 15 , WorkspaceContext.Current.DoipTableManager.DoipTable.flags.Keys[ i ] , 0
-          , ((TTDevice)WorkspaceContext.Current.DoipTableManager.DoipTable.flags.Values[ i ]).Icon
-          , ((TTDevice)WorkspaceContext.Current.DoipTableManager.DoipTable.flags.Values[ i ]).Room
+          , ((TTScreenDevice)WorkspaceContext.Current.DoipTableManager.DoipTable.flags.Values[ i ]).Icon
+          , ((TTScreenDevice)WorkspaceContext.Current.DoipTableManager.DoipTable.flags.Values[ i ]).Room
           , node , -1
           , notUsed
           , noOutputs

@@ -20,6 +20,7 @@ using be.cyladex.prosoft.connections;
 using be.cyladex.prosoft.forms.CustomEventArgs;
 
 namespace be.cyladex.prosoft.forms {
+	using ConnectionStatus = be.cyladex.prosoft.connections.ConnectionStatus;
 	public partial class FormMain : Form, INotifyPropertyChanged {
 
 		/// <summary>

@@ -23,6 +23,7 @@ using be.cyladex.guitable.guitable;
 using System.Linq;
 using be.cyladex.prosoft.forms.gui;
 using be.cyladex.nbtbase.interfaces;
+using be.cyladex.nbtbase.constants;
 using System.ComponentModel;
 using System.Text;
 using be.cyladex.prosoft.forms;

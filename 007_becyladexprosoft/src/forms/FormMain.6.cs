@@ -101,7 +101,7 @@ namespace be.cyladex.prosoft.forms
                             }
                             else if (gi.mFncSet.mFnc == (int)eq_func.EQ_SEND_MESSAGE)
                             {
-                                gi.mFncSet.Act = (byte)DotMatrixOledTable.Mode.ANIMATE;
+                                gi.mFncSet.Act = (byte)be.cyladex.oledtable.oledtable.DotMatrixOledTable.Mode.ANIMATE;
                                 gi.SetImage(imgDefaultIcons[gi.mIcon]);
                             }
                             else if (gi.mFncSet.mFnc == (int)eq_func.EQ_VOICE_MESSAGE)
@@ -259,7 +259,7 @@ namespace be.cyladex.prosoft.forms
                             gi.MouseDown += IconButton_MouseDown;
                             SetItemToolTip(gi);
                             gi.SetImage(imgDefaultIcons[gi.mIcon]);
-                            gi.mTextLoc = (int)GuiButtonLabel.TEXTPOS_BELOW_BUTTON;
+                            gi.mTextLoc = GuiLabel.Loc.Bottom;
                             AddSmartGuiButtonLabel(gi);
                             pnlGUI.Controls.Add(gi);
                             gi.BringAllClassMembersToFront();
@@ -322,7 +322,7 @@ namespace be.cyladex.prosoft.forms
                     // Grid buttons from an icon use the "item" image with the icon's index.
                     gi = new GuiButton(new GuiIcon(((Image)RsmPic.GetObject("item")), curIcon.mIcon), curIcon.mIcon);
                     gi.ButtonText = curIcon.mName;
-                    gi.mTextLoc = (int)GuiButtonLabel.TEXTPOS_BELOW_BUTTON;
+                    gi.mTextLoc = GuiLabel.Loc.Bottom;
 
                     RecallSmartGuiButtons(curpage, gi, new Point(NewPos.X - xCor, NewPos.Y - yCor), false);
                     gi.SetScale(true); // we'll need this change from gridsize 35 to small gridsize 31

@@ -169,7 +169,7 @@ namespace be.cyladex.prosoft.forms
 	        var nodesSelectableForRemove = nodeRoomNotUsed.Nodes.Cast<TreeNode>()
 	            .Select(treeNode => new {treeNode, room = treeNode.Tag as NBTTABLE.Room})
 	            .Where(a => a.room != null)
-	            .Where(a => !WorkspaceContext.Current.DoipTableManager.DoipTable.rooms.Any(room => room.Key == a.room.Number))
+	            .Where(a => !WorkspaceContext.Current.DoipTableManager.DoipTable.rooms.Any(room => room.Value == a.room))
 	            .Select(a => a.treeNode)
 	            .ToList();
 
@@ -182,11 +182,11 @@ namespace be.cyladex.prosoft.forms
 	        if (nodeRoomNotUsed == null)
 	            return;
 
-	        // A node stays only if a room with the same number and name is still unused.
+	        // A node stays only if its room is still unused.
 	        var nodesSelectableForRemove = nodeRoomNotUsed.Nodes.Cast<TreeNode>()
 	            .Select(unusedRoomNode => new { unusedRoomNode, unusedRoom = unusedRoomNode.Tag as NBTTABLE.Room })
 	            .Where(a => a.unusedRoom != null)
-	            .Where(a => !currentUnsuedRooms.Any(unusedRoom => unusedRoom.Number == a.unusedRoom.Number && unusedRoom.Name == a.unusedRoom.Name))
+	            .Where(a => !currentUnsuedRooms.Any(unusedRoom => unusedRoom == a.unusedRoom))
 	            .Select(a => a.unusedRoomNode)
 	            .ToList();
 
@@ -237,7 +237,7 @@ namespace be.cyladex.prosoft.forms
 
 				foreach (var unusedRoom in unusedRoomsList)
 					if (!nodeRoomNotUsed.Nodes.Cast<TreeNode>().Any(x => x.Tag == unusedRoom.Value))
-						nodeRoomNotUsed.Nodes.Add(new TreeNode(unusedRoom.GetTreeNodeTitle(ShortNames.FncShort[101])) { Tag = unusedRoom.Value });
+						nodeRoomNotUsed.Nodes.Add(new TreeNode(ShortNames.FncShort[101] + " " + WorkspaceContext.Current.DoipTableManager.DoipTable.MakeString(101, unusedRoom.Key, -1)) { Tag = unusedRoom.Value });
 
 				if(!trvList.Nodes.Contains(nodeRoomNotUsed)) trvList.Nodes.Add(nodeRoomNotUsed);
 			}

@@ -668,7 +668,7 @@ namespace be.cyladex.prosoft.forms
             // The visible window is mLeftPage through mLeftPage + mNumberPages - 1. Example: 0 and
             // 5 show 0..4, so index 5 rebuilds the buttons.
             if (nextIndex < mLeftPage || nextIndex > mLeftPage + (mNumberPages - 1))
-                AddPageButtons(nextIndex);
+                AddPageButtons(nextIndex, false);
 
             SetActivePageByIndex(nextIndex);
         }

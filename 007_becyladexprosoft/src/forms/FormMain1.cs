@@ -237,7 +237,7 @@ namespace be.cyladex.prosoft.forms
                 if (fan.Value.Centrale != cen) continue;
                 foreach (TTFncSet fncSet in fan.Value.FunctionSetList.Values)
                 {
-                    if (fncSet.mLoad != ld) continue;
+                    if (fncSet.Load != ld) continue;
                     noOutputs[(int) fan.Value.Fnc].Remove(fan.Key);
                     TreeNode trnodeMultiSpeedFan = new TreeNode(
                         WorkspaceContext.Current.DoipTableManager.DoipTable.GetDisplayString(fan.Value, true, true));
@@ -269,8 +269,8 @@ namespace be.cyladex.prosoft.forms
                 {
                     if (!SearchInScreenTable(((AURUS_TFT_Interface) interf).GetScreenTable(), fnc, ld, cen, room))
                         continue;
-                    string text = ShortNames.FncShort[(int) Functionalities.TouchScreen] + " " +
-                                  WorkspaceContext.Current.DoipTableManager.DoipTable?.MakeString((int) Functionalities.TouchScreen,
+                    string text = ShortNames.FncShort[(int) Functions.TOUCHSCREEN] + " " +
+                                  WorkspaceContext.Current.DoipTableManager.DoipTable?.MakeString((int) Functions.TOUCHSCREEN,
                                       interf.Address.GetHashCode(), interf.Address.CentralUnit);
 
                     TreeNode trnode2 = new TreeNode(text);
@@ -339,9 +339,9 @@ namespace be.cyladex.prosoft.forms
                 if (dummy == null) continue;
                 if (dummy.GetTable().HasItem(new TTAdres((byte) cen, (byte) fnc, (short) ld)))
                 {
-                    string text = ShortNames.FncShort[(int) Functionalities.TouchScreen] + " " +
+                    string text = ShortNames.FncShort[(int) Functions.TOUCHSCREEN] + " " +
                                   WorkspaceContext.Current.DoipTableManager.DoipTable?.MakeString(
-                                      (int) Functionalities.TouchScreen,
+                                      (int) Functions.TOUCHSCREEN,
                                       input.Address.GetHashCode(), input.Address.CentralUnit);
 
                     TreeNode trnode2 = new TreeNode(text);

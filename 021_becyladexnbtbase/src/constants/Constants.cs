@@ -862,7 +862,9 @@ namespace be.cyladex.nbtbase.constants
 		tINT_UM1000_GEN4 = 525,
 		tINT_UMINIMAL = 526,
 		tINT_UMINIMALDIPSWITCH = 527,
-		tvint = TVINT
+		tvint = TVINT,
+		TC2 = 528,
+		KNX_MCA = 529
 	}
 
 

@@ -1174,7 +1174,10 @@ namespace be.cyladex.nbtbase.constants
         Ventilation = VENTILATION,
         VirtualKey = 236,
         Weather = 237,
-        Sequence = 238
+        Sequence = 238,
+        LCDBACKLIGHT = 244,
+        TEMPCTRLCOUPLED = 245,
+        OVERRIDESYSTEMCOUPLED = 246
     }
 
     /// <summary> The general settings that will fit in every NBT file.</summary>
