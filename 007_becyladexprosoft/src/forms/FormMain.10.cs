@@ -261,12 +261,12 @@ namespace be.cyladex.prosoft.forms
 
       TreeNode nFan = new TreeNode( RsmText.GetString("LIST_FAN") );
       trView.Nodes.Add( nFan );
-      // Ventilation functions are listed by the shared helper under code TSE_VENTFNC.
-      FillMultiSpeedFansHList<TTVentilation>(WorkspaceContext.Current.DoipTableManager.DoipTable.ventfncs, Functions.TSE_VENTFNC, cen, nFan, notUsed, noOutputs, cash);
+      // Ventilation functions are listed by the shared helper under code VENTILATION.
+      FillMultiSpeedFansHList<TTVentilation>(WorkspaceContext.Current.DoipTableManager.DoipTable.ventfncs, Functions.VENTILATION, cen, nFan, notUsed, noOutputs, cash);
 
       TreeNode nFanCoil = new TreeNode( RsmText.GetString("LIST_FANCOIL") );
-      // Fan-coil functions go through the same helper with TSE_VENTFNC replaced by TSE_FANCOIL.
-      FillMultiSpeedFansHList<TTFanCoil>(WorkspaceContext.Current.DoipTableManager.DoipTable.fanCoilFunctions, Functions.TSE_FANCOIL, cen, nFanCoil, notUsed, noOutputs, cash);
+      // Fan-coil functions go through the same helper with VENTILATION replaced by FAN_COIL.
+      FillMultiSpeedFansHList<TTFanCoil>(WorkspaceContext.Current.DoipTableManager.DoipTable.fanCoilFunctions, Functions.FAN_COIL, cen, nFanCoil, notUsed, noOutputs, cash);
 
       TreeNode nSensor = new TreeNode(RsmText.GetString("LIST_SENSOR"));
       trView.Nodes.Add( nSensor );
@@ -470,8 +470,8 @@ namespace be.cyladex.prosoft.forms
         TreeNode node = new TreeNode( WorkspaceContext.Current.DoipTableManager.DoipTable.GetDisplayString( WorkspaceContext.Current.DoipTableManager.DoipTable.flags.Values[ i ] , true , true ) , 0, 0 );
         nFlag.Nodes.Add( node );
         ZoekFunctie( 15 , WorkspaceContext.Current.DoipTableManager.DoipTable.flags.Keys[ i ] , 0
-          , ((TTDevice)WorkspaceContext.Current.DoipTableManager.DoipTable.flags.Values[ i ]).Icon
-          , ((TTDevice)WorkspaceContext.Current.DoipTableManager.DoipTable.flags.Values[ i ]).Room
+          , ((TTScreenDevice)WorkspaceContext.Current.DoipTableManager.DoipTable.flags.Values[ i ]).Icon
+          , ((TTScreenDevice)WorkspaceContext.Current.DoipTableManager.DoipTable.flags.Values[ i ]).Room
           , node , -1
           , notUsed
           , noOutputs
