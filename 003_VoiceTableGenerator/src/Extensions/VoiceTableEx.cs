@@ -96,12 +96,12 @@ namespace VoiceTable.Generator.Extensions
                         x => x.Index == motor.Room);
 
                 if (room == null) continue;
-                // FunctionType is forced to Motor for every motor, whichever source it came from.
+                // FunctionType is forced to MOTOR for every motor, whichever source it came from.
                 room.Funtions.Add(
                     motor.ToFunction()
                         .DoTransform(
                             x =>
-                                x.FunctionType = (byte)FunctionType.Motor));
+                                x.FunctionType = (byte)Functions.MOTOR));
             }
 
             return opusTable;

@@ -38,7 +38,7 @@ namespace be.cyladex.prosoft.oled
             MinimumSize = new Size(display.X * 2 + display.Width, display.Y * 2 + display.Height);
         }
 
-        public void setPage(OLEDPage page, Interfaces kind)
+        public void setPage(OLEDPage page, global::be.cyladex.nbtbase.constants.Interfaces kind)
         {
             mPage = page;
             SetMinimumSize(Display);

@@ -54,6 +54,15 @@ namespace be.cyladex.nbtbase.classes
             Remove(Keys[index]);
         }
 
+        /// <summary>Removes the entry only while its key still holds that value.</summary>
+        public bool Remove(KeyValuePair<K, V> pair)
+        {
+            V value;
+            if (!TryGetValue(pair.Key, out value) || !EqualityComparer<V>.Default.Equals(value, pair.Value))
+                return false;
+            return Remove(pair.Key);
+        }
+
         public new void Clear()
         {
             base.Clear();

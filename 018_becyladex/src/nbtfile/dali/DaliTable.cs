@@ -19,6 +19,22 @@ namespace be.cyladex.dalitable.dalitable
             "DALI lamp?", "DALI ballast?", "DALI bus?", "DALI power?", "DALI address?"
         };
 
+        /// <summary>
+        /// The ballast errors a DALI dimmer reports, as (ballast, error code) byte pairs, one line each with the
+        /// code's text; a trailing odd byte is ignored.
+        /// </summary>
+        public static System.ComponentModel.BindingList<BallastErrorDescription> GetBallastErrors(byte[] errors)
+        {
+            var list = new System.ComponentModel.BindingList<BallastErrorDescription>();
+            for (int i = 0; i + 1 < errors.Length; i += 2)
+            {
+                int code = errors[i + 1];
+                string text = code < DALI_ERRORS.Length ? DALI_ERRORS[code] : "DALI error " + code;
+                list.Add(new BallastErrorDescription("Ballast " + errors[i], code, text));
+            }
+            return list;
+        }
+
         /// <summary>DALI device type of the ballasts: 8 for colour control (RGB, tunable white), else 0.</summary>
         public int BallastType { get; set; }
 

@@ -763,6 +763,15 @@ namespace be.cyladex.nbtfile.doip
         }
 
         /// <summary>
+        /// Whether a PICOS central unit may take the four extra dimmers (17 instead of 13): only while none of the
+        /// four dimmers on its own bus (bus 0) is in use, so those four can go to a module instead.
+        /// </summary>
+        public bool extraOutputForPicosLooslyAllowed(int cen)
+        {
+            return !ointerfaces.Values.Any(o => o.Address.CentralUnit == cen && o.Address.Autobus == 0 && o.mDimmers.Count > 0);
+        }
+
+        /// <summary>
         /// Whether the outputs on bus 0 of a MICROS central unit fit a PICOS: its relay modules
         /// stay or move to the bus, but its dimmer module keeps four dimmers. 0 when at most four
         /// dimmers are on bus 0, 1 when more are (with onlyNamed, only dimmers with a name count).
