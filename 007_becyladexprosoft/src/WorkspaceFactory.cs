@@ -22,7 +22,7 @@ namespace be.cyladex.prosoft
             var settings = ConfigurationManager.AppSettings;
             int tdsNumber = int.Parse(settings["TdsNumber"]);
             string baseUrl = settings["CloudServerUrl"];
-            string definitions = Path.Combine(Application.StartupPath, "Definitions");
+            string definitions = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Definitions");
             Func<string, FileInfo> definition = name => new FileInfo(Path.Combine(definitions, name));
 
             var lampRepository = new LampRepository(definition("CurveTypes.xml"), definition("LampTypes.xml"));
