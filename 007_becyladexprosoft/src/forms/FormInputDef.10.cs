@@ -447,7 +447,7 @@ namespace be.cyladex.prosoft.forms
 
             if (InputInterface is IDummyOpusInterface<ISipCredentials> opusInterface)
             {
-                SipCredentials sip = opusInterface.GetTable().GetSipCredentials();
+                global::OpusTable.SipCredentials sip = opusInterface.GetTable().GetSipCredentials();
                 opusSipSettingsControl.setOpusSipSettings(sip.ToOpusSipSettings());
             }
         }

@@ -634,7 +634,7 @@ namespace be.cyladex.prosoft.forms
 
         private void SetCompensation()
         {
-            CurrentSensor.InitPresetUpDownControl(udCompensation, Presets.PRESET_COMPENSATION);
+            CurrentSensor.InitPresetUpDownControl(udCompensation, Presets.COMPENSATION);
             // The preset list must be filled before selecting, since the selected item is looked
             // up among those items.
             udCompensation.SelectedItem = udCompensation.Items.OfType<DudObject>().GetNearestValue(CurrentSensor.GetCompensation());

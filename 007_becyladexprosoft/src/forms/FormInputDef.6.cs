@@ -168,7 +168,7 @@ namespace be.cyladex.prosoft.forms
                     // dialog returns OK, so Cancel leaves the original untouched.
                     AURUS_TFT_Interface interfaceCopy = (AURUS_TFT_Interface)InputInterface.Clone();
                     var tVis = new ScreenVisualiser(WorkspaceContext.Current.DoipTableManager.DoipTable);
-                    tVis.init(interfaceCopy.GetScreenTable(WorkspaceContext.Current.DoipTableManager));
+                    tVis.init((be.cyladex.aurustft.table.TftTable)interfaceCopy.GetScreenTable(WorkspaceContext.Current.DoipTableManager));
                     FormTouchScreen touchScreen = new FormTouchScreen(tVis, interfaceCopy, _formList.FrmMain);
                     touchScreen.ShowDialog();
                     if (touchScreen.DialogResult == System.Windows.Forms.DialogResult.OK)

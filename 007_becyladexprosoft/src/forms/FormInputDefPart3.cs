@@ -181,7 +181,7 @@ namespace be.cyladex.prosoft.forms {
 
     private void InitFncSelectorHeatCool(FncSelector fncsel, int parentopt, int parentindex) {
       fncsel.setTables(WorkspaceContext.Current.DoipTableManager.DoipTable);
-      fncsel.setParentFnc(Constants.TT_INPUT_INTERFACE);
+      fncsel.setParentFnc((int)Functions.IINTERF);
       fncsel.setParentOpt(parentopt);
       fncsel.setParentIndex(parentindex);
     }
@@ -389,10 +389,11 @@ namespace be.cyladex.prosoft.forms {
             }
           }
         } else if (CurrentSensor.IsLightSensor()) {
-          if (!(pnlPresets.Controls.Count != 0 && pnlPresets.Controls[0] is LightPresetControl) ||
-              ((pnlPresets.Controls[0] is LightPresetControl) && ((LightPresetControl)pnlPresets.Controls[0]).CurrentSensor != CurrentSensor)) {
+          // A light sensor has the same day and night presets as a humidity sensor.
+          if (!(pnlPresets.Controls.Count != 0 && pnlPresets.Controls[0] is HumidityPresetControl) ||
+              ((pnlPresets.Controls[0] is HumidityPresetControl) && ((HumidityPresetControl)pnlPresets.Controls[0]).CurrentSensor != CurrentSensor)) {
             pnlPresets.Controls.Clear();
-            var pnl = new LightPresetControl {CurrentSensor = CurrentSensor, InputInterface = InputInterface};
+            var pnl = new HumidityPresetControl {CurrentSensor = CurrentSensor, InputInterface = InputInterface};
             pnlPresets.Controls.Add(pnl);
           }
         } else if (CurrentSensor.IsHumiditySensor()) {

@@ -187,7 +187,7 @@ namespace be.cyladex.prosoft.forms {
 				// A conflict on the file itself takes precedence over the other version conflicts.
 				// It is only reported while the unit is not disconnected.
 				if (list.Contains(FileVersionTypes.FileType)) {
-					if (cc.ConnectionStatus != ConnectionStatus.DISCONNECTED) NbtFileDiffersFromCentralUnitFile(cc);
+					if (cc.ConnectionStatus != ConnectionStatus.NOT_CONNECTED) NbtFileDiffersFromCentralUnitFile(cc);
 				} else HandleVersionConflicts(list, cc);
 			}
 		}

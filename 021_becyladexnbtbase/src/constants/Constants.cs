@@ -332,7 +332,9 @@ namespace be.cyladex.nbtbase.constants
 		water_radiators = NO,
 		water_underfloor = TEMP,
 		air = VOCHT,
-		passive = DARK
+		passive = DARK,
+		ST_Generic = 216,
+		ST_ELAPSED_1_SECOND = 217
 	}
 
 	public enum SensorSpeeds : int

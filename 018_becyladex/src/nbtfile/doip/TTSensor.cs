@@ -70,6 +70,24 @@ namespace be.cyladex.nbtfile.doip
         }
         #endregion
 
+        /// <summary>Sensor kinds (GetSensType) under the names the input form uses.</summary>
+        public const int TEMPERATURESENS = (int)Sensors.TEMP;
+        public const int TEMPERATURE_AIRZONE_SENSOR = (int)Sensors.AIRZ;
+        public const int TEMPERATURESENS_UFH = (int)Sensors.UnderFloor;
+        public const int SWITCH_PT100_SENSOR = (int)Sensors.PT100;
+        public const int TEMPERATURE_IR_COOKIE = (int)Sensors.IR_COOKIE;
+        public const int TEMPERATURE_HVAC_SENSOR = (int)Sensors.TDSIP_HVAC;
+        public const int TEMPERATURE_MODBUS_SENSOR = (int)Sensors.Modbus;
+        public const int PULSESENS = (int)Sensors.PULSE;
+        public const int PWRSENS = (int)Sensors.POWER;
+        public const int GAS_VOC_SENSOR = (int)Sensors.VOC_Sensor;
+        /// <summary>Signal types (mSignalType): 0 4-20mA, 1 0-10V, 2 0-5V, 3 1-5V; a pulse input is none of these.</summary>
+        public const int STYPE_0TO10V = 1;
+        public const int STYPE_PULSE = 4;
+        /// <summary>Time bases of a counter (TimeBase).</summary>
+        public const int TIMEBASE_MINUTE = (int)Sensors.TIMEBASE_MIN;
+        public const int TIMEBASE_HOUR = (int)Sensors.TIMEBASE_UUR;
+
         private float mCoolNight = 30;
 
         private int mType = 0;

@@ -7,6 +7,7 @@ namespace be.cyladex.nbtfile.usercontrols
     {
         None         = 0,
         Short        = 1,
-        Long         = 2
+        Long         = 2,
+        LoadAndAction = 3
     }
 }
