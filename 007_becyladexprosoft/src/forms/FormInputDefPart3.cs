@@ -389,11 +389,10 @@ namespace be.cyladex.prosoft.forms {
             }
           }
         } else if (CurrentSensor.IsLightSensor()) {
-          // A light sensor has the same day and night presets as a humidity sensor.
-          if (!(pnlPresets.Controls.Count != 0 && pnlPresets.Controls[0] is HumidityPresetControl) ||
-              ((pnlPresets.Controls[0] is HumidityPresetControl) && ((HumidityPresetControl)pnlPresets.Controls[0]).CurrentSensor != CurrentSensor)) {
+          if (!(pnlPresets.Controls.Count != 0 && pnlPresets.Controls[0] is LightPresetControl) ||
+              ((pnlPresets.Controls[0] is LightPresetControl) && ((LightPresetControl)pnlPresets.Controls[0]).CurrentSensor != CurrentSensor)) {
             pnlPresets.Controls.Clear();
-            var pnl = new HumidityPresetControl {CurrentSensor = CurrentSensor, InputInterface = InputInterface};
+            var pnl = new LightPresetControl {CurrentSensor = CurrentSensor, InputInterface = InputInterface};
             pnlPresets.Controls.Add(pnl);
           }
         } else if (CurrentSensor.IsHumiditySensor()) {

@@ -250,10 +250,10 @@ namespace be.cyladex.prosoft.forms
                             ZoekFunctie(26, sensors.Keys[i], steps, trChild, sensors.Values[i].Centrale, notUsed, noOutputs, cachedResults);
                         }
                     }
-                    else if (a.GetSensType() != (int)Sensors.ST_Generic
-                        && a.GetSensType() != (int)Sensors.NO
-                        && a.GetSensType() != (int)Sensors.TEMP
-                        && a.GetSensType() != (int)Sensors.ST_ELAPSED_1_SECOND)
+                    else if (a.GetSensType() != (int)TTSensor.SensorType.ST_Generic
+                        && a.GetSensType() != (int)TTSensor.SensorType.ST_NO
+                        && a.GetSensType() != (int)TTSensor.SensorType.ST_STD
+                        && a.GetSensType() != (int)TTSensor.SensorType.ST_ELAPSED_1_SECOND)
                     {
                         if (a.GetFnc(0) == fnc && a.GetLd1(0) == ld && (a.Centrale == cen || cen == -1))
                         {

@@ -332,9 +332,7 @@ namespace be.cyladex.nbtbase.constants
 		water_radiators = NO,
 		water_underfloor = TEMP,
 		air = VOCHT,
-		passive = DARK,
-		ST_Generic = 216,
-		ST_ELAPSED_1_SECOND = 217
+		passive = DARK
 	}
 
 	public enum SensorSpeeds : int
@@ -865,8 +863,8 @@ namespace be.cyladex.nbtbase.constants
 		tINT_UMINIMAL = 526,
 		tINT_UMINIMALDIPSWITCH = 527,
 		tvint = TVINT,
-		TC2 = 528,
-		KNX_MCA = 529
+		TC2 = 530,
+		KNX_MCA = 531
 	}
 
 

@@ -1175,9 +1175,9 @@ namespace be.cyladex.nbtbase.constants
         VirtualKey = 236,
         Weather = 237,
         Sequence = 238,
-        LCDBACKLIGHT = 244,
-        TEMPCTRLCOUPLED = 245,
-        OVERRIDESYSTEMCOUPLED = 246
+        LCDBACKLIGHT = 300,
+        TEMPCTRLCOUPLED = 301,
+        OVERRIDESYSTEMCOUPLED = 302
     }
 
     /// <summary> The general settings that will fit in every NBT file.</summary>

@@ -20,7 +20,8 @@ namespace be.cyladex.nbtfile.doip
         public enum SensorType
         {
             HEATEDFLOOR = Sensors.UnderFloor, ENERGY = Sensors.POWER,
-            ELEGRO = 216, VENTILCONVECTOR = 217, AIRCONDITION = 218, HEATINGP = 219
+            ELEGRO = 216, VENTILCONVECTOR = 217, AIRCONDITION = 218, HEATINGP = 219,
+            ST_NO = Sensors.NO, ST_STD = Sensors.TEMP, ST_Generic = 220, ST_ELAPSED_1_SECOND = 221
         }
 
         /// <summary>Functions a heating or cooling output can be driven by (Functions values).</summary>

@@ -8,6 +8,6 @@ namespace be.cyladex.nbtfile.usercontrols
         None         = 0,
         Short        = 1,
         Long         = 2,
-        LoadAndAction = 3
+        LoadAndAction = 13
     }
 }
