@@ -83,16 +83,17 @@ namespace be.cyladex.prosoft.forms
                 }
                 
                 
-                // When mIsOddButton is true the coupled key becomes the base and the current key
-                // the slave (L for horizontal, T for vertical); otherwise the roles are reversed.
+                // When mIsOddButton is true the coupled key becomes the base (the second half,
+                // COUPLE_SLAVE) and the current key the one that names its partner (COUPLE_RIGHT
+                // for horizontal, COUPLE_BELOW for vertical); otherwise the roles are reversed.
                 // Both keys are addressed on the currently selected tab page.
-                if(mIsOddButton)((AURUS_OLED_Interface)InputInterface).mOledTable.mPages[tbcAurusOLED.SelectedIndex].mButtons[coupledKey % 8].IsCoupled = (coupleHorizontal ? OLEDButton.COUPLE_RIGHT : OLEDButton.COUPLE_BELOW);
-                    else ((AURUS_OLED_Interface)InputInterface).mOledTable.mPages[tbcAurusOLED.SelectedIndex].mButtons[mInputNr % 8].IsCoupled = (coupleHorizontal ? OLEDButton.COUPLE_RIGHT : OLEDButton.COUPLE_BELOW);
+                if(mIsOddButton)((AURUS_OLED_Interface)InputInterface).mOledTable.mPages[tbcAurusOLED.SelectedIndex].mButtons[coupledKey % 8].IsCoupled = OLEDButton.COUPLE_SLAVE;
+                    else ((AURUS_OLED_Interface)InputInterface).mOledTable.mPages[tbcAurusOLED.SelectedIndex].mButtons[mInputNr % 8].IsCoupled = OLEDButton.COUPLE_SLAVE;
 
-                if (coupleHorizontal && mIsOddButton) ((AURUS_OLED_Interface)InputInterface).mOledTable.mPages[tbcAurusOLED.SelectedIndex].mButtons[mInputNr % 8].IsCoupled = OLEDButton.COUPLE_SLAVE;
-                else if (coupleHorizontal && !mIsOddButton) ((AURUS_OLED_Interface)InputInterface).mOledTable.mPages[tbcAurusOLED.SelectedIndex].mButtons[coupledKey % 8].IsCoupled = OLEDButton.COUPLE_SLAVE;
-                else if (!coupleHorizontal && mIsOddButton) ((AURUS_OLED_Interface)InputInterface).mOledTable.mPages[tbcAurusOLED.SelectedIndex].mButtons[mInputNr % 8].IsCoupled = OLEDButton.COUPLE_SLAVE;
-                else if (!coupleHorizontal && !mIsOddButton) ((AURUS_OLED_Interface)InputInterface).mOledTable.mPages[tbcAurusOLED.SelectedIndex].mButtons[coupledKey % 8].IsCoupled = OLEDButton.COUPLE_SLAVE;
+                if (coupleHorizontal && mIsOddButton) ((AURUS_OLED_Interface)InputInterface).mOledTable.mPages[tbcAurusOLED.SelectedIndex].mButtons[mInputNr % 8].IsCoupled = OLEDButton.COUPLE_RIGHT;
+                else if (coupleHorizontal && !mIsOddButton) ((AURUS_OLED_Interface)InputInterface).mOledTable.mPages[tbcAurusOLED.SelectedIndex].mButtons[coupledKey % 8].IsCoupled = OLEDButton.COUPLE_RIGHT;
+                else if (!coupleHorizontal && mIsOddButton) ((AURUS_OLED_Interface)InputInterface).mOledTable.mPages[tbcAurusOLED.SelectedIndex].mButtons[mInputNr % 8].IsCoupled = OLEDButton.COUPLE_BELOW;
+                else if (!coupleHorizontal && !mIsOddButton) ((AURUS_OLED_Interface)InputInterface).mOledTable.mPages[tbcAurusOLED.SelectedIndex].mButtons[coupledKey % 8].IsCoupled = OLEDButton.COUPLE_BELOW;
 
                 //Reset any layout settings on the second button in case they had any
                 ((AURUS_OLED_Interface)InputInterface).mOledTable.mPages[tbcAurusOLED.SelectedIndex].mButtons[coupledKey % 8].mText.Clear();
