@@ -758,22 +758,25 @@ namespace be.cyladex.nbtbase.classes
 
         /// <summary>
         /// Function codes of a set (mFnc) under the names the OLED coupling uses. Each takes the
-        /// Functions code whose loads or actions its callers use; Blocked has no number in the tree.
+        /// code whose actions or loads the coupling writes for it, as OLEDButton lays them out:
+        /// dimmer acts 40/43/18/19, motor stops 7-10, thermostat 21/22/51, audio 32/33/88/89,
+        /// ventilation 10/11, regime loads 121/122 (TTClockDev) and the local device's paired loads
+        /// (GetCoupledLCDFncSet). Blocked has no number in the tree.
         /// </summary>
         public enum TTFnc
         {
             TTNoFunction = (int)Functions.NO,
-            TTNonDimmableFnc = (int)Functions.REL,
-            TTDimmableFnc = (int)Functions.DIM,
-            TTLocalDimmableFnc = (int)Functions.DIM_GROUP,
-            TTMasterFnc = (int)Functions.SENSOR,        // acts TEMPUP/TEMPDOWN/TEMPNACHT/TEMPDAG, SENS_DETAILS
-            TTMemoryMasterFnc = (int)Functions.AUDZONE, // acts AUDIOUP/AUDIODOWN, AUD_NEXT/AUD_PREV
-            TTLocalDIO = (int)Functions.FAN,            // acts ACTIONS_SPEED_UP/DOWN/SET
-            TTDoIPProScript = (int)Functions.PROCES,
-            TTLCD = (int)Functions.LCD,
-            TTDoipRGBDimmerFnc = (int)Functions.RGB,    // rgbDimmers
-            TTDoipCDimmerFnc = (int)Functions.TW,       // tcDimmers
-            TTDoipCDimmerGroupFnc = (int)Functions.TWGROUP, // twGroups
+            TTNonDimmableFnc = (int)Functions.DIM,
+            TTDimmableFnc = (int)Functions.MOTOR,
+            TTLocalDimmableFnc = (int)Functions.MOTORGROUP,
+            TTMasterFnc = (int)Functions.SENSOR,
+            TTMemoryMasterFnc = (int)Functions.AUDZONE,
+            TTLocalDIO = (int)Functions.VENTILATION,
+            TTDoIPProScript = (int)Functions.LCD,
+            TTLCD = (int)Functions.REGIME,
+            TTDoipRGBDimmerFnc = (int)Functions.RGB,
+            TTDoipCDimmerFnc = (int)Functions.TW,
+            TTDoipCDimmerGroupFnc = (int)Functions.TWGROUP,
             TTBlockedFnc = 239
         }
 
