@@ -181,7 +181,7 @@ namespace be.cyladex.prosoft.forms {
 
     private void InitFncSelectorHeatCool(FncSelector fncsel, int parentopt, int parentindex) {
       fncsel.setTables(WorkspaceContext.Current.DoipTableManager.DoipTable);
-      fncsel.setParentFnc(Constants.TT_INPUT_INTERFACE);
+      fncsel.setParentFnc((int)Functions.IINTERF);
       fncsel.setParentOpt(parentopt);
       fncsel.setParentIndex(parentindex);
     }

@@ -865,9 +865,9 @@ namespace be.cyladex.nbtbase.constants
 		tINT_UMINIMAL = 526,
 		tINT_UMINIMALDIPSWITCH = 527,
 		tvint = TVINT,
-		TC2 = 528,
-		KNX_MCA = 529,
-		doipV100 = 530
+		doipV100 = 528,
+		TC2 = 530,
+		KNX_MCA = 531
 	}
 
 

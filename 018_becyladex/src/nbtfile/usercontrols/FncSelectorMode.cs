@@ -12,6 +12,7 @@ namespace be.cyladex.nbtfile.usercontrols
         Standard     = 10,
         NBTTable     = 11,
         Full         = 12,
-        Horizontal_Full = 3
+        Horizontal_Full = 3,
+        LoadAndAction = 13
     }
 }
