@@ -10,16 +10,21 @@ namespace be.cyladex.nbtfile.usercontrols
     /// </summary>
     public partial class FncSelector
     {
-        /// <summary>Functions as GetFunctionSelectorFunction returns them, and parent codes.</summary>
+        /// <summary>
+        /// Functions as GetFunctionSelectorFunction returns them, and parent codes. The display
+        /// function carries the action as its load (30, as getDevNrCenAct sends it); the control
+        /// interfaces are addressed as the OLED display block (16) they write.
+        /// </summary>
         private enum TTFunctions
         {
             None = Functions.NO, GeneralMood = Functions.GMD, Regime = Functions.REGIME, Sensor = Functions.SENSOR,
             Ventilation = Functions.FAN_COIL, MediaZone = Functions.AUDZONE, BeepTP = Functions.TPBEEP,
-            Services = Functions.SERVICE, Messages = 54, Thermo = Functions.SENSEXT, TimeEvent = Functions.CLKFNC,
+            Services = Functions.SERVICE, Messages = Functions.TPDISP, Thermo = Functions.SENSEXT, TimeEvent = Functions.CLKFNC,
             MediaSource = Functions.AUDSOURCE, Media2Way = Functions.OTHERSERIALDEV, RGBResult = Functions.RGB,
             VideoDoorphone = Functions.IP_VIDEO_DOORPHONE, Light2Big = Functions.TW,
+            DisplayControl = Functions.LCD, ControlInterfaces = Functions.OLED,
             Accessories1 = 239, Accessories2, TCAccessories, DIGAccessories, Thermo3TP, WindGuard, MediaGroup,
-            ControlInterfaces, DigitalInput, DisplayControl,
+            DigitalInput,
             AirCo = 1101, UniversalInterval, AutoGeneralMood, AutoGeneralLightingMood, AutoToggleGeneralMood
         }
 
@@ -57,15 +62,17 @@ namespace be.cyladex.nbtfile.usercontrols
 
         /// <summary>
         /// Function codes (mFnc) the level list is chosen by; the commented numbers in the switch
-        /// and the device each case reads give most of them.
+        /// and the device each case reads give most of them (the regime's loads are its modes, the
+        /// beep's levels a number of times, the RGB and tunable-white groups pair with their dimmers).
         /// </summary>
         private const int ACT_NONE = 0, ACT_OUTPUT = 1, ACT_DIMMER = 2, ACT_MOOD_REMOTE = 5, ACT_MOTOR = 6,
-            ACT_MOOD_LOCAL = 8, ACT_ENABLE = 15, ACT_VENTILATION = 19, ACT_SENSOR = 20, ACT_KNOB = 23,
-            ACT_ENABLE_TRIGGER = 30, ACT_SHUTTER = 40, ACT_TUNABLE_WHITE_CHANGE = 42, ACT_INTERFACE = 53,
+            ACT_MOOD_LOCAL = 8, ACT_LOGIC = 14, ACT_ENABLE = 15, ACT_VENTILATION = 19, ACT_SENSOR = 20, ACT_KNOB = 23,
+            ACT_ENABLE_TRIGGER = 30, ACT_SHUTTER = 40, ACT_BUS_OUTPUT = 41, ACT_TUNABLE_WHITE_CHANGE = 42,
+            ACT_GIVE_TIMED_MSG = 51, ACT_INTERFACE = 53,
             ACT_ANNUNCIATOR = 54, ACT_SAFETY = 61, ACT_SCENARIO = 118, ACT_GROUP_ENABLE = 216,
             ACT_SYS_OUT_RGB = 217, ACT_TC_LIGHT = 220,
-            ACT_PROTECT = 160, ACT_BUS_OUTPUT = 161, ACT_PULSE = 162, ACT_ON_BLINK = 163, ACT_SCENARIO_INTERFACE = 164,
-            ACT_COUNTER = 165, ACT_SAFETY_EIA = 166, ACT_SAFETY_SAS = 167, ACT_GIVE_TIMED_MSG = 168, ACT_LOGIC = 169,
+            ACT_PROTECT = 160, ACT_PULSE = 162, ACT_ON_BLINK = 163, ACT_SCENARIO_INTERFACE = 164,
+            ACT_COUNTER = 165, ACT_SAFETY_EIA = 166, ACT_SAFETY_SAS = 167,
             ALIAS_AQL_SENSOR = 170, ACT_SET_LANGUAGE = 171;
 
         /// <summary>Actions (Act) tested inside the dimmer, fan and video-doorphone cases.</summary>
