@@ -58,7 +58,8 @@ namespace be.cyladex.nbtfile.doip
                 ZONE = 241, DOUBLE_CURTAINS, CHANNEL, HEATING, HEATING_NIGHT, HEATING_RELAY, HVRESET, HUMIDITY_SETTER
             }
 
-            public enum Action { SHOW_URL = 1, SHOW_AUDIO = 2, ZONESCENES = 250 }
+            /// <summary>SHOW_URL is the action the touch panel reads as "call the video door phone" (113).</summary>
+            public enum Action { SHOW_URL = 113, SHOW_AUDIO = 2, ZONESCENES = 250 }
         }
     }
 
