@@ -35,14 +35,15 @@ namespace be.cyladex.nbtfile.doip
         private enum LogicActions { LogicReset = 0, LogicSet = 255 }
 
         /// <summary>
-        /// Button actions on relay, motor and dimmer outputs; Off, On, Dim, DimUp and DimDown are
-        /// the Actions values of the same name.
+        /// Button actions on relay, motor and dimmer outputs. Off, On, the dim actions and the motor
+        /// actions (up, down, up/down, start/stop, up/stop, down/stop) are the Actions values.
         /// </summary>
         private enum Action : byte
         {
-            Off = 0, Dim = 2, DimUp = 18, DimDown = 19, On = 255,
-            Switch = 200, Stop, OnPulse, OffPulse, SwitchPulse, Timer, TimerSwitch, UpStop, StopDown, Impulse,
-            ImpulseSwitch, StopUpDown, UpDown, UpDownSeries, UpDownSeries2, Up, DownUp, Down, UpDown2
+            Off = 0, Up = 1, Down = 2, Dim = 2, StopUpDown = 6, UpStop = 7, StopDown = 8, DimUp = 18, DimDown = 19,
+            UpDown = 55, On = 255,
+            Switch = 200, Stop, OnPulse, OffPulse, SwitchPulse, Timer, TimerSwitch, Impulse,
+            ImpulseSwitch, UpDownSeries, UpDownSeries2, DownUp, UpDown2
         }
 
         /// <summary>Function and action codes of the items in a GUI file.</summary>
