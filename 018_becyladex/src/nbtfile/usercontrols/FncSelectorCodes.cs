@@ -52,7 +52,7 @@ namespace be.cyladex.nbtfile.usercontrols
         private enum VariableActions { VVreg = 1 }
 
         /// <summary>Functions whose loads are listed per output interface; a blinder is a motor.</summary>
-        private enum FunctionFunction { FncRelay = Functions.REL, FncDimmer = Functions.DIM, FncBlinder = Functions.MOTOR, FncStairlight = 243, FncPwmLight = 244 }
+        private enum FunctionFunction { FncRelay = Functions.REL, FncDimmer = Functions.DIM, FncBlinder = Functions.MOTOR, FncStairlight = 247, FncPwmLight = 248 }
 
         /// <summary>Parent codes of the scenario editors.</summary>
         private enum Function { FncMultiscenario = 245, ExtendedMultiScenario = 246 }
