@@ -17,7 +17,6 @@ using be.cyladex.communication.Interfaces;
 using be.cyladex.nbtbase;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.interfaces;
-using be.cyladex.nbtbase.libraries;
 using be.cyladex.prosoft;
 using be.cyladex.prosoft.Classes;
 using be.cyladex.prosoft.Communication;
@@ -396,7 +395,7 @@ namespace be.cyladex.prosoft.connections
 													if (SdCardPartitions == 1)
 														Parent.ShowMessageBox(this,
 															WorkspaceContext.Current.TranslationResourceService.GetResourceManager("be.cyladex.resources.Resources.MainForm").GetString("msbText127"),
-															MessageBoxButtons.OK, MessageBoxIcon.Information);
+															MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
 													root = CheckRoot();
 												}
 
@@ -635,7 +634,7 @@ namespace be.cyladex.prosoft.connections
 										|| ConnectionStatus == ConnectionStatus.RUNNING)
 									{
 										// Connection lost report
-										if ((Scp == null || Ssh == null) || _currentCentralUnitConnection?.ConnectionStatus == be.cyladex.communication.ConnectionStatus.NOT_CONNECTED)
+										if ((Scp == null || Ssh == null) || _currentCentralUnitConnection?.ConnectionStatus == be.cyladex.communication.ConnectionStatus.NotConnected)
 										{
 											ConnectionStatus = ConnectionStatus.NOT_CONNECTED;
 											Scp = null;

@@ -31,7 +31,6 @@ using Renci.SshNet.Common;
 using RestSharp;
 using VideoImageProvider;
 using Timer = System.Windows.Forms.Timer;
-using TimeZone = be.cyladex.communication.TimeZone;
 
 namespace be.cyladex.prosoft.connections
 {
@@ -55,7 +54,7 @@ namespace be.cyladex.prosoft.connections
             var needRestartWitchShutDown = false;
             // A missing or disconnected TDS port forces the full restart path at the end instead
             // of a plain reload.
-            if (TdsPort == null || TdsPort.ConnectionStatus != ConnectionStatus.Connected)
+            if (TdsPort == null || TdsPort.ConnectionStatus != be.cyladex.communication.ConnectionStatus.Connected)
                 needRestartWitchShutDown = true;
             // HomeWorks units are driven through sudo and systemctl. The /dev/iocmd commands are
             // only sent to other units, except the servus readback.
@@ -715,7 +714,7 @@ namespace be.cyladex.prosoft.connections
                                         // kinds use the version 3 servus table.
                                         if (((be.cyladex.nbtfile.doip.Interface)WorkspaceContext.Current
                                             .DoipTableManager.DoipTable.InputInterfaces[intnr]).Kind ==
-                                            Interfaces.tvint)
+                                            be.cyladex.nbtbase.constants.Interfaces.tvint)
                                         {
                                             SERVUSTB.Complete = WorkspaceContext.Current.DoipTableManager.DoipTable
                                                 .servussen[intnr].GetTVIntTB(WorkspaceContext.Current.DoipTableManager

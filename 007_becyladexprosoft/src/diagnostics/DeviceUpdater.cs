@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using be.cyladex.nbtbase.classes;
 using System.Threading;
-using be.cyladex.communication.ports;
 using be.cyladex.communication.Interfaces;
 
 namespace be.cyladex.prosoft.diagnostics
@@ -89,7 +88,7 @@ namespace be.cyladex.prosoft.diagnostics
 
                 TTAdres[] copy = toUpdateList.ToArray();
 
-                if (mPort.ConnectionStatus == ConnectionStatus.Connected)
+                if (mPort.ConnectionStatus == be.cyladex.communication.ConnectionStatus.Connected)
                 {
 
                     foreach (TTAdres to_request in copy)

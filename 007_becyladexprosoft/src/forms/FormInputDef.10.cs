@@ -1,33 +1,18 @@
-using be.cyladex.actions;
-using be.cyladex.configuration;
-using be.cyladex.doipEditor.Actions.Mood.View;
-using be.cyladex.doipEditor.InterfaceZones.View;
 using be.cyladex.irtable.irtable;
 using be.cyladex.irtable.irtable.serialtype;
-using be.cyladex.log;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.constants;
-using be.cyladex.nbtbase.doip.constants;
-using be.cyladex.nbtbase.doip.subinterface;
 using be.cyladex.nbtbase.interfaces;
 using be.cyladex.nbtbase.usercontrols;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtfile.doip.interfaces;
 using be.cyladex.nbtfile.exceptions;
 using be.cyladex.nbtfile.interfaces;
-using be.cyladex.nbtfile.model.ir;
-using be.cyladex.nbtfile.serial;
-using be.cyladex.nbtfile.tables;
-using be.cyladex.opustable;
 using be.cyladex.prosoft;
 using be.cyladex.prosoft.avsoft;
 using be.cyladex.prosoft.Extensions;
 using be.cyladex.prosoft.forms;
-using be.cyladex.prosoft.tools;
 using be.cyladex.prosoft.usercontrols;
-using be.cyladex.prosoft.usercontrols.interfacedef;
-using be.cyladex.teltools.tools;
-using be.cyladex.voicetable;
 using Newtonsoft.Json;
 using RestSharp;
 using System;
@@ -41,6 +26,7 @@ using System.Xml.Linq;
 
 namespace be.cyladex.prosoft.forms
 {
+	using Interfaces = global::be.cyladex.nbtbase.constants.Interfaces;
     /// <summary>
     /// FormInputDef
     /// </summary>

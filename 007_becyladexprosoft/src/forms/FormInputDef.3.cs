@@ -6,27 +6,16 @@ using System.Reactive.Threading.Tasks;
 using System.Resources;
 using NBTTABLE;
 using be.cyladex.nbtbase.classes;
-using be.cyladex.nbtbase.config;
 using be.cyladex.nbtbase.constants;
 using be.cyladex.nbtbase.exceptions;
-using be.cyladex.nbtbase.helpers;
 using be.cyladex.nbtbase.interfaces;
-using be.cyladex.nbtbase.objects;
-using be.cyladex.nbtbase.objectsx;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtfile.doip.interfaces;
-using be.cyladex.nbtfile.doip.messages;
-using be.cyladex.nbtfile.doip.networking;
-using be.cyladex.nbtfile.doip.networking.messages;
-using be.cyladex.nbtfile.doip.objects;
-using be.cyladex.nbtfile.readers;
-using be.cyladex.nbtfile.repo;
 using be.cyladex.nbtfile.userControls;
-using be.cyladex.prosoft.properties;
-using be.cyladex.prosoft.workspace;
 
 namespace be.cyladex.prosoft.forms
 {
+	using Interfaces = global::be.cyladex.nbtbase.constants.Interfaces;
     public partial class FormInputDef : Form
     {
         /// <summary>
@@ -92,8 +81,8 @@ namespace be.cyladex.prosoft.forms
             // stays mapped.
             if (selectedZoneindex == 0)
             {
-                InputInterface.GetFncSet(mInputNr).mFnc = 0;
-                InputInterface.GetFncSet(mInputNr).Load = 0;
+                InputInterface.GetFncSet(mInputNr, true).mFnc = 0;
+                InputInterface.GetFncSet(mInputNr, true).Load = 0;
                 txbGalaxyZoneName.Visible = false;
                 lblGalaxyZoneName.Visible = false;
                 dualFncSelectorButton.EnableShortFncSelector = false;
@@ -118,13 +107,13 @@ namespace be.cyladex.prosoft.forms
                 // "3035" (index 285) becomes function 189, load 29.
                 if (selectedZoneindex < 256)
                 {
-                    InputInterface.GetFncSet(mInputNr).mFnc = 61;
-                    InputInterface.GetFncSet(mInputNr).Load = (short)selectedZoneindex;
+                    InputInterface.GetFncSet(mInputNr, true).mFnc = 61;
+                    InputInterface.GetFncSet(mInputNr, true).Load = (short)selectedZoneindex;
                 }
                 else
                 {
-                    InputInterface.GetFncSet(mInputNr).mFnc = 189;
-                    InputInterface.GetFncSet(mInputNr).Load = (short)(selectedZoneindex - 256);
+                    InputInterface.GetFncSet(mInputNr, true).mFnc = 189;
+                    InputInterface.GetFncSet(mInputNr, true).Load = (short)(selectedZoneindex - 256);
                 }
             }
         }

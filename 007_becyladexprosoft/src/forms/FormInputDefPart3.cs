@@ -5,14 +5,13 @@ using System.Windows.Forms;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.constants;
 using be.cyladex.nbtfile.doip;
-using be.cyladex.nbtfile.doip.constants;
 using be.cyladex.nbtfile.doip.interfaces;
-using be.cyladex.nbtfile.doip.voice;
 using be.cyladex.nbtfile.usercontrols;
 using be.cyladex.prosoft.Classes;
 using be.cyladex.prosoft.usercontrols;
 
 namespace be.cyladex.prosoft.forms {
+	using Interfaces = global::be.cyladex.nbtbase.constants.Interfaces;
   public partial class FormInputDef : Form {
     private void FillCoolHeatControlMode() {
       cmbHeating.Items.Clear();

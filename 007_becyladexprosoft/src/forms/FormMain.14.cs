@@ -20,6 +20,7 @@ using be.cyladex.prosoft.connections;
 using be.cyladex.prosoft.forms.CustomEventArgs;
 
 namespace be.cyladex.prosoft.forms {
+	using ConnectionStatus = be.cyladex.prosoft.connections.ConnectionStatus;
 	public partial class FormMain : Form, INotifyPropertyChanged {
 
 		/// <summary>
@@ -219,7 +220,7 @@ namespace be.cyladex.prosoft.forms {
 			else CreateAndShowReceiveFrom(true, connection);
 		}
 
-		public void UpdateDiagnosticsStatusForConnection(CentraleConnection cc, ConnectionStatus connectionStatus) {
+		public void UpdateDiagnosticsStatusForConnection(CentraleConnection cc, connections.ConnectionStatus connectionStatus) {
 			if (cc == null) {
 				SetTechGuiInvisible();
 				tsbMonitor.Enabled = false;
@@ -243,7 +244,7 @@ namespace be.cyladex.prosoft.forms {
 
 						return;
 				}
-				if (connectionStatus == ConnectionStatus.RUNNING) {
+				if (connectionStatus == connections.ConnectionStatus.RUNNING) {
 					tsbMonitor.Enabled = true;
 					monitorToolStripMenuItem.Enabled = true;
 

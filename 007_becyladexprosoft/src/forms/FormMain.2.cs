@@ -13,12 +13,12 @@ namespace be.cyladex.prosoft.forms
     using System.Text;
 
     using be.cyladex.nbtfile.classes;
-    using be.cyladex.communication.xmodem;
     using be.cyladex.communication.Messages;
-    using be.cyladex.communication.routers;
 
     using be.cyladex.prosoft.diagnostics;
-    using be.cyladex.prosoft.communication.routers;
+    using TTAudioZone = be.cyladex.prosoft.diagnostics.TTAudioZone;
+    using TTDimmer = be.cyladex.prosoft.diagnostics.TTDimmer;
+    using TTCalculation = be.cyladex.prosoft.diagnostics.TTCalculation;
     using be.cyladex.prosoft.connections;
     using be.cyladex.nbtfile.doip;
     using System.Resources;

@@ -5,32 +5,14 @@ using System.Text;
 using System.Windows.Forms;
 using System.Drawing;
 
-using be.cyladex.utility;
 using be.cyladex.nbtbase.classes;
-using be.cyladex.nbtbase.node;
-using be.cyladex.nbtbase.param;
-using be.cyladex.nbtbase.nbt;
 using be.cyladex.nbtfile.doip;
-using be.cyladex.nbtfile.config;
-using be.cyladex.opustable.classes;
-using be.cyladex.opustable.misc;
-using be.cyladex.opustable.hardware;
-using be.cyladex.opustable.visible;
-using be.cyladex.generators;
 
 using be.cyladex.guitable.guitable;
 using System.ComponentModel;
 using System.Reactive.Linq;
-using be.cyladex.nbtbase.comm;
-using Equin.ApplicationFramework;
-using be.cyladex.generators.hardware;
 using Newtonsoft.Json;
-using be.cyladex.utility.blockly_code;
-using be.cyladex.prosoft.forms.rules;
-using be.cyladex.prosoft.forms.rules.rule_code;
 using be.cyladex.prosoft.forms.gui;
-using be.cyladex.present;
-using be.cyladex.guitable.guitable.labelcontents;
 
 namespace be.cyladex.prosoft.forms
 {
@@ -119,7 +101,7 @@ namespace be.cyladex.prosoft.forms
                             }
                             else if (gi.mFncSet.mFnc == (int)eq_func.EQ_SEND_MESSAGE)
                             {
-                                gi.mFncSet.Act = (byte)DotMatrixOledTable.Mode.ANIMATE;
+                                gi.mFncSet.Act = (byte)be.cyladex.oledtable.oledtable.DotMatrixOledTable.Mode.ANIMATE;
                                 gi.SetImage(imgDefaultIcons[gi.mIcon]);
                             }
                             else if (gi.mFncSet.mFnc == (int)eq_func.EQ_VOICE_MESSAGE)
@@ -277,7 +259,7 @@ namespace be.cyladex.prosoft.forms
                             gi.MouseDown += IconButton_MouseDown;
                             SetItemToolTip(gi);
                             gi.SetImage(imgDefaultIcons[gi.mIcon]);
-                            gi.mTextLoc = (int)GuiButtonLabel.TEXTPOS_BELOW_BUTTON;
+                            gi.mTextLoc = GuiLabel.Loc.Bottom;
                             AddSmartGuiButtonLabel(gi);
                             pnlGUI.Controls.Add(gi);
                             gi.BringAllClassMembersToFront();
@@ -340,7 +322,7 @@ namespace be.cyladex.prosoft.forms
                     // Grid buttons from an icon use the "item" image with the icon's index.
                     gi = new GuiButton(new GuiIcon(((Image)RsmPic.GetObject("item")), curIcon.mIcon), curIcon.mIcon);
                     gi.ButtonText = curIcon.mName;
-                    gi.mTextLoc = (int)GuiButtonLabel.TEXTPOS_BELOW_BUTTON;
+                    gi.mTextLoc = GuiLabel.Loc.Bottom;
 
                     RecallSmartGuiButtons(curpage, gi, new Point(NewPos.X - xCor, NewPos.Y - yCor), false);
                     gi.SetScale(true); // we'll need this change from gridsize 35 to small gridsize 31

@@ -10,49 +10,20 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
-using be.cyladex.AV;
-using be.cyladex.aurustable.lib;
-using be.cyladex.aurustable.lib.classes;
-using be.cyladex.communication.classes;
-using be.cyladex.communication.data;
-using be.cyladex.communication.data.communication;
-using be.cyladex.communication.data.commands;
-using be.cyladex.communication.data.communication.commands.clili;
-using be.cyladex.daliTable;
-using be.cyladex.ftp;
 using be.cyladex.guitable.guitable;
 using be.cyladex.irtable;
 using be.cyladex.nbtbase;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.constants;
-using be.cyladex.nbtbase.helpers;
 using be.cyladex.nbtbase.interfaces;
-using be.cyladex.nbtbase.interfaces.doip;
 using be.cyladex.nbtfile;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtfile.doip.Extensions;
 using be.cyladex.nbtfile.doip.interfaces;
-using be.cyladex.nbtfile.doip.interfaces.doip;
 using be.cyladex.nbtfile.interfaces;
-using be.cyladex.nbtfile.nbt;
 using be.cyladex.nbtfile.screentables;
-using be.cyladex.nbtfile.xbmc;
-using be.cyladex.nbtfile.xbmc.xbmclib;
-using be.cyladex.opustable.src;
 using be.cyladex.prosoft.classes;
-using be.cyladex.prosoft.classes.help;
-using be.cyladex.prosoft.dialogs;
-using be.cyladex.prosoft.export;
-using be.cyladex.prosoft.factories;
-using be.cyladex.prosoft.forms.Extensions;
-using be.cyladex.prosoft.sshClient;
-using be.cyladex.prosoft.usb;
-using be.cyladex.prosoft.wizards;
-using be.cyladex.voicetable.src;
 using Newtonsoft.Json;
-using PROSOFT400;
-using PROSOFT400.forms;
-using PROSOFT400.forms.Extensions;
 using RestSharp;
 using Renci.SshNet;
 using Timer = System.Windows.Forms.Timer;
@@ -60,6 +31,7 @@ using Timer = System.Windows.Forms.Timer;
 
 namespace be.cyladex.prosoft.forms
 {
+	using Interfaces = global::be.cyladex.nbtbase.constants.Interfaces;
 	public partial class FormMain : Form, INotifyPropertyChanged
 	{
 		public void FillHList()
@@ -197,7 +169,7 @@ namespace be.cyladex.prosoft.forms
 	        var nodesSelectableForRemove = nodeRoomNotUsed.Nodes.Cast<TreeNode>()
 	            .Select(treeNode => new {treeNode, room = treeNode.Tag as NBTTABLE.Room})
 	            .Where(a => a.room != null)
-	            .Where(a => !WorkspaceContext.Current.DoipTableManager.DoipTable.rooms.Any(room => room.Key == a.room.Number))
+	            .Where(a => !WorkspaceContext.Current.DoipTableManager.DoipTable.rooms.Any(room => room.Value == a.room))
 	            .Select(a => a.treeNode)
 	            .ToList();
 
@@ -210,11 +182,11 @@ namespace be.cyladex.prosoft.forms
 	        if (nodeRoomNotUsed == null)
 	            return;
 
-	        // A node stays only if a room with the same number and name is still unused.
+	        // A node stays only if its room is still unused.
 	        var nodesSelectableForRemove = nodeRoomNotUsed.Nodes.Cast<TreeNode>()
 	            .Select(unusedRoomNode => new { unusedRoomNode, unusedRoom = unusedRoomNode.Tag as NBTTABLE.Room })
 	            .Where(a => a.unusedRoom != null)
-	            .Where(a => !currentUnsuedRooms.Any(unusedRoom => unusedRoom.Number == a.unusedRoom.Number && unusedRoom.Name == a.unusedRoom.Name))
+	            .Where(a => !currentUnsuedRooms.Any(unusedRoom => unusedRoom == a.unusedRoom))
 	            .Select(a => a.unusedRoomNode)
 	            .ToList();
 
@@ -265,7 +237,7 @@ namespace be.cyladex.prosoft.forms
 
 				foreach (var unusedRoom in unusedRoomsList)
 					if (!nodeRoomNotUsed.Nodes.Cast<TreeNode>().Any(x => x.Tag == unusedRoom.Value))
-						nodeRoomNotUsed.Nodes.Add(new TreeNode(unusedRoom.GetTreeNodeTitle(ShortNames.FncShort[101])) { Tag = unusedRoom.Value });
+						nodeRoomNotUsed.Nodes.Add(new TreeNode(ShortNames.FncShort[101] + " " + WorkspaceContext.Current.DoipTableManager.DoipTable.MakeString(101, unusedRoom.Key, -1)) { Tag = unusedRoom.Value });
 
 				if(!trvList.Nodes.Contains(nodeRoomNotUsed)) trvList.Nodes.Add(nodeRoomNotUsed);
 			}

@@ -4,7 +4,6 @@ using System.IO;
 using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
-using Communication;
 using be.cyladex.guitable;
 using be.cyladex.guitable.guitable;
 using be.cyladex.guitable.guilibrary;
@@ -669,7 +668,7 @@ namespace be.cyladex.prosoft.forms
             // The visible window is mLeftPage through mLeftPage + mNumberPages - 1. Example: 0 and
             // 5 show 0..4, so index 5 rebuilds the buttons.
             if (nextIndex < mLeftPage || nextIndex > mLeftPage + (mNumberPages - 1))
-                AddPageButtons(nextIndex);
+                AddPageButtons(nextIndex, false);
 
             SetActivePageByIndex(nextIndex);
         }

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Device.Location;
 using System.Drawing;
 using System.IO;
 using System.IO.Ports;
@@ -14,166 +13,23 @@ using System.Security.Cryptography;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
-using be.cyladex.audiotable.classes;
-using be.cyladex.audiotable.cp4rdtable;
-using be.cyladex.audiotable.decoders;
-using be.cyladex.audiotable.decoders.myxel;
-using be.cyladex.audiotable.mediaprogram;
-using be.cyladex.audiotable.players;
-using be.cyladex.consts;
-using be.cyladex.consts.timebased;
-using be.cyladex.extensions;
 using be.cyladex.guitable.guitable;
 using be.cyladex.irtable;
-using be.cyladex.irtable.emitters;
-using be.cyladex.nbtbase.backup;
 using be.cyladex.nbtbase.classes;
-using be.cyladex.nbtbase.classes.ir;
-using be.cyladex.nbtbase.communication;
-using be.cyladex.nbtbase.communication.commands;
-using be.cyladex.nbtbase.communication.ipnotifcation;
 using be.cyladex.nbtbase.constants;
 using be.cyladex.nbtbase.interfaces;
-using be.cyladex.nbtbase.mdi;
-using be.cyladex.nbtbase.multilanguage;
-using be.cyladex.nbtbase.networking;
-using be.cyladex.nbtbase.networking.tcf;
-using be.cyladex.nbtbase.networking.tcf.backup;
-using be.cyladex.nbtbase.networking.tcp;
-using be.cyladex.nbtbase.networking.telnet;
 using be.cyladex.nbtfile;
 using be.cyladex.nbtfile.doip;
-using be.cyladex.nbtfile.doip.dms;
-using be.cyladex.nbtfile.doip.fan;
 using be.cyladex.nbtfile.doip.groups;
-using be.cyladex.nbtfile.doip.groups.mh;
 using be.cyladex.nbtfile.doip.interfaces;
-using be.cyladex.nbtfile.doip.interfaces.io8audio;
-using be.cyladex.nbtfile.doip.io8audio;
 using be.cyladex.nbtfile.doip.motors;
-using be.cyladex.nbtfile.doip.users;
-using be.cyladex.nbtfile.doip.users.group;
-using be.cyladex.nbtfile.nbt;
-using be.cyladex.nbtfile.opentab;
-using be.cyladex.nbtfile.settingsxml;
-using be.cyladex.nbtfile.softtab;
-using be.cyladex.nbtfile.tccc;
-using be.cyladex.nbtfile.teleopalib;
 using be.cyladex.nbtfile.users;
-using be.cyladex.nbtfile.volatiletable;
-using be.cyladex.nbtfile.voicetable;
-using be.cyladex.nbtfile.workdm;
-using be.cyladex.nbtfile.worknrt;
-using be.cyladex.opentable.generator;
-using be.cyladex.opentable.schedulersg4;
-using be.cyladex.opentable.trigger;
-using be.cyladex.opentable.watchdog;
-using be.cyladex.othertables;
-using be.cyladex.prosoft.actions;
-using be.cyladex.prosoft.backup;
-using be.cyladex.prosoft.browser.browse;
-using be.cyladex.prosoft.browser.datagrid;
-using be.cyladex.prosoft.constants;
-using be.cyladex.prosoft.converter;
-using be.cyladex.prosoft.dialogs;
-using be.cyladex.prosoft.dialogs.generateBackup;
-using be.cyladex.prosoft.dialogs.generateBackup.audio;
-using be.cyladex.prosoft.dialogs.generateBackup.types;
-using be.cyladex.prosoft.dialogs.recovery;
-using be.cyladex.prosoft.dialogs.select;
-using be.cyladex.prosoft.dialogs.select.backup;
-using be.cyladex.prosoft.dialogs.selectors;
-using be.cyladex.prosoft.diary;
-using be.cyladex.prosoft.draganddrop;
-using be.cyladex.prosoft.find;
-using be.cyladex.prosoft.forms.I18N;
-using be.cyladex.prosoft.forms.behaviors;
-using be.cyladex.prosoft.forms.containers.jeweldesk;
-using be.cyladex.prosoft.forms.containers.opus;
-using be.cyladex.prosoft.forms.converters.guitable;
-using be.cyladex.prosoft.forms.deviceforms;
-using be.cyladex.prosoft.forms.devicetoolweb;
-using be.cyladex.prosoft.forms.devicetoolweb.sendmessage;
-using be.cyladex.prosoft.forms.dialogs;
-using be.cyladex.prosoft.forms.editors;
-using be.cyladex.prosoft.forms.editors.address;
-using be.cyladex.prosoft.forms.exportimport;
-using be.cyladex.prosoft.forms.exportimport.moestuinman;
-using be.cyladex.prosoft.forms.forms;
-using be.cyladex.prosoft.forms.helpers;
-using be.cyladex.prosoft.forms.helpers.buttonpanel;
-using be.cyladex.prosoft.forms.helpers.commands;
-using be.cyladex.prosoft.forms.helpers.comms;
-using be.cyladex.prosoft.forms.helpers.community;
-using be.cyladex.prosoft.forms.helpers.eib;
-using be.cyladex.prosoft.forms.helpers.gui;
-using be.cyladex.prosoft.forms.helpers.obsolete;
-using be.cyladex.prosoft.forms.helpers.scenarios;
-using be.cyladex.prosoft.forms.helpers.xmltags;
-using be.cyladex.prosoft.forms.identifier;
-using be.cyladex.prosoft.forms.io8notifier;
-using be.cyladex.prosoft.forms.io8notifier.audio;
-using be.cyladex.prosoft.forms.maintable;
-using be.cyladex.prosoft.forms.newstructure;
-using be.cyladex.prosoft.forms.txtDiag;
-using be.cyladex.prosoft.forms.updates;
-using be.cyladex.prosoft.guicodegenerator;
-using be.cyladex.prosoft.images;
-using be.cyladex.prosoft.install;
-using be.cyladex.prosoft.install.server;
-using be.cyladex.prosoft.irstudy;
-using be.cyladex.prosoft.message;
-using be.cyladex.prosoft.settings;
-using be.cyladex.prosoft.settings.helpers;
-using be.cyladex.prosoft.shortcuts;
-using be.cyladex.prosoft.sorter;
-using be.cyladex.prosoft.sorter.helpers;
-using be.cyladex.prosoft.sorter.pickers;
-using be.cyladex.prosoft.thermostat;
-using be.cyladex.prosoft.update;
-using be.cyladex.prosoft.userlogin;
-using be.cyladex.prosoft.utils.applications;
-using be.cyladex.prosoft.utils.applications.tools;
-using be.cyladex.prosoft.utils.applications.tools.addon;
-using be.cyladex.prosoft.utils.behaviours.datagrid;
-using be.cyladex.prosoft.utils.commands;
-using be.cyladex.prosoft.utils.compare;
-using be.cyladex.prosoft.utils.converters.interfaces;
-using be.cyladex.prosoft.utils.converters.ir;
-using be.cyladex.prosoft.utils.converters.cyladexcontrol.ir.info;
-using be.cyladex.prosoft.utils.converters.uf30001c;
-using be.cyladex.prosoft.utils.converters.uf30001c.muscontrol;
-using be.cyladex.prosoft.utils.converters.uf30001c.tedoip;
-using be.cyladex.prosoft.utils.datagrid;
-using be.cyladex.prosoft.utils.system.collectors;
-using be.cyladex.prosoft.utils.system.network;
-using be.cyladex.prosoft.utils.tasks;
-using be.cyladex.prosoft.utils.watson;
-using be.cyladex.prosoft.vacationrentals;
-using be.cyladex.prosoft.voicefilelibrary;
-using be.cyladex.prosoft.voicefilelibrary.exceptions;
-using be.cyladex.prosoft.workers;
-using be.cyladex.rgbdimmertable;
-using be.cyladex.texttable;
-using be.cyladex.user;
-using be.cyladex.vaulttable;
-using be.cyladex.vaulttable.audio;
-using be.cyladex.voicetable.source;
-using NbtFile;
-using NHL.Controls;
-using Equin.ApplicationFramework;
-using Prosoft.Compare;
-using Prosoft.MdiForm;
 using Renci.SshNet;
-using Log.Net;
-using Log.Net.Appenders;
-using Log.Net.Exceptions;
-using Log.Net.Logging;
-using BalloonTipInfo = be.cyladex.nbtbase.balloon.BalloonTipInfo;
 using Directory = System.IO.Directory;
 using File = System.IO.File;
 using Clipboard = System.Windows.Forms.Clipboard;
 using Timer = System.Timers.Timer;
+using System.Device.Location;
 
 namespace be.cyladex.prosoft.forms
 {
@@ -381,7 +237,7 @@ namespace be.cyladex.prosoft.forms
                 if (fan.Value.Centrale != cen) continue;
                 foreach (TTFncSet fncSet in fan.Value.FunctionSetList.Values)
                 {
-                    if (fncSet.mLoad != ld) continue;
+                    if (fncSet.Load != ld) continue;
                     noOutputs[(int) fan.Value.Fnc].Remove(fan.Key);
                     TreeNode trnodeMultiSpeedFan = new TreeNode(
                         WorkspaceContext.Current.DoipTableManager.DoipTable.GetDisplayString(fan.Value, true, true));
@@ -413,8 +269,8 @@ namespace be.cyladex.prosoft.forms
                 {
                     if (!SearchInScreenTable(((AURUS_TFT_Interface) interf).GetScreenTable(), fnc, ld, cen, room))
                         continue;
-                    string text = ShortNames.FncShort[(int) Functionalities.TouchScreen] + " " +
-                                  WorkspaceContext.Current.DoipTableManager.DoipTable?.MakeString((int) Functionalities.TouchScreen,
+                    string text = ShortNames.FncShort[(int) Functions.TOUCHSCREEN] + " " +
+                                  WorkspaceContext.Current.DoipTableManager.DoipTable?.MakeString((int) Functions.TOUCHSCREEN,
                                       interf.Address.GetHashCode(), interf.Address.CentralUnit);
 
                     TreeNode trnode2 = new TreeNode(text);
@@ -483,9 +339,9 @@ namespace be.cyladex.prosoft.forms
                 if (dummy == null) continue;
                 if (dummy.GetTable().HasItem(new TTAdres((byte) cen, (byte) fnc, (short) ld)))
                 {
-                    string text = ShortNames.FncShort[(int) Functionalities.TouchScreen] + " " +
+                    string text = ShortNames.FncShort[(int) Functions.TOUCHSCREEN] + " " +
                                   WorkspaceContext.Current.DoipTableManager.DoipTable?.MakeString(
-                                      (int) Functionalities.TouchScreen,
+                                      (int) Functions.TOUCHSCREEN,
                                       input.Address.GetHashCode(), input.Address.CentralUnit);
 
                     TreeNode trnode2 = new TreeNode(text);

@@ -11,9 +11,6 @@ using be.cyladex.nbtfile.doip.Definitions;
 using be.cyladex.irtable.irtable;
 using be.cyladex.irtable.irtable.serialtype;
 using be.cyladex.nbtfile.exceptions;
-using be.cyladex.nbtfile.misc;
-using be.cyladex.nbtbase.misc;
-using be.cyladex.io.File;
 using System;
 using be.cyladex.prosoft.Extensions;
 using System.ComponentModel;
@@ -21,17 +18,13 @@ using System.Drawing;
 using System.Windows.Forms;
 using be.cyladex.prosoft.usercontrols;
 using be.cyladex.nbtbase.usercontrols;
-using be.cyladex.nbtbase.monitor;
 using be.cyladex.nbtbase.constants;
-using be.cyladex.nbtbase.controls;
 using be.cyladex.nbtfile.doip;
-using be.cyladex.nbtfile.doip.groups.delay;
-using be.cyladex.nbtfile.doip.groups.clock;
 using be.cyladex.nbtbase.classes;
-using be.cyladex.nbtfile.doip.timer;
 
 namespace be.cyladex.prosoft.usercontrols
 {
+    using Interfaces = global::be.cyladex.nbtbase.constants.Interfaces; // past the namespace be.cyladex.prosoft.Interfaces
     public class TemperaturePresetControl : UserControl
     {
         private bool _initializing;
@@ -186,7 +179,7 @@ namespace be.cyladex.prosoft.usercontrols
             if (InputInterface.Kind == Interfaces.ITF_HVAC)
             {
                 var maxTemperature = InterfaceTypeDefinition.HVACConfiguration.MaximumTemperature;
-                for (var i = maxTemperature; i >= 20; i -= stp)
+                for (float i = maxTemperature; i >= 20; i -= stp)
                     txtMaxTemperature.Items.Add(new DudObject(i, 1, true));
             }
             else if (InputInterface.Kind == Interfaces.ITF_IR_HVAC)
@@ -260,8 +253,8 @@ namespace be.cyladex.prosoft.usercontrols
             udPresetDay.Tag = "DAY";
             udPresetNight.Tag = "NIGHT";
 
-            InitPresetUpDownControl(udPresetCoolingNight, Presets.COOLINGNIGHT, CurrentSensor, CurrentSensor.GetCoolingNight());
-            InitPresetUpDownControl(udPresetHysteris, Presets.STANDBY, CurrentSensor, CurrentSensor.GetStandby());
+            InitPresetUpDownControl(udPresetCoolingNight, Presets.COOLNIGHT, CurrentSensor, CurrentSensor.GetCoolingNight());
+            InitPresetUpDownControl(udPresetHysteris, Presets.STANDY, CurrentSensor, CurrentSensor.GetStandby());
             InitPresetUpDownControl(udPresetDay, Presets.DAY, CurrentSensor, CurrentSensor.GetDay());
             InitPresetUpDownControl(udPresetNight, Presets.NIGHT, CurrentSensor, CurrentSensor.GetNight());
             udPresetDay_Leave(null, null);

@@ -9,6 +9,7 @@ using System.Windows.Forms;
 
 namespace be.cyladex.prosoft.forms.gui
 {
+    using Interfaces = global::be.cyladex.nbtbase.constants.Interfaces; // past the namespace be.cyladex.prosoft.Interfaces
     /// <summary>
     /// This usercontrol can show all 16 Load Controls
     /// You can also change the number of visible items by setting LoadCount property.
@@ -191,7 +192,7 @@ namespace be.cyladex.prosoft.forms.gui
         ///     Sets the interface.
         /// </summary>
         /// <param name="ttInterface"> The Interface</param>
-        public void SetTTInterface(Interfaces ttInterface)
+        public void SetTTInterface(global::be.cyladex.nbtbase.constants.Interfaces ttInterface)
         {
             foreach (var outputLoadItem in Controls.OfType<OutputLoadItem>())
                 outputLoadItem.TTInterface = ttInterface;

@@ -19,6 +19,22 @@ namespace be.cyladex.dalitable.dalitable
             "DALI lamp?", "DALI ballast?", "DALI bus?", "DALI power?", "DALI address?"
         };
 
+        /// <summary>
+        /// The ballast errors a DALI dimmer reports, as (ballast, error code) byte pairs, one line each with the
+        /// code's text; a trailing odd byte is ignored.
+        /// </summary>
+        public static System.ComponentModel.BindingList<BallastErrorDescription> GetBallastErrors(byte[] errors)
+        {
+            var list = new System.ComponentModel.BindingList<BallastErrorDescription>();
+            for (int i = 0; i + 1 < errors.Length; i += 2)
+            {
+                int code = errors[i + 1];
+                string text = code < DALI_ERRORS.Length ? DALI_ERRORS[code] : "DALI error " + code;
+                list.Add(new BallastErrorDescription("Ballast " + errors[i], code, text));
+            }
+            return list;
+        }
+
         /// <summary>DALI device type of the ballasts: 8 for colour control (RGB, tunable white), else 0.</summary>
         public int BallastType { get; set; }
 
@@ -206,13 +222,19 @@ namespace be.cyladex.dalitable.dalitable
             mNames.Remove(address);
         }
 
-        /// <summary>Drops ballasts outside the address range and empty group dimmers.</summary>
+        /// <summary>
+        /// Drops ballasts outside the address range and ungroups group dimmers left with one
+        /// ballast; a dimmer left without any ballast throws DimmerWithoutBallastException.
+        /// </summary>
         public void Validate()
         {
-            foreach (DaliDimmer d in mDimmers.Values)
+            foreach (var kv in mDimmers)
             {
+                DaliDimmer d = kv.Value;
                 d.Ballasts.RemoveAll(a => a < 0 || a >= MAX_BALLASTS);
                 if (d.isGroup() && d.Ballasts.Count <= 1) d.SetGroup(false);
+                if (d.Ballasts.Count == 0)
+                    throw new be.cyladex.dalitable.exceptions.DimmerWithoutBallastException("DALI dimmer " + kv.Key + " has no ballast");
             }
         }
 

@@ -7,6 +7,11 @@ namespace be.cyladex.nbtfile.usercontrols
     {
         None         = 0,
         Short        = 1,
-        Long         = 2
+        Long         = 2,
+        // Named by the forms' designers and MotorDefinition's; no value in the tree, so new ones.
+        Standard     = 10,
+        NBTTable     = 11,
+        Full         = 12,
+        Horizontal_Full = 3
     }
 }

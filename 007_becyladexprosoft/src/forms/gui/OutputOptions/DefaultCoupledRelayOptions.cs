@@ -1,7 +1,5 @@
 using System;
-using Log_DataNet;
 using be.cyladex.prosoft.forms.IInterfaces;
-using be.cyladex.prosoft.forms.gui.Attributes;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtbase.constants;
 using be.cyladex.resources.Resources;
@@ -10,7 +8,7 @@ using System.Resources;
 
 namespace be.cyladex.prosoft.forms.gui.OutputOptions
 {
-    [OutputOptions(typeof(TTRelay), false, Interfaces.PLUGIN)]
+    [OutputOptions(typeof(TTRelay), false, global::be.cyladex.nbtbase.constants.Interfaces.PLUGIN)]
     public partial class DefaultCoupledRelayOptions : UserControl, TTInterfaceScreenPart
     {
 
