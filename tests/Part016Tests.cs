@@ -23,16 +23,18 @@ namespace Tests
 	sealed class TdsUnit : IDisposable
 	{
 		private readonly TcpListener _listener = new TcpListener(IPAddress.Loopback, 0);
-		private Socket _socket;
+		public Socket Socket;
 		public readonly byte Key;
+		public TestLicence Licence;
 
 		public TdsUnit(byte key) { Key = key; _listener.Start(); }
 
-		public TdsSocketConnectionManager Connect(ILicenseProvider licence)
+		public TdsSocketConnectionManager Connect(ISignKeyProvider signer = null)
 		{
-			var manager = new TdsSocketConnectionManager("127.0.0.1", ((IPEndPoint)_listener.LocalEndpoint).Port, "000012345", licence, false, 10, 1);
-			_socket = _listener.AcceptSocket();
-			_socket.ReceiveTimeout = 10000;
+			Licence = new TestLicence(Key, signer);
+			var manager = new TdsSocketConnectionManager("127.0.0.1", ((IPEndPoint)_listener.LocalEndpoint).Port, "000012345", Licence, false, 10, 1);
+			Socket = _listener.AcceptSocket();
+			Socket.ReceiveTimeout = 10000;
 			return manager;
 		}
 
@@ -44,19 +46,13 @@ namespace Tests
 			return frame;
 		}
 
-		public void Send(bool xor, params byte[] body) { _socket.Send(Frame(xor ? Key : (byte)0, body)); }
-		public void SendRaw(byte[] frame) { _socket.Send(frame); }
-		public int Available { get { return _socket.Available; } }
+		public void Send(bool xor, params byte[] body) { Socket.Send(Frame(xor ? Key : (byte)0, body)); }
 
 		private byte[] Take(int n)
 		{
 			var buffer = new byte[n];
-			for (int got = 0; got < n; )
-			{
-				int r = _socket.Receive(buffer, got, n - got, SocketFlags.None);
-				if (r == 0) throw new SocketException((int)SocketError.ConnectionReset);
-				got += r;
-			}
+			for (int got = 0, r; got < n; got += r)
+				if ((r = Socket.Receive(buffer, got, n - got, SocketFlags.None)) == 0) throw new SocketException();
 			return buffer;
 		}
 
@@ -65,8 +61,7 @@ namespace Tests
 			while (Take(1)[0] != 2) { }
 			var head = new List<byte> { 2, Take(1)[0] };
 			if (head[1] == 0xFF) head.AddRange(Take(2));
-			int rest = head[1] == 0xFF ? (head[2] << 8 | head[3]) - 3 : head[1] - 1;
-			return head.Concat(Take(rest)).ToArray();
+			return head.Concat(Take(head[1] == 0xFF ? (head[2] << 8 | head[3]) - 3 : head[1] - 1)).ToArray();
 		}
 
 		// The body of the next frame that is not a keep-alive, its checksum checked.
@@ -79,21 +74,21 @@ namespace Tests
 				var plain = frame.Select((b, i) => i < start ? b : (byte)(b ^ Key)).ToArray();
 				Assert.Equal(plain[plain.Length - 1], (byte)plain.Take(plain.Length - 1).Sum(b => b));
 				var body = plain.Skip(start).Take(plain.Length - start - 1).ToArray();
-				if (body.SequenceEqual(new byte[] { 0x0B })) _socket.Send(new byte[] { 0x0D });
-				else return body;
+				if (body.Length != 1 || body[0] != 0x0B) return body;
+				Socket.Send(new byte[] { 0x0D });
 			}
 		}
 
 		public void Dispose()
 		{
-			if (_socket != null) _socket.Close();
+			if (Socket != null) Socket.Close();
 			_listener.Stop();
 		}
 	}
 
-	// The licence provider the test gives: 007's ProsoftLicenseProvider sits in ConnectionFactory.cs, which is
-	// not in the build yet (it waits on IWorkspaceContext and 016's eib.overip). It keeps the unit's request
-	// and signs the licence string through the sign provider it is handed, or leaves it unsigned.
+	// The licence provider the test gives: 007's ProsoftLicenseProvider (internal, in ConnectionFactory.cs) is
+	// not in the build yet, it waits on IWorkspaceContext. This one keeps the unit's request and signs the
+	// licence string through the sign provider it is handed, or leaves it unsigned.
 	sealed class TestLicence : ILicenseProvider
 	{
 		private readonly ISignKeyProvider _signer;
@@ -121,8 +116,8 @@ namespace Tests
 		{
 			using (var unit = new TdsUnit(0x5A))
 			{
-				var licence = new TestLicence(0x5A, null);
-				var manager = unit.Connect(licence);
+				var manager = unit.Connect();
+				var licence = unit.Licence;
 				var reports = new List<string>();
 				manager.ExtReport += (cen, fnc, ld, err, data) => reports.Add($"{cen} {fnc} {ld} {err} {BitConverter.ToString(data)}");
 				manager.LogReport += text => reports.Add(text);
@@ -140,7 +135,7 @@ namespace Tests
 
 				var bad = TdsUnit.Frame(unit.Key, 0x10, 1, 2, 0, 5, 0, 9);
 				bad[bad.Length - 1] ^= 1;
-				unit.SendRaw(bad);
+				unit.Socket.Send(bad);
 				unit.Send(true, 0x10, 1, 2, 0x01, 0x03, 0, 7, 8);
 				var log = "INFO " + new string('x', 300);
 				unit.Send(true, new byte[] { 0x0C }.Concat(Encoding.UTF8.GetBytes(log)).ToArray());
@@ -157,8 +152,8 @@ namespace Tests
 		{
 			using (var unit = new TdsUnit(0))
 			{
-				var licence = new TestLicence(0, new TdsProsoftSignProvider());
-				var manager = unit.Connect(licence);
+				var manager = unit.Connect(new TdsProsoftSignProvider());
+				var licence = unit.Licence;
 				var failures = new List<LogEntry>();
 				using (manager.LogStream.Subscribe(e => { if (e.StackTrace != null) lock (failures) failures.Add(e); }))
 				{
@@ -168,7 +163,7 @@ namespace Tests
 				Assert.Equal(new byte[] { 0x00, 0x00, 0x30, 0x39 }, licence.Request);
 				Assert.Contains("TdsProsoftSignProvider.GetSignedKey", failures[0].StackTrace);
 				Assert.Equal(ConnectionStatus.Connected, manager.ConnectionStatus);
-				Assert.Equal(0, unit.Available);
+				Assert.Equal(0, unit.Socket.Available);
 				manager.Dispose();
 			}
 		}
@@ -180,16 +175,17 @@ namespace Tests
 		{
 			using (var unit = new TdsUnit(0x33))
 			{
-				var manager = unit.Connect(new TestLicence(0x33, null));
+				var manager = unit.Connect();
 				var events = new List<string>();
+				Func<string, TDSPortReportEventHandler> on = name => data => events.Add(name + " " + BitConverter.ToString(data));
 				manager.ExtReport += (cen, fnc, ld, err, data) => events.Add($"ext {cen} {fnc} {ld} {err} {BitConverter.ToString(data)}");
-				manager.InterfaceReport += data => events.Add("interface " + BitConverter.ToString(data));
+				manager.InterfaceReport += on("interface");
 				manager.InterfaceMessageListReport += list => events.Add("list " + string.Join(",", list.Select(x => x.GetTdsNumber())));
-				manager.UpgradeReport += data => events.Add("upgrade " + BitConverter.ToString(data));
-				manager.InterfaceMessageReport += data => events.Add("message " + BitConverter.ToString(data));
+				manager.UpgradeReport += on("upgrade");
+				manager.InterfaceMessageReport += on("message");
+				manager.CloudStatusReport += on("cloud");
 				manager.LogReport += text => events.Add("log " + text);
 				manager.InterfaceMemoryProgressReport += m => events.Add($"memory {m.AutoBusAdress} {m.TotalProgramMemoryBytesSent}/{m.TotalProgramMemoryBytesToSend} {m.ProgramMemoryProgressStatus}");
-				manager.CloudStatusReport += data => events.Add("cloud " + BitConverter.ToString(data));
 
 				unit.Send(false, 0x0E, (byte)LicenseResult.Licensed);
 				Until(() => manager.ConnectionStatus == ConnectionStatus.Running);
@@ -262,7 +258,7 @@ namespace Tests
 
 			using (var unit = new TdsUnit(0x21))
 			{
-				var manager = unit.Connect(new TestLicence(0x21, null));
+				var manager = unit.Connect();
 				unit.Send(false, 0x0E, (byte)LicenseResult.Licensed);
 				Until(() => manager.ConnectionStatus == ConnectionStatus.Running);
 				var serving = new Thread(() =>
