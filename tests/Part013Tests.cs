@@ -22,7 +22,7 @@ using Xunit;
 namespace Tests
 {
 	// The cloud stand-in (stubs/cloud/cloud.py) on a free port, with one test user and the resource
-	// paths of the program's settings (App.config, built as Prosoft.dll.config); wmic's stand-in on
+	// paths of the program's settings (App.config, which the tests run with); wmic's stand-in on
 	// PATH for the machine id the device registration sends.
 	public class CloudStandIn : IDisposable
 	{
@@ -44,7 +44,7 @@ namespace Tests
 			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
 			listener.Stop();
 			File.WriteAllText(_keyFile, "ssh-ed25519 " + RelayKey + " relay\n");
-			var config = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Prosoft.dll.config");
+			var config = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
 			var settings = XDocument.Load(config).Descendants("add").ToDictionary(x => (string)x.Attribute("key"), x => (string)x.Attribute("value"));
 			Setting = key => settings[key];
 			_process = Process.Start(new ProcessStartInfo("python3", $"{Path.Combine(root, "stubs", "cloud", "cloud.py")} {port} --user {Email}:{Password} --relay 127.0.0.1={_keyFile} --settings {config}")

@@ -45,7 +45,7 @@ namespace Tests
 	{
 		private static SshCentralConnection Connect()
 		{
-			var settings = XDocument.Load(typeof(SshCentralConnection).Assembly.Location + ".config").Descendants("add").ToDictionary(x => (string)x.Attribute("key"), x => (string)x.Attribute("value"));
+			var settings = XDocument.Load(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile).Descendants("add").ToDictionary(x => (string)x.Attribute("key"), x => (string)x.Attribute("value"));
 			var login = new NetworkCredential(settings["CentralUserName"], settings["CentralPassword"]);
 			return new SshCentralConnection("127.0.0.1", 55955, login, false, null, 1);
 		}
