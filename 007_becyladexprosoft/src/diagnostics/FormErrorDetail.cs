@@ -64,7 +64,19 @@ namespace be.cyladex.prosoft.diagnostics
 
             dtgErrors.AutoGenerateColumns = true;
             dtgErrors.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
+            mFillWeightPerColumn = FillWeightPerColumn;
+            dtgErrors.DataBindingComplete += (s, e) => ApplyFillWeights();
+        }
 
+        private SortedList<int, int> mFillWeightPerColumn;
+
+        /// <summary>
+        /// The columns exist once the data source is bound (and are made again when the grid binds
+        /// anew), so the weights are applied each time binding completes.
+        /// </summary>
+        private void ApplyFillWeights()
+        {
+            SortedList<int, int> FillWeightPerColumn = mFillWeightPerColumn;
             if (FillWeightPerColumn != null)
             {
                 foreach (KeyValuePair<int, int> item in FillWeightPerColumn)

@@ -99,7 +99,10 @@ namespace be.cyladex.prosoft.usercontrols
         private void ShowFunctions()
         {
             mFunctions.Clear();
-            ItemSelectionRoomItemViewModel room = dgrRooms.CurrentRow == null ? null : dgrRooms.CurrentRow.DataBoundItem as ItemSelectionRoomItemViewModel;
+            // Until a room row is current (the grid makes one current once shown) the first room
+            // is the chosen one.
+            ItemSelectionRoomItemViewModel room = dgrRooms.CurrentRow != null ? dgrRooms.CurrentRow.DataBoundItem as ItemSelectionRoomItemViewModel
+                : mRooms.Count > 0 ? mRooms[0] : null;
             if (room == null || room.FuntionsForRooms == null) return;
             foreach (ItemSelectionFunctionItemViewModel function in room.FuntionsForRooms.OrderBy(x => x.OrderIndex))
                 mFunctions.Add(function);

@@ -58,16 +58,36 @@ namespace be.cyladex.nbtbase.usercontrols
             else if (Wrap) SelectedIndex = Items.Count - 1;
         }
 
+        private bool mValidating;
+
+        /// <summary>
+        /// Selecting the item writes its text back, which (under Mono) validates again; that
+        /// second pass is left out.
+        /// </summary>
         protected override void ValidateEditText()
         {
-            if (UserEdit)
+            if (mValidating) return;
+            mValidating = true;
+            try
             {
-                int index = -1;
-                if (LinkEnteredTextWithIndex) index = IndexOfNumber(Text);
-                else if (LinkEnteredTextWithItem) index = IndexOfText(Text);
-                if (index >= 0) SelectedIndex = index;
+                if (UserEdit)
+                {
+                    int index = -1;
+                    if (LinkEnteredTextWithIndex) index = IndexOfNumber(Text);
+                    else if (LinkEnteredTextWithItem) index = IndexOfText(Text);
+                    if (index >= 0)
+                    {
+                        UserEdit = false;
+                        SelectedIndex = index;
+                        UpdateEditText();
+                    }
+                }
+                base.ValidateEditText();
             }
-            base.ValidateEditText();
+            finally
+            {
+                mValidating = false;
+            }
         }
 
         private int IndexOfKey(CmbObject key)
