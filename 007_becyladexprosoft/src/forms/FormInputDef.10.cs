@@ -26,6 +26,7 @@ using System.Xml.Linq;
 
 namespace be.cyladex.prosoft.forms
 {
+	using Interfaces = global::be.cyladex.nbtbase.constants.Interfaces;
     /// <summary>
     /// FormInputDef
     /// </summary>
@@ -446,7 +447,7 @@ namespace be.cyladex.prosoft.forms
 
             if (InputInterface is IDummyOpusInterface<ISipCredentials> opusInterface)
             {
-                SipCredentials sip = opusInterface.GetTable().GetSipCredentials();
+                global::OpusTable.SipCredentials sip = opusInterface.GetTable().GetSipCredentials();
                 opusSipSettingsControl.setOpusSipSettings(sip.ToOpusSipSettings());
             }
         }

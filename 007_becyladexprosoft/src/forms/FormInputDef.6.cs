@@ -15,6 +15,7 @@ using be.cyladex.nbtbase.interfaces;
 
 namespace be.cyladex.prosoft.forms
 {
+	using Interfaces = global::be.cyladex.nbtbase.constants.Interfaces;
     public partial class FormInputDef : Form
     {
         private void dualFncSelectorButton_FncSetLongChangedEvent(TTFncSet fsShort, TTFncSet fslong, bool fsNew)
@@ -116,7 +117,7 @@ namespace be.cyladex.prosoft.forms
             {
                 FormAURUS_2_Sens ar2s = new FormAURUS_2_Sens(InputInterface, (byte)TTFunction.SENSOR, (byte)TTFunction.SENSORIO, sensorzones);
                 ar2s.ShowDialog();
-                if (ar2s.GetResult() == FormResult.OK && ar2s.AurusLightSensor != null)
+                if (ar2s.DialogResult == DialogResult.OK && ar2s.AurusLightSensor != null)
                 {
                     TTAdres ad = new TTAdres(ar2s.AurusLightSensor.Centrale, ar2s.AurusLightSensor.Fnc, ar2s.AurusLightSensor.Load);
                     FunctionSelectorButtonHandler.Handle_New_Press(WorkspaceContext.Current.DoipTableManager.DoipTable, _formList, sender.GetTTFncSet().mFnc, ad);
@@ -167,7 +168,7 @@ namespace be.cyladex.prosoft.forms
                     // dialog returns OK, so Cancel leaves the original untouched.
                     AURUS_TFT_Interface interfaceCopy = (AURUS_TFT_Interface)InputInterface.Clone();
                     var tVis = new ScreenVisualiser(WorkspaceContext.Current.DoipTableManager.DoipTable);
-                    tVis.init(interfaceCopy.GetScreenTable(WorkspaceContext.Current.DoipTableManager));
+                    tVis.init((be.cyladex.aurustft.table.TftTable)interfaceCopy.GetScreenTable(WorkspaceContext.Current.DoipTableManager));
                     FormTouchScreen touchScreen = new FormTouchScreen(tVis, interfaceCopy, _formList.FrmMain);
                     touchScreen.ShowDialog();
                     if (touchScreen.DialogResult == System.Windows.Forms.DialogResult.OK)

@@ -11,6 +11,7 @@ using be.cyladex.prosoft.Classes;
 using be.cyladex.prosoft.usercontrols;
 
 namespace be.cyladex.prosoft.forms {
+	using Interfaces = global::be.cyladex.nbtbase.constants.Interfaces;
   public partial class FormInputDef : Form {
     private void FillCoolHeatControlMode() {
       cmbHeating.Items.Clear();
@@ -180,7 +181,7 @@ namespace be.cyladex.prosoft.forms {
 
     private void InitFncSelectorHeatCool(FncSelector fncsel, int parentopt, int parentindex) {
       fncsel.setTables(WorkspaceContext.Current.DoipTableManager.DoipTable);
-      fncsel.setParentFnc(Constants.TT_INPUT_INTERFACE);
+      fncsel.setParentFnc((int)Functions.IINTERF);
       fncsel.setParentOpt(parentopt);
       fncsel.setParentIndex(parentindex);
     }

@@ -23,6 +23,7 @@ using be.cyladex.guitable.guitable;
 using System.Linq;
 using be.cyladex.prosoft.forms.gui;
 using be.cyladex.nbtbase.interfaces;
+using be.cyladex.nbtbase.constants;
 using System.ComponentModel;
 using System.Text;
 using be.cyladex.prosoft.forms;
@@ -30,6 +31,7 @@ using System.Windows.Input;
 using be.cyladex.nbtfile.screentables;
 using be.cyladex.nbtbase.usercontrols;
 using be.cyladex.nbtfile.doip;
+using System.Device.Location;
 
 namespace be.cyladex.prosoft.forms
 {

@@ -7,14 +7,18 @@ using be.cyladex.prosoft.forms;
 namespace be.cyladex.prosoft.oled
 {
     /// <summary>
-    /// One OLED button as the display shows it: icon, text lines and arrow pair in white on
-    /// black, one cell of the page (32x64 on a vertical page, 64x32 on a horizontal one) or two
-    /// cells for a coupled pair. GetImage gives that picture at display size; the panel shows it
-    /// enlarged. A key without a switch shows nothing, as on the display. The second half of a
-    /// coupled pair shows its master, found through mOledForm's table at mPageNr/mButtonNr.
+    /// One OLED button as the display shows it: a cell of 32x64 pixels when the page is vertical,
+    /// 64x32 when horizontal, holding the icon, the two text lines and the arrow. A button coupled
+    /// to the right or below spans its partner's cell too, with the partner's text and the arrow's
+    /// counterpart there; a shared text runs on into the partner's half (FormOLED.GetTextCoupled).
+    /// A key whose switch has no usable function shows nothing, as FormOLED locks its editor then.
+    /// On the form the image is drawn enlarged to the panel.
     /// </summary>
     public class ButtonPanel : Panel
     {
+        public const int CELL_SHORT = 32;
+        public const int CELL_LONG = 64;
+
         public FormOLED mOledForm;
         public int mButtonNr;
         public int mPageNr;
@@ -46,79 +50,92 @@ namespace be.cyladex.prosoft.oled
             Invalidate();
         }
 
-        /// <summary>
-        /// The master of a pair whose second half is mButtonNr: the button left of it, or above it
-        /// (2 places back on a vertical page, 4 on a horizontal one).
-        /// </summary>
-        private OLEDButton ShownButton()
+        private bool HasFunction()
         {
-            if (mButton == null || mButton.IsCoupled != OLEDButton.COUPLE_SLAVE || mOledForm == null)
-                return mButton;
-            OLEDButton[] buttons = mOledForm.mTable.mPages[mPageNr].mButtons;
-            int below = mButton.mVertical ? 2 : 4;
-            if (mButtonNr >= 1 && buttons[mButtonNr - 1].IsCoupled == OLEDButton.COUPLE_RIGHT)
-                return buttons[mButtonNr - 1];
-            if (mButtonNr >= below && buttons[mButtonNr - below].IsCoupled == OLEDButton.COUPLE_BELOW)
-                return buttons[mButtonNr - below];
-            return mButton;
+            if (mSwitch == null) return false;
+            return (mSwitch.getSFnc() != 0 && mSwitch.getSFncSet().Load != -1) ||
+                   (mSwitch.getLFnc() != 0 && mSwitch.getLFncSet().Load != -1);
         }
 
+        /// <summary>
+        /// The button's image in display pixels; its size follows the orientation and coupling.
+        /// </summary>
         public Bitmap GetImage()
         {
-            OLEDButton button = ShownButton();
-            bool vertical = button == null || button.mVertical;
-            int width = vertical ? 32 : 64;
-            int height = vertical ? 64 : 32;
-            if (button != null && button.IsCoupled == OLEDButton.COUPLE_RIGHT) width *= 2;
-            if (button != null && button.IsCoupled == OLEDButton.COUPLE_BELOW) height *= 2;
+            bool vertical = mButton == null || mButton.mVertical;
+            Size cell = vertical ? new Size(CELL_SHORT, CELL_LONG) : new Size(CELL_LONG, CELL_SHORT);
+            int coupled = mButton == null ? OLEDButton.COUPLE_NONE : mButton.IsCoupled;
+            Size size = cell;
+            Point second = Point.Empty;
+            if (coupled == OLEDButton.COUPLE_RIGHT)
+            {
+                size = new Size(cell.Width * 2, cell.Height);
+                second = new Point(cell.Width, 0);
+            }
+            else if (coupled == OLEDButton.COUPLE_BELOW)
+            {
+                size = new Size(cell.Width, cell.Height * 2);
+                second = new Point(0, cell.Height);
+            }
 
-            Bitmap image = new Bitmap(width, height);
+            var image = new Bitmap(size.Width, size.Height);
             using (Graphics g = Graphics.FromImage(image))
             {
                 g.Clear(Color.Black);
-                if (button == null || mSwitch == null) return image;
+                if (mButton == null || coupled == OLEDButton.COUPLE_SLAVE || !HasFunction()) return image;
 
-                // Icon first (top on a narrow cell, left on a wide one), then the text beside or
-                // under it, the arrow pair at the right edge.
-                bool wide = width > height;
-                Rectangle iconArea = wide ? new Rectangle(2, (height - 24) / 2, 24, 24) : new Rectangle((width - 24) / 2, 2, 24, 24);
-                Image icon = button.getImage();
-                if (icon != null) g.DrawImage(icon, iconArea);
-
-                Image[] arrows = button.getArrows();
-                int textRight = width - 1;
-                if (arrows != null)
+                OLEDButton partner = null;
+                bool textCoupled = false;
+                if (mOledForm != null && second != Point.Empty)
                 {
-                    g.DrawImage(arrows[0], width - 9, 1, 8, 8);
-                    g.DrawImage(arrows[1], width - 9, height - 9, 8, 8);
-                    textRight = width - 10;
+                    partner = mOledForm.mTable.getCoupledButton(mPageNr, mButtonNr);
+                    textCoupled = mOledForm.GetTextCoupled(mPageNr, mButtonNr);
                 }
 
-                int x = wide ? iconArea.Right + 2 : 1;
-                int y = wide ? 1 : iconArea.Bottom + 2;
-                using (Font font = new Font(FontFamily.GenericSansSerif, 8f, GraphicsUnit.Pixel))
-                    foreach (string line in button.mText)
-                    {
-                        if (y + 8 > height) break;
-                        g.DrawString(line ?? "", font, Brushes.White, new RectangleF(x, y, textRight - x, 9));
-                        y += 9;
-                    }
+                Image[] arrows = mButton.getArrows();
+                DrawCell(g, new Rectangle(Point.Empty, cell), mButton.getImage(), mButton, arrows == null ? null : arrows[0], vertical);
+                if (second != Point.Empty)
+                {
+                    // The partner's text shows only where the two share it.
+                    OLEDButton text = textCoupled ? partner : null;
+                    DrawCell(g, new Rectangle(second, cell), null, text, arrows == null ? null : arrows[1], vertical);
+                }
             }
             return image;
+        }
+
+        private void DrawCell(Graphics g, Rectangle cell, Image icon, OLEDButton text, Image arrow, bool vertical)
+        {
+            Rectangle iconArea = vertical
+                ? new Rectangle(cell.X + (cell.Width - 22) / 2, cell.Y + 2, 22, 28)
+                : new Rectangle(cell.X + 2, cell.Y + (cell.Height - 28) / 2, 22, 28);
+            Rectangle textArea = vertical
+                ? new Rectangle(cell.X, cell.Y + 32, cell.Width, cell.Height - 32)
+                : new Rectangle(cell.X + 26, cell.Y, cell.Width - 26, cell.Height);
+
+            if (icon != null) g.DrawImage(icon, iconArea);
+            else if (arrow != null) g.DrawImage(arrow, iconArea);
+
+            if (text == null || text.mText.Count == 0) return;
+            using (var font = new Font(FontFamily.GenericSansSerif, 6f, GraphicsUnit.Pixel))
+            using (var format = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center })
+            {
+                int lineHeight = textArea.Height / 2;
+                for (int i = 0; i < text.mText.Count && i < 2; i++)
+                    g.DrawString(text.mText[i], font, Brushes.White,
+                        new RectangleF(textArea.X, textArea.Y + i * lineHeight, textArea.Width, lineHeight), format);
+            }
         }
 
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
+            if (mButton == null) return;
             using (Bitmap image = GetImage())
             {
-                // Enlarged by a whole factor that fits, pixels kept sharp, centred.
-                int scale = System.Math.Max(1, System.Math.Min(ClientSize.Width / image.Width, ClientSize.Height / image.Height));
                 e.Graphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.NearestNeighbor;
-                e.Graphics.PixelOffsetMode = System.Drawing.Drawing2D.PixelOffsetMode.Half;
-                int w = image.Width * scale;
-                int h = image.Height * scale;
-                e.Graphics.DrawImage(image, (ClientSize.Width - w) / 2, (ClientSize.Height - h) / 2, w, h);
+                float scale = System.Math.Min((float)ClientSize.Width / image.Width, (float)ClientSize.Height / image.Height);
+                e.Graphics.DrawImage(image, 0, 0, image.Width * scale, image.Height * scale);
             }
         }
     }

@@ -1,87 +1,114 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
+using be.cyladex.nbtbase.constants;
 using be.cyladex.oledtable.oledtable;
 using be.cyladex.prosoft.forms;
 
 namespace be.cyladex.prosoft.oled
 {
     /// <summary>
-    /// The face of an OLED push button with one page on its display: 64x256 pixels at (107, 83)
-    /// when the page is vertical (two columns of four buttons, index = row * 2 + column), 256x64
-    /// at (114, 158) when it is horizontal (two rows of four, index = row * 4 + column); a coupled
-    /// pair takes two cells. With mShowButtons the display shows the button outlines and numbers,
-    /// otherwise the page as mForm composes it. A click (or FindBtnAtLocation) selects the button
-    /// there: mButton is its 1-based number, and ButtonChanged tells the form.
+    /// One OLED page on the editor: the display of the interface, 64x256 pixels when vertical
+    /// (2 columns by 4 rows of buttons, index = row * 2 + column) and 256x64 when horizontal
+    /// (4 by 2, index = row * 4 + column), at the place FormOLED's click targets point at. Shows
+    /// either the page as the display will (FormOLED.getPreviewImage) or, with mShowButtons, the
+    /// numbered button cells. A click picks a button; the second half of a coupled pair picks
+    /// its first. mButton is the chosen button, 1 to 8.
     /// </summary>
     public class OLEDPanel : Panel
     {
+        private static readonly Rectangle VERTICAL_DISPLAY = new Rectangle(107, 83, 64, 256);
+        private static readonly Rectangle HORIZONTAL_DISPLAY = new Rectangle(114, 158, 256, 64);
+
         public event OLEDPanelButtonChanged ButtonChanged;
         public int mIndex;
         public FormOLED mForm;
-        public bool mShowButtons = true;
         public int mButton = 1;
+        public bool mShowButtons = true;
         private OLEDPage mPage;
-        private be.cyladex.nbtbase.constants.Interfaces mKind;
 
         public OLEDPanel()
         {
             DoubleBuffered = true;
-            BackColor = Color.White;
-            MinimumSize = new Size(290, 420);
+            SetMinimumSize(VERTICAL_DISPLAY);
         }
 
-        public void setPage(OLEDPage page, be.cyladex.nbtbase.constants.Interfaces kind)
+        private void SetMinimumSize(Rectangle display)
+        {
+            MinimumSize = new Size(display.X * 2 + display.Width, display.Y * 2 + display.Height);
+        }
+
+        public void setPage(OLEDPage page, global::be.cyladex.nbtbase.constants.Interfaces kind)
         {
             mPage = page;
-            mKind = kind;
-            MinimumSize = IsVertical() ? new Size(290, 420) : new Size(490, 380);
+            SetMinimumSize(Display);
             Invalidate();
         }
 
-        private bool IsVertical()
+        private Rectangle Display
         {
-            return mPage == null || mPage.getVertical();
-        }
-
-        private Rectangle Display()
-        {
-            return IsVertical() ? new Rectangle(107, 83, 64, 256) : new Rectangle(114, 158, 256, 64);
+            get { return mPage == null || mPage.getVertical() ? VERTICAL_DISPLAY : HORIZONTAL_DISPLAY; }
         }
 
         /// <summary>
-        /// Each button's area on the panel by 1-based number; the second half of a pair has none
-        /// of its own.
+        /// The cell of button index 0 to 7 in panel coordinates.
         /// </summary>
-        private SortedList<int, Rectangle> ButtonRectangles()
+        private Rectangle GetCell(int index)
         {
-            SortedList<int, Rectangle> list = new SortedList<int, Rectangle>();
-            if (mPage == null) return list;
-            Rectangle display = Display();
-            bool vertical = IsVertical();
-            int columns = vertical ? 2 : 4;
-            int cellWidth = vertical ? 32 : 64;
-            int cellHeight = vertical ? 64 : 32;
-            for (int i = 0; i < 8; i++)
-            {
-                OLEDButton button = mPage.mButtons[i];
-                if (button.IsCoupled == OLEDButton.COUPLE_SLAVE) continue;
-                Rectangle r = new Rectangle(display.X + (i % columns) * cellWidth, display.Y + (i / columns) * cellHeight, cellWidth, cellHeight);
-                if (button.IsCoupled == OLEDButton.COUPLE_RIGHT) r.Width *= 2;
-                if (button.IsCoupled == OLEDButton.COUPLE_BELOW) r.Height *= 2;
-                list.Add(i + 1, r);
-            }
-            return list;
+            Rectangle d = Display;
+            if (d == VERTICAL_DISPLAY)
+                return new Rectangle(d.X + (index % 2) * ButtonPanel.CELL_SHORT, d.Y + (index / 2) * ButtonPanel.CELL_LONG,
+                    ButtonPanel.CELL_SHORT, ButtonPanel.CELL_LONG);
+            return new Rectangle(d.X + (index % 4) * ButtonPanel.CELL_LONG, d.Y + (index / 4) * ButtonPanel.CELL_SHORT,
+                ButtonPanel.CELL_LONG, ButtonPanel.CELL_SHORT);
         }
 
+        /// <summary>
+        /// The rectangle a button takes: its cell, joined with its partner's when it is the first of
+        /// a pair. The second half of a pair gets none.
+        /// </summary>
+        private Rectangle? GetButtonRectangle(int index)
+        {
+            OLEDButton button = mPage.mButtons[index];
+            int step = Display == VERTICAL_DISPLAY ? 2 : 4;
+            switch (button.IsCoupled)
+            {
+                case OLEDButton.COUPLE_SLAVE:
+                    return null;
+                case OLEDButton.COUPLE_RIGHT:
+                    if (index + 1 < 8) return Rectangle.Union(GetCell(index), GetCell(index + 1));
+                    break;
+                case OLEDButton.COUPLE_BELOW:
+                    if (index + step < 8) return Rectangle.Union(GetCell(index), GetCell(index + step));
+                    break;
+            }
+            return GetCell(index);
+        }
+
+        private SortedList<int, Rectangle> GetButtonRectangles()
+        {
+            var buttons = new SortedList<int, Rectangle>();
+            for (int i = 0; i < 8; i++)
+            {
+                Rectangle? r = GetButtonRectangle(i);
+                if (r.HasValue) buttons.Add(i + 1, r.Value);
+            }
+            return buttons;
+        }
+
+        /// <summary>
+        /// Picks the button whose rectangle holds the point and reports it; a point outside every
+        /// button changes nothing.
+        /// </summary>
         public void FindBtnAtLocation(Point location)
         {
-            foreach (KeyValuePair<int, Rectangle> button in ButtonRectangles())
+            if (mPage == null) return;
+            foreach (KeyValuePair<int, Rectangle> button in GetButtonRectangles())
             {
                 if (!button.Value.Contains(location)) continue;
                 mButton = button.Key;
                 Invalidate();
-                if (ButtonChanged != null) ButtonChanged(this);
+                ButtonChanged?.Invoke(this);
                 return;
             }
         }
@@ -95,33 +122,32 @@ namespace be.cyladex.prosoft.oled
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
+            if (mPage == null) return;
+            Rectangle d = Display;
             Graphics g = e.Graphics;
-            Rectangle display = Display();
-            Rectangle face = Rectangle.Inflate(display, IsVertical() ? 90 : 100, IsVertical() ? 60 : 120);
-            g.FillRectangle(Brushes.Gainsboro, face);
-            g.DrawRectangle(Pens.Gray, face);
-            g.DrawString(mKind.ToString(), Font, Brushes.DimGray, face.X + 4, face.Y + 4);
-            g.FillRectangle(Brushes.Black, display);
+            using (var body = new SolidBrush(Color.FromArgb(64, 64, 64)))
+                g.FillRectangle(body, Rectangle.Inflate(d, 24, 24));
+            g.FillRectangle(Brushes.Black, d);
 
-            SortedList<int, Rectangle> buttons = ButtonRectangles();
-            if (!mShowButtons && mForm != null && mPage != null)
+            SortedList<int, Rectangle> buttons = GetButtonRectangles();
+            if (!mShowButtons && mForm != null)
             {
-                Image page = mForm.getPreviewImage(mIndex, buttons, display.X, display.Y);
-                g.DrawImage(page, display.X, display.Y, page.Width, page.Height);
+                using (Image preview = mForm.getPreviewImage(mIndex, buttons, d.X, d.Y))
+                    g.DrawImage(preview, d.Location);
             }
             else
-                using (Font font = new Font(FontFamily.GenericSansSerif, 9f, GraphicsUnit.Pixel))
+            {
+                using (var format = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center })
                     foreach (KeyValuePair<int, Rectangle> button in buttons)
                     {
-                        Rectangle r = button.Value;
-                        g.DrawRectangle(Pens.White, r.X, r.Y, r.Width - 1, r.Height - 1);
-                        g.DrawString(button.Key.ToString(), font, Brushes.White, r.X + 2, r.Y + 2);
+                        g.DrawRectangle(Pens.Gray, button.Value.X, button.Value.Y, button.Value.Width - 1, button.Value.Height - 1);
+                        g.DrawString(button.Key.ToString(), Font, Brushes.White, button.Value, format);
                     }
+            }
 
             Rectangle selected;
             if (buttons.TryGetValue(mButton, out selected))
-                using (Pen pen = new Pen(Color.Red, 2))
-                    g.DrawRectangle(pen, selected.X + 1, selected.Y + 1, selected.Width - 2, selected.Height - 2);
+                g.DrawRectangle(Pens.Yellow, selected.X, selected.Y, selected.Width - 1, selected.Height - 1);
         }
     }
 }

@@ -756,6 +756,30 @@ namespace be.cyladex.nbtbase.classes
 
         public static TTFncSet Empty = new TTFncSet();
 
+        /// <summary>
+        /// Function codes of a set (mFnc) under the names the OLED coupling uses. Each takes the
+        /// code whose actions or loads the coupling writes for it, as OLEDButton lays them out:
+        /// dimmer acts 40/43/18/19, motor stops 7-10, thermostat 21/22/51, audio 32/33/88/89,
+        /// ventilation 10/11, regime loads 121/122 (TTClockDev) and the local device's paired loads
+        /// (GetCoupledLCDFncSet). Blocked has no number in the tree.
+        /// </summary>
+        public enum TTFnc
+        {
+            TTNoFunction = (int)Functions.NO,
+            TTNonDimmableFnc = (int)Functions.DIM,
+            TTDimmableFnc = (int)Functions.MOTOR,
+            TTLocalDimmableFnc = (int)Functions.MOTORGROUP,
+            TTMasterFnc = (int)Functions.SENSOR,
+            TTMemoryMasterFnc = (int)Functions.AUDZONE,
+            TTLocalDIO = (int)Functions.VENTILATION,
+            TTDoIPProScript = (int)Functions.LCD,
+            TTLCD = (int)Functions.REGIME,
+            TTDoipRGBDimmerFnc = (int)Functions.RGB,
+            TTDoipCDimmerFnc = (int)Functions.TW,
+            TTDoipCDimmerGroupFnc = (int)Functions.TWGROUP,
+            TTBlockedFnc = 239
+        }
+
 
     }
 }

@@ -254,7 +254,9 @@ namespace be.cyladex.nbtbase.constants
         AUTOMODE = 278,
         AUTOVENT = 279,
         AUTOWIND = 280,
-        AnalogControl = 67,
+        // A sensor's heat/cool control method (TTSensor.mFnc, the input form's list): 1 relay, 2
+        // analog, 8 local mood, 15 flag, 22 fan coil, 56/57 speed steps AND/OR.
+        AnalogControl = 2,
         Antifrost = 281,
         AudSrc1 = 282,
         AudSrcFF = 283,
@@ -340,7 +342,7 @@ namespace be.cyladex.nbtbase.constants
         DownDirect = 356,
         EconomyA = 357,
         EconomyE = 358,
-        Flag = 123,
+        Flag = 15,
         HEATMODE = 359,
         HEATPROT = 360,
         Integrated = 361,
@@ -394,10 +396,10 @@ namespace be.cyladex.nbtbase.constants
         SRC_PREV = 407,
         SRC_STOP = 408,
         Sens_Details = SENS_DETAILS,
-        Set = 128,
+        Set = 1,
         Set2nd = 130,
         SetCoolNight = 131,
-        SetFanCoil = 409,
+        SetFanCoil = 22,
         SetNoPause = 410,
         SetOutput = 411,
         SetSoftTps = 412,
@@ -408,8 +410,8 @@ namespace be.cyladex.nbtbase.constants
         Set_OUT_OFF = 135,
         Set_OUT_ON = 136,
         StandbyE = 414,
-        StepsAnd = 137,
-        StepsOr = 138,
+        StepsAnd = 56,
+        StepsOr = 57,
         Sun = 415,
         TOGGLE_BLIND_DOWN = 416,
         TOGGLE_BLIND_UP = 417,
@@ -1174,7 +1176,10 @@ namespace be.cyladex.nbtbase.constants
         Ventilation = VENTILATION,
         VirtualKey = 236,
         Weather = 237,
-        Sequence = 238
+        Sequence = 238,
+        LCDBACKLIGHT = 300,
+        TEMPCTRLCOUPLED = 301,
+        OVERRIDESYSTEMCOUPLED = 302
     }
 
     /// <summary> The general settings that will fit in every NBT file.</summary>

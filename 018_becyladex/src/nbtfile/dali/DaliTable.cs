@@ -12,6 +12,32 @@ namespace be.cyladex.dalitable.dalitable
     /// </summary>
     public class DaliDimmer : ICloneable
     {
+        /// <summary>Texts of the DALI error codes an interface status reports (codes 5 to 9 are used).</summary>
+        public static readonly string[] DALI_ERRORS =
+        {
+            "DALI error 0", "DALI error 1", "DALI error 2", "DALI error 3", "DALI error 4",
+            "DALI lamp?", "DALI ballast?", "DALI bus?", "DALI power?", "DALI address?"
+        };
+
+        /// <summary>
+        /// The ballast errors a DALI dimmer reports, as (ballast, error code) byte pairs, one line each with the
+        /// code's text; a trailing odd byte is ignored.
+        /// </summary>
+        public static System.ComponentModel.BindingList<BallastErrorDescription> GetBallastErrors(byte[] errors)
+        {
+            var list = new System.ComponentModel.BindingList<BallastErrorDescription>();
+            for (int i = 0; i + 1 < errors.Length; i += 2)
+            {
+                int code = errors[i + 1];
+                string text = code < DALI_ERRORS.Length ? DALI_ERRORS[code] : "DALI error " + code;
+                list.Add(new BallastErrorDescription("Ballast " + errors[i], code, text));
+            }
+            return list;
+        }
+
+        /// <summary>DALI device type of the ballasts: 8 for colour control (RGB, tunable white), else 0.</summary>
+        public int BallastType { get; set; }
+
         private readonly List<int> mBallasts = new List<int>();
         private bool mGroup;
 
@@ -51,6 +77,7 @@ namespace be.cyladex.dalitable.dalitable
             DaliDimmer d = new DaliDimmer(-1);
             d.mBallasts.AddRange(mBallasts);
             d.mGroup = mGroup;
+            d.BallastType = BallastType;
             return d;
         }
 
@@ -72,6 +99,9 @@ namespace be.cyladex.dalitable.dalitable
 
         /// <summary>1 DALI, 3 DMX, 4 DSI.</summary>
         public int mProtocol = 1;
+
+        /// <summary>Table version: from 2 on, each dimmer's ballast type follows its ballasts in the bytes.</summary>
+        public int Versie { get; set; } = 1;
         private readonly int mDimStart;
         private readonly SortedList<int, DaliDimmer> mDimmers = new SortedList<int, DaliDimmer>();
         private readonly SortedList<int, string> mNames = new SortedList<int, string>();
@@ -91,6 +121,7 @@ namespace be.cyladex.dalitable.dalitable
         {
             DaliTable t = new DaliTable(mDimStart);
             t.mProtocol = mProtocol;
+            t.Versie = Versie;
             foreach (var kv in mDimmers) t.mDimmers.Add(kv.Key, kv.Value.Clone());
             foreach (var kv in mNames) t.mNames.Add(kv.Key, kv.Value);
             return t;
@@ -191,13 +222,19 @@ namespace be.cyladex.dalitable.dalitable
             mNames.Remove(address);
         }
 
-        /// <summary>Drops ballasts outside the address range and empty group dimmers.</summary>
+        /// <summary>
+        /// Drops ballasts outside the address range and ungroups group dimmers left with one
+        /// ballast; a dimmer left without any ballast throws DimmerWithoutBallastException.
+        /// </summary>
         public void Validate()
         {
-            foreach (DaliDimmer d in mDimmers.Values)
+            foreach (var kv in mDimmers)
             {
+                DaliDimmer d = kv.Value;
                 d.Ballasts.RemoveAll(a => a < 0 || a >= MAX_BALLASTS);
                 if (d.isGroup() && d.Ballasts.Count <= 1) d.SetGroup(false);
+                if (d.Ballasts.Count == 0)
+                    throw new be.cyladex.dalitable.exceptions.DimmerWithoutBallastException("DALI dimmer " + kv.Key + " has no ballast");
             }
         }
 
@@ -214,6 +251,7 @@ namespace be.cyladex.dalitable.dalitable
                 r.Add((byte)(kv.Value.isGroup() ? 1 : 0));
                 r.Add((byte)kv.Value.Ballasts.Count);
                 r.AddRange(kv.Value.Ballasts.Select(b => (byte)b));
+                if (Versie >= 2) r.Add((byte)kv.Value.BallastType);
             }
             return r;
         }
@@ -222,14 +260,9 @@ namespace be.cyladex.dalitable.dalitable
         {
             writer.WriteStartElement("DALITABLE");
             writer.WriteAttributeString("protocol", mProtocol.ToString());
+            writer.WriteAttributeString("version", Versie.ToString());
             foreach (var kv in mDimmers)
-            {
-                writer.WriteStartElement("DIMMER");
-                writer.WriteAttributeString("index", kv.Key.ToString());
-                writer.WriteAttributeString("group", kv.Value.isGroup().ToString());
-                writer.WriteAttributeString("ballasts", string.Join(",", kv.Value.Ballasts));
-                writer.WriteEndElement();
-            }
+                WriteDaliDimmer(kv.Key, writer);
             foreach (var kv in mNames)
             {
                 writer.WriteStartElement("BALLAST");
@@ -237,6 +270,19 @@ namespace be.cyladex.dalitable.dalitable
                 writer.WriteAttributeString("name", kv.Value);
                 writer.WriteEndElement();
             }
+            writer.WriteEndElement();
+        }
+
+        /// <summary>The DIMMER element of one channel; nothing when the channel has no DALI dimmer.</summary>
+        public void WriteDaliDimmer(int index, XmlTextWriter writer)
+        {
+            DaliDimmer d;
+            if (!mDimmers.TryGetValue(index, out d)) return;
+            writer.WriteStartElement("DIMMER");
+            writer.WriteAttributeString("index", index.ToString());
+            writer.WriteAttributeString("group", d.isGroup().ToString());
+            writer.WriteAttributeString("ballasts", string.Join(",", d.Ballasts));
+            writer.WriteAttributeString("type", d.BallastType.ToString());
             writer.WriteEndElement();
         }
 
@@ -248,6 +294,7 @@ namespace be.cyladex.dalitable.dalitable
             mNames.Clear();
             int p;
             if (int.TryParse(table.GetAttribute("protocol"), out p)) mProtocol = p;
+            if (int.TryParse(table.GetAttribute("version"), out p)) Versie = p;
             foreach (XmlNode n in table.GetElementsByTagName("DIMMER"))
             {
                 var kv = ReadNbtDimmer(n);
@@ -266,6 +313,8 @@ namespace be.cyladex.dalitable.dalitable
                 d.Ballasts.Add(int.Parse(b));
             bool g;
             d.SetGroup(bool.TryParse(e.GetAttribute("group"), out g) && g);
+            int type;
+            if (int.TryParse(e.GetAttribute("type"), out type)) d.BallastType = type;
             int index;
             int.TryParse(e.GetAttribute("index"), out index);
             return new KeyValuePair<int, DaliDimmer>(index, d);

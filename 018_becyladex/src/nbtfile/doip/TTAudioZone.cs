@@ -19,6 +19,15 @@ using be.cyladex.nbtfile.users;
     public class TTAudioZone : TTMultiRoomScreenDevice, System.ICloneable, IPrintable
     {
         public int mKind;
+
+        /// <summary>
+        /// Zone kinds (mKind) besides those the input form sets (1 iStudio, 3 iAurus): Volume is a
+        /// zone of an amplifier, with its one-based zone number as parameter.
+        /// </summary>
+        public static class kind
+        {
+            public const int Volume = 2;
+        }
         public int mParam;
         public int RequiredPages { get { return 1; } }
         /// <summary>
@@ -28,14 +37,14 @@ using be.cyladex.nbtfile.users;
         public TTAudZoneInput[] mInputs = new TTAudZoneInput[8];
 
         public TTAudioZone(int kind, int Param, string name, int cen, short load)
-            : base(name, 9, new List<int>(), (byte)cen, 31, (int)load)
+            : base(name, 9, new List<int>(), (byte)cen, 31, load)
         {
             this.mKind = kind;
             this.mParam = Param;
             for (int i = 0; i < 8; i++) this.mInputs[i] = new TTAudZoneInput(0, false, -1);
         }
         public TTAudioZone(string name, int cen, short load)
-            : base(name, 9, new List<int>(), (byte)cen, 31, (int)load)
+            : base(name, 9, new List<int>(), (byte)cen, 31, load)
         {
             this.mKind = 0;
             this.mParam = 0;

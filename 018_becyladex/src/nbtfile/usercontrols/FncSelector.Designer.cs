@@ -7,7 +7,6 @@ using System.Linq;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.constants;
-using be.cyladex.nbtbase.forms;
 using be.cyladex.nbtfile.doip.Extensions;
 using be.cyladex.nbtfile.interfaces;
 
@@ -33,7 +32,7 @@ namespace be.cyladex.nbtfile.usercontrols
                             {
                                 foreach (var o in ointerface.mRelays)
                                 {
-                                    if (ointerface.Kind == (byte)AddressType.Switch && o.Value.Option)
+                                    if (ointerface.GetKind() == (byte)AddressType.Switch && o.Value.Option)
                                         continue;
 
                                     if (o.Value.Name.Trim() != "")

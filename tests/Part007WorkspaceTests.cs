@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using System.Linq;
+using be.cyladex.nbtfile.doip;
+using be.cyladex.prosoft;
+using be.cyladex.prosoft.Classes;
+using NBTTABLE;
+using Xunit;
+
+namespace Tests
+{
+	public class Part007WorkspaceTests
+	{
+		// The workspace the factory builds (Program.Main) saves a new project with its writer (FormMain.SaveNBT) and
+		// loads it again through its DoipTableManager by NbtLoaderService (the open path): rooms and unit come back,
+		// and the open is written to the workspace's log folder.
+		[Fact]
+		public void NewProjectIsSavedAndOpensAgain()
+		{
+			var workspace = (ProsoftWorkspaceContext)WorkspaceFactory.CreateNewWorkspaceContext("ProsoftTests");
+			var table = new DoipTable(5);
+			workspace.DoipTableManager.DoipTable = table;
+			table.InitTabel();
+			int roomKey = table.RoomFree();
+			table.rooms.Add(roomKey, new Room("Kitchen"));
+			table.Centrales[1].Name = "Unit one";
+
+			string file = Path.Combine(Path.GetTempPath(), "prosoft-test-" + Guid.NewGuid().ToString("N") + ".nbt");
+			try
+			{
+				Assert.True(workspace.DoipWriter.WriteToDisk(file, workspace.DoipTableManager, workspace.IconConfigurationRepository));
+
+				workspace.DoipTableManager.DoipTable = new DoipTable(3);
+				new NbtLoaderService().LoadFile(file, workspace.WorkFolderService, workspace, "3.0.0.0", "");
+
+				DoipTable back = workspace.DoipTableManager.DoipTable;
+				Assert.Equal(5, back.mSystem);
+				Assert.Equal("Kitchen", back.rooms[roomKey].Name);
+				Assert.Equal("Unit one", back.Centrales[1].Name);
+
+				// The open is logged in the workspace's log file, named after the workspace.
+				string logs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "CYLADEX", "PROSOFT", "LOGS");
+				string logged = "";
+				for (int i = 0; i < 50 && !logged.Contains("Successfully created new doip table"); i++)
+				{
+					System.Threading.Thread.Sleep(100);
+					var log = new DirectoryInfo(logs).GetFiles("*" + workspace.Id + "*").FirstOrDefault();
+					if (log != null)
+						using (var reader = new StreamReader(new FileStream(log.FullName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+							logged = reader.ReadToEnd();
+				}
+				Assert.Contains("Successfully created new doip table", logged);
+			}
+			finally
+			{
+				File.Delete(file);
+				workspace.Dispose();
+			}
+		}
+	}
+}
