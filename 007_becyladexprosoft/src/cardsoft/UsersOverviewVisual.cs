@@ -42,6 +42,8 @@ namespace be.cyladex.prosoft.cardsoft
             Controls.Add(tlpLists);
             Controls.Add(pnlButtons);
             Size = new Size(600, 400);
+            // The overview is the whole of the card module's panel.
+            Dock = DockStyle.Fill;
 
             btnRules.Click += (s, e) => EditRules(ActiveList());
             lsvUsers.DoubleClick += (s, e) => EditRules(lsvUsers);
