@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using be.cyladex.communication;
@@ -12,6 +13,8 @@ using be.cyladex.dalitable.prototcol;
 using be.cyladex.dalitable.prototcol.Discoverer;
 using be.cyladex.dalitable.prototcol.Service;
 using be.cyladex.nbtbase.classes;
+using be.cyladex.nbtfile.doip;
+using be.cyladex.prosoft;
 using be.cyladex.prosoft.Communication;
 using Xunit;
 
@@ -29,12 +32,20 @@ namespace Tests
 
 		public TdsUnit(byte key) { Key = key; _listener.Start(); }
 
-		public TdsSocketConnectionManager Connect(ISignKeyProvider signer = null)
+		public int Port { get { return ((IPEndPoint)_listener.LocalEndpoint).Port; } }
+
+		public void Accept()
 		{
-			Licence = new TestLicence(Key, signer);
-			var manager = new TdsSocketConnectionManager("127.0.0.1", ((IPEndPoint)_listener.LocalEndpoint).Port, "000012345", Licence, false, 10, 1);
 			Socket = _listener.AcceptSocket();
 			Socket.ReceiveTimeout = 10000;
+		}
+
+		// A socket manager as 007's ConnectionFactory makes it, with the licence provider the test gives.
+		public TdsSocketConnectionManager Connect()
+		{
+			Licence = new TestLicence(Key);
+			var manager = new TdsSocketConnectionManager("127.0.0.1", Port, "000012345", Licence, false, 10, 1);
+			Accept();
 			return manager;
 		}
 
@@ -86,13 +97,11 @@ namespace Tests
 		}
 	}
 
-	// The licence provider the test gives: 007's ProsoftLicenseProvider (internal, in ConnectionFactory.cs) is
-	// not in the build yet, it waits on IWorkspaceContext. This one keeps the unit's request and signs the
-	// licence string through the sign provider it is handed, or leaves it unsigned.
+	// The licence provider the test gives for what follows the licence step (007's ProsoftLicenseProvider signs
+	// with the withheld key): it keeps the unit's request and answers with the licence string unsigned.
 	sealed class TestLicence : ILicenseProvider
 	{
-		private readonly ISignKeyProvider _signer;
-		public TestLicence(byte key, ISignKeyProvider signer) { EncryptionKey = key; _signer = signer; }
+		public TestLicence(byte key) { EncryptionKey = key; }
 		public int ConnectionId { get { return 0; } }
 		public byte EncryptionKey { get; private set; }
 		public byte[] Request { get; private set; }
@@ -100,8 +109,7 @@ namespace Tests
 
 		public byte[] GetLicenseMessage()
 		{
-			var text = "TDS10012/Normal/000012345/-1/";
-			return Encoding.ASCII.GetBytes("\r" + text + ";" + (_signer == null ? "" : _signer.GetSignedKey(text)));
+			return Encoding.ASCII.GetBytes("\rTDS10012/Normal/000012345/-1/;");
 		}
 	}
 
@@ -145,22 +153,28 @@ namespace Tests
 			}
 		}
 
-		// 007's sign provider has its key withheld: signing throws, nothing answers the unit, and the
-		// connection never runs.
+		// The licence request as the program meets it: 007's ConnectionFactory (Direct; internal, so reached by
+		// reflection) makes the socket manager with ProsoftLicenseProvider and TdsProsoftSignProvider and turns on
+		// the unit's logs. The key is withheld: signing throws, nothing answers the unit, the connection never runs.
 		[Fact]
 		public void LicenceRequestFailsOnTheWithheldKey()
 		{
 			using (var unit = new TdsUnit(0))
+			using (var workspace = WorkspaceFactory.CreateNewWorkspaceContext("ProsoftTests"))
 			{
-				var manager = unit.Connect(new TdsProsoftSignProvider());
-				var licence = unit.Licence;
+				var central = new CentralUnit(1, 0, "Unit one", "000012345", "", "127.0.0.1", unit.Port - 1, 0);
+				var create = typeof(ConnectionFactory).GetMethod("GetTdsCentralConnection", BindingFlags.NonPublic | BindingFlags.Static);
+				var manager = (ITdsConnectionService)create.Invoke(null, new object[] { workspace, ConnectionMode.Direct, central, 10012, 1 });
+				unit.Accept();
+				Assert.Equal(new byte[] { 0x03, 0xFF, 0xFF }, unit.Read());
+				Assert.Equal(new byte[] { 0x03, 0xFE, 0xFF }, unit.Read());
+
 				var failures = new List<LogEntry>();
 				using (manager.LogStream.Subscribe(e => { if (e.StackTrace != null) lock (failures) failures.Add(e); }))
 				{
 					unit.Send(false, 0x0D, 0x00, 0x00, 0x30, 0x39);
 					Until(() => { lock (failures) return failures.Count > 0; });
 				}
-				Assert.Equal(new byte[] { 0x00, 0x00, 0x30, 0x39 }, licence.Request);
 				Assert.Contains("TdsProsoftSignProvider.GetSignedKey", failures[0].StackTrace);
 				Assert.Equal(ConnectionStatus.Connected, manager.ConnectionStatus);
 				Assert.Equal(0, unit.Socket.Available);
