@@ -27,7 +27,7 @@ namespace Tests
 	{
 		private readonly TcpListener _listener = new TcpListener(IPAddress.Loopback, 0);
 		public Socket Socket;
-		public readonly byte Key;
+		public byte Key;
 		public TestLicence Licence;
 
 		public TdsUnit(byte key) { Key = key; _listener.Start(); }
@@ -178,6 +178,11 @@ namespace Tests
 				Assert.Contains("TdsProsoftSignProvider.GetSignedKey", failures[0].StackTrace);
 				Assert.Equal(ConnectionStatus.Connected, manager.ConnectionStatus);
 				Assert.Equal(0, unit.Socket.Available);
+
+				// What it sends still is XORed with the key the provider took from the request: its 4 bytes XORed.
+				unit.Key = 0x00 ^ 0x00 ^ 0x30 ^ 0x39;
+				manager.SendFunctionLog(1, 0);
+				Assert.Equal(new byte[] { 0x03, 0x01, 0x00 }, unit.Read());
 				manager.Dispose();
 			}
 		}
