@@ -15,10 +15,11 @@ namespace be.cyladex.nbtfile.doip
         None,
         Correction,
         ConvergionPoint,
-        // Named by FormCLC; no value in the tree, so new ones.
-        LockOnSafetyOff = 3,
-        RegulateLuxLevel = 4,
-        Reduce = 5,
+        // FormCLC's names for the same modes: an area reset to level 0 has no correction, the sensor's own area
+        // regulates by a correction around its level, the other areas converge (levels 10 to 100, as its presets use).
+        LockOnSafetyOff = None,
+        RegulateLuxLevel = Correction,
+        Reduce = ConvergionPoint,
     }
 
     public enum CLCSensorLocation
