@@ -394,6 +394,8 @@ namespace be.cyladex.prosoft.connections
             _centralUnitCredentials = centralUnitCredentials;
             SshRes = new ResourceManager("be.cyladex.resources.Resources.SshComForm", typeof(ProsoftNames).Assembly);
             Central = c;
+            // The toolbar shows the unit by the way it is reached: its USB address or its IP.
+            ConnectionType = c.IsUSBCom ? ConnectionType.ListenToUsb : ConnectionType.ListenToIp;
             Parent = parent;
             ConnectionStatus = ConnectionStatus.NOT_CONNECTED;
 

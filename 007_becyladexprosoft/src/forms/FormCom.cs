@@ -152,11 +152,15 @@ namespace be.cyladex.prosoft.forms
 
         /// <summary>
         /// Transmits to every selected, connected unit; their reports are gathered and shown
-        /// together when the last one is in.
+        /// together when the last one is in. The project's files that all units share (local.ini,
+        /// sensors, clocks, licences, description, GUIs, backup.nbt) are written to the work folder
+        /// first; each unit's own config and relais files are written by its connection.
         /// </summary>
         public void TransmiteFile()
         {
             if (mReports.Count > 0)
+                return;
+            if (SelectedConnected().Any() && !((IProsoftWorkspaceContext)WorkspaceContext.Current).DoipWriter.WriteToMicros(mDoipTableManager, FrmMain.mFilename, true, WorkspaceContext.Current.IconConfigurationRepository))
                 return;
             foreach (var cd in SelectedConnected().ToList())
             {

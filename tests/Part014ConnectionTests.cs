@@ -1,0 +1,110 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using be.cyladex.nbtfile.doip;
+using be.cyladex.prosoft;
+using be.cyladex.prosoft.connections;
+using be.cyladex.prosoft.forms;
+using NBTTABLE;
+using Xunit;
+
+namespace Tests
+{
+	// The central unit jobs as the program joins them: FormMain's CentraleConnector keeps one
+	// CentraleConnection per unit of the project (ConnectionFactory → 016's SSH connection), and
+	// FormCom hands them the jobs; here against the stand-in (stubs/centralunit, 127.0.0.1:55955).
+	public class Part014ConnectionTests : IClassFixture<CentralUnitStandIn>
+	{
+		private static bool Pump(Func<bool> done, int seconds)
+		{
+			for (int i = 0; i < seconds * 20 && !done(); i++)
+			{
+				Application.DoEvents();
+				System.Threading.Thread.Sleep(50);
+			}
+			return done();
+		}
+
+		private static string RowText(Form form)
+		{
+			var row = form.Controls.Cast<Control>().SelectMany(c => c.Controls.OfType<ConnectionDisplay>()).First();
+			return string.Join("|", row.Controls.OfType<Label>().Select(l => l.Text));
+		}
+
+		// Transmit reads the time zone file from the zoneinfo folder the program is installed with
+		// and the interface binaries from its bin folder, both beside its exe (here the test
+		// runner's): the host's tz files stand in, and this project has no interface binaries.
+		private static void InstallFolders()
+		{
+			var zoneinfo = Path.Combine(Application.StartupPath, "zoneinfo");
+			if (!Directory.Exists(zoneinfo))
+				System.Diagnostics.Process.Start("ln", "-s /usr/share/zoneinfo \"" + zoneinfo + "\"").WaitForExit();
+			Directory.CreateDirectory(Path.Combine(Application.StartupPath, "bin"));
+		}
+
+		// A new project with unit 1 at the stand-in is transmitted from the transmit dialog (the
+		// files land in the unit's folders, the unit restarts), then received back from the receive
+		// dialog, which opens what came back: the unit's name and the room are there again.
+		[Fact]
+		public void ProjectTransmittedFromTheDialogComesBackOnReceive()
+		{
+			InstallFolders();
+			var closer = new Timer { Interval = 300 };
+			closer.Tick += (s, e) =>
+			{
+				foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+					if (f.Modal) f.Close();
+			};
+			closer.Start();
+			WorkspaceContext.Current = WorkspaceFactory.CreateNewWorkspaceContext("ProsoftTests");
+			var main = new FormMain();
+			try
+			{
+				main.StartPosition = FormStartPosition.Manual;
+				main.Show();
+				main.mConnector = new CentraleConnector(main);
+				main.NewNBT(5);
+				var table = WorkspaceContext.Current.DoipTableManager.DoipTable;
+				int roomKey = table.RoomFree();
+				table.rooms.Add(roomKey, new Room("Kitchen"));
+				table.Centrales[1].Name = "Hall";
+				table.Centrales[1].IpAdres = "127.0.0.1";
+				table.Centrales[1].PortNr = 55955;
+				var connection = main.mConnector.GetConnectionForKey(1);
+				Assert.True(Pump(connection.IsConnectedOrRunning, 60), "connected: " + connection.ConnectionStatus);
+
+				var com = new FormCom(WorkspaceContext.Current.DoipTableManager, main);
+				main.mFrmSsh = com;
+				com.Show();
+				com.TransmiteFile();
+				Assert.True(Pump(() => RowText(com).Contains("Transmit done") || RowText(com).Contains("Transmit failed"), 120), RowText(com));
+				Assert.Contains("Transmit done", RowText(com));
+				com.Close();
+				Assert.True(File.Exists(CentralUnitStandIn.UnitRoot + "/cyladex/jprosoft/local.ini"));
+				Assert.True(File.Exists(CentralUnitStandIn.UnitRoot + "/data/log/prosoft/backup.nbt"));
+
+				table.Centrales[1].Name = "Changed";
+				table.rooms.Remove(roomKey);
+				Assert.True(Pump(connection.IsConnectedOrRunning, 60), "connected again: " + connection.ConnectionStatus);
+				com = new FormCom(WorkspaceContext.Current.DoipTableManager, main, false, false);
+				main.mFrmSsh = com;
+				com.Show();
+				com.ReceiveNbtFile();
+				Assert.True(Pump(() => com.IsDisposed || !com.Visible, 120), "the receive dialog closes with the project received");
+				main.mFrmSsh = null;
+				Assert.True(Pump(() => WorkspaceContext.Current.DoipTableManager.DoipTable != table, 30), "the received project is opened");
+				var back = WorkspaceContext.Current.DoipTableManager.DoipTable;
+				Assert.Equal("Hall", back.Centrales[1].Name);
+				Assert.Equal("Kitchen", back.rooms[roomKey].Name);
+			}
+			finally
+			{
+				closer.Stop();
+				main.mConnector?.StopAndClear(true);
+				main.Dispose();
+				WorkspaceContext.Current.Dispose();
+			}
+		}
+	}
+}
