@@ -22,10 +22,14 @@ namespace be.cyladex.communication
 		Cloud = Tunnel,
 		CLOUD = Tunnel,
 		CLOUD_CONNECTION = Tunnel,
-		None = 0x03,
+		/// <summary>
+		/// A project opened from disk (None) and a new one (Receive) reach their units directly,
+		/// as the connections and ConnectionFactory handle them.
+		/// </summary>
+		None = Local,
 		TelegramGateway = 0x04,
 		Simulator = 0x05,
-		Receive = 0x06,
+		Receive = Local,
 		DISCONNECTED_AFTER_LOGIN = 0x07
 	}
 }
