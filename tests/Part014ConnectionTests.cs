@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -26,6 +27,11 @@ namespace Tests
 			return done();
 		}
 
+		private static IEnumerable<Control> Descendants(Control parent)
+		{
+			return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
+		}
+
 		private static string RowText(Form form)
 		{
 			var row = form.Controls.Cast<Control>().SelectMany(c => c.Controls.OfType<ConnectionDisplay>()).First();
@@ -43,14 +49,12 @@ namespace Tests
 			Directory.CreateDirectory(Path.Combine(Application.StartupPath, "bin"));
 		}
 
-		// A new project with unit 1 at the stand-in is transmitted from the transmit dialog (the
-		// files land in the unit's folders, the unit restarts), then received back from the receive
-		// dialog, which opens what came back: the unit's name and the room are there again.
-		[Fact]
-		public void ProjectTransmittedFromTheDialogComesBackOnReceive()
+		// Program.Main's start with a new project (FormMain.NewNBT) whose unit 1 is the stand-in; dialogs
+		// opened on the way are answered by closing them.
+		private static FormMain OpenNewProjectOnStandIn(Timer closer)
 		{
 			InstallFolders();
-			var closer = new Timer { Interval = 300 };
+			closer.Interval = 300;
 			closer.Tick += (s, e) =>
 			{
 				foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
@@ -59,21 +63,44 @@ namespace Tests
 			closer.Start();
 			WorkspaceContext.Current = WorkspaceFactory.CreateNewWorkspaceContext("ProsoftTests");
 			var main = new FormMain();
+			main.StartPosition = FormStartPosition.Manual;
+			main.Show();
+			main.mConnector = new CentraleConnector(main);
+			main.NewNBT(5);
+			var unit = WorkspaceContext.Current.DoipTableManager.DoipTable.Centrales[1];
+			unit.Name = "Hall";
+			unit.IpAdres = "127.0.0.1";
+			unit.PortNr = 55955;
+			return main;
+		}
+
+		private static void Close(FormMain main, Timer closer)
+		{
+			closer.Stop();
+			main.mConnector.StopAndClear(true);
+			// The DALI page listens to a static event until its Close; nothing calls it on a main
+			// window that is only disposed, as the program ends with its window.
+			foreach (var dali in Descendants(main).OfType<be.cyladex.prosoft.usercontrols.UcDaliAddressing>())
+				dali.Close();
+			main.Dispose();
+			WorkspaceContext.Current.Dispose();
+		}
+
+		// A new project with unit 1 at the stand-in is transmitted from the transmit dialog (the
+		// files land in the unit's folders, the unit restarts), then received back from the receive
+		// dialog, which opens what came back: the unit's name and the room are there again.
+		[Fact]
+		public void ProjectTransmittedFromTheDialogComesBackOnReceive()
+		{
+			var closer = new Timer();
+			var main = OpenNewProjectOnStandIn(closer);
 			try
 			{
-				main.StartPosition = FormStartPosition.Manual;
-				main.Show();
-				main.mConnector = new CentraleConnector(main);
-				main.NewNBT(5);
 				var table = WorkspaceContext.Current.DoipTableManager.DoipTable;
 				int roomKey = table.RoomFree();
 				table.rooms.Add(roomKey, new Room("Kitchen"));
-				table.Centrales[1].Name = "Hall";
-				table.Centrales[1].IpAdres = "127.0.0.1";
-				table.Centrales[1].PortNr = 55955;
 				var connection = main.mConnector.GetConnectionForKey(1);
 				Assert.True(Pump(connection.IsConnectedOrRunning, 60), "connected: " + connection.ConnectionStatus);
-
 				var com = new FormCom(WorkspaceContext.Current.DoipTableManager, main);
 				main.mFrmSsh = com;
 				com.Show();
@@ -100,10 +127,44 @@ namespace Tests
 			}
 			finally
 			{
-				closer.Stop();
-				main.mConnector?.StopAndClear(true);
-				main.Dispose();
-				WorkspaceContext.Current.Dispose();
+				Close(main, closer);
+			}
+		}
+
+		// The unit's network setup from the dialog of its row (FormConfigIP, static address): the
+		// new setup lands in the unit's ipsetup.cf and resolv.conf, and the unit's ipsetup.sh puts
+		// it into its network start-up; the project keeps the new address.
+		[Fact]
+		public void NewIpSetupFromTheDialogReachesTheUnit()
+		{
+			var closer = new Timer();
+			var main = OpenNewProjectOnStandIn(closer);
+			try
+			{
+				Assert.True(Pump(main.mConnector.GetConnectionForKey(1).IsConnectedOrRunning, 60), "connected");
+				var com = new FormCom(WorkspaceContext.Current.DoipTableManager, main);
+				main.mFrmSsh = com;
+				com.Show();
+				var row = com.Controls.Cast<Control>().SelectMany(c => c.Controls.OfType<ConnectionDisplay>()).First();
+				using (var config = new FormConfigIP(row, false, 1, ((ProsoftWorkspaceContext)WorkspaceContext.Current).WorkFolderService))
+				{
+					config.Show();
+					((RadioButton)config.Controls.Find("rdbStaticIP", true)[0]).Checked = true;
+					foreach (var field in new[] { "txbIpAdres:127.0.0.1", "txbSubnetMask:255.0.0.0", "txbGateway:127.0.0.254", "txbNameServer:127.0.0.53" })
+						config.Controls.Find(field.Split(':')[0], true)[0].Text = field.Split(':')[1];
+					((Button)config.Controls.Find("btnOK", true)[0]).PerformClick();
+				}
+				string rcInit = CentralUnitStandIn.UnitRoot + "/etc/rc.init";
+				Assert.True(Pump(() => File.ReadAllText(rcInit).Contains("route add default gw 127.0.0.254"), 10), File.ReadAllText(rcInit));
+				Assert.Contains("ifconfig eth0 127.0.0.1 netmask 255.0.0.0", File.ReadAllText(rcInit));
+				Assert.Contains("IPADDR=127.0.0.1", File.ReadAllText(CentralUnitStandIn.UnitRoot + "/cyladex/system/ipsetup.cf"));
+				Assert.Equal("nameserver 127.0.0.53", File.ReadAllText(CentralUnitStandIn.UnitRoot + "/etc/resolv.conf").Trim());
+				Assert.Equal("127.0.0.1", WorkspaceContext.Current.DoipTableManager.DoipTable.Centrales[1].IpAdres);
+			}
+			finally
+			{
+				main.mFrmSsh = null;
+				Close(main, closer);
 			}
 		}
 	}
