@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -25,11 +24,6 @@ namespace Tests
 				System.Threading.Thread.Sleep(50);
 			}
 			return done();
-		}
-
-		private static IEnumerable<Control> Descendants(Control parent)
-		{
-			return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
 		}
 
 		private static string RowText(Form form)
@@ -78,10 +72,6 @@ namespace Tests
 		{
 			closer.Stop();
 			main.mConnector.StopAndClear(true);
-			// The DALI page listens to a static event until its Close; nothing calls it on a main
-			// window that is only disposed, as the program ends with its window.
-			foreach (var dali in Descendants(main).OfType<be.cyladex.prosoft.usercontrols.UcDaliAddressing>())
-				dali.Close();
 			main.Dispose();
 			WorkspaceContext.Current.Dispose();
 		}

@@ -859,6 +859,9 @@ namespace be.cyladex.prosoft.forms
             {
                 components.Dispose();
             }
+            // The DALI page listens to a static event until its Close detaches it.
+            if (disposing && ucDaliAddressing1 != null)
+                ucDaliAddressing1.Close();
             base.Dispose(disposing);
         }
     }
