@@ -26,21 +26,29 @@ namespace Tests
 			return done();
 		}
 
+		private static ConnectionDisplay Row(Form form)
+		{
+			return form.Controls.Cast<Control>().SelectMany(c => c.Controls.OfType<ConnectionDisplay>()).First();
+		}
+
 		private static string RowText(Form form)
 		{
-			var row = form.Controls.Cast<Control>().SelectMany(c => c.Controls.OfType<ConnectionDisplay>()).First();
-			return string.Join("|", row.Controls.OfType<Label>().Select(l => l.Text));
+			return string.Join("|", Row(form).Controls.OfType<Label>().Select(l => l.Text));
 		}
 
 		// Transmit reads the time zone file from the zoneinfo folder the program is installed with
-		// and the interface binaries from its bin folder, both beside its exe (here the test
-		// runner's): the host's tz files stand in, and this project has no interface binaries.
+		// and the interface binaries from its bin folder, the SD card check its Scripts, all beside
+		// its exe (here the test runner's): the host's tz files stand in, this project has no
+		// interface binaries, and the scripts are the program's build output.
 		private static void InstallFolders()
 		{
 			var zoneinfo = Path.Combine(Application.StartupPath, "zoneinfo");
 			if (!Directory.Exists(zoneinfo))
 				System.Diagnostics.Process.Start("ln", "-s /usr/share/zoneinfo \"" + zoneinfo + "\"").WaitForExit();
 			Directory.CreateDirectory(Path.Combine(Application.StartupPath, "bin"));
+			Directory.CreateDirectory(Path.Combine(Application.StartupPath, "Scripts"));
+			foreach (var script in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Scripts")))
+				File.Copy(script, Path.Combine(Application.StartupPath, "Scripts", Path.GetFileName(script)), true);
 		}
 
 		// Program.Main's start with a new project (FormMain.NewNBT) whose unit 1 is the stand-in; dialogs
@@ -135,8 +143,7 @@ namespace Tests
 				var com = new FormCom(WorkspaceContext.Current.DoipTableManager, main);
 				main.mFrmSsh = com;
 				com.Show();
-				var row = com.Controls.Cast<Control>().SelectMany(c => c.Controls.OfType<ConnectionDisplay>()).First();
-				using (var config = new FormConfigIP(row, false, 1, ((ProsoftWorkspaceContext)WorkspaceContext.Current).WorkFolderService))
+				using (var config = new FormConfigIP(Row(com), false, 1, ((ProsoftWorkspaceContext)WorkspaceContext.Current).WorkFolderService))
 				{
 					config.Show();
 					((RadioButton)config.Controls.Find("rdbStaticIP", true)[0]).Checked = true;
@@ -150,6 +157,37 @@ namespace Tests
 				Assert.Contains("IPADDR=127.0.0.1", File.ReadAllText(CentralUnitStandIn.UnitRoot + "/cyladex/system/ipsetup.cf"));
 				Assert.Equal("nameserver 127.0.0.53", File.ReadAllText(CentralUnitStandIn.UnitRoot + "/etc/resolv.conf").Trim());
 				Assert.Equal("127.0.0.1", WorkspaceContext.Current.DoipTableManager.DoipTable.Centrales[1].IpAdres);
+			}
+			finally
+			{
+				main.mFrmSsh = null;
+				Close(main, closer);
+			}
+		}
+
+		// The SD card check from the unit's row, on a unit whose log partition is (by the threshold
+		// set) too full: the logs of all but the newest three months are removed by the program's
+		// scripts, and as the partition stays above the threshold the card is reported corrupt.
+		[Fact]
+		public void SdCheckFreesOldLogsOfTheUnit()
+		{
+			var closer = new Timer();
+			var main = OpenNewProjectOnStandIn(closer);
+			try
+			{
+				var connection = main.mConnector.GetConnectionForKey(1);
+				Assert.True(Pump(connection.IsConnectedOrRunning, 60), "connected");
+				foreach (var month in new[] { "2024/11", "2024/12", "2025/01", "2025/02", "2025/03" })
+					Directory.CreateDirectory(CentralUnitStandIn.UnitRoot + "/data/log/" + month);
+				connection.SdCardFreeSpaceThreshold = 0;
+				var com = new FormCom(WorkspaceContext.Current.DoipTableManager, main);
+				main.mFrmSsh = com;
+				com.Show();
+				Row(com).Controls.OfType<Button>().First(b => b.Text == "Check SD").PerformClick();
+				Assert.True(Pump(() => RowText(com).Contains("SD card "), 60), "the check ends");
+				Assert.Contains("SD card is corrupt, format it", RowText(com));
+				Assert.Equal(new[] { "2025/01", "2025/02", "2025/03" }, new[] { "2024", "2025" }
+					.SelectMany(y => Directory.GetDirectories(CentralUnitStandIn.UnitRoot + "/data/log/" + y).Select(m => y + "/" + Path.GetFileName(m))).OrderBy(m => m));
 			}
 			finally
 			{
