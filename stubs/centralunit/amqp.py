@@ -18,7 +18,7 @@ Needs python3-pika (stubs/amqp/start installs it).
 
   /usr/bin/python3 amqp.py SERIAL PASSWORD INSTALLATION_ID [UNIT_SSH_PORT RELAY_KEY]
 """
-import base64, json, os, re, socket, subprocess, sys, time, urllib.request
+import base64, ctypes, json, os, re, signal, socket, subprocess, sys, time, urllib.request
 import pika
 
 serial, password, installation = sys.argv[1:4]
@@ -44,7 +44,9 @@ def open_tunnel():
             port = s.getsockname()[1]
         tunnel['ssh'] = subprocess.Popen(['ssh', '-N', '-i', relay_key, '-o', 'BatchMode=yes', '-o', 'ExitOnForwardFailure=yes',
                                           '-o', 'StrictHostKeyChecking=no', '-o', 'UserKnownHostsFile=/dev/null', '-o', 'LogLevel=ERROR',
-                                          '-R', '%d:127.0.0.1:%d' % (port, unit_port), '%s@127.0.0.1' % settings['SshRelayServerUserName']])
+                                          '-R', '%d:127.0.0.1:%d' % (port, unit_port), '%s@127.0.0.1' % settings['SshRelayServerUserName']],
+                                         stdin=subprocess.DEVNULL, stdout=subprocess.DEVNULL, stderr=subprocess.DEVNULL,
+                                         preexec_fn=lambda: ctypes.CDLL(None).prctl(1, signal.SIGTERM))   # ends with this script
         for i in range(50):
             try:
                 socket.create_connection(('127.0.0.1', port), 1).close()
