@@ -36,6 +36,19 @@ namespace Tests
 				Application.DoEvents();
 				Assert.True(main.Visible);
 				Assert.True(HasMenu(main), "the main window has its menu");
+
+				// File > New micros (ShowForm first gives the window its connector), then the options and the
+				// input definition of the new project's first input interface open on it.
+				main.mConnector = new be.cyladex.prosoft.connections.CentraleConnector(main);
+				main.NewNBT(3);
+				var table = WorkspaceContext.Current.DoipTableManager.DoipTable;
+				Assert.Equal(3, table.mSystem);
+				foreach (var form in new Form[] { new FormOption(main), new FormInputDef(table.InputInterfaces.Keys.First(), main) })
+				{
+					form.Show();
+					Application.DoEvents();
+					form.Close();
+				}
 			}
 			finally
 			{

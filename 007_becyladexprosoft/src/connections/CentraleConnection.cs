@@ -395,6 +395,9 @@ namespace be.cyladex.prosoft.connections
             SshRes = new ResourceManager("be.cyladex.resources.Resources.SshComForm", typeof(ProsoftNames).Assembly);
             Central = c;
             Parent = parent;
+            // A unit starts as a local connection, over USB or IP as the project sets it; the connector's
+            // switches change it later. The status bar is built for this type.
+            _connectionType = c.IsUSBCom ? ConnectionType.ListenToUsb : ConnectionType.ListenToIp;
             ConnectionStatus = ConnectionStatus.NOT_CONNECTED;
 
             // Reset after the status assignment above, because assigning NOT_CONNECTED has already

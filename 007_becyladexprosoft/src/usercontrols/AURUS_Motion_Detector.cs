@@ -141,7 +141,7 @@ namespace be.cyladex.prosoft.usercontrols
         {
             get
             {
-                return (mInterface.DefineMotionDetector && GetMotionDetector().HasOutput());
+                return (mInterface != null && mInterface.DefineMotionDetector && GetMotionDetector().HasOutput());
             }
 
         }
