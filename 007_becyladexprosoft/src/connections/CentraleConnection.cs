@@ -397,6 +397,9 @@ namespace be.cyladex.prosoft.connections
             // The toolbar shows the unit by the way it is reached: its USB address or its IP.
             ConnectionType = c.IsUSBCom ? ConnectionType.ListenToUsb : ConnectionType.ListenToIp;
             Parent = parent;
+            // A unit starts as a local connection, over USB or IP as the project sets it; the connector's
+            // switches change it later. The status bar is built for this type.
+            _connectionType = c.IsUSBCom ? ConnectionType.ListenToUsb : ConnectionType.ListenToIp;
             ConnectionStatus = ConnectionStatus.NOT_CONNECTED;
 
             // Reset after the status assignment above, because assigning NOT_CONNECTED has already
