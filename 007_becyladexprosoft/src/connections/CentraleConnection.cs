@@ -394,8 +394,6 @@ namespace be.cyladex.prosoft.connections
             _centralUnitCredentials = centralUnitCredentials;
             SshRes = new ResourceManager("be.cyladex.resources.Resources.SshComForm", typeof(ProsoftNames).Assembly);
             Central = c;
-            // The toolbar shows the unit by the way it is reached: its USB address or its IP.
-            ConnectionType = c.IsUSBCom ? ConnectionType.ListenToUsb : ConnectionType.ListenToIp;
             Parent = parent;
             // A unit starts as a local connection, over USB or IP as the project sets it; the connector's
             // switches change it later. The status bar is built for this type.
