@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel;
 using be.cyladex.guitable.guitable;
 using be.cyladex.nbtbase.classes;
@@ -102,12 +103,9 @@ namespace be.cyladex.nbtfile.doip
         public DoipTable(int system)
         {
             mSystem = system;
-            // Maps a percentage 0 to 100 to a byte value 0 to 255, as NBTTABLE.Tables does.
-            PrcTo256 = new int[]{ 0, 2, 5, 7, 10, 12, 15, 17, 20, 22, 25, 28, 30, 33, 35, 38, 40, 43, 45, 48, 51,
-                53, 56, 58, 61, 63, 66, 68, 71, 73, 76, 79, 81, 84, 86, 89, 91, 94, 96, 99, 102, 104,
-                107, 109, 112, 114, 117, 119, 122, 124, 127, 130, 132, 135, 137, 140, 142, 145, 147, 150, 153, 155, 158,
-                160, 163, 165, 168, 170, 173, 175, 178, 181, 183, 186, 188, 191, 193, 196, 198, 201, 204, 206, 209, 211,
-                214, 216, 219, 221, 224, 226, 229, 232, 234, 237, 239, 242, 244, 247, 249, 252, 255 };
+            // Maps a percentage 0 to 100 to a byte value 0 to 255: the same values as NBTTABLE.Tables' table
+            // (50 gives 127).
+            PrcTo256 = Enumerable.Range(0, 101).Select(percent => percent * 255 / 100).ToArray();
             mCentrales.Add(1, new CentralUnit(1, 3, "Central 1"));
             CheckTable();
         }
