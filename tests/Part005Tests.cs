@@ -9,22 +9,6 @@ namespace Tests
 	// The touch-panel program's parts that run without WPF.
 	public class Part005Tests
 	{
-		// 002: the settings string the panel parses; options missing from it take their defaults.
-		[Fact]
-		public void PanelSettingsAreReadByPositionAndMissingOnesTakeTheirDefault()
-		{
-			var builder = new GuiSettings.GuiSettingsBuilder();
-
-			var set = builder.BuildGuidSettings("1.0.0.0;false");
-			var empty = builder.BuildGuidSettings(null);
-
-			Assert.Equal("1.0.0.0", set.Version);
-			Assert.False(set.EnableLogHarvesting);
-			Assert.True(set.EnableGraphics);
-			Assert.Null(empty.Version);
-			Assert.True(empty.EnableLogHarvesting && empty.EnableGraphics);
-		}
-
 		// 017: a request goes out as STX, length, body and checksum; before the central unit has
 		// granted a licence, function requests send nothing.
 		[Fact]

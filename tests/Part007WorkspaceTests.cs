@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using be.cyladex.nbtfile;
 using be.cyladex.nbtfile.doip;
+using be.cyladex.nbtfile.interfaces;
 using be.cyladex.prosoft;
 using be.cyladex.prosoft.Classes;
 using NBTTABLE;
@@ -12,7 +14,8 @@ namespace Tests
 	public class Part007WorkspaceTests
 	{
 		// The workspace the factory builds (Program.Main) saves a new project with its writer (FormMain.SaveNBT) and
-		// loads it again through its DoipTableManager by NbtLoaderService (the open path): rooms and unit come back,
+		// loads it again through its DoipTableManager by NbtLoaderService (the open path): rooms, unit, flags, moods,
+		// outputs and an input's function come back (the F and + lines are read back by the codes the writer puts there),
 		// and the open is written to the workspace's log folder.
 		[Fact]
 		public void NewProjectIsSavedAndOpensAgain()
@@ -24,6 +27,14 @@ namespace Tests
 			int roomKey = table.RoomFree();
 			table.rooms.Add(roomKey, new Room("Kitchen"));
 			table.Centrales[1].Name = "Unit one";
+			table.flags.Add(3, new TTFlag("Night", 3));
+			table.localmoods.Add(4, new TTLocalMood("Evening", 4, 8));
+			var relays = new OutputInterface("Relays", (int)be.cyladex.nbtbase.constants.Interfaces.TDS13500, new BusAdres(1, 1, 5), 1, 0, 0, 0);
+			relays.mRelays[0].Name = "Lamp";
+			table.ointerfaces.Add(relays.Address.GetHashCode(), relays);
+			var inputs = table.CreateInterface((int)be.cyladex.nbtbase.constants.Interfaces.DIGINP, table.Centrales[1]);
+			table.InputInterfaces.Add(inputs.Address.GetHashCode(), inputs);
+			inputs.GetButtonAtIndex(0).SetSFncSet(new be.cyladex.nbtbase.classes.TTFncSet(15, 3, 1));
 
 			string file = Path.Combine(Path.GetTempPath(), "prosoft-test-" + Guid.NewGuid().ToString("N") + ".nbt");
 			try
@@ -37,6 +48,12 @@ namespace Tests
 				Assert.Equal(5, back.mSystem);
 				Assert.Equal("Kitchen", back.rooms[roomKey].Name);
 				Assert.Equal("Unit one", back.Centrales[1].Name);
+				Assert.Equal("Night", back.flags[3].Name);
+				Assert.Equal("Evening", back.localmoods[4].Name);
+				Assert.Equal("Lamp", back.ointerfaces[relays.Address.GetHashCode()].mRelays[0].Name);
+				var button = back.InputInterfaces[inputs.Address.GetHashCode()].GetButtonAtIndex(0);
+				Assert.Equal(15, button.kort.mFnc);
+				Assert.Equal(3, button.kort.Load);
 
 				// The open is logged in the workspace's log file, named after the workspace.
 				string logs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "CYLADEX", "PROSOFT", "LOGS");

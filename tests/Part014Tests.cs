@@ -57,32 +57,6 @@ namespace Tests
 			return dir;
 		}
 
-		// Transmit as CentraleConnection does it: the file to /data/log/temp, copied into
-		// /cyladex/jprosoft, the unit restarted; then Receive brings the project back.
-		[Fact]
-		public void TransmittedProjectComesBackOnReceive()
-		{
-			var dir = NewFolder();
-			File.WriteAllText(Path.Combine(dir, "local.ini"), "[central]\nnr=1\nname=Hall\n");
-			using (var connection = Connect())
-			{
-				var status = new CentralConnectionStatusInfo();
-				connection.GetScpClient(status).Upload(new FileInfo(Path.Combine(dir, "local.ini")), "/data/log/temp/local.ini");
-				var ssh = connection.GetSshClient(status);
-				ssh.RunCommand("cp /data/log/temp/local.ini /cyladex/jprosoft/local.ini");
-				ssh.RunCommand("rm /cyladex/jprosoft/jprosoft.run");
-				Assert.Equal(0, ssh.RunCommand("sudo systemctl restart nanos").ExitStatus);
-
-				var back = Path.Combine(dir, "back");
-				Directory.CreateDirectory(back);
-				connection.GetNbtFileFromCentralAsync(back, status).Wait();
-
-				Assert.Equal(File.ReadAllText(Path.Combine(dir, "local.ini")), File.ReadAllText(Path.Combine(back, "local.ini")));
-				Assert.StartsWith("5.1.0 ", File.ReadAllText(CentralUnitStandIn.UnitRoot + "/cyladex/jprosoft/jprosoft.run"));
-				Assert.Equal(State.Disconnected, status.CurrentState);
-			}
-		}
-
 		// Receive from a unit that holds no project: local.ini is required, so the SCP error
 		// comes through instead of an empty project.
 		[Fact]

@@ -15,8 +15,6 @@ using be.cyladex.nbtfile.usercontrols;
 
 namespace be.cyladex.nbtfile.userControls
 {
-    public delegate void FncSetChangedHandler(TTFncSet oShortTTFncSet, TTFncSet oLongTTFncSet, bool newValue);
-
     /// <summary>
     /// Pairs two function selectors for one input: the first holds the short-press or
     /// start-of-signal action, the second the long-press or end-of-signal action. Both selectors
