@@ -38,7 +38,8 @@ namespace Cyladex.SmartLogic
 
         /// <summary>
         /// Lists, per installation, the items that show each device, so that a report on a device
-        /// reaches every item that shows it.
+        /// reaches every item that shows it, and marks each device (not the panel's own function
+        /// 216) invalid so the update loop asks its starting state, a group per unit and function.
         /// </summary>
         public void BuildReferenceList()
         {
@@ -52,7 +53,17 @@ namespace Cyladex.SmartLogic
                     TTAdres adr = item.GetTTAdres();
                     List<Item> items;
                     if (!item.mInstallation.mDeviceRefs.TryGetValue(adr, out items))
+                    {
                         item.mInstallation.mDeviceRefs.Add(adr, items = new List<Item>());
+                        if (adr.mFnc != 216)
+                        {
+                            List<int> numbers;
+                            int group = adr.Centrale * 65536 | adr.mFnc;
+                            if (!item.mInstallation.mGroupInvalid.TryGetValue(group, out numbers))
+                                item.mInstallation.mGroupInvalid.Add(group, numbers = new List<int>());
+                            numbers.Add(adr.mNr);
+                        }
+                    }
                     items.Add(item);
                 }
         }

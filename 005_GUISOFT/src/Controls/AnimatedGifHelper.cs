@@ -7,8 +7,8 @@ using System.Windows.Media.Imaging;
 namespace GUISOFT.Controls
 {
     /// <summary>
-    /// Splits an animated GIF into its frames, each with its delay in milliseconds, and its loop
-    /// count (0: for ever).
+    /// Splits an animated GIF into its frames, each with its delay in the GIF's units of 10 ms (as
+    /// UcAnimatedGif counts them), and its loop count (0: for ever).
     /// </summary>
     public static class AnimatedGifHelper
     {
@@ -42,9 +42,9 @@ namespace GUISOFT.Controls
             {
                 images.Add(new ImageBrush(frame));
                 var metadata = frame.Metadata as BitmapMetadata;
-                int delay = 100;
+                int delay = 10;
                 if (metadata != null && metadata.ContainsQuery("/grctlext/Delay"))
-                    delay = Convert.ToInt32(metadata.GetQuery("/grctlext/Delay")) * 10;
+                    delay = Convert.ToInt32(metadata.GetQuery("/grctlext/Delay"));
                 times.Add(delay);
             }
             var gifMetadata = decoder.Metadata as BitmapMetadata;

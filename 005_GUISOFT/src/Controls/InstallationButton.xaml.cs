@@ -57,16 +57,16 @@ namespace GUISOFT.Controls
             AnimatedGifHelper.GetImages(errorImg, out mErrorImage, out mErrorTimes, out mErrorLoopCount, width, height);
             AnimatedGifHelper.GetImages(alarmImg, out mAlarmImage, out mAlarmTimes, out mAlarmLoopCount, width, height);
 
+            // page and item
+            mPage = page;
+            mItem = item;
+
             mImageGrid.SetState(mImage, mImageTimes, mImageLoopCount, mItem);
             // Overlays are loaded without starting. They stay hidden and idle until SetError or
             // SetAlarm.
             ErrorGrid.SetState(mErrorImage, mErrorTimes, mErrorLoopCount, false, mItem);
             AlarmGrid.SetState(mAlarmImage, mAlarmTimes, mAlarmLoopCount, false, mItem);
             SetState(true); // first state
-
-            // page and item
-            mPage = page;
-            mItem = item;
 
             RechtHoek.Width = b;
             RechtHoek.Height = h;

@@ -6,8 +6,8 @@ using Cyladex.SmartLogic;
 namespace GUISOFT.Controls
 {
     /// <summary>
-    /// A button on a page that shows its device's state as an animation; a click sends the item's
-    /// level to its device and waits for the report.
+    /// A button on a page that shows its device's state as an animation; a report on the device
+    /// ends its waiting state.
     /// </summary>
     public class MultiStateButton : UserControl
     {
@@ -31,15 +31,12 @@ namespace GUISOFT.Controls
                 mImageGrid.Stop(true);
         }
 
+        /// <summary>
+        /// A click goes to the window, as a click anywhere on the button does.
+        /// </summary>
         protected void Button_Click(object sender, RoutedEventArgs e)
         {
-            if (mItem == null || mItem.mReadOnly || mWaiting)
-                return;
-            mWaiting = true;
-            IsEnabled = false;
-            if (mWaitRect != null)
-                mWaitRect.Visibility = Visibility.Visible;
-            mItem.mInstallation.SetItem(mItem.GetTTAdres(), (byte)mItem.mLvl, mItem.mData);
+            ((GUISOFT.Windows.GuiWindow)Window.GetWindow(this)).ItemClicked(mItem);
         }
     }
 }

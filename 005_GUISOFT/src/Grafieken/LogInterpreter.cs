@@ -300,7 +300,7 @@ namespace GUISOFT.Grafieken
                             {
                                 foreach (GUISOFT.PopUpPanels.PopUpPanel panel in panels)
                                 {
-                                    if (panel.GetKey().mFnc == 216 && panel.GetKey().mNr == 112)
+                                    if (panel.GetKey() != null && panel.GetKey().mFnc == 216 && panel.GetKey().mNr == 112)
                                     {
                                         mWindow.Dispatcher.BeginInvoke(new NullHandler(panel.RefreshData));
                                     }

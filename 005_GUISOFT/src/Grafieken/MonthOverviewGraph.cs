@@ -22,6 +22,13 @@ namespace GUISOFT.Grafieken
         public MonthOverviewGraph()
         {
             mPointCount = 42;
+            BuildLayout();
+            btnWeek1 = AddButton(btnWeek1_Click);
+            btnWeek2 = AddButton(btnWeek2_Click);
+            btnWeek3 = AddButton(btnWeek3_Click);
+            btnWeek4 = AddButton(btnWeek4_Click);
+            btnWeek5 = AddButton(btnWeek5_Click);
+            btnWeek6 = AddButton(btnWeek6_Click);
         }
 
         public override void SetDates(DateTime endDate, DateTime startDate)

@@ -96,6 +96,49 @@ namespace GUISOFT.Grafieken
 
         #region Data
         public OverviewGraph() { }
+
+        private System.Windows.Controls.Primitives.UniformGrid mButtonRow;
+
+        /// <summary>
+        /// Builds in code what SatinBlackExactGraph's XAML holds (scroller, a 32 px row of buttons
+        /// along the bottom, loading indicator) and sets the same sizes and brushes.
+        /// </summary>
+        protected void BuildLayout()
+        {
+            mLayoutRoot = new Grid();
+            GraphScroller = new GraphScroller();
+            mButtonRow = new System.Windows.Controls.Primitives.UniformGrid { Rows = 1, Height = 32, VerticalAlignment = VerticalAlignment.Bottom };
+            SatinBlackLoadingIndicator indicator = new SatinBlackLoadingIndicator();
+            mLayoutRoot.Children.Add(GraphScroller);
+            mLayoutRoot.Children.Add(mButtonRow);
+            mLayoutRoot.Children.Add(indicator);
+            Content = mLayoutRoot;
+
+            lblHeight = 15;
+            lineStart = -48;
+            btnHeight = 32;
+            mLabelBrush = (ImageBrush)FindResource("labelBrush");
+            mLabelBrush.Freeze();
+            mLabelTextBrush = new SolidColorBrush(Colors.White);
+            mLabelTextBrush.Freeze();
+            mLabelBorderBrush = (GradientBrush)FindResource("borderBrush");
+            mLabelBorderBrush.Freeze();
+            mLijnBrush = new SolidColorBrush(Color.FromArgb(255, 200, 200, 200));
+            mLijnBrush.Freeze();
+
+            InnerLoadingIndicator = indicator;
+        }
+
+        /// <summary>
+        /// The labels are drawn in the scrolled image under the row, so its buttons are clear.
+        /// </summary>
+        protected Button AddButton(RoutedEventHandler click)
+        {
+            Button button = new Button { Opacity = 0 };
+            button.Click += click;
+            mButtonRow.Children.Add(button);
+            return button;
+        }
         /// <summary>
         /// mType 1 plots values[1] as maximums and values[0] as minimums. Types 2 and 3 plot only
         /// values[0] and pass an empty minimum series. For any other mType nothing is drawn and the

@@ -57,6 +57,65 @@ namespace GUISOFT.Grafieken
             this.MouseLeftButtonDown += new System.Windows.Input.MouseButtonEventHandler(TTGraph_MouseLeftButtonDown);
         }
 
+        /// <summary>
+        /// The popup of a chart item (function 216, action 112), made by the window: the four
+        /// views on top of each other, one shown at a time by its radio button, with the shown
+        /// interval beside the buttons. It sits on the item's display rectangle, open from the
+        /// start when the item says so, and reads its logs once laid out.
+        /// </summary>
+        public TTGraph(Item item) : this()
+        {
+            mItem = item;
+            mExactGraph = new SatinBlackExactGraph();
+            mWeekGraph = new WeekOverviewGraph();
+            mMonthGraph = new MonthOverviewGraph();
+            mYearGraph = new YearOverviewGraph();
+            lblInterval = new Label();
+
+            mExactGraph.DateChanged += mExactGraph_DateChanged;
+            mWeekGraph.DateChanged += mExactGraph_DateChanged;
+            mMonthGraph.DateChanged += mExactGraph_DateChanged;
+            mYearGraph.DateChanged += mExactGraph_DateChanged;
+            mExactGraph.IsVisibleChanged += mExactGraph_IsVisibleChanged;
+            mWeekGraph.IsVisibleChanged += mWeekGraph_IsVisibleChanged;
+            mMonthGraph.IsVisibleChanged += mMonthGraph_IsVisibleChanged;
+            mYearGraph.IsVisibleChanged += mYearGraph_IsVisibleChanged;
+            mYearGraph.MonthButtonClicked += mYearGraph_MonthButtonClicked;
+            mMonthGraph.WeekButtonClicked += mMonthGraph_WeekButtonClicked;
+            mWeekGraph.DayButtonClicked += mWeekGraph_DayButtonClicked;
+
+            // Hidden, not collapsed: a view draws to its laid-out size while another is shown.
+            // The 48 px margin holds the value labels the views draw left of themselves.
+            UIElement[] graphs = { mExactGraph, mWeekGraph, mMonthGraph, mYearGraph };
+            RadioButton[] buttons = { rdbDay = new RadioButton { Content = "Day" }, rdbWeek = new RadioButton { Content = "Week" },
+                rdbMonth = new RadioButton { Content = "Month" }, rdbYear = new RadioButton { Content = "Year" } };
+            StackPanel bar = new StackPanel { Orientation = Orientation.Horizontal };
+            Grid area = new Grid { Margin = new Thickness(48, 0, 0, 0) };
+            for (int i = 0; i < graphs.Length; i++)
+            {
+                UIElement graph = graphs[i];
+                graph.Visibility = Visibility.Hidden;
+                buttons[i].Checked += delegate { graph.Visibility = Visibility.Visible; };
+                buttons[i].Unchecked += delegate { graph.Visibility = Visibility.Hidden; };
+                bar.Children.Add(buttons[i]);
+                area.Children.Add(graph);
+            }
+            bar.Children.Add(lblInterval);
+            rdbDay.IsChecked = true;
+            DockPanel.SetDock(bar, Dock.Top);
+            DockPanel panel = new DockPanel { Background = System.Windows.Media.Brushes.White };
+            panel.Children.Add(bar);
+            panel.Children.Add(area);
+            Content = panel;
+
+            Canvas.SetLeft(this, item.mDisplayRect.X);
+            Canvas.SetTop(this, item.mDisplayRect.Y);
+            Width = item.mDisplayRect.Width;
+            Height = item.mDisplayRect.Height;
+            Visibility = item.mDefaultOpen ? Visibility.Visible : Visibility.Hidden;
+            Loaded += delegate { RefreshData(); };
+        }
+
         protected void TTGraph_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             // Marked handled so a click inside the panel does not reach the elements behind it.

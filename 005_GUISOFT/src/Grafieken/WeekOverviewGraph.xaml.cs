@@ -21,6 +21,14 @@ namespace GUISOFT.Grafieken
         public WeekOverviewGraph()
         {
             mPointCount = 7;
+            BuildLayout();
+            btnMonday = AddButton(btnMonday_Click);
+            btnTuesday = AddButton(btnTuesday_Click);
+            btnWednesday = AddButton(btnWednesday_Click);
+            btnThursday = AddButton(btnThursday_Click);
+            btnFriday = AddButton(btnFriday_Click);
+            btnSaturday = AddButton(btnSaturday_Click);
+            btnSunday = AddButton(btnSunday_Click);
         }
 
         public override void SetDates(DateTime endDate, DateTime startDate)

@@ -37,6 +37,19 @@ namespace GUISOFT.Grafieken
         {
             // Twelve month columns fill one visible width, so one column is ActualWidth / 12.
             mPointCount = 12;
+            BuildLayout();
+            btnJan = AddButton(btnJan_Click);
+            btnFeb = AddButton(btnFeb_Click);
+            btnMar = AddButton(btnMar_Click);
+            btnApr = AddButton(btnApr_Click);
+            btnMay = AddButton(btnMay_Click);
+            btnJun = AddButton(btnJun_Click);
+            btnJul = AddButton(btnJul_Click);
+            btnAug = AddButton(btnAug_Click);
+            btnSep = AddButton(btnSep_Click);
+            btnOct = AddButton(btnOct_Click);
+            btnNov = AddButton(btnNov_Click);
+            btnDec = AddButton(btnDec_Click);
         }
 
         #region overrides

@@ -1,3 +1,4 @@
+using System.Windows;
 using System.Windows.Controls;
 using be.cyladex.nbtbase.classes;
 
@@ -10,6 +11,14 @@ namespace GUISOFT.PopUpPanels
     public class PopUpPanel : UserControl
     {
         protected GUISOFT.Windows.GuiWindow mWindow;
+
+        /// <summary>
+        /// Panels are made while the window initializes, after App has made it the main window.
+        /// </summary>
+        public PopUpPanel()
+        {
+            mWindow = Application.Current.MainWindow as GUISOFT.Windows.GuiWindow;
+        }
 
         public virtual void RefreshData()
         {
