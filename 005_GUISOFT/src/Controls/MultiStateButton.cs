@@ -6,8 +6,8 @@ using Cyladex.SmartLogic;
 namespace GUISOFT.Controls
 {
     /// <summary>
-    /// A button on a page that shows its device's state as an animation; a report on the device
-    /// ends its waiting state.
+    /// A button on a page that shows its device's state as an animation; the window handles its
+    /// clicks.
     /// </summary>
     public class MultiStateButton : UserControl
     {

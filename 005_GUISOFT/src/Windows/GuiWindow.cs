@@ -98,13 +98,13 @@ namespace GUISOFT.Windows
 
         /// <summary>
         /// A motor shows its position, a sensor its value (16 bits from the first two data bytes,
-        /// as the diagnostics read it); a button leaves its waiting state, and shows an alarm.
+        /// as the diagnostics read it); a button returns to its own animation, or shows an alarm.
         /// </summary>
         private void ShowReport(ReportMessage report, List<Item> items)
         {
             Installation inst = report.mInstallation;
             string text = null;
-            if (inst.mMotors.ContainsKey(report.mAdres))
+            if (inst.mMotors.ContainsKey(report.mAdres) && report.mData.Length > 1)
             {
                 inst.mMotors[report.mAdres].Update(report.mErr, report.mData);
                 text = inst.mMotors[report.mAdres].PositionText;
@@ -133,9 +133,11 @@ namespace GUISOFT.Windows
                 foreach (Item item in items)
                 {
                     InstallationButton button = item.mButton as InstallationButton;
-                    if (button != null && connected)
+                    if (button == null)
+                        continue;
+                    if (connected)
                         button.ClearError();
-                    else if (button != null)
+                    else
                         button.SetError();
                 }
         }
