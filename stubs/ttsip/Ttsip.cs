@@ -1,5 +1,5 @@
 // Stand-in for the ttsip SIP library (not served here): the members the touch-panel program's App
-// calls. It only holds the account and port it is given; it registers with no SIP server.
+// calls. It only holds the account and port it is given: it has no register or call API.
 namespace ttsip.Common
 {
 	public enum ETransportMode { UDP, TCP, TLS }
