@@ -220,7 +220,7 @@ namespace be.cyladex.prosoft.forms
             else message = RsmText.GetString("msbText2");
 
             if (TTMessageBox.Show(message, MessageBoxButtons.YesNo, MessageBoxIcon.Question, 
-                    MessageBoxDefaultButton.Button1) == DialogResult.OK)
+                    MessageBoxDefaultButton.Button1) == DialogResult.Yes)
                 saveAsToolStripMenuItem_Click(this, ta);
         }
 

@@ -355,7 +355,7 @@ namespace be.cyladex.prosoft.forms
             if (Directory.Exists(Application.StartupPath + "\\" + "GUI Icons"))
             {
                 // read TDDOT iconsLib
-                readGuiIconsFolder(Application.StartupPath + "\\" + "GUI Icons" + "\\" + "Cyladex", true);
+                readGuiIconsFolder(Path.Combine(Application.StartupPath, "GUI Icons", "Cyladex"), true);
                 // read userandTDDOT iconslib
                 if (Directory.Exists(GuiImageLibrary.GetLibraryPathForIcon())) readGuiIconsFolder(GuiImageLibrary.GetLibraryPathForIcon(), false);
                 else if (Directory.Exists(Application.StartupPath + "\\" + "GUI Icons" + "\\" + "User"))
@@ -438,16 +438,16 @@ namespace be.cyladex.prosoft.forms
                     // uses the "-opening" key because open/close icons are keyed by that file. A
                     // missing key throws KeyNotFoundException and sends control to the fallback
                     // below.
-                    imgDefaultIcons[0] = mGuiIcons[Application.StartupPath + "\\" + "GUI Icons" + "\\" + "Cyladex" + "\\" + "Lights" + "\\" + "SpotLight001-S-on.gif"];
-                    imgDefaultIcons[1] = mGuiIcons[Application.StartupPath + "\\" + "GUI Icons" + "\\" + "Cyladex" + "\\" + "Lights" + "\\" + "SpotLight001-S-on.gif"];
-                    imgDefaultIcons[2] = mGuiIcons[Application.StartupPath + "\\" + "GUI Icons" + "\\" + "Cyladex" + "\\" + "Devices" + "\\" + "WallSocket001-S-on.gif"];
-                    imgDefaultIcons[3] = mGuiIcons[Application.StartupPath + "\\" + "GUI Icons" + "\\" + "Cyladex" + "\\" + "Moods" + "\\" + "Mood001-S-on.gif"];
-                    imgDefaultIcons[4] = mGuiIcons[Application.StartupPath + "\\" + "GUI Icons" + "\\" + "Cyladex" + "\\" + "Motors" + "\\" + "SunShade001-S-opening.gif"];
-                    imgDefaultIcons[5] = mGuiIcons[Application.StartupPath + "\\" + "GUI Icons" + "\\" + "Cyladex" + "\\" + "Sensors" + "\\" + "Thermostat008-S-on.gif"];
-                    imgDefaultIcons[6] = mGuiIcons[Application.StartupPath + "\\" + "GUI Icons" + "\\" + "Cyladex" + "\\" + "Audio" + "\\" + "Speaker007-S-on.gif"];
-                    imgDefaultIcons[7] = mGuiIcons[Application.StartupPath + "\\" + "GUI Icons" + "\\" + "Cyladex" + "\\" + "Urls" + "\\" + "Camera001-S-on.gif"];
-                    imgDefaultIcons[8] = mGuiIcons[Application.StartupPath + "\\" + "GUI Icons" + "\\" + "Cyladex" + "\\" + "Motors" + "\\" + "Motor001-S-on.gif"];
-                    imgDefaultIcons[9] = mGuiIcons[Application.StartupPath + "\\" + "GUI Icons" + "\\" + "Cyladex" + "\\" + "Urls" + "\\" + "Camera002-S-on.gif"];
+                    imgDefaultIcons[0] = mGuiIcons[Path.Combine(Application.StartupPath, "GUI Icons", "Cyladex", "Lights", "SpotLight001-S-on.gif")];
+                    imgDefaultIcons[1] = mGuiIcons[Path.Combine(Application.StartupPath, "GUI Icons", "Cyladex", "Lights", "SpotLight001-S-on.gif")];
+                    imgDefaultIcons[2] = mGuiIcons[Path.Combine(Application.StartupPath, "GUI Icons", "Cyladex", "Devices", "WallSocket001-S-on.gif")];
+                    imgDefaultIcons[3] = mGuiIcons[Path.Combine(Application.StartupPath, "GUI Icons", "Cyladex", "Moods", "Mood001-S-on.gif")];
+                    imgDefaultIcons[4] = mGuiIcons[Path.Combine(Application.StartupPath, "GUI Icons", "Cyladex", "Motors", "SunShade001-S-opening.gif")];
+                    imgDefaultIcons[5] = mGuiIcons[Path.Combine(Application.StartupPath, "GUI Icons", "Cyladex", "Sensors", "Thermostat008-S-on.gif")];
+                    imgDefaultIcons[6] = mGuiIcons[Path.Combine(Application.StartupPath, "GUI Icons", "Cyladex", "Audio", "Speaker007-S-on.gif")];
+                    imgDefaultIcons[7] = mGuiIcons[Path.Combine(Application.StartupPath, "GUI Icons", "Cyladex", "Urls", "Camera001-S-on.gif")];
+                    imgDefaultIcons[8] = mGuiIcons[Path.Combine(Application.StartupPath, "GUI Icons", "Cyladex", "Motors", "Motor001-S-on.gif")];
+                    imgDefaultIcons[9] = mGuiIcons[Path.Combine(Application.StartupPath, "GUI Icons", "Cyladex", "Urls", "Camera002-S-on.gif")];
                 }
             }
             catch (Exception exception)
@@ -459,16 +459,16 @@ namespace be.cyladex.prosoft.forms
                 //when GUI Icons are wrong created set default icons0
                 try
                 {
-                    imgDefaultIcons[0] = mGuiIcons[Application.StartupPath + "\\" + "GUI Icons" + "\\" + "Cyladex" + "\\" + "Lights" + "\\" + "SpotLight001-S-on.gif"];
-                    imgDefaultIcons[1] = mGuiIcons[Application.StartupPath + "\\" + "GUI Icons" + "\\" + "Cyladex" + "\\" + "Lights" + "\\" + "SpotLight001-S-on.gif"];
-                    imgDefaultIcons[2] = mGuiIcons[Application.StartupPath + "\\" + "GUI Icons" + "\\" + "Cyladex" + "\\" + "Devices" + "\\" + "WallSocket001-S-on.gif"];
-                    imgDefaultIcons[3] = mGuiIcons[Application.StartupPath + "\\" + "GUI Icons" + "\\" + "Cyladex" + "\\" + "Moods" + "\\" + "Mood001-S-on.gif"];
-                    imgDefaultIcons[4] = mGuiIcons[Application.StartupPath + "\\" + "GUI Icons" + "\\" + "Cyladex" + "\\" + "Motors" + "\\" + "SunShade001-S-opening.gif"];
-                    imgDefaultIcons[5] = mGuiIcons[Application.StartupPath + "\\" + "GUI Icons" + "\\" + "Cyladex" + "\\" + "Sensors" + "\\" + "Thermostat008-S-on.gif"];
-                    imgDefaultIcons[6] = mGuiIcons[Application.StartupPath + "\\" + "GUI Icons" + "\\" + "Cyladex" + "\\" + "Audio" + "\\" + "Speaker007-S-on.gif"];
-                    imgDefaultIcons[7] = mGuiIcons[Application.StartupPath + "\\" + "GUI Icons" + "\\" + "Cyladex" + "\\" + "Urls" + "\\" + "Camera001-S-on.gif"];
-                    imgDefaultIcons[8] = mGuiIcons[Application.StartupPath + "\\" + "GUI Icons" + "\\" + "Cyladex" + "\\" + "Motors" + "\\" + "Motor001-S-on.gif"];
-                    imgDefaultIcons[9] = mGuiIcons[Application.StartupPath + "\\" + "GUI Icons" + "\\" + "Cyladex" + "\\" + "Urls" + "\\" + "Camera002-S-on.gif"];
+                    imgDefaultIcons[0] = mGuiIcons[Path.Combine(Application.StartupPath, "GUI Icons", "Cyladex", "Lights", "SpotLight001-S-on.gif")];
+                    imgDefaultIcons[1] = mGuiIcons[Path.Combine(Application.StartupPath, "GUI Icons", "Cyladex", "Lights", "SpotLight001-S-on.gif")];
+                    imgDefaultIcons[2] = mGuiIcons[Path.Combine(Application.StartupPath, "GUI Icons", "Cyladex", "Devices", "WallSocket001-S-on.gif")];
+                    imgDefaultIcons[3] = mGuiIcons[Path.Combine(Application.StartupPath, "GUI Icons", "Cyladex", "Moods", "Mood001-S-on.gif")];
+                    imgDefaultIcons[4] = mGuiIcons[Path.Combine(Application.StartupPath, "GUI Icons", "Cyladex", "Motors", "SunShade001-S-opening.gif")];
+                    imgDefaultIcons[5] = mGuiIcons[Path.Combine(Application.StartupPath, "GUI Icons", "Cyladex", "Sensors", "Thermostat008-S-on.gif")];
+                    imgDefaultIcons[6] = mGuiIcons[Path.Combine(Application.StartupPath, "GUI Icons", "Cyladex", "Audio", "Speaker007-S-on.gif")];
+                    imgDefaultIcons[7] = mGuiIcons[Path.Combine(Application.StartupPath, "GUI Icons", "Cyladex", "Urls", "Camera001-S-on.gif")];
+                    imgDefaultIcons[8] = mGuiIcons[Path.Combine(Application.StartupPath, "GUI Icons", "Cyladex", "Motors", "Motor001-S-on.gif")];
+                    imgDefaultIcons[9] = mGuiIcons[Path.Combine(Application.StartupPath, "GUI Icons", "Cyladex", "Urls", "Camera002-S-on.gif")];
                 }
                 catch (Exception)
                 {
@@ -558,8 +558,10 @@ namespace be.cyladex.prosoft.forms
 
                             // More than one frame in the time dimension means an animated image.
                             // The icon counts as animated if any of its states is.
-                            int nbrOfStateOn = imgOn.GetFrameCount(System.Drawing.Imaging.FrameDimension.Time);
-                            int nbrOfStateOff = imgOff.GetFrameCount(System.Drawing.Imaging.FrameDimension.Time);
+                            // An image without a time dimension (Mono's decoder gives a still GIF
+                            // only the page dimension) counts as one frame.
+                            int nbrOfStateOn = imgOn.FrameDimensionsList.Contains(System.Drawing.Imaging.FrameDimension.Time.Guid) ? imgOn.GetFrameCount(System.Drawing.Imaging.FrameDimension.Time) : 1;
+                            int nbrOfStateOff = imgOff.FrameDimensionsList.Contains(System.Drawing.Imaging.FrameDimension.Time.Guid) ? imgOff.GetFrameCount(System.Drawing.Imaging.FrameDimension.Time) : 1;
                             bool animated = false;
                             if (nbrOfStateOn > 1 || nbrOfStateOff > 1) animated = true;
 
@@ -590,10 +592,10 @@ namespace be.cyladex.prosoft.forms
                             // The opening state is the image shown.
                             int iconid = 4;
 
-                            int nbrOfStateOpened = imgOpened.GetFrameCount(System.Drawing.Imaging.FrameDimension.Time);
-                            int nbrOfStateOpening = imgOpening.GetFrameCount(System.Drawing.Imaging.FrameDimension.Time);
-                            int nbrOfStateClosed = imgClosed.GetFrameCount(System.Drawing.Imaging.FrameDimension.Time);
-                            int nbrOfStateClosing = imgClosing.GetFrameCount(System.Drawing.Imaging.FrameDimension.Time);
+                            int nbrOfStateOpened = imgOpened.FrameDimensionsList.Contains(System.Drawing.Imaging.FrameDimension.Time.Guid) ? imgOpened.GetFrameCount(System.Drawing.Imaging.FrameDimension.Time) : 1;
+                            int nbrOfStateOpening = imgOpening.FrameDimensionsList.Contains(System.Drawing.Imaging.FrameDimension.Time.Guid) ? imgOpening.GetFrameCount(System.Drawing.Imaging.FrameDimension.Time) : 1;
+                            int nbrOfStateClosed = imgClosed.FrameDimensionsList.Contains(System.Drawing.Imaging.FrameDimension.Time.Guid) ? imgClosed.GetFrameCount(System.Drawing.Imaging.FrameDimension.Time) : 1;
+                            int nbrOfStateClosing = imgClosing.FrameDimensionsList.Contains(System.Drawing.Imaging.FrameDimension.Time.Guid) ? imgClosing.GetFrameCount(System.Drawing.Imaging.FrameDimension.Time) : 1;
                             bool animated = false;
                             if (nbrOfStateOpened > 1 || nbrOfStateOpening > 1 || nbrOfStateClosed > 1 || nbrOfStateClosing > 1) animated = true;
 
@@ -712,7 +714,7 @@ namespace be.cyladex.prosoft.forms
                 if (addDoorPhoneButton)
                 {
                     // Needs the Camera002 icon to have been loaded. A missing key throws here.
-                    GuiButton row = new GuiButton(mGuiIcons[fi.DirectoryName + "\\" + "GUI Icons" + "\\" + "Cyladex" + "\\" + "Urls" + "\\" + "Camera002-S-on.gif"], 7);
+                    GuiButton row = new GuiButton(mGuiIcons[Path.Combine(fi.DirectoryName, "GUI Icons", "Cyladex", "Urls", "Camera002-S-on.gif")], 7);
                     // Uses the same 216/218 pair that the scan above looks for.
                     row.mFncSet = new TTFncSet((byte)216, 0, 0, (byte)218, 0, 0);
                     row.mDisplayName = "Video Doorphone";
