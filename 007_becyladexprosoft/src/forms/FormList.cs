@@ -799,7 +799,9 @@ namespace be.cyladex.prosoft.forms
     {
       // mFnc and mLd are read by the UpdateTestOnline thread started below, so they are written
       // before it starts. mFnc -1 means no row is selected and makes that thread hide the test
-      // panel.
+      // panel. Mono raises this from Rows.Add before the new row has its values; such a row is
+      // left alone.
+      if (this.dtgList.SelectedRows.Count > 0 && this.dtgList.SelectedRows[0].Cells["name"].Value == null) return;
       mFnc = this.cmbList.SelectedItem.Index;
       if (this.dtgList.SelectedRows.Count > 0)
         mLd = ((CmbObject) this.dtgList.SelectedRows[0].Cells["name"].Value).Index;
@@ -2208,11 +2210,11 @@ namespace be.cyladex.prosoft.forms
     {
       // Called from the UpdateTestOnline worker and from UpdateGUI. BeginInvoke reposts the call
       // on the UI thread without making the caller wait, and the rest of the method then runs
-      // there.
+      // there. A worker that ends after the form is closed (its window gone) has nothing to show.
       if (this.InvokeRequired)
       {
         UpdateTOHandler delegatesetopt = new UpdateTOHandler(SetTestOnlineOptions);
-        this.BeginInvoke(delegatesetopt, new object[]{visible, fnc, key});
+        if (this.IsHandleCreated) this.BeginInvoke(delegatesetopt, new object[]{visible, fnc, key});
         return;
       }
         if (mPort == null)
