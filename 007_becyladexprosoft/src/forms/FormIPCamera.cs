@@ -196,6 +196,10 @@ namespace be.cyladex.prosoft.forms
             if (e.PropertyName != nameof(TTVideoDoorPhone.Url))
                 return;
 
+            // HasCamera follows Url; Mono does not refresh the Enabled bindings on it, so the
+            // camera panel and its Test video button are set here too.
+            pnlExtraCameraProperties.Enabled = btnTestVideo.Enabled = mIPCamera.HasCamera;
+
             // The check is case-sensitive, so an address beginning with "RTSP" takes the non-rtsp
             // branch.
             if (mIPCamera.Url.StartsWith("rtsp"))
