@@ -565,6 +565,7 @@ public partial class FormMain : System.Windows.Forms.Form, System.ComponentModel
                 "Successfully stopped connections for central units",
                 System.Diagnostics.EventLogEntryType.Information));
         
+        be.cyladex.nbtfile.doip.DoipTable oldTable = WorkspaceContext.Current.DoipTableManager.DoipTable;
         if (fromFile)
             WorkspaceContext.Current.CleanWorkspace();
         
@@ -599,14 +600,16 @@ public partial class FormMain : System.Windows.Forms.Form, System.ComponentModel
             }
         }
 
-        // On failure the current table stays loaded and the previous file name comes back. A new
-        // table is created only when none exists, so DoipTable is never left null here.
+        // On failure the current table stays loaded (set back after CleanWorkspace) and the previous
+        // file name comes back. A new table is created only when none existed, so DoipTable is
+        // never left null here.
         if (table == null)
         {
-            if (WorkspaceContext.Current.DoipTableManager.DoipTable == null)
+            if (oldTable == null)
                 NewNBT(TDSSystem);
             else
             {
+                WorkspaceContext.Current.DoipTableManager.DoipTable = oldTable;
                 mFilename = mOldFileName;
             }
         }
@@ -721,13 +724,11 @@ public partial class FormMain : System.Windows.Forms.Form, System.ComponentModel
                 return dioReadFiles;
             }
 
-            if (version == null)
-                return null;
-
+            // A file with no readable version (no project file) is refused with msbText7 below.
             // A one-element version holds a single format letter code ('L', 'K' or 'P') and is
             // offered as an older file. A four-element version is compared by its second element.
             // Any other shape is refused with msbText7 and gives null.
-            if (((version.Length == 1) && ((version[0] == 'L') | (version[0] == 'K') | (version[0] == 'P'))) | version.Length == 4)
+            if (version != null && (((version.Length == 1) && ((version[0] == 'L') | (version[0] == 'K') | (version[0] == 'P'))) | version.Length == 4))
             {
                 if (version.Length == 1)
                 {
