@@ -1,12 +1,16 @@
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using be.cyladex.dalitable.dalitable;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.usercontrols;
+using be.cyladex.prosoft;
 using be.cyladex.prosoft.Classes;
+using be.cyladex.prosoft.connections;
 using be.cyladex.prosoft.diagnostics;
 using be.cyladex.prosoft.forms;
 using be.cyladex.prosoft.usercontrols;
@@ -109,6 +113,100 @@ namespace Tests
 				Assert.Equal(-1, form.GetInterfaceType());
 				list.Items[0].Selected = true;
 				Assert.Equal(7, form.GetInterfaceType());
+			}
+		}
+		// The main window on a new MICROS project, as Program.Main and File > New give it; the sign-in form and
+		// message boxes are closed as a user would, and each one's caption is kept.
+		private static FormMain NewMainWindow(List<string> captions, System.Windows.Forms.Timer driver)
+		{
+			driver.Tick += (s, e) =>
+			{
+				var top = Application.OpenForms.Cast<Form>().LastOrDefault();
+				if (top is be.cyladex.prosoft.forms.cloud.FormLogin || (top != null && top.GetType().Name == "MessageBoxForm")) { captions.Add(top.Text); top.Close(); }
+			};
+			driver.Start();
+			WorkspaceContext.Current = WorkspaceFactory.CreateNewWorkspaceContext("ProsoftTests");
+			var main = new FormMain();
+			main.Show();
+			main.mConnector = new CentraleConnector(main);
+			main.NewNBT(3);
+			return main;
+		}
+
+		// Edit > Rooms > New (the list opens as a dialog): a room named in FormRoom and taken with OK shows in the
+		// list, and OK closes the list without its test-online worker ending the program.
+		[Fact]
+		public void RoomAddedThroughFormRoomShowsInTheListAndTheListCloses()
+		{
+			var driver = new System.Windows.Forms.Timer { Interval = 200 };
+			var main = NewMainWindow(new List<string>(), driver);
+			var names = new List<string>();
+			int step = 0;
+			driver.Tick += (s, e) =>
+			{
+				var top = Application.OpenForms.Cast<Form>().Last();
+				if (step == 0 && top is FormList) { step = 1; top.BeginInvoke(new Action(() => Field<Button>(top, "btnNew").PerformClick())); }
+				else if (step == 1 && top is FormRoom)
+				{
+					step = 2;
+					var name = Field<TextBox>(top, "txbName");
+					name.Focus();
+					name.Text = "Kitchen 2";
+					top.BeginInvoke(new Action(() => Field<Button>(top, "btnOK").PerformClick()));
+				}
+				else if (step == 2 && top is FormList)
+				{
+					step = 3;
+					names.AddRange(Field<DataGridView>(top, "dtgList").Rows.Cast<DataGridViewRow>().Select(r => Convert.ToString(r.Cells["name"].Value)));
+					Field<Button>(top, "btnOK").PerformClick();
+				}
+			};
+			try
+			{
+				main.GetType().GetMethod("roomsToolStripMenuItem_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { main, EventArgs.Empty });
+				// The workers the list started on its way out get the time to end.
+				for (int i = 0; i < 10; i++) { System.Threading.Thread.Sleep(100); Application.DoEvents(); }
+				Assert.Equal(3, step);
+				Assert.Contains("Kitchen 2", names);
+				Assert.DoesNotContain("", names);
+			}
+			finally
+			{
+				driver.Stop();
+				main.Dispose();
+				WorkspaceContext.Current.Dispose();
+			}
+		}
+
+		// File > Open of a text file named .nbt (OpenNBT keeps the current name, then OpenFile): the read message is
+		// shown and the open project, its table and its name, stay.
+		[Fact]
+		public void AFileThatIsNoProjectLeavesTheOpenProjectInPlace()
+		{
+			string file = Path.Combine(Path.GetTempPath(), "notes-" + Guid.NewGuid().ToString("N") + ".nbt");
+			File.WriteAllText(file, "These are notes, not a project.");
+			var captions = new List<string>();
+			var driver = new System.Windows.Forms.Timer { Interval = 200 };
+			var main = NewMainWindow(captions, driver);
+			try
+			{
+				var table = WorkspaceContext.Current.DoipTableManager.DoipTable;
+				string title = main.Text;
+				captions.Clear();
+				main.mOldFileName = main.mFilename;
+				main.mFilename = file;
+				main.GetType().GetMethod("OpenFile", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { file, true });
+
+				Assert.Same(table, WorkspaceContext.Current.DoipTableManager.DoipTable);
+				Assert.Equal(title, main.Text);
+				Assert.Contains(captions, c => c.StartsWith("CYLADEX"));
+			}
+			finally
+			{
+				driver.Stop();
+				main.Dispose();
+				WorkspaceContext.Current.Dispose();
+				File.Delete(file);
 			}
 		}
 	}
