@@ -80,11 +80,11 @@ namespace be.cyladex.prosoft.classes
                 {
                     int[] versions = nl.CheckFileVersion(filename);
                     startmain = true;
-                    if (versions.Length == 1)
+                    if (versions != null && versions.Length == 1)
                     {
                         startmain = TryOldProsoft(@"\PROSOFT 2.80\PROSOFT280.exe", "\"" + filename + "\"");
                     }
-                    else if (versions[0] == 3 && versions[1] == 0)
+                    else if (versions != null && versions[0] == 3 && versions[1] == 0)
                     {
                         startmain = TryOldProsoft(@"\PROSOFT 3.00\PROSOFT300.exe", "\"" + filename + "\"");
                     }
