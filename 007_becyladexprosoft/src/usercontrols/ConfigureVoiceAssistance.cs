@@ -137,6 +137,9 @@ namespace be.cyladex.prosoft.usercontrols
             {
                 this.itemVoiceRoomItemViewModelBindingSource.Add(item);
             }
+            // The selected room's functions, through a source made once the rooms are there and given its DataSource:
+            // under Mono the list a grid's DataMember makes does not follow the selected room.
+            this.dgrItems.DataSource = new System.Windows.Forms.BindingSource { DataSource = this.itemVoiceRoomItemViewModelBindingSource, DataMember = "FuntionsForRooms" };
             // Every function of every room is subscribed, not only those shown, so edits in any
             // room reach the model.
             foreach (ItemVoiceSelectionFunctionItemViewModel funtionsForRoom in roomItems.SelectMany(x => x.FuntionsForRooms))
@@ -473,8 +476,6 @@ namespace be.cyladex.prosoft.usercontrols
             this.DefaultNameColumn,
             this.isEnabledDataGridViewCheckBoxColumn,
             this.voiceFriendlyNameDataGridViewTextBoxColumn});
-            this.dgrItems.DataMember = "FuntionsForRooms";
-            this.dgrItems.DataSource = this.itemVoiceRoomItemViewModelBindingSource;
             resources.ApplyResources(this.dgrItems, "dgrItems");
             this.dgrItems.MultiSelect = false;
             this.dgrItems.Name = "dgrItems";
