@@ -2,9 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reactive;
+using System.Reflection;
 using System.Resources;
+using System.Windows.Forms;
 using be.cyladex.nbtbase.constants;
 using be.cyladex.nbtbase.interfaces;
+using be.cyladex.nbtfile.doip;
+using be.cyladex.nbtfile.doip.interfaces;
+using be.cyladex.prosoft;
+using be.cyladex.prosoft.forms;
+using be.cyladex.prosoft.usercontrols;
 using Xunit;
 
 namespace Tests
@@ -107,6 +114,57 @@ namespace Tests
 			Assert.Equal("Kitchen" + nl + "<ICON_Light>\tkitchen light" + nl + nl, text);
 			Assert.Equal(3, table.Rooms.Count);
 			Assert.Equal(2, table.Rooms[0].Funtions.Count);
+		}
+
+		static T Field<T>(object owner, string name)
+		{
+			return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+		}
+
+		// The main window's "Voice assistance" button on a new MICROS project (FormMain.17): the voice
+		// interface it adds takes its name from the catalog, and the page lists the rooms with functions
+		// and the selected room's functions.
+		[Fact]
+		public void VoicePageFromTheToolbarShowsTheProjectsRoomsAndFunctions()
+		{
+			var closer = new Timer { Interval = 300 };
+			closer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) if (f.Modal) f.Close(); };
+			closer.Start();
+			WorkspaceContext.Current = WorkspaceFactory.CreateNewWorkspaceContext("ProsoftTests");
+			var main = new FormMain();
+			try
+			{
+				main.Show();
+				main.mConnector = new be.cyladex.prosoft.connections.CentraleConnector(main);
+				main.NewNBT(3);
+				var table = WorkspaceContext.Current.DoipTableManager.DoipTable;
+				var relays = new OutputInterface("Relays", (int)Interfaces.TDS13500, new BusAdres(1, 1, 5), 1, 0, 0, 0);
+				for (int i = 0; i < 2; i++)
+				{
+					relays.mRelays[i].Name = "Lamp " + i;
+					relays.mRelays[i].Room = table.rooms.Keys[i + 1];
+					relays.mRelays[i].Icon = (int)Icons.Lights;
+				}
+				table.ointerfaces.Add(relays.Address.GetHashCode(), relays);
+
+				Field<ToolStripButton>(main, "tsbVoiceAssistance").PerformClick();
+
+				Assert.Equal("Tds 16020", table.InputInterfaces.Values.OfType<VoiceInterface<VoiceTable.VoiceTable>>().Single().Name);
+				var page = Field<ConfigureVoiceAssistance>(main, "ucVoiceAssistance");
+				var rooms = Field<DataGridView>(page, "dgrRooms");
+				var items = Field<DataGridView>(page, "dgrItems");
+				Func<DataGridView, string, object[]> column = (grid, name) => grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[name].Value).ToArray();
+				Assert.Equal(new object[] { table.rooms.Values[1].Name, table.rooms.Values[2].Name }, column(rooms, "roomNameDataGridViewTextBoxColumn"));
+				Assert.Equal(new object[] { "Lamp 0" }, column(items, "DefaultNameColumn"));
+				rooms.CurrentCell = rooms.Rows[1].Cells[0];
+				Assert.Equal(new object[] { "Lamp 1" }, column(items, "DefaultNameColumn"));
+			}
+			finally
+			{
+				closer.Stop();
+				main.Dispose();
+				WorkspaceContext.Current.Dispose();
+			}
 		}
 	}
 }
