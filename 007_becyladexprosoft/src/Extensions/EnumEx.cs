@@ -14,12 +14,12 @@ namespace be.cyladex.prosoft.Extensions
         /// <returns></returns>
         public static string GetResourceString<T>(this T enumResource)
         {
-            // Matches the enum field by name and returns the first ResourceLocation translation;
+            // Matches the enum field by value (aliases share it) and returns the first ResourceLocation translation;
             // null when no field matches or the value carries no such attribute.
             return (
                     from member in typeof(T).GetFields()
                     where member.IsStatic
-                    where member.Name == enumResource.ToString()
+                    where Equals(member.GetValue(null), enumResource)
                     from resourceAtt in member.GetCustomAttributes(typeof(ResourceLocationAttribute), true).OfType<ResourceLocationAttribute>()
                     select WorkspaceContext.Current.TranslationResourceService.GetResourceManager(resourceAtt.ResourceBaseName).GetString(resourceAtt.ResourcePropertyName)
                 ).FirstOrDefault();

@@ -13,7 +13,7 @@ namespace VoiceTable.Extensions
         /// </summary>
         public static string GetResourceString<T>(this T enumResource, ITranslationResourceService translationService)
         {
-            return typeof(T).GetFields().Where(member => member.IsStatic).Where(member => member.Name == enumResource.ToString()).SelectMany(
+            return typeof(T).GetFields().Where(member => member.IsStatic).Where(member => Equals(member.GetValue(null), enumResource)).SelectMany(
                     member => member.GetCustomAttributes(typeof(ResourceLocationAttribute), true).OfType<ResourceLocationAttribute>(), 
                     (member, resourceAtt) => translationService.GetResourceManager(resourceAtt.ResourceBaseName).GetString(resourceAtt.ResourcePropertyName)).FirstOrDefault();
         }

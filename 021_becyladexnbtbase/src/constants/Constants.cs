@@ -932,7 +932,7 @@ namespace be.cyladex.nbtbase.constants
 		Generic = 27,
 		Heat = HEAT,
 		Light = LIGHT,
-		Lights = 28,
+		Lights = LIGHT,
 		Mood = MOOD,
 		Motor = MOTOR,
 		None = NONE,
