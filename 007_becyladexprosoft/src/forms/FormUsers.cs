@@ -21,9 +21,6 @@ namespace be.cyladex.prosoft.forms
 	public partial class FormUsers : Form
 	{
 		private const int COL_NAME = 0;
-		private const int COL_PWD = 1;
-		private const int COL_GROUP = 2;
-		private const int COL_LEVEL = 3;
 		public UserTable mUsers { get; set; }
 		private FormMain mFrmMain;
 		private bool bInit = true;
@@ -156,14 +153,9 @@ namespace be.cyladex.prosoft.forms
 
 		private void dataGridView1_UserAddedRow(object sender, DataGridViewRowEventArgs e)
 		{
-			// Basic mode skips this. e.Row is the fresh placeholder, so the row the user just
-			// started is the one before it.
-			if (rdbBasic.Checked) return;
-			// zorg ervoor dat in nieuwe rij de level en de group op nieuw worden gezet
-			// (alleen advanced)
-			AddLevelsToCell((DataGridViewComboBoxCell)dtgUsers.Rows[e.Row.Index - 1].Cells[COL_LEVEL], 1);
-			AddGroupsToCell((DataGridViewComboBoxCell)dtgUsers.Rows[e.Row.Index - 1].Cells[COL_GROUP], null);
-			dtgUsers.Rows[e.Row.Index - 1].Cells[COL_PWD].Value = "*";
+			// The grid is bound to the users model, whose new user already has its defaults (group 1);
+			// the grid has no level or password column. Nothing is set on the cells here: under Mono
+			// e.Row.Index - 1 is the last existing user's row, not the new one.
 		}
 
 		private void GroupField_TextChanged(object sender, EventArgs e)
@@ -179,10 +171,10 @@ namespace be.cyladex.prosoft.forms
 		{
 			// Moving focus off the password box fires its Leave handler, which validates the
 			// password and sets mInvalidData before Close runs. mClosingOnOK must be set before
-			// Close so FormClosing takes the commit branch.
+			// DialogResult, whose setter can raise FormClosing, so FormClosing takes the commit branch.
 			btnOK.Focus();
-			DialogResult = DialogResult.OK;
 			mClosingOnOK = true;
+			DialogResult = DialogResult.OK;
 			Close();
 		}
 
@@ -516,8 +508,14 @@ namespace be.cyladex.prosoft.forms
 				const string gridErrorDlgName = "System.Windows.Forms.PropertyGridInternal.GridErrorDlg";
 				// GridErrorDlg is internal to System.Windows.Forms, so it is reached by name
 				// through reflection. It shows a message with expandable details and takes a
-				// PropertyGrid in its constructor.
+				// PropertyGrid in its constructor. Where it is missing (Mono), a message box shows
+				// the message with the details below it.
 				Type type = typeof(Form).Assembly.GetType(gridErrorDlgName);
+				if (type == null)
+				{
+					MessageBox.Show(message + Environment.NewLine + Environment.NewLine + details, title, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+					return;
+				}
 				var dialog = (Form)Activator.CreateInstance(type,
 					new object[] { new PropertyGrid() });
 
@@ -530,12 +528,16 @@ namespace be.cyladex.prosoft.forms
 
 		private void AddImportedUsersToTable(List<User> users)
 		{
+			// Without the new-row placeholder, a grid that moves its current cell onto the added
+			// row (Mono) cannot take it for a row the user started.
+			dtgUsers.AllowUserToAddRows = false;
 			foreach (var user in users)
 			{
 				var userModel = new UserModel(user);
 				// New models go into the bound list, so imported users appear in the grid at once.
 				mTableViewModel.Users.Add(userModel);
 			}
+			dtgUsers.AllowUserToAddRows = true;
 		}
 
 		private void btnExport_Click(object sender, EventArgs e)
