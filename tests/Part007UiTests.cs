@@ -1,11 +1,15 @@
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using be.cyladex.dalitable.dalitable;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.usercontrols;
+using be.cyladex.nbtfile.users;
+using be.cyladex.prosoft;
 using be.cyladex.prosoft.Classes;
 using be.cyladex.prosoft.diagnostics;
 using be.cyladex.prosoft.forms;
@@ -109,6 +113,83 @@ namespace Tests
 				Assert.Equal(-1, form.GetInterfaceType());
 				list.Items[0].Selected = true;
 				Assert.Equal(7, form.GetInterfaceType());
+			}
+		}
+
+		// Users (Extra > Users, modal as the program opens it): two users exported to CSV come back on
+		// import into a new project, without import warnings, and stay after OK. Dialogs are answered
+		// with their accept button (file dialogs on the name set before) or closed; a job runs on the
+		// users form once it is open, and the form is closed if the job leaves it open.
+		[Fact]
+		public void UsersExportedToCsvComeBackOnImportIntoANewProjectAndStayAfterOk()
+		{
+			string file = Path.Combine(Path.GetTempPath(), "users-" + Guid.NewGuid().ToString("N") + ".csv");
+			var shown = new List<string>();
+			Action<FormUsers> job = null;
+			var driver = new Timer { Interval = 200 };
+			driver.Tick += (s, e) =>
+			{
+				foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+					if (f.Modal && !(f is FormUsers))
+					{
+						shown.Add(f.Text);
+						if (f.AcceptButton != null) f.AcceptButton.PerformClick(); else f.Close();
+					}
+				var users = Application.OpenForms.OfType<FormUsers>().FirstOrDefault();
+				var next = job;
+				if (users == null || next == null) return;
+				job = null;
+				users.BeginInvoke(new Action(() =>
+				{
+					try { next(users); }
+					finally { if (users.Visible) users.Close(); }
+				}));
+			};
+			driver.Start();
+			WorkspaceContext.Current = WorkspaceFactory.CreateNewWorkspaceContext("ProsoftTests");
+			var main = new FormMain();
+			try
+			{
+				main.StartPosition = FormStartPosition.Manual;
+				main.Show();
+				main.mConnector = new be.cyladex.prosoft.connections.CentraleConnector(main);
+				main.NewNBT(5);
+				var menu = Field<ToolStripMenuItem>(main, "usersToolStripMenuItem");
+				var table = WorkspaceContext.Current.DoipTableManager.DoipTable.users;
+				table.Users.Add(new User(1, "Anna") { EmailAddress = "anna@example.org" });
+				table.Users.Add(new User(2, "Ben") { ProximityTag = 4711 });
+				job = form =>
+				{
+					Field<SaveFileDialog>(form, "dlgSave").FileName = file;
+					Field<Button>(form, "btnExport").PerformClick();
+					Field<Button>(form, "btnCancel").PerformClick();
+				};
+				menu.PerformClick();
+
+				main.SetSaved(true);
+				main.NewNBT(5);
+				table = WorkspaceContext.Current.DoipTableManager.DoipTable.users;
+				Assert.Empty(table.Users);
+				job = form =>
+				{
+					Field<OpenFileDialog>(form, "dlgOpen").FileName = file;
+					Field<Button>(form, "btnImport").PerformClick();
+					Field<Button>(form, "btnOK").PerformClick();
+				};
+				menu.PerformClick();
+
+				Assert.DoesNotContain(shown, t => t.StartsWith("Import"));
+				Assert.Equal(new[] { "Anna", "Ben" }, table.Users.Select(u => u.Name).OrderBy(n => n).ToArray());
+				Assert.Equal("anna@example.org", table.Users.Single(u => u.Name == "Anna").EmailAddress);
+				Assert.Equal(4711u, table.Users.Single(u => u.Name == "Ben").ProximityTag);
+			}
+			finally
+			{
+				driver.Stop();
+				main.SetSaved(true);
+				main.Dispose();
+				WorkspaceContext.Current.Dispose();
+				File.Delete(file);
 			}
 		}
 	}

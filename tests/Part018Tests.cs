@@ -2,14 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using be.cyladex.nbtbase.csv;
 using be.cyladex.nbtfile;
-using be.cyladex.nbtfile.csv;
-using be.cyladex.nbtfile.csv.extensions;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtfile.doip.Definitions;
 using be.cyladex.nbtfile.interfaces;
-using be.cyladex.nbtfile.users;
 using NBTTABLE;
 using Xunit;
 
@@ -66,23 +62,5 @@ public class Part018Tests
         var readButton = read.InputInterfaces[inputs.Address.GetHashCode()].GetButtonAtIndex(0);
         Assert.Equal(15, readButton.kort.mFnc);
         Assert.Equal(3, readButton.kort.Load);
-    }
-
-    // Job: export and import users as CSV, as FormUsers does.
-    [Fact]
-    public void UsersCsv_ExportedAndImported_GivesTheUsersBack()
-    {
-        string file = Path.Combine(TempDir(), "users.csv");
-        var source = new UserTable();
-        source.Users.Add(new User(1, "Anna") { EmailAddress = "anna@example.org" });
-        source.Users.Add(new User(2, "Ben"));
-        new ExportCsv().ExportToCsv(UserTableExportChecker.ValidateUserData(source.Users.Select(u => u.ToUserCsv()).ToList()), file);
-
-        List<UserCsv> rows = new ImportCsv().ImportFromCsv(file).Skip(1).Select(l => l.FromCsvToUserCsv()).ToList();
-        var checker = new UserTableImportChecker(new UserTable(), rows);
-        List<User> users = checker.RetrieveValidUsers();
-
-        Assert.Equal(new[] { "Anna", "Ben" }, users.Select(u => u.Name).ToArray());
-        Assert.Equal("anna@example.org", users[0].EmailAddress);
     }
 }
