@@ -110,7 +110,7 @@ namespace be.cyladex.prosoft.forms
 	    this.dtgList.Name = "dtgList";
 	    this.dtgList.ReadOnly = true;
 	    this.dtgList.RowHeadersVisible = false;
-	    this.dtgList.RowTemplate.Height = 16;
+	    this.dtgList.RowTemplate.Height = 18; // Mono draws no cell text in a row lower than 18 px at this font
 	    this.dtgList.RowTemplate.ReadOnly = true;
 	    this.dtgList.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
 	    this.dtgList.CellDoubleClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.dtgList_CellDoubleClick);
