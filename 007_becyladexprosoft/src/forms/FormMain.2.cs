@@ -712,7 +712,7 @@ namespace be.cyladex.prosoft.forms
             dtgDiagnostics.Name = "dtgDiagnostics";
             dtgDiagnostics.ReadOnly = true;
             dtgDiagnostics.CellClick += new DataGridViewCellEventHandler(dtgDiagnostics_CellClick);
-            dtgDiagnostics.RowTemplate.Height = 16;
+            dtgDiagnostics.RowTemplate.Height = 18; // Mono draws no cell text in a row lower than 18 px at this font
             dtgDiagnostics.RowTemplate.ReadOnly = true;
             dtgDiagnostics.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
 

@@ -164,7 +164,7 @@ namespace be.cyladex.prosoft.usercontrols
             this.dataGridView1.MultiSelect = false;
             this.dataGridView1.Name = "dataGridView1";
             this.dataGridView1.RowHeadersVisible = false;
-            this.dataGridView1.RowTemplate.Height = 17;
+            this.dataGridView1.RowTemplate.Height = 18; // Mono draws no cell text in a row lower than 18 px at this font
             this.dataGridView1.RowTemplate.Resizable = System.Windows.Forms.DataGridViewTriState.False;
             this.dataGridView1.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
             // 
