@@ -15,11 +15,13 @@ namespace be.cyladex.prosoft.cardsoft
     /// </summary>
     public class UsersOverviewVisual : UserControl
     {
-        private readonly GroupBox grbUsers = new GroupBox { Text = "Users" };
-        private readonly GroupBox grbGroups = new GroupBox { Text = "Groups" };
+        private static readonly System.Resources.ResourceManager RsmText = new System.Resources.ResourceManager("be.cyladex.resources.Resources.MainForm", typeof(be.cyladex.resources.Resources.ProsoftNames).Assembly);
+        private static readonly System.Resources.ResourceManager RsmCard = new System.Resources.ResourceManager("be.cyladex.resources.Resources.CardSoftRes", typeof(be.cyladex.resources.Resources.ProsoftNames).Assembly);
+        private readonly GroupBox grbUsers = new GroupBox { Text = RsmText.GetString("Users") };
+        private readonly GroupBox grbGroups = new GroupBox { Text = RsmCard.GetString("Groups") };
         private readonly ListView lsvUsers = NewList();
         private readonly ListView lsvGroups = NewList();
-        private readonly Button btnRules = new Button { Text = "Access rules...", AutoSize = true };
+        private readonly Button btnRules = new Button { Text = RsmText.GetString("AccessRulesButton"), AutoSize = true };
         private readonly Panel pnlButtons = new Panel { Dock = DockStyle.Bottom, Height = 36 };
         private readonly TableLayoutPanel tlpLists = new TableLayoutPanel { Dock = DockStyle.Fill, RowCount = 1, ColumnCount = 2 };
         private DoipTable mTable;
@@ -57,8 +59,8 @@ namespace be.cyladex.prosoft.cardsoft
         private static ListView NewList()
         {
             ListView list = new ListView { Dock = DockStyle.Fill, View = View.Details, FullRowSelect = true, MultiSelect = false, HideSelection = false };
-            list.Columns.Add("Name", 200);
-            list.Columns.Add("Access rules", 100);
+            list.Columns.Add(be.cyladex.prosoft.Classes.Resources.ListFormRsm.GetString("Name"), 200);
+            list.Columns.Add(RsmText.GetString("AccessRules"), 100);
             return list;
         }
 
@@ -95,7 +97,7 @@ namespace be.cyladex.prosoft.cardsoft
         private static ListViewItem NewItem(UserGroupModelBase model)
         {
             ListViewItem item = new ListViewItem(model.Name ?? "");
-            item.SubItems.Add(model.AccesRules.HasAccessRules() ? "Defined" : "None");
+            item.SubItems.Add(model.AccesRules.HasAccessRules() ? RsmText.GetString("Defined") : RsmCard.GetString("None"));
             item.Tag = model;
             return item;
         }

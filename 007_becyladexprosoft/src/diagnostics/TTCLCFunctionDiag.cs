@@ -15,6 +15,7 @@ namespace be.cyladex.prosoft.diagnostics
     [Designer(typeof(TTDiagDevice))]
     public class TTCLCFunctionDiag : TTDiagDevice
     {
+        private static readonly System.Resources.ResourceManager RsmText = new System.Resources.ResourceManager("be.cyladex.resources.Resources.MainForm", typeof(be.cyladex.resources.Resources.ProsoftNames).Assembly);
         private ClcReportMessage _lastReport = null;
         private RawByteMessageConverter<ClcReportMessage> _messageReportConverter = new RawByteMessageConverter<ClcReportMessage>();
         private string _labelName;
@@ -51,10 +52,10 @@ namespace be.cyladex.prosoft.diagnostics
         {
             ClcReportMessage msg = _messageReportConverter.MessageAsBytesToMessageObject(data);
             _lastReport = msg;
-            _lblState.Text = msg.State == 0 ? "OFF" : "ON";
-            _lblMotion.Text = "Motion state: " + msg.GetCLCMotionState();
-            _lblSafety.Text = "Safety: " + (msg.GetIsSafetyModeEnabled() ? (msg.GetIsSafetyModeActive() ? "active" : "enabled") : "off");
-            _lblTarget.Text = "Target: " + msg.TargetInLux + " lux";
+            _lblState.Text = msg.State == 0 ? be.cyladex.prosoft.Classes.Resources.ListFormRsm.GetString("OFF") : be.cyladex.prosoft.Classes.Resources.ListFormRsm.GetString("ON");
+            _lblMotion.Text = RsmText.GetString("MotionState") + " " + msg.GetCLCMotionState();
+            _lblSafety.Text = RsmText.GetString("Safety") + " " + (msg.GetIsSafetyModeEnabled() ? (msg.GetIsSafetyModeActive() ? RsmText.GetString("SafetyActive") : RsmText.GetString("SafetyEnabled")) : RsmText.GetString("SafetyOff"));
+            _lblTarget.Text = RsmText.GetString("Target") + " " + msg.TargetInLux + " lux";
             mIsInError = msg.Error > 0;
             mErrorMessage = mIsInError ? "ERROR: " + be.cyladex.nbtfile.classes.InterfaceStatus.GetErrorString(msg.Error, false) : string.Empty;
             Refresh();
@@ -75,11 +76,11 @@ namespace be.cyladex.prosoft.diagnostics
         {
             _panel = new FlowLayoutPanel { Dock = DockStyle.Fill, WrapContents = false };
             _lblName = new Label { AutoSize = true, Margin = new Padding(3, 6, 12, 0), Text = "CLC" };
-            _lblState = new Label { AutoSize = false, Width = 50, Height = 21, BorderStyle = BorderStyle.FixedSingle, TextAlign = ContentAlignment.MiddleCenter, Text = "OFF" };
+            _lblState = new Label { AutoSize = false, Width = 50, Height = 21, BorderStyle = BorderStyle.FixedSingle, TextAlign = ContentAlignment.MiddleCenter, Text = be.cyladex.prosoft.Classes.Resources.ListFormRsm.GetString("OFF") };
             _lblState.MouseClick += lblState_MouseClick;
-            _lblMotion = new Label { AutoSize = true, Margin = new Padding(8, 6, 3, 0), Text = "Motion state: -" };
-            _lblSafety = new Label { AutoSize = true, Margin = new Padding(8, 6, 3, 0), Text = "Safety: -" };
-            _lblTarget = new Label { AutoSize = true, Margin = new Padding(8, 6, 3, 0), Text = "Target: -" };
+            _lblMotion = new Label { AutoSize = true, Margin = new Padding(8, 6, 3, 0), Text = RsmText.GetString("MotionState") + " -" };
+            _lblSafety = new Label { AutoSize = true, Margin = new Padding(8, 6, 3, 0), Text = RsmText.GetString("Safety") + " -" };
+            _lblTarget = new Label { AutoSize = true, Margin = new Padding(8, 6, 3, 0), Text = RsmText.GetString("Target") + " -" };
             _panel.Controls.AddRange(new Control[] { _lblName, _lblState, _lblMotion, _lblSafety, _lblTarget });
             Controls.Add(_panel);
             Size = new Size(500, 50);

@@ -90,7 +90,7 @@ namespace be.cyladex.prosoft.diagnostics
         private void InitializeComponent()
         {
             _panel = new FlowLayoutPanel { Dock = DockStyle.Fill, WrapContents = false };
-            _lblName = new Label { AutoSize = true, Margin = new Padding(3, 6, 12, 0), Text = "RGB" };
+            _lblName = new Label { AutoSize = true, Margin = new Padding(3, 6, 12, 0), Text = be.cyladex.prosoft.Classes.Resources.ProSoftRsm.GetString("RGB") };
             _red = NewLevel("red");
             _green = NewLevel("green");
             _blue = NewLevel("blue");

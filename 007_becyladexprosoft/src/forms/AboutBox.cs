@@ -11,11 +11,13 @@ namespace be.cyladex.prosoft.forms
     /// </summary>
     public class AboutBox : Form
     {
+        private static readonly System.Resources.ResourceManager RsmText = new System.Resources.ResourceManager("be.cyladex.resources.Resources.MainForm", typeof(be.cyladex.resources.Resources.ProsoftNames).Assembly);
+        private static readonly System.Resources.ResourceManager RsmServus = new System.Resources.ResourceManager("be.cyladex.resources.Resources.Servus", typeof(be.cyladex.resources.Resources.ProsoftNames).Assembly);
         public AboutBox()
         {
             Assembly assembly = typeof(AboutBox).Assembly;
             string product = Attribute<AssemblyProductAttribute>(assembly, a => a.Product);
-            Text = "About " + product;
+            Text = string.Format(RsmText.GetString("AboutProduct"), product);
             StartPosition = FormStartPosition.CenterParent;
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MaximizeBox = false;
@@ -26,7 +28,7 @@ namespace be.cyladex.prosoft.forms
             string[] lines =
             {
                 product,
-                "Version " + assembly.GetName().Version,
+                RsmServus.GetString("Version") + " " + assembly.GetName().Version,
                 Attribute<AssemblyCopyrightAttribute>(assembly, a => a.Copyright),
                 Attribute<AssemblyCompanyAttribute>(assembly, a => a.Company),
                 Attribute<AssemblyDescriptionAttribute>(assembly, a => a.Description)
@@ -37,7 +39,7 @@ namespace be.cyladex.prosoft.forms
                 Controls.Add(new Label { Text = line, Location = new Point(12, y), Size = new Size(356, 22) });
                 y += 26;
             }
-            Button btnOK = new Button { Text = "OK", DialogResult = DialogResult.OK, Location = new Point(293, 165) };
+            Button btnOK = new Button { Text = RsmText.GetString("OK"), DialogResult = DialogResult.OK, Location = new Point(293, 165) };
             Controls.Add(btnOK);
             AcceptButton = btnOK;
             CancelButton = btnOK;

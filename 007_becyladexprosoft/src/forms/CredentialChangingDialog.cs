@@ -9,11 +9,12 @@ namespace be.cyladex.prosoft.forms
     /// </summary>
     public class CredentialChangingDialog : Form
     {
+        private static readonly System.Resources.ResourceManager RsmServus = new System.Resources.ResourceManager("be.cyladex.resources.Resources.Servus", typeof(be.cyladex.resources.Resources.ProsoftNames).Assembly);
         private volatile bool mStopped;
 
         public CredentialChangingDialog(string message)
         {
-            Text = "Password";
+            Text = RsmServus.GetString("Password");
             FormBorderStyle = FormBorderStyle.FixedDialog;
             ControlBox = false;
             StartPosition = FormStartPosition.CenterParent;

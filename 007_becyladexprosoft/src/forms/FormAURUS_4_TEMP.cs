@@ -15,6 +15,7 @@ namespace be.cyladex.prosoft.forms
     /// </summary>
     public class FormAURUS_4_TEMP : Form
     {
+        private static readonly System.Resources.ResourceManager RsmText = new System.Resources.ResourceManager("be.cyladex.resources.Resources.MainForm", typeof(be.cyladex.resources.Resources.ProsoftNames).Assembly);
         public enum SENSOR_SELECTION
         {
             INTERNAL,
@@ -22,10 +23,10 @@ namespace be.cyladex.prosoft.forms
             NONE
         }
 
-        private readonly RadioButton rdbInternal = new RadioButton { Text = "Show the internal sensor", AutoSize = true, Location = new Point(12, 40), Checked = true };
-        private readonly RadioButton rdbOther = new RadioButton { Text = "Show another sensor", AutoSize = true, Location = new Point(12, 68) };
+        private readonly RadioButton rdbInternal = new RadioButton { Text = RsmText.GetString("ShowInternalSensor"), AutoSize = true, Location = new Point(12, 40), Checked = true };
+        private readonly RadioButton rdbOther = new RadioButton { Text = RsmText.GetString("ShowOtherSensor"), AutoSize = true, Location = new Point(12, 68) };
         private readonly ComboBox cmbSensors = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Location = new Point(32, 94), Width = 300 };
-        private readonly RadioButton rdbNone = new RadioButton { Text = "Show no sensor", AutoSize = true, Location = new Point(12, 126) };
+        private readonly RadioButton rdbNone = new RadioButton { Text = RsmText.GetString("ShowNoSensor"), AutoSize = true, Location = new Point(12, 126) };
         private readonly OKCancelPanel okCancelPanel1 = new OKCancelPanel { Dock = DockStyle.Bottom };
 
         /// <summary>
@@ -33,13 +34,13 @@ namespace be.cyladex.prosoft.forms
         /// </summary>
         public FormAURUS_4_TEMP(AURUS_OLED_BASE aurus, TTDeviceList<int, TTSensor> sensors)
         {
-            Text = "Display sensor";
+            Text = RsmText.GetString("DisplaySensor");
             StartPosition = FormStartPosition.CenterParent;
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MaximizeBox = false;
             MinimizeBox = false;
             ClientSize = new Size(360, 200);
-            Controls.Add(new Label { Text = "Which sensor does the display show?", AutoSize = true, Location = new Point(12, 12) });
+            Controls.Add(new Label { Text = RsmText.GetString("WhichSensorDisplay"), AutoSize = true, Location = new Point(12, 12) });
             Controls.Add(rdbInternal);
             Controls.Add(rdbOther);
             Controls.Add(cmbSensors);

@@ -15,6 +15,8 @@ namespace be.cyladex.prosoft.forms
     /// </summary>
     public class FormCom : Form
     {
+        private static readonly System.Resources.ResourceManager RsmText = new System.Resources.ResourceManager("be.cyladex.resources.Resources.MainForm", typeof(be.cyladex.resources.Resources.ProsoftNames).Assembly);
+        private static readonly System.Resources.ResourceManager RsmIR = new System.Resources.ResourceManager("be.cyladex.resources.Resources.IRSoftRes", typeof(be.cyladex.resources.Resources.ProsoftNames).Assembly);
         private readonly IProsoftDoipTableManager mDoipTableManager;
         private bool mSend;
         private readonly bool mAutoStart;
@@ -60,7 +62,7 @@ namespace be.cyladex.prosoft.forms
             btnStart.Size = new Size(100, 28);
             btnStart.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
             btnStart.Click += btnStart_Click;
-            btnClose.Text = "Close";
+            btnClose.Text = RsmText.GetString("Close");
             btnClose.Location = new Point(525, 385);
             btnClose.Size = new Size(100, 28);
             btnClose.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
@@ -97,8 +99,8 @@ namespace be.cyladex.prosoft.forms
         public void SetSend(bool send)
         {
             mSend = send;
-            Text = send ? "Transmit" : "Receive";
-            btnStart.Text = send ? "Transmit" : "Receive";
+            Text = send ? RsmText.GetString("Transmit") : RsmText.GetString("Receive");
+            btnStart.Text = send ? RsmText.GetString("Transmit") : RsmText.GetString("Receive");
             foreach (var cd in mDisplays)
                 cd.SetSend(send);
         }
@@ -169,7 +171,7 @@ namespace be.cyladex.prosoft.forms
                     mReports.Add(cd, null);
             }
             if (mReports.Count == 0)
-                MessageBox.Show(this, "No selected central unit is connected.", Text);
+                MessageBox.Show(this, RsmText.GetString("NoSelectedCentralUnitConnected"), Text);
             else
                 btnStart.Enabled = false;
         }
@@ -183,14 +185,14 @@ namespace be.cyladex.prosoft.forms
             var cd = SelectedConnected().FirstOrDefault();
             if (cd == null)
             {
-                MessageBox.Show(this, "No selected central unit is connected.", Text);
+                MessageBox.Show(this, RsmText.GetString("NoSelectedCentralUnitConnected"), Text);
                 return;
             }
             cd.LastAction = ConnectionDisplay.ACTION_RECEIVE;
             if (cd.Connection.ReceiveNbt(cd))
             {
                 btnStart.Enabled = false;
-                cd.SetlblStatusText("Receiving");
+                cd.SetlblStatusText(be.cyladex.prosoft.Classes.Resources.ConnectionStateRsm.GetString("be_cyladex_prosoft_ComInterfaces_State_Recieving"));
             }
         }
 
@@ -219,7 +221,7 @@ namespace be.cyladex.prosoft.forms
                 return;
             mReports[cd] = cer;
             cd.LastAction = ConnectionDisplay.ACTION_NONE;
-            cd.SetlblStatusText(cer.hasErrors() ? "Transmit failed" : "Transmit done");
+            cd.SetlblStatusText(cer.hasErrors() ? RsmText.GetString("TransmitFailed") : RsmIR.GetString("transmit_done"));
             if (mReports.Values.Any(x => x == null))
                 return;
 
@@ -268,34 +270,34 @@ namespace be.cyladex.prosoft.forms
             switch (action)
             {
                 case ConnectionDisplay.ACTION_RECEIVE:
-                    return result == CentraleConnection.REC_SUCCES ? "Received" : "Receive failed";
+                    return result == CentraleConnection.REC_SUCCES ? RsmText.GetString("Received") : RsmText.GetString("CouldNotReceive");
                 case ConnectionDisplay.ACTION_GETLOGS:
                     switch (result)
                     {
-                        case be.cyladex.communication.CentralUnitLogService.LOG_SUCCES: return "Logs saved";
-                        case be.cyladex.communication.CentralUnitLogService.LOG_PARTFAILED: return "Some logs could not be read";
-                        case be.cyladex.communication.CentralUnitLogService.LOG_PARTFAILED_REBOOT_REQUIRED: return "Some logs could not be read, restart the central unit";
-                        default: return "Reading the logs failed";
+                        case be.cyladex.communication.CentralUnitLogService.LOG_SUCCES: return RsmText.GetString("LogsSaved");
+                        case be.cyladex.communication.CentralUnitLogService.LOG_PARTFAILED: return RsmText.GetString("LogsPartFailed");
+                        case be.cyladex.communication.CentralUnitLogService.LOG_PARTFAILED_REBOOT_REQUIRED: return RsmText.GetString("LogsPartFailedRestart");
+                        default: return RsmText.GetString("LogsFailed");
                     }
                 case ConnectionDisplay.ACTION_CHECKSD:
                     switch (result)
                     {
-                        case CentraleConnection.SD_CHECK_OK: return "SD card is fine";
-                        case CentraleConnection.SD_CHECK_NOPARTITIONS: return "SD card has no partitions";
-                        case CentraleConnection.SD_CHECK_NOT_NECESARRY: return "SD card needs no check";
-                        case CentraleConnection.SD_CHECK_CORRUPTION: return "SD card is corrupt, format it";
-                        case CentraleConnection.SD_CHECK_STUCK: return "SD card is read-only, format it";
-                        case (int)ConnectionResult.TX_SD_CHECK_FINISHED: return "SD card checked";
-                        case (int)ConnectionResult.TX_SD_CHECK_FINISHED_1: return "SD card checked, faults remain, format it";
-                        default: return "SD card check ended (" + result + ")";
+                        case CentraleConnection.SD_CHECK_OK: return RsmText.GetString("SdCheckOk");
+                        case CentraleConnection.SD_CHECK_NOPARTITIONS: return RsmText.GetString("SdNoPartitions");
+                        case CentraleConnection.SD_CHECK_NOT_NECESARRY: return RsmText.GetString("SdCheckNotNeeded");
+                        case CentraleConnection.SD_CHECK_CORRUPTION: return RsmText.GetString("SdCorrupt");
+                        case CentraleConnection.SD_CHECK_STUCK: return RsmText.GetString("SdReadOnly");
+                        case (int)ConnectionResult.TX_SD_CHECK_FINISHED: return RsmText.GetString("SdChecked");
+                        case (int)ConnectionResult.TX_SD_CHECK_FINISHED_1: return RsmText.GetString("SdCheckedFaults");
+                        default: return string.Format(RsmText.GetString("SdCheckEnded"), result);
                     }
                 case ConnectionDisplay.ACTION_FORMATSD:
                     switch (result)
                     {
-                        case CentraleConnection.SD_FORMAT_OK: return "SD card formatted";
-                        case CentraleConnection.SD_FORMAT_NOT_NECESARRY: return "SD card needs no format";
-                        case CentraleConnection.SD_FORMAT_NOPARTITIONS: return "SD card has no partitions";
-                        default: return "Formatting the SD card failed (" + result + ")";
+                        case CentraleConnection.SD_FORMAT_OK: return RsmText.GetString("SdFormatted");
+                        case CentraleConnection.SD_FORMAT_NOT_NECESARRY: return RsmText.GetString("SdFormatNotNeeded");
+                        case CentraleConnection.SD_FORMAT_NOPARTITIONS: return RsmText.GetString("SdNoPartitions");
+                        default: return string.Format(RsmText.GetString("SdFormatFailed"), result);
                     }
                 default:
                     return result.ToString();

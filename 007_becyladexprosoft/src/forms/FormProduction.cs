@@ -13,6 +13,7 @@ namespace be.cyladex.prosoft.forms
     /// </summary>
     public class FormProduction : Form
     {
+        private static readonly System.Resources.ResourceManager RsmText = new System.Resources.ResourceManager("be.cyladex.resources.Resources.MainForm", typeof(be.cyladex.resources.Resources.ProsoftNames).Assembly);
         private readonly List<ConnectionDisplay> mDisplays = new List<ConnectionDisplay>();
         private readonly Button btnFormat = new Button();
         private readonly Label lblResult = new Label();
@@ -20,7 +21,7 @@ namespace be.cyladex.prosoft.forms
 
         public FormProduction(FormMain frmMain)
         {
-            Text = "Production";
+            Text = RsmText.GetString("Production");
             StartPosition = FormStartPosition.CenterParent;
             ClientSize = new Size(630, 420);
 
@@ -40,11 +41,11 @@ namespace be.cyladex.prosoft.forms
             }
             lblResult.Location = new Point(5, 355);
             lblResult.Size = new Size(620, 20);
-            btnFormat.Text = "Format SD";
+            btnFormat.Text = RsmText.GetString("FormatSd");
             btnFormat.Location = new Point(420, 385);
             btnFormat.Size = new Size(100, 28);
             btnFormat.Click += btnFormat_Click;
-            var btnClose = new Button { Text = "Close", Location = new Point(525, 385), Size = new Size(100, 28), DialogResult = DialogResult.Cancel };
+            var btnClose = new Button { Text = RsmText.GetString("Close"), Location = new Point(525, 385), Size = new Size(100, 28), DialogResult = DialogResult.Cancel };
             Controls.AddRange(new Control[] { pnlDisplays, lblResult, btnFormat, btnClose });
             CancelButton = btnClose;
         }
@@ -58,7 +59,7 @@ namespace be.cyladex.prosoft.forms
                 cd.Connection.FormatSD(cd, true);
                 mRunning++;
             }
-            lblResult.Text = mRunning == 0 ? "No selected central unit is connected." : "Formatting " + mRunning + " SD card(s)";
+            lblResult.Text = mRunning == 0 ? RsmText.GetString("NoSelectedCentralUnitConnected") : string.Format(RsmText.GetString("FormattingSdCards"), mRunning);
             btnFormat.Enabled = mRunning == 0;
         }
 
@@ -74,7 +75,7 @@ namespace be.cyladex.prosoft.forms
                 return;
             }
             mRunning--;
-            lblResult.Text = (result == 2 ? "SD card ready" : FormCom.ResultText(ConnectionDisplay.ACTION_FORMATSD, result)) + (mRunning > 0 ? ", " + mRunning + " still running" : "");
+            lblResult.Text = (result == 2 ? RsmText.GetString("SdReady") : FormCom.ResultText(ConnectionDisplay.ACTION_FORMATSD, result)) + (mRunning > 0 ? string.Format(RsmText.GetString("StillRunning"), mRunning) : "");
             if (mRunning <= 0)
                 btnFormat.Enabled = true;
         }

@@ -17,6 +17,7 @@ namespace be.cyladex.prosoft.forms
     /// </summary>
     public class FormRGB : Form
     {
+        private static readonly System.Resources.ResourceManager RsmText = new System.Resources.ResourceManager("be.cyladex.resources.Resources.MainForm", typeof(be.cyladex.resources.Resources.ProsoftNames).Assembly);
         private readonly FormList FrmList;
         private readonly int mKey;
         private readonly TTRGBDimmer mFunction;
@@ -34,23 +35,23 @@ namespace be.cyladex.prosoft.forms
             {
                 byte cen = FrmList.FrmMain.ActiveCentrale.Nr;
                 int nr = table.GetNextFunctionAdress(217, cen);
-                if (nr == -1) throw new Exception("No free RGB dimmer number on this central unit.");
+                if (nr == -1) throw new Exception(RsmText.GetString("NoFreeRgbDimmer"));
                 mFunction = new TTRGBDimmer(FrmList.FrmMain.ShortNames.FncShort[217] + " " + nr, (short) nr, cen);
             }
             else
                 mFunction = (TTRGBDimmer) table.rgbDimmers[key].Clone();
             mKey = mFunction.GetHashCode();
 
-            Text = "RGB dimmer";
+            Text = RsmText.GetString("RgbDimmer");
             StartPosition = FormStartPosition.CenterParent;
             ClientSize = new Size(480, 330);
-            GroupBox grbColours = new GroupBox { Text = "Outputs", Dock = DockStyle.Fill };
+            GroupBox grbColours = new GroupBox { Text = RsmText.GetString("Outputs"), Dock = DockStyle.Fill };
             TableLayoutPanel tlp = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 2, RowCount = 3 };
             tlp.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 70));
             tlp.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100));
-            AddColour(tlp, 0, "Red", fncRed, mFunction.Rood, s => mFunction.Rood = s.GetTTFncSet());
-            AddColour(tlp, 1, "Green", fncGreen, mFunction.Groen, s => mFunction.Groen = s.GetTTFncSet());
-            AddColour(tlp, 2, "Blue", fncBlue, mFunction.Blauw, s => mFunction.Blauw = s.GetTTFncSet());
+            AddColour(tlp, 0, be.cyladex.prosoft.Classes.Resources.ProSoftRsm.GetString("RED"), fncRed, mFunction.Rood, s => mFunction.Rood = s.GetTTFncSet());
+            AddColour(tlp, 1, be.cyladex.prosoft.Classes.Resources.ProSoftRsm.GetString("GREEN"), fncGreen, mFunction.Groen, s => mFunction.Groen = s.GetTTFncSet());
+            AddColour(tlp, 2, be.cyladex.prosoft.Classes.Resources.ProSoftRsm.GetString("BLUE"), fncBlue, mFunction.Blauw, s => mFunction.Blauw = s.GetTTFncSet());
             grbColours.Controls.Add(tlp);
             Controls.Add(grbColours);
             Controls.Add(fctDefinition1);

@@ -14,20 +14,22 @@ namespace be.cyladex.prosoft.forms
     /// </summary>
     public class FormReplaceOLEDIcons : Form
     {
+        private static readonly System.Resources.ResourceManager RsmText = new System.Resources.ResourceManager("be.cyladex.resources.Resources.MainForm", typeof(be.cyladex.resources.Resources.ProsoftNames).Assembly);
+        private static readonly System.Resources.ResourceManager RsmGui = new System.Resources.ResourceManager("be.cyladex.resources.Resources.GuiRes", typeof(be.cyladex.resources.Resources.ProsoftNames).Assembly);
         public const int KEEP_LIBRARY = 0;
         public const int KEEP_FILE = 1;
         public const int KEEP_BOTH = 2;
 
         public int mResult = KEEP_LIBRARY;
 
-        private readonly RadioButton rdbKeepLibrary = new RadioButton { Text = "Keep the library's icons", AutoSize = true, Checked = true };
-        private readonly RadioButton rdbKeepFile = new RadioButton { Text = "Replace them by the file's icons", AutoSize = true };
-        private readonly RadioButton rdbKeepBoth = new RadioButton { Text = "Keep both (the file's get a new name)", AutoSize = true };
+        private readonly RadioButton rdbKeepLibrary = new RadioButton { Text = RsmText.GetString("KeepLibraryIcons"), AutoSize = true, Checked = true };
+        private readonly RadioButton rdbKeepFile = new RadioButton { Text = RsmText.GetString("ReplaceByFileIcons"), AutoSize = true };
+        private readonly RadioButton rdbKeepBoth = new RadioButton { Text = RsmText.GetString("KeepBothIcons"), AutoSize = true };
         private readonly OKCancelPanel okCancelPanel1 = new OKCancelPanel { Dock = DockStyle.Bottom, CancelVisible = false };
 
         public FormReplaceOLEDIcons(SortedList<string, OLEDIcon> duplicates)
         {
-            Text = "OLED icons already in the library";
+            Text = RsmText.GetString("OledIconsInLibrary");
             StartPosition = FormStartPosition.CenterParent;
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MaximizeBox = false;
@@ -35,17 +37,17 @@ namespace be.cyladex.prosoft.forms
             ClientSize = new Size(460, 380);
 
             ListView lsvIcons = new ListView { View = View.Details, FullRowSelect = true, Location = new Point(8, 8), Size = new Size(444, 240) };
-            lsvIcons.Columns.Add("Icon", 200);
-            lsvIcons.Columns.Add("Library", 100);
-            lsvIcons.Columns.Add("File", 100);
+            lsvIcons.Columns.Add(be.cyladex.prosoft.Classes.Resources.ListFormRsm.GetString("Icon"), 200);
+            lsvIcons.Columns.Add(RsmText.GetString("Library"), 100);
+            lsvIcons.Columns.Add(RsmText.GetString("File"), 100);
             ImageList images = new ImageList { ImageSize = new Size(32, 32) };
             lsvIcons.SmallImageList = images;
             foreach (KeyValuePair<string, OLEDIcon> duplicate in duplicates)
             {
                 ListViewItem item = new ListViewItem(duplicate.Key);
                 OLEDIcon library;
-                item.SubItems.Add(OLEDLibrary.mOledIcons.TryGetValue(duplicate.Key, out library) && library.mCyladex ? "standard" : "user");
-                item.SubItems.Add(duplicate.Value.mCyladex ? "standard" : "user");
+                item.SubItems.Add(OLEDLibrary.mOledIcons.TryGetValue(duplicate.Key, out library) && library.mCyladex ? RsmText.GetString("Standard") : RsmGui.GetString("User"));
+                item.SubItems.Add(duplicate.Value.mCyladex ? RsmText.GetString("Standard") : RsmGui.GetString("User"));
                 if (duplicate.Value.mOnImage != null)
                 {
                     images.Images.Add(duplicate.Value.mOnImage);

@@ -17,6 +17,7 @@ namespace be.cyladex.prosoft.forms
     /// </summary>
     public class FormRoomGroup : Form
     {
+        private static readonly System.Resources.ResourceManager RsmText = new System.Resources.ResourceManager("be.cyladex.resources.Resources.MainForm", typeof(be.cyladex.resources.Resources.ProsoftNames).Assembly);
         private readonly FormList FrmList;
         private readonly int mKey;
         private readonly bool mNew;
@@ -44,17 +45,17 @@ namespace be.cyladex.prosoft.forms
             }
             mKey = key;
 
-            Text = "Room section";
+            Text = RsmText.GetString("RoomSection");
             StartPosition = FormStartPosition.CenterParent;
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MaximizeBox = false;
             MinimizeBox = false;
             ClientSize = new Size(370, 350);
-            Controls.Add(new Label { Text = "Name", Location = new Point(10, 13), AutoSize = true });
+            Controls.Add(new Label { Text = be.cyladex.prosoft.Classes.Resources.ListFormRsm.GetString("Name"), Location = new Point(10, 13), AutoSize = true });
             Controls.Add(txbName);
-            Controls.Add(new Label { Text = "Sort order", Location = new Point(10, 42), AutoSize = true });
+            Controls.Add(new Label { Text = RsmText.GetString("SortOrder"), Location = new Point(10, 42), AutoSize = true });
             Controls.Add(nudSortOrder);
-            Controls.Add(new Label { Text = "Rooms in this section", Location = new Point(10, 76), AutoSize = true });
+            Controls.Add(new Label { Text = RsmText.GetString("RoomsInSection"), Location = new Point(10, 76), AutoSize = true });
             Controls.Add(clbRooms);
             Controls.Add(okCancelPanel1);
 

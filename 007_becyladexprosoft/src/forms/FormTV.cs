@@ -15,6 +15,7 @@ namespace be.cyladex.prosoft.forms
     /// </summary>
     public class FormTV : Form
     {
+        private static readonly System.Resources.ResourceManager RsmText = new System.Resources.ResourceManager("be.cyladex.resources.Resources.MainForm", typeof(be.cyladex.resources.Resources.ProsoftNames).Assembly);
         private readonly FormMain frmMain;
         private readonly Tuner mTvs;
         private readonly Tuner mRadios;
@@ -27,13 +28,13 @@ namespace be.cyladex.prosoft.forms
             frmMain = parent;
             mTvs = WorkspaceContext.Current.DoipTableManager.DoipTable.tvs.Clone();
             mRadios = WorkspaceContext.Current.DoipTableManager.DoipTable.radios.Clone();
-            Text = "TV and radio presets";
+            Text = RsmText.GetString("TvRadioPresets");
             StartPosition = FormStartPosition.CenterParent;
             ClientSize = new Size(460, 480);
 
             TabControl tabs = new TabControl { Dock = DockStyle.Fill };
             TabPage tabTV = new TabPage("TV");
-            TabPage tabRadio = new TabPage("Radio");
+            TabPage tabRadio = new TabPage(RsmText.GetString("Radio"));
             tabTV.Controls.Add(dgrTV);
             tabRadio.Controls.Add(dgrRadio);
             tabs.TabPages.Add(tabTV);
@@ -56,8 +57,8 @@ namespace be.cyladex.prosoft.forms
                 Dock = DockStyle.Fill, AllowUserToAddRows = false, AllowUserToDeleteRows = false,
                 RowHeadersVisible = false, AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill
             };
-            grid.Columns.Add("colNr", "Nr");
-            grid.Columns.Add("colName", "Name");
+            grid.Columns.Add("colNr", RsmText.GetString("Nr"));
+            grid.Columns.Add("colName", be.cyladex.prosoft.Classes.Resources.ListFormRsm.GetString("Name"));
             grid.Columns.Add("colFrequency", "MHz");
             grid.Columns[0].ReadOnly = true;
             grid.Columns[0].FillWeight = 20;
@@ -100,7 +101,7 @@ namespace be.cyladex.prosoft.forms
             okCancelPanel1.OKButton.Focus();
             if (!Read(dgrTV, mTvs, 16, 38.875) || !Read(dgrRadio, mRadios, 20, 10.7))
             {
-                MessageBox.Show("A frequency must be a number of MHz above 0.", Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MessageBox.Show(RsmText.GetString("FrequencyInvalid"), Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
             WorkspaceContext.Current.DoipTableManager.DoipTable.tvs = mTvs;

@@ -18,6 +18,8 @@ namespace be.cyladex.prosoft.forms
     /// </summary>
     public class FormTWGroup : Form
     {
+        private static readonly System.Resources.ResourceManager RsmText = new System.Resources.ResourceManager("be.cyladex.resources.Resources.MainForm", typeof(be.cyladex.resources.Resources.ProsoftNames).Assembly);
+        private static readonly System.Resources.ResourceManager RsmInt = new System.Resources.ResourceManager("be.cyladex.resources.Resources.InputDefForm", typeof(be.cyladex.resources.Resources.ProsoftNames).Assembly);
         private readonly FullFunctionDefinition fctDefinition1 = new FullFunctionDefinition { Dock = DockStyle.Top };
         private readonly DataGridView dgrMembers = new DataGridView
         {
@@ -43,13 +45,13 @@ namespace be.cyladex.prosoft.forms
 
         public FormTWGroup()
         {
-            Text = "Tunable white group";
+            Text = RsmText.GetString("TunableWhiteGroup");
             StartPosition = FormStartPosition.CenterParent;
             ClientSize = new Size(520, 420);
-            dgrMembers.Columns.Add(new DataGridViewCheckBoxColumn { HeaderText = "In group", FillWeight = 25 });
-            dgrMembers.Columns.Add(new DataGridViewTextBoxColumn { HeaderText = "Function", ReadOnly = true });
-            dgrMembers.Columns.Add(new DataGridViewTextBoxColumn { HeaderText = "Room", ReadOnly = true });
-            GroupBox grbMembers = new GroupBox { Text = "Members", Dock = DockStyle.Fill };
+            dgrMembers.Columns.Add(new DataGridViewCheckBoxColumn { HeaderText = RsmText.GetString("InGroup"), FillWeight = 25 });
+            dgrMembers.Columns.Add(new DataGridViewTextBoxColumn { HeaderText = RsmInt.GetString("Function"), ReadOnly = true });
+            dgrMembers.Columns.Add(new DataGridViewTextBoxColumn { HeaderText = be.cyladex.prosoft.Classes.Resources.ListFormRsm.GetString("Room"), ReadOnly = true });
+            GroupBox grbMembers = new GroupBox { Text = RsmText.GetString("Members"), Dock = DockStyle.Fill };
             grbMembers.Controls.Add(dgrMembers);
             Controls.Add(grbMembers);
             Controls.Add(fctDefinition1);

@@ -16,6 +16,8 @@ namespace be.cyladex.prosoft.usercontrols
     /// </summary>
     public class ItemSelection : UserControl
     {
+        private static readonly System.Resources.ResourceManager RsmText = new System.Resources.ResourceManager("be.cyladex.resources.Resources.MainForm", typeof(be.cyladex.resources.Resources.ProsoftNames).Assembly);
+        private static readonly System.Resources.ResourceManager RsmInt = new System.Resources.ResourceManager("be.cyladex.resources.Resources.InputDefForm", typeof(be.cyladex.resources.Resources.ProsoftNames).Assembly);
         public Action<ItemSelectionRoomItemViewModel> SynchronizeRoomChangesToModel { get; set; }
         public Action<ItemSelectionFunctionItemViewModel> SynchronizeFunctionChangesToModel { get; set; }
 
@@ -26,14 +28,14 @@ namespace be.cyladex.prosoft.usercontrols
 
         public ItemSelection()
         {
-            dgrRooms.Columns.Add(new DataGridViewCheckBoxColumn { DataPropertyName = "IsVisible", HeaderText = "Visible", Width = 50 });
-            dgrRooms.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = "RoomName", HeaderText = "Room", ReadOnly = true, AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill });
-            dgrFunctions.Columns.Add(new DataGridViewCheckBoxColumn { DataPropertyName = "IsVisible", HeaderText = "Visible", Width = 50 });
-            dgrFunctions.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = "FunctionName", HeaderText = "Function", ReadOnly = true, AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill });
-            dgrFunctions.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = "FunctionDescription", HeaderText = "Output", ReadOnly = true, Width = 80 });
-            dgrFunctions.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = "CategoryType", HeaderText = "Category", ReadOnly = true, Width = 80 });
-            dgrFunctions.Columns.Add(new DataGridViewCheckBoxColumn { DataPropertyName = "IsPasscodeProtected", HeaderText = "Passcode", Width = 60 });
-            dgrFunctions.Columns.Add(new DataGridViewCheckBoxColumn { DataPropertyName = "IsReadOnly", HeaderText = "Read only", Width = 60 });
+            dgrRooms.Columns.Add(new DataGridViewCheckBoxColumn { DataPropertyName = "IsVisible", HeaderText = RsmText.GetString("Visible"), Width = 50 });
+            dgrRooms.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = "RoomName", HeaderText = be.cyladex.prosoft.Classes.Resources.ListFormRsm.GetString("Room"), ReadOnly = true, AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill });
+            dgrFunctions.Columns.Add(new DataGridViewCheckBoxColumn { DataPropertyName = "IsVisible", HeaderText = RsmText.GetString("Visible"), Width = 50 });
+            dgrFunctions.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = "FunctionName", HeaderText = RsmInt.GetString("Function"), ReadOnly = true, AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill });
+            dgrFunctions.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = "FunctionDescription", HeaderText = RsmText.GetString("Output"), ReadOnly = true, Width = 80 });
+            dgrFunctions.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = "CategoryType", HeaderText = RsmText.GetString("Category"), ReadOnly = true, Width = 80 });
+            dgrFunctions.Columns.Add(new DataGridViewCheckBoxColumn { DataPropertyName = "IsPasscodeProtected", HeaderText = RsmText.GetString("Passcode"), Width = 60 });
+            dgrFunctions.Columns.Add(new DataGridViewCheckBoxColumn { DataPropertyName = "IsReadOnly", HeaderText = RsmText.GetString("ReadOnly"), Width = 60 });
             dgrRooms.DataSource = mRooms;
             dgrFunctions.DataSource = mFunctions;
 
@@ -67,8 +69,8 @@ namespace be.cyladex.prosoft.usercontrols
         private static FlowLayoutPanel MoveButtons(Action up, Action down)
         {
             FlowLayoutPanel panel = new FlowLayoutPanel { Dock = DockStyle.Fill };
-            Button btnUp = new Button { Text = "Up", AutoSize = true };
-            Button btnDown = new Button { Text = "Down", AutoSize = true };
+            Button btnUp = new Button { Text = be.cyladex.prosoft.Classes.Resources.NamesRsm.GetString("UP"), AutoSize = true };
+            Button btnDown = new Button { Text = be.cyladex.prosoft.Classes.Resources.NamesRsm.GetString("DOWN"), AutoSize = true };
             btnUp.Click += (s, e) => up();
             btnDown.Click += (s, e) => down();
             panel.Controls.Add(btnUp);

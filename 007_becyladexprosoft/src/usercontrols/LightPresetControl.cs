@@ -15,6 +15,7 @@ namespace be.cyladex.prosoft.usercontrols
     /// </summary>
     public class LightPresetControl : UserControl
     {
+        private static readonly System.Resources.ResourceManager RsmText = new System.Resources.ResourceManager("be.cyladex.resources.Resources.MainForm", typeof(be.cyladex.resources.Resources.ProsoftNames).Assembly);
         private TTSensor _currentSensor;
         private InputInterface _inputInterface;
         private readonly DomainUpDown udPresetDay = new DomainUpDown { Location = new Point(90, 24), Width = 120 };
@@ -33,10 +34,10 @@ namespace be.cyladex.prosoft.usercontrols
 
         public LightPresetControl()
         {
-            GroupBox grbSensorPresets = new GroupBox { Text = "Light presets (lux)", Dock = DockStyle.Fill };
-            grbSensorPresets.Controls.Add(new Label { Text = "Day", Location = new Point(10, 27), AutoSize = true });
+            GroupBox grbSensorPresets = new GroupBox { Text = RsmText.GetString("LightPresets"), Dock = DockStyle.Fill };
+            grbSensorPresets.Controls.Add(new Label { Text = be.cyladex.prosoft.Classes.Resources.ProSoftRsm.GetString("DAY"), Location = new Point(10, 27), AutoSize = true });
             grbSensorPresets.Controls.Add(udPresetDay);
-            grbSensorPresets.Controls.Add(new Label { Text = "Night", Location = new Point(10, 57), AutoSize = true });
+            grbSensorPresets.Controls.Add(new Label { Text = be.cyladex.prosoft.Classes.Resources.ProSoftRsm.GetString("NIGHT"), Location = new Point(10, 57), AutoSize = true });
             grbSensorPresets.Controls.Add(udPresetNight);
             Controls.Add(grbSensorPresets);
             Size = new Size(230, 90);

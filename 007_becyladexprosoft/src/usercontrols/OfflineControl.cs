@@ -10,7 +10,8 @@ namespace be.cyladex.prosoft.usercontrols
     /// </summary>
     public class OfflineControl : UserControl
     {
-        private readonly Label lblTitle = new Label { Text = "Cloud offline", AutoSize = true, Location = new Point(6, 6) };
+        private static readonly System.Resources.ResourceManager RsmText = new System.Resources.ResourceManager("be.cyladex.resources.Resources.MainForm", typeof(be.cyladex.resources.Resources.ProsoftNames).Assembly);
+        private readonly Label lblTitle = new Label { Text = RsmText.GetString("CloudOffline"), AutoSize = true, Location = new Point(6, 6) };
         private readonly Label lblReason = new Label { Location = new Point(6, 30), Size = new Size(228, 80) };
 
         public OfflineControl()

@@ -11,6 +11,9 @@ namespace be.cyladex.prosoft.usercontrols
     /// </summary>
     public class OpusSipSettingsControl : UserControl
     {
+        private static readonly System.Resources.ResourceManager RsmText = new System.Resources.ResourceManager("be.cyladex.resources.Resources.MainForm", typeof(be.cyladex.resources.Resources.ProsoftNames).Assembly);
+        private static readonly System.Resources.ResourceManager RsmGui = new System.Resources.ResourceManager("be.cyladex.resources.Resources.GuiRes", typeof(be.cyladex.resources.Resources.ProsoftNames).Assembly);
+        private static readonly System.Resources.ResourceManager RsmServus = new System.Resources.ResourceManager("be.cyladex.resources.Resources.Servus", typeof(be.cyladex.resources.Resources.ProsoftNames).Assembly);
         /// <summary>
         /// The settings as the control shows them.
         /// </summary>
@@ -34,20 +37,20 @@ namespace be.cyladex.prosoft.usercontrols
             }
         }
 
-        private readonly CheckBox chkLocal = new CheckBox { Text = "Use the central unit's SIP server", AutoSize = true };
+        private readonly CheckBox chkLocal = new CheckBox { Text = RsmText.GetString("UseCentralSipServer"), AutoSize = true };
         private readonly TextBox txbServer = new TextBox();
         private readonly TextBox txbPort = new TextBox();
         private readonly TextBox txbUser = new TextBox();
         private readonly TextBox txbPassword = new TextBox { UseSystemPasswordChar = true };
-        private readonly CheckBox chkVideo = new CheckBox { Text = "Video over SIP", AutoSize = true };
+        private readonly CheckBox chkVideo = new CheckBox { Text = RsmText.GetString("VideoOverSip"), AutoSize = true };
 
         public OpusSipSettingsControl()
         {
             chkLocal.Location = new Point(6, 6);
             Controls.Add(chkLocal);
             int y = 32;
-            foreach (var field in new[] { Tuple.Create("SIP server", (Control) txbServer), Tuple.Create("Port", (Control) txbPort),
-                         Tuple.Create("User", (Control) txbUser), Tuple.Create("Password", (Control) txbPassword) })
+            foreach (var field in new[] { Tuple.Create(RsmText.GetString("SipServer"), (Control) txbServer), Tuple.Create(RsmText.GetString("Port"), (Control) txbPort),
+                         Tuple.Create(RsmGui.GetString("User"), (Control) txbUser), Tuple.Create(RsmServus.GetString("Password"), (Control) txbPassword) })
             {
                 Controls.Add(new Label { Text = field.Item1, Location = new Point(6, y + 3), Size = new Size(80, 20) });
                 field.Item2.Location = new Point(90, y);

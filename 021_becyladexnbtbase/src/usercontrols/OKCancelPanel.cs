@@ -8,6 +8,7 @@ namespace be.cyladex.nbtbase.usercontrols
     /// </summary>
     public class OKCancelPanel : UserControl
     {
+        private static readonly System.Resources.ResourceManager RsmText = new System.Resources.ResourceManager("be.cyladex.resources.Resources.MainForm", typeof(be.cyladex.resources.Resources.ProsoftNames).Assembly);
         private readonly Button _okButton = new Button();
         private readonly Button _cancelButton = new Button();
 
@@ -15,9 +16,9 @@ namespace be.cyladex.nbtbase.usercontrols
         {
             var flow = new FlowLayoutPanel { Dock = DockStyle.Fill, FlowDirection = FlowDirection.RightToLeft, AutoSize = true };
             _okButton.Name = "OKButton";
-            _okButton.Text = "OK";
+            _okButton.Text = RsmText.GetString("OK");
             _cancelButton.Name = "CancelButton";
-            _cancelButton.Text = "Cancel";
+            _cancelButton.Text = RsmText.GetString("Cancel");
             _cancelButton.DialogResult = DialogResult.Cancel;
             flow.Controls.Add(_cancelButton);
             flow.Controls.Add(_okButton);

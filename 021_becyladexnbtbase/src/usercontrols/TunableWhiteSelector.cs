@@ -13,12 +13,13 @@ namespace be.cyladex.nbtbase.usercontrols
     /// </summary>
     public class TunableWhiteSelector : UserControl, INotifyPropertyChanged
     {
+        private static readonly System.Resources.ResourceManager RsmText = new System.Resources.ResourceManager("be.cyladex.resources.Resources.MainForm", typeof(be.cyladex.resources.Resources.ProsoftNames).Assembly);
         public event PropertyChangedEventHandler PropertyChanged;
 
-        private readonly CheckBox chkColorTemperature = new CheckBox { Text = "Set colour temperature", AutoSize = true };
-        private readonly CheckBox chkDaylightCurve = new CheckBox { Text = "Follow the daylight curve", AutoSize = true };
+        private readonly CheckBox chkColorTemperature = new CheckBox { Text = RsmText.GetString("SetColourTemperature"), AutoSize = true };
+        private readonly CheckBox chkDaylightCurve = new CheckBox { Text = RsmText.GetString("FollowDaylightCurve"), AutoSize = true };
         private readonly ColorTemperatureSelector selector = new ColorTemperatureSelector();
-        private readonly CheckBox chkBrightness = new CheckBox { Text = "Set brightness", AutoSize = true };
+        private readonly CheckBox chkBrightness = new CheckBox { Text = RsmText.GetString("SetBrightness"), AutoSize = true };
         private readonly TrackBar trbBrightness = new TrackBar { Minimum = 0, Maximum = 100, TickFrequency = 10 };
         private readonly Label lblBrightness = new Label { AutoSize = true };
         private bool mBrightnessVisible = true;

@@ -13,6 +13,7 @@ namespace be.cyladex.prosoft.forms.cloud
     /// </summary>
     public class InstallationSelectionDialog : Form
     {
+        private static readonly System.Resources.ResourceManager RsmText = new System.Resources.ResourceManager("be.cyladex.resources.Resources.MainForm", typeof(be.cyladex.resources.Resources.ProsoftNames).Assembly);
         private readonly ListView lsvInstallations = new ListView { Dock = DockStyle.Fill, View = View.Details, FullRowSelect = true, MultiSelect = false, HideSelection = false };
         private readonly OKCancelPanel okCancelPanel1 = new OKCancelPanel { Dock = DockStyle.Bottom };
 
@@ -21,13 +22,13 @@ namespace be.cyladex.prosoft.forms.cloud
 
         public InstallationSelectionDialog(IEnumerable<InstallationInfo> installations)
         {
-            Text = "Choose the installation";
+            Text = RsmText.GetString("ChooseInstallation");
             ClientSize = new Size(460, 280);
-            lsvInstallations.Columns.Add("Installation", 300);
-            lsvInstallations.Columns.Add("Id", 120);
+            lsvInstallations.Columns.Add(RsmText.GetString("Installation"), 300);
+            lsvInstallations.Columns.Add(RsmText.GetString("InstallationId"), 120);
             foreach (InstallationInfo installation in installations)
                 lsvInstallations.Items.Add(new ListViewItem(new[] { installation.Name ?? "", installation.InstallationId.ToString("D9") }) { Tag = installation });
-            Controls.Add(new Label { Text = "These installations hold central units of this project:", Dock = DockStyle.Top, Height = 24 });
+            Controls.Add(new Label { Text = RsmText.GetString("InstallationsOfProject"), Dock = DockStyle.Top, Height = 24 });
             Controls.Add(lsvInstallations);
             lsvInstallations.BringToFront();
             Controls.Add(okCancelPanel1);

@@ -7,6 +7,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft.userControls {
     /// tests go out on the flasher of the output being edited.
     /// </summary>
     public class ucTestTDS14042 : ucTest {
+        private static readonly System.Resources.ResourceManager RsmText = new System.Resources.ResourceManager("be.cyladex.resources.Resources.MainForm", typeof(be.cyladex.resources.Resources.ProsoftNames).Assembly);
         private Label lblFlasher = new Label();
 
         public ucTestTDS14042() {
@@ -17,7 +18,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft.userControls {
 
         public void SetFlasherIndex(int index) {
             ((TDS14042Communicator)Communicator).FlasherNumber = (byte)index;
-            lblFlasher.Text = "Flasher " + index;
+            lblFlasher.Text = string.Format(RsmText.GetString("FlasherNr"), index);
         }
     }
 }
