@@ -17,6 +17,7 @@ namespace be.cyladex.prosoft.forms
     /// </summary>
     public class ConnectionDisplay : UserControl, IComparable
     {
+        private static readonly System.Resources.ResourceManager RsmText = new System.Resources.ResourceManager("be.cyladex.resources.Resources.MainForm", typeof(be.cyladex.resources.Resources.ProsoftNames).Assembly);
         internal const int ACTION_NONE = 0;
         internal const int ACTION_TRANSMIT = 1;
         internal const int ACTION_RECEIVE = 2;
@@ -79,11 +80,11 @@ namespace be.cyladex.prosoft.forms
             clbTables.CheckOnClick = true;
             clbTables.ItemCheck += clbTables_ItemCheck;
 
-            SetButton(btnSearch, "Search", new Point(315, 30), (s, e) => btnSearch_Click());
-            SetButton(btnConfigure, "IP setup", new Point(455, 30), (s, e) => btnConfigure_Click());
-            SetButton(btnCheckSD, "Check SD", new Point(315, 62), btnCheckSD_Click);
-            SetButton(btnFormatSD, "Format SD", new Point(455, 62), btnFormatSD_Click);
-            SetButton(btnGetLogs, "Get logs", new Point(315, 94), btnGetLogs_Click);
+            SetButton(btnSearch, RsmText.GetString("Search"), new Point(315, 30), (s, e) => btnSearch_Click());
+            SetButton(btnConfigure, RsmText.GetString("IpSetup"), new Point(455, 30), (s, e) => btnConfigure_Click());
+            SetButton(btnCheckSD, RsmText.GetString("CheckSd"), new Point(315, 62), btnCheckSD_Click);
+            SetButton(btnFormatSD, RsmText.GetString("FormatSd"), new Point(455, 62), btnFormatSD_Click);
+            SetButton(btnGetLogs, RsmText.GetString("GetLogs"), new Point(315, 94), btnGetLogs_Click);
             Controls.AddRange(new Control[] { chbSelect, lblState, clbTables, btnSearch, btnConfigure, btnCheckSD, btnFormatSD, btnGetLogs });
 
             btnSearch.Enabled = btnConfigure.Enabled = tools;
@@ -109,8 +110,8 @@ namespace be.cyladex.prosoft.forms
         {
             mUpdatingItems = true;
             clbTables.Items.Clear();
-            clbTables.Items.Add("NBT file", mNbt);
-            clbTables.Items.Add("Software upgrade", Connection != null && Connection.mUpgrade);
+            clbTables.Items.Add(RsmText.GetString("NbtFile"), mNbt);
+            clbTables.Items.Add(RsmText.GetString("SoftwareUpgrade"), Connection != null && Connection.mUpgrade);
             lock (mLock)
             {
                 mServus.Clear();
@@ -123,7 +124,7 @@ namespace be.cyladex.prosoft.forms
                         if (new BusAdres(key).CentralUnit != Connection.Central.Nr || !table.InputInterfaces.ContainsKey(key))
                             continue;
                         mServus.Add(key, 1);
-                        mServusItems.Add(key, clbTables.Items.Add("Screens " + table.InputInterfaces[key].Name, true));
+                        mServusItems.Add(key, clbTables.Items.Add(string.Format(RsmText.GetString("ScreensOf"), table.InputInterfaces[key].Name), true));
                     }
                 }
             }
@@ -262,7 +263,7 @@ namespace be.cyladex.prosoft.forms
             Connection.Central.IpAdres = ip;
             Connection.Central.MacAdres = mac.Trim();
             Connection.Parent.FrmMain.SetSaved(false);
-            SetlblStatusText("Found " + ip + " (" + mac.Trim() + ", " + netmask.Trim() + ")");
+            SetlblStatusText(string.Format(RsmText.GetString("FoundUnit"), ip, mac.Trim(), netmask.Trim()));
         }
 
         public bool WriteIpConfig(string ip, bool sameSubnet, int index)
@@ -315,7 +316,7 @@ namespace be.cyladex.prosoft.forms
 
         private void btnFormatSD_Click(object sender, EventArgs e)
         {
-            if (MessageBox.Show(FindForm(), "Format the SD card of " + Connection.Central.Name + "? The logs on it are lost.", "Format SD", MessageBoxButtons.YesNo, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2) != DialogResult.Yes)
+            if (MessageBox.Show(FindForm(), string.Format(RsmText.GetString("FormatSdQuestion"), Connection.Central.Name), RsmText.GetString("FormatSd"), MessageBoxButtons.YesNo, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2) != DialogResult.Yes)
                 return;
             LastAction = ACTION_FORMATSD;
             Connection.FormatSD(this);
