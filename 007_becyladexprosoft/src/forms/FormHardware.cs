@@ -65,6 +65,7 @@ namespace be.cyladex.prosoft.forms
 			{
 				dtgCentralUnits.Rows.Add(new object[] {new CmbObject((int) central.Nr, central.ToString()), central.Name});
 			}
+			dtgCentralUnits.ClearSelection(); // Mono keeps the first row selected beside the one selected below
 			for (int x = 0; x < dtgCentralUnits.Rows.Count; x++)
 			{
 				if (((CmbObject) dtgCentralUnits.Rows[x].Cells[0].Value).Index == index)
@@ -95,7 +96,10 @@ namespace be.cyladex.prosoft.forms
 		private void dtgCentralUnits_SelectionChanged(object sender, EventArgs e)
 		{
 			// The flag stays set while the fields are loaded, so the CheckedChanged and Leave
-			// handlers ignore changes made by code.
+			// handlers ignore changes made by code. Mono raises this while a row is being added,
+			// before its cells hold their values; the event comes again once the row is selected.
+			if (dtgCentralUnits.SelectedRows.Count > 0 && dtgCentralUnits.SelectedRows[0].Cells[0].Value == null)
+				return;
 			mSelectionChanging = true;
 			if (dtgCentralUnits.SelectedRows.Count == 0)
 				return;
