@@ -991,6 +991,7 @@ namespace be.cyladex.prosoft.forms
 							result = MessageBox.Show(FrmMain.RsmPro.GetString("G3_OKconvertPALAS"), "CYLADEX" + FrmMain.RsmPro.GetString("Domotic_System"), MessageBoxButtons.OKCancel);
 						if (result != DialogResult.OK)
 							return;
+						tabel.AddMicrosModules(toConvert.Nr);
 						// mSystem is changed only when central 1 is converted.
 						if (toConvert.Nr == 1)
 							tabel.mSystem = 5;
@@ -999,8 +1000,9 @@ namespace be.cyladex.prosoft.forms
 						toConvert.Name = "PALAS G3";
 						//outputs 1
 						int adres = (new BusAdres(toConvert.Nr, 0, 100)).GetHashCode();
-						// Output modules 100, 101 and 102 are read without a presence check, so
-						// the central must have them. Modules 103 to 107 are optional. Each relay
+						// Output modules 100, 101 and 102 are read without a presence check:
+						// AddMicrosModules above gives them to a unit that lacks them. Modules 103
+						// to 107 are optional. Each relay
 						// or dimmer list is taken before its interface is deleted, then hung on a
 						// new interface at the next free IO address, keeping its start value.
 						OutputInterface old = this.tabel.ointerfaces[adres];
@@ -1092,7 +1094,7 @@ namespace be.cyladex.prosoft.forms
 						adres = (new BusAdres(toConvert.Nr, 0, 1)).GetHashCode();
 						// Inputs 1 and 2 merge into one 16-input interface. The buttons from input
 						// 1 take keys 0 to 7 and those from input 2 take keys 8 to 15. Modules 1
-						// to 5 are read without presence checks.
+						// to 5 are read without presence checks, as AddMicrosModules gave them.
 						InputInterface oldInput = this.tabel.InputInterfaces[adres];
 						SortedList<int, TTButton> buttons = new SortedList<int, TTButton>();
 						for (int i = 0; i < 8; i++)
@@ -1215,6 +1217,7 @@ namespace be.cyladex.prosoft.forms
 							MessageBox.Show(FrmMain.RsmPro.GetString("G3_DOMUSInterfacesBUS1"), "CYLADEX" + FrmMain.RsmPro.GetString("Domotic_System"), MessageBoxButtons.OK);
 							return;
 						}
+						tabel.AddMicrosModules(toConvert.Nr);
 						if (toConvert.Nr == 1)
 							tabel.mSystem = 6;
 						toConvert.Type = (byte) SYSTEMS.PICOS;

@@ -71,19 +71,7 @@ namespace be.cyladex.nbtfile.doip
         {
             ResourceManager rmTableTxt = new ResourceManager("be.cyladex.resources.Resources.NBTTable", typeof(ProsoftNames).Assembly);
             if (mSystem == 3)
-            {
-                AddOutputModule(rmTableTxt.GetString("MICROS_O1"), 101, new BusAdres(1, 0, 100), 1, 0);
-                AddOutputModule(rmTableTxt.GetString("MICROS_O2"), 102, new BusAdres(1, 0, 101), 9, 0);
-                AddOutputModule(rmTableTxt.GetString("MICROS_O3"), 103, new BusAdres(1, 0, 102), 17, 0);
-                AddOutputModule(rmTableTxt.GetString("MICROS_D"), 252, new BusAdres(1, 0, 105), 0, 1);
-
-                AddInputModule(rmTableTxt.GetString("REMOTE_MASTER"), 1, new BusAdres(1, 0, 0));
-                AddInputModule(rmTableTxt.GetString("MICROS_I1"), 17, new BusAdres(1, 0, 1));
-                AddInputModule(rmTableTxt.GetString("MICROS_I2"), 18, new BusAdres(1, 0, 2));
-                AddInputModule(rmTableTxt.GetString("MICROS_I3"), 19, new BusAdres(1, 0, 3));
-                AddInputModule(rmTableTxt.GetString("MICROS_I4"), 20, new BusAdres(1, 0, 4));
-                AddInputModule(rmTableTxt.GetString("MICROS_IA"), 21, new BusAdres(1, 0, 5));
-            }
+                AddMicrosModules(1);
             else
                 AddInputModule(rmTableTxt.GetString("REMOTE_MASTER"), 1, new BusAdres(1, 0, 0));
             rooms.Add(0, new Room(rmTableTxt.GetString("None")));
@@ -93,13 +81,37 @@ namespace be.cyladex.nbtfile.doip
             rooms.Add(4, new Room(rmTableTxt.GetString("Garden")));
         }
 
+        /// <summary>
+        /// Adds the modules a MICROS central unit has on its bus 0 that the table lacks for unit nr:
+        /// those of unit 1 in a new MICROS project, and those the G3 conversion rebuilds on a MICROS
+        /// unit that has none listed (unit 1 of a new PALAS or DOMUS project, a unit added later).
+        /// </summary>
+        public void AddMicrosModules(int nr)
+        {
+            ResourceManager rmTableTxt = new ResourceManager("be.cyladex.resources.Resources.NBTTable", typeof(ProsoftNames).Assembly);
+            AddOutputModule(rmTableTxt.GetString("MICROS_O1"), 101, new BusAdres(nr, 0, 100), 1, 0);
+            AddOutputModule(rmTableTxt.GetString("MICROS_O2"), 102, new BusAdres(nr, 0, 101), 9, 0);
+            AddOutputModule(rmTableTxt.GetString("MICROS_O3"), 103, new BusAdres(nr, 0, 102), 17, 0);
+            AddOutputModule(rmTableTxt.GetString("MICROS_D"), 252, new BusAdres(nr, 0, 105), 0, 1);
+
+            AddInputModule(rmTableTxt.GetString("REMOTE_MASTER"), 1, new BusAdres(nr, 0, 0));
+            AddInputModule(rmTableTxt.GetString("MICROS_I1"), 17, new BusAdres(nr, 0, 1));
+            AddInputModule(rmTableTxt.GetString("MICROS_I2"), 18, new BusAdres(nr, 0, 2));
+            AddInputModule(rmTableTxt.GetString("MICROS_I3"), 19, new BusAdres(nr, 0, 3));
+            AddInputModule(rmTableTxt.GetString("MICROS_I4"), 20, new BusAdres(nr, 0, 4));
+            AddInputModule(rmTableTxt.GetString("MICROS_IA"), 21, new BusAdres(nr, 0, 5));
+        }
+
         private void AddOutputModule(string name, int kind, BusAdres address, int relStart, int dimStart)
         {
-            ointerfaces.Add(address.GetHashCode(), new OutputInterface(name, kind, address, relStart, dimStart, 0, 0));
+            if (!ointerfaces.ContainsKey(address.GetHashCode()))
+                ointerfaces.Add(address.GetHashCode(), new OutputInterface(name, kind, address, relStart, dimStart, 0, 0));
         }
 
         private void AddInputModule(string name, int kind, BusAdres address)
         {
+            if (InputInterfaces.ContainsKey(address.GetHashCode()))
+                return;
             InputStartOffsets offsets = new InputStartOffsets(GetNextILatch(kind, false, null, address.CentralUnit));
             InputInterfaces.Add(address.GetHashCode(), InputInterface.CreateInputInterface(name, kind, address,
                 offsets.InpStart, offsets.SensorStart, offsets.AudZoneStart, offsets.AudSourceStart, offsets.OtherStart));
