@@ -295,8 +295,11 @@ namespace be.cyladex.prosoft.forms
                 if (search.ShowDialog(FindForm()) != DialogResult.OK)
                     return;
             }
+            // A unit outside this PC's subnets is refused in the form's Load, which closes and
+            // disposes it inside ShowDialog; the refusal was shown there, so that ends the search.
             using (var config = new FormConfigIP(this, true, Connection.Central.Nr, WorkFolderService))
-                config.ShowDialog(FindForm());
+                try { config.ShowDialog(FindForm()); }
+                catch (ObjectDisposedException) when (config.IsDisposed) { }
         }
 
         public void btnConfigure_Click()
