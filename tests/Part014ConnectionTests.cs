@@ -165,6 +165,76 @@ namespace Tests
 			}
 		}
 
+		// The unit list (Central units, FormHardware) with two units added: each shows in its row,
+		// and a click on a row picks that unit, so Delete removes the one clicked.
+		[Fact]
+		public void UnitListPicksTheUnitClicked()
+		{
+			var closer = new Timer();
+			var main = OpenNewProjectOnStandIn(closer);
+			try
+			{
+				var table = WorkspaceContext.Current.DoipTableManager.DoipTable;
+				using (var form = new FormHardware(main))
+				{
+					form.Show();
+					var grid = (DataGridView)form.Controls.Find("dtgCentralUnits", true)[0];
+					((Button)form.Controls.Find("btnNew", true)[0]).PerformClick();
+					((Button)form.Controls.Find("btnNew", true)[0]).PerformClick();
+					Assert.Equal(table.Centrales.Values.Select(c => c.Name), grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[1].Value));
+					table.Centrales[2].Name = "Garage";
+					grid.CurrentCell = grid.Rows[1].Cells[1];
+					Assert.Equal("Garage", form.Controls.Find("txbName", true)[0].Text);
+					((Button)form.Controls.Find("btnDelete", true)[0]).PerformClick();
+					Assert.Equal(new[] { 1, 3 }, table.Centrales.Keys);
+				}
+			}
+			finally
+			{
+				Close(main, closer);
+			}
+		}
+
+		// Convert (FormHardware) of the new project's unit, a MICROS unit like the stand-in, whose
+		// bus-0 modules the project does not list: Yes makes it a DOMUS G3, No a PALAS G3, with the
+		// MICROS modules rebuilt as the new unit's (kinds: 152 TDS13510 relays, 204 TDS13609 dimmers,
+		// 363 and 364 the DOMUS's own dimmers and relays, 400 TDS10512).
+		[Theory]
+		[InlineData("Yes", 6, "DOMUS G3", "152 363 364 400")]
+		[InlineData("No", 5, "PALAS G3", "152 152 152 204")]
+		public void MicrosUnitConvertsWhole(string answer, int type, string name, string outputKinds)
+		{
+			var closer = new Timer();
+			var main = OpenNewProjectOnStandIn(closer);
+			closer.Stop();
+			var answers = new Timer { Interval = 300 };
+			answers.Tick += (s, e) =>
+			{
+				var box = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
+				if (box != null) box.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == answer).PerformClick();
+			};
+			try
+			{
+				var unit = WorkspaceContext.Current.DoipTableManager.DoipTable.Centrales[1];
+				Assert.Equal(3, unit.Type);
+				var form = new FormHardware(main);
+				form.Show();
+				answers.Start();
+				((Button)form.Controls.Find("btnConvert", true)[0]).PerformClick();
+				Assert.True(form.IsDisposed, "the form closes once converted");
+				Assert.Equal(type, unit.Type);
+				Assert.Equal(name, unit.Name);
+				var table = WorkspaceContext.Current.DoipTableManager.DoipTable;
+				Assert.Equal(outputKinds, string.Join(" ", table.ointerfaces.Values.Select(o => o.GetKind()).OrderBy(k => k)));
+				Assert.DoesNotContain(table.InputInterfaces.Values, i => i.GetKind() >= 17 && i.GetKind() <= 21);
+			}
+			finally
+			{
+				answers.Stop();
+				Close(main, closer);
+			}
+		}
+
 		// The SD card check from the unit's row, on a unit whose log partition is (by the threshold
 		// set) too full: the logs of all but the newest three months are removed by the program's
 		// scripts, and as the partition stays above the threshold the card is reported corrupt.
