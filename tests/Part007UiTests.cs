@@ -1,19 +1,52 @@
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using be.cyladex.dalitable.dalitable;
+using be.cyladex.nbtbase.constants;
+using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.usercontrols;
+using be.cyladex.prosoft;
 using be.cyladex.prosoft.Classes;
 using be.cyladex.prosoft.diagnostics;
 using be.cyladex.prosoft.forms;
 using be.cyladex.prosoft.usercontrols;
+using NBTTABLE;
 using Xunit;
 
 namespace Tests
 {
+	// Starts the printer stand-in (stubs/printer/start: cupsd with a PDF printer as the default,
+	// each print a PDF in /run/printer/out), and stops it after.
+	public sealed class PrinterStandIn : IDisposable
+	{
+		public const string OutFolder = "/run/printer/out";
+
+		public PrinterStandIn() { Run("start"); }
+
+		public void Dispose() { Run("stop"); }
+
+		private static void Run(string script)
+		{
+			var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+			while (dir != null && !File.Exists(Path.Combine(dir.FullName, "stubs", "printer", script)))
+				dir = dir.Parent;
+			if (dir == null) throw new FileNotFoundException("stubs/printer/" + script);
+			var info = new ProcessStartInfo("bash", Path.Combine(dir.FullName, "stubs", "printer", script)) { UseShellExecute = false, RedirectStandardError = true };
+			using (var process = Process.Start(info))
+			{
+				var error = process.StandardError.ReadToEnd();
+				process.WaitForExit();
+				if (process.ExitCode != 0) throw new InvalidOperationException("stubs/printer/" + script + ": " + error);
+			}
+		}
+	}
+
 	public class Part007UiTests
 	{
 		private static T Field<T>(object owner, string name)
@@ -109,6 +142,83 @@ namespace Tests
 				Assert.Equal(-1, form.GetInterfaceType());
 				list.Items[0].Selected = true;
 				Assert.Equal(7, form.GetInterfaceType());
+			}
+		}
+
+		// File > Print as the program opens it (FormMain's menu item, FormPrint as a dialog) on a new
+		// project with two rooms and two outputs: the room, output interface and relay lists ticked,
+		// OK, then OK in the print dialog; the stand-in printer turns the job into a PDF that holds
+		// the room and output names. Other dialogs on the way (the sign-in form) are closed.
+		[Fact]
+		public void ListsPrintedFromFilePrintReachThePrinter()
+		{
+			using (new PrinterStandIn())
+			{
+				bool printed = false;
+				var closer = new Timer { Interval = 300 };
+				closer.Tick += (s, e) =>
+				{
+					var top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
+					if (top is FormPrint && !printed)
+					{
+						printed = true;
+						var lists = Field<CheckedListBox>(top, "clbLists");
+						for (int i = 0; i < lists.Items.Count; i++)
+						{
+							int list = ((CmbObject)lists.Items[i]).Index;
+							if (list == (int)Functions.ROOM || list == (int)Functions.OINTERFACES || list == (int)Functions.REL)
+								lists.SetItemChecked(i, true);
+						}
+						top.BeginInvoke(new Action(Field<Button>(top, "btnOK").PerformClick));
+					}
+					else if (top != null && top.GetType().DeclaringType == typeof(CommonDialog))
+						top.BeginInvoke(new Action(((Button)top.AcceptButton).PerformClick));
+					else if (top != null && !(top is FormPrint))
+						top.Close();
+				};
+				closer.Start();
+				WorkspaceContext.Current = WorkspaceFactory.CreateNewWorkspaceContext("ProsoftTests");
+				var main = new FormMain();
+				try
+				{
+					main.StartPosition = FormStartPosition.Manual;
+					main.Show();
+					main.mConnector = new be.cyladex.prosoft.connections.CentraleConnector(main);
+					main.NewNBT(5);
+					var table = WorkspaceContext.Current.DoipTableManager.DoipTable;
+					table.rooms.Add(table.RoomFree(), new Room("Attic"));
+					table.rooms.Add(table.RoomFree(), new Room("Cellar"));
+					var relays = new OutputInterface("Relays", (int)Interfaces.TDS13500, new BusAdres(1, 1, 5), 1, 0, 0, 0);
+					relays.mRelays.Values[0].Name = "Porch lamp";
+					relays.mRelays.Values[1].Name = "Pool pump";
+					table.ointerfaces.Add(relays.Address.GetHashCode(), relays);
+
+					Field<ToolStripMenuItem>(main, "printToolStripMenuItem").PerformClick();
+					Assert.True(printed, "the print dialog opened");
+					// cups-pdf writes the file while Ghostscript makes it: read it until it is whole.
+					string printedText = "";
+					for (int i = 0; i < 300 && !printedText.Contains("Attic"); i++)
+					{
+						Application.DoEvents();
+						System.Threading.Thread.Sleep(100);
+						var pdf = Directory.GetFiles(PrinterStandIn.OutFolder, "*.pdf").FirstOrDefault();
+						if (pdf == null) continue;
+						var text = new ProcessStartInfo("pdftotext", "\"" + pdf + "\" -") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+						using (var process = Process.Start(text))
+						{
+							printedText = process.StandardOutput.ReadToEnd();
+							process.WaitForExit();
+						}
+					}
+					foreach (var name in new[] { "Attic", "Cellar", "Porch lamp", "Pool pump" })
+						Assert.Contains(name, printedText);
+				}
+				finally
+				{
+					closer.Stop();
+					main.Dispose();
+					WorkspaceContext.Current.Dispose();
+				}
 			}
 		}
 	}
