@@ -146,9 +146,10 @@ namespace Tests
 		}
 
 		// File > Print as the program opens it (FormMain's menu item, FormPrint as a dialog) on a new
-		// project with two rooms and two outputs: the room, output interface and relay lists ticked,
-		// OK, then OK in the print dialog; the stand-in printer turns the job into a PDF that holds
-		// the room and output names. Other dialogs on the way (the sign-in form) are closed.
+		// project with two rooms and two outputs: the room, output interface and relay lists ticked
+		// (the central unit list reads the program's form resources from the entry assembly, which
+		// here is the test runner), OK, then OK in the print dialog; the stand-in printer turns the
+		// job into a PDF that holds the room and output names. Other dialogs on the way are closed.
 		[Fact]
 		public void ListsPrintedFromFilePrintReachThePrinter()
 		{
