@@ -149,7 +149,8 @@ namespace Tests
 		// project with two rooms and two outputs: the room, output interface and relay lists ticked
 		// (the central unit list reads the program's form resources from the entry assembly, which
 		// here is the test runner), OK, then OK in the print dialog; the stand-in printer turns the
-		// job into a PDF that holds the room and output names. Other dialogs on the way are closed.
+		// job into a PDF that holds the room and output names. Other dialogs on the way, and FormPrint
+		// if it stays open after the print, are closed.
 		[Fact]
 		public void ListsPrintedFromFilePrintReachThePrinter()
 		{
@@ -174,7 +175,7 @@ namespace Tests
 					}
 					else if (top != null && top.GetType().DeclaringType == typeof(CommonDialog))
 						top.BeginInvoke(new Action(((Button)top.AcceptButton).PerformClick));
-					else if (top != null && !(top is FormPrint))
+					else if (top != null)
 						top.Close();
 				};
 				closer.Start();
