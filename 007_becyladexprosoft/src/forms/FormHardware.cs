@@ -65,7 +65,8 @@ namespace be.cyladex.prosoft.forms
 			{
 				dtgCentralUnits.Rows.Add(new object[] {new CmbObject((int) central.Nr, central.ToString()), central.Name});
 			}
-			dtgCentralUnits.ClearSelection(); // Mono keeps the first row selected beside the one selected below
+			// Mono keeps the first row added selected beside the one selected below.
+			dtgCentralUnits.ClearSelection();
 			for (int x = 0; x < dtgCentralUnits.Rows.Count; x++)
 			{
 				if (((CmbObject) dtgCentralUnits.Rows[x].Cells[0].Value).Index == index)
@@ -1000,9 +1001,8 @@ namespace be.cyladex.prosoft.forms
 						toConvert.Name = "PALAS G3";
 						//outputs 1
 						int adres = (new BusAdres(toConvert.Nr, 0, 100)).GetHashCode();
-						// Output modules 100, 101 and 102 are read without a presence check:
-						// AddMicrosModules above gives them to a unit that lacks them. Modules 103
-						// to 107 are optional. Each relay
+						// Output modules 100, 101 and 102 are read without a presence check, as
+						// AddMicrosModules above gave them. Modules 103 to 107 are optional. Each relay
 						// or dimmer list is taken before its interface is deleted, then hung on a
 						// new interface at the next free IO address, keeping its start value.
 						OutputInterface old = this.tabel.ointerfaces[adres];
