@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using be.cyladex.nbtbase.classes;
+using be.cyladex.nbtbase.forms;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.prosoft;
 using be.cyladex.prosoft.connections;
@@ -192,6 +195,63 @@ namespace Tests
 			finally
 			{
 				main.mFrmSsh = null;
+				Close(main, closer);
+			}
+		}
+
+		// The factory reset from its dialog (FormComFactoryReset, as the unit list opens it for a G3 unit
+		// with a recent OS): the connection tester (the build's stand-in jar) runs on the unit and passes,
+		// then the unit resets from its image server and reports each step on the network console (UDP
+		// 6666 on this PC) to the end; the project on the unit is gone.
+		[Fact]
+		public void FactoryResetFromTheDialogRunsToItsEnd()
+		{
+			var closer = new Timer();
+			var main = OpenNewProjectOnStandIn(closer);
+			try
+			{
+				var connection = main.mConnector.GetConnectionForKey(1);
+				Assert.True(Pump(connection.IsConnectedOrRunning, 60), "connected");
+				File.WriteAllText(CentralUnitStandIn.UnitRoot + "/cyladex/jprosoft/local.ini", "[central]\n");
+				using (var reset = new FormComFactoryReset(connection))
+				{
+					reset.Show();
+					var start = (Button)reset.Controls.Find("btnStart", true)[0];
+					start.PerformClick();
+					Assert.True(Pump(() => start.Text == "Close", 120), "the reset ends");
+					var rows = ((ListView)reset.Controls.Find("lsvResult", true)[0]).Items.Cast<ListViewItem>();
+					Assert.Equal(6, rows.Count(r => r.ImageIndex == 1));
+				}
+				Assert.False(File.Exists(CentralUnitStandIn.UnitRoot + "/cyladex/jprosoft/local.ini"));
+			}
+			finally
+			{
+				Close(main, closer);
+			}
+		}
+
+		// The unit's telegram port (its SSH port + 1): the unit asks for the licence as soon as the program
+		// connects; the answer must be signed with the withheld key (TdsProsoftSignProvider), so signing
+		// fails there, nothing goes back and the port never runs (diagnostics stay behind it).
+		[Fact]
+		public void TelegramPortStopsAtTheLicenceRequest_BehindLicence()
+		{
+			var closer = new Timer();
+			var main = OpenNewProjectOnStandIn(closer);
+			var log = new List<LogEntry>();
+			var telegram = Path.GetDirectoryName(CentralUnitStandIn.UnitRoot) + "/telegram.log";
+			try
+			{
+				using (WorkspaceContext.Current.LogStream.Subscribe(e => { lock (log) log.Add(e); }))
+				{
+					Assert.True(Pump(() => File.Exists(telegram) && File.ReadAllText(telegram).Contains("licence request"), 60), "the unit asks for the licence");
+					Assert.True(Pump(() => { lock (log) return log.Any(e => (e.StackTrace ?? "").Contains("TdsProsoftSignProvider.GetSignedKey")); }, 30), "signing fails");
+				}
+				Assert.NotEqual(be.cyladex.communication.ConnectionStatus.Running, main.mConnector.GetConnectionForKey(1).TdsPort.ConnectionStatus);
+				Assert.DoesNotContain("licence '", File.ReadAllText(telegram));
+			}
+			finally
+			{
 				Close(main, closer);
 			}
 		}
