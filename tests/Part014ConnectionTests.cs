@@ -41,8 +41,9 @@ namespace Tests
 
 		// Transmit reads the time zone file from the zoneinfo folder the program is installed with
 		// and the interface binaries from its bin folder, the SD card check its Scripts, all beside
-		// its exe (here the test runner's): the host's tz files stand in, this project has no
-		// interface binaries, and the scripts are the program's build output.
+		// its exe (here the test runner's), and the factory reset its connection tester: the host's tz
+		// files stand in, this project has no interface binaries, and the scripts and the tester are the
+		// program's build output.
 		private static void InstallFolders()
 		{
 			var zoneinfo = Path.Combine(Application.StartupPath, "zoneinfo");
@@ -52,6 +53,8 @@ namespace Tests
 			Directory.CreateDirectory(Path.Combine(Application.StartupPath, "Scripts"));
 			foreach (var script in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Scripts")))
 				File.Copy(script, Path.Combine(Application.StartupPath, "Scripts", Path.GetFileName(script)), true);
+			Directory.CreateDirectory(Path.Combine(Application.StartupPath, "ConnectionTester"));
+			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ConnectionTester", "TFTPConnectionTester.jar"), Path.Combine(Application.StartupPath, "ConnectionTester", "TFTPConnectionTester.jar"), true);
 		}
 
 		// Program.Main's start with a new project (FormMain.NewNBT) whose unit 1 is the stand-in; dialogs
@@ -234,7 +237,7 @@ namespace Tests
 		// connects; the answer must be signed with the withheld key (TdsProsoftSignProvider), so signing
 		// fails there, nothing goes back and the port never runs (diagnostics stay behind it).
 		[Fact]
-		public void TelegramPortStopsAtTheLicenceRequest_BehindLicence()
+		public void TelegramPortStopsAtTheLicenceRequest()
 		{
 			var closer = new Timer();
 			var main = OpenNewProjectOnStandIn(closer);

@@ -42,9 +42,10 @@ def serve(conn, peer):
             if head[1] == 0xFF:
                 head += take(conn, 2)
             rest = take(conn, (head[2] << 8 | head[3]) - 3 if head[1] == 0xFF else head[1] - 1)
-            plain = head + bytes(b ^ key for b in rest)
-            body = plain[len(head):-1]
-            if plain[-1] != sum(plain[:-1]) & 0xFF:
+            # frames the program sends before it has the key come plain
+            plain = next((p for p in (head + bytes(b ^ k for b in rest) for k in (key, 0)) if p[-1] == sum(p[:-1]) & 0xFF), None)
+            body = plain[len(head):-1] if plain else b""
+            if not plain:
                 note(peer, "dropped a frame with a wrong checksum")
             elif body[:1] == b"\x0d":
                 note(peer, "licence %r: not licensed, refused" % body[1:].decode("ascii", "replace"))
