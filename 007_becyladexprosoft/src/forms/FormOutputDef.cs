@@ -682,7 +682,7 @@ namespace be.cyladex.prosoft.forms
             }
 
             cancelled = true;
-            Visible = false;
+            Close();
             Dispose();
         }
 
@@ -838,7 +838,7 @@ namespace be.cyladex.prosoft.forms
                 FrmList.FillDataGrid();
 
             FrmList.FrmMain.SetSaved(false);
-            Visible = false;
+            Close();
             Dispose();
         }
 

@@ -125,10 +125,11 @@ namespace be.cyladex.prosoft.forms.gui
             cmbIcon0.Items.Clear();
 
             // Icon ids are stored in Output.Icon and differ per module family: Heat is 3 for most
-            // families but 11 for tINT_OPUS. OLED and any interface not listed end with an empty
-            // list.
+            // families but 11 for tINT_OPUS. OLED ends with an empty list; any interface not
+            // listed (no kind of this tree is one) gets the first list.
             switch (_ttInterface)
             {
+                default:
                 case Interfaces.tINT_PMNETDASHBOARD:
                 case Interfaces.tINT_PMNETD_GEN4:
                 case Interfaces.tINT_LOCAMNETD18_GEN4:

@@ -205,6 +205,9 @@ namespace be.cyladex.nbtfile.doip
 				case Interfaces.TDS13504:
 				case Interfaces.TDS13502:
 				case Interfaces.TDS13501:
+				case Interfaces.MICOUT1:
+				case Interfaces.MICOUT2:
+				case Interfaces.MICOUT3:
 				{
 					for (int i = 0; i < mRelCount; i++)
 					{
@@ -228,6 +231,7 @@ namespace be.cyladex.nbtfile.doip
 				case Interfaces.TDS13634:
 				case Interfaces.TDS13632:
 				case Interfaces.TDS13603:
+				case Interfaces.MICDIM:
 				{
 					for (int i = 0; i < DimCount; i++)
 					{
@@ -350,6 +354,7 @@ namespace be.cyladex.nbtfile.doip
 				case (int)Interfaces.TDS13609:
 				case (int)Interfaces.TDS13608:
 				case (int)Interfaces.MICROS_NO_DIM:
+				case (int)Interfaces.MICDIM:
 					{
 						dimCount = 8;
 						break;
@@ -399,6 +404,9 @@ namespace be.cyladex.nbtfile.doip
 				case (int)Interfaces.TDS13502:
 				case (int)Interfaces.TDS13501:
 				case (int)Interfaces.TDS13501_2:
+				case (int)Interfaces.MICOUT1:
+				case (int)Interfaces.MICOUT2:
+				case (int)Interfaces.MICOUT3:
 				{
 					relCount = 8;
 				}
