@@ -179,6 +179,59 @@ namespace Tests
 			}
 		}
 
+		// Edit > Outputs > Edit on the first MICROS module: its eight relays have rows, the first one takes a name, the
+		// Light icon and a room, and OK gives the list back usable (Mono leaves a dialog's owner disabled when the
+		// dialog is only hidden), so its OK closes it. The relay keeps what was set.
+		[Fact]
+		public void AMicrosOutputNamedThroughTheOutputFormKeepsItsIconAndRoomAndTheListCloses()
+		{
+			var driver = new System.Windows.Forms.Timer { Interval = 200 };
+			var main = NewMainWindow(new List<string>(), driver);
+			int step = 0, rows = 0;
+			bool listEnabled = false;
+			driver.Tick += (s, e) =>
+			{
+				var top = Application.OpenForms.Cast<Form>().Last();
+				if (step == 0 && top is FormList) { step = 1; top.BeginInvoke(new Action(() => Field<Button>(top, "btnEdit").PerformClick())); }
+				else if (step == 1 && top is FormOutputDef)
+				{
+					step = 2;
+					var loads = Field<be.cyladex.prosoft.forms.gui.OutputLoadList>(top, "normalOutputLoadList");
+					rows = loads.GetOuptItems().Count(r => r.Visible);
+					Field<TextBox>(loads[0], "txbName0").Text = "Hall light";
+					var icon = Field<ComboBox>(loads[0], "cmbIcon0");
+					icon.SelectedItem = icon.Items.Cast<CmbObject>().First(i => i.Index == 2);
+					var room = Field<ComboBox>(loads[0], "cmbRoom0");
+					room.SelectedIndex = 1;
+					top.BeginInvoke(new Action(() => Field<Button>(top, "btnOK").PerformClick()));
+				}
+				else if (step == 2 && top is FormList)
+				{
+					step = 3;
+					listEnabled = top.Enabled;
+					Field<Button>(top, "btnOK").PerformClick();
+					if (!top.IsDisposed) top.Close();
+				}
+			};
+			try
+			{
+				main.GetType().GetMethod("outputsToolStripMenuItem_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { main, EventArgs.Empty });
+				Assert.Equal(3, step);
+				Assert.Equal(8, rows);
+				Assert.True(listEnabled);
+				var relay = WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces.Values[0].mRelays[0];
+				Assert.Equal("Hall light", relay.Name);
+				Assert.Equal(2, relay.Icon);
+				Assert.Equal(1, relay.Room);
+			}
+			finally
+			{
+				driver.Stop();
+				main.Dispose();
+				WorkspaceContext.Current.Dispose();
+			}
+		}
+
 		// File > Open of a text file named .nbt (OpenNBT keeps the current name, then OpenFile): the read message is
 		// shown and the open project, its table and its name, stay.
 		[Fact]
