@@ -148,7 +148,7 @@ namespace be.cyladex.prosoft.forms
             // Restores the sensor table captured when the dialog opened, so sensor edits are
             // discarded.
             WorkspaceContext.Current.DoipTableManager.DoipTable.Sensors = OriginalSensorZones;
-            Visible = false;
+            Close(); // Mono gives a hidden dialog's owner no input back; a closed one it does
             Dispose();
         }
 
