@@ -156,11 +156,18 @@ namespace Tests
 				if (top is be.cyladex.prosoft.forms.cloud.FormLogin || (top != null && top.GetType().Name == "MessageBoxForm")) { captions.Add(top.Text); top.Close(); }
 			};
 			driver.Start();
+			return OpenMainWindow(3);
+		}
+
+		// The factory's workspace and the main window on a new project of the given system, as Program.Main and
+		// File > New give them.
+		internal static FormMain OpenMainWindow(int system)
+		{
 			WorkspaceContext.Current = WorkspaceFactory.CreateNewWorkspaceContext("ProsoftTests");
-			var main = new FormMain();
+			var main = new FormMain { StartPosition = FormStartPosition.Manual };
 			main.Show();
 			main.mConnector = new CentraleConnector(main);
-			main.NewNBT(3);
+			main.NewNBT(system);
 			return main;
 		}
 
@@ -324,14 +331,9 @@ namespace Tests
 				}));
 			};
 			driver.Start();
-			WorkspaceContext.Current = WorkspaceFactory.CreateNewWorkspaceContext("ProsoftTests");
-			var main = new FormMain();
+			var main = OpenMainWindow(5);
 			try
 			{
-				main.StartPosition = FormStartPosition.Manual;
-				main.Show();
-				main.mConnector = new be.cyladex.prosoft.connections.CentraleConnector(main);
-				main.NewNBT(5);
 				var menu = Field<ToolStripMenuItem>(main, "usersToolStripMenuItem");
 				var table = WorkspaceContext.Current.DoipTableManager.DoipTable.users;
 				table.Users.Add(new User(1, "Anna") { EmailAddress = "anna@example.org" });
@@ -405,14 +407,9 @@ namespace Tests
 						top.Close();
 				};
 				closer.Start();
-				WorkspaceContext.Current = WorkspaceFactory.CreateNewWorkspaceContext("ProsoftTests");
-				var main = new FormMain();
+				var main = OpenMainWindow(5);
 				try
 				{
-					main.StartPosition = FormStartPosition.Manual;
-					main.Show();
-					main.mConnector = new be.cyladex.prosoft.connections.CentraleConnector(main);
-					main.NewNBT(5);
 					var table = WorkspaceContext.Current.DoipTableManager.DoipTable;
 					table.rooms.Add(table.RoomFree(), new Room("Attic"));
 					table.rooms.Add(table.RoomFree(), new Room("Cellar"));

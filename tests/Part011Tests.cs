@@ -130,13 +130,9 @@ namespace Tests
 			var closer = new Timer { Interval = 300 };
 			closer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) if (f.Modal) f.Close(); };
 			closer.Start();
-			WorkspaceContext.Current = WorkspaceFactory.CreateNewWorkspaceContext("ProsoftTests");
-			var main = new FormMain();
+			var main = Part007UiTests.OpenMainWindow(3);
 			try
 			{
-				main.Show();
-				main.mConnector = new be.cyladex.prosoft.connections.CentraleConnector(main);
-				main.NewNBT(3);
 				var table = WorkspaceContext.Current.DoipTableManager.DoipTable;
 				var relays = new OutputInterface("Relays", (int)Interfaces.TDS13500, new BusAdres(1, 1, 5), 1, 0, 0, 0);
 				for (int i = 0; i < 2; i++)
