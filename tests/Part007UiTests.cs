@@ -269,6 +269,54 @@ namespace Tests
 			}
 		}
 
+		// Edit > Inputs > New, TDS12022 (OLED, kind 48) or TDS12064 (TFT, kind 51), Customize: the OLED pages open in
+		// FormOLED and the TFT screen in FormTouchScreen, not in the LCD form.
+		[Theory]
+		[InlineData(48, typeof(FormOLED))]
+		[InlineData(51, typeof(FormTouchScreen))]
+		public void CustomizeOnAnOledOrTftInputOpensItsEditor(int kind, Type editor)
+		{
+			var driver = new System.Windows.Forms.Timer { Interval = 200 };
+			var main = NewMainWindow(new List<string>(), driver);
+			var opened = new List<Type>();
+			int step = 0;
+			driver.Tick += (s, e) =>
+			{
+				var top = Application.OpenForms.Cast<Form>().Last();
+				if (step == 0 && top is FormList) { step = 1; top.BeginInvoke(new Action(() => Field<Button>(top, "btnNew").PerformClick())); }
+				else if (step == 1 && top is FormSelectInterface)
+				{
+					step = 2;
+					Field<ListView>(top, "lsvInterfaces").Items.Cast<ListViewItem>().First(i => (int)i.Tag == kind).Selected = true;
+					top.DialogResult = DialogResult.OK;
+				}
+				else if (step == 2 && top is FormInputDef)
+				{
+					step = 3;
+					top.BeginInvoke(new Action(() => Field<Button>(top, "btnCustomize").PerformClick()));
+				}
+				else if (step == 3 && !(top is FormInputDef))
+				{
+					step = 4;
+					opened.Add(top.GetType());
+					top.Close();
+				}
+				else if (step == 4 && top is FormInputDef) { step = 5; top.Close(); }
+				else if (step == 5 && top is FormList) { step = 6; top.Close(); }
+			};
+			try
+			{
+				main.GetType().GetMethod("inputsandOthersToolStripMenuItem_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { main, EventArgs.Empty });
+				Assert.Equal(new[] { editor }, opened.ToArray());
+			}
+			finally
+			{
+				driver.Stop();
+				main.Dispose();
+				WorkspaceContext.Current.Dispose();
+			}
+		}
+
 		// File > Open of a text file named .nbt (OpenNBT keeps the current name, then OpenFile): the read message is
 		// shown and the open project, its table and its name, stay.
 		[Fact]
