@@ -296,37 +296,37 @@ namespace be.cyladex.nbtbase.constants
 		MODBUS_GREE = 10,
 		MODBUS_Samsung = 11,
 		// Names the rest of the code uses: an alias where a name or TDS code in the tree gives the value, else a new value.
-		Airzone = 201,
+		Airzone = AIRZ,
 		BUS_SENSOR = 202,
-		COOL = 32768,
+		COOL = MODE_COOL,
 		ColorLight = 203,
 		DALI_TEMPERATURE = 32769,
-		DEHUMIDIFY = 32770,
-		FAN = 32771,
-		HEAT = 32772,
-		HUMIDITY = 204,
-		HUMIDITY_SENSOR = 205,
+		DEHUMIDIFY = MODE_DRY,
+		FAN = MODE_VENT,
+		HEAT = MODE_HEAT,
+		HUMIDITY = VOCHT,
+		HUMIDITY_SENSOR = VOCHT,
 		INPUT_INTERFACE = 206,
 		INPUT_INTERFACE_DECREM = 207,
 		INPUT_INTERFACE_INCREM = 208,
 		INPUT_INTERFACE_WITH_MEM = 209,
-		IRCookie = IR_COOKIE,
-		IRCookieSens = 210,
-		IRCookie_For_GUI = 211,
+		IRCookie = Modbus,
+		IRCookieSens = IPSensor,
+		IRCookie_For_GUI = IR_COOKIE,
 		IRSOLAR_TEMPERATURE = 32773,
 		IRWALL_TEMPERATURE = 32774,
-		IR_COOKIE_HUMIDITY = 32775,
+		IR_COOKIE_HUMIDITY = IR_COOKIE,
 		IR_TEMPERATURE = 32776,
 		Infra_Rood_1 = 32777,
-		LIGHT_SENSOR = 212,
-		LIGHT_SENSOR_NORMAL = 213,
+		LIGHT_SENSOR = DARK,
+		LIGHT_SENSOR_NORMAL = DIM,
 		MODBUS = Modbus,
 		MySenso_PIR = 32778,
 		Switch = 32779,
 		TDSIP_HVAC = 32780,
-		TEMP_SENSOR_NORMAL = 214,
+		TEMP_SENSOR_NORMAL = TEMP,
 		Underfloor = UnderFloor,
-		WIND_SENSOR = 215,
+		WIND_SENSOR = WIND,
 		// The HVAC modes as an .irdb SETUP line names its fields (SerialTypeHVAC): heating,
 		// cooling, ventilation and dry, stored under the values HvacModeAndSpeedProperties uses.
 		water_radiators = NO,
@@ -341,8 +341,8 @@ namespace be.cyladex.nbtbase.constants
 		SPEED_LOWHIGH = 2,
 		SPEED_LOWMEDHIGH = 3,
 		// Names the rest of the code uses: an alias where a name or TDS code in the tree gives the value, else a new value.
-		speeds_none = 4,
-		speeds_three = 5
+		speeds_none = SPEED_NOCONTROL,
+		speeds_three = SPEED_LOWMEDHIGH
 	}
 	public enum RelayTypes : int
 	{
@@ -386,9 +386,9 @@ namespace be.cyladex.nbtbase.constants
 		IR_TEST = 2,
 		PROCESSING_DATA_PACKET = 255,
 		// Names the rest of the code uses: an alias where a name or TDS code in the tree gives the value, else a new value.
-		LEARN = 0,
-		RECORD = 256,
-		TEST = 257
+		LEARN = IR_RECORD,
+		RECORD = IR_RECORD,
+		TEST = IR_TEST
 	}
 
 	/// <summary>
