@@ -204,9 +204,9 @@ namespace Tests
 		// Convert (FormHardware) of the new project's unit, a MICROS unit like the stand-in, whose
 		// bus-0 modules the project does not list: Yes makes it a DOMUS G3, No a PALAS G3, with the
 		// MICROS modules rebuilt as the new unit's (kinds: 152 TDS13510 relays, 204 TDS13609 dimmers,
-		// 363 and 364 the DOMUS's own dimmers and relays, 400 TDS10512).
+		// 104, 105 and 106 the PICOS outputs 1 and 2 and dimmers).
 		[Theory]
-		[InlineData("Yes", 6, "DOMUS G3", "152 363 364 400")]
+		[InlineData("Yes", 6, "DOMUS G3", "104 105 106 152")]
 		[InlineData("No", 5, "PALAS G3", "152 152 152 204")]
 		public void MicrosUnitConvertsWhole(string answer, int type, string name, string outputKinds)
 		{
