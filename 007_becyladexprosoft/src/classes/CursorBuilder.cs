@@ -31,7 +31,16 @@ namespace be.cyladex.prosoft.classes
             using (Bitmap bitmap = new Bitmap(path))
             {
                 IconInfo info = new IconInfo();
-                GetIconInfo(bitmap.GetHicon(), ref info);
+                try
+                {
+                    GetIconInfo(bitmap.GetHicon(), ref info);
+                }
+                catch (TypeLoadException)
+                {
+                    // Mono has no user32 icon calls (EntryPointNotFoundException or DllNotFoundException):
+                    // a stock cursor stands in for the image.
+                    return Cursors.Hand;
+                }
                 info.fIcon = false;
                 info.xHotspot = xHotSpot;
                 info.yHotspot = yHotSpot;

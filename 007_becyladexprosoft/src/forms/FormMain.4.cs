@@ -175,7 +175,7 @@ namespace be.cyladex.prosoft.forms
                 spcGuisoft.Enabled = true;
             }
 
-            mRotateCursor = CursorBuilder.GetCursor(Application.StartupPath + "\\Resources\\rotate.png", 9, 14);
+            mRotateCursor = CursorBuilder.GetCursor(Path.Combine(Application.StartupPath, "Resources", "rotate.png"), 9, 14);
 
             if (ListGuitoolStripComboBox.SelectedItem == null) return;
             DoipGuiTable d = WorkspaceContext.Current.DoipTableManager.DoipTable.guis[((CmbObject)ListGuitoolStripComboBox.SelectedItem).Index];
