@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using be.cyladex.dalitable.dalitable;
+using be.cyladex.guitable.guitable;
 using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.constants;
 using be.cyladex.nbtbase.usercontrols;
@@ -17,6 +18,7 @@ using be.cyladex.prosoft.Classes;
 using be.cyladex.prosoft.connections;
 using be.cyladex.prosoft.diagnostics;
 using be.cyladex.prosoft.forms;
+using be.cyladex.prosoft.forms.gui;
 using be.cyladex.prosoft.usercontrols;
 using NBTTABLE;
 using Xunit;
@@ -260,6 +262,80 @@ namespace Tests
 				Assert.Equal("Hall light", relay.Name);
 				Assert.Equal(2, relay.Icon);
 				Assert.Equal(1, relay.Room);
+			}
+			finally
+			{
+				driver.Stop();
+				main.Dispose();
+				WorkspaceContext.Current.Dispose();
+			}
+		}
+
+		// Guisoft on a MICROS project whose first relay has a name and a room, as a user opens it: the question and
+		// the licence notice are answered OK, a TDS15105 GUI is named in FormGui. The module is set up (rotate
+		// cursor, icon list, the default Camera002 icon), the relay is listed in its room, dropped on the page it
+		// keeps its function, and Edit GUI item opens FormGuiItem, whose OK leaves it bound.
+		[Fact]
+		public void AnOutputDroppedOnAGuiPageIsBoundToItsFunction()
+		{
+			// The program reads its default icons and the rotate cursor beside the exe (here the runner's).
+			string built = AppDomain.CurrentDomain.BaseDirectory;
+			foreach (var file in new[] { "GUI Icons", "Resources" }.SelectMany(f => Directory.GetFiles(Path.Combine(built, f), "*", SearchOption.AllDirectories)))
+			{
+				string to = Path.Combine(Application.StartupPath, file.Substring(built.Length).TrimStart('/'));
+				Directory.CreateDirectory(Path.GetDirectoryName(to));
+				File.Copy(file, to, true);
+			}
+			var driver = new System.Windows.Forms.Timer { Interval = 200 };
+			var seen = new List<string>();
+			driver.Tick += (s, e) =>
+			{
+				var top = Application.OpenForms.Cast<Form>().LastOrDefault();
+				if (top is be.cyladex.prosoft.forms.cloud.FormLogin) top.Close();
+				else if (top != null && top.GetType().Name == "MessageBoxForm" || top is FormNewGui || top is FormGui || top is FormGuiItem)
+				{
+					seen.Add(top.GetType().Name);
+					if (top is FormNewGui) Field<RadioButton>(top, "rdbTDS15105").Checked = true;
+					if (top is FormGui) { Field<TextBox>(top, "txbGuiName").Focus(); Field<TextBox>(top, "txbGuiName").Text = "Hall panel"; }
+					var ok = top is FormGuiItem ? Field<Button>(top, "btnOK") : top is FormGui || top is FormNewGui ? Field<OKCancelPanel>(top, "okCancelPanel1").OKButton
+						: top.Controls.OfType<Button>().First(b => b.Text == "OK");
+					top.BeginInvoke(new Action(() => ok.PerformClick()));
+				}
+			};
+			driver.Start();
+			var main = OpenMainWindow(3);
+			var relay = WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces.Values[0].mRelays[0];
+			relay.Name = "Hall light";
+			relay.Icon = 2;
+			relay.Room = 1;
+			try
+			{
+				main.GetType().GetMethod("tsbGuisoft_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { main, EventArgs.Empty });
+				Assert.Equal(new[] { "MessageBoxForm", "FormNewGui", "MessageBoxForm", "FormGui" }, seen);
+				Assert.NotNull(Field<Cursor>(main, "mRotateCursor"));
+				Assert.NotEmpty(Field<ListView>(main, "lsvGuiIcons").Items);
+				Assert.NotNull(Field<GuiIcon[]>(main, "imgDefaultIcons")[9]);
+
+				var rooms = Field<ComboBox>(main, "cmbRooms");
+				var room = rooms.Items.Cast<object>().Single(r => r.ToString() == WorkspaceContext.Current.DoipTableManager.DoipTable.rooms[1].Name);
+				rooms.SelectedItem = room;
+				var items = Field<ListView>(main, "lsvGuiRoomItems");
+				var item = items.Items.Cast<ListViewItem>().Single(i => ((GuiButton)i.Tag).mDisplayName.Contains("Hall light"));
+				var fncSet = ((GuiButton)item.Tag).mFncSet;
+				var page = main.pnlGUI;
+				var at = page.PointToScreen(new System.Drawing.Point(page.Width / 2, page.Height / 2));
+				main.panel_DragDrop(page, new DragEventArgs(new DataObject(item.Tag), 0, at.X, at.Y, DragDropEffects.Copy, DragDropEffects.Copy));
+
+				var gui = WorkspaceContext.Current.DoipTableManager.DoipTable.guis.Values[0];
+				var placed = gui.mPages.SelectMany(p => p.mItems).Single();
+				Assert.NotSame(item.Tag, placed);
+				Assert.Equal(fncSet.GetTTAdres(), placed.mFncSet.GetTTAdres());
+				Assert.Equal(relay.mAdres, placed.mFncSet.GetTTAdres());
+
+				main.GetType().GetField("mActiveButton", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(main, placed);
+				main.GetType().GetMethod("tsmEditGuiItem_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { main, EventArgs.Empty });
+				Assert.Equal("FormGuiItem", seen.Last());
+				Assert.Equal(relay.mAdres, placed.mFncSet.GetTTAdres());
 			}
 			finally
 			{
