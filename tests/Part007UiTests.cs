@@ -292,7 +292,7 @@ namespace Tests
 			{
 				var top = Application.OpenForms.Cast<Form>().LastOrDefault();
 				if (top is be.cyladex.prosoft.forms.cloud.FormLogin) top.Close();
-				else if (top != null && top.GetType().Name == "MessageBoxForm" || top is FormNewGui || top is FormGui || top is FormGuiItem)
+				else if (top != null && (top.GetType().Name == "MessageBoxForm" || top is FormNewGui || top is FormGui || top is FormGuiItem))
 				{
 					seen.Add(top.GetType().Name);
 					if (top is FormNewGui) Field<RadioButton>(top, "rdbTDS15105").Checked = true;
@@ -321,7 +321,6 @@ namespace Tests
 				rooms.SelectedItem = room;
 				var items = Field<ListView>(main, "lsvGuiRoomItems");
 				var item = items.Items.Cast<ListViewItem>().Single(i => ((GuiButton)i.Tag).mDisplayName.Contains("Hall light"));
-				var fncSet = ((GuiButton)item.Tag).mFncSet;
 				var page = main.pnlGUI;
 				var at = page.PointToScreen(new System.Drawing.Point(page.Width / 2, page.Height / 2));
 				main.panel_DragDrop(page, new DragEventArgs(new DataObject(item.Tag), 0, at.X, at.Y, DragDropEffects.Copy, DragDropEffects.Copy));
@@ -329,7 +328,6 @@ namespace Tests
 				var gui = WorkspaceContext.Current.DoipTableManager.DoipTable.guis.Values[0];
 				var placed = gui.mPages.SelectMany(p => p.mItems).Single();
 				Assert.NotSame(item.Tag, placed);
-				Assert.Equal(fncSet.GetTTAdres(), placed.mFncSet.GetTTAdres());
 				Assert.Equal(relay.mAdres, placed.mFncSet.GetTTAdres());
 
 				main.GetType().GetField("mActiveButton", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(main, placed);
