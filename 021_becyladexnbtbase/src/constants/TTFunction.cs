@@ -2,7 +2,8 @@ namespace be.cyladex.nbtbase.constants
 {
     /// <summary>
     /// Function numbers (mFnc) and video doorphone actions (Act) under the names the input and GUI
-    /// forms use. Each takes the Functions or Actions value of the same meaning; AURUS_LIGHT,
+    /// forms use. Each takes the Functions or Actions value of the same meaning (AURUS_LIGHT is the
+    /// CLC, the only function whose new-press takes the light sensor FormInputDef asks for);
     /// CYLADEX_SYSTEM, CODE_PROTECTION and SENSORIO have no number in the tree and take free ones.
     /// </summary>
     public static class TTFunction
@@ -10,7 +11,7 @@ namespace be.cyladex.nbtbase.constants
         public const byte NONE = (byte)Functions.NO;
         public const byte SENSOR = (byte)Functions.SENSOR;
         public const byte SCENARIO = (byte)Functions.Scenario;
-        public const byte AURUS_LIGHT = 240;
+        public const byte AURUS_LIGHT = (byte)Functions.CLC;
         public const byte CYLADEX_SYSTEM = 241;
         public const byte CODE_PROTECTION = 242;
         public const byte SENSORIO = 243;
