@@ -269,6 +269,53 @@ namespace Tests
 			}
 		}
 
+		// Edit > Functions, GMD, New: the list's kind 10 opens the general mood form (Functions.GENERALMOOD is the GMD
+		// code), a mood named there and taken with OK is in the table, and the project saved (SaveNBT, as Save As does)
+		// opens again (OpenFile) with it.
+		[Fact]
+		public void AGeneralMoodAddedThroughTheFunctionListIsSavedAndOpensAgain()
+		{
+			var driver = new System.Windows.Forms.Timer { Interval = 200 };
+			var main = NewMainWindow(new List<string>(), driver);
+			string file = Path.Combine(Path.GetTempPath(), "gmd-" + Guid.NewGuid().ToString("N") + ".nbt");
+			int step = 0, ticks = 0;
+			driver.Tick += (s, e) =>
+			{
+				var top = Application.OpenForms.Cast<Form>().Last();
+				if (step == 0 && top is FormList)
+				{
+					step = 1;
+					Field<TTLineSeparatedComboBox>(top, "cmbList").SelectKey((int)Functions.GMD);
+					top.BeginInvoke(new Action(() => Field<Button>(top, "btnNew").PerformClick()));
+				}
+				else if (step == 1 && top is FormGMD)
+				{
+					step = 2;
+					var name = Field<TextBox>(top, "txbName");
+					name.Focus();
+					name.Text = "All evening";
+					top.BeginInvoke(new Action(() => Field<Button>(top, "btnOK").PerformClick()));
+				}
+				else if (step == 2 && top is FormList) { step = 3; Field<Button>(top, "btnOK").PerformClick(); if (!top.IsDisposed) top.Close(); }
+				else if (++ticks > 50 && top is FormList) top.Close(); // no form came: the list is closed, the test fails
+			};
+			try
+			{
+				main.GetType().GetMethod("functionsToolStripMenuItem_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { main, EventArgs.Empty });
+				Assert.Equal(3, step);
+				main.GetType().GetMethod("SaveNBT", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { file });
+				main.GetType().GetMethod("OpenFile", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { file, true });
+				Assert.Contains(WorkspaceContext.Current.DoipTableManager.DoipTable.generalmoods.Values, m => m.Name == "All evening");
+			}
+			finally
+			{
+				driver.Stop();
+				main.Dispose();
+				WorkspaceContext.Current.Dispose();
+				File.Delete(file);
+			}
+		}
+
 		// File > Open of a text file named .nbt (OpenNBT keeps the current name, then OpenFile): the read message is
 		// shown and the open project, its table and its name, stay.
 		[Fact]

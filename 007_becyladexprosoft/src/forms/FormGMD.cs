@@ -731,8 +731,8 @@ namespace be.cyladex.prosoft.forms
 			// Marks the workspace as having unsaved changes.
 			this.FrmList.FrmMain.SetSaved(false);
 
+			this.Close(); // Mono gives a disposed dialog's owner no input back; a closed one it does
 			base.Dispose();
-			this.Close();
 
 		}
 
@@ -741,8 +741,8 @@ namespace be.cyladex.prosoft.forms
 			//refill the current list
 			this.FrmList.FillDataGrid();
 
+			this.Close(); // Mono gives a disposed dialog's owner no input back; a closed one it does
 			base.Dispose();
-			this.Close();
 		}
 
 		private void fncsel_Changed(object sender)

@@ -2491,6 +2491,9 @@ namespace be.cyladex.prosoft.forms
     /// </summary>
     private void FilldudLevel()
     {
+      // Mono's Items.Clear keeps the old selection, and setting SelectedIndex then reads it from the
+      // new items and throws, so the grid below is never refilled; the selection is dropped first.
+      this.dudLevel.SelectedIndex = -1;
       this.dudLevel.Items.Clear();
 	    switch (this.cmbList.SelectedItem.Index)
 	    {
