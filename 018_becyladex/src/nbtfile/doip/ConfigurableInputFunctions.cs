@@ -24,9 +24,11 @@ namespace be.cyladex.nbtfile.doip
         Settings = SETTINGS,
         Galaxy = GALAXY,
         Pulse = PULSE,
-        NONE = 10,
-        State = 11,
-        TrigEvent = 12,
+        // What the interfaces give for a key with nothing more to set (touch-panel keys), a remote's or old
+        // panel's key and a digital input: its own function, the tab SetButtonOptions names for them.
+        NONE = BUTTON,
+        State = BUTTON,
+        TrigEvent = BUTTON,
         NbtInput = 13,
         LockZoneActivate = 14,
         external_IC = 15,
