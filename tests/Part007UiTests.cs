@@ -301,6 +301,63 @@ namespace Tests
 			}
 		}
 
+		// Edit > Inputs > New > TDS12022 (OLED): a click on its second key shows the key's function tab, and a flag
+		// function the tab's selector reports for it (as on a user's choice) is the key's short function after OK.
+		// Opened again from the main window on that interface, its second key shows it.
+		[Fact]
+		public void AnOledKeyGetsItsFunctionThroughTheInputForm()
+		{
+			var driver = new System.Windows.Forms.Timer { Interval = 200 };
+			var main = NewMainWindow(new List<string>(), driver);
+			int step = 0;
+			bool shown = false;
+			driver.Tick += (s, e) =>
+			{
+				var top = Application.OpenForms.Cast<Form>().Last();
+				if (step == 0 && top is FormList) { step = 1; top.BeginInvoke(new Action(() => Field<Button>(top, "btnNew").PerformClick())); }
+				else if (step == 1 && top is FormSelectInterface)
+				{
+					step = 2;
+					Field<ListView>(top, "lsvInterfaces").Items.Cast<ListViewItem>().First(i => (int)i.Tag == (int)Interfaces.AURUS_OLED).Selected = true;
+					top.BeginInvoke(new Action(() => { top.DialogResult = DialogResult.OK; top.Close(); }));
+				}
+				else if (step == 2 && top is FormInputDef)
+				{
+					step = 3;
+					Field<List<Button>>(top, "mSwitchButtons")[1].PerformClick();
+					shown = Field<Panel>(top, "pnlFunctions").Visible && Field<TabControl>(top, "TBC_functions").TabPages.Contains(Field<TabPage>(top, "tab_buttonFncs"));
+					var selector = Field<UserControl>(Field<Control>(top, "dualFncSelectorButton"), "fncSelector1");
+					selector.GetType().GetMethod("setFncSet", new[] { typeof(TTFncSet), typeof(int) }).Invoke(selector, new object[] { new TTFncSet(15, 0, 1, 3, 255, 0), -1 });
+					selector.GetType().GetMethod("OnEvent", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(selector, null);
+					top.BeginInvoke(new Action(() => Field<OKCancelPanel>(top, "okCancelPanel").OKButton.PerformClick()));
+				}
+				else if (step == 3 && top is FormList) { step = 4; Field<Button>(top, "btnOK").PerformClick(); if (!top.IsDisposed) top.Close(); }
+			};
+			try
+			{
+				main.GetType().GetMethod("inputsandOthersToolStripMenuItem_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { main, EventArgs.Empty });
+				driver.Stop();
+				Assert.Equal(4, step);
+				Assert.True(shown);
+				var oled = WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces.Values.Single(i => i.Kind == Interfaces.AURUS_OLED);
+				var set = oled.GetButtonForKey(1).kort;
+				Assert.Equal(new[] { 15, 0 }, new[] { (int)set.mFnc, (int)set.Load });
+				using (var again = new FormInputDef(oled.Address.GetHashCode(), main))
+				{
+					again.Show();
+					Field<List<Button>>(again, "mSwitchButtons")[1].PerformClick();
+					Assert.True(Field<Panel>(again, "pnlFunctions").Visible);
+					Assert.Equal(15, ((be.cyladex.nbtfile.userControls.DualFncSelector)Field<Control>(again, "dualFncSelectorButton")).ShortTTFncSet.mFnc);
+				}
+			}
+			finally
+			{
+				driver.Stop();
+				main.Dispose();
+				WorkspaceContext.Current.Dispose();
+			}
+		}
+
 		// Users (Extra > Users, modal as the program opens it): two users exported to CSV come back on
 		// import into a new project, without import warnings, and stay after OK. Dialogs are answered
 		// with their accept button (file dialogs on the name set before) or closed; a job runs on the
