@@ -485,18 +485,19 @@ namespace be.cyladex.nbtbase.constants
         ARROW_CLOCK_WISE = 11,
         ARROW_COUNTER_CLOCK_WISE = 12,
         // Names the rest of the code uses: an alias where a name or TDS code in the tree gives the value, else a new value.
-        LeftRight_close = 13,
-        LeftRight_left = 14,
-        LeftRight_open = 15,
-        LeftRight_right = 16,
-        MotorCCW = 17,
-        MotorCW = 18,
-        PlusMinus_minus = 19,
-        PlusMinus_plus = 20,
-        UpDown_close = 21,
-        UpDown_down = 22,
-        UpDown_open = 23,
-        UpDown_up = 24
+        // The motor form's arrow images (MotorDefinition) and the screen's MotorArrows read these as 1 to 12.
+        LeftRight_close = ARROW_CLOSE,
+        LeftRight_left = ARROW_LEFT,
+        LeftRight_open = ARROW_OPEN,
+        LeftRight_right = ARROW_RIGHT,
+        MotorCCW = ARROW_COUNTER_CLOCK_WISE,
+        MotorCW = ARROW_CLOCK_WISE,
+        PlusMinus_minus = ARROW_MINUS,
+        PlusMinus_plus = ARROW_PLUS,
+        UpDown_close = ARROW_CLOSE_VERTICAL,
+        UpDown_down = ARROW_DOWN,
+        UpDown_open = ARROW_OPEN_VERTICAL,
+        UpDown_up = ARROW_UP
     }
 
     /// <summary> Audio components.</summary>
@@ -812,11 +813,13 @@ namespace be.cyladex.nbtbase.constants
         // Names the rest of the code uses: an alias where a name or TDS code in the tree gives the value, else a new value.
         Inverter = 122,
         LCON_LIGHTS_3_FANS_SPEEDS_3_VALVES = 123,
-        Multispeed_3_fans = 124,
-        Multispeed_4_fans = 125,
+        // The ventilation form's fan types are 102 and 103 (TTVentilation.mFanTypes): three relay speeds (OR)
+        // or the analogue control (five steps).
+        Multispeed_3_fans = AC_MOTOR_OR,
+        Multispeed_4_fans = ELECTRONIC_CONTROL_AND,
         PSU_3_fans = 126,
-        _2PIPE = 127,
-        _4PIPE = 128
+        _2PIPE = FCU_2PIPE,
+        _4PIPE = FCU_4PIPE
     }
 
     /// <summary>All different dimming beahaviours from the internal fan devices</summary>
@@ -858,11 +861,12 @@ namespace be.cyladex.nbtbase.constants
         FOUR_STEPS,
         FIVE_STEPS, //analogue fan coil
         // Names the rest of the code uses: an alias where a name or TDS code in the tree gives the value, else a new value.
-        NO_CONTROL = 5,
-        Three = 6,
-        _2STEPS = 7,
-        _3STEPS = 8,
-        _4STEPS = 9
+        // Steps count Off: NO_CONTROL is Off and Full (TTMultiSpeedFanBase.FAN_SPEEDS), shown as two steps.
+        NO_CONTROL = TWO_STEPS,
+        Three = TREE_STEPS,
+        _2STEPS = TREE_STEPS,
+        _3STEPS = FOUR_STEPS,
+        _4STEPS = FIVE_STEPS
     }
 
     /// <summary> Returnvalues for functionselection form.</summary>
