@@ -1010,8 +1010,10 @@ namespace be.cyladex.prosoft.forms
             WorkspaceContext.Current.DoipTableManager.DoipTable.users = mUsers;
             // Marks the project as having unsaved changes.
             FrmMain.SetSaved(false);
-            Dispose();
+            // Closed before it is disposed: a dialog disposed first ends without giving its owner
+            // back its input (Mono leaves the main window disabled).
             Close();
+            Dispose();
         }
 
         /// <summary>
@@ -1019,8 +1021,8 @@ namespace be.cyladex.prosoft.forms
         /// </summary>
         private void btnCancel_Click(object sender, EventArgs e)
         {
-            Dispose();
             Close();
+            Dispose();
         }
 
         private void txbName1_Leave(object sender, EventArgs e)

@@ -100,6 +100,7 @@ namespace be.cyladex.prosoft.forms
 			this.dtgUsers.DataError += new System.Windows.Forms.DataGridViewDataErrorEventHandler(this.dtgUsers_DataError);
 			this.dtgUsers.EditingControlShowing += new System.Windows.Forms.DataGridViewEditingControlShowingEventHandler(this.dtgUsers_EditingControlShowing);
 			this.dtgUsers.UserAddedRow += new System.Windows.Forms.DataGridViewRowEventHandler(this.dataGridView1_UserAddedRow);
+			this.dtgUsers.CurrentCellChanged += new System.EventHandler(this.dataGridView_CurrentCellChanged);
 			this.dtgUsers.MouseClick += new System.Windows.Forms.MouseEventHandler(this.dtgUsers_MouseClick);
 			// 
 			// nameDataGridViewTextBoxColumn
@@ -299,6 +300,7 @@ namespace be.cyladex.prosoft.forms
 			this.dtgGroups.ColumnHeaderMouseClick += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.dataGridView_ColumnHeaderMouseClick);
 			this.dtgGroups.EditingControlShowing += new System.Windows.Forms.DataGridViewEditingControlShowingEventHandler(this.dtgGroups_EditingControlShowing);
 			this.dtgGroups.MouseClick += new System.Windows.Forms.MouseEventHandler(this.dtgGroups_MouseClick);
+			this.dtgGroups.CurrentCellChanged += new System.EventHandler(this.dataGridView_CurrentCellChanged);
 			// 
 			// nameDataGridViewTextBoxColumn1
 			// 

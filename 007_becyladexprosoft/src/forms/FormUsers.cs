@@ -158,6 +158,22 @@ namespace be.cyladex.prosoft.forms
 			// e.Row.Index - 1 is the last existing user's row, not the new one.
 		}
 
+		private void dataGridView_CurrentCellChanged(object sender, EventArgs e)
+		{
+			// Entering the new-row placeholder gives it a new model item to type into. A grid that has
+			// not added the item itself by now (Mono) would remove the placeholder under its current
+			// cell and add two items, so the placeholder is taken away while the item is added, and the
+			// item's row becomes the current one.
+			var dgv = (DataGridView)sender;
+			if (dgv.CurrentRow == null || !dgv.CurrentRow.IsNewRow || dgv.CurrentRow.DataBoundItem != null) return;
+			int column = dgv.CurrentCell.ColumnIndex;
+			var list = (IBindingList)dgv.DataSource;
+			dgv.AllowUserToAddRows = false;
+			int row = list.IndexOf(list.AddNew());
+			dgv.AllowUserToAddRows = true;
+			dgv.CurrentCell = dgv[column, row];
+		}
+
 		private void GroupField_TextChanged(object sender, EventArgs e)
 		{
 
@@ -235,6 +251,10 @@ namespace be.cyladex.prosoft.forms
 			else if (mClosingOnOK)
 			{
 				mFrmMain.SetSaved(false);
+				// The grids let go of their current rows first: a bound grid that moves its current cell
+				// off a row being removed (Mono) fails on that row.
+				dtgUsers.CurrentCell = null;
+				dtgGroups.CurrentCell = null;
 				mTableViewModel.VerifyDataValid();
 			}
 			else
