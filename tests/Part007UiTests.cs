@@ -373,6 +373,77 @@ namespace Tests
 			}
 		}
 
+		// Extra > Users, Advanced, Groups: "Staff" typed into the new row (the grid's current cell put on it as a click
+		// does, then moved on to the next new row as Enter does) is the only group kept after OK. The card module lists
+		// it; its access rules open in FormCardSoft with the whole form shown, "All readers" there is kept, and the main
+		// window takes input after Extra > Options > OK.
+		[Fact]
+		public void AGroupTypedIntoTheUsersFormGetsItsAccessRuleInTheCardModule()
+		{
+			bool typed = false, ruled = false, rulesShown = false;
+			var driver = new Timer { Interval = 200 };
+			driver.Tick += (s, e) =>
+			{
+				var top = Application.OpenForms.Cast<Form>().LastOrDefault();
+				if (top is FormUsers && !typed)
+				{
+					typed = true;
+					top.BeginInvoke(new Action(() =>
+					{
+						try
+						{
+							Field<RadioButton>(top, "rdbAdvanced").Checked = true;
+							Field<TabControl>(top, "tabControl1").SelectedIndex = 1;
+							var grid = Field<DataGridView>(top, "dtgGroups");
+							grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells[0];
+							grid.BeginEdit(true);
+							grid.EditingControl.Text = "Staff";
+							grid.NotifyCurrentCellDirty(true);
+							grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells[0];
+							Field<Button>(top, "btnOK").PerformClick();
+						}
+						finally { if (top.Visible) top.Close(); }
+					}));
+				}
+				else if (top is be.cyladex.prosoft.cardsoft.FormCardSoft && !ruled)
+				{
+					ruled = true;
+					var panel = Field<OKCancelPanel>(top, "okCancelPanel1");
+					rulesShown = top.ClientRectangle.Contains(panel.Bounds);
+					Field<TTComboBox>(Field<Control>(top, "accesRuleVisual1"), "cmbReader").SelectedKey = AccessRule.READER_ALL;
+					top.BeginInvoke(new Action(panel.OKButton.PerformClick));
+				}
+				else if (top is FormOption) top.BeginInvoke(new Action(Field<OKCancelPanel>(top, "okCancelPanel1").OKButton.PerformClick));
+				else if (top is be.cyladex.prosoft.forms.cloud.FormLogin || (top != null && top.GetType().Name == "MessageBoxForm")) top.Close();
+			};
+			driver.Start();
+			var main = OpenMainWindow(3);
+			try
+			{
+				Field<ToolStripMenuItem>(main, "usersToolStripMenuItem").PerformClick();
+				var users = WorkspaceContext.Current.DoipTableManager.DoipTable.users;
+				Assert.Equal(new[] { "Staff" }, users.mGroups.Where(g => g.mId > 1).Select(g => g.Name).ToArray());
+
+				main.tsbCardsoft.PerformClick();
+				var groups = Field<ListView>(Field<Control>(main, "usersOverviewVisual1"), "lsvGroups");
+				groups.Items[0].Selected = true;
+				Field<Button>(Field<Control>(main, "usersOverviewVisual1"), "btnRules").PerformClick();
+				Assert.True(rulesShown);
+				Assert.Contains(users.mGroups.Single(g => g.Name == "Staff").AccessRules, r => r.ReaderKey == AccessRule.READER_ALL && r.UserHasAccess);
+				Assert.Equal("Defined", groups.Items[0].SubItems[1].Text);
+
+				Field<ToolStripMenuItem>(main, "optionsToolStripMenuItem").PerformClick();
+				Assert.True(main.Enabled);
+			}
+			finally
+			{
+				driver.Stop();
+				main.SetSaved(true);
+				main.Dispose();
+				WorkspaceContext.Current.Dispose();
+			}
+		}
+
 		// File > Print as the program opens it (FormMain's menu item, FormPrint as a dialog) on a new
 		// project with two rooms and two outputs: the room, output interface and relay lists ticked
 		// (the central unit list reads the program's form resources from the entry assembly, which
