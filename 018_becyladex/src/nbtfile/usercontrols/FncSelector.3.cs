@@ -46,6 +46,8 @@ namespace be.cyladex.nbtfile.usercontrols
           case (int)TTFunctions.TCAccessories:
           case (int)TTFunctions.DIGAccessories:
           case (int)TTFunctions.Thermo3TP:
+          case (int)FunctionFunction.FncRelay:
+          case (int)FunctionFunction.FncDimmer:
             // Centrale 0 means no single unit was chosen, so loads from every central unit are
             // offered unless the parent restricts them.
             if (centrale == 0)
