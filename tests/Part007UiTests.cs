@@ -470,14 +470,16 @@ namespace Tests
 			}
 		}
 
-		// Edit > Inputs > New > TDS12022 (OLED): a click on its second key shows the key's function tab, and a flag
-		// function the tab's selector reports for it (as on a user's choice) is the key's short function after OK.
-		// Opened again from the main window on that interface, its second key shows it.
+		// Edit > Inputs > New > TDS12022 (OLED) on a project with a named relay: a click on its second key shows the
+		// key's function tab, whose selector offers the relay function and lists the relay; picked there, it is the
+		// key's short function after OK. Opened again from the main window on that interface, its second key shows it.
 		[Fact]
 		public void AnOledKeyGetsItsFunctionThroughTheInputForm()
 		{
 			var driver = new System.Windows.Forms.Timer { Interval = 200 };
 			var main = NewMainWindow(new List<string>(), driver);
+			var relay = WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces.Values[0].mRelays[0];
+			relay.Name = "Hall light";
 			int step = 0;
 			bool shown = false;
 			driver.Tick += (s, e) =>
@@ -496,8 +498,8 @@ namespace Tests
 					Field<List<Button>>(top, "mSwitchButtons")[1].PerformClick();
 					shown = Field<Panel>(top, "pnlFunctions").Visible && Field<TabControl>(top, "TBC_functions").TabPages.Contains(Field<TabPage>(top, "tab_buttonFncs"));
 					var selector = Field<UserControl>(Field<Control>(top, "dualFncSelectorButton"), "fncSelector1");
-					selector.GetType().GetMethod("setFncSet", new[] { typeof(TTFncSet), typeof(int) }).Invoke(selector, new object[] { new TTFncSet(15, 0, 1, 3, 255, 0), -1 });
-					selector.GetType().GetMethod("OnEvent", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(selector, null);
+					Field<TTComboBox>(selector, "cmbFunction").SelectedKey = (int)Functions.REL;
+					Field<ComboBox>(selector, "cmbLoad").SelectedIndex = 0;
 					top.BeginInvoke(new Action(() => Field<OKCancelPanel>(top, "okCancelPanel").OKButton.PerformClick()));
 				}
 				else if (step == 3 && top is FormList) { step = 4; Field<Button>(top, "btnOK").PerformClick(); if (!top.IsDisposed) top.Close(); }
@@ -510,13 +512,13 @@ namespace Tests
 				Assert.True(shown);
 				var oled = WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces.Values.Single(i => i.Kind == Interfaces.AURUS_OLED);
 				var set = oled.GetButtonForKey(1).kort;
-				Assert.Equal(new[] { 15, 0 }, new[] { (int)set.mFnc, (int)set.Load });
+				Assert.Equal(relay.mAdres, set.GetTTAdres());
 				using (var again = new FormInputDef(oled.Address.GetHashCode(), main))
 				{
 					again.Show();
 					Field<List<Button>>(again, "mSwitchButtons")[1].PerformClick();
 					Assert.True(Field<Panel>(again, "pnlFunctions").Visible);
-					Assert.Equal(15, ((be.cyladex.nbtfile.userControls.DualFncSelector)Field<Control>(again, "dualFncSelectorButton")).ShortTTFncSet.mFnc);
+					Assert.Equal(relay.mAdres, ((be.cyladex.nbtfile.userControls.DualFncSelector)Field<Control>(again, "dualFncSelectorButton")).ShortTTFncSet.GetTTAdres());
 				}
 			}
 			finally
