@@ -428,10 +428,10 @@ namespace be.cyladex.nbtbase.constants
 		ALL = 1,
 		ONLY_0_AND_100 = 2,
 		// Names the rest of the code uses: an alias where a name or TDS code in the tree gives the value, else a new value.
-		Calculated = 3,
-		Level = 4,
+		Calculated = ALL,
+		Level = ONLY_0_AND_100,
 		None = NONE,
-		Position = 5
+		Position = ALL
 	}
 
 	public enum MathOperators : int
