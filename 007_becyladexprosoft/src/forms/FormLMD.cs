@@ -234,6 +234,7 @@ namespace be.cyladex.prosoft.forms
             if (mNew) FrmList.FillDataGrid(mKey);
             else FrmList.FillDataGrid();
             FrmList.FrmMain.SetSaved(false);
+            Close(); // Mono gives a disposed dialog's owner no input back; a closed one it does
             Dispose();
         }
 
@@ -271,8 +272,8 @@ namespace be.cyladex.prosoft.forms
                 }
             }
             FrmList.FillDataGrid();
+            Close(); // Mono gives a disposed dialog's owner no input back; a closed one it does
             Dispose();
-            Close();
         }
 
         void btnNew_Click(object sender, EventArgs e)
