@@ -122,8 +122,8 @@ namespace Tests
 		}
 
 		// The main window's "Voice assistance" button on a new MICROS project (FormMain.17): the voice
-		// interface it adds takes its name from the catalog, and the page lists the rooms with functions
-		// and the selected room's functions.
+		// interface it adds takes its name from the catalog, the page lists the rooms with functions
+		// and the selected room's functions, and a voice name typed there is kept through Save As and Open.
 		[Fact]
 		public void VoicePageFromTheToolbarShowsTheProjectsRoomsAndFunctions()
 		{
@@ -131,6 +131,7 @@ namespace Tests
 			closer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) if (f.Modal) f.Close(); };
 			closer.Start();
 			var main = Part007UiTests.OpenMainWindow(3);
+			string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "voice-" + Guid.NewGuid().ToString("N") + ".nbt");
 			try
 			{
 				var table = WorkspaceContext.Current.DoipTableManager.DoipTable;
@@ -154,12 +155,27 @@ namespace Tests
 				Assert.Equal(new object[] { "Lamp 0" }, column(items, "DefaultNameColumn"));
 				rooms.CurrentCell = rooms.Rows[1].Cells[0];
 				Assert.Equal(new object[] { "Lamp 1" }, column(items, "DefaultNameColumn"));
+
+				// A voice name typed on the page is there again after Save As and Open.
+				// Ticking Enabled (the box's edited value, then its content click) opens the name cell.
+				int enabled = items.Columns["isEnabledDataGridViewCheckBoxColumn"].Index;
+				items.CurrentCell = items.Rows[0].Cells[enabled];
+				((IDataGridViewEditingCell)items.CurrentCell).EditingCellFormattedValue = true;
+				typeof(DataGridView).GetMethod("OnCellContentClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(items, new object[] { new DataGridViewCellEventArgs(enabled, 0) });
+				items.BeginEdit(true);
+				items.EditingControl.Text = "bedroom lamp";
+				items.EndEdit();
+				main.GetType().GetMethod("SaveNBT", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { file });
+				main.GetType().GetMethod("OpenFile", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { file, true });
+				var voice = WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces.Values.OfType<VoiceInterface<VoiceTable.VoiceTable>>().Single();
+				Assert.Equal(new[] { "bedroom lamp" }, voice.OpusTable.Rooms.SelectMany(r => r.Funtions).Select(f => f.Name).Where(n => !string.IsNullOrEmpty(n)));
 			}
 			finally
 			{
 				closer.Stop();
 				main.Dispose();
 				WorkspaceContext.Current.Dispose();
+				System.IO.File.Delete(file);
 			}
 		}
 	}

@@ -39,7 +39,7 @@ namespace be.cyladex.prosoft.Classes
             if (!Directory.Exists(path))
                 Directory.CreateDirectory(path);
 
-            return ArtifactGeneratorFactory.CreateTableFileGenerator(path, "VOICE");
+            return ArtifactGeneratorFactory.CreateTableFileGenerator(path, voiceInterface.ConfigurationName);
         }
     }
 }
