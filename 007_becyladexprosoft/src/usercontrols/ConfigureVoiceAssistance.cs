@@ -90,6 +90,8 @@ namespace be.cyladex.prosoft.usercontrols
 
             this.SetSortingOnColumns();
             this.dgrItems.ColumnHeaderMouseClick += this.DgrItems_ColumnHeaderMouseClick;
+            // Under Mono the rows of the newly selected room come after dgrRooms' SelectionChanged.
+            this.dgrItems.DataBindingComplete += (s, e) => this.dgrRooms_SelectionChanged(s, e);
         }
 
         /// <summary>
