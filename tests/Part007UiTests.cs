@@ -601,6 +601,58 @@ namespace Tests
 			}
 		}
 
+		// Extra > Central units > Import (FormHardware) of a saved one-unit project with a clock line into a new
+		// project, the question answered Yes and the file chosen in the open dialog: the unit joins as unit 2 and
+		// its clock line joins with it, on unit 2.
+		[Fact]
+		public void AUnitImportedFromASavedProjectBringsItsClockLine()
+		{
+			string file = Path.Combine(Path.GetTempPath(), "unit-" + Guid.NewGuid().ToString("N") + ".nbt");
+			var driver = new Timer { Interval = 200 };
+			driver.Tick += (s, e) =>
+			{
+				var top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
+				if (top != null && top.GetType().DeclaringType == typeof(CommonDialog))
+				{
+					var controls = new List<Control> { top };
+					for (int i = 0; i < controls.Count; i++)
+						controls.AddRange(controls[i].Controls.Cast<Control>());
+					controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+					top.BeginInvoke(new Action(((Button)top.AcceptButton).PerformClick));
+				}
+				else if (top != null)
+				{
+					var yes = top.Controls.OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Yes");
+					if (yes != null) yes.PerformClick(); else top.Close();
+				}
+			};
+			driver.Start();
+			var main = OpenMainWindow(3);
+			try
+			{
+				var clock = new TTClockLine(DateTime.Today.AddHours(7), new TTFncSet(), 1, 3, 0, 127, 1, 1, true, "Morning");
+				WorkspaceContext.Current.DoipTableManager.DoipTable.clocks.Add(clock.mAdres.GetHashCode(), clock);
+				main.GetType().GetMethod("SaveNBT", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { file });
+				main.NewNBT(3);
+				var table = WorkspaceContext.Current.DoipTableManager.DoipTable;
+				using (var form = new FormHardware(main))
+				{
+					form.Show();
+					Field<Button>(form, "btnImport").PerformClick();
+				}
+				Assert.Equal(new[] { 1, 2 }, table.Centrales.Keys);
+				Assert.Equal(2, table.clocks.Values.Single(c => c.Name == "Morning").Centrale);
+			}
+			finally
+			{
+				driver.Stop();
+				main.SetSaved(true);
+				main.Dispose();
+				WorkspaceContext.Current.Dispose();
+				File.Delete(file);
+			}
+		}
+
 		// Extra > Users, Advanced, Groups: "Staff" typed into the new row (the grid's current cell put on it as a click
 		// does, then moved on to the next new row as Enter does) is the only group kept after OK. The card module lists
 		// it; its access rules open in FormCardSoft with the whole form shown, "All readers" there is kept, and the main

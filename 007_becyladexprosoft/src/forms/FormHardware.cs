@@ -779,6 +779,10 @@ namespace be.cyladex.prosoft.forms
 						foreach (TTClockLine ttClockLine in importedTable.clocks.Values)
 						{
 							ttClockLine.mOutput = recalc.Recal(ttClockLine.mOutput);
+							// The imported central's clock lines join the table in slot nr, keyed by their
+							// address as the reader keys them.
+							ttClockLine.Centrale = nr;
+							tabel.clocks.Add(ttClockLine.mAdres.GetHashCode(), ttClockLine);
 						}
 						//guis
 						foreach (DoipGuiTable newGui in importedTable.guis.Values)
@@ -795,11 +799,8 @@ namespace be.cyladex.prosoft.forms
 							}
 						}
 						importedTable.GlbVar.outpStart = recalc.Recal(importedTable.GlbVar.outpStart);
-						// The clock outputs were already recalculated above. Next, the imported
-						// central's clock line, stored at key 1, is copied into slot nr.
 						importedTable.GlbVar.service.mAlarm = recalc.Recal(importedTable.GlbVar.service.mAlarm);
 						//de operatietijd hebben we eerst waarschijnlijk af en moet opnieuw ingesteld worden
-						tabel.clocks[nr] = importedTable.clocks[1];
 						foreach (TTLicense lic in importedTable.licenties)
 						{
 							tabel.licenties.Add(lic);
