@@ -84,7 +84,7 @@ namespace be.cyladex.nbtfile.doip
         /// <summary>
         /// Adds the modules a MICROS central unit has on its bus 0 that the table lacks for unit nr:
         /// those of unit 1 in a new MICROS project, and those the G3 conversion rebuilds on a MICROS
-        /// unit that has none listed (unit 1 of a new PALAS or DOMUS project, a unit added later).
+        /// unit that has none listed (a unit added later).
         /// </summary>
         public void AddMicrosModules(int nr)
         {

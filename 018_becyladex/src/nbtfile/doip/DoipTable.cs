@@ -99,14 +99,14 @@ namespace be.cyladex.nbtfile.doip
         public Camera cameras = new Camera();
         public ShortNames mShortNames = new ShortNames();
 
-        /// <summary>A table for the given system kind, with every list empty and one default central unit (number 1).</summary>
+        /// <summary>A table for the given system kind, with every list empty and one default central unit (number 1) of that kind's type.</summary>
         public DoipTable(int system)
         {
             mSystem = system;
             // Maps a percentage 0 to 100 to a byte value 0 to 255: the same values as NBTTABLE.Tables' table
             // (50 gives 127).
             PrcTo256 = Enumerable.Range(0, 101).Select(percent => percent * 255 / 100).ToArray();
-            mCentrales.Add(1, new CentralUnit(1, 3, "Central 1"));
+            mCentrales.Add(1, new CentralUnit(1, system, "Central 1"));
             CheckTable();
         }
 
