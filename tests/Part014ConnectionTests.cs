@@ -57,8 +57,8 @@ namespace Tests
 			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ConnectionTester", "TFTPConnectionTester.jar"), Path.Combine(Application.StartupPath, "ConnectionTester", "TFTPConnectionTester.jar"), true);
 		}
 
-		// Program.Main's start with a new project (FormMain.NewNBT) whose unit 1 is the stand-in; dialogs
-		// opened on the way are answered by closing them.
+		// Program.Main's start with a new MICROS project (FormMain.NewNBT) whose unit 1 is the stand-in (a MICROS
+		// unit); dialogs opened on the way are answered by closing them.
 		private static FormMain OpenNewProjectOnStandIn(Timer closer)
 		{
 			InstallFolders();
@@ -74,7 +74,7 @@ namespace Tests
 			main.StartPosition = FormStartPosition.Manual;
 			main.Show();
 			main.mConnector = new CentraleConnector(main);
-			main.NewNBT(5);
+			main.NewNBT(3);
 			var unit = WorkspaceContext.Current.DoipTableManager.DoipTable.Centrales[1];
 			unit.Name = "Hall";
 			unit.IpAdres = "127.0.0.1";
@@ -90,9 +90,9 @@ namespace Tests
 			WorkspaceContext.Current.Dispose();
 		}
 
-		// A new project with unit 1 at the stand-in is transmitted from the transmit dialog (the
+		// A new MICROS project with unit 1 at the stand-in is transmitted from the transmit dialog (the
 		// files land in the unit's folders, the unit restarts), then received back from the receive
-		// dialog, which opens what came back: the unit's name and the room are there again.
+		// dialog, which opens what came back: the unit's name, the room and the modules' names are there again.
 		[Fact]
 		public void ProjectTransmittedFromTheDialogComesBackOnReceive()
 		{
@@ -128,6 +128,7 @@ namespace Tests
 				var back = WorkspaceContext.Current.DoipTableManager.DoipTable;
 				Assert.Equal("Hall", back.Centrales[1].Name);
 				Assert.Equal("Kitchen", back.rooms[roomKey].Name);
+				Assert.Equal(table.InputInterfaces.Values.Select(i => i.Name), back.InputInterfaces.Values.Select(i => i.Name));
 			}
 			finally
 			{
@@ -201,8 +202,8 @@ namespace Tests
 			}
 		}
 
-		// Convert (FormHardware) of the new project's unit, a MICROS unit like the stand-in, whose
-		// bus-0 modules the project does not list: Yes makes it a DOMUS G3, No a PALAS G3, with the
+		// Convert (FormHardware) of the new MICROS project's unit, a MICROS unit like the stand-in, with
+		// its bus-0 modules: Yes makes it a DOMUS G3, No a PALAS G3, with the
 		// MICROS modules rebuilt as the new unit's (kinds: 152 TDS13510 relays, 204 TDS13609 dimmers,
 		// 104, 105 and 106 the PICOS outputs 1 and 2 and dimmers).
 		[Theory]
