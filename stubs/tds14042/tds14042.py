@@ -3,7 +3,8 @@
 # pseudo-terminal, links it as the port name the program opens ("COM" + mIrSoftPort, in the
 # working directory, for Mono), and answers the frames of 019's ClsCom: the greeting ("P...*")
 # with OK, each 'T',length,command,...,sum frame with OK or ER, a test code (command 3, then the
-# 256 code bytes) is kept as what the flashers sent, and a record (command 0) answers with the
+# 256-byte buffer: flasher, code length, code, zero padding) has the code inside its buffer kept
+# as what the flashers sent, and a record (command 0) answers with the
 # last code sent, as if its receiver saw the flasher. Mono's SerialPort sets the modem lines of
 # the port it opens, which a pseudo-terminal refuses, so the program is started with
 # ptyioctl.so preloaded (see ptyioctl.c). Usage, from the directory the program runs in:
@@ -37,7 +38,7 @@ while True:
         if payload:
             if len(buf) < 256:
                 break
-            sent, buf, payload = buf[:payload], buf[256:], 0
+            sent, buf, payload = buf[2:2 + buf[1]], buf[256:], 0
             reply(b"OK")
         elif buf[:1] == b"P":
             if b"*" not in buf:
