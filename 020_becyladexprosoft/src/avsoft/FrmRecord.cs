@@ -1683,6 +1683,8 @@ namespace be.cyladex.prosoft.avsoft
             dtgv.EditMode = DataGridViewEditMode.EditOnKeystrokeOrF2;
 
             dtgv.CurrentCellDirtyStateChanged += new EventHandler(dtgv_CurrentCellDirtyStateChanged);
+            // Mono's text editing control never raises CurrentCellDirtyStateChanged; a typed code reaches the model when its edit ends.
+            dtgv.CellEndEdit += (s, e) => { if (!mCodeEvent) DataGridViewCellEdited(dtgv[e.ColumnIndex, e.RowIndex]); };
             dtgv.RowHeaderMouseClick += new DataGridViewCellMouseEventHandler(dtgv_RowHeaderMouseClick);
             dtgv.DataError += new DataGridViewDataErrorEventHandler(dtgv_DataError);
             dtgv.EditingControlShowing += new DataGridViewEditingControlShowingEventHandler(dtgv_EditingControlShowing);
