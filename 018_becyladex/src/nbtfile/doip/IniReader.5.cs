@@ -761,6 +761,10 @@ namespace be.cyladex.nbtfile.doip
                            case Interfaces.INTERFACE_ENERGY_GAS:
                            case Interfaces.INTERFACE_TIMING_CLOCK:
                            case Interfaces.INTERFACE_INTERNAL:
+                           case Interfaces.INTERFACE_DISPLAY:
+                           case Interfaces.INTERFACE_LCD_DISPLAY:
+                           case Interfaces.INTERFACE_BUZZER:
+                           case Interfaces.INTERFACE_TP_TEXT_SCREEN:
                               break;
 
                            default:
@@ -1226,6 +1230,10 @@ namespace be.cyladex.nbtfile.doip
                            case Interfaces.INTERFACE_ENERGY_GAS:
                            case Interfaces.INTERFACE_TIMING_CLOCK:
                            case Interfaces.INTERFACE_INTERNAL:
+                           case Interfaces.INTERFACE_DISPLAY:
+                           case Interfaces.INTERFACE_LCD_DISPLAY:
+                           case Interfaces.INTERFACE_BUZZER:
+                           case Interfaces.INTERFACE_TP_TEXT_SCREEN:
                               break;
                            default:
                               // An unknown device kind aborts the load in passes 2 and 3. Pass 1
@@ -1704,6 +1712,10 @@ namespace be.cyladex.nbtfile.doip
                            case Interfaces.INTERFACE_ENERGY_GAS:
                            case Interfaces.INTERFACE_TIMING_CLOCK:
                            case Interfaces.INTERFACE_INTERNAL:
+                           case Interfaces.INTERFACE_DISPLAY:
+                           case Interfaces.INTERFACE_LCD_DISPLAY:
+                           case Interfaces.INTERFACE_BUZZER:
+                           case Interfaces.INTERFACE_TP_TEXT_SCREEN:
                               break;
                            default:
                               file.Close();
