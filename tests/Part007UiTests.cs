@@ -529,6 +529,56 @@ namespace Tests
 			}
 		}
 
+		// File > Save As and File > Open of a MICROS project with a TDS12022 (a key's function, a page name and a line of
+		// text) and a TDS12064 (a key's function, its favourite): the buzzer and display lines ("+;1;51", "+;1;16") their
+		// writers put under both are read, so the project opens without a message and both panels keep what was set.
+		[Fact]
+		public void OledAndTftPanelsAreSavedAndOpenAgainWithTheirKeysTextsAndFavourite()
+		{
+			var captions = new List<string>();
+			var driver = new System.Windows.Forms.Timer { Interval = 200 };
+			var main = NewMainWindow(captions, driver);
+			string file = Path.Combine(Path.GetTempPath(), "panels-" + Guid.NewGuid().ToString("N") + ".nbt");
+			try
+			{
+				var table = WorkspaceContext.Current.DoipTableManager.DoipTable;
+				var relay = table.ointerfaces.Values[0].mRelays[0];
+				relay.Name = "Hall light";
+				var oled = (be.cyladex.nbtfile.doip.interfaces.AURUS_OLED_Interface)table.CreateInterface((int)Interfaces.AURUS_OLED, table.Centrales.Values[0]);
+				oled.Name = "Hall OLED";
+				oled.GetButtonForKey(1).SetSFncSet(new TTFncSet(relay.mAdres, 0, 0, 0));
+				oled.mOledTable.mPages[0].mName = "Hall";
+				oled.mOledTable.mPages[0].mButtons[1].mText = new List<string> { "Lamp" };
+				table.InputInterfaces.Add(oled.Address.GetHashCode(), oled);
+				var tft = (be.cyladex.nbtfile.doip.interfaces.AURUS_TFT_Interface)table.CreateInterface((int)Interfaces.AURUS_TFT, table.Centrales.Values[0]);
+				tft.GetButtonForKey(0).SetSFncSet(new TTFncSet(relay.mAdres, 0, 0, 0));
+				table.InputInterfaces.Add(tft.Address.GetHashCode(), tft);
+				captions.Clear();
+
+				main.GetType().GetMethod("SaveNBT", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { file });
+				main.GetType().GetMethod("OpenFile", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { file, true });
+
+				Assert.Empty(captions);
+				var back = WorkspaceContext.Current.DoipTableManager.DoipTable;
+				Assert.NotSame(table, back);
+				var oledBack = (be.cyladex.nbtfile.doip.interfaces.AURUS_OLED_Interface)back.InputInterfaces[oled.Address.GetHashCode()];
+				Assert.Equal("Hall OLED", oledBack.Name);
+				Assert.Equal(relay.mAdres, oledBack.GetButtonForKey(1).kort.GetTTAdres());
+				Assert.Equal("Hall", oledBack.mOledTable.mPages[0].mName);
+				Assert.Equal(new[] { "Lamp" }, oledBack.mOledTable.mPages[0].mButtons[1].mText.ToArray());
+				var tftBack = (be.cyladex.nbtfile.doip.interfaces.AURUS_TFT_Interface)back.InputInterfaces[tft.Address.GetHashCode()];
+				Assert.Equal(relay.mAdres, tftBack.GetButtonForKey(0).kort.GetTTAdres());
+				Assert.Equal("Hall light", ((be.cyladex.aurustft.table.TftTable)tftBack.GetScreenTable()).GetFavoritesVisuals()[0].mText);
+			}
+			finally
+			{
+				driver.Stop();
+				main.Dispose();
+				WorkspaceContext.Current.Dispose();
+				File.Delete(file);
+			}
+		}
+
 		// Users (Extra > Users, modal as the program opens it): two users exported to CSV come back on
 		// import into a new project, without import warnings, and stay after OK. Dialogs are answered
 		// with their accept button (file dialogs on the name set before) or closed; a job runs on the
