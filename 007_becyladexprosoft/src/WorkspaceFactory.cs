@@ -35,8 +35,14 @@ namespace be.cyladex.prosoft
 
             var tokenSupplier = new XsrfTokenSupplier();
             var deviceClient = new CloudDeviceRestClient(baseUrl, settings["CloudDeviceResource"], tokenSupplier);
-            var credentialManager = new CredentialManager(deviceClient, tdsNumber);
-            var cloudService = new CloudService(credentialManager,
+            // One cloud session per program (WorkspaceContext loads the stored credentials once per process): a workspace
+            // made while another is current (the remote connection's, the one after a log out) takes its credential
+            // manager and cloud service, with the signed-in user and this PC's device, and the relay servers and
+            // subscriptions fetched for them (fetched again from the UI thread, while FormRemoteConnection registers
+            // on it, Mono never ends their sign-in challenge).
+            var current = WorkspaceContext.Current;
+            var credentialManager = current != null ? current.CredentialManager : new CredentialManager(deviceClient, tdsNumber);
+            var cloudService = current != null ? current.CloudService : new CloudService(credentialManager,
                 new CloudUserRestClient(baseUrl, settings["CloudUserResource"], tokenSupplier),
                 new CloudInstallationRestClient(baseUrl, settings["CloudInstallationResource"], tokenSupplier),
                 new CloudCentralUnitRestClient(baseUrl, settings["CloudCentralUnitResource"], settings["CloudCentralUnitStatusResource"], tokenSupplier),
@@ -48,7 +54,8 @@ namespace be.cyladex.prosoft
 
             var workFolderService = new WorkFolderService(productName);
             var workspace = new ProsoftWorkspaceContext(doipTableManager, new CredentialStore(), credentialManager, cloudService, cloudAvailabilityService,
-                new SshRelayServerRepository(cloudService), new ServiceSubscriptionRepository(cloudService), new SshTunnelService(cloudService),
+                current != null ? current.SshRelayServerRepository : new SshRelayServerRepository(cloudService),
+                current != null ? current.ServiceSubscriptionRepository : new ServiceSubscriptionRepository(cloudService), new SshTunnelService(cloudService),
                 registerAmqpService, new TranslationResourceService(), new InstallationsRepository(cloudService), tdsNumber,
                 workFolderService, new IniWriter(workFolderService.WorkFolderPath), new IniReader(workFolderService.WorkFolderPath),
                 new OpusArtifactGeneratorProvider(workFolderService, doipTableManager),
