@@ -3,16 +3,15 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Reflection;
-using System.Threading;
+using System.Windows.Forms;
 using System.Xml.Linq;
 using be.cyladex.communication;
-using be.cyladex.communication.Interfaces;
-using be.cyladex.communication.socket;
 using be.cyladex.prosoft;
+using be.cyladex.prosoft.Classes;
 using be.cyladex.prosoft.Classes.cloud.Models;
-using be.cyladex.prosoft.Communication;
+using be.cyladex.prosoft.forms;
+using be.cyladex.prosoft.forms.cloud;
 using Xunit;
 
 namespace Tests
@@ -69,97 +68,104 @@ namespace Tests
 		}
 	}
 
-	// Issue 15: "Open location" as FormRemoteConnection joins the program's classes: a workspace of the
-	// factory in Remote mode holding the cloud installation with its unit, RegisterAmqpService asking the
-	// cloud for this device's channel, then ConnectionFactory's connections for the unit, over the broker
-	// to the unit's AMQP side (stubs/centralunit/amqp.py) and through the relay to its SSH side.
+	// Issues 15 and 35: File > Open location as the program opens it after a sign-in. The program starts (no workspace,
+	// nothing stored), the sign-in form at start takes the account (registering this PC as a device), the installation
+	// holds the unit, and the main window opens FormRemoteConnection on it (FormInstallationsOfIntegrator's Connect). The
+	// form's own workspace registers this PC with the installation for AMQP, the unit's AMQP side
+	// (stubs/centralunit/amqp.py) gets the TDS handshake from this PC's login and opens its reverse tunnel to the relay,
+	// and the unit's files come through the relay into the work folder: its project opens in the main window, whose
+	// workspace is now the form's, in Remote mode.
 	public class Part015Tests : IClassFixture<RemoteStandIns>
 	{
 		private readonly RemoteStandIns _standIns;
 
 		public Part015Tests(RemoteStandIns standIns) { _standIns = standIns; }
 
-		// Signs in (registering this PC as a device), adds an installation with the unit, starts the
-		// unit's AMQP side and registers for AMQP, as FormRemoteConnection does before connecting.
-		private IWorkspaceContext OpenLocation(string serial, out CentralUnitInfo unit, out Process unitSide)
+		private static T Field<T>(object owner, string name)
 		{
-			var workspace = WorkspaceFactory.CreateNewWorkspaceContext("ProsoftTests");
-			workspace.ConnectionMode = ConnectionMode.Remote;
-			workspace.CredentialManager.RequestNewDeviceCredentialsOnCloudUserChanged = true;
-			workspace.CredentialManager.SetCloudUserCredentials(new NetworkCredential(RemoteStandIns.Email, RemoteStandIns.Password));
-			Assert.True(workspace.CloudService.VerifyCurrentCredentials());
-			var installation = workspace.CloudService.AddInstallation("Remote " + serial, new List<CentralUnitInfo>());
-			workspace.CloudService.AddCentralUnit(installation, new CentralUnitInfo { SerialNumber = int.Parse(serial), TdsNumber = 14042, IdInProsoft = 1, Password = "unitPassword" });
-			workspace.Installation = workspace.CloudService.GetInstallation(installation.InstallationId);
-			unit = workspace.Installation.CentralUnits.Single();
-
-			unitSide = Process.Start(new ProcessStartInfo("/usr/bin/python3", $"{Path.Combine(_standIns.Root, "stubs", "centralunit", "amqp.py")} {serial} unitPassword {installation.InstallationId} {RemoteStandIns.UnitPort} /run/relay/unit_key")
-			{ UseShellExecute = false, RedirectStandardOutput = true });
-			Assert.StartsWith("central unit cu_" + serial, unitSide.StandardOutput.ReadLine());
-			workspace.RegisterAmqpService.RegisterToAmqp();
-			return workspace;
+			return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
 		}
 
-		private void Close(IWorkspaceContext workspace, Process unitSide)
-		{
-			unitSide.Kill();
-			workspace.CredentialManager.ForceRemoveCredentials();
-			workspace.Dispose();
-		}
-
-		// The TDS connection (ConnectionFactory's AMQP branch; internal, so reached by reflection) sends
-		// the handshake through the broker; the unit acks it and the connection runs and keeps alive.
-		// No licence is asked on AMQP.
 		[Fact]
-		public void AmqpConnectionReachesUnitThroughBrokerAndHandshakeCompletes()
+		public void OpenLocationAfterSignInRegistersThisPcAndOpensTheUnitsProjectThroughTheRelay()
 		{
-			CentralUnitInfo unit;
-			Process unitSide;
-			var workspace = OpenLocation("123456788", out unit, out unitSide);
-			try
-			{
-				var iid = workspace.Installation.InstallationId;
-				var create = typeof(ConnectionFactory).GetMethod("GetTdsCentralConnection", BindingFlags.NonPublic | BindingFlags.Static);
-				var manager = (ITdsConnectionService)create.Invoke(null, new object[] { workspace, ConnectionMode.Remote, null, workspace.TdsNumber, unit.IdInProsoft });
-				Assert.IsType<TdsAmqpConnectionManager>(manager);
+			// As at the program's start: no workspace yet, the stored logins not read yet, none stored.
+			WorkspaceContext.Current = null;
+			typeof(WorkspaceContext).GetField("_hasStoredCredentialsBeenProcessed", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+			Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "CYLADEX", "PROSOFT"));
+			new CredentialStore().ClearPersistancyCloudCredentials();
+			new CredentialStore().ClearPersistancyDeviceCredentials();
 
-				Assert.StartsWith($"{iid}.1.p_handshake.{workspace.CredentialManager.GetAmqpCredentials().UserName} p_handshake;{iid}.1.ackhandshake.Q.ui_{workspace.TdsNumber}_", unitSide.StandardOutput.ReadLine());
-				for (int i = 0; i < 100 && manager.ConnectionStatus != ConnectionStatus.Running; i++) Thread.Sleep(100);
-				Assert.Equal(ConnectionStatus.Running, manager.ConnectionStatus);
-				Assert.StartsWith($"{iid}.1.kal.", unitSide.StandardOutput.ReadLine());
-				manager.Dispose();
-			}
-			finally { Close(workspace, unitSide); }
-		}
-
-		// The SSH connection (ConnectionFactory's AMQP branch): asked over AMQP, the unit opens its
-		// reverse tunnel to the relay and posts it to the cloud; the program forwards through the relay
-		// (its host key pinned to the cloud's fingerprint), checks the unit's serial number and
-		// receives the unit's project.
-		[Fact]
-		public void ProjectOfUnitComesThroughRelayTunnel()
-		{
-			CentralUnitInfo unit;
-			Process unitSide;
-			var workspace = OpenLocation(RemoteStandIns.Serial, out unit, out unitSide);
-			try
+			var messages = new List<string>();
+			var started = DateTime.Now;
+			var driver = new System.Windows.Forms.Timer { Interval = 200 };
+			driver.Tick += (s, e) =>
 			{
-				var unitRoot = RemoteStandIns.UnitDir + "/root";
-				File.WriteAllText(unitRoot + "/cyladex/jprosoft/local.ini", "[central]\nnr=1\nname=Remote\n");
-				File.WriteAllText(unitRoot + "/cyladex/jprosoft/description.ini", "[description]\nname=Remote\n");
-				File.WriteAllBytes(unitRoot + "/data/log/prosoft/backup.nbt", new byte[] { 0x50, 0x4B, 0x05, 0x06, 0, 0, 0, 0 });
-				using (var connection = (ReverseTunnelSshConnectionManager)ConnectionFactory.GetCentralConnection(workspace, workspace.ConnectionMode, workspace.CloudService, unit.IdInProsoft, unit))
+				var top = Application.OpenForms.Cast<Form>().LastOrDefault();
+				if (top is FormLogin && Field<Button>(top, "btnLogin").Enabled)
 				{
-					var dir = Path.Combine(Path.GetTempPath(), "p015-" + Guid.NewGuid().ToString("N"));
-					Directory.CreateDirectory(dir);
-					connection.GetNbtFileFromCentralAsync(dir, new CentralConnectionStatusInfo()).Wait();
+					Field<Control>(top, "infoTextBox1").Text = RemoteStandIns.Email;
+					Field<Control>(top, "txbPassword").Text = RemoteStandIns.Password;
+					Field<Button>(top, "btnLogin").PerformClick();
+				}
+				else if (top != null && top.GetType().Name == "MessageBoxForm")
+				{
+					messages.Add(Field<string>(top, "msgbox_text"));
+					top.Close();
+				}
+				else if (top is FormRemoteConnection && DateTime.Now - started > TimeSpan.FromSeconds(120)) top.Close();
+			};
+			driver.Start();
+			var main = Part007UiTests.OpenMainWindow(3);
+			var signedIn = WorkspaceContext.Current;
+			Process unitSide = null;
+			try
+			{
+				// The project the unit holds: the new one with its unit renamed, saved by the program's writer.
+				var unitRoot = RemoteStandIns.UnitDir + "/root";
+				var table = signedIn.DoipTableManager.DoipTable;
+				table.Centrales[1].Name = "Remote unit";
+				Assert.True(((ProsoftWorkspaceContext)signedIn).DoipWriter.WriteToDisk(unitRoot + "/data/log/prosoft/backup.nbt", signedIn.DoipTableManager, signedIn.IconConfigurationRepository));
+				table.Centrales[1].Name = "Local unit";
+				File.WriteAllText(unitRoot + "/cyladex/jprosoft/local.ini", "[central]\nnr=1\nname=Remote unit\n");
+				File.WriteAllText(unitRoot + "/cyladex/jprosoft/description.ini", "[description]\nname=Remote\n");
 
-					Assert.Equal(File.ReadAllText(unitRoot + "/cyladex/jprosoft/local.ini"), File.ReadAllText(Path.Combine(dir, "local.ini")));
-					Assert.Equal(File.ReadAllBytes(unitRoot + "/data/log/prosoft/backup.nbt"), File.ReadAllBytes(Path.Combine(dir, "backup.nbt")));
-					Assert.Equal(ConnectionMode.Tunnel, connection.ConnectionInfo.ConnectionMode);
+				// The installation with the unit, as Communication > Cloud adds it for the signed-in account.
+				var installation = signedIn.CloudService.AddInstallation("Home C", new List<CentralUnitInfo>());
+				signedIn.CloudService.AddCentralUnit(installation, new CentralUnitInfo { SerialNumber = int.Parse(RemoteStandIns.Serial), TdsNumber = 10012, IdInProsoft = 1, Password = "unitPassword" });
+				installation = signedIn.CloudService.GetInstallation(installation.InstallationId);
+				var iid = installation.InstallationId;
+
+				var received = new List<string>();
+				unitSide = Process.Start(new ProcessStartInfo("/usr/bin/python3", $"{Path.Combine(_standIns.Root, "stubs", "centralunit", "amqp.py")} {RemoteStandIns.Serial} unitPassword {iid} {RemoteStandIns.UnitPort} /run/relay/unit_key")
+				{ UseShellExecute = false, RedirectStandardOutput = true });
+				Assert.StartsWith("central unit cu_" + RemoteStandIns.Serial, unitSide.StandardOutput.ReadLine());
+				var reader = unitSide.StandardOutput;
+				new System.Threading.Thread(() => { string line; while ((line = reader.ReadLine()) != null) lock (received) received.Add(line); }) { IsBackground = true }.Start();
+
+				main.ShowRemoteConnectionForm(installation);
+
+				Assert.Empty(messages);
+				var remote = WorkspaceContext.Current;
+				Assert.NotSame(signedIn, remote);
+				Assert.Equal(ConnectionMode.Remote, remote.ConnectionMode);
+				Assert.Equal("Remote unit", remote.DoipTableManager.DoipTable.Centrales[1].Name);
+				Assert.Equal(File.ReadAllText(unitRoot + "/cyladex/jprosoft/local.ini"), File.ReadAllText(Path.Combine(((ProsoftWorkspaceContext)remote).WorkFolderService.WorkFolderPath, RemoteStandIns.Serial, "local.ini")));
+				var device = remote.CredentialManager.GetAmqpCredentials().UserName;
+				lock (received)
+				{
+					Assert.Contains(received, line => line.StartsWith($"{iid}.1.p_handshake.{device} p_handshake;{iid}.1.ackhandshake.Q.ui_{remote.TdsNumber}_"));
+					Assert.Contains(received, line => line.StartsWith($"{iid}.1.request_tunnel"));
 				}
 			}
-			finally { Close(workspace, unitSide); }
+			finally
+			{
+				driver.Stop();
+				if (unitSide != null) unitSide.Kill();
+				main.Dispose();
+				WorkspaceContext.Current.CredentialManager.ForceRemoveCredentials();
+				WorkspaceContext.Current.Dispose();
+			}
 		}
 	}
 }
