@@ -340,8 +340,8 @@ namespace be.cyladex.prosoft.forms
             if (_frmParent is FormList)
                 (_frmParent as FormList).FillDataGrid();
 
+            Close(); // Mono gives a disposed dialog's owner no input back; a closed one it does
             Dispose();
-            Close();
         }
         private void btnOK_Click(object sender, EventArgs e)
         {
@@ -381,8 +381,8 @@ namespace be.cyladex.prosoft.forms
                 item.Latitude = _astroClock.Latitude;
             }
 
+            Close(); // Mono gives a disposed dialog's owner no input back; a closed one it does
             Dispose();
-            Close();
         }
 
         #endregion

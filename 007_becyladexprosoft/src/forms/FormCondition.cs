@@ -198,8 +198,8 @@ namespace be.cyladex.prosoft.forms
 		{
 			if (mNew) WorkspaceContext.Current.DoipTableManager.DoipTable.conditions.Remove(mKey);
 			FrmList.FillDataGrid();
+			this.Close(); // Mono gives a disposed dialog's owner no input back; a closed one it does
 			this.Dispose();
-			this.Close();
 		}
 
 		private void btnOK_Click(object sender, System.EventArgs e)
@@ -247,8 +247,8 @@ namespace be.cyladex.prosoft.forms
 			else
 				FrmList.FillDataGrid();
 
+			this.Close(); // Mono gives a disposed dialog's owner no input back; a closed one it does
 			this.Dispose();
-			this.Close();		
 		}
 
 		/// <summary>

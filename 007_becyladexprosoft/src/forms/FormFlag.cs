@@ -141,8 +141,8 @@ namespace be.cyladex.prosoft.forms
         {
             if (mNew) WorkspaceContext.Current.DoipTableManager.DoipTable.flags.Remove(mKey);
             FrmList.FillDataGrid();
+            Close(); // Mono gives a disposed dialog's owner no input back; a closed one it does
             this.Dispose();
-            Close();
         }
 
         private void btnOK_Click(object sender, EventArgs e)
@@ -161,8 +161,8 @@ namespace be.cyladex.prosoft.forms
                 WorkspaceContext.Current.DoipTableManager.DoipTable.flags[mKey] = mFlag;
                 FrmList.FillDataGrid();
             }
+            Close(); // Mono gives a disposed dialog's owner no input back; a closed one it does
             this.Dispose();
-            Close();
         }
 
         #region system code

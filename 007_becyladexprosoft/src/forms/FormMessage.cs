@@ -322,14 +322,14 @@ namespace be.cyladex.prosoft.forms
             else
                 FrmList.FillDataGrid();
 
+            Close(); // Mono gives a disposed dialog's owner no input back; a closed one it does
             Dispose();
-            Close();
         }
 
         private void btnCancel_Click(object sender, System.EventArgs e)
         {
+            Close(); // Mono gives a disposed dialog's owner no input back; a closed one it does
             Dispose();
-            Close();
         }
 
         private void txbLine1_TextChanged(object sender, System.EventArgs e)

@@ -250,8 +250,8 @@ namespace be.cyladex.prosoft.forms
                 WorkspaceContext.Current.DoipTableManager.DoipTable.motorfncs.Remove(mKey);
 
             FrmList.FillDataGrid();
+            Close(); // Mono gives a disposed dialog's owner no input back; a closed one it does
             Dispose();
-            Close();
         }
 
         private void OKButton_Click(object sender, EventArgs e)

@@ -435,14 +435,14 @@ namespace be.cyladex.prosoft.forms
                 mTabel.servussen[mKey] = mServus;
             else
                 mTabel.servussen.Add(mKey, mServus);
+            Close(); // Mono gives a disposed dialog's owner no input back; a closed one it does
             Dispose();
-            Close();
         }
 
         private void btnCancel_Click(object sender, EventArgs e)
         {
+            Close(); // Mono gives a disposed dialog's owner no input back; a closed one it does
             Dispose();
-            Close();
         }
 
         private void btnOutp_Click(object sender, EventArgs e)

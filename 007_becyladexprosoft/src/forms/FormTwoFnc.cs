@@ -609,8 +609,8 @@ namespace be.cyladex.prosoft.forms
             }
 
             FrmList.FillDataGrid();
+            this.Close(); // Mono gives a disposed dialog's owner no input back; a closed one it does
             this.Dispose();
-            this.Close();
         }
 
         /// <summary>

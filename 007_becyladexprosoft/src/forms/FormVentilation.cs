@@ -288,6 +288,7 @@ namespace be.cyladex.prosoft.forms
                 mParentForm.FillDataGrid();
 
             mParentForm.FrmMain.SetSaved(false);
+            Close(); // Mono gives a disposed dialog's owner no input back; a closed one it does
             Dispose();
         }
 
@@ -300,8 +301,8 @@ namespace be.cyladex.prosoft.forms
             }
 
             mParentForm.FillDataGrid();
+            Close(); // Mono gives a disposed dialog's owner no input back; a closed one it does
             Dispose();
-            Close();
         }
 
         #endregion ButtonClick Events
