@@ -218,6 +218,52 @@ namespace Tests
 			}
 		}
 
+		// Edit > Functions, Flag, New: a flag named in FormFlag and taken with OK is in the table, and the list takes
+		// input again (Mono leaves a dialog's owner disabled when the dialog is disposed before it is closed) and
+		// closes with OK.
+		[Fact]
+		public void AFlagAddedThroughTheFunctionListLeavesTheListUsable()
+		{
+			var driver = new System.Windows.Forms.Timer { Interval = 200 };
+			var main = NewMainWindow(new List<string>(), driver);
+			int step = 0, ticks = 0;
+			bool listEnabled = false;
+			driver.Tick += (s, e) =>
+			{
+				var top = Application.OpenForms.Cast<Form>().Last();
+				if (step == 0 && top is FormList)
+				{
+					step = 1;
+					Field<TTLineSeparatedComboBox>(top, "cmbList").SelectKey((int)Functions.FLAG);
+					top.BeginInvoke(new Action(() => Field<Button>(top, "btnNew").PerformClick()));
+				}
+				else if (step == 1 && top is FormFlag)
+				{
+					step = 2;
+					var name = Field<TextBox>(top, "txbName");
+					name.Focus();
+					name.Text = "Away flag";
+					top.BeginInvoke(new Action(() => Field<Button>(top, "btnOK").PerformClick()));
+				}
+				else if (step == 2 && top is FormList) { step = 3; listEnabled = top.Enabled; Field<Button>(top, "btnOK").PerformClick(); }
+				else if (++ticks > 50 && top is FormList) top.DialogResult = DialogResult.Cancel; // the list did not close: it is closed, the test fails
+			};
+			try
+			{
+				main.GetType().GetMethod("functionsToolStripMenuItem_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { main, EventArgs.Empty });
+				Assert.Equal(3, step);
+				Assert.True(listEnabled);
+				Assert.True(main.Enabled);
+				Assert.Contains(WorkspaceContext.Current.DoipTableManager.DoipTable.flags.Values, f => f.Name == "Away flag");
+			}
+			finally
+			{
+				driver.Stop();
+				main.Dispose();
+				WorkspaceContext.Current.Dispose();
+			}
+		}
+
 		// Edit > Outputs > Edit on the first MICROS module: its eight relays have rows, the first one takes a name, the
 		// Light icon and a room, and OK gives the list back usable (Mono leaves a dialog's owner disabled when the
 		// dialog is only hidden), so its OK closes it. The relay keeps what was set.
