@@ -111,6 +111,7 @@ namespace Tests
 				com.TransmiteFile();
 				Assert.True(Pump(() => RowText(com).Contains("Transmit done") || RowText(com).Contains("Transmit failed"), 120), RowText(com));
 				Assert.Contains("Transmit done", RowText(com));
+				Assert.False(Pump(() => !RowText(com).Contains("Transmit done"), 25), "the end stays while the telegram port reconnects: " + RowText(com));
 				com.Close();
 				Assert.True(File.Exists(CentralUnitStandIn.UnitRoot + "/cyladex/jprosoft/local.ini"));
 				Assert.True(File.Exists(CentralUnitStandIn.UnitRoot + "/data/log/prosoft/backup.nbt"));

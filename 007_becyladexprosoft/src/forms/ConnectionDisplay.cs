@@ -50,9 +50,17 @@ namespace be.cyladex.prosoft.forms
 
         /// <summary>
         /// What was last started from this row, so the parent can read the result code that
-        /// comes back for it.
+        /// comes back for it. Starting a job frees the row's text from the last job's end.
         /// </summary>
-        internal int LastAction { get; set; }
+        internal int LastAction
+        {
+            get { return mLastAction; }
+            set { mLastAction = value; if (value != ACTION_NONE) mEndShown = false; }
+        }
+        private int mLastAction;
+        // The end of the row's last job stays shown: the unit's status, which the connection and the
+        // dialog write on each change (the telegram port reconnects every 20 s), does not replace it.
+        private bool mEndShown;
 
         public bool Selected
         {
@@ -188,7 +196,17 @@ namespace be.cyladex.prosoft.forms
                 }
                 return;
             }
+            if (!mEndShown)
+                lblState.Text = text;
+        }
+
+        /// <summary>
+        /// The end of the row's job, as the dialog reports it; kept until a job starts again.
+        /// </summary>
+        internal void ShowEnd(string text)
+        {
             lblState.Text = text;
+            mEndShown = true;
         }
 
         public bool getNbt()

@@ -221,7 +221,7 @@ namespace be.cyladex.prosoft.forms
                 return;
             mReports[cd] = cer;
             cd.LastAction = ConnectionDisplay.ACTION_NONE;
-            cd.SetlblStatusText(cer.hasErrors() ? RsmText.GetString("TransmitFailed") : RsmIR.GetString("transmit_done"));
+            cd.ShowEnd(cer.hasErrors() ? RsmText.GetString("TransmitFailed") : RsmIR.GetString("transmit_done"));
             if (mReports.Values.Any(x => x == null))
                 return;
 
@@ -252,7 +252,7 @@ namespace be.cyladex.prosoft.forms
             int action = cd.LastAction;
             cd.LastAction = ConnectionDisplay.ACTION_NONE;
             btnStart.Enabled = true;
-            cd.SetlblStatusText(ResultText(action, result));
+            cd.ShowEnd(ResultText(action, result));
             if (action == ConnectionDisplay.ACTION_RECEIVE && result == CentraleConnection.REC_SUCCES)
             {
                 // Opened once the dialog is gone, as the receive replaces the open project.
