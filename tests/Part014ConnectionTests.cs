@@ -138,7 +138,7 @@ namespace Tests
 
 		// The unit's network setup from the dialog of its row (FormConfigIP, static address): the
 		// new setup lands in the unit's ipsetup.cf and resolv.conf, and the unit's ipsetup.sh puts
-		// it into its network start-up; the project keeps the new address.
+		// it into its network start-up; the project keeps the new address and connects to it again.
 		[Fact]
 		public void NewIpSetupFromTheDialogReachesTheUnit()
 		{
@@ -164,6 +164,7 @@ namespace Tests
 				Assert.Contains("IPADDR=127.0.0.1", File.ReadAllText(CentralUnitStandIn.UnitRoot + "/cyladex/system/ipsetup.cf"));
 				Assert.Equal("nameserver 127.0.0.53", File.ReadAllText(CentralUnitStandIn.UnitRoot + "/etc/resolv.conf").Trim());
 				Assert.Equal("127.0.0.1", WorkspaceContext.Current.DoipTableManager.DoipTable.Centrales[1].IpAdres);
+				Assert.True(Pump(main.mConnector.GetConnectionForKey(1).IsConnectedOrRunning, 60), "connected again at the new setup");
 			}
 			finally
 			{

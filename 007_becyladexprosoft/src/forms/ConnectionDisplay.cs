@@ -289,6 +289,9 @@ namespace be.cyladex.prosoft.forms
             bool changed = Connection.WriteIpConfig(ip, sameSubnet);
             if (changed)
                 Connection.Parent.FrmMain.SetSaved(false);
+            // Over IP the connection was stopped for the unit's new setup; it connects again there.
+            if (!Connection.Central.IsUSBCom)
+                Connection.Resume(true);
             return changed;
         }
 
