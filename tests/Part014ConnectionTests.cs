@@ -111,6 +111,7 @@ namespace Tests
 				com.TransmiteFile();
 				Assert.True(Pump(() => RowText(com).Contains("Transmit done") || RowText(com).Contains("Transmit failed"), 120), RowText(com));
 				Assert.Contains("Transmit done", RowText(com));
+				Assert.False(Pump(() => !RowText(com).Contains("Transmit done"), 25), "the end stays while the telegram port reconnects: " + RowText(com));
 				com.Close();
 				Assert.True(File.Exists(CentralUnitStandIn.UnitRoot + "/cyladex/jprosoft/local.ini"));
 				Assert.True(File.Exists(CentralUnitStandIn.UnitRoot + "/data/log/prosoft/backup.nbt"));
@@ -138,7 +139,7 @@ namespace Tests
 
 		// The unit's network setup from the dialog of its row (FormConfigIP, static address): the
 		// new setup lands in the unit's ipsetup.cf and resolv.conf, and the unit's ipsetup.sh puts
-		// it into its network start-up; the project keeps the new address.
+		// it into its network start-up; the project keeps the new address and connects to it again.
 		[Fact]
 		public void NewIpSetupFromTheDialogReachesTheUnit()
 		{
@@ -164,6 +165,7 @@ namespace Tests
 				Assert.Contains("IPADDR=127.0.0.1", File.ReadAllText(CentralUnitStandIn.UnitRoot + "/cyladex/system/ipsetup.cf"));
 				Assert.Equal("nameserver 127.0.0.53", File.ReadAllText(CentralUnitStandIn.UnitRoot + "/etc/resolv.conf").Trim());
 				Assert.Equal("127.0.0.1", WorkspaceContext.Current.DoipTableManager.DoipTable.Centrales[1].IpAdres);
+				Assert.True(Pump(main.mConnector.GetConnectionForKey(1).IsConnectedOrRunning, 60), "connected again at the new setup");
 			}
 			finally
 			{
