@@ -2082,7 +2082,7 @@ namespace be.cyladex.prosoft.forms
             if (mPort != null && mPort.HasExtReportListener(this))
                 mPort.ExtReport -= mPort_ExtReport;
         } catch (Exception ex) {}
-      base.Dispose();
+      // No Dispose here (whoever showed the list disposes it): under Mono a modal list disposed while it closes leaves its loop only on a quit message, which a DoEvents run meanwhile can take
 	  try
 	  {
 		  // Writes the global settings, including the sort order chosen here.

@@ -235,6 +235,7 @@ public partial class FormMain : System.Windows.Forms.Form, System.ComponentModel
         SetTechGuiInvisible();
         FormList frmLst = new FormList(this, 218);
         frmLst.ShowDialog();
+        frmLst.Dispose();
     }
 
     private void HierarchicList_Click(System.Object sender, System.EventArgs e)
