@@ -178,10 +178,10 @@ namespace Tests
 		[Fact]
 		public void RoomAddedThroughFormRoomShowsInTheListAndTheListCloses()
 		{
-			var driver = new System.Windows.Forms.Timer { Interval = 200 };
+			int step = 0;
+			var driver = new UiDriver(() => step);
 			var main = NewMainWindow(new List<string>(), driver);
 			var names = new List<string>();
-			int step = 0;
 			driver.Tick += (s, e) =>
 			{
 				var top = Application.OpenForms.Cast<Form>().Last();
@@ -212,9 +212,9 @@ namespace Tests
 			}
 			finally
 			{
-				driver.Stop();
 				main.Dispose();
 				WorkspaceContext.Current.Dispose();
+				driver.Stop();
 			}
 		}
 
@@ -224,9 +224,9 @@ namespace Tests
 		[Fact]
 		public void AMicrosOutputNamedThroughTheOutputFormKeepsItsIconAndRoomAndTheListCloses()
 		{
-			var driver = new System.Windows.Forms.Timer { Interval = 200 };
-			var main = NewMainWindow(new List<string>(), driver);
 			int step = 0, rows = 0;
+			var driver = new UiDriver(() => step);
+			var main = NewMainWindow(new List<string>(), driver);
 			bool listEnabled = false;
 			driver.Tick += (s, e) =>
 			{
@@ -265,9 +265,9 @@ namespace Tests
 			}
 			finally
 			{
-				driver.Stop();
 				main.Dispose();
 				WorkspaceContext.Current.Dispose();
+				driver.Stop();
 			}
 		}
 
@@ -278,10 +278,10 @@ namespace Tests
 		[InlineData(51, typeof(FormTouchScreen))]
 		public void CustomizeOnAnOledOrTftInputOpensItsEditor(int kind, Type editor)
 		{
-			var driver = new System.Windows.Forms.Timer { Interval = 200 };
+			int step = 0;
+			var driver = new UiDriver(() => step);
 			var main = NewMainWindow(new List<string>(), driver);
 			var opened = new List<Type>();
-			int step = 0;
 			driver.Tick += (s, e) =>
 			{
 				var top = Application.OpenForms.Cast<Form>().Last();
@@ -313,9 +313,9 @@ namespace Tests
 			}
 			finally
 			{
-				driver.Stop();
 				main.Dispose();
 				WorkspaceContext.Current.Dispose();
+				driver.Stop();
 			}
 		}
 
@@ -334,8 +334,8 @@ namespace Tests
 				Directory.CreateDirectory(Path.GetDirectoryName(to));
 				File.Copy(file, to, true);
 			}
-			var driver = new System.Windows.Forms.Timer { Interval = 200 };
 			var seen = new List<string>();
+			var driver = new UiDriver(() => string.Join(" ", seen));
 			driver.Tick += (s, e) =>
 			{
 				var top = Application.OpenForms.Cast<Form>().LastOrDefault();
@@ -385,22 +385,20 @@ namespace Tests
 			}
 			finally
 			{
-				driver.Stop();
 				main.Dispose();
 				WorkspaceContext.Current.Dispose();
+				driver.Stop();
 			}
 		}
 
 		// Edit > Functions, GMD, New: the list's kind 10 opens the general mood form (Functions.GENERALMOOD is the GMD
-		// code), a mood named there and taken with OK is in the table, and the project saved (SaveNBT, as Save As does)
-		// opens again (OpenFile) with it.
+		// code), and a mood named there and taken with OK is in the table (Part007WorkspaceTests saves and opens one).
 		[Fact]
-		public void AGeneralMoodAddedThroughTheFunctionListIsSavedAndOpensAgain()
+		public void AGeneralMoodAddedThroughTheFunctionListIsInTheTable()
 		{
-			var driver = new System.Windows.Forms.Timer { Interval = 200 };
-			var main = NewMainWindow(new List<string>(), driver);
-			string file = Path.Combine(Path.GetTempPath(), "gmd-" + Guid.NewGuid().ToString("N") + ".nbt");
 			int step = 0, ticks = 0;
+			var driver = new UiDriver(() => step);
+			var main = NewMainWindow(new List<string>(), driver);
 			driver.Tick += (s, e) =>
 			{
 				var top = Application.OpenForms.Cast<Form>().Last();
@@ -425,16 +423,13 @@ namespace Tests
 			{
 				main.GetType().GetMethod("functionsToolStripMenuItem_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { main, EventArgs.Empty });
 				Assert.Equal(3, step);
-				main.GetType().GetMethod("SaveNBT", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { file });
-				main.GetType().GetMethod("OpenFile", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { file, true });
 				Assert.Contains(WorkspaceContext.Current.DoipTableManager.DoipTable.generalmoods.Values, m => m.Name == "All evening");
 			}
 			finally
 			{
-				driver.Stop();
 				main.Dispose();
 				WorkspaceContext.Current.Dispose();
-				File.Delete(file);
+				driver.Stop();
 			}
 		}
 
@@ -446,7 +441,7 @@ namespace Tests
 			string file = Path.Combine(Path.GetTempPath(), "notes-" + Guid.NewGuid().ToString("N") + ".nbt");
 			File.WriteAllText(file, "These are notes, not a project.");
 			var captions = new List<string>();
-			var driver = new System.Windows.Forms.Timer { Interval = 200 };
+			var driver = new UiDriver(() => string.Join(" ", captions));
 			var main = NewMainWindow(captions, driver);
 			try
 			{
@@ -463,10 +458,10 @@ namespace Tests
 			}
 			finally
 			{
-				driver.Stop();
 				main.Dispose();
 				WorkspaceContext.Current.Dispose();
 				File.Delete(file);
+				driver.Stop();
 			}
 		}
 
@@ -476,11 +471,11 @@ namespace Tests
 		[Fact]
 		public void AnOledKeyGetsItsFunctionThroughTheInputForm()
 		{
-			var driver = new System.Windows.Forms.Timer { Interval = 200 };
+			int step = 0;
+			var driver = new UiDriver(() => step);
 			var main = NewMainWindow(new List<string>(), driver);
 			var relay = WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces.Values[0].mRelays[0];
 			relay.Name = "Hall light";
-			int step = 0;
 			bool shown = false;
 			driver.Tick += (s, e) =>
 			{
@@ -523,9 +518,9 @@ namespace Tests
 			}
 			finally
 			{
-				driver.Stop();
 				main.Dispose();
 				WorkspaceContext.Current.Dispose();
+				driver.Stop();
 			}
 		}
 
@@ -539,7 +534,7 @@ namespace Tests
 			string file = Path.Combine(Path.GetTempPath(), "users-" + Guid.NewGuid().ToString("N") + ".csv");
 			var shown = new List<string>();
 			Action<FormUsers> job = null;
-			var driver = new Timer { Interval = 200 };
+			var driver = new UiDriver(() => string.Join(" ", shown));
 			driver.Tick += (s, e) =>
 			{
 				foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
@@ -593,11 +588,11 @@ namespace Tests
 			}
 			finally
 			{
-				driver.Stop();
 				main.SetSaved(true);
 				main.Dispose();
 				WorkspaceContext.Current.Dispose();
 				File.Delete(file);
+				driver.Stop();
 			}
 		}
 
@@ -609,7 +604,7 @@ namespace Tests
 		public void AGroupTypedIntoTheUsersFormGetsItsAccessRuleInTheCardModule()
 		{
 			bool typed = false, ruled = false, rulesShown = false;
-			var driver = new Timer { Interval = 200 };
+			var driver = new UiDriver(() => "typed " + typed + ", ruled " + ruled);
 			driver.Tick += (s, e) =>
 			{
 				var top = Application.OpenForms.Cast<Form>().LastOrDefault();
@@ -665,10 +660,10 @@ namespace Tests
 			}
 			finally
 			{
-				driver.Stop();
 				main.SetSaved(true);
 				main.Dispose();
 				WorkspaceContext.Current.Dispose();
+				driver.Stop();
 			}
 		}
 
@@ -684,7 +679,7 @@ namespace Tests
 			using (new PrinterStandIn())
 			{
 				bool printed = false;
-				var closer = new Timer { Interval = 300 };
+				var closer = new UiDriver(() => "printed " + printed) { Interval = 300 };
 				closer.Tick += (s, e) =>
 				{
 					var top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
@@ -739,9 +734,9 @@ namespace Tests
 				}
 				finally
 				{
-					closer.Stop();
 					main.Dispose();
 					WorkspaceContext.Current.Dispose();
+					closer.Stop();
 				}
 			}
 		}

@@ -19,7 +19,7 @@ namespace Tests
 		[Fact]
 		public void MainWindowOpensOnTheFactoryWorkspace()
 		{
-			var closer = new Timer { Interval = 300 };
+			var closer = new UiDriver { Interval = 300 };
 			int dialogs = 0;
 			closer.Tick += (s, e) =>
 			{
@@ -52,9 +52,9 @@ namespace Tests
 			}
 			finally
 			{
-				closer.Stop();
 				main.Dispose();
 				WorkspaceContext.Current.Dispose();
+				closer.Stop();
 			}
 		}
 	}

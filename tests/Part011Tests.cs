@@ -127,7 +127,7 @@ namespace Tests
 		[Fact]
 		public void VoicePageFromTheToolbarShowsTheProjectsRoomsAndFunctions()
 		{
-			var closer = new Timer { Interval = 300 };
+			var closer = new UiDriver { Interval = 300 };
 			closer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) if (f.Modal) f.Close(); };
 			closer.Start();
 			var main = Part007UiTests.OpenMainWindow(3);
@@ -157,9 +157,9 @@ namespace Tests
 			}
 			finally
 			{
-				closer.Stop();
 				main.Dispose();
 				WorkspaceContext.Current.Dispose();
+				closer.Stop();
 			}
 		}
 	}

@@ -84,10 +84,10 @@ namespace Tests
 
 		private static void Close(FormMain main, Timer closer)
 		{
-			closer.Stop();
 			main.mConnector.StopAndClear(true);
 			main.Dispose();
 			WorkspaceContext.Current.Dispose();
+			closer.Stop();
 		}
 
 		// A new project with unit 1 at the stand-in is transmitted from the transmit dialog (the
@@ -96,7 +96,7 @@ namespace Tests
 		[Fact]
 		public void ProjectTransmittedFromTheDialogComesBackOnReceive()
 		{
-			var closer = new Timer();
+			var closer = new UiDriver();
 			var main = OpenNewProjectOnStandIn(closer);
 			try
 			{
@@ -141,7 +141,7 @@ namespace Tests
 		[Fact]
 		public void NewIpSetupFromTheDialogReachesTheUnit()
 		{
-			var closer = new Timer();
+			var closer = new UiDriver();
 			var main = OpenNewProjectOnStandIn(closer);
 			try
 			{
@@ -176,7 +176,7 @@ namespace Tests
 		[Fact]
 		public void UnitListPicksTheUnitClicked()
 		{
-			var closer = new Timer();
+			var closer = new UiDriver();
 			var main = OpenNewProjectOnStandIn(closer);
 			try
 			{
@@ -210,10 +210,10 @@ namespace Tests
 		[InlineData("No", 5, "PALAS G3", "152 152 152 204")]
 		public void MicrosUnitConvertsWhole(string answer, int type, string name, string outputKinds)
 		{
-			var closer = new Timer();
+			var closer = new UiDriver();
 			var main = OpenNewProjectOnStandIn(closer);
 			closer.Stop();
-			var answers = new Timer { Interval = 300 };
+			var answers = new UiDriver { Interval = 300 };
 			answers.Tick += (s, e) =>
 			{
 				var box = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
@@ -236,8 +236,8 @@ namespace Tests
 			}
 			finally
 			{
-				answers.Stop();
 				Close(main, closer);
+				answers.Stop();
 			}
 		}
 
@@ -247,7 +247,7 @@ namespace Tests
 		[Fact]
 		public void SdCheckFreesOldLogsOfTheUnit()
 		{
-			var closer = new Timer();
+			var closer = new UiDriver();
 			var main = OpenNewProjectOnStandIn(closer);
 			try
 			{
@@ -279,7 +279,7 @@ namespace Tests
 		[Fact]
 		public void FactoryResetFromTheDialogRunsToItsEnd()
 		{
-			var closer = new Timer();
+			var closer = new UiDriver();
 			var main = OpenNewProjectOnStandIn(closer);
 			try
 			{
@@ -309,7 +309,7 @@ namespace Tests
 		[Fact]
 		public void TelegramPortStopsAtTheLicenceRequest()
 		{
-			var closer = new Timer();
+			var closer = new UiDriver();
 			var main = OpenNewProjectOnStandIn(closer);
 			var log = new List<LogEntry>();
 			var telegram = Path.GetDirectoryName(CentralUnitStandIn.UnitRoot) + "/telegram.log";
