@@ -14,9 +14,9 @@ namespace Tests
 	public class Part007WorkspaceTests
 	{
 		// The workspace the factory builds (Program.Main) saves a new project with its writer (FormMain.SaveNBT) and
-		// loads it again through its DoipTableManager by NbtLoaderService (the open path): rooms, unit, flags, moods,
-		// outputs and an input's function come back (the F and + lines are read back by the codes the writer puts there),
-		// and the open is written to the workspace's log folder.
+		// loads it again through its DoipTableManager by NbtLoaderService (the open path): rooms, unit, flags, local
+		// and general moods, outputs and an input's function come back (the F and + lines are read back by the codes the
+		// writer puts there), and the open is written to the workspace's log folder.
 		[Fact]
 		public void NewProjectIsSavedAndOpensAgain()
 		{
@@ -29,6 +29,8 @@ namespace Tests
 			table.Centrales[1].Name = "Unit one";
 			table.flags.Add(3, new TTFlag("Night", 3));
 			table.localmoods.Add(4, new TTLocalMood("Evening", 4, 8));
+			var mood = new TTGeneralMood("All evening", 1, 2, false);
+			table.generalmoods.Add(mood.GetHashCode(), mood);
 			var relays = new OutputInterface("Relays", (int)be.cyladex.nbtbase.constants.Interfaces.TDS13500, new BusAdres(1, 1, 5), 1, 0, 0, 0);
 			relays.mRelays[0].Name = "Lamp";
 			table.ointerfaces.Add(relays.Address.GetHashCode(), relays);
@@ -50,6 +52,7 @@ namespace Tests
 				Assert.Equal("Unit one", back.Centrales[1].Name);
 				Assert.Equal("Night", back.flags[3].Name);
 				Assert.Equal("Evening", back.localmoods[4].Name);
+				Assert.Equal("All evening", back.generalmoods[mood.GetHashCode()].Name);
 				Assert.Equal("Lamp", back.ointerfaces[relays.Address.GetHashCode()].mRelays[0].Name);
 				var button = back.InputInterfaces[inputs.Address.GetHashCode()].GetButtonAtIndex(0);
 				Assert.Equal(15, button.kort.mFnc);
