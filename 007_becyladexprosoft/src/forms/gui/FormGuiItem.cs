@@ -805,8 +805,7 @@ namespace be.cyladex.prosoft.forms.gui
             if (mGuiItem.mIcon != orgGuiItem.mIcon)
                 FrmMain.fillGUIPage();
 
-            this.Close();
-            Dispose();
+            this.Close(); // not disposed as well, as Cancel: under Mono a dialog disposed in its loop leaves it only on a quit message, which a DoEvents can take
 
         }
 
