@@ -98,7 +98,7 @@ namespace Tests
 
 			var messages = new List<string>();
 			var started = DateTime.Now;
-			var driver = new System.Windows.Forms.Timer { Interval = 200 };
+			var driver = new UiDriver(() => string.Join(" | ", messages));
 			driver.Tick += (s, e) =>
 			{
 				var top = Application.OpenForms.Cast<Form>().LastOrDefault();
@@ -160,11 +160,11 @@ namespace Tests
 			}
 			finally
 			{
-				driver.Stop();
 				if (unitSide != null) unitSide.Kill();
 				main.Dispose();
 				WorkspaceContext.Current.CredentialManager.ForceRemoveCredentials();
 				WorkspaceContext.Current.Dispose();
+				driver.Stop();
 			}
 		}
 	}
