@@ -89,9 +89,11 @@ namespace Tests
 		[Fact]
 		public void OpenLocationAfterSignInRegistersThisPcAndOpensTheUnitsProjectThroughTheRelay()
 		{
-			// As at the program's start: no workspace yet, the stored logins not read yet, none stored.
+			// As at the program's start: no workspace yet, the stored logins not read yet, none stored,
 			WorkspaceContext.Current = null;
 			typeof(WorkspaceContext).GetField("_hasStoredCredentialsBeenProcessed", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+			// and no main window yet: those of earlier tests in this process no longer follow the workspace's cloud service.
+			typeof(be.cyladex.nbtfile.DoipEventBroadCast).GetField("PreviewPropertyChanged", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "CYLADEX", "PROSOFT"));
 			new CredentialStore().ClearPersistancyCloudCredentials();
 			new CredentialStore().ClearPersistancyDeviceCredentials();
