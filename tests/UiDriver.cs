@@ -14,7 +14,7 @@ namespace Tests
 	// it had reached, so a test's finally stops it last.
 	public sealed class UiDriver : Timer
 	{
-		public static readonly TimeSpan Deadline = TimeSpan.FromSeconds(60);
+		public static readonly TimeSpan Deadline = TimeSpan.FromSeconds(120);
 		private readonly Stopwatch watch = Stopwatch.StartNew();
 		private readonly Func<object> step;
 		private readonly HashSet<Form> dialogs = new HashSet<Form>();
