@@ -224,25 +224,39 @@ namespace Tests
 		[Fact]
 		public void AFlagAddedThroughTheFunctionListLeavesTheListUsable()
 		{
+			AddFunctionThroughTheList<FormFlag>(Functions.FLAG, "Away flag", (step, listEnabled, main) =>
+			{
+				Assert.Equal(3, step);
+				Assert.True(listEnabled);
+				Assert.True(main.Enabled);
+				Assert.Contains(WorkspaceContext.Current.DoipTableManager.DoipTable.flags.Values, f => f.Name == "Away flag");
+			});
+		}
+
+		// Edit > Functions as the main window opens it: the list's kind picked, New, the name typed in the function form
+		// of type TForm and OK, then the list's OK. The check gets the step reached (3 when every form came), whether
+		// the list took input again, and the main window.
+		private static void AddFunctionThroughTheList<TForm>(Functions kind, string name, Action<int, bool, FormMain> check) where TForm : Form
+		{
 			int step = 0, ticks = 0;
+			bool listEnabled = false;
 			var driver = new UiDriver(() => step);
 			var main = NewMainWindow(new List<string>(), driver);
-			bool listEnabled = false;
 			driver.Tick += (s, e) =>
 			{
 				var top = Application.OpenForms.Cast<Form>().Last();
 				if (step == 0 && top is FormList)
 				{
 					step = 1;
-					Field<TTLineSeparatedComboBox>(top, "cmbList").SelectKey((int)Functions.FLAG);
+					Field<TTLineSeparatedComboBox>(top, "cmbList").SelectKey((int)kind);
 					top.BeginInvoke(new Action(() => Field<Button>(top, "btnNew").PerformClick()));
 				}
-				else if (step == 1 && top is FormFlag)
+				else if (step == 1 && top is TForm)
 				{
 					step = 2;
-					var name = Field<TextBox>(top, "txbName");
-					name.Focus();
-					name.Text = "Away flag";
+					var box = Field<TextBox>(top, "txbName");
+					box.Focus();
+					box.Text = name;
 					top.BeginInvoke(new Action(() => Field<Button>(top, "btnOK").PerformClick()));
 				}
 				else if (step == 2 && top is FormList) { step = 3; listEnabled = top.Enabled; Field<Button>(top, "btnOK").PerformClick(); }
@@ -251,10 +265,7 @@ namespace Tests
 			try
 			{
 				main.GetType().GetMethod("functionsToolStripMenuItem_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { main, EventArgs.Empty });
-				Assert.Equal(3, step);
-				Assert.True(listEnabled);
-				Assert.True(main.Enabled);
-				Assert.Contains(WorkspaceContext.Current.DoipTableManager.DoipTable.flags.Values, f => f.Name == "Away flag");
+				check(step, listEnabled, main);
 			}
 			finally
 			{
@@ -442,41 +453,11 @@ namespace Tests
 		[Fact]
 		public void AGeneralMoodAddedThroughTheFunctionListIsInTheTable()
 		{
-			int step = 0, ticks = 0;
-			var driver = new UiDriver(() => step);
-			var main = NewMainWindow(new List<string>(), driver);
-			driver.Tick += (s, e) =>
+			AddFunctionThroughTheList<FormGMD>(Functions.GMD, "All evening", (step, listEnabled, main) =>
 			{
-				var top = Application.OpenForms.Cast<Form>().Last();
-				if (step == 0 && top is FormList)
-				{
-					step = 1;
-					Field<TTLineSeparatedComboBox>(top, "cmbList").SelectKey((int)Functions.GMD);
-					top.BeginInvoke(new Action(() => Field<Button>(top, "btnNew").PerformClick()));
-				}
-				else if (step == 1 && top is FormGMD)
-				{
-					step = 2;
-					var name = Field<TextBox>(top, "txbName");
-					name.Focus();
-					name.Text = "All evening";
-					top.BeginInvoke(new Action(() => Field<Button>(top, "btnOK").PerformClick()));
-				}
-				else if (step == 2 && top is FormList) { step = 3; Field<Button>(top, "btnOK").PerformClick(); if (!top.IsDisposed) top.Close(); }
-				else if (++ticks > 50 && top is FormList) top.Close(); // no form came: the list is closed, the test fails
-			};
-			try
-			{
-				main.GetType().GetMethod("functionsToolStripMenuItem_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { main, EventArgs.Empty });
 				Assert.Equal(3, step);
 				Assert.Contains(WorkspaceContext.Current.DoipTableManager.DoipTable.generalmoods.Values, m => m.Name == "All evening");
-			}
-			finally
-			{
-				main.Dispose();
-				WorkspaceContext.Current.Dispose();
-				driver.Stop();
-			}
+			});
 		}
 
 		// File > Open of a text file named .nbt (OpenNBT keeps the current name, then OpenFile): the read message is
