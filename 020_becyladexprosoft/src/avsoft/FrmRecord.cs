@@ -2439,7 +2439,7 @@ namespace be.cyladex.prosoft.avsoft
             // 
             // cmbBaudrate
             // 
-            this.cmbBaudrate.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.cmbBaudrate.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)));
             this.cmbBaudrate.FormattingEnabled = true;
             this.cmbBaudrate.Location = new System.Drawing.Point(664, 38);
             this.cmbBaudrate.Name = "cmbBaudrate";
@@ -2449,7 +2449,7 @@ namespace be.cyladex.prosoft.avsoft
             // 
             // lblBaudRate
             // 
-            this.lblBaudRate.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.lblBaudRate.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)));
             this.lblBaudRate.AutoSize = true;
             this.lblBaudRate.ImeMode = System.Windows.Forms.ImeMode.NoControl;
             this.lblBaudRate.Location = new System.Drawing.Point(430, 41);
@@ -2460,7 +2460,7 @@ namespace be.cyladex.prosoft.avsoft
             // 
             // txbPortNr
             // 
-            this.txbPortNr.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.txbPortNr.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)));
             this.txbPortNr.Location = new System.Drawing.Point(664, 38);
             this.txbPortNr.Name = "txbPortNr";
             this.txbPortNr.Size = new System.Drawing.Size(100, 20);
@@ -2469,7 +2469,7 @@ namespace be.cyladex.prosoft.avsoft
             // 
             // lblPortNr
             // 
-            this.lblPortNr.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.lblPortNr.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)));
             this.lblPortNr.AutoSize = true;
             this.lblPortNr.ImeMode = System.Windows.Forms.ImeMode.NoControl;
             this.lblPortNr.Location = new System.Drawing.Point(430, 41);
