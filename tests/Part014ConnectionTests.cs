@@ -90,6 +90,44 @@ namespace Tests
 			closer.Stop();
 		}
 
+		// Transmit from the transmit dialog (FormCom) once unit 1 is connected; the dialog stays open on the job's end.
+		private static FormCom Transmit(FormMain main)
+		{
+			var connection = main.mConnector.GetConnectionForKey(1);
+			Assert.True(Pump(connection.IsConnectedOrRunning, 60), "connected: " + connection.ConnectionStatus);
+			var com = new FormCom(WorkspaceContext.Current.DoipTableManager, main);
+			main.mFrmSsh = com;
+			com.Show();
+			com.TransmiteFile();
+			Assert.True(Pump(() => RowText(com).Contains("Transmit done") || RowText(com).Contains("Transmit failed"), 120), RowText(com));
+			return com;
+		}
+
+		// Convert (FormHardware) of unit 1, its question answered with the button named; the closer is stopped meanwhile.
+		private static void ConvertUnit(FormMain main, UiDriver closer, string answer)
+		{
+			closer.Stop();
+			var answers = new UiDriver { Interval = 300 };
+			answers.Tick += (s, e) =>
+			{
+				var box = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
+				if (box != null) box.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == answer).PerformClick();
+			};
+			try
+			{
+				var form = new FormHardware(main);
+				form.Show();
+				answers.Start();
+				((Button)form.Controls.Find("btnConvert", true)[0]).PerformClick();
+				Assert.True(form.IsDisposed, "the form closes once converted");
+			}
+			finally
+			{
+				answers.Stop();
+				closer.Start();
+			}
+		}
+
 		// A new MICROS project with unit 1 at the stand-in is transmitted from the transmit dialog (the
 		// files land in the unit's folders, the unit restarts), then received back from the receive
 		// dialog, which opens what came back: the unit's name, the room and the modules' names are there again.
@@ -104,12 +142,7 @@ namespace Tests
 				int roomKey = table.RoomFree();
 				table.rooms.Add(roomKey, new Room("Kitchen"));
 				var connection = main.mConnector.GetConnectionForKey(1);
-				Assert.True(Pump(connection.IsConnectedOrRunning, 60), "connected: " + connection.ConnectionStatus);
-				var com = new FormCom(WorkspaceContext.Current.DoipTableManager, main);
-				main.mFrmSsh = com;
-				com.Show();
-				com.TransmiteFile();
-				Assert.True(Pump(() => RowText(com).Contains("Transmit done") || RowText(com).Contains("Transmit failed"), 120), RowText(com));
+				var com = Transmit(main);
 				Assert.Contains("Transmit done", RowText(com));
 				Assert.False(Pump(() => !RowText(com).Contains("Transmit done"), 25), "the end stays while the telegram port reconnects: " + RowText(com));
 				com.Close();
@@ -215,22 +248,11 @@ namespace Tests
 		{
 			var closer = new UiDriver();
 			var main = OpenNewProjectOnStandIn(closer);
-			closer.Stop();
-			var answers = new UiDriver { Interval = 300 };
-			answers.Tick += (s, e) =>
-			{
-				var box = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
-				if (box != null) box.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == answer).PerformClick();
-			};
 			try
 			{
 				var unit = WorkspaceContext.Current.DoipTableManager.DoipTable.Centrales[1];
 				Assert.Equal(3, unit.Type);
-				var form = new FormHardware(main);
-				form.Show();
-				answers.Start();
-				((Button)form.Controls.Find("btnConvert", true)[0]).PerformClick();
-				Assert.True(form.IsDisposed, "the form closes once converted");
+				ConvertUnit(main, closer, answer);
 				Assert.Equal(type, unit.Type);
 				Assert.Equal(name, unit.Name);
 				var table = WorkspaceContext.Current.DoipTableManager.DoipTable;
@@ -240,7 +262,30 @@ namespace Tests
 			finally
 			{
 				Close(main, closer);
-				answers.Stop();
+			}
+		}
+
+		// Transmit of the new MICROS project converted to a DOMUS G3 (Convert, Yes), whose PICOS input modules
+		// (kinds 55-57, inputs from 1, 9 and 17) then get their offsets, to the stand-in as a DOMUS G3 unit (it reports
+		// type 10009, which the connection maps to 6; the unit is first reached after the conversion, the address being set last).
+		[Fact]
+		public void ConvertedDomusProjectTransmittedFromTheDialog()
+		{
+			var closer = new UiDriver();
+			var main = OpenNewProjectOnStandIn(closer);
+			string typeFile = CentralUnitStandIn.UnitRoot + "/cyladex/system/type", micros = File.ReadAllText(typeFile);
+			try
+			{
+				ConvertUnit(main, closer, "Yes");
+				File.WriteAllText(typeFile, "10009\n");
+				var com = Transmit(main);
+				Assert.Contains("Transmit done", RowText(com));
+				com.Close();
+			}
+			finally
+			{
+				File.WriteAllText(typeFile, micros);
+				Close(main, closer);
 			}
 		}
 
