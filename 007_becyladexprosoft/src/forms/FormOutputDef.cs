@@ -1504,16 +1504,18 @@ namespace be.cyladex.prosoft.forms
                 }
 
                 var i2 = GetNextLatch(mType);
-                OutputInterface = new OutputInterface(mType, ba, i2[0], i2[1], i2[2], i2[3], getOffseteName(mType, i2));
+                var outputInterface = new OutputInterface(mType, ba, i2[0], i2[1], i2[2], i2[3], getOffseteName(mType, i2));
 
                 // Fan and fan-coil functions are written straight into the project lists while the
                 // dialog is still open. Closing by cancel on a new interface removes them again in
-                // FormOutputDef_FormClosing.
+                // FormOutputDef_FormClosing. They are made before the interface is set, so its
+                // buttons are laid out for its fans.
                 if (mType == 203)
-                    CreateVentilationFunctions(OutputInterface, ba);
+                    CreateVentilationFunctions(outputInterface, ba);
 
                 if (mType == 205)
-                    CreateFanCoilFunctions(OutputInterface, ba);
+                    CreateFanCoilFunctions(outputInterface, ba);
+                OutputInterface = outputInterface;
 
                 if (mType == 253)
                     OutputInterface.Option = 4;

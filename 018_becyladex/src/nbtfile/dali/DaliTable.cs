@@ -288,7 +288,8 @@ namespace be.cyladex.dalitable.dalitable
 
         public void ReadFromXml(XmlNode xmlNode)
         {
-            XmlElement table = xmlNode.Name == "DALITABLE" ? (XmlElement)xmlNode : (XmlElement)xmlNode.SelectSingleNode(".//DALITABLE");
+            // The interface hands over the document's first node, its XML declaration.
+            XmlElement table = xmlNode.Name == "DALITABLE" ? (XmlElement)xmlNode : (XmlElement)(xmlNode.OwnerDocument ?? xmlNode).SelectSingleNode("//DALITABLE");
             if (table == null) return;
             mDimmers.Clear();
             mNames.Clear();

@@ -395,9 +395,10 @@ namespace be.cyladex.nbtfile.doip
                               audSource = null;
                               button = null;
                               sensor = null;
-                              // Only this interface kind carries the extra permanent-on field at
-                              // index 8.
-                              if (inter.GetKind() == (int) Interfaces.INTERFACE_RELAY_ON_DIM_OUTPUT)
+                              // The permanent-on field at index 8 is read for the kinds whose
+                              // relays carry the option (TDS13611, TDS13522, TDS13530).
+                              if (inter.GetKind() == (int) Interfaces.INTERFACE_RELAY_ON_DIM_OUTPUT ||
+                                  inter.Kind == Interfaces.TDS13522 || inter.Kind == Interfaces.TDS13530)
                               {
                                  var isPermanentOn = bool.Parse(pars[8]);
                                  output = new TTRelay(interFaceName, loadHi, loadLo, (byte) inter.Address.CentralUnit,

@@ -24,10 +24,11 @@ namespace be.cyladex.nbtfile.doip
 	{
 		/// <summary>
 		/// Output kinds the writer treats apart (dimmer options as a bitmask, extra dimmer fields).
-		/// Their kind numbers are not in the tree; these values are free in Interfaces, so no
-		/// listed kind takes those branches.
+		/// V3 writes each dimmer's Option, which the reader reads for TDS13611 (the only one
+		/// compared as an int: 259 is above a byte). The others' kind numbers are not in the tree;
+		/// their values are free in Interfaces, so no listed kind takes those branches.
 		/// </summary>
-		public enum ConnectionTypes { OpusDimmerInterface = 210, OpusDimmerInterfaceV2 = 211, OpusDimmerInterfaceV3 = 212, OledInterface = 213 }
+		public enum ConnectionTypes { OpusDimmerInterface = 210, OpusDimmerInterfaceV2 = 211, OpusDimmerInterfaceV3 = (int)Interfaces.TDS13611, OledInterface = 213 }
 
 		public DaliTable mDaliTable;
 		
@@ -297,7 +298,6 @@ namespace be.cyladex.nbtfile.doip
 				case Interfaces.TDS13620:
 				case Interfaces.TDS13620_1:
 				case Interfaces.TDS13620_2:
-				case Interfaces.TDS13621:
 				case Interfaces.MICROS_832:
 				case Interfaces.TDS13627:
 				case Interfaces.TDS13634_2:
