@@ -601,6 +601,65 @@ namespace Tests
 			}
 		}
 
+		// File > Save As and File > Open of a MICROS project with the outputs as the output form makes them: a TDS13644
+		// (trailing edge, curve "Linear original"), a TDS13611 (option "Outputs 1 to 4") and a TDS13621 with one DALI
+		// dimmer. The reader takes the power-fet fields and the 13611 option under the kinds the writer writes them for,
+		// and the TDS13621's DALI table is written and read, so the project opens without a message and all come back.
+		[Fact]
+		public void PowerFetDimmerRelayDimmerOptionAndDaliOutputsAreSavedAndOpenAgain()
+		{
+			var captions = new List<string>();
+			var driver = new UiDriver(() => string.Join(" ", captions));
+			var main = NewMainWindow(captions, driver);
+			string file = Path.Combine(Path.GetTempPath(), "outputs-" + Guid.NewGuid().ToString("N") + ".nbt");
+			try
+			{
+				var table = WorkspaceContext.Current.DoipTableManager.DoipTable;
+				Func<Interfaces, OutputInterface> add = kind =>
+				{
+					var address = table.GetNextIOAdress(table.Centrales.Values[0], true);
+					var latch = table.GetNextOLatch((int)kind, (int)table.Centrales.Values[0].Nr);
+					var made = new OutputInterface((int)kind, address, latch[0], latch[1], latch[2], latch[3], "");
+					table.ointerfaces.Add(address.GetHashCode(), made);
+					return made;
+				};
+				var powerFet = add(Interfaces.TDS13644);
+				var fet = (TTPowerFetDimmer)powerFet.mDimmers[0];
+				fet.EdgeType = EdgeType.TrailingEdg;
+				fet.CurveType = WorkspaceContext.Current.DoipTableManager.CurveTypeService.GetCurveType(3);
+				var relayDimmer = add(Interfaces.TDS13611);
+				be.cyladex.nbtfile.doip.Extensions.OutputInterfaceEx.SetInterfaceOptionsOfTds13611(relayDimmer, 2);
+				var dali = add(Interfaces.TDS13621);
+				dali.mDaliTable = new DaliTable(dali.mDimStart);
+				dali.mDimmers.Add(0, new be.cyladex.nbtfile.doip.TTDimmer("Hall DALI", 0, 0, (byte)dali.Address.CentralUnit, (short)dali.mDimStart, 0));
+				dali.mDaliTable.AddDimmer(0);
+				captions.Clear();
+
+				main.GetType().GetMethod("SaveNBT", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { file });
+				main.GetType().GetMethod("OpenFile", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { file, true });
+
+				Assert.Empty(captions);
+				var back = WorkspaceContext.Current.DoipTableManager.DoipTable;
+				Assert.NotSame(table, back);
+				var fetBack = Assert.IsType<TTPowerFetDimmer>(back.ointerfaces[powerFet.Address.GetHashCode()].mDimmers[0]);
+				Assert.Equal(EdgeType.TrailingEdg, fetBack.EdgeType);
+				Assert.Equal(3, fetBack.CurveType.Id);
+				var relayDimmerBack = back.ointerfaces[relayDimmer.Address.GetHashCode()];
+				Assert.Equal(2, be.cyladex.nbtfile.doip.Extensions.OutputInterfaceEx.GetInterfaceOptionOfTDS13611(relayDimmerBack));
+				Assert.Equal(new[] { true, true, true, true, false, false, false, false }, relayDimmerBack.mDimmers.Values.Select(d => d.Option).ToArray());
+				var daliBack = back.ointerfaces[dali.Address.GetHashCode()];
+				Assert.Equal("Hall DALI", daliBack.mDimmers[0].Name);
+				Assert.Equal(dali.mDaliTable.GetDaliDimmer(0).GetBallastAddress(), daliBack.mDaliTable.GetDaliDimmer(0).GetBallastAddress());
+			}
+			finally
+			{
+				main.Dispose();
+				WorkspaceContext.Current.Dispose();
+				File.Delete(file);
+				driver.Stop();
+			}
+		}
+
 		// Users (Extra > Users, modal as the program opens it): two users exported to CSV come back on
 		// import into a new project, without import warnings, and stay after OK. Dialogs are answered
 		// with their accept button (file dialogs on the name set before) or closed; a job runs on the
