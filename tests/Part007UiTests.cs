@@ -601,6 +601,88 @@ namespace Tests
 			}
 		}
 
+		// Edit > Inputs > New: a TDS15200 takes its variant from the picker (kind 256 is AVSOFT's), and a TDS14065 (hvac,
+		// kind 59, MULTIPLE_MODBUS's) its HVAC device from the device dialog before the input form opens; its sensor set
+		// to the IR cookie type there takes the device's limits. Saved and opened again with the serial library emptied (as
+		// in a new process), both come back with their variant, device and sensor.
+		[Fact]
+		public void AHvacGatewayAndAnIrCookieHvacWithItsSensorSetAreSavedAndOpenAgain()
+		{
+			int step = 0;
+			var driver = new UiDriver(() => step);
+			var main = NewMainWindow(new List<string>(), driver);
+			string file = Path.Combine(Path.GetTempPath(), "hvac-" + Guid.NewGuid().ToString("N") + ".nbt");
+			var brand = new be.cyladex.irtable.irtable.SerialBrand("Test brand");
+			brand.mTypes.Add("Split 25", new be.cyladex.irtable.irtable.serialtype.SerialTypeHVAC("Split 25", be.cyladex.irtable.irtable.serialtype.CarrierType.IR) { MinimumTemperature = 18 });
+			be.cyladex.irtable.irtable.SerialLibrary.mSerialBrands[brand.mName] = brand;
+			driver.Tick += (s, e) =>
+			{
+				var top = Application.OpenForms.Cast<Form>().Last();
+				if ((step == 0 || step == 4) && top is FormList) { step++; top.BeginInvoke(new Action(() => Field<Button>(top, "btnNew").PerformClick())); }
+				else if ((step == 1 || step == 5) && top is FormSelectInterface)
+				{
+					step++;
+					var kind = step == 2 ? Interfaces.TDS15200 : Interfaces.IR_COOKIE_HVAC;
+					Field<ListView>(top, "lsvInterfaces").Items.Cast<ListViewItem>().First(i => (int)i.Tag == (int)kind).Selected = true;
+					top.BeginInvoke(new Action(() => { top.DialogResult = DialogResult.OK; top.Close(); }));
+				}
+				else if (step == 2 && top is FormSelectInterfaceItem)
+				{
+					step = 3;
+					Field<ListView>(top, "lsvInterfaces").Items[1].Selected = true;
+					top.BeginInvoke(new Action(() => Field<OKCancelPanel>(top, "okCancelPanel1").OKButton.PerformClick()));
+				}
+				else if (step == 6 && top is be.cyladex.prosoft.avsoft.FrmSelectDevice)
+				{
+					step = 7;
+					Field<ListView>(top, "lsvBrandType").Items[0].Selected = true;
+					top.BeginInvoke(new Action(() => Field<OKCancelPanel>(top, "okCancelPanel1").OKButton.PerformClick()));
+				}
+				else if ((step == 3 || step == 7) && top is FormInputDef)
+				{
+					step++;
+					if (step == 4)
+					{
+						var ip = Field<Control>(top, "txbIpAdres");
+						ip.Focus();
+						ip.Text = "127.0.0.1";
+					}
+					if (step == 8)
+					{
+						Field<List<Button>>(top, "mSensorButtons")[0].PerformClick();
+						Field<TTComboBox>(top, "cmbSensorType").SelectedKey = TTSensor.TEMPERATURE_IR_COOKIE;
+					}
+					top.BeginInvoke(new Action(() => Field<OKCancelPanel>(top, "okCancelPanel").OKButton.PerformClick()));
+				}
+				else if (step == 8 && top is FormList) { step = 9; Field<Button>(top, "btnOK").PerformClick(); if (!top.IsDisposed) top.Close(); }
+			};
+			try
+			{
+				main.GetType().GetMethod("inputsandOthersToolStripMenuItem_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { main, EventArgs.Empty });
+				Assert.Equal(9, step);
+				main.GetType().GetMethod("SaveNBT", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { file });
+				be.cyladex.irtable.irtable.SerialLibrary.mSerialBrands.Clear();
+				main.GetType().GetMethod("OpenFile", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { file, true });
+				var back = WorkspaceContext.Current.DoipTableManager.DoipTable;
+				var gateway = back.InputInterfaces.Values.Single(i => i.Kind == Interfaces.TDS15200);
+				Assert.Equal(5, gateway.Option);
+				var cookie = (be.cyladex.nbtfile.doip.interfaces.IR_Cookie_HVAC)back.InputInterfaces.Values.Single(i => i.Kind == Interfaces.IR_COOKIE_HVAC);
+				Assert.Equal("Test brand / Split 25", cookie.GetBrandTypeString());
+				var sensor = back.Sensors[cookie.Sensors.Keys.Single()];
+				Assert.Equal(TTSensor.TEMPERATURE_IR_COOKIE, sensor.GetSensType());
+				Assert.Equal(18, sensor.SensMinTemp);
+			}
+			finally
+			{
+				be.cyladex.irtable.irtable.SerialLibrary.mSerialBrands.Remove(brand.mName);
+				new be.cyladex.irtable.irtable.SerialLibrary().SaveIRDB("", false); // the user library the reopen added it to
+				main.Dispose();
+				WorkspaceContext.Current.Dispose();
+				File.Delete(file);
+				driver.Stop();
+			}
+		}
+
 		// Users (Extra > Users, modal as the program opens it): two users exported to CSV come back on
 		// import into a new project, without import warnings, and stay after OK. Dialogs are answered
 		// with their accept button (file dialogs on the name set before) or closed; a job runs on the
