@@ -1062,7 +1062,10 @@ namespace be.cyladex.nbtfile.doip
         public InputInterface CreateInterface(int kind, CentralUnit centrale)
         {
             InputInterface interf = CreateInterfaceWithoutAddress(kind, centrale);
-            interf.Address = interf.CreateAddress(centrale, this);
+            BusAdres address = interf.CreateAddress(centrale, this);
+            // an IP address the interface sets itself (TDS12070, voice) stays with its new address
+            if (address != null) address.IpAddress = interf.Address.IpAddress;
+            interf.Address = address;
             return interf;
         }
 
