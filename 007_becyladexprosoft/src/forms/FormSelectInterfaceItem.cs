@@ -157,6 +157,8 @@ namespace be.cyladex.prosoft.forms
         private void RemoveCheckGroups()
         {
             this.pnlCheckBoxes.Visible = false;
+            // Mono keeps a hidden control in its cell, which would push the list into the empty column
+            this.tblMainContent.Controls.Remove(this.pnlCheckBoxes);
             this.tblMainContent.ColumnStyles[0].SizeType = System.Windows.Forms.SizeType.Percent;
             this.tblMainContent.ColumnStyles[0].Width = 100F;
             this.tblMainContent.ColumnStyles[1].SizeType = System.Windows.Forms.SizeType.Percent;
