@@ -635,7 +635,7 @@ namespace Tests
 				else if (step == 6 && top is be.cyladex.prosoft.avsoft.FrmSelectDevice)
 				{
 					step = 7;
-					Field<ListView>(top, "lsvBrandType").Items[0].Selected = true;
+					Field<ListView>(top, "lsvBrandType").Items.Cast<ListViewItem>().First(i => i.Group.Header == brand.mName).Selected = true;
 					top.BeginInvoke(new Action(() => Field<OKCancelPanel>(top, "okCancelPanel1").OKButton.PerformClick()));
 				}
 				else if ((step == 3 || step == 7) && top is FormInputDef)
