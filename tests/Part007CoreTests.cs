@@ -17,7 +17,8 @@ namespace Tests
 		}
 
 		// The cloud login and the device login are protected (DPAPI; Mono's managed
-		// ProtectedData on Linux) and read back as saved; clearing removes them.
+		// ProtectedData on Linux) and read back as saved; clearing removes them. The device
+		// password's alphabet holds ';', the separator of the stored pair (issue 41).
 		[Fact]
 		public void CredentialStoreKeepsCloudAndDeviceLoginsUntilCleared()
 		{
@@ -26,7 +27,7 @@ namespace Tests
 			try
 			{
 				store.SaveCloudUserCredentials("installer@example.org", "s3cret");
-				store.SaveDeviceCredentials(42, "installer@example.org", "ui_15000_42", "devicePassword");
+				store.SaveDeviceCredentials(42, "installer@example.org", "ui_15000_42", "device;Pass;word");
 
 				var cloud = store.GetSavedCloudUserCredentials();
 				long id;
@@ -35,9 +36,9 @@ namespace Tests
 				Assert.Equal("installer@example.org", cloud.UserName);
 				Assert.Equal("s3cret", cloud.Password);
 				Assert.Equal("ui_15000_42", device.UserName);
-				Assert.Equal("devicePassword", device.Password);
+				Assert.Equal("device;Pass;word", device.Password);
 				Assert.Equal(42, id);
-				Assert.DoesNotContain("devicePassword", File.ReadAllText(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "CYLADEX", "PROSOFT", "device.ini")));
+				Assert.DoesNotContain("device;Pass;word", File.ReadAllText(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "CYLADEX", "PROSOFT", "device.ini")));
 			}
 			finally
 			{

@@ -129,6 +129,10 @@ namespace Tests
 				table.Centrales[1].Name = "Remote unit";
 				Assert.True(((ProsoftWorkspaceContext)signedIn).DoipWriter.WriteToDisk(unitRoot + "/data/log/prosoft/backup.nbt", signedIn.DoipTableManager, signedIn.IconConfigurationRepository));
 				table.Centrales[1].Name = "Local unit";
+				// The work folder of the form's workspace (named after the program's product) as an earlier open or receive
+				// leaves it (issue 41): a project's backup.nbt in its root.
+				var workFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), typeof(FormMain).Assembly.GetCustomAttribute<AssemblyProductAttribute>().Product)).FullName;
+				Assert.True(((ProsoftWorkspaceContext)signedIn).DoipWriter.WriteToDisk(Path.Combine(workFolder, "backup.nbt"), signedIn.DoipTableManager, signedIn.IconConfigurationRepository));
 				File.WriteAllText(unitRoot + "/cyladex/jprosoft/local.ini", "[central]\nnr=1\nname=Remote unit\n");
 				File.WriteAllText(unitRoot + "/cyladex/jprosoft/description.ini", "[description]\nname=Remote\n");
 

@@ -80,7 +80,7 @@ namespace be.cyladex.prosoft.Classes
 
             // A decryption failure gives an empty string here, so the result is null rather than
             // an exception.
-            string[] deviceCrendentials = UnProtect(deviceCredentailsData[1]).Split(new char[] { ';' });
+            string[] deviceCrendentials = UnProtect(deviceCredentailsData[1]).Split(new char[] { ';' }, 2);
             if (deviceCrendentials.Length < 2)
                 return null;
 

@@ -239,7 +239,7 @@ namespace be.cyladex.prosoft.forms
 
         /// <summary>
         /// Directories are recreated, but every file is copied directly into DestinationPath under
-        /// its own name. File.Copy throws if that name already exists there.
+        /// its own name, replacing a file of that name already there.
         /// </summary>
         void CopyAll(string SourcePath, string DestinationPath)
         {
@@ -249,7 +249,7 @@ namespace be.cyladex.prosoft.forms
 
             foreach (string newPath in Directory.GetFiles(SourcePath, "*.*",
                 SearchOption.AllDirectories))
-                File.Copy(newPath, DestinationPath + @"\" + Path.GetFileName(newPath));
+                File.Copy(newPath, DestinationPath + @"\" + Path.GetFileName(newPath), true);
         }
 
 
