@@ -682,8 +682,7 @@ namespace be.cyladex.prosoft.forms
             }
 
             cancelled = true;
-            Close();
-            Dispose();
+            Close(); // not disposed here, as OK
         }
 
         private void btnOK_Click(object sender, EventArgs e)
@@ -838,8 +837,7 @@ namespace be.cyladex.prosoft.forms
                 FrmList.FillDataGrid();
 
             FrmList.FrmMain.SetSaved(false);
-            Close();
-            Dispose();
+            Close(); // not disposed as well: under Mono a dialog disposed in its loop leaves it only on a quit message, which can be lost (hung after a print)
         }
 
         /// <summary>
