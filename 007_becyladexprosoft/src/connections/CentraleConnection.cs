@@ -310,8 +310,9 @@ namespace be.cyladex.prosoft.connections
 
                 if (TdsPortWrapper.TdsPort != null)
                 {
-                    TdsPort.PropertyChanged += TdsPort_PropertyChanged;
-                    TdsPort.CloudStatusReport += TdsPort_CloudStatusReport;
+                    // The new port is subscribed to as given: its first change (on its own thread) may already drop it again.
+                    value.PropertyChanged += TdsPort_PropertyChanged;
+                    value.CloudStatusReport += TdsPort_CloudStatusReport;
 
                     // Feeds the new port's current status through the handler right away, so this
                     // connection reflects it without waiting for the port's next change event.
