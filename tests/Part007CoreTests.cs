@@ -17,8 +17,8 @@ namespace Tests
 		}
 
 		// The cloud login and the device login are protected (DPAPI; Mono's managed
-		// ProtectedData on Linux) and read back as saved; clearing removes them. The device
-		// password's alphabet holds ';', the separator of the stored pair (issue 41).
+		// ProtectedData on Linux) and read back as saved; clearing removes them. Both
+		// passwords hold ';', the separator of the stored pairs (issues 41, 49).
 		[Fact]
 		public void CredentialStoreKeepsCloudAndDeviceLoginsUntilCleared()
 		{
@@ -26,7 +26,7 @@ namespace Tests
 			var store = new CredentialStore();
 			try
 			{
-				store.SaveCloudUserCredentials("installer@example.org", "s3cret");
+				store.SaveCloudUserCredentials("installer@example.org", "pa;ss;word");
 				store.SaveDeviceCredentials(42, "installer@example.org", "ui_15000_42", "device;Pass;word");
 
 				var cloud = store.GetSavedCloudUserCredentials();
@@ -34,7 +34,7 @@ namespace Tests
 				var device = store.GetSavedDeviceCredentials(out id);
 
 				Assert.Equal("installer@example.org", cloud.UserName);
-				Assert.Equal("s3cret", cloud.Password);
+				Assert.Equal("pa;ss;word", cloud.Password);
 				Assert.Equal("ui_15000_42", device.UserName);
 				Assert.Equal("device;Pass;word", device.Password);
 				Assert.Equal(42, id);

@@ -37,7 +37,7 @@ namespace be.cyladex.prosoft.Classes
                 return null;
 
             string[] cloudCrendentials = File.ReadAllLines(_cloudCredentialsPersistencyPath);
-            string[] userCredentials = UnProtect(cloudCrendentials[0]).Split(new char[] { ';' });
+            string[] userCredentials = UnProtect(cloudCrendentials[0]).Split(new char[] { ';' }, 2);
 
             // A failed decryption yields an empty string, which splits into a single part and ends
             // up here.

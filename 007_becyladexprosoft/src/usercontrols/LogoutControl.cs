@@ -41,7 +41,7 @@ namespace be.cyladex.prosoft.usercontrols
             if (WorkspaceContext.Current != null)
             {
                 WorkspaceContext.Current.CredentialManager.PropertyChanged+=CredentialManager_PropertyChanged;
-                CredentialManager_PropertyChanged(WorkspaceContext.Current.CredentialManager, new PropertyChangedEventArgs("User"));
+                CredentialManager_PropertyChanged(WorkspaceContext.Current.CredentialManager, new PropertyChangedEventArgs("CloudUser"));
             }
         }
 
