@@ -866,6 +866,63 @@ namespace Tests
 			}
 		}
 
+		// Extra > Central units as the main window opens it: New (unit 2), central 1 selected, Delete, OK. Then Edit >
+		// Inputs > New makes its input on unit 2, the unit the main window's list shows selected.
+		[Fact]
+		public void ANewInputAfterTheActiveUnitIsDeletedGoesOnTheRemainingUnit()
+		{
+			int step = 0, central = 0;
+			Exception error = null;
+			var driver = new UiDriver(() => step);
+			var main = NewMainWindow(new List<string>(), driver);
+			driver.Tick += (s, e) =>
+			{
+				var top = Application.OpenForms.Cast<Form>().Last();
+				if (step == 0 && top is FormHardware)
+				{
+					step = 1;
+					top.BeginInvoke(new Action(() =>
+					{
+						Field<Button>(top, "btnNew").PerformClick();
+						var rows = Field<DataGridView>(top, "dtgCentralUnits");
+						rows.ClearSelection();
+						rows.Rows[0].Selected = true;
+						Field<Button>(top, "btnDelete").PerformClick();
+						Field<Button>(top, "btnOK").PerformClick();
+					}));
+				}
+				else if (step == 1 && top is FormList)
+				{
+					step = 2;
+					top.BeginInvoke(new Action(() => { try { Field<Button>(top, "btnNew").PerformClick(); } catch (Exception ex) { error = ex; } }));
+				}
+				else if (step == 2 && top is FormSelectInterface)
+				{
+					step = 3;
+					Field<ListView>(top, "lsvInterfaces").Items.Cast<ListViewItem>().First(i => (int)i.Tag == 48).Selected = true;
+					top.DialogResult = DialogResult.OK;
+				}
+				else if (step == 3 && top is FormInputDef) { step = 4; central = ((CmbObject)Field<ComboBox>(top, "cmbCentrale").SelectedItem).Index; top.Close(); }
+				else if (step >= 3 && top is FormList) { step = 5; top.Close(); }
+			};
+			try
+			{
+				main.GetType().GetMethod("tsmCentralUnits_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { main, EventArgs.Empty });
+				main.GetType().GetMethod("inputsandOthersToolStripMenuItem_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { main, EventArgs.Empty });
+				Assert.Null(error);
+				Assert.Equal(5, step);
+				Assert.Equal(2, central);
+				Assert.Equal(2, ((CmbObject)Field<ToolStripComboBox>(main, "ListCentralUnits").SelectedItem)?.Index);
+			}
+			finally
+			{
+				main.SetSaved(true);
+				main.Dispose();
+				WorkspaceContext.Current.Dispose();
+				driver.Stop();
+			}
+		}
+
 		// Extra > Users, Advanced, Groups: "Staff" typed into the new row (the grid's current cell put on it as a click
 		// does, then moved on to the next new row as Enter does) is the only group kept after OK. The card module lists
 		// it; its access rules open in FormCardSoft with the whole form shown, "All readers" there is kept, and the main

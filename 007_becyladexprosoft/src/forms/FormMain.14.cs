@@ -45,13 +45,14 @@ namespace be.cyladex.prosoft.forms {
 			for (int i = 0; i < WorkspaceContext.Current.DoipTableManager.DoipTable.Centrales.Count; i++) {
 				ListCentralUnits.Items.Add(new CmbObject(WorkspaceContext.Current.DoipTableManager.DoipTable.Centrales.Keys[i], WorkspaceContext.Current.DoipTableManager.DoipTable.Centrales.Values[i].ToLongString()));
 			}
-			// If no unit matches the key, the previous selection is left as it is.
+			// If no unit matches the key (it was deleted), the first unit is selected, as for -1.
 			for (int i = 0; i < ListCentralUnits.Items.Count; i++) {
 				if (((CmbObject)ListCentralUnits.Items[i]).Index == key) {
 					this.ListCentralUnits.SelectedIndex = i;
 					break;
 				}
 			}
+			if (ListCentralUnits.SelectedIndex < 0) ListCentralUnits.SelectedIndex = 0;
 			
 			mConnector.Reset(mFlg);
 			
