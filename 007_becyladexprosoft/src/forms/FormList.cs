@@ -1386,9 +1386,9 @@ namespace be.cyladex.prosoft.forms
 
 	  private void btnEdit_Click(object sender, EventArgs e)
     {
-      // Edit is disabled while the grid is empty (see FillDataGrid), which keeps CurrentRow set
-      // here. The handler itself edits the first selected row.
-      this.dtgList_CellDoubleClick(sender, new DataGridViewCellEventArgs(0, this.dtgList.CurrentRow.Index));
+      // The handler edits the first selected row. Mono leaves CurrentRow null once FillDataGrid
+      // has rebuilt the grid, so the selected row's index is passed.
+      this.dtgList_CellDoubleClick(sender, new DataGridViewCellEventArgs(0, this.dtgList.SelectedRows[0].Index));
     }
 
     private void btnCopie_Click(object sender, EventArgs e)
