@@ -581,6 +581,9 @@ namespace be.cyladex.nbtfile.doip
                                  case Interfaces.INTERFACE_IRCONTROLLER_ANALOG:
                                  case Interfaces.INTERFACE_IRCONTROLLER:
                                  case Interfaces.INTERFACE_AUDIO_WIRELESS_RECEIVER:
+                                 case Interfaces.TDS14041AV:
+                                 case Interfaces.TDS15240IP:
+                                 case Interfaces.IR_COOKIE_AV:
                                     var InterSender = (InputInterface) inter;
                                     InterSender.mAudZones.Add(audioZone.GetHashCode(), chnlNr);
                                     if (InterSender.mIRtable == null)
