@@ -2692,6 +2692,8 @@ namespace be.cyladex.prosoft.forms
             {
                 grbOption.Controls.Clear();
                 OptionsControl = OutputOptionsFactory.GetInterfaceScreen(OutputInterface, ActiveOutput);
+                if (OptionsControl is DefaultPowerFetDimmerOptions)
+                    ((DefaultPowerFetDimmerOptions) OptionsControl).SetPictureResource(RsmPic);
                 grbOption.Controls.Add((UserControl) OptionsControl);
             }
 

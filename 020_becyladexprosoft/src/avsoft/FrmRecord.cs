@@ -2480,7 +2480,7 @@ namespace be.cyladex.prosoft.avsoft
             // 
             // chbFeedback
             // 
-            this.chbFeedback.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.chbFeedback.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)));
             this.chbFeedback.AutoSize = true;
             this.chbFeedback.ImeMode = System.Windows.Forms.ImeMode.NoControl;
             this.chbFeedback.Location = new System.Drawing.Point(433, 12);
@@ -2494,7 +2494,7 @@ namespace be.cyladex.prosoft.avsoft
             // 
             // btnReceiveCodes
             // 
-            this.btnReceiveCodes.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.btnReceiveCodes.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)));
             this.btnReceiveCodes.AutoSize = true;
             this.btnReceiveCodes.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
             this.btnReceiveCodes.ImeMode = System.Windows.Forms.ImeMode.NoControl;
