@@ -15,8 +15,8 @@ namespace Tests
 	{
 		// The workspace the factory builds (Program.Main) saves a new project with its writer (FormMain.SaveNBT) and
 		// loads it again through its DoipTableManager by NbtLoaderService (the open path): rooms, unit, flags, local
-		// and general moods, outputs and an input's function come back (the F and + lines are read back by the codes the
-		// writer puts there), and the open is written to the workspace's log folder.
+		// and general moods, outputs, an input's function and an e-mail message's address come back (the F and + lines
+		// are read back by the codes the writer puts there), and the open is written to the workspace's log folder.
 		[Fact]
 		public void NewProjectIsSavedAndOpensAgain()
 		{
@@ -37,6 +37,9 @@ namespace Tests
 			var inputs = table.CreateInterface((int)be.cyladex.nbtbase.constants.Interfaces.DIGINP, table.Centrales[1]);
 			table.InputInterfaces.Add(inputs.Address.GetHashCode(), inputs);
 			inputs.GetButtonAtIndex(0).SetSFncSet(new be.cyladex.nbtbase.classes.TTFncSet(15, 3, 1));
+			var mail = new TTMessage("Door", 1) { mMessageType = TTMessage.EMAIL };
+			mail.mEMailAdressen.Add("alarm@example.com");
+			table.messages.Add(1, mail);
 
 			string file = Path.Combine(Path.GetTempPath(), "prosoft-test-" + Guid.NewGuid().ToString("N") + ".nbt");
 			try
@@ -57,6 +60,7 @@ namespace Tests
 				var button = back.InputInterfaces[inputs.Address.GetHashCode()].GetButtonAtIndex(0);
 				Assert.Equal(15, button.kort.mFnc);
 				Assert.Equal(3, button.kort.Load);
+				Assert.Equal("alarm@example.com", back.messages[1].mEMailAdressen.Single());
 
 				// The open is logged in the workspace's log file, named after the workspace.
 				string logs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "CYLADEX", "PROSOFT", "LOGS");

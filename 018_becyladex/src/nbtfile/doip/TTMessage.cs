@@ -26,7 +26,7 @@ namespace be.cyladex.nbtfile.doip {
 		/// <summary>Message kinds under the names older files and converters use.</summary>
 		public static class MessageType
 		{
-			public const byte LCD = MESSAGE, ADR_LCD = MESSAGE, Alpha = MESSAGE, InBox = ALARM, ADR_ALARM = ALARM, WhatsApp = 3;
+			public const byte LCD = MESSAGE, ADR_LCD = MESSAGE, Alpha = MESSAGE, InBox = ALARM, ADR_ALARM = ALARM, WhatsApp = EMAIL;
 		}
 
 
