@@ -133,6 +133,8 @@ namespace Tests
 				// leaves it (issue 41): a project's backup.nbt in its root.
 				var workFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), typeof(FormMain).Assembly.GetCustomAttribute<AssemblyProductAttribute>().Product)).FullName;
 				Assert.True(((ProsoftWorkspaceContext)signedIn).DoipWriter.WriteToDisk(Path.Combine(workFolder, "backup.nbt"), signedIn.DoipTableManager, signedIn.IconConfigurationRepository));
+				// In the unit's folder there, an earlier download of its project that ended part way: longer, no keyword at its end.
+				File.WriteAllBytes(Directory.CreateDirectory(Path.Combine(workFolder, RemoteStandIns.Serial)).FullName + "/backup.nbt", new byte[65536]);
 				File.WriteAllText(unitRoot + "/cyladex/jprosoft/local.ini", "[central]\nnr=1\nname=Remote unit\n");
 				File.WriteAllText(unitRoot + "/cyladex/jprosoft/description.ini", "[description]\nname=Remote\n");
 

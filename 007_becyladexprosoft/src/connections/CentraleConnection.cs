@@ -300,10 +300,12 @@ namespace be.cyladex.prosoft.connections
                 // explicitly and one here.
                 TdsConnectionCount++;
 
-                if (TdsPortWrapper.TdsPort != null)
+                // The old port is read once: its own thread may drop it (TdsPort = null) meanwhile.
+                var oldPort = TdsPortWrapper.TdsPort;
+                if (oldPort != null)
                 {
-                    TdsPortWrapper.TdsPort.PropertyChanged -= TdsPort_PropertyChanged;
-                    TdsPortWrapper.TdsPort.CloudStatusReport -= TdsPort_CloudStatusReport;
+                    oldPort.PropertyChanged -= TdsPort_PropertyChanged;
+                    oldPort.CloudStatusReport -= TdsPort_CloudStatusReport;
                 }
 
                 TdsPortWrapper.TdsPort = value;

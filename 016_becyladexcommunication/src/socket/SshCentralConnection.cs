@@ -409,6 +409,9 @@ namespace be.cyladex.communication.socket
         {
             try
             {
+                // The download writes over a file already there without cutting it to the new length, so a longer one
+                // left by an earlier download (one that ended part way) would keep its tail: it goes first.
+                File.Delete(toLocation);
                 client.Download(fromLocation, new FileInfo(toLocation));
             }
             catch (ScpException ex)
