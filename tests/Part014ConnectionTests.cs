@@ -39,16 +39,12 @@ namespace Tests
 			return string.Join("|", Row(form).Controls.OfType<Label>().Select(l => l.Text));
 		}
 
-		// Transmit reads the time zone file from the zoneinfo folder the program is installed with
-		// and the interface binaries from its bin folder, the SD card check its Scripts, all beside
-		// its exe (here the test runner's), and the factory reset its connection tester: the host's tz
-		// files stand in, this project has no interface binaries, and the scripts and the tester are the
-		// program's build output.
+		// Transmit reads the interface binaries from the bin folder the program is installed with,
+		// the SD card check its Scripts, all beside its exe (here the test runner's, where tests/run
+		// links the zoneinfo folder), and the factory reset its connection tester: this project has no
+		// interface binaries, and the scripts and the tester are the program's build output.
 		private static void InstallFolders()
 		{
-			var zoneinfo = Path.Combine(Application.StartupPath, "zoneinfo");
-			if (!Directory.Exists(zoneinfo))
-				System.Diagnostics.Process.Start("ln", "-s /usr/share/zoneinfo \"" + zoneinfo + "\"").WaitForExit();
 			Directory.CreateDirectory(Path.Combine(Application.StartupPath, "bin"));
 			Directory.CreateDirectory(Path.Combine(Application.StartupPath, "Scripts"));
 			foreach (var script in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Scripts")))
