@@ -277,7 +277,8 @@ namespace Tests
 
 		// Edit > Outputs > Edit on the first MICROS module: its eight relays have rows, the first one takes a name, the
 		// Light icon and a room, and OK gives the list back usable (Mono leaves a dialog's owner disabled when the
-		// dialog is only hidden), so its OK closes it. The relay keeps what was set.
+		// dialog is only hidden), so its OK closes it. The relay keeps what was set. Edit again opens the same module
+		// (the edit reselects its row).
 		[Fact]
 		public void AMicrosOutputNamedThroughTheOutputFormKeepsItsIconAndRoomAndTheListCloses()
 		{
@@ -285,6 +286,7 @@ namespace Tests
 			var driver = new UiDriver(() => step);
 			var main = NewMainWindow(new List<string>(), driver);
 			bool listEnabled = false;
+			string again = null;
 			driver.Tick += (s, e) =>
 			{
 				var top = Application.OpenForms.Cast<Form>().Last();
@@ -305,6 +307,17 @@ namespace Tests
 				{
 					step = 3;
 					listEnabled = top.Enabled;
+					top.BeginInvoke(new Action(() => Field<Button>(top, "btnEdit").PerformClick()));
+				}
+				else if (step == 3 && top is FormOutputDef)
+				{
+					step = 4;
+					again = Field<TextBox>(Field<be.cyladex.prosoft.forms.gui.OutputLoadList>(top, "normalOutputLoadList")[0], "txbName0").Text;
+					top.Close();
+				}
+				else if (step == 4 && top is FormList)
+				{
+					step = 5;
 					Field<Button>(top, "btnOK").PerformClick();
 					if (!top.IsDisposed) top.Close();
 				}
@@ -312,7 +325,8 @@ namespace Tests
 			try
 			{
 				main.GetType().GetMethod("outputsToolStripMenuItem_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { main, EventArgs.Empty });
-				Assert.Equal(3, step);
+				Assert.Equal(5, step);
+				Assert.Equal("Hall light", again);
 				Assert.Equal(8, rows);
 				Assert.True(listEnabled);
 				var relay = WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces.Values[0].mRelays[0];

@@ -1900,7 +1900,7 @@ namespace be.cyladex.prosoft.forms
           dtgList.Rows[pos].Selected = false;
           if (pos == rowindex)
           {
-              dtgList.Rows[pos].Cells[0].Selected = true;
+              dtgList.Rows[pos].Selected = true;
               if (pos > 10)
                   dtgList.FirstDisplayedScrollingRowIndex = pos - 5;
               else
