@@ -60,7 +60,7 @@ namespace be.cyladex.prosoft.usercontrols
                     if (dots == "....") dots = ".";
                     // The loop runs on a pool thread, so the text is set through the control's
                     // thread.
-                    lnkLogOut.Invoke(new Action(()=>lnkLogOut.Text = _fixedLabelText+dots));
+                    lnkLogOut.Invoke(new Action(()=>{ if (!_cancellationTokenSource.IsCancellationRequested) lnkLogOut.Text = _fixedLabelText+dots; }));
                 }
             },_cancellationTokenSource.Token,TaskCreationOptions.None,TaskScheduler.Default);
         }
@@ -87,8 +87,9 @@ namespace be.cyladex.prosoft.usercontrols
             {
                 if (_cancellationTokenSource!=null)
                     _cancellationTokenSource.Cancel();
-                // Bounded wait for the animation loop to end so it does not overwrite the restored
-                // text; the UI thread is held at most 1.5 seconds.
+                // Bounded wait for the animation loop to end; the UI thread is held at most 1.5
+                // seconds. A step already waiting in Invoke runs after the text is restored, so the
+                // step writes nothing once cancelled.
                 _loggingOutAnimation.Wait(new TimeSpan(0, 0, 0, 1, 500));
                 lnkLogOut.Invoke(new Action(() => {
                         lnkLogOut.LinkBehavior = LinkBehavior.AlwaysUnderline;
