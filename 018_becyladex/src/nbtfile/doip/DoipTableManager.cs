@@ -164,10 +164,10 @@ namespace be.cyladex.nbtfile.doip
 			// The source is tied to the last device on the output, so the caller must add the
 			// device to the output before calling this.
 			serialOutput.mDevices[serialOutput.mDevices.Count - 1].mSources.Add(source.GetHashCode());
-			// Only internal sources, or controlled sources whose type has a driver, are wired into
-			// zone inputs. Uncontrolled sources are registered but never shown as available
-			// inputs.
-			if (source.mInternal || (source.mControlled && serialType.mDriver != DedicatedDriver.None))
+			// Only internal sources, or controlled sources of any type but the built-in uncontrolled
+			// source, are wired into zone inputs. Uncontrolled sources are registered but never
+			// shown as available inputs.
+			if (source.mInternal || (source.mControlled && serialType.mDriver != DedicatedDriver.UNCONTROLLED_SOURCE))
 			{
 				for (var j = 0; j < audioInterface.mAudZones.Count; j++)
 				{
@@ -193,7 +193,7 @@ namespace be.cyladex.nbtfile.doip
 			if (serialOutput == null) throw new ArgumentNullException("serialOutput");
 
 			var list = new List<TTAudioSource>();
-			if (serialType.mDriver == DedicatedDriver.None)
+			if (serialType.mDriver == DedicatedDriver.UNCONTROLLED_SOURCE)
 			{
 				var sname = "uncontr";
 				TTAudioSource target = AddSource(audioInterface, false, false, -1, -1, serialBrand, serialType, serialOutput, sname, outputPrefix);

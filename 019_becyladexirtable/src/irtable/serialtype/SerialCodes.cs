@@ -58,7 +58,6 @@ namespace be.cyladex.irtable.irtable.serialtype
 
     public enum DedicatedDriver
     {
-        None = 0,
         NUVO_PX = 1,
         DENON_HEOS = 2,
         SONOS = 3,
