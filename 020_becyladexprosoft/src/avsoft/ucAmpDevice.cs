@@ -257,6 +257,7 @@ namespace be.cyladex.prosoft.avsoft
 
                 lblZone.Text = lbltext;
                 lblZone.Margin = new Padding(19, 8, 3, 0);
+                lblZone.AutoSize = true;
 
                 flp.Controls.Add(lblZone);
 
@@ -340,11 +341,12 @@ namespace be.cyladex.prosoft.avsoft
 
                     lblSource.Text = lbltext;
                     lblSource.Location = new Point(19, 6);
+                    lblSource.AutoSize = true;
                     panel.Controls.Add(lblSource);
 
                     TextBox tSourceName = new TextBox();
                     tSourceName.Text = formAV_Soft.DoipTableManager.DoipTable.Audsources[mOutput.mDevices[mIndex].mSources[j]].Name;
-                    tSourceName.Location = new Point(120, 3);
+                    tSourceName.Location = new Point(lblSource.Right + 1, 3);
                     tSourceName.Size = new Size(55, 20);
                     tSourceName.Tag = j;
                     tSourceName.TextChanged += new EventHandler(tSourceName_TextChanged);
@@ -354,7 +356,7 @@ namespace be.cyladex.prosoft.avsoft
 
                     Button btnDetails = new Button();
                     btnDetails.Text = "Details";
-                    btnDetails.Location = new Point(180, 1);
+                    btnDetails.Location = new Point(tSourceName.Right + 5, 1);
                     btnDetails.Size = new Size(75, 24);
                     btnDetails.UseVisualStyleBackColor = true;
                     btnDetails.Tag = formAV_Soft.DoipTableManager.DoipTable.Audsources[mOutput.mDevices[mIndex].mSources[j]];

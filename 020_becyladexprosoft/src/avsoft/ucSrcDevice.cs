@@ -71,11 +71,12 @@ namespace be.cyladex.prosoft.avsoft
                 var lbl = new Label();
                 lbl.Text = "Source display name:";
                 lbl.Location = new Point(19, 6);
+                lbl.AutoSize = true;
                 pnl.Controls.Add(lbl);
 
                 var tbx = new TextBox();
                 tbx.Text = (FrmMain.DoipTableManager.DoipTable.Audsources[mOutput.mDevices[mIndex].mSources[i]]).Name;
-                tbx.Location = new Point(120, 3);
+                tbx.Location = new Point(lbl.Right + 1, 3);
                 tbx.Size = new Size(55, 20);
                 // Tag holds the position in mSources, so the rename handler can find the source.
                 tbx.Tag = i;
@@ -88,7 +89,7 @@ namespace be.cyladex.prosoft.avsoft
 
                 var btn = new Button();
                 btn.Text = "Details";
-                btn.Location = new Point(180, 1);
+                btn.Location = new Point(tbx.Right + 5, 1);
                 btn.Size = new Size(75, 24);
                 btn.UseVisualStyleBackColor = true;
                 // Tag holds the source object itself, which is passed to the Details dialog.
