@@ -1165,6 +1165,7 @@ namespace be.cyladex.prosoft.avsoft
                 AddDataGridRow(codeDescription.Name, dtgv, codeCollection.Index, kleur, codeDescription.DeviceType);
                 kleur = (kleur == SystemColors.Control) ? SystemColors.Window : SystemColors.Control;
             }
+            dtgv.AutoResizeRowHeadersWidth(DataGridViewRowHeadersWidthSizeMode.AutoSizeToAllHeaders);
             dtgv.ResumeLayout();
         }
         private DataGridView AddTabPageAndDataGridView(CodeCollection codeCollection)
