@@ -939,12 +939,13 @@ namespace Tests
 
 		// Extra > Users, Advanced, Groups: "Staff" typed into the new row (the grid's current cell put on it as a click
 		// does, then moved on to the next new row as Enter does) is the only group kept after OK. The card module lists
-		// it; its access rules open in FormCardSoft with the whole form shown, "All readers" there is kept, and the main
-		// window takes input after Extra > Options > OK.
+		// it; its access rules open in FormCardSoft with the whole form shown, "All readers" there is kept, Extra > Options
+		// shows the project's time zone, and the main window takes input after Extra > Options > OK.
 		[Fact]
 		public void AGroupTypedIntoTheUsersFormGetsItsAccessRuleInTheCardModule()
 		{
 			bool typed = false, ruled = false, rulesShown = false;
+			string zoneShown = null;
 			var driver = new UiDriver(() => "typed " + typed + ", ruled " + ruled);
 			driver.Tick += (s, e) =>
 			{
@@ -977,7 +978,11 @@ namespace Tests
 					Field<TTComboBox>(Field<Control>(top, "accesRuleVisual1"), "cmbReader").SelectedKey = AccessRule.READER_ALL;
 					top.BeginInvoke(new Action(panel.OKButton.PerformClick));
 				}
-				else if (top is FormOption) top.BeginInvoke(new Action(Field<OKCancelPanel>(top, "okCancelPanel1").OKButton.PerformClick));
+				else if (top is FormOption)
+				{
+					zoneShown = Field<ComboBox>(top, "cmbTimeZone").Text;
+					top.BeginInvoke(new Action(Field<OKCancelPanel>(top, "okCancelPanel1").OKButton.PerformClick));
+				}
 				else if (top is be.cyladex.prosoft.forms.cloud.FormLogin || (top != null && top.GetType().Name == "MessageBoxForm")) top.Close();
 			};
 			driver.Start();
@@ -997,6 +1002,7 @@ namespace Tests
 				Assert.Equal("Defined", groups.Items[0].SubItems[1].Text);
 
 				Field<ToolStripMenuItem>(main, "optionsToolStripMenuItem").PerformClick();
+				Assert.Equal(WorkspaceContext.Current.DoipTableManager.DoipTable.GlbVar.getTimeZone(), zoneShown);
 				Assert.True(main.Enabled);
 			}
 			finally

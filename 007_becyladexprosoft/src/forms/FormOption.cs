@@ -648,7 +648,7 @@ namespace be.cyladex.prosoft.forms
                 for (int k = 0; k < files.Length; k++)
                 {
 
-                    cmbTimeZone.Items.Add(folder.Name + "/" + files[k].Substring(files[k].LastIndexOf('\\') + 1));
+                    cmbTimeZone.Items.Add(folder.Name + "/" + System.IO.Path.GetFileName(files[k]));
                 }
             }
 
