@@ -675,13 +675,15 @@ namespace Tests
 		}
 
 		// Edit > Inputs > New: a TDS15200 takes its variant from the picker (kind 256 is AVSOFT's), and a TDS14065 (hvac,
-		// kind 59, MULTIPLE_MODBUS's) its HVAC device from the device dialog before the input form opens; its sensor set
-		// to the IR cookie type there takes the device's limits. Saved and opened again with the serial library emptied (as
-		// in a new process), both come back with their variant, device and sensor.
+		// kind 59, MULTIPLE_MODBUS's) its HVAC device from the device dialog before the input form opens (a device made
+		// there is on the IR cookie); its sensor set to the IR cookie type there takes the device's limits. Saved and
+		// opened again with the serial library emptied (as in a new process), both come back with their variant, device
+		// and sensor.
 		[Fact]
 		public void AHvacGatewayAndAnIrCookieHvacWithItsSensorSetAreSavedAndOpenAgain()
 		{
 			int step = 0;
+			bool onCookie = false;
 			var driver = new UiDriver(() => step);
 			var main = NewMainWindow(new List<string>(), driver);
 			string file = Path.Combine(Path.GetTempPath(), "hvac-" + Guid.NewGuid().ToString("N") + ".nbt");
@@ -708,6 +710,9 @@ namespace Tests
 				else if (step == 6 && top is be.cyladex.prosoft.avsoft.FrmSelectDevice)
 				{
 					step = 7;
+					// A device made here (Brand Type) is on the IR cookie, the only kind this dialog lists.
+					using (var newDevice = new be.cyladex.prosoft.avsoft.FrmNewDevice(be.cyladex.irtable.irtable.serialtype.SerialFunctionType.HVAC, Field<be.cyladex.irtable.irtable.SerialOutput>(top, "mOutput"), null))
+						onCookie = Field<RadioButton>(newDevice, "rdbIRforTDS14065").Checked;
 					Field<ListView>(top, "lsvBrandType").Items.Cast<ListViewItem>().First(i => i.Group.Header == brand.mName).Selected = true;
 					top.BeginInvoke(new Action(() => Field<OKCancelPanel>(top, "okCancelPanel1").OKButton.PerformClick()));
 				}
@@ -733,6 +738,7 @@ namespace Tests
 			{
 				main.GetType().GetMethod("inputsandOthersToolStripMenuItem_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { main, EventArgs.Empty });
 				Assert.Equal(9, step);
+				Assert.True(onCookie);
 				main.GetType().GetMethod("SaveNBT", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { file });
 				be.cyladex.irtable.irtable.SerialLibrary.mSerialBrands.Clear();
 				main.GetType().GetMethod("OpenFile", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { file, true });
@@ -940,7 +946,7 @@ namespace Tests
 		// Extra > Users, Advanced, Groups: "Staff" typed into the new row (the grid's current cell put on it as a click
 		// does, then moved on to the next new row as Enter does) is the only group kept after OK. The card module lists
 		// it; its access rules open in FormCardSoft with the whole form shown, "All readers" there is kept, Extra > Options
-		// shows the project's time zone, and the main window takes input after Extra > Options > OK.
+		// shows the default time zone for one it doesn't list, and the main window takes input after Extra > Options > OK.
 		[Fact]
 		public void AGroupTypedIntoTheUsersFormGetsItsAccessRuleInTheCardModule()
 		{
@@ -1001,8 +1007,10 @@ namespace Tests
 				Assert.Contains(users.mGroups.Single(g => g.Name == "Staff").AccessRules, r => r.ReaderKey == AccessRule.READER_ALL && r.UserHasAccess);
 				Assert.Equal("Defined", groups.Items[0].SubItems[1].Text);
 
+				// A zone not in the list (a Windows name) is shown as the default one.
+				WorkspaceContext.Current.DoipTableManager.DoipTable.GlbVar.setTimeZone("Romance Standard Time");
 				Field<ToolStripMenuItem>(main, "optionsToolStripMenuItem").PerformClick();
-				Assert.Equal(WorkspaceContext.Current.DoipTableManager.DoipTable.GlbVar.getTimeZone(), zoneShown);
+				Assert.Equal("Europe/Brussels", zoneShown);
 				Assert.True(main.Enabled);
 			}
 			finally

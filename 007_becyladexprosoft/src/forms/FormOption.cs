@@ -669,7 +669,7 @@ namespace be.cyladex.prosoft.forms
                 glbVar.setTimeZone("Europe/Brussels");
                 for (int i = 0; i < cmbTimeZone.Items.Count; i++)
                 {
-                    if (cmbTimeZone.Items[i].ToString().Equals(WorkspaceContext.Current.DoipTableManager.DoipTable.GlbVar.getTimeZone()))
+                    if (cmbTimeZone.Items[i].ToString().Equals(glbVar.getTimeZone()))
                     {
                         cmbTimeZone.SelectedIndex = i;
                         break;

@@ -19,16 +19,17 @@ namespace be.cyladex.irtable.irtable
         IR = 5,
         // Other names for the outputs above: TDS14042 the learner's flashers; TDS14065, IRcookie
         // and LIRC the IR cookie; TTBus the RS232 port with its single device; SerialBus the
-        // choice of an HVAC device, which is on the IR cookie.
+        // choice of an HVAC device, which is on the IR cookie; GENERIC the one-output placeholder
+        // that choice is made on, so a device made there is on the IR cookie too.
         TDS14042 = IR_TDS14042,
         TDS14065 = IR,
         IRcookie = IR,
         LIRC = IR,
         TTBus = RS232,
         SerialBus = IR,
+        GENERIC = IR,
         TDS14068 = 6,
         SerialComm = 7,
-        GENERIC = 8,
         ON_OFF = 9
     }
 }
