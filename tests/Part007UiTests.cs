@@ -506,9 +506,11 @@ namespace Tests
 			}
 		}
 
-		// Edit > Inputs > New > TDS12022 (OLED) on a project with a named relay: a click on its second key shows the
+		// Edit > Inputs > New > TDS12022 (OLED) on a project with a named relay and dimmer: a click on its second key shows the
 		// key's function tab, whose selector offers the relay function and lists the relay; picked there, it is the
-		// key's short function after OK. Opened again from the main window on that interface, its second key shows it.
+		// key's short function after OK. The selector offers None and Dimmer too, and the third key set to the dimmer
+		// keeps it. Opened again from the main window on that interface, its second and third keys show them, and the
+		// third keeps the dimmer through File > Save As and Open.
 		[Fact]
 		public void AnOledKeyGetsItsFunctionThroughTheInputForm()
 		{
@@ -517,7 +519,10 @@ namespace Tests
 			var main = NewMainWindow(new List<string>(), driver);
 			var relay = WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces.Values[0].mRelays[0];
 			relay.Name = "Hall light";
-			bool shown = false;
+			var dimmer = WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces.Values.SelectMany(o => o.mDimmers.Values).First();
+			dimmer.Name = "Hall dimmer";
+			bool shown = false, offers = false;
+			string file = Path.Combine(Path.GetTempPath(), "keys-" + Guid.NewGuid().ToString("N") + ".nbt");
 			driver.Tick += (s, e) =>
 			{
 				var top = Application.OpenForms.Cast<Form>().Last();
@@ -534,8 +539,14 @@ namespace Tests
 					Field<List<Button>>(top, "mSwitchButtons")[1].PerformClick();
 					shown = Field<Panel>(top, "pnlFunctions").Visible && Field<TabControl>(top, "TBC_functions").TabPages.Contains(Field<TabPage>(top, "tab_buttonFncs"));
 					var selector = Field<UserControl>(Field<Control>(top, "dualFncSelectorButton"), "fncSelector1");
-					Field<TTComboBox>(selector, "cmbFunction").SelectedKey = (int)Functions.REL;
+					var functions = Field<TTComboBox>(selector, "cmbFunction");
+					offers = functions.ContainsKey((int)Functions.NO) && functions.ContainsKey((int)Functions.DIM);
+					functions.SelectedKey = (int)Functions.REL;
 					Field<ComboBox>(selector, "cmbLoad").SelectedIndex = 0;
+					Field<List<Button>>(top, "mSwitchButtons")[2].PerformClick();
+					functions.SelectedKey = (int)Functions.DIM;
+					var loads = Field<ComboBox>(selector, "cmbLoad");
+					loads.SelectedItem = loads.Items.Cast<SortItem>().FirstOrDefault(i => i.GetLd() == dimmer.mAdres.mNr);
 					top.BeginInvoke(new Action(() => Field<OKCancelPanel>(top, "okCancelPanel").OKButton.PerformClick()));
 				}
 				else if (step == 3 && top is FormList) { step = 4; Field<Button>(top, "btnOK").PerformClick(); if (!top.IsDisposed) top.Close(); }
@@ -546,21 +557,29 @@ namespace Tests
 				driver.Stop();
 				Assert.Equal(4, step);
 				Assert.True(shown);
+				Assert.True(offers);
 				var oled = WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces.Values.Single(i => i.Kind == Interfaces.AURUS_OLED);
 				var set = oled.GetButtonForKey(1).kort;
 				Assert.Equal(relay.mAdres, set.GetTTAdres());
+				Assert.Equal(dimmer.mAdres, oled.GetButtonForKey(2).kort.GetTTAdres());
 				using (var again = new FormInputDef(oled.Address.GetHashCode(), main))
 				{
 					again.Show();
 					Field<List<Button>>(again, "mSwitchButtons")[1].PerformClick();
 					Assert.True(Field<Panel>(again, "pnlFunctions").Visible);
 					Assert.Equal(relay.mAdres, ((be.cyladex.nbtfile.userControls.DualFncSelector)Field<Control>(again, "dualFncSelectorButton")).ShortTTFncSet.GetTTAdres());
+					Field<List<Button>>(again, "mSwitchButtons")[2].PerformClick();
+					Assert.Equal(dimmer.mAdres, ((be.cyladex.nbtfile.userControls.DualFncSelector)Field<Control>(again, "dualFncSelectorButton")).ShortTTFncSet.GetTTAdres());
 				}
+				main.GetType().GetMethod("SaveNBT", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { file });
+				main.GetType().GetMethod("OpenFile", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { file, true });
+				Assert.Equal(dimmer.mAdres, WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces[oled.Address.GetHashCode()].GetButtonForKey(2).kort.GetTTAdres());
 			}
 			finally
 			{
 				main.Dispose();
 				WorkspaceContext.Current.Dispose();
+				File.Delete(file);
 				driver.Stop();
 			}
 		}
