@@ -584,6 +584,66 @@ namespace Tests
 			}
 		}
 
+		// Edit > Inputs > New > TDS12025 (AURUS SENSE M): its motion-detector input (8) shows the motion-detector tab, whose
+		// hold time is enabled once the detector has a relay as output; 2 min 30 s set there is shown again when the
+		// interface is opened anew.
+		[Fact]
+		public void TheSenseMotionDetectorTabSetsTheHoldTime()
+		{
+			int step = 0;
+			var driver = new UiDriver(() => step);
+			var main = NewMainWindow(new List<string>(), driver);
+			WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces.Values[0].mRelays[0].Name = "Hall light";
+			bool shown = false, enabled = false;
+			var time = new DateTime(2000, 1, 1, 0, 2, 30);
+			driver.Tick += (s, e) =>
+			{
+				var top = Application.OpenForms.Cast<Form>().Last();
+				if (step == 0 && top is FormList) { step = 1; top.BeginInvoke(new Action(() => Field<Button>(top, "btnNew").PerformClick())); }
+				else if (step == 1 && top is FormSelectInterface)
+				{
+					step = 2;
+					Field<ListView>(top, "lsvInterfaces").Items.Cast<ListViewItem>().First(i => (int)i.Tag == (int)Interfaces.AURUS_SENSE).Selected = true;
+					top.BeginInvoke(new Action(() => { top.DialogResult = DialogResult.OK; top.Close(); }));
+				}
+				else if (step == 2 && top is FormInputDef)
+				{
+					step = 3;
+					((FormInputDef)top).SetActiveInput(8, DefForm.BUTTONS);
+					shown = Field<TabControl>(top, "TBC_functions").TabPages.Contains(Field<TabPage>(top, "tabAURUS_SENSE"));
+					var detector = Field<AURUS_Motion_Detector>(top, "AURUS_Motion_Detector1");
+					var selector = Field<UserControl>(detector, "fncSelector1");
+					Field<TTComboBox>(selector, "cmbFunction").SelectedKey = (int)Functions.REL;
+					Field<ComboBox>(selector, "cmbLoad").SelectedIndex = 0;
+					enabled = Field<DateTimePicker>(detector, "dateTimePicker1").Enabled;
+					Field<DateTimePicker>(detector, "dateTimePicker1").Value = time;
+					top.BeginInvoke(new Action(() => Field<OKCancelPanel>(top, "okCancelPanel").OKButton.PerformClick()));
+				}
+				else if (step == 3 && top is FormList) { step = 4; Field<Button>(top, "btnOK").PerformClick(); if (!top.IsDisposed) top.Close(); }
+			};
+			try
+			{
+				main.GetType().GetMethod("inputsandOthersToolStripMenuItem_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { main, EventArgs.Empty });
+				driver.Stop();
+				Assert.Equal(4, step);
+				Assert.True(shown);
+				Assert.True(enabled);
+				var sense = WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces.Values.Single(i => i.Kind == Interfaces.AURUS_SENSE);
+				using (var again = new FormInputDef(sense.Address.GetHashCode(), main))
+				{
+					again.Show();
+					again.SetActiveInput(8, DefForm.BUTTONS);
+					Assert.Equal(time, Field<DateTimePicker>(Field<AURUS_Motion_Detector>(again, "AURUS_Motion_Detector1"), "dateTimePicker1").Value);
+				}
+			}
+			finally
+			{
+				main.Dispose();
+				WorkspaceContext.Current.Dispose();
+				driver.Stop();
+			}
+		}
+
 		// File > Save As and File > Open of a MICROS project with a TDS12022 (a key's function, a page name and a line of
 		// text) and a TDS12064 (a key's function, its favourite): the buzzer and display lines ("+;1;51", "+;1;16") their
 		// writers put under both are read, so the project opens without a message and both panels keep what was set.

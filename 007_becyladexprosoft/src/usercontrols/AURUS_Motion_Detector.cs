@@ -666,6 +666,8 @@ namespace be.cyladex.prosoft.usercontrols
             // their Enabled state.
             GetMotionDetector().Output = sender.GetTTFncSet();
             OnPropertyChangend(MOTION_HAS_OUTPUT);
+            // Mono does not refresh the Enabled bindings on MotionHasOutput, so they are set here too.
+            lblTime.Enabled = dateTimePicker1.Enabled = lblLightLevel.Enabled = dudLight.Enabled = checkBoxStarLightFollowsMotion.Enabled = MotionHasOutput;
 
             // On a ceiling sensor, picking an output ticks the star light checkbox when it is
             // enabled.

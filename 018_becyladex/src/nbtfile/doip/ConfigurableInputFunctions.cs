@@ -34,8 +34,8 @@ namespace be.cyladex.nbtfile.doip
         external_IC = 15,
         DAYLIGHT = 16,
         GALAXY_MOD_SEC_ZONE = 17,
-        MOTION_SENSOR = 18,
+        MOTION_SENSOR = MOTION,
         MOTION_SENSOR_LINKED = 19,
-        Aurus = 20
+        Aurus = MOTION
     }
 }
