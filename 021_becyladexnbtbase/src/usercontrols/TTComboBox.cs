@@ -35,7 +35,9 @@ namespace be.cyladex.nbtbase.usercontrols
             }
             set
             {
-                base.SelectedItem = value;
+                // A new object with a listed key (as a bound model returns) selects the listed one.
+                if (value != null && ContainsKey(value.Index)) SelectedKey = value.Index;
+                else base.SelectedItem = value;
             }
         }
 

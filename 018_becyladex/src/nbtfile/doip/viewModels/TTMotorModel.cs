@@ -201,7 +201,8 @@ namespace be.cyladex.nbtfile.doip.viewModels
         {
             get
             {
-                return new CmbObject((int)mMotor.LevelIndication, "");
+                // The listed entry, so the combo bound to ValidLevelIndications can select it.
+                return GetCmbObjectFromList(mValidLevelIndications, (int)mMotor.LevelIndication) ?? new CmbObject((int)mMotor.LevelIndication, "");
             }
             set
             {
