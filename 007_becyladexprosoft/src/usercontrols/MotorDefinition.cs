@@ -141,6 +141,9 @@ namespace be.cyladex.prosoft.usercontrols
 			// the display order differs from the key order.
 			FillImageCombobox(cmbPercentDownArrow);
 			FillImageCombobox(cmbPercentUpArrow);
+			// Mono's validation does not write an OnPropertyChanged binding back, so a picked wind
+			// position is written here; a list being cleared writes nothing.
+			cmbMotorPositionWind.SelectedKeyChanged += (s, e) => { if (cmbMotorPositionWind.SelectedItem != null) cmbMotorPositionWind.DataBindings[nameof(cmbMotorPositionWind.SelectedItem)]?.WriteValue(); };
 
 			// The second argument gives each selector its own parent index (0 to 3) under the
 			// shutter function.
@@ -495,6 +498,13 @@ namespace be.cyladex.prosoft.usercontrols
 			lblPositionIndication.Focus();
 			cmbPositionIndication.Focus();
 			ResumeLayout();
+			// Mono's validation does not write an OnPropertyChanged binding back, so the pick is
+			// written here.
+			cmbPositionIndication.DataBindings[nameof(cmbPositionIndication.SelectedItem)]?.WriteValue();
+			// Nor does Mono refresh the Visible bindings on CorrectionsVisible, so they are set here too.
+			if (mMotorModel != null)
+				foreach (Control c in new Control[] { dtpCorrectionZero, dtpCorrectionHundred, lblCorrectionZero, lblCorrectionHundred, lblLimitUpDown, lblLimitUpDownAnd, dudDownLevel, dudUpLevel })
+					c.Visible = mMotorModel.CorrectionsVisible;
 		}
 		private void cmbPercentDownArrow_SelectedIndexChanged(object sender, EventArgs e)
 		{
