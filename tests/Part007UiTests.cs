@@ -58,6 +58,19 @@ namespace Tests
 			return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
 		}
 
+		// Steps 0, 1 and 3 of Edit > Inputs > New: New in the list, the interface of the given kind in the selector, and
+		// OK in the list once the input form (step 2) is closed.
+		private static bool NewInterfaceSteps(Form top, ref int step, Interfaces kind)
+		{
+			if (step == 0 && top is FormList) { step = 1; top.BeginInvoke(new Action(() => Field<Button>(top, "btnNew").PerformClick())); return true; }
+			if (step == 3 && top is FormList) { step = 4; Field<Button>(top, "btnOK").PerformClick(); if (!top.IsDisposed) top.Close(); return true; }
+			if (step != 1 || !(top is FormSelectInterface)) return false;
+			step = 2;
+			Field<ListView>(top, "lsvInterfaces").Items.Cast<ListViewItem>().First(i => (int)i.Tag == (int)kind).Selected = true;
+			top.BeginInvoke(new Action(() => { top.DialogResult = DialogResult.OK; top.Close(); }));
+			return true;
+		}
+
 		// Diagnostics: a dimmer's ballast errors open in FormErrorDetail, one grid column a
 		// property, with the fill weights the dimmer asks for.
 		[Fact]
@@ -526,14 +539,8 @@ namespace Tests
 			driver.Tick += (s, e) =>
 			{
 				var top = Application.OpenForms.Cast<Form>().Last();
-				if (step == 0 && top is FormList) { step = 1; top.BeginInvoke(new Action(() => Field<Button>(top, "btnNew").PerformClick())); }
-				else if (step == 1 && top is FormSelectInterface)
-				{
-					step = 2;
-					Field<ListView>(top, "lsvInterfaces").Items.Cast<ListViewItem>().First(i => (int)i.Tag == (int)Interfaces.AURUS_OLED).Selected = true;
-					top.BeginInvoke(new Action(() => { top.DialogResult = DialogResult.OK; top.Close(); }));
-				}
-				else if (step == 2 && top is FormInputDef)
+				if (NewInterfaceSteps(top, ref step, Interfaces.AURUS_OLED)) return;
+				if (step == 2 && top is FormInputDef)
 				{
 					step = 3;
 					Field<List<Button>>(top, "mSwitchButtons")[1].PerformClick();
@@ -549,7 +556,6 @@ namespace Tests
 					loads.SelectedItem = loads.Items.Cast<SortItem>().FirstOrDefault(i => i.GetLd() == dimmer.mAdres.mNr);
 					top.BeginInvoke(new Action(() => Field<OKCancelPanel>(top, "okCancelPanel").OKButton.PerformClick()));
 				}
-				else if (step == 3 && top is FormList) { step = 4; Field<Button>(top, "btnOK").PerformClick(); if (!top.IsDisposed) top.Close(); }
 			};
 			try
 			{
@@ -599,14 +605,8 @@ namespace Tests
 			driver.Tick += (s, e) =>
 			{
 				var top = Application.OpenForms.Cast<Form>().Last();
-				if (step == 0 && top is FormList) { step = 1; top.BeginInvoke(new Action(() => Field<Button>(top, "btnNew").PerformClick())); }
-				else if (step == 1 && top is FormSelectInterface)
-				{
-					step = 2;
-					Field<ListView>(top, "lsvInterfaces").Items.Cast<ListViewItem>().First(i => (int)i.Tag == (int)Interfaces.AURUS_SENSE).Selected = true;
-					top.BeginInvoke(new Action(() => { top.DialogResult = DialogResult.OK; top.Close(); }));
-				}
-				else if (step == 2 && top is FormInputDef)
+				if (NewInterfaceSteps(top, ref step, Interfaces.AURUS_SENSE)) return;
+				if (step == 2 && top is FormInputDef)
 				{
 					step = 3;
 					((FormInputDef)top).SetActiveInput(8, DefForm.BUTTONS);
@@ -619,7 +619,6 @@ namespace Tests
 					Field<DateTimePicker>(detector, "dateTimePicker1").Value = time;
 					top.BeginInvoke(new Action(() => Field<OKCancelPanel>(top, "okCancelPanel").OKButton.PerformClick()));
 				}
-				else if (step == 3 && top is FormList) { step = 4; Field<Button>(top, "btnOK").PerformClick(); if (!top.IsDisposed) top.Close(); }
 			};
 			try
 			{
