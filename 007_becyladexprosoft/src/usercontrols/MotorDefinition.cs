@@ -144,6 +144,10 @@ namespace be.cyladex.prosoft.usercontrols
 			// Mono's validation does not write an OnPropertyChanged binding back, so a picked wind
 			// position is written here; a list being cleared writes nothing.
 			cmbMotorPositionWind.SelectedKeyChanged += (s, e) => { if (cmbMotorPositionWind.SelectedItem != null) cmbMotorPositionWind.DataBindings[nameof(cmbMotorPositionWind.SelectedItem)]?.WriteValue(); };
+			// Nor does Mono refresh a box when the model reports a change, so while the run times are
+			// linked the other box is read again once this one is written.
+			dtpRunTimeUp.ValueChanged   += (s, e) => { dtpRunTimeUp.DataBindings[nameof(dtpRunTimeUp.Value)]?.WriteValue(); dtpRunTimeDown.DataBindings[nameof(dtpRunTimeDown.Value)]?.ReadValue(); };
+			dtpRunTimeDown.ValueChanged += (s, e) => { dtpRunTimeDown.DataBindings[nameof(dtpRunTimeDown.Value)]?.WriteValue(); dtpRunTimeUp.DataBindings[nameof(dtpRunTimeUp.Value)]?.ReadValue(); };
 
 			// The second argument gives each selector its own parent index (0 to 3) under the
 			// shutter function.
@@ -414,6 +418,9 @@ namespace be.cyladex.prosoft.usercontrols
 		}
 		private void ClearDataBindings(Control control)
 		{
+			// Mono's Clear leaves a removed binding on the control's events, where it would write the
+			// next motor's values into the old motor, so it is told never to write first.
+			foreach (Binding binding in control.DataBindings) binding.DataSourceUpdateMode = DataSourceUpdateMode.Never;
 			control.DataBindings.Clear();
 		}
 		/// <summary>
