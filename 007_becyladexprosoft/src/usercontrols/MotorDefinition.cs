@@ -144,6 +144,9 @@ namespace be.cyladex.prosoft.usercontrols
 			// Mono's validation does not write an OnPropertyChanged binding back, so a picked wind
 			// position is written here; a list being cleared writes nothing.
 			cmbMotorPositionWind.SelectedKeyChanged += (s, e) => { if (cmbMotorPositionWind.SelectedItem != null) cmbMotorPositionWind.DataBindings[nameof(cmbMotorPositionWind.SelectedItem)]?.WriteValue(); };
+			// Nor is a limit level stepped with the arrows written back, so each step is written here.
+			dudDownLevel.SelectedItemChanged += (s, e) => dudDownLevel.DataBindings[nameof(dudDownLevel.SelectedItem)]?.WriteValue();
+			dudUpLevel.SelectedItemChanged   += (s, e) => dudUpLevel.DataBindings[nameof(dudUpLevel.SelectedItem)]?.WriteValue();
 			// Nor does Mono refresh a box when the model reports a change, so while the run times are
 			// linked the other box is read again once this one is written.
 			dtpRunTimeUp.ValueChanged   += (s, e) => { dtpRunTimeUp.DataBindings[nameof(dtpRunTimeUp.Value)]?.WriteValue(); dtpRunTimeDown.DataBindings[nameof(dtpRunTimeDown.Value)]?.ReadValue(); };
@@ -537,12 +540,15 @@ namespace be.cyladex.prosoft.usercontrols
 			mWindPositionZero.Name = mMotorModel.TextForZeroPercent;
 			cmbMotorPositionWind.RefreshTexts();
 			dudMotorPositionSun.SetTextForLevel(mMotorModel.PositionUp.Index, mMotorModel.MotorTypeZeroText);
+			// The limit label shows both texts, and nothing refreshes its binding, so it is read again.
+			lblLimitUpDown.DataBindings[nameof(lblLimitUpDown.Text)]?.ReadValue();
 		}
 		void mMotorModel_OnMotorHundredTextChanged(object sender, EventArgs e)
 		{
 			mWindPositionHundred.Name = mMotorModel.TextForHundredPercent;
 			cmbMotorPositionWind.RefreshTexts();
 			dudMotorPositionSun.SetTextForLevel(mMotorModel.PositionDown.Index, mMotorModel.MotorTypeHundredText);
+			lblLimitUpDown.DataBindings[nameof(lblLimitUpDown.Text)]?.ReadValue();
 		}
 		void mMotorModel_OnUpDownPositionChanged(object sender, EventArgs e)
 		{
