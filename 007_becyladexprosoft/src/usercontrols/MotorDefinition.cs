@@ -540,15 +540,12 @@ namespace be.cyladex.prosoft.usercontrols
 			mWindPositionZero.Name = mMotorModel.TextForZeroPercent;
 			cmbMotorPositionWind.RefreshTexts();
 			dudMotorPositionSun.SetTextForLevel(mMotorModel.PositionUp.Index, mMotorModel.MotorTypeZeroText);
-			// The limit label shows both texts, and nothing refreshes its binding, so it is read again.
-			lblLimitUpDown.DataBindings[nameof(lblLimitUpDown.Text)]?.ReadValue();
 		}
 		void mMotorModel_OnMotorHundredTextChanged(object sender, EventArgs e)
 		{
 			mWindPositionHundred.Name = mMotorModel.TextForHundredPercent;
 			cmbMotorPositionWind.RefreshTexts();
 			dudMotorPositionSun.SetTextForLevel(mMotorModel.PositionDown.Index, mMotorModel.MotorTypeHundredText);
-			lblLimitUpDown.DataBindings[nameof(lblLimitUpDown.Text)]?.ReadValue();
 		}
 		void mMotorModel_OnUpDownPositionChanged(object sender, EventArgs e)
 		{
