@@ -117,10 +117,10 @@ namespace be.cyladex.dalitable.prototcol.Discoverer
 
         private void RemoveAutobusDiscoverer(ITdsConnectionService connection)
         {
+            connection.PropertyChanged -= Item_PropertyChanged;
             var discoverer = _autoBusDaliDiscoverers.FirstOrDefault(x => x.TdsConnectionService == connection);
             if (discoverer == null)
                 return;
-            discoverer.TdsConnectionService.PropertyChanged -= Item_PropertyChanged;
             _autoBusDaliDiscoverers.Remove(discoverer);
         }
 
