@@ -1738,7 +1738,7 @@ namespace be.cyladex.dalitable.prototcol.Service
                     nextCommand = daliConfiguration[dali_cmd_number.DALI_CMD_WITHDRAW];
                     DaliCommunication.WriteDaliBusMessage(nextCommand.daliCommandAddr, nextCommand.daliCommandCode);
 
-                    var info = GetDaliBallastInfo(newAdress);
+                    var info = GetDaliBallastInfo(newAdress) ?? new DaliDriverInfo() { Adress = newAdress };
 
                     _relayLogStream.OnNext(new LogEntry(Origin.Service, "Dali service", GetType().Name,
                               $"Dali ballast PROGRAMMED short adress {newAdress}.", EventLogEntryType.Information));
