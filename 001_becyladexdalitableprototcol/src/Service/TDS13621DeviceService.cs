@@ -30,57 +30,71 @@ namespace be.cyladex.dalitable.prototcol.Service
         }
 
         /// <summary>
-        /// The release is not sent if the base call throws, so the interface stays locked in that
-        /// case.
+        /// The release is sent even if the base call throws.
         /// </summary>
         public override void ChangeAddress(byte oldAddress, byte newAddress)
         {
             StartSession();
-
-            base.ChangeAddress(oldAddress, newAddress);
-
-            StopSession();
+            try
+            {
+                base.ChangeAddress(oldAddress, newAddress);
+            }
+            finally
+            {
+                StopSession();
+            }
         }
 
         /// <summary>
-        /// Iterator: the lock is sent only when enumeration starts and the release only when it
-        /// runs to the end; a caller that stops early or never enumerates leaves the interface
-        /// locked.
+        /// Iterator: the lock is sent only when enumeration starts and the release when it runs to
+        /// the end, throws or the enumerator is disposed.
         /// </summary>
         public override IEnumerable<DaliDriverInfo> GetAndDiscoverDaliLoads(StatusCounter statusCounter)
         {
             StartSession();
-
-            foreach (var ballastInfo in base.GetAndDiscoverDaliLoads(statusCounter))
+            try
             {
-                yield return ballastInfo;
+                foreach (var ballastInfo in base.GetAndDiscoverDaliLoads(statusCounter))
+                {
+                    yield return ballastInfo;
+                }
             }
-
-            StopSession();
+            finally
+            {
+                StopSession();
+            }
         }
 
         public override IEnumerable<DaliDriverInfo> DiscoverDaliLoads(IList<DaliDriverInfo> currentDriverInfos, StatusCounter statusCounter)
         {
             StartSession();
-
-            foreach (var ballastInfo in base.DiscoverDaliLoads(currentDriverInfos, statusCounter))
+            try
             {
-                yield return ballastInfo;
+                foreach (var ballastInfo in base.DiscoverDaliLoads(currentDriverInfos, statusCounter))
+                {
+                    yield return ballastInfo;
+                }
             }
-
-            StopSession();
+            finally
+            {
+                StopSession();
+            }
         }
 
         public override IEnumerable<DaliDriverInfo> ClearAndDiscoverDaliLoads(StatusCounter statusCounter)
         {
             StartSession();
-
-            foreach (var ballastInfo in base.ClearAndDiscoverDaliLoads(statusCounter))
+            try
             {
-                yield return ballastInfo;
+                foreach (var ballastInfo in base.ClearAndDiscoverDaliLoads(statusCounter))
+                {
+                    yield return ballastInfo;
+                }
             }
-
-            StopSession();
+            finally
+            {
+                StopSession();
+            }
         }
 
         /// <summary>
