@@ -31,7 +31,7 @@ namespace be.cyladex.aurustft.table
 
 		internal override bool IsManual()
 		{
-			return false;
+			return true;
 		}
 
 		internal virtual bool CheckIconValid(int icon)
@@ -79,6 +79,7 @@ namespace be.cyladex.aurustft.table
         {
 			TftManualItem item = new TftManualItem((TTAdres)mAdres.Clone(), mScreenIcon, String.Copy(ItemText), mIndex);
 			CloneVars(item);
+			item.mAction = mAction;
 			return item;
         }
 
