@@ -221,6 +221,11 @@ namespace GUISOFT
 
             if (mainWindow != null)
                 mainWindow.Stop();
+            else
+            {
+                Environment.ExitCode = 1;
+                Application.Current.Shutdown();
+            }
         }
 
         #region Data reading
