@@ -201,6 +201,7 @@ namespace GUISOFT.Controls
                                 IntPtr ptrJPG = bmpJPG.GetHbitmap();
                                 ImageBrush imgCurrentBrush = new ImageBrush(Imaging.CreateBitmapSourceFromHBitmap(ptrJPG, IntPtr.Zero, Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions()));
                                 DeleteObject(ptrJPG);
+                                bmpJPG.Dispose();
 
                                 // Frozen so the UI thread can use a brush built on this worker
                                 // thread.
@@ -489,6 +490,7 @@ namespace GUISOFT.Controls
                                     ImageBrush imgCurrentBrush = new ImageBrush(Imaging.CreateBitmapSourceFromHBitmap(ptrJPG, IntPtr.Zero, Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions()));
                                     imgCurrentBrush.Freeze();
                                     DeleteObject(ptrJPG);
+                                    bmpJPG.Dispose();
                                     try
                                     {
                                         this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() => mImage.Background = imgCurrentBrush));
