@@ -929,8 +929,8 @@ namespace GUISOFT.Grafieken
                                         // Without it, nothing is drawn before the first sample.
                                         if (mPrevState != null)
                                         {
-                                            // mPrevState is mapped to 0 or 1 before scaling.
-                                            double prevval = datagridarray[index].Height * ((GetONOFFState(mPrevState.mState)) - minwaarde) / result;
+                                            // mPrevState is mapped like the samples before scaling: 0 or 1, or a percentage capped at 100.
+                                            double prevval = datagridarray[index].Height * (((mFunction == 1 || mFunction == 103 || mFunction == 6 || mFunction == 15) ? GetONOFFState(mPrevState.mState) : Math.Min(mPrevState.mState, 100)) - minwaarde) / result;
 
                                             for (int k = index - 1; k >= 0; k--)
                                             {
@@ -1241,7 +1241,7 @@ namespace GUISOFT.Grafieken
                             schaal.Remove(values.Keys[i - 1]);
                         schaal.Add(values.Keys[i], values.Values[i]);
                     }
-                    else if (isTemp && Richting(values.Values[i], values.Values[i + 1]) == nieuweRichting)
+                    else if (!isTemp || Richting(values.Values[i], values.Values[i + 1]) == nieuweRichting)
                     {
                         // A temperature sample that reverses the trend is kept only when the next
                         // step goes the same new way, so a one-sample spike is dropped. The trend
