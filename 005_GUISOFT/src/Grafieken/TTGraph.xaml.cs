@@ -367,10 +367,11 @@ namespace GUISOFT.Grafieken
                     var adres = this.mItem.GetChartAddress();
                     if (adres.mFnc == 6)
                     {
+                        int adresCent = adres.Centrale == 0 ? mWindow.mLogInterpreters.Keys[0] : adres.Centrale;
                         // The sibling file keeps the suffix after the last '-', so "-daily.log" or
                         // "-monthly.log" stays the same under the PULSE_COUNTER_KW function
                         // folder.
-                        filename = mWindow.mLogInterpreters[adres.Centrale].mLogDir + @"\devices\" + ((short)enumFunctions.PULSE_COUNTER_KW).ToString() + @"\" + adres.Centrale.ToString() + @"-" + adres.mNr.ToString() + filename.Substring(filename.LastIndexOf('-'));
+                        filename = mWindow.mLogInterpreters[adresCent].mLogDir + @"\devices\" + ((short)enumFunctions.PULSE_COUNTER_KW).ToString() + @"\" + adresCent.ToString() + @"-" + adres.mNr.ToString() + filename.Substring(filename.LastIndexOf('-'));
                     }
                 }
                 if (!File.Exists(filename))
@@ -505,9 +506,10 @@ namespace GUISOFT.Grafieken
 
                     if (adr.mFnc == 6)
                     {
+                        int adrCent = adr.Centrale == 0 ? mWindow.mLogInterpreters.Keys[0] : adr.Centrale;
                         // Same fallback as in ReadOverviewFile, and fnc is switched too, so the
                         // today-log address and the ONOFF branch match the fallback device.
-                        filename = mWindow.mLogInterpreters[adr.Centrale].mLogDir + @"\devices\" + ((short)enumFunctions.PULSE_COUNTER_KW).ToString() + @"\" + adr.Centrale.ToString() + @"-" + adr.mNr.ToString() + filename.Substring(filename.LastIndexOf('-'));
+                        filename = mWindow.mLogInterpreters[adrCent].mLogDir + @"\devices\" + ((short)enumFunctions.PULSE_COUNTER_KW).ToString() + @"\" + adrCent.ToString() + @"-" + adr.mNr.ToString() + filename.Substring(filename.LastIndexOf('-'));
                         fnc = (byte)enumFunctions.PULSE_COUNTER_KW;
                     }
                 }
