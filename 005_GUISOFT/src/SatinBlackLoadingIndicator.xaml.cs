@@ -13,7 +13,7 @@ namespace GUISOFT
         /// when the value actually changes.
         /// </summary>
         public static readonly DependencyProperty RunningProperty =
-            DependencyProperty.Register("RunningProperty",
+            DependencyProperty.Register("Running",
             typeof(bool), typeof(SatinBlackLoadingIndicator),
             new PropertyMetadata(new PropertyChangedCallback(OnRunningChanged)));
 
