@@ -46,6 +46,7 @@ namespace be.cyladex.guitable.guilibrary
 				string name = fileName.Substring(0, fileName.LastIndexOf(@"-"));
 				if (CheckAllImageStatesInLibrary(name, motor, false, ImageIcon)) {
 					string fname = dir + @"\" + fileName;
+					if (motor) fname = fname.Replace(@"-opening.gif", @"-opened.gif");
 					string lname = GetLibraryPathForIcon(ImageIcon) + @"\" + GetImageFileName(name, motor);
 					// A set with the same name but different bytes is reported by throwing
 					// ImageExistInLibraryException, not by returning false. That exception is the
@@ -150,7 +151,7 @@ namespace be.cyladex.guitable.guilibrary
 				fname = dir + @"\" + filename;
 				lname = GetLibraryPathForIcon(ImageIcon) + @"\" + filename;
 			} else {
-				fname = GetFullImageNameFromInstance(dir, filename, motor, false, ImageIcon);
+				fname = GetFullImageNameFromInstance(dir, filename, motor, false, ImageIcon).Replace(@"-opened.gif", @"-opening.gif");
 				lname = GetLibraryPathForIcon(ImageIcon) + @"\" + GetImageFileName(filename, motor);
 			}
 			if (motor) {
