@@ -207,6 +207,8 @@ namespace be.cyladex.guitable.guitable
             foreach (GuiPage gp in mPages)
                 result.mPages.Add(gp.Clone());
 
+            result.mVideoDoorPhoneKeys = new List<int>(mVideoDoorPhoneKeys);
+
             return result;
         }
 
