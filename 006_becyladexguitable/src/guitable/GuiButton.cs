@@ -665,7 +665,7 @@ namespace be.cyladex.guitable.guitable
             if (!systemRepaint || mResizing || mRotating)
                 mAlpha = 127;
             mBoundsRect =  new Rectangle(0, 0, this.Width, this.Height);
-            if (mShowImage)
+            if (mShowImage && this.Image != null)
             {
                 // Centres the image. If the button is 40 wide and the image is 31 wide, the image
                 // starts at x = round(4.5) = 5 (rounding half to even would give 4).

@@ -206,7 +206,7 @@ namespace be.cyladex.prosoft.forms.gui
                 rdbNormalImage.Checked = true;
                 //Scaled image selected.
                 if (mGuiItem.mScaleImage) rdbScaledImage.Checked = true;
-                else
+                else if (mGuiItem.Image != null)
                 {
                     rdbFixedImage.Checked = true;
                     // Image maximums are tied to the button size first. The values are clamped by
