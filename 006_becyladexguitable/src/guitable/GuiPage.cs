@@ -46,6 +46,7 @@ namespace be.cyladex.guitable.guitable
         {
             GuiPage pp = new GuiPage(mName, mPic, mIndex);
             pp.mImageExt = mImageExt;
+            pp.mRoomSection = mRoomSection;
             pp.mBackColor = mBackColor;
             foreach (GuiButton g in mItems) pp.mItems.Add(g.Clone());
             pp.mManual = mManual;
