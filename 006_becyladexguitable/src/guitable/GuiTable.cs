@@ -89,8 +89,8 @@ namespace be.cyladex.guitable.guitable
             dgt.mAudio = mAudio;
             dgt.mFullscreen = mFullscreen;
             dgt.mGuiDescription = new GuiDescription(mHeight, mWidth);
-            // Requires mIPAddress to be set.
-            dgt.mIPAddress = mIPAddress.ToString();
+            // The address is only copied when mIPAddress is set.
+            if (mIPAddress != null) dgt.mIPAddress = mIPAddress.ToString();
             dgt.SetName(mName);
             dgt.mPath = mPath;
             dgt.mPortNr = mPortNr;
