@@ -187,7 +187,7 @@ namespace be.cyladex.prosoft
 
         /// <summary>
         /// Matches cloud users to table users by email. Existing users are updated in place; only
-        /// unmatched ones are added. An entry is skipped when its id is already used by a table
+        /// unmatched ones are added. An entry is skipped when its id is already used by another table
         /// user, and then a newly built user is dropped. Entries past that check need a non-null
         /// IdInProsoft.
         /// </summary>
@@ -203,7 +203,7 @@ namespace be.cyladex.prosoft
                     user = new User { Name = installationUser.User.FirstName + " " + installationUser.User.SurName, EmailAddress = installationUser.User.Email };
                 }
 
-                if (DoipTable.users.Users.Any(x => x.mId == installationUser.IdInProsoft))
+                if (DoipTable.users.Users.Any(x => !ReferenceEquals(x, user) && x.mId == installationUser.IdInProsoft))
                 {
                     continue;
                 }
