@@ -25,7 +25,8 @@ namespace be.cyladex.prosoft
             get
             {
                 // An unknown name gives null rather than throwing.
-                return _serviceSubscriptionDictionary.ContainsKey(serviceSubscriptionName) ? _serviceSubscriptionDictionary[serviceSubscriptionName] : null;
+                lock (_serviceSubscriptionDictionary)
+                    return _serviceSubscriptionDictionary.ContainsKey(serviceSubscriptionName) ? _serviceSubscriptionDictionary[serviceSubscriptionName] : null;
             }
         }
 
@@ -50,11 +51,13 @@ namespace be.cyladex.prosoft
             {
                 if (result.Exception != null)
                 {
-                    _serviceSubscriptionDictionary.Clear();
+                    lock (_serviceSubscriptionDictionary)
+                        _serviceSubscriptionDictionary.Clear();
                     return;
                 }
-                foreach (ServiceSubscriptionDetailInfo serviceSubscriptionDetailInfo in result.Result)
-                    _serviceSubscriptionDictionary[serviceSubscriptionDetailInfo.ServiceName] = serviceSubscriptionDetailInfo;
+                lock (_serviceSubscriptionDictionary)
+                    foreach (ServiceSubscriptionDetailInfo serviceSubscriptionDetailInfo in result.Result)
+                        _serviceSubscriptionDictionary[serviceSubscriptionDetailInfo.ServiceName] = serviceSubscriptionDetailInfo;
             }
             finally
             {
@@ -64,7 +67,8 @@ namespace be.cyladex.prosoft
 
         public List<ServiceSubscriptionDetailInfo> GetServiceSubscriptions()
         {
-            return _serviceSubscriptionDictionary.Values.ToList();
+            lock (_serviceSubscriptionDictionary)
+                return _serviceSubscriptionDictionary.Values.ToList();
         }
 
         void CloudService_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -73,7 +77,8 @@ namespace be.cyladex.prosoft
             if (e.PropertyName != "HasValidCloudCredentials") return;
             if (!CloudService.HasValidCloudCredentials)
             {
-                _serviceSubscriptionDictionary.Clear();
+                lock (_serviceSubscriptionDictionary)
+                    _serviceSubscriptionDictionary.Clear();
                 OnPropertyChanged("ServiceSubscriptionDictionary");
             }
             else
