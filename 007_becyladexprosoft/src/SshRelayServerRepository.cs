@@ -24,7 +24,8 @@ namespace be.cyladex.prosoft
         {
             get
             {
-                return _sshRelayServerDictionary.ContainsKey(serverName) ? _sshRelayServerDictionary[serverName] : null;
+                lock (_sshRelayServerDictionary)
+                    return _sshRelayServerDictionary.ContainsKey(serverName) ? _sshRelayServerDictionary[serverName] : null;
             }
         }
 
@@ -46,11 +47,13 @@ namespace be.cyladex.prosoft
             {
                 if(result.Exception != null)
                 {
-                    _sshRelayServerDictionary.Clear();
+                    lock (_sshRelayServerDictionary)
+                        _sshRelayServerDictionary.Clear();
                     return;
                 }
-                foreach (SshServerInfo sshServerInfo in result.Result)
-                    _sshRelayServerDictionary[sshServerInfo.ServerName] = sshServerInfo;
+                lock (_sshRelayServerDictionary)
+                    foreach (SshServerInfo sshServerInfo in result.Result)
+                        _sshRelayServerDictionary[sshServerInfo.ServerName] = sshServerInfo;
             }
             finally
             {
@@ -88,7 +91,8 @@ namespace be.cyladex.prosoft
             if (e.PropertyName != "HasValidCloudCredentials") return;
             if (!CloudService.HasValidCloudCredentials)
             {
-                _sshRelayServerDictionary.Clear();
+                lock (_sshRelayServerDictionary)
+                    _sshRelayServerDictionary.Clear();
                 OnPropertyChanged("SshRelayServerDictionary");
             } else
                 Task.Factory.StartNew(() => CloudService.GetSshRelayServerFingerPrints(),
