@@ -338,7 +338,7 @@ namespace be.cyladex.nbtbase.forms
             progressBarBootImg = new ProgressBar();
             // ProgressBar.Value must stay between Minimum and Maximum or its setter throws
             // ArgumentOutOfRangeException.
-            progressBarBootImg.Minimum = 1;
+            progressBarBootImg.Minimum = 0;
             progressBarBootImg.Maximum = 100;
             progressBarBootImg.Parent = lsvResult;
             // The bar sits 15 px right of the row text and is centred on the row: y = row top +
@@ -347,7 +347,7 @@ namespace be.cyladex.nbtbase.forms
             lsvResult.Controls.Add(progressBarBootImg);
 
             progressBarRootfs = new ProgressBar();
-            progressBarRootfs.Minimum = 1;
+            progressBarRootfs.Minimum = 0;
             progressBarRootfs.Maximum = 100;
             progressBarRootfs.Parent = lsvResult;
             progressBarRootfs.SetBounds(processingRootfs.Position.X + processingRootfs.GetBounds(ItemBoundsPortion.ItemOnly).Right + 15, processingRootfs.Position.Y + (processingRootfs.GetBounds(ItemBoundsPortion.ItemOnly).Height - 25) / 2, 100, 25);
