@@ -66,7 +66,7 @@ namespace be.cyladex.prosoft.Classes.Extensions
                     var response = JsonConvert.DeserializeObject<ErrorResponse>(restResponse.Content);
                     // The status code goes into the exception's error code, which
                     // IsBadCredentialsExcecption checks for 401.
-                    throw new HttpException(response.Message, (int)restResponse.StatusCode);
+                    throw new HttpException(response?.Message ?? restResponse.StatusDescription, (int)restResponse.StatusCode);
                 }
                 else
                 {
