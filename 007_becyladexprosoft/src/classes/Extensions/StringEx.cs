@@ -68,8 +68,8 @@ namespace be.cyladex.prosoft.Classes.Extensions
                 }
                 else
                 {
+                    textCursor = textCursor - splitCursor + 1;
                     splitCursor = 0;
-                    textCursor++;
                 }
             }
 
