@@ -142,7 +142,9 @@ namespace be.cyladex.prosoft.Classes
 
             var doipTable = TableFromFile(filename, productVersion, workFolderService, workspaceContext);
             // The table is replaced only after TableFromFile returns, so an exception leaves the
-            // previous table in place. A null result is still stored.
+            // previous table in place. A null result is not stored.
+            if (doipTable == null)
+                throw new Exception(string.Format("Could not read Doip table from file {0}", filename));
             workspaceContext.DoipTableManager.DoipTable = doipTable;
             workspaceContext.WriteLog(new LogEntry(Origin.Prosoft, "Open nbt", ToString(), "Successfully created new doip table", EventLogEntryType.Information));
         }
