@@ -49,7 +49,7 @@ namespace be.cyladex.prosoft.Classes.cloud.Models
         public InstallationInfo(long installationId, IList<CentralUnitInfo> centrales)
         {
             InstallationId = installationId;
-            this.centrales = centrales;
+            CentralUnits = centrales;
         }
 
         /// <summary>
