@@ -78,7 +78,9 @@ namespace be.cyladex.prosoft.Classes.cloud.rest
                 {
                     throw x.Exception;
                 }
-                return x.Result.GetResult<DeviceInfo>(_xrfTokenSupplier);
+                var result = x.Result.GetResult<DeviceInfo>(_xrfTokenSupplier);
+                result.Password = device.Password;
+                return result;
             });
         }
 
