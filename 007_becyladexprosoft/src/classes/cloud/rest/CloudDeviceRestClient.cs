@@ -123,8 +123,15 @@ namespace be.cyladex.prosoft.Classes.cloud.rest
                 request.AddHeader("X-XSRF-TOKEN", _xrfTokenSupplier.XsrfToken);
                 request.AddCookie("XSRF-TOKEN", _xrfTokenSupplier.XsrfToken);
                 // Unwrap on the outer task makes callers wait for the DELETE reply itself.
-                return client.DeleteTaskAsync<DeviceInfo>(request);
-            }).Unwrap();
+                return client.ExecuteTaskAsync(request);
+            }).Unwrap().ContinueWith(x =>
+            {
+                if (x.Exception != null)
+                {
+                    throw x.Exception;
+                }
+                return x.Result.GetResult<DeviceInfo>(_xrfTokenSupplier);
+            });
         }
 
         public DeviceInfo GetDeviceDetails(long deviceId, NetworkCredential credentials)

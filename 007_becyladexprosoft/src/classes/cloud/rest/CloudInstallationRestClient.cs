@@ -444,10 +444,17 @@ namespace be.cyladex.prosoft.Classes.cloud.rest
                 request.AddHeader("X-XSRF-TOKEN", _xrfTokenSupplier.XsrfToken);
                 request.AddCookie("XSRF-TOKEN", _xrfTokenSupplier.XsrfToken);
 
-                // Unlike the other task-based calls, this response is deserialized by RestSharp's
-                // DeleteTaskAsync and never passes through GetResult.
-                return client.DeleteTaskAsync<InstallationInfo>(request);
-            }).Unwrap();
+                // ExecuteTaskAsync uses the method set on the request, here DELETE.
+                return client.ExecuteTaskAsync(request);
+            }).Unwrap().ContinueWith(x =>
+            {
+                if (x.Exception != null)
+                    throw x.Exception;
+
+                var response = x.Result;
+                var restResponse = response.GetResult<InstallationInfo>(_xrfTokenSupplier);
+                return restResponse;
+            });
 
             return result;
         }
