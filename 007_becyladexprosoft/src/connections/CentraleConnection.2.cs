@@ -503,9 +503,10 @@ namespace be.cyladex.prosoft.connections
 
 														logJobErrorCode = 1;
 
-														// This returns from the thread itself: mDownloadAct
-														// is not reset and no log report is sent.
-														return;
+														// The job ends here with log report 1; mDownloadAct
+														// is reset below.
+														Parent.FrmMain.SendLogReport(logJobErrorCode, ConnectionDisplay);
+														break;
 													}
 
 													var logService =
