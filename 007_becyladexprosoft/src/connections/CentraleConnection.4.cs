@@ -665,7 +665,9 @@ namespace be.cyladex.prosoft.connections
                     {
                         // The interface report handler is attached only while servus tables are
                         // built. The finally block removes it even if building fails.
-                        TdsPort.InterfaceReport += mPort_IntReport;
+                        var tdsPort = TdsPort;
+                        if (tdsPort != null)
+                            tdsPort.InterfaceReport += mPort_IntReport;
                         //eerst de bestanden aanmaken.
                         try
                         {
@@ -791,7 +793,8 @@ namespace be.cyladex.prosoft.connections
                         }
                         finally
                         {
-                            TdsPort.InterfaceReport -= mPort_IntReport;
+                            if (tdsPort != null)
+                                tdsPort.InterfaceReport -= mPort_IntReport;
                         }
                     }
 
