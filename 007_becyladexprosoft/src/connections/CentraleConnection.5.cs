@@ -405,7 +405,7 @@ namespace be.cyladex.prosoft.connections
 
         private int TransmitInterfaceBinaries()
         {
-            bool success = false;
+            bool success = true;
 
             var baseDirectory = new DirectoryInfo(Application.StartupPath + "\\bin");
 
@@ -426,9 +426,9 @@ namespace be.cyladex.prosoft.connections
                     var linkedFile = dir.GetFiles().FirstOrDefault(x => x.Extension == ".link");
 
                     if (linkedFile != null)
-                        success |= !TransmitInterfaceBinaries(dir, _linkFileResolver.ResolveLink(linkedFile));
+                        success &= TransmitInterfaceBinaries(dir, _linkFileResolver.ResolveLink(linkedFile));
                     else
-                        success |= !TransmitInterfaceBinaries(dir);
+                        success &= TransmitInterfaceBinaries(dir);
                 }
                 else
                 {
@@ -828,8 +828,9 @@ namespace be.cyladex.prosoft.connections
                     Ssh.RunCommand("/cyladex/jprosoft/killjava.sh > /dev/null 2>&1 &");
                     Thread.Sleep(10000);
                     if (!UnmountSD(SdCardPartitions))
-                        return (int)ConnectionResult.TX_UNMOUNT_FAILED;
-                    result = CheckSinglePartition(SdCardPartitions);
+                        myremounttries = (int)ConnectionResult.TX_UNMOUNT_FAILED;
+                    else
+                        result = CheckSinglePartition(SdCardPartitions);
                 }
                 else if (SdCardPartitions == 2)
                 {
@@ -848,7 +849,9 @@ namespace be.cyladex.prosoft.connections
             }
             catch (Exception)
             {
-                return (int)ConnectionResult.TX_NO_SCP;
+                if (!stopcade)
+                    return (int)ConnectionResult.TX_NO_SCP;
+                myremounttries = (int)ConnectionResult.TX_NO_SCP;
             }
             // Only the single-partition path stopped the unit, so only it removes the .rec files,
             // remounts and restarts. The two-partition path returns SD_CHECK_CORRUPTION when not
