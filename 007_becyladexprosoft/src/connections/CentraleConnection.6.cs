@@ -163,8 +163,8 @@ namespace be.cyladex.prosoft.connections
                         Ssh.RunCommand("tar -xzf /data/data.bin -C /data &");
                         Thread.Sleep(1000);
 
-                        // tries only starts counting down after tar has been seen in the process
-                        // list at least once. Every poll that still lists tar sets it back to 5,
+                        // Every poll that does not list tar counts tries down. Every poll that
+                        // still lists tar sets it back to 5,
                         // so the loop ends after five polls in a row with no tar process.
                         int tries = 5;
                         bool passed1 = false;
@@ -249,7 +249,7 @@ namespace be.cyladex.prosoft.connections
                                 }
                                 catch (Exception)
                                 { }
-                                if (cnt == 0 & passed1)
+                                if (cnt == 0)
                                     tries--;
                                 else
                                     Thread.Sleep(1000);
@@ -314,7 +314,7 @@ namespace be.cyladex.prosoft.connections
                     {
                         Thread.Sleep(10000);
                         ConnectionDisplay.SetlblStatusText(SshRes.GetString("FormattingSD") + " 98%");
-                        if (UnmountSD(150, (int)verdeelEind + 2, SD_FORMAT_UNTAR_FAILED, SdCardPartitions))
+                        if (!UnmountSD(150, (int)verdeelEind + 2, SD_FORMAT_UNTAR_FAILED, SdCardPartitions))
                             return SD_FORMAT_PRODUCTION_FAILED;
                         Ssh.RunCommand("echo 3E1 > /dev/iocmd");
                         ConnectionDisplay.SetlblStatusText(SshRes.GetString("FormattingSD") + " 99%");
@@ -922,14 +922,16 @@ namespace be.cyladex.prosoft.connections
                     else
                     {
                         //if we come here then there is no connection
+                        return false;
                     }
                 }
 
             }
             catch (Exception)
-            { }
-            // The address is stored and true is returned whatever happened above, since all errors
-            // are swallowed.
+            {
+                return false;
+            }
+            // The address is stored and true is returned when no error occurred above.
             Central.IpAdres = newip;
             return true;
         }
