@@ -47,19 +47,24 @@ namespace be.cyladex.prosoft.diagnostics
             if (!(adr.mFnc == CurrentFunction))
                 CurrentFunction = adr.mFnc;
 
-            if (!toUpdateList.Contains(adr)) 
-                toUpdateList.Add(adr);
+            lock (toUpdateList)
+            {
+                if (!toUpdateList.Contains(adr)) 
+                    toUpdateList.Add(adr);
+            }
             
             mUpdateThread.Interrupt();
         }
         internal void Remove(TTAdres adr)
         {
-            toUpdateList.Remove(adr);
+            lock (toUpdateList)
+                toUpdateList.Remove(adr);
         }
 
         internal void RemoveAll()
         {
-            toUpdateList.Clear();
+            lock (toUpdateList)
+                toUpdateList.Clear();
         }
 
         internal void Start()
@@ -86,7 +91,9 @@ namespace be.cyladex.prosoft.diagnostics
             {
                 if (mNeedToStop) return;
 
-                TTAdres[] copy = toUpdateList.ToArray();
+                TTAdres[] copy;
+                lock (toUpdateList)
+                    copy = toUpdateList.ToArray();
 
                 if (mPort.ConnectionStatus == be.cyladex.communication.ConnectionStatus.Connected)
                 {
