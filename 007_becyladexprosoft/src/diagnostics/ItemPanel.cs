@@ -78,7 +78,7 @@ namespace be.cyladex.prosoft.diagnostics
 
         internal void Clear()
         {
-            foreach (Control C in this.Controls) C.Dispose();
+            for (int i = this.Controls.Count - 1; i >= 0; i--) this.Controls[i].Dispose();
             this.Controls.Clear();
             Reset();
         }
