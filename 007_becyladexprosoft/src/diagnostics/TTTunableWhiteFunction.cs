@@ -75,6 +75,9 @@ namespace be.cyladex.prosoft.diagnostics
 
             this.label1.Text = name;
 
+            txtKelvin.Enabled = false;
+            sldBrightness.Enabled = false;
+
             sldBrightness.Changed += sldBrightnessChanged;
 
         }
@@ -246,13 +249,16 @@ namespace be.cyladex.prosoft.diagnostics
 
         /// <summary>
         /// KeyPress runs before the typed character reaches the text, so validation sees the
-        /// previous text. Typing '5' after "270" checks "270". Only Enter sends.
+        /// previous text. Other keys pass through unchecked. Only Enter validates and sends.
         /// </summary>
         private void txtKelvin_KeyPress(object sender, KeyPressEventArgs e)
         {
             try
             {
                 _skipLeave = true;
+
+                if (e.KeyChar != '\r')
+                    return;
 
                 if (!IsValidInput())
                 {
