@@ -91,6 +91,9 @@ namespace be.cyladex.prosoft.diagnostics
             if (mAdres.mFnc == 60)
                 return;
 
+            if (!mButton.Enabled)
+                return;
+
             mButton_Click(sender, e);
         }
 
