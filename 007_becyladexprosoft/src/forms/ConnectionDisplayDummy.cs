@@ -235,7 +235,7 @@ namespace be.cyladex.prosoft.forms
 				{
 					// Controls throw when touched off the UI thread, so a failed update is retried
 					// through Invoke. That requires the control handle to exist.
-					Invoke(new Action(SynchronizeStatus));
+					BeginInvoke(new Action(SynchronizeStatus));
 				}
 		}
 
@@ -247,7 +247,7 @@ namespace be.cyladex.prosoft.forms
         {
             //Now Create all of the directories
             foreach (string dirPath in Directory.GetDirectories(SourcePath, "*", SearchOption.AllDirectories))
-                Directory.CreateDirectory(Path.Combine(DestinationPath, dirPath.Remove(0, SourcePath.Length)));
+                Directory.CreateDirectory(Path.Combine(DestinationPath, dirPath.Remove(0, SourcePath.Length).TrimStart(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar)));
 
             //Copy all the files & Replaces any files with the same name
             foreach (string newPath in Directory.GetFiles(SourcePath, "*.*", SearchOption.AllDirectories))
