@@ -307,8 +307,9 @@ namespace be.cyladex.prosoft.forms
                 return;
             }
 
-            // Positions are only taken once the status is past NoData and Initializing.
-            if (e.Status == GeoPositionStatus.NoData)
+            // Positions are only taken once the status is past NoData and Initializing, and not
+            // while the location service is Disabled.
+            if (e.Status == GeoPositionStatus.NoData || e.Status == GeoPositionStatus.Disabled)
                 return;
 
             if (e.Status == GeoPositionStatus.Initializing)
