@@ -207,7 +207,7 @@ namespace be.cyladex.prosoft.forms
                 cmbSensorLocation.SelectedItem = cmbSensorLocation.Items.OfType<ResourceCmbObjectT<ResourceKeyWrapper>>().FirstOrDefault(x => x.Index == (int)TTCLCFunction.SensorLocation);
 
                 // DefualtTarget 
-                if (TTCLCFunction.LightSensor.Lvl != 255)
+                if (TTCLCFunction.LightSensor != null && TTCLCFunction.LightSensor.Lvl != 255)
                     upDefaultTarget.SelectedItem = upDefaultTarget.Items.OfType<DudObject>().FirstOrDefault(x => x.GetIndex() == TTCLCFunction.LightSensor.Lvl);
 
                 // SafetyStandbyTarget
@@ -476,7 +476,7 @@ namespace be.cyladex.prosoft.forms
                 TTSensor sensor = ((CmbObjectT<TTSensor>) cmbLightSensor.SelectedItem).DataObject;
                 // Reselecting the same address returns early, so the current sensor set and its
                 // target level stay as they are.
-                if (TTCLCFunction.LightSensor.mFnc == sensor.Fnc && TTCLCFunction.LightSensor.Load == sensor.Load && TTCLCFunction.LightSensor.Centrale == sensor.Centrale) return;
+                if (TTCLCFunction.LightSensor != null && TTCLCFunction.LightSensor.mFnc == sensor.Fnc && TTCLCFunction.LightSensor.Load == sensor.Load && TTCLCFunction.LightSensor.Centrale == sensor.Centrale) return;
 
                 // A new sensor set is created, so the default target, which is kept in the
                 // sensor's Lvl, is copied across from the up-down control.
