@@ -197,7 +197,7 @@ namespace be.cyladex.prosoft.forms
         }
 
         /// <summary>
-        /// Keeps only the first unicast address per adapter that is not IPv6 link-local, and only
+        /// Keeps only the first IPv4 unicast address per adapter, and only
         /// the first gateway. An adapter without a gateway has no key in pcGwInfo, so looking it up
         /// in ShowPropose throws and is caught there.
         /// </summary>
@@ -208,7 +208,7 @@ namespace be.cyladex.prosoft.forms
             foreach (NetworkInterface adapter in NetworkInterface.GetAllNetworkInterfaces())
             {
                 IPInterfaceProperties prop = adapter.GetIPProperties();
-                foreach (UnicastIPAddressInformation uni in prop.UnicastAddresses.Where(x => !x.Address.IsIPv6LinkLocal))
+                foreach (UnicastIPAddressInformation uni in prop.UnicastAddresses.Where(x => x.Address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork))
                 {
                     pcIpInfo.Add(i, uni);
                     break;
