@@ -180,7 +180,10 @@ namespace be.cyladex.prosoft.forms
 
                     DialogResult = DialogResult.OK;
                     Close();
-                } catch (Exception) { }
+                } catch (Exception ex) {
+                    MessageBox.Show(ex.Message, "CYLADEX "
+                        + frmMain.RsmPro.GetString("Domotic_System"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
             }
         }
 
