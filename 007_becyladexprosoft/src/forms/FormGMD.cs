@@ -199,6 +199,8 @@ namespace be.cyladex.prosoft.forms
 			if (rooms == null)
 				rooms = new TTSortedList<int, NBTTABLE.Room>();
 
+			this.cmbRooms.Items.Clear();
+
 			for (int ctr = 0; ctr < rooms.Count; ctr++)
 				this.cmbRooms.Items.Add(
 					new CmbObject(
@@ -605,7 +607,7 @@ namespace be.cyladex.prosoft.forms
 			else
 			{
 				for (int i = 0; i < this.dudDLevel.Items.Count; i++)
-					if (((CmbObject)this.dudDLevel.Items[i]).Index == 255)
+					if (((CmbObject)this.dudDLevel.Items[i]).Index == 100)
 					{
 						this.dudDLevel.SelectedIndex = i;
 						break;
@@ -667,10 +669,8 @@ namespace be.cyladex.prosoft.forms
 						dtgDimmer_SelectionChanged(sender, e);
 					else
 					{
-						// Percent is converted through PrcTo256 before looking up the matching
-						// item.
-						lvl = WorkspaceContext.Current.DoipTableManager.DoipTable.PrcTo256[lvl];
-
+						// The items hold percent values, so the typed percent is looked up
+						// directly.
 						this.FillDudDLevel(lvl);
 						this.dudDLevel_SelectedItemChanged(sender, e);
 					}
