@@ -291,11 +291,11 @@ namespace be.cyladex.prosoft.forms
 				{
 					if (dtgCentralUnits.Rows[ii].Selected)
 					{
-						index = ii;
+						index = ((CmbObject) dtgCentralUnits.Rows[ii].Cells[0].Value).Index - 1;
 						break;
 					}
 				}
-				// The central is picked by key row position + 1. After the search, the fields are
+				// The central is picked by the number shown in the selected row. After the search, the fields are
 				// reloaded from the table so any address found shows at once.
 				ConnectionDisplay conDisplay = new ConnectionDisplay(WorkspaceContext.Current.DoipTableManager, FrmMain.mConnector.GetConnectionForKey(index + 1), new FormCom(WorkspaceContext.Current.DoipTableManager, FrmMain), false, true);
 				conDisplay.btnSearch_Click();
@@ -315,7 +315,7 @@ namespace be.cyladex.prosoft.forms
 				{
 					if (dtgCentralUnits.Rows[ii].Selected)
 					{
-						index = ii;
+						index = ((CmbObject) dtgCentralUnits.Rows[ii].Cells[0].Value).Index - 1;
 						break;
 					}
 				}
@@ -618,13 +618,13 @@ namespace be.cyladex.prosoft.forms
 						}
 						foreach (InputInterface iface in importedTable.InputInterfaces.Values)
 						{
-							// Only nonzero zones are changed. The audio zone gets nr shifted by 8
-							// and the sensor zone gets nr shifted by 12, ORed onto the existing
-							// value.
+							// Only nonzero zones are changed. The audio zone gets nr shifted by 24
+							// and the sensor zone gets nr shifted by 12, replacing the central
+							// bits of the existing value.
 							if (iface.mAudiozone != 0)
-								iface.mAudiozone = (nr << 8) | iface.mAudiozone;
+								iface.mAudiozone = (nr << 24) | (iface.mAudiozone & 0xFFFFFF);
 							if (iface.mSensorzone != 0)
-								iface.mSensorzone = (nr << 12) | iface.mSensorzone;
+								iface.mSensorzone = (nr << 12) | (iface.mSensorzone & 4095);
 							// The RGB zone is looked up in the map built by the RGB loop, so that
 							// loop must run before this one.
 							if (iface.mRgbZone != 0)
@@ -811,9 +811,10 @@ namespace be.cyladex.prosoft.forms
 							//er is al een kaartlezer aanwezig we mogen de kaarten uit de geimporteerde lijst niet overnemen!!
 							sheduleConflict = true;
 						}
-						// Cards are merged even when sheduleConflict is set; the flag only drives
+						// Cards are merged only when sheduleConflict is not set; the flag also drives
 						// the warning at the end. A card with reader 255 keeps its central.
 						// Contains stops an equal card from being added twice.
+						if (!sheduleConflict)
 						foreach (TTCard card in importedTable.cards)
 						{
 							if (card.Reader != 255)
@@ -1121,12 +1122,12 @@ namespace be.cyladex.prosoft.forms
 						bAdres = tabel.GetNextIOAdress(toConvert, false);
 						newAdres = bAdres.GetHashCode();
 						this.tabel.InputInterfaces.Add(newAdres, InputInterface.CreateInputInterface(rsmCatalog.GetString("TDS12117") + " inputs 1-16", (short) be.cyladex.nbtbase.constants.Interfaces.TDS12117, bAdres, 1, 0, 0, 0, 0));
-						// Buttons are placed by their order in the list, at keys 0 to Count - 1.
+						// Buttons are placed at their own keys in the list, 0 to 15.
 						// Each key is removed first so that Add does not meet an existing entry.
 						for (int i = 0; i < buttons.Count; i++)
 						{
-							tabel.InputInterfaces[newAdres].mButtons.Remove(i);
-							tabel.InputInterfaces[newAdres].mButtons.Add(i, buttons.Values[i]);
+							tabel.InputInterfaces[newAdres].mButtons.Remove(buttons.Keys[i]);
+							tabel.InputInterfaces[newAdres].mButtons.Add(buttons.Keys[i], buttons.Values[i]);
 						}
 						//inputs 3 en 4
 						adres = (new BusAdres(toConvert.Nr, 0, 3)).GetHashCode();
@@ -1158,8 +1159,8 @@ namespace be.cyladex.prosoft.forms
 						this.tabel.InputInterfaces[newAdres].Name = rsmCatalog.GetString("TDS12117") + " inputs 17-32";
 						for (int i = 0; i < buttons.Count; i++)
 						{
-							tabel.InputInterfaces[newAdres].mButtons.Remove(i);
-							tabel.InputInterfaces[newAdres].mButtons.Add(i, buttons.Values[i]);
+							tabel.InputInterfaces[newAdres].mButtons.Remove(buttons.Keys[i]);
+							tabel.InputInterfaces[newAdres].mButtons.Add(buttons.Keys[i], buttons.Values[i]);
 						}
 						//inputs 5
 						adres = (new BusAdres(toConvert.Nr, 0, 5)).GetHashCode();
