@@ -380,6 +380,8 @@ namespace be.cyladex.prosoft.forms
                 case Interfaces.HVAC_SENSORS:
                 case Interfaces.TDS_DALI:
                 case Interfaces.TDS_SERVUS:
+                    if (newKey == mKey && WorkspaceContext.Current.DoipTableManager.DoipTable.servussen.ContainsKey(mKey))
+                        break;
                     // Any entry at the new key is removed first so the Add below never meets a key
                     // that is already present.
                     if (WorkspaceContext.Current.DoipTableManager.DoipTable.servussen.ContainsKey(newKey))
