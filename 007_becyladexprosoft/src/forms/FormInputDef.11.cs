@@ -397,10 +397,10 @@ namespace be.cyladex.prosoft.forms
                 // to the stored value.
                 if (!CheckExternalSensorAvailable(cmbSystemAdr.SelectedKey, cmbZoneNr.SelectedKey))
                 {
-                    cmbSystemAdr.SelectedKey = sensorzones[InputInterface.Sensors.Keys[mInputNr]].mSystemNr;
+                    cmbSystemAdr.SelectedKey = sensorzones[InputInterface.Sensors.Keys[InputInterface.Sensors.IndexOfValue(mInputNr)]].mSystemNr;
                     return;
                 }
-                sensorzones[InputInterface.Sensors.Keys[mInputNr]].mSystemNr = cmbSystemAdr.SelectedKey;
+                sensorzones[InputInterface.Sensors.Keys[InputInterface.Sensors.IndexOfValue(mInputNr)]].mSystemNr = cmbSystemAdr.SelectedKey;
                 if (InputInterface.Kind == Interfaces.MODBUS)
                     FillLsbExternalSensors(mInputNr);
             }
@@ -414,11 +414,11 @@ namespace be.cyladex.prosoft.forms
             {
                 if (!CheckExternalSensorAvailable(cmbSystemAdr.SelectedKey, cmbZoneNr.SelectedKey))
                 {
-                    cmbSystemAdr.SelectedKey = sensorzones[InputInterface.Sensors.Keys[mInputNr]].mSystemNr;
+                    cmbSystemAdr.SelectedKey = sensorzones[InputInterface.Sensors.Keys[InputInterface.Sensors.IndexOfValue(mInputNr)]].mSystemNr;
                     return;
                 }
                 // Changing the zone on Modbus also refreshes the external sensor list.
-                sensorzones[InputInterface.Sensors.Keys[mInputNr]].mExternalZoneNr = cmbZoneNr.SelectedKey;
+                sensorzones[InputInterface.Sensors.Keys[InputInterface.Sensors.IndexOfValue(mInputNr)]].mExternalZoneNr = cmbZoneNr.SelectedKey;
                 if (InputInterface.Kind == Interfaces.MODBUS)
                     FillLsbExternalSensors(mInputNr);
             }

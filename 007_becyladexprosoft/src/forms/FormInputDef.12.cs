@@ -20,7 +20,7 @@ namespace be.cyladex.prosoft.forms
     {
         private void txbDaikinZoneNr_Leave(object sender, EventArgs e)
         {
-            TTSensor Sens = sensorzones[InputInterface.Sensors.Keys[mInputNr]];
+            TTSensor Sens = sensorzones[InputInterface.Sensors.Keys[InputInterface.Sensors.IndexOfValue(mInputNr)]];
 
 
             if (InputInterface.Kind == Interfaces.HVAC_CAN)
@@ -73,7 +73,7 @@ namespace be.cyladex.prosoft.forms
                 }
                 catch (Exception)
                 {
-                    txbDaikinZoneNr.Text = sensorzones[InputInterface.Sensors.Keys[mInputNr]].GetExternalSensZoneStr(InputInterface.GetKind());
+                    txbDaikinZoneNr.Text = sensorzones[InputInterface.Sensors.Keys[InputInterface.Sensors.IndexOfValue(mInputNr)]].GetExternalSensZoneStr(InputInterface.GetKind());
                     return;
                 }
             }
@@ -85,7 +85,7 @@ namespace be.cyladex.prosoft.forms
                 }
                 catch (Exception)
                 {
-                    txbDaikinZoneNr.Text = sensorzones[InputInterface.Sensors.Keys[mInputNr]].GetExternalSensZoneStr(InputInterface.GetKind());
+                    txbDaikinZoneNr.Text = sensorzones[InputInterface.Sensors.Keys[InputInterface.Sensors.IndexOfValue(mInputNr)]].GetExternalSensZoneStr(InputInterface.GetKind());
                 }
             }
 
@@ -95,7 +95,7 @@ namespace be.cyladex.prosoft.forms
                 // the sensor's current zone.
                 if (!CheckExternalSensorAvailable(-1, zoneNr))
                 {
-                    txbDaikinZoneNr.Text = sensorzones[InputInterface.Sensors.Keys[mInputNr]].GetExternalSensZoneStr(InputInterface.GetKind());
+                    txbDaikinZoneNr.Text = sensorzones[InputInterface.Sensors.Keys[InputInterface.Sensors.IndexOfValue(mInputNr)]].GetExternalSensZoneStr(InputInterface.GetKind());
                     return;
                 }
                 Sens.mExternalZoneNr = zoneNr;
@@ -104,7 +104,7 @@ namespace be.cyladex.prosoft.forms
             }
             catch (Exception)
             {
-                txbDaikinZoneNr.Text = sensorzones[InputInterface.Sensors.Keys[mInputNr]].GetExternalSensZoneStr(InputInterface.GetKind());
+                txbDaikinZoneNr.Text = sensorzones[InputInterface.Sensors.Keys[InputInterface.Sensors.IndexOfValue(mInputNr)]].GetExternalSensZoneStr(InputInterface.GetKind());
             }
         }
 
