@@ -250,7 +250,7 @@ namespace be.cyladex.prosoft.forms
             {
                 i = int.Parse(txbAdress.Text);
             }
-            catch (FormatException)
+            catch (Exception ex) when (ex is FormatException || ex is OverflowException)
             {
                 txbAdress.Text = InputInterface.Address.AutobusAddress + "";
                 return;
