@@ -231,7 +231,12 @@ namespace be.cyladex.prosoft.forms
                         if (MessageBox.Show("Are you really sure?", "CYLADEX " + RsmPro.GetString("Domotic_System"),
                            MessageBoxButtons.YesNo,
                            MessageBoxIcon.Hand, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
-                            ((AURUS_OLED_BASE)InputInterface).SetDisplayTimeOut(0);
+                        {
+                            if (InputInterface is AURUS_OLED_BASE)
+                                ((AURUS_OLED_BASE)InputInterface).SetDisplayTimeOut(0);
+                            else if (InputInterface is AURUS_TFT_Interface)
+                                ((AURUS_TFT_Interface)InputInterface).SetDisplayTimeOut(0);
+                        }
                     }
                 }
                 finally {
@@ -285,6 +290,8 @@ namespace be.cyladex.prosoft.forms
         {
             string idCode = txbIDCode.Text.Trim();
             while (idCode.Length < 6) idCode = "0" + idCode;
+            if (idCode.Length > 6) return;
+            foreach (char c in idCode) if (c < '0' || c > '9') return;
             // Digits are stored in reverse: "1234" becomes "001234", giving TeltoNummer[0]=4,
             // [1]=3, [2]=2, [3]=1, [4]=0, [5]=0.
             WorkspaceContext.Current.DoipTableManager.DoipTable.GlbVar.TeltoNummer[0] = int.Parse(idCode.Substring(5, 1));
