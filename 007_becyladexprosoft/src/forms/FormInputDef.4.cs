@@ -913,6 +913,7 @@ namespace be.cyladex.prosoft.forms
           this.mSwitchButtons[0].Location = new Point(21, 78);
           break;
       }
+      ResumeLayout();
     }
     }
 }
