@@ -88,7 +88,7 @@ namespace be.cyladex.prosoft.forms
                                 int Param = 0;
                                 for (var i = 0; i < InputInterface.mAudZones.Count; i++)
                                 {
-                                    if (i == mInputNr) continue;
+                                    if (InputInterface.mAudZones.Keys[i] == zoneNr) continue;
                                     Param = audiozones[InputInterface.mAudZones.Keys[i]].mParam;
                                     break;
                                 }
