@@ -105,7 +105,7 @@ namespace be.cyladex.prosoft.forms
             // A group number of -1 matches a zone in any group. Stops at the first clash and
             // reports it.
             for (int i = 0; i < InputInterface.Sensors.Count; i++)
-                if (i != mInputNr)
+                if (InputInterface.Sensors.Values[i] != mInputNr)
                     if (sensorzones[InputInterface.Sensors.Keys[i]].mExternalZoneNr == zonenr && (groupnr == sensorzones[InputInterface.Sensors.Keys[i]].mSystemNr || groupnr == -1)) {
                         string str = null;
 
@@ -651,11 +651,12 @@ namespace be.cyladex.prosoft.forms
             if (InitForm || mButtonChanged) return;
             if (CurrentSensor == null) return;
 
-            if (UpdateMaxPreview(CurrentSensor.GetSensType()))
+            float pulses;
+            if (float.TryParse(txbPulsesPerUnit.Text, out pulses) && UpdateMaxPreview(CurrentSensor.GetSensType()))
             {
-                // This parse uses the current culture. It runs only after the preview check
-                // passes.
-                CurrentSensor.PulseCountPerTotalUnit = float.Parse(txbPulsesPerUnit.Text);
+                // This parse uses the current culture. The value is stored only after the preview
+                // check passes.
+                CurrentSensor.PulseCountPerTotalUnit = pulses;
             }
             else
             {
