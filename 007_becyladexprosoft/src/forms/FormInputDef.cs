@@ -404,8 +404,8 @@ namespace be.cyladex.prosoft.forms
                 );
 
                 // Kijk of sorteren moet.
-                itemChanged.ToDictionary(x => x.GetType())
-                  .Subscribe(x => FixOpusTableSortOrder(io.OpusTable, x.ContainsKey(typeof(ItemChangedT<OpusTable.Room>)), x.ContainsKey(typeof(ItemChangedT<OpusTable.Function>))));
+                itemChanged.ToLookup(x => x.GetType())
+                  .Subscribe(x => FixOpusTableSortOrder(io.OpusTable, x.Contains(typeof(ItemChangedT<OpusTable.Room>)), x.Contains(typeof(ItemChangedT<OpusTable.Function>))));
             }
             else
                 _opusTable = io.OpusTable;
