@@ -188,9 +188,9 @@ namespace be.cyladex.prosoft.forms {
 
     private void InitGroupAndZoneData() {
   
-      // Only Airzone and kind 241 have group and zone choices; every other kind returns here and
+      // Only Airzone and kinds 241 and 256 have group and zone choices; every other kind returns here and
       // leaves both combos as they were.
-      if (((Interface)InputInterface).Kind != Interfaces.TTI_AIRZONE && !((int)((Interface)InputInterface).Kind == 241)) return;
+      if (((Interface)InputInterface).Kind != Interfaces.TTI_AIRZONE && !((int)((Interface)InputInterface).Kind == 241) && !((int)((Interface)InputInterface).Kind == 256)) return;
 
       byte[] bounds;
       if ((int)((Interface)InputInterface).Kind == 256) { //Generic HVAC
