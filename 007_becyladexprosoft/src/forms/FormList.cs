@@ -89,6 +89,10 @@ namespace be.cyladex.prosoft.forms
     /// Key held in the name cell of the selected row.
     /// </summary>
     private int mLd = 0;
+    /// <summary>
+    /// Selected row index when Enter went down, before the grid moves the selection.
+    /// </summary>
+    private int mEnterRow = -1;
 
     public FormList(FormMain parent, int type, Object selectObject)
     {
@@ -104,6 +108,7 @@ namespace be.cyladex.prosoft.forms
       this.RsmCategories = new ResourceManager("be.cyladex.resources.Resources.Categories", typeof(ProsoftNames).Assembly);
       this.dtgList.ColumnHeaderMouseClick += new DataGridViewCellMouseEventHandler(this.dtgList_ColumnHeaderMouseClick);
       this.dtgList.ColumnHeaderMouseDoubleClick += new DataGridViewCellMouseEventHandler(this.dtgList_ColumnHeaderMouseDoubleClick);
+      this.dtgList.KeyDown += new KeyEventHandler(this.dtgList_EnterKeyDown);
       this.FrmMain = parent;
       // Columns are built in code. Only "number" keeps a fixed name; the other three are named per
       // layout in SetupDataGrid. Fill weights 20/20/20/40 share the width in that ratio.
@@ -994,10 +999,19 @@ namespace be.cyladex.prosoft.forms
       char keyChar = e.KeyChar;
       if (keyChar != 13)
         return;
-      // Only Enter (char 13) opens the editor. It opens the row one above the selection at the
-      // time the key press arrives.
-      int rowindex = this.dtgList.SelectedRows[0].Index;
-      this.StartEdit(rowindex - 1);
+      // Only Enter (char 13) opens the editor. It opens the row that was selected when Enter went
+      // down, before the grid moved the selection.
+      int rowindex = this.mEnterRow;
+      if (rowindex < 0)
+        return;
+      this.StartEdit(rowindex);
+    }
+
+    private void dtgList_EnterKeyDown(object sender, KeyEventArgs e)
+    {
+      if (e.KeyCode != Keys.Enter)
+        return;
+      this.mEnterRow = this.dtgList.SelectedRows.Count > 0 ? this.dtgList.SelectedRows[0].Index : -1;
     }
 
     private void dtgList_ColumnHeaderMouseDoubleClick(object sender, DataGridViewCellMouseEventArgs e)
