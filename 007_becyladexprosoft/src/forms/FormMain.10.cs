@@ -183,6 +183,8 @@ namespace be.cyladex.prosoft.forms
       {
         if ( rgb.Name.Equals( "" ) ) continue;
 
+        if ( rgb.Centrale != cen ) continue;
+
         TreeNode node = new TreeNode( WorkspaceContext.Current.DoipTableManager.DoipTable.GetDisplayString( rgb , true , true ) , 0, 0 );
         // Code 217 is used for RGB in both the Tag and the ZoekFunctie call, and the children are
         // sorted by Load.
@@ -265,6 +267,7 @@ namespace be.cyladex.prosoft.forms
       FillMultiSpeedFansHList<TTVentilation>(WorkspaceContext.Current.DoipTableManager.DoipTable.ventfncs, Functions.VENTILATION, cen, nFan, notUsed, noOutputs, cash);
 
       TreeNode nFanCoil = new TreeNode( RsmText.GetString("LIST_FANCOIL") );
+      trView.Nodes.Add( nFanCoil );
       // Fan-coil functions go through the same helper with VENTILATION replaced by FAN_COIL.
       FillMultiSpeedFansHList<TTFanCoil>(WorkspaceContext.Current.DoipTableManager.DoipTable.fanCoilFunctions, Functions.FAN_COIL, cen, nFanCoil, notUsed, noOutputs, cash);
 
