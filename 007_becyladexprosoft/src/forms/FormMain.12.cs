@@ -768,8 +768,8 @@ namespace be.cyladex.prosoft.forms
                     if (devicekvp.Value.mFncSet.AddresEquals(cen, fnc, ld))
                     {
                         var tr = new TreeNode(WorkspaceContext.Current.DoipTableManager.DoipTable.GetDisplayString(devicekvp.Value, true, true), 2, 2) { Tag = new[] { devicekvp.Value.mAdres.mFnc, devicekvp.Value.mAdres.mNr } }; trnode.Nodes.Add(tr);
-                        // Passes 0 as the step count instead of steps, and a fixed icon of 12.
-                        ZoekFunctie(devicekvp.Value.mAdres.mFnc, devicekvp.Value.mAdres.mNr, 0,
+                        // Passes a fixed icon of 12.
+                        ZoekFunctie(devicekvp.Value.mAdres.mFnc, devicekvp.Value.mAdres.mNr, steps,
                             12,
                             devicekvp.Value.Room, tr, cen: devicekvp.Value.mAdres.Centrale, notUsed: notUsed, noOutputs: noOutputs, cachedNodes: cachedResults);
                         if (tr.Nodes.Count == 0)
