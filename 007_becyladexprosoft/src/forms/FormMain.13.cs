@@ -147,7 +147,7 @@ namespace be.cyladex.prosoft.forms
       {
         noOutputs[41].Remove(dim.GetHashCode());
         TreeNode nodedim = new TreeNode(ShortNames.FncShort[41] + " " + WorkspaceContext.Current.DoipTableManager.DoipTable.MakeString(41, dim.Load, dim.Centrale), 2, 2);
-        nodedim.Tag = new int[] { 42, dim.GetHashCode() };
+        nodedim.Tag = new int[] { 41, dim.GetHashCode() };
         trnode.Nodes.Add(nodedim);
         ZoekFunctie(41, dim.Load, steps, dim.Icon, dim.Room, nodedim, dim.Centrale, notUsed, noOutputs, cachedNodes);
         if (nodedim.Nodes.Count == 0)
