@@ -384,10 +384,10 @@ public partial class FormMain : System.Windows.Forms.Form, System.ComponentModel
                     {
                         for (int j = 0; j < intf.Values[i].Sensors.Count; j++)
                         {
-                            if (intf.Values[i].Sensors.ContainsKey(ld))
+                            if (intf.Values[i].Sensors.Keys.ElementAt(j) == ld)
                             {
                                 FormInputDef frmInpsset = new FormInputDef(intf.Keys[i], this);
-                                frmInpsset.SetActiveInput(j, be.cyladex.nbtbase.constants.DefForm.InputSetSetup);
+                                frmInpsset.SetActiveInput(intf.Values[i].Sensors.Values[j], be.cyladex.nbtbase.constants.DefForm.InputSetSetup);
                                 frmInpsset.ShowDialog();
                                 // return leaves both loops and the switch at once, while a break
                                 // would leave only the inner loop.
@@ -407,10 +407,10 @@ public partial class FormMain : System.Windows.Forms.Form, System.ComponentModel
                     {
                         for (int j = 0; j < intf.Values[i].mAudZones.Count; j++)
                         {
-                            if (intf.Values[i].mAudZones.ContainsKey(ld))
+                            if (intf.Values[i].mAudZones.Keys.ElementAt(j) == ld)
                             {
                                 FormInputDef frmAz = new FormInputDef(intf.Keys[i], this);
-                                frmAz.SetActiveInput(j, be.cyladex.nbtbase.constants.DefForm.AudiozoneSetup);
+                                frmAz.SetActiveInput(intf.Values[i].mAudZones.Values[j], be.cyladex.nbtbase.constants.DefForm.AudiozoneSetup);
                                 frmAz.ShowDialog();
                                 return;
                             }
