@@ -365,6 +365,7 @@ namespace be.cyladex.prosoft.forms {
 		}
 
 		private void dtgDiagnostics_CellClick(object sender, DataGridViewCellEventArgs e) {
+			if (e.RowIndex < 0) return;
 			switch(e.ColumnIndex) {
 				case 4: // UPGRADE
 					{
@@ -397,15 +398,15 @@ namespace be.cyladex.prosoft.forms {
 		}
 
 		private void btnMonitor_CheckedChanged(object sender, EventArgs e) {
-			// 255 never equals a function category, so the next SetLog always rebuilds. ClearItems
-			// sends no stop sign for 255.
-			ActiveFunctionType = 255;
 			if (btnMonitor.Checked) {
 				ClearItems(0);
 				pnlInterfaces.Visible = false;
 				pnlItems.Visible = false;
 				pnlLogs.Visible = true;
 			}
+			// 255 never equals a function category, so the next SetLog always rebuilds. ClearItems
+			// sends no stop sign for 255.
+			ActiveFunctionType = 255;
 		}
 
 		// BUTTON CLICK EVENTS
@@ -514,6 +515,8 @@ namespace be.cyladex.prosoft.forms {
 				spcDiagnosticsV.Panel1.Enabled = true;
 			} catch (Exception ex) {
 				System.Diagnostics.Debug.WriteLine("Error in SetItems:" + ex.Message);
+				pnlItems.ResumeLayout();
+				spcDiagnosticsV.Panel1.Enabled = true;
 			}
 		}
 
