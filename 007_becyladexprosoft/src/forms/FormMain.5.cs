@@ -450,6 +450,7 @@ namespace be.cyladex.prosoft.forms
                 addEventListeners(gb);
                 // Clicks on the button's label go to the same handler, and the label's Tag points
                 // back to the button.
+                gb.mLabel.MouseClick -= IconButton_MouseDown;
                 gb.mLabel.MouseClick += IconButton_MouseDown;
                 gb.mLabel.Tag = gb;
             }
@@ -895,7 +896,7 @@ namespace be.cyladex.prosoft.forms
             } while (containsName);
 
             guitable.SetName(gName + cnt.ToString());
-            if (WorkspaceContext.Current.DoipTableManager.DoipTable.Centrales.Values[0] != null)
+            if (WorkspaceContext.Current.DoipTableManager.DoipTable.Centrales.Values.Count > 0 && WorkspaceContext.Current.DoipTableManager.DoipTable.Centrales.Values[0] != null)
             {
                 if (WorkspaceContext.Current.DoipTableManager.DoipTable.Centrales.Values[0].IpAdres != null)
                 {
