@@ -808,8 +808,12 @@ namespace be.cyladex.prosoft.forms
                     break;
                 }
 
-            if (pos == -1)
+            if (pos == -1 || nr == -1)
+            {
                 FillClockTree();
+                DrawingClockTree = false;
+                return;
+            }
 
             for (int i = 0; i < trvClocks.Nodes[nr].Nodes.Count; i++)
 
