@@ -395,11 +395,13 @@ namespace be.cyladex.prosoft.forms {
         private void GuiInit() {
             ReadGuiIcons();
             fillGuiIconImageLists();
-            lsvGuiIcons.View = System.Windows.Forms.View.Tile;
-            lsvGuiIcons.LargeImageList = mImg32;
-            lsvGuiIcons.SmallImageList = mImg32;
-            btnLeft.Click += btnLeft_Click;
-            btnRight.Click += btnRight_Click;
+            BeginInvoke(new System.Action(() => {
+                lsvGuiIcons.View = System.Windows.Forms.View.Tile;
+                lsvGuiIcons.LargeImageList = mImg32;
+                lsvGuiIcons.SmallImageList = mImg32;
+                btnLeft.Click += btnLeft_Click;
+                btnRight.Click += btnRight_Click;
+            }));
         }
 
         public void ShowStartScreen() {
