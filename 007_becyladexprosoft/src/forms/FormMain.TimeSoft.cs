@@ -734,7 +734,7 @@ namespace be.cyladex.prosoft.forms {
                 } else if (e.KeyCode == Keys.Right) {
                     e.Handled = true;
                     TTClockLine tempClock = WorkspaceContext.Current.DoipTableManager.DoipTable.clocks[Convert.ToInt32(trvClocks.SelectedNode.Tag.ToString())];
-                    while (GetConflictinClockForClock(tempClock, tempClock.Date) != null && tempClock.Date.TimeOfDay.Minutes != 59 && tempClock.Date.Hour != 23) tempClock.StepUp();
+                    while (GetConflictinClockForClock(tempClock, tempClock.Date) != null && !(tempClock.Date.TimeOfDay.Minutes == 59 && tempClock.Date.Hour == 23)) tempClock.StepUp();
                     UpdateSelectedClock();
                     UpdateClockTree();
                 }
