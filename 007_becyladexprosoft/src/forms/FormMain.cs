@@ -86,6 +86,7 @@ namespace be.cyladex.prosoft.forms
         SortedList<TTAdres, TTDiagDevice> filteredDiagDevices;
         bool mIconChanging = false;
         bool mRoomChanging = false;
+        bool mTechGuiChanging = false;
         int mLeftPage = 0;
         int mNumberPages = 0;
 
@@ -449,6 +450,8 @@ namespace be.cyladex.prosoft.forms
             // Switching on also needs a TdsPort for the active central. When there is none, the
             // call falls through to the switch-off branch even if the view is already off, so that
             // branch must cope with running when nothing was built.
+            if (mTechGuiChanging)
+                return;
             if (!technicalGUIToolStripMenuItem.Checked &&
                 mConnector.GetConnectionForKey(ActiveCentrale.Nr)
                     .TdsPort != null)
@@ -505,9 +508,9 @@ namespace be.cyladex.prosoft.forms
                     pnlDiagnostics.Visible = false;
                 this.Cursor = Cursors.WaitCursor;
                 // DoEvents lets the hidden panel repaint before the blocking teardown, but it also
-                // dispatches queued clicks. The Checked flags are already cleared above, so a
-                // click that calls back into this method reads the off state and takes the
-                // switch-on branch.
+                // dispatches queued clicks. A click that calls back into this method while the
+                // teardown runs is ignored through mTechGuiChanging.
+                mTechGuiChanging = true;
                 Application.DoEvents();
                 // Layout is suspended while many child controls are removed, which avoids a
                 // relayout per removal. ResumeLayout sits after the outer catch, which catches
@@ -616,6 +619,7 @@ namespace be.cyladex.prosoft.forms
                     }
                 }
                 catch (Exception ex) { }
+                mTechGuiChanging = false;
                 if (spcDiagnosticsV != null)
                     spcDiagnosticsV.ResumeLayout();
                 this.Cursor = Cursors.Default;
