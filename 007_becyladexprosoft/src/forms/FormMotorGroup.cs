@@ -98,7 +98,7 @@ namespace be.cyladex.prosoft.forms
                 {
                     IsSelected = false,
                     Name = x.Name,
-                    Room = roomsLookUp[x.Room].Name,
+                    Room = roomsLookUp != null ? roomsLookUp[x.Room].Name : null,
                     MotorModel = x,
                 })
                 .ToList().ForEach(x => motorSelectionItemBindingSource.Add(x));
