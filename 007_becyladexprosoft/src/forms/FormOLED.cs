@@ -642,6 +642,7 @@ namespace be.cyladex.prosoft.forms{
             textBox1.Text = "";
             textBox2.Text = "";
             grbIcons.Enabled = true;
+            grbText.Enabled = true;
             bool disable1 = false;
 
             switch (mSwitch.getSFnc()){
@@ -878,7 +879,7 @@ namespace be.cyladex.prosoft.forms{
 
                 lsvIcons.SelectedItems.Clear();
                 foreach (ListViewItem lvi in lsvIcons.Items){
-                    if (lvi.Text.Equals(mButton.mImageName)){
+                    if (((OLEDIcon) lvi.Tag).mName.Equals(mButton.mImageName)){
                         lvi.Selected = true;
                         break;
                     }
