@@ -558,6 +558,7 @@ namespace be.cyladex.prosoft.forms
 
         private void lsbColors_DrawItem(object sender, DrawItemEventArgs e)
         {
+            if (e.Index < 0) return;
             Color rgbColor = (Color)lsbColors.Items[e.Index];
             // Entries are labelled 1 to 9, and the tenth is labelled 0. btnAdd stops at ten
             // entries.
