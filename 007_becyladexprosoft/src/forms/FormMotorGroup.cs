@@ -193,8 +193,10 @@ namespace be.cyladex.prosoft.forms
                 .ForEach(x => MotorGroup.Motors.Add(x));
 
             MotorGroup.Name = txbName.Text;
-            MotorGroup.Room = ((CmbObject)cmbRooms.SelectedItem).Index;
-            MotorGroup.Icon = ((CmbObject)cmbIcon.SelectedItem).Index;
+            if (cmbRooms.SelectedItem != null)
+                MotorGroup.Room = ((CmbObject)cmbRooms.SelectedItem).Index;
+            if (cmbIcon.SelectedItem != null)
+                MotorGroup.Icon = ((CmbObject)cmbIcon.SelectedItem).Index;
 
             WorkspaceContext.Current.DoipTableManager.AddMotorGroupToProject(MotorGroup);
 

@@ -186,8 +186,10 @@ namespace be.cyladex.prosoft.forms
             rgbSelectionItemBindingSource.List.OfType<RgbSelectionItem>().Where(x=>x.IsSelected).Select(x=>x.RgbDimmer).ToList().ForEach(x=>RgbDimmerGroup.RgbDimmers.Add(x));
             
             RgbDimmerGroup.Name = txbName.Text;
-            RgbDimmerGroup.Room = ((CmbObject)cmbRooms.SelectedItem).Index;
-            RgbDimmerGroup.Icon = ((CmbObject)cmbIcon.SelectedItem).Index;
+            if (cmbRooms.SelectedItem != null)
+                RgbDimmerGroup.Room = ((CmbObject)cmbRooms.SelectedItem).Index;
+            if (cmbIcon.SelectedItem != null)
+                RgbDimmerGroup.Icon = ((CmbObject)cmbIcon.SelectedItem).Index;
            
             WorkspaceContext.Current.DoipTableManager.AddRgbGroupToProject(RgbDimmerGroup);
 
