@@ -66,6 +66,7 @@ namespace be.cyladex.prosoft.forms
         private void FillCheckGroups(List<TdsInterfaceCategorieDefinition> categriesToShow)
         {
             this.flpInterfaceTypes.Controls.Clear();
+            this.UseGroups = true;
             foreach( var categoryToShow in categriesToShow)
             {
                 CheckBox checkBoxGroup = new CheckBox();
