@@ -326,11 +326,11 @@ namespace be.cyladex.prosoft.forms
         {
             if (lsvOutput.SelectedIndices.Count > 0)
             {
-                if (lsvOutput.SelectedIndices[0] > 0)
+                if (lsvOutput.SelectedIndices[0] > 0 && !chbSelectedOnly.Checked)
                     btnUp.Enabled = true;
                 else
                     btnUp.Enabled = false;
-                if (lsvOutput.SelectedIndices[0] < lsvOutput.Items.Count - 1)
+                if (lsvOutput.SelectedIndices[0] < lsvOutput.Items.Count - 1 && !chbSelectedOnly.Checked)
                     btnDown.Enabled = true;
                 else
                     btnDown.Enabled = false;
