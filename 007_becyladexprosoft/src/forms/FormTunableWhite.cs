@@ -245,7 +245,7 @@ namespace be.cyladex.prosoft.forms
             int sel = cmbRooms.SelectedIndex;
 
             // Room 0 is never opened for editing.
-            if (((CmbObject)cmbRooms.SelectedItem).Index != 0)
+            if (cmbRooms.SelectedItem != null && ((CmbObject)cmbRooms.SelectedItem).Index != 0)
             {
                 FormRoom frmRoom = new FormRoom(
                     _frmList,
@@ -267,6 +267,8 @@ namespace be.cyladex.prosoft.forms
             _basicTcDimmer.WarmWhite = fncSelectorWarmWhite.GetTTFncSet();
             _basicTcDimmer.ColdWhite = fncSelectorColdWhite.GetTTFncSet();
 
+            TxtWarmWhiteKelvin_Leave(txtWarmWhiteKelvin, EventArgs.Empty);
+            TxtColdWhiteKelvin_Leave(txtColdWhiteKelvin, EventArgs.Empty);
             BasicTcDimmer.KelvinWarmWhite = KelvinWarmWhite;
             BasicTcDimmer.KelvinColdWhite = KelvinColdWhite;
 
