@@ -533,7 +533,8 @@ namespace be.cyladex.prosoft.forms
                     if (fncSelector1.GetTTFncSet().Load == -1)
                         ((TTTimedFnc)mFunction).mOutput = new TTFncSet();
 
-                    ((TTScreenDevice)((TTTimedFnc)mFunction)).Room = ((CmbObject)cmbRoom.SelectedItem).Index;
+                    if (cmbRoom.SelectedItem != null)
+                        ((TTScreenDevice)((TTTimedFnc)mFunction)).Room = ((CmbObject)cmbRoom.SelectedItem).Index;
                     ((TTScreenDevice)((TTTimedFnc)mFunction)).Icon = ((CmbObject)cmbIcon.SelectedItem).Index;
                     WorkspaceContext.Current.DoipTableManager.DoipTable.timedfncs[mKey] = (TTTimedFnc)mFunction;
                     break;
