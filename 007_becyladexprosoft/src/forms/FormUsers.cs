@@ -246,6 +246,7 @@ namespace be.cyladex.prosoft.forms
 			{
 				// The dialog stays open on every close path while the password is invalid.
 				e.Cancel = true;
+				mClosingOnOK = false;
 
 			}
 			else if (mClosingOnOK)
