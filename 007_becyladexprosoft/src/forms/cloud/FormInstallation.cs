@@ -202,6 +202,7 @@ namespace be.cyladex.prosoft.forms.cloud
                                 {
                                     TTMessageBox.Show(ex.Message);
                                     Close();
+                                    return;
                                 }
                             }
                             Cursor = Cursors.Default;
@@ -259,6 +260,7 @@ namespace be.cyladex.prosoft.forms.cloud
                         {
                             TTMessageBox.Show(ex.Message);
                             Close();
+                            return;
                         }
                     }
                     foreach (var centralUnit in centralUnitsToAdd)
@@ -271,6 +273,7 @@ namespace be.cyladex.prosoft.forms.cloud
                         {
                             TTMessageBox.Show(ex.Message);
                             Close();
+                            return;
                         }
                     }
                     Cursor = Cursors.Default;
