@@ -282,8 +282,7 @@ namespace be.cyladex.prosoft.forms.cloud
 				btnConnect.Enabled = true;
 				lstInstallations.SelectedItem = _bindingList[0];
 
-				if (IsValidateSelectedInstallation())
-					myDelegate(this, EventArgs.Empty);
+				myDelegate(this, EventArgs.Empty);
 			}
 			else if (_bindingList.Count > 1)
 			{
@@ -389,7 +388,7 @@ namespace be.cyladex.prosoft.forms.cloud
 									// until new credentials are given
 									WorkspaceContext.Current.CloudService.PropertyChanged += CloudService_PropertyChanged;
 								}
-							});
+							}, TaskScheduler.FromCurrentSynchronizationContext());
 			}
 
 			WorkspaceContext.Current.InstallationRepository.PropertyChanged += InstallationRepository_PropertyChanged;
