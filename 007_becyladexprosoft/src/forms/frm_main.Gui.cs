@@ -517,8 +517,8 @@ namespace be.cyladex.prosoft.forms
 
                 int duwijs = hScrollBar1.Value - 2 * FrmDrag.Width;
                 if (duwijs < hScrollBar1.Minimum) duwijs = hScrollBar1.Minimum;
+                deltaX = hScrollBar1.Value - duwijs;
                 hScrollBar1.Value = duwijs;
-                deltaX = 2 * FrmDrag.Width;
                 hScrollBar1_Scroll(null, null);
             }
 
@@ -541,9 +541,9 @@ namespace be.cyladex.prosoft.forms
             {
                 int duwijs = vScrollBar1.Value - 2 * FrmDrag.Height;
                 if (duwijs < vScrollBar1.Minimum) duwijs = vScrollBar1.Minimum;
+                deltaY = vScrollBar1.Value - duwijs;
                 vScrollBar1.Value = duwijs;
 
-                deltaY = 2 * FrmDrag.Height;
                 vScrollBar1_Scroll(null, null);
             }
 
