@@ -35,12 +35,12 @@ namespace be.cyladex.prosoft.forms.gui
 
             if (IsSelected)
             {
-                g.DrawImage((System.Drawing.Image)RsmPic.GetObject("sense_btn_active"), 0, 0, ClientRectangle.Width, ClientRectangle.Height);
+                using (System.Drawing.Image img = (System.Drawing.Image)RsmPic.GetObject("sense_btn_active")) g.DrawImage(img, 0, 0, ClientRectangle.Width, ClientRectangle.Height);
             }
             else
             {
-                if (mIsMouseOver) g.DrawImage((System.Drawing.Image)RsmPic.GetObject("sense_btn_hover"), 0, 0, ClientRectangle.Width, ClientRectangle.Height);
-                else g.DrawImage((System.Drawing.Image)RsmPic.GetObject("sense_btn_normal"), 0, 0, ClientRectangle.Width, ClientRectangle.Height);
+                if (mIsMouseOver) using (System.Drawing.Image img = (System.Drawing.Image)RsmPic.GetObject("sense_btn_hover")) g.DrawImage(img, 0, 0, ClientRectangle.Width, ClientRectangle.Height);
+                else using (System.Drawing.Image img = (System.Drawing.Image)RsmPic.GetObject("sense_btn_normal")) g.DrawImage(img, 0, 0, ClientRectangle.Width, ClientRectangle.Height);
             }
         }
 
