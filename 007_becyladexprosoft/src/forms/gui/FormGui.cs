@@ -576,6 +576,8 @@ namespace be.cyladex.prosoft.forms.gui
                 nudWidth.Enabled = true;
                 // Custom size: the boxes are loaded with mInit false, so their handlers write the
                 // same values back into mGuiDescription.
+                mGuiTabel.mGuiDescription = new GuiDescription(mGuiTabel.mGuiDescription.mWidth,
+                    mGuiTabel.mGuiDescription.mHeight);
                 nudWidth.Value = mGuiTabel.mGuiDescription.mWidth;
                 nudHeight.Value = mGuiTabel.mGuiDescription.mHeight;
                 mGuiTabel.mGuiDescription.SetMaiorType(0);
