@@ -155,7 +155,7 @@ namespace be.cyladex.prosoft.forms.gui
                         // The alarm column is 300 wide and pushes the room bar and the background
                         // image right by the same amount.
                         imgCorX = 300;
-                        Rectangle rectAlarms = CalculateRectangle(0, offsetY, 300, 976);
+                        Rectangle rectAlarms = CalculateRectangle(0, offsetY, 300, mGuiHeight - offsetY);
                         mRectangles.Add(new ImageRectangle((Image)mRsmPic.GetObject("GUI_SB_ALARMS"), rectAlarms));
                     }
 
