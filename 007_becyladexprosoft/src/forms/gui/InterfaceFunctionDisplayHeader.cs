@@ -50,7 +50,9 @@ namespace be.cyladex.prosoft.forms.gui
 
             if (WorkspaceContext.Current != null)
             {
-                WorkspaceContext.Current.DoipTableManager.DoipTable.rooms.CollectionChanged += Rooms_CollectionChanged;
+                var rooms = WorkspaceContext.Current.DoipTableManager.DoipTable.rooms;
+                rooms.CollectionChanged += Rooms_CollectionChanged;
+                Disposed += (s, ev) => rooms.CollectionChanged -= Rooms_CollectionChanged;
                 // Fills the room list once with the rooms already present.
                 Rooms_CollectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
             }
@@ -205,6 +207,7 @@ namespace be.cyladex.prosoft.forms.gui
 
         private void txbName0_Lostfocus(object sender, EventArgs e)
         {
+            if (ScreenDevice == null) return;
             if (ScreenDevice.Name == txbName0.Text) return;
             // An empty name is refused by restoring the device's current name; any other text is
             // written to the device.
