@@ -90,7 +90,9 @@ namespace be.cyladex.prosoft.forms.gui
 
             if (WorkspaceContext.Current != null)
             {
-                WorkspaceContext.Current.DoipTableManager.DoipTable.rooms.CollectionChanged += Rooms_CollectionChanged;
+                var rooms = WorkspaceContext.Current.DoipTableManager.DoipTable.rooms;
+                rooms.CollectionChanged += Rooms_CollectionChanged;
+                Disposed += (s, a) => rooms.CollectionChanged -= Rooms_CollectionChanged;
                 // Reuses the Reset branch to fill the room list once at construction. Without a
                 // current workspace the list stays empty and nothing is subscribed.
                 Rooms_CollectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
@@ -252,12 +254,16 @@ namespace be.cyladex.prosoft.forms.gui
         {
             // Also runs when SetIcon selects an item in code, which writes the same index back.
             CmbObject icon = (CmbObject)cmbIcon0.SelectedItem;
+            if (icon == null || Output == null)
+                return;
             Output.Icon = icon.Index;
         }
 
         private void cmbRoom0_SelectedValueChanged(object sender, EventArgs e)
         {
             CmbObjectIdT<int, Room> room = (CmbObjectIdT<int, Room>) cmbRoom0.SelectedItem;
+            if (room == null || Output == null)
+                return;
             Output.Room = room.Id;
             // Matches the dummy-room guard in btnEdit0_Click.
             btnEdit0.Enabled = !room.DataObject.IsDummyRoom;
@@ -340,6 +346,8 @@ namespace be.cyladex.prosoft.forms.gui
         private void txbName0_TextChanged(object sender, EventArgs e)
         {
             // Runs on every keystroke and also when SetName fills the box.
+            if (Output == null)
+                return;
             Output.Name = txbName0.Text;
         }
 
