@@ -286,23 +286,27 @@ namespace be.cyladex.prosoft.forms.gui.OutputOptions
 		private void txtMaximum_KeyDown(object sender, KeyEventArgs e)
 		{
 			if (e.KeyCode == Keys.Return)
-				TemperatureControlFunction.SetOptions(new TTDaliTcDimmerOptions { MaximumKelvin = Int16.Parse(txtMaximum.Text) });
+				txtMaximum_Leave(sender, e);
 		}
 
 		private void txtMaximum_Leave(object sender, EventArgs e)
 		{
-			TemperatureControlFunction.SetOptions(new TTDaliTcDimmerOptions { MaximumKelvin = Int16.Parse(txtMaximum.Text) });
+			short value;
+			if (Int16.TryParse(txtMaximum.Text, out value))
+				TemperatureControlFunction.SetOptions(new TTDaliTcDimmerOptions { MaximumKelvin = value });
 		}
 
 		private void txtMinimum_KeyDown(object sender, KeyEventArgs e)
 		{
 			if (e.KeyCode == Keys.Return)
-				TemperatureControlFunction.SetOptions(new TTDaliTcDimmerOptions { MinimumKelvin = Int16.Parse(txtMinimum.Text) });
+				txtMinimum_Leave(sender, e);
 		}
 
 		private void txtMinimum_Leave(object sender, EventArgs e)
 		{
-			TemperatureControlFunction.SetOptions(new TTDaliTcDimmerOptions { MinimumKelvin = Int16.Parse(txtMinimum.Text) });
+			short value;
+			if (Int16.TryParse(txtMinimum.Text, out value))
+				TemperatureControlFunction.SetOptions(new TTDaliTcDimmerOptions { MinimumKelvin = value });
 		}
 
 		private void chkCTCoption_CheckedChanged(object sender, EventArgs e)
