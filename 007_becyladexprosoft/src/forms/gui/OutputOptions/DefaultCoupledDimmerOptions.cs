@@ -160,6 +160,10 @@ namespace be.cyladex.prosoft.forms.gui.OutputOptions
                 // set original back
                 txbPower.Text = Dimmer.mPower.ToString();
             }
+            catch (OverflowException)
+            {
+                txbPower.Text = Dimmer.mPower.ToString();
+            }
         }
     }
 }

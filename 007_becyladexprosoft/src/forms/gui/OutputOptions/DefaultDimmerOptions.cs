@@ -140,6 +140,10 @@ namespace be.cyladex.prosoft.forms.gui.OutputOptions
 			{
 				txbPower.Text = Dimmer.mPower.ToString();
 			}
+			catch(OverflowException)
+			{
+				txbPower.Text = Dimmer.mPower.ToString();
+			}
 		}
 
 		#endregion

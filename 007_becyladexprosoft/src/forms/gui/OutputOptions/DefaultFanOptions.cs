@@ -119,6 +119,10 @@ namespace be.cyladex.prosoft.forms.gui.OutputOptions
 			{
 				txbPower.Text = Fan.mPower.ToString();
 			}
+			catch (OverflowException)
+			{
+				txbPower.Text = Fan.mPower.ToString();
+			}
 		}
 
 		#endregion
