@@ -292,7 +292,7 @@ namespace be.cyladex.prosoft.forms.gui.OutputOptions
 
                 // This fires nudMinDimLevel_ValueChanged, which no flag mutes, so the shown value
                 // is stored again through SetMinimumDimValueInVolt.
-                nudMinDimLevel.Value = (decimal)PowerFetDimmer.MinimumDimLevel;
+                nudMinDimLevel.Value = PowerFetDimmer.GetMinimumDimValue(MinimumDimLevelSupportType);
 
                 // If no item has the curve's Id, the combo is left without a selection.
                 cmbAdvCurveType.SelectedItem = cmbAdvCurveType.Items.OfType<ResourceCmbObjectT<CurveType>>()
