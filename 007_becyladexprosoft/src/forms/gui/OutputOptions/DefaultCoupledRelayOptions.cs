@@ -115,6 +115,10 @@ namespace be.cyladex.prosoft.forms.gui.OutputOptions
                 // set original back
                 txbPower.Text = Relay.mPower.ToString();
             }
+            catch (OverflowException)
+            {
+                txbPower.Text = Relay.mPower.ToString();
+            }
         }
     }
 }

@@ -80,12 +80,17 @@ namespace be.cyladex.prosoft.forms.gui.OutputOptions
 			try
 			{
 				// Empty or non-numeric text throws FormatException, and the box is reset to the
-				// stored power, so mPower keeps its last parsed value. Other exceptions are not
+				// stored power, so mPower keeps its last parsed value. Out-of-range numbers throw
+				// OverflowException and are handled the same way. Other exceptions are not
 				// caught here.
 				var power = Int32.Parse(txbPower.Text);
 				Relay.mPower = power; 
 			}
 			catch(FormatException)
+			{
+				txbPower.Text = Relay.mPower +"";
+			}
+			catch(OverflowException)
 			{
 				txbPower.Text = Relay.mPower +"";
 			}
