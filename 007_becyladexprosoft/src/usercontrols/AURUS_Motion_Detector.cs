@@ -313,7 +313,7 @@ namespace be.cyladex.prosoft.usercontrols
             cmbLinkedToInterface.ClearItems();
             foreach (InputInterface inputf in mTable.InputInterfaces.Values)
             {
-                if (inputf is AURUS_SENSE_Interface && !inputf.Equals(mInterface))
+                if (inputf is AURUS_SENSE_Interface && !inputf.Equals(mInterface.GetInputInterface()))
                 {
                     AURUS_SENSE_Interface sense = (AURUS_SENSE_Interface)inputf;
                     MotionInterface senseMotionInterface = sense.MotionInterface;
@@ -337,7 +337,7 @@ namespace be.cyladex.prosoft.usercontrols
                     }
 
                 }
-                if (inputf is CEILING_SENSOR_Interface && !inputf.Equals(mInterface))
+                if (inputf is CEILING_SENSOR_Interface && !inputf.Equals(mInterface.GetInputInterface()))
                 {
                     CEILING_SENSOR_Interface sense = (CEILING_SENSOR_Interface)inputf;
                     MotionInterface senseMotionInterface = sense.MotionInterface;
