@@ -203,6 +203,8 @@ namespace be.cyladex.prosoft.usercontrols
         {
             // Sorting acts on the room selected in dgrRooms, whose functions dgrItems shows
             // through its DataMember.
+            if (this.dgrRooms.CurrentRow == null)
+                return;
             ItemVoiceRoomItemViewModel item = this.dgrRooms.CurrentRow.DataBoundItem as ItemVoiceRoomItemViewModel;
             // Get the newly clicked column  
             System.Windows.Forms.DataGridViewColumn selectedColumn = this.dgrItems.Columns[e.ColumnIndex];
