@@ -262,6 +262,8 @@ namespace be.cyladex.prosoft.usercontrols
 
         private void cmbFnc_SelectedValueChanged(object sender, EventArgs e)
         {
+            if (cmbFnc.SelectedItem == null)
+                return;
             FunctionType = ((CmbObject)cmbFnc.SelectedItem).Index;
         }
 
