@@ -138,7 +138,7 @@ namespace be.cyladex.prosoft.usercontrols
             int oldIndex = cmbRooms.SelectedIndex;
 
             // The entry with key 0 is never opened for editing.
-            if (((CmbObject)cmbRooms.SelectedItem).Index != 0)
+            if (cmbRooms.SelectedItem != null && ((CmbObject)cmbRooms.SelectedItem).Index != 0)
             {
                 FormRoom frmLocal = new FormRoom(mParent, mParent.FrmMain.ShortNames, mParent.Rsm, mParent.RsmPS, ((CmbObject)cmbRooms.SelectedItem).Index);
                 frmLocal.ShowDialog();
