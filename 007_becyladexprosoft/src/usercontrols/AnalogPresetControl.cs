@@ -37,6 +37,7 @@ namespace be.cyladex.prosoft.usercontrols
         {
             if (this.CurrentSensor == null) return;
 
+            _initializing = true;
             udPresetDay.Tag = "DAY";
             udPresetNight.Tag = "NIGHT";
 
@@ -49,7 +50,7 @@ namespace be.cyladex.prosoft.usercontrols
         /// <summary>
         /// Loads the sensor's items into the box, then selects the one GetNearestValue picks for
         /// the stored value. A changed index raises SelectedItemChanged, which writes that item's
-        /// value back to the sensor.
+        /// value back to the sensor, except while the presets are being initialized.
         /// </summary>
         private void InitPresetUpDownControl( DomainUpDown dud, Presets prst, TTSensor sens, float val )
         {
@@ -93,6 +94,7 @@ namespace be.cyladex.prosoft.usercontrols
             // This is null while the typed text matches no item; the Leave handler resolves that
             // case.
             if (udPresetDay.SelectedItem == null) return;
+            if (_initializing) return;
             if (this.CurrentSensor == null) return;
 
             float fIndex = ((DudObject)udPresetDay.SelectedItem).GetFloatIndex();
@@ -107,6 +109,7 @@ namespace be.cyladex.prosoft.usercontrols
         private void udPresetNight_SelectedItemChanged(object sender, EventArgs e)
         {
             if (udPresetNight.SelectedItem == null) return;
+            if (_initializing) return;
             if (this.CurrentSensor == null) return;
 
             float fIndex = ((DudObject)udPresetNight.SelectedItem).GetFloatIndex(); 

@@ -37,6 +37,7 @@ namespace be.cyladex.prosoft.usercontrols
         {
             if (this.CurrentSensor == null) return;
 
+            _initializing = true;
             udPresetDay.Tag = "DAY";
             udPresetNight.Tag = "NIGHT";
 
@@ -49,7 +50,7 @@ namespace be.cyladex.prosoft.usercontrols
         /// <summary>
         /// Fills the box from the sensor, then selects the item GetNearestValue gives for the
         /// stored value. A change of index raises SelectedItemChanged, which writes the item's
-        /// value back into the sensor.
+        /// value back into the sensor, except while the presets are being initialized.
         /// </summary>
         private void InitPresetUpDownControl( DomainUpDown dud, Presets prst, TTSensor sens, float val )
         {
@@ -92,6 +93,7 @@ namespace be.cyladex.prosoft.usercontrols
         {
             // This is null while typed text matches no item; Leave resolves it.
             if (udPresetDay.SelectedItem == null) return;
+            if (_initializing) return;
             if (this.CurrentSensor == null) return;
 
             float fIndex = ((DudObject)udPresetDay.SelectedItem).GetFloatIndex();
@@ -106,6 +108,7 @@ namespace be.cyladex.prosoft.usercontrols
         private void udPresetNight_SelectedItemChanged(object sender, EventArgs e)
         {
             if (udPresetNight.SelectedItem == null) return;
+            if (_initializing) return;
             if (this.CurrentSensor == null) return;
 
             float fIndex = ((DudObject)udPresetNight.SelectedItem).GetFloatIndex(); 

@@ -40,6 +40,7 @@ namespace be.cyladex.prosoft.usercontrols
         {
             if (this.CurrentSensor == null) return;
 
+            _initializing = true;
             udPresetDay.Tag = "DAY";
             udPresetNight.Tag = "NIGHT";
 
@@ -52,7 +53,7 @@ namespace be.cyladex.prosoft.usercontrols
         /// <summary>
         /// Fills the box with the sensor's items and selects the one GetNearestValue picks for the
         /// stored value. If that changes the index, SelectedItemChanged writes the item's value
-        /// back to the sensor.
+        /// back to the sensor, except while the presets are being initialized.
         /// </summary>
         private void InitPresetUpDownControl( DomainUpDown dud, Presets prst, TTSensor sens, float val )
         {
@@ -93,7 +94,7 @@ namespace be.cyladex.prosoft.usercontrols
 
         private void udPresetDay_SelectedItemChanged(object sender, EventArgs e)
         {
-            if (this.CurrentSensor == null) { }
+            if (this.CurrentSensor == null || _initializing) { }
             else if (udPresetDay.SelectedItem != null)
             {
                 float fIndex = ((DudObject)udPresetDay.SelectedItem).GetFloatIndex();
@@ -138,7 +139,7 @@ namespace be.cyladex.prosoft.usercontrols
 
         private void udPresetNight_SelectedItemChanged(object sender, EventArgs e)
         {
-            if (this.CurrentSensor == null) { }
+            if (this.CurrentSensor == null || _initializing) { }
             else if (udPresetNight.SelectedItem != null)
             {
                 float fIndex = ((DudObject)udPresetNight.SelectedItem).GetFloatIndex();

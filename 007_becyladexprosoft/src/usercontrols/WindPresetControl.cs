@@ -37,6 +37,7 @@ namespace be.cyladex.prosoft.usercontrols
         {
             if (this.CurrentSensor == null) return;
 
+            _initializing = true;
             udPresetDay.Tag = "DAY";
             udPresetNight.Tag = "NIGHT";
 
@@ -49,7 +50,7 @@ namespace be.cyladex.prosoft.usercontrols
         /// <summary>
         /// Puts the sensor's preset items in the box and selects the item GetNearestValue returns
         /// for the stored value. When the index changes, SelectedItemChanged stores that item's
-        /// value in the sensor.
+        /// value in the sensor, except while the presets are being initialized.
         /// </summary>
         private void InitPresetUpDownControl( DomainUpDown dud, Presets prst, TTSensor sens, float val )
         {
@@ -92,6 +93,7 @@ namespace be.cyladex.prosoft.usercontrols
         {
             // No selected item means the text is still unmatched typing; it is handled on Leave.
             if (udPresetDay.SelectedItem == null) return;
+            if (_initializing) return;
             if (this.CurrentSensor == null) return;
 
             float fIndex = ((DudObject)udPresetDay.SelectedItem).GetFloatIndex();
@@ -106,6 +108,7 @@ namespace be.cyladex.prosoft.usercontrols
         private void udPresetNight_SelectedItemChanged(object sender, EventArgs e)
         {
             if (udPresetNight.SelectedItem == null) return;
+            if (_initializing) return;
             if (this.CurrentSensor == null) return;
 
             float fIndex = ((DudObject)udPresetNight.SelectedItem).GetFloatIndex(); 
