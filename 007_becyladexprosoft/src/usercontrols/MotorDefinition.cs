@@ -448,6 +448,7 @@ namespace be.cyladex.prosoft.usercontrols
 		}
 		private void fncSelectorLimitSwitchHundred_Changed(FncSelector sender)
 		{
+			if (mMotorModel == null) return;
 			// The old input address is read from the model before the next line overwrites it.
 			// Reversing the two lines would clear the new input instead of the old one.
 			PreViewSetLimitSwitchFunction(sender.GetTTFncSet().GetTTAdres(), mMotorModel.FunctionSetLimitSwitchHundred.GetTTAdres(), Levels.LVL100);
@@ -461,6 +462,7 @@ namespace be.cyladex.prosoft.usercontrols
 
 		private void fncSelectorLimitSwitchZero_Changed(FncSelector sender)
 		{
+			if (mMotorModel == null) return;
 			PreViewSetLimitSwitchFunction(sender.GetTTFncSet().GetTTAdres(), mMotorModel.FunctionSetLimitSwitchZero.GetTTAdres(), Levels.LVL0);
 			mMotorModel.FunctionSetLimitSwitchZero = sender.GetTTFncSet().Clone();
 			FillMotorPositionSunLevels();
