@@ -40,6 +40,7 @@ namespace be.cyladex.prosoft.usercontrols
         /// </summary>
         public override void PaintToBitmap(IRenderedControl sender, bool refresh)
         {
+            if (mRenderedImage != null) mRenderedImage.Dispose();
             mRenderedImage = new Bitmap(Width, Height);
             Graphics g = Graphics.FromImage(mRenderedImage);
             g.FillRectangle(new SolidBrush(Color.Transparent), new Rectangle(0, 0, Width, Height));

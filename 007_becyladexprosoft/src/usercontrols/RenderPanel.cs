@@ -39,6 +39,7 @@ namespace be.cyladex.prosoft.usercontrols
         /// </summary>
         public virtual void PaintToBitmap(IRenderedControl sender, bool refresh)
         {
+            if (mRenderedImage != null) mRenderedImage.Dispose();
             mRenderedImage = new Bitmap(this.Width, this.Height);
             Graphics g = Graphics.FromImage(mRenderedImage);
             g.FillRectangle(new SolidBrush(Color.Transparent), new Rectangle(0, 0, Width, Height));

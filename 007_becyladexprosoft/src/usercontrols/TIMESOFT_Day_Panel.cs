@@ -84,6 +84,7 @@ namespace be.cyladex.prosoft.usercontrols {
         /// selected clock are left out because they paint themselves on top.
         /// </summary>
         public override void PaintToBitmap(IRenderedControl sender, bool refresh) {
+            if (mRenderedImage != null) mRenderedImage.Dispose();
             mRenderedImage = new Bitmap(this.Width, this.Height);
             Graphics g = Graphics.FromImage(mRenderedImage);
 
