@@ -336,8 +336,11 @@ namespace be.cyladex.prosoft.usercontrols {
                 }
             //The clock is not yet drawn, we need to draw it if it has to be drawn now.
             } else {
-                if (mustbedrawn)
+                if (mustbedrawn) {
+                    if (mPaintMode == 1)
+                        this.CreateClocksPerDay();
                     DrawClock(mAllClocks[key], key);
+                }
             }
             // When the panel was just removed, this leaves no clock selected.
             SetSelectedClock(key);
