@@ -159,9 +159,9 @@ namespace be.cyladex.prosoft.usercontrols {
                 if (this.FirstClockOfDay) {
                     // Clicks left of mStartPos fall in the previous period's part and return that
                     // clock's key.
-                    if (this.mStartPos < xpos && xpos < this.Right)
+                    if (this.mStartPos + GetMinXPos(interval) < xpos && xpos < this.Right)
                         return mKey;
-                    else if (xpos < this.mStartPos)
+                    else if (xpos < this.mStartPos + GetMinXPos(interval))
                         return this.PrevClock.mAdres.GetHashCode();
                 } else
                     return base.IsAtLocationX(xpos, interval, forMove);
