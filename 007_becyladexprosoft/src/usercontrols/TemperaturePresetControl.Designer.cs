@@ -464,6 +464,8 @@ namespace be.cyladex.prosoft.usercontrols
         {
             if (disposing && components != null)
                 components.Dispose();
+            if (disposing && _currentSensor != null)
+                _currentSensor.PropertyChanged -= CurrentSensor_PropertyChanged;
             base.Dispose(disposing);
         }
 
