@@ -360,7 +360,7 @@ namespace be.cyladex.prosoft.usercontrols
 				DaliDeviceInfo result = daliDeviceInfos.FirstOrDefault((DaliDeviceInfo x) => x.Id == selectedInfo.Id);
 				if (result != null)
 				{
-					selectedInfo.Merge(selectedInfo);
+					selectedInfo.Merge(result);
 					selectedInfo.IsAlive = true;
 					DaliService = DaliDeviceServiceFactory.CreateDaliDeviceService(selectedInfo);
 					WorkspaceContext.Current.AddLogStream(DaliService.LogStream);
@@ -438,8 +438,7 @@ namespace be.cyladex.prosoft.usercontrols
 			IsExecutingCriticalSection = false;
 			dataGridView1.Enabled = true;
 			cmbDaliDevices.Enabled = true;
-			btnSearch.Enabled = true;
-			btnSetupNewInstallation.Enabled = true;
+			SetActionButtonsEnabled();
 			pgbSearch.Visible = false;
 			pgbSearch.Value = 0;
 			dataGridView1_SelectionChanged(this, EventArgs.Empty);
@@ -522,8 +521,7 @@ namespace be.cyladex.prosoft.usercontrols
 			IsExecutingCriticalSection = false;
 			dataGridView1.Enabled = true;
 			cmbDaliDevices.Enabled = true;
-			btnSearch.Enabled = true;
-			btnSetupNewInstallation.Enabled = true;
+			SetActionButtonsEnabled();
 			pgbSearch.Visible = false;
 			pgbSearch.Value = 0;
 			dataGridView1_SelectionChanged(this, EventArgs.Empty);
@@ -683,6 +681,10 @@ namespace be.cyladex.prosoft.usercontrols
 			// title, and values without one fall back to Unknown's title.
 			if (e.ColumnIndex == 1)
 			{
+				if (_resourceLookup == null)
+				{
+					FillResources();
+				}
 				if (_resourceLookup.ContainsKey((DaliDeviceTypeDefinition)e.Value))
 				{
 					e.Value = _resourceLookup[(DaliDeviceTypeDefinition)e.Value];
