@@ -395,7 +395,7 @@ namespace GUISOFT.Controls
                             subboundary = subboundary.Trim(new char[] { ' ', '"' });
 
                             boundary = encoding.GetBytes(subboundary);
-                            boundaryLength = 0;
+                            boundaryLength = boundary.Length;
                             hasSubboundary = false;
                         }
                     }

@@ -33,6 +33,8 @@ namespace VideoImageProvider.SourceProvider
 
         private async Task ReceiveAsync(CancellationToken token)
         {
+            Stream stream = null;
+            WebResponse resp = null;
             try
             {
                 // Sets the largest frame that can be held; data beyond it without a complete image
@@ -57,8 +59,6 @@ namespace VideoImageProvider.SourceProvider
                 // current image.
                 int state = 1;
 
-                Stream stream = null;
-
                 while (!token.IsCancellationRequested)
                 {
                     HttpWebRequest req = (HttpWebRequest) WebRequest.Create(_uri);
@@ -69,7 +69,7 @@ namespace VideoImageProvider.SourceProvider
                     req.ConnectionGroupName = null;
                     req.PreAuthenticate = true;
                     // start the request
-                    WebResponse resp = await req.GetResponseAsync().ConfigureAwait(false);
+                    resp = await req.GetResponseAsync().ConfigureAwait(false);
 
                     string contentType = resp.ContentType;
                     string[] contents = contentType.Split('/');
@@ -108,9 +108,9 @@ namespace VideoImageProvider.SourceProvider
                                 boundaryText = boundaryText.Trim(new char[] {' ', '"'});
                                 boundary = encoding.GetBytes(boundaryText);
 
-                                // Leaving the length at zero with the text set makes the first
+                                // Setting the length with auto-detection off makes the first
                                 // read scan for the boundary and take its full form from the data.
-                                boundaryLen = 0;
+                                boundaryLen = boundary.Length;
                                 boundaryAutoDetected = false;
                             }
                         }
@@ -256,6 +256,8 @@ namespace VideoImageProvider.SourceProvider
             }
             catch (Exception ex)
             {
+                stream?.Close();
+                resp?.Close();
                 _uiDispatcher.Invoke(() => _internalStream.OnError(ex));
             }
         }
