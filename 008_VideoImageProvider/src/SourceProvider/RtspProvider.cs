@@ -190,13 +190,13 @@ namespace VideoImageProvider.SourceProvider
         }
 
         /// <summary>
-        /// Before the first frame has been drawn this returns at once, leaving the receive loop and
-        /// thread running and the stream not completed.
+        /// Stops the receive loop and the drawing thread and completes the stream, whether or not
+        /// a frame has been drawn yet.
         /// </summary>
         public void Dispose()
         {
-            if (_bitmapBuffer == null) return;
-            System.Windows.Threading.Dispatcher.FromThread(_uiThread).InvokeShutdown();
+            SpinWait.SpinUntil(() => System.Windows.Threading.Dispatcher.FromThread(_uiThread) != null || !_uiThread.IsAlive);
+            System.Windows.Threading.Dispatcher.FromThread(_uiThread)?.InvokeShutdown();
             _cancellationTokenSource.Cancel();
             _uiDispatcher.InvokeAsync(()=> _internalStream.OnCompleted());
         }
