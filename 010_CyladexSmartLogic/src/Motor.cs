@@ -347,6 +347,8 @@ namespace Cyladex.SmartLogic
                     if (calcPos < 99)
                         calcPos = 99;
                 }
+                if (calcPos > mTargetPosition)
+                    calcPos = mTargetPosition;
                 SetPositionFromTimer(calcPos);
             }
             else if (mTargetPosition < mPosition)
@@ -377,6 +379,8 @@ namespace Cyladex.SmartLogic
                     if (calcPos > 1)
                         calcPos = 1;
                 }
+                if (calcPos < mTargetPosition)
+                    calcPos = mTargetPosition;
                 SetPositionFromTimer(calcPos);
             }            
             else
