@@ -315,9 +315,9 @@ namespace Cyladex.SmartLogic
 
             if (retVal.Length > 6)
             {
-                if (this.mShowRealTime)
+                if (this.mShowRealTime && !string.IsNullOrEmpty(mRTUnit))
                     retVal = retVal.Replace(mRTUnit, "");
-                else
+                else if (!this.mShowRealTime && !string.IsNullOrEmpty(mUnit))
                     retVal = retVal.Replace(mUnit, "");
 
                 if (retVal.Length > 6)
