@@ -525,7 +525,7 @@ namespace be.cyladex.oledtable.oledtable
                     }
                     break;
                 
-                case 31: switch (fs.Load)
+                case 31: switch (fs.Act)
                     {
                         case 16:
                         case 17: return rm.GetString("Zone");
@@ -545,7 +545,7 @@ namespace be.cyladex.oledtable.oledtable
                     }
                 break;
                 
-                case 20: switch (fs.Load)
+                case 20: switch (fs.Act)
                     {
                         case 53:
                         case 54: return rm.GetString("Zone");
