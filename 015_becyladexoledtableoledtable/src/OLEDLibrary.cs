@@ -41,7 +41,8 @@ namespace be.cyladex.oledtable.oledtable
                         {
                         SortedList < String, OLEDIcon > list = readOLEDIcons(subpaths[i],true);
                         foreach (KeyValuePair < String, OLEDIcon > icon in list)
-                            mOledIcons.Add(icon.Key, icon.Value);
+                            if (!mOledIcons.ContainsKey(icon.Key))
+                                mOledIcons.Add(icon.Key, icon.Value);
                         }
                     }
                     readOLEDArrows(path+@"\Arrows");
@@ -61,14 +62,15 @@ namespace be.cyladex.oledtable.oledtable
                     catch (Exception) { }
                 }
             }
-            // Icon names share one key space; a user icon named like a shipped one throws from Add
-            // and stops the rest of the load.
+            // Icon names share one key space; a user icon named like a shipped one is skipped
+            // and the rest of the load goes on.
             if (Directory.Exists(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\CYLADEX\PROSOFT\OLED Icons")) //OLED Icons folder in Program Data
             {
                 path = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\CYLADEX\PROSOFT\OLED Icons";
                 SortedList<String, OLEDIcon> list = readOLEDIcons(path,false);
                 foreach (KeyValuePair<String, OLEDIcon> icon in list)
-                    mOledIcons.Add(icon.Key, icon.Value);
+                    if (!mOledIcons.ContainsKey(icon.Key))
+                        mOledIcons.Add(icon.Key, icon.Value);
             }
             else
             { // first time use
@@ -81,7 +83,8 @@ namespace be.cyladex.oledtable.oledtable
                     {
                         SortedList<String, OLEDIcon> list = readOLEDIcons(path, false);
                         foreach (KeyValuePair<String, OLEDIcon> icon in list)
-                            mOledIcons.Add(icon.Key, icon.Value);
+                            if (!mOledIcons.ContainsKey(icon.Key))
+                                mOledIcons.Add(icon.Key, icon.Value);
                         String[] files = Directory.GetFiles(path);
                         FileInfo f = null;
                         try
@@ -211,6 +214,8 @@ namespace be.cyladex.oledtable.oledtable
         /// </summary>
         private void readOLEDArrows(String folder, SortedList<String, OLEDArrow> arrowsList)
         {
+            if (!Directory.Exists(folder))
+                return;
             String[] files = Directory.GetFiles(folder);
             for (int i = 0; i < files.Length; i++)
             {
