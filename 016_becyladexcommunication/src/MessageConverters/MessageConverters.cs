@@ -78,8 +78,8 @@ namespace be.cyladex.communication.MessageConverters
 			foreach (var prop in headerParamsSelectedOnAttribute)
 			{
 				headerBuilder.Append(_customHeaderParamSeperator[0]);
-				// A null value appends nothing, so the field is empty. Because decode removes
-				// empty entries, this shifts the later header positions.
+				// A null value appends nothing, so the field is empty and decodes as an empty
+				// string at its own position.
 				headerBuilder.Append(prop.PropToFill.GetValue(message, null));
 			}
 			//indicated end of header
@@ -95,7 +95,7 @@ namespace be.cyladex.communication.MessageConverters
 			foreach (var prop in bodyParamsSelectedOnAttribute)
 			{
 				// The body holds one value per line, in Order order. A null value gives an empty
-				// line, and decode drops it, which shifts the later body values.
+				// line, which decodes as an empty string.
 				bodyBuilder.Append(prop.PropToFill.GetValue(message, null));
 				bodyBuilder.Append(_newLineSeperator[0]);
 			}
@@ -168,7 +168,7 @@ namespace be.cyladex.communication.MessageConverters
 
 			foreach (var prop in bodyParamsSelectedOnAttribute)
 			{
-				// Body lines are indexed from 0 after the header line, with empty lines removed.
+				// Body lines are indexed from 0 after the header line, with empty lines kept.
 				if (prop.Order < 0 || prop.Order >= bodyParams.Length)
 					continue;
 				// Like header values, body values are set as strings.
@@ -232,9 +232,9 @@ namespace be.cyladex.communication.MessageConverters
 			// Everything after the first "\n" is the body. With no "\n", IndexOf returns -1 and
 			// the body becomes the whole string, header included.
 			messageBody = str.Substring(str.IndexOf(_newLineSeperator[0]) + _newLineSeperator[0].Length)
-				.Split(_newLineSeperator, StringSplitOptions.RemoveEmptyEntries);
-			// Empty entries are removed, so "X;;b" yields ["X","b"] and b moves to position 1.
-			headerParams = headerAsStr.Split(_customHeaderParamSeperator, StringSplitOptions.RemoveEmptyEntries);
+				.Split(_newLineSeperator, StringSplitOptions.None);
+			// Empty entries are kept, so "X;;b" yields ["X","","b"] and b stays at position 2.
+			headerParams = headerAsStr.Split(_customHeaderParamSeperator, StringSplitOptions.None);
 			if (headerParams.Length == 0)
 				throw new ArgumentException("Message does not contain any header params");
 
@@ -416,7 +416,7 @@ namespace be.cyladex.communication.MessageConverters
 			if (propertyType == typeof (char))
 				return BitConverter.ToChar(bytes, 0);
 			if (propertyType == typeof (string))
-				return BitConverter.ToString(bytes);
+				return Encoding.ASCII.GetString(bytes);
 
 			throw new NotImplementedException();
 		}
@@ -432,7 +432,7 @@ namespace be.cyladex.communication.MessageConverters
 				return 0;
 
 			//Length is defined by size of type
-			return Marshal.SizeOf(propertyInfo.PropertyType);
+			return propertyInfo.PropertyType == typeof (char) ? sizeof (char) : Marshal.SizeOf(propertyInfo.PropertyType);
 		}
 	}
 }
