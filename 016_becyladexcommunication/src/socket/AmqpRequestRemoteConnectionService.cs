@@ -206,6 +206,7 @@ namespace be.cyladex.communication.socket
 
         private void DoAckTimeout()
         {
+            var pending = _taskCompleten;
             try
             {
                 while (!this._tokenSource.Token.IsCancellationRequested)
@@ -227,6 +228,7 @@ namespace be.cyladex.communication.socket
                     bool timedout = this._tokenSource.Token.WaitHandle.WaitOne(5000);
                     if (timedout)
                     {
+                        pending.TrySetCanceled();
                         break;
                     }
                 }
@@ -360,8 +362,8 @@ namespace be.cyladex.communication.socket
                                       message: $"Recieved ack on request tunnel message for installation {_installationId} and central unit {_prosoftCentralUnitId}. routingKey = {e.RoutingKey}",
                                       type: EventLogEntryType.Information)
                                       { CentralUnitIdentifier = _prosoftCentralUnitId.ToString() });
-                    _tokenSource.Cancel();
                     _taskCompleten.SetResult(true);
+                    _tokenSource.Cancel();
                 }
             }
             catch(Exception recieveExcp)
