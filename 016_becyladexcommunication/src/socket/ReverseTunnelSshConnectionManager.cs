@@ -343,6 +343,7 @@ namespace be.cyladex.communication.socket
                 // The mismatching tunnel is remembered, so the next GetValidTunnelInformationAsync
                 // rejects the same tunnel info through Validate.
                 _previousSshTunnelInfo = SshTunnelInfo;
+                SshTunnelInfo = null;
                 throw new InvalidReverseSshTunnelException(
                     "Serial number of central at the end of reverse tunnel does not match the expected serial number");
             }
@@ -356,8 +357,8 @@ namespace be.cyladex.communication.socket
             catch (Exception e)
             {
                 // With tunnel info still set, the failure is only logged and rethrown, and the
-                // tunnel info is kept for the retry. The serial mismatch path lands here too,
-                // because SshTunnelInfo is non-null at that point.
+                // tunnel info is kept for the retry. The serial mismatch path clears the tunnel
+                // info first, so it takes the cleanup below.
                 if (SshTunnelInfo != null)
                 {
                     _relayLogStream.OnNext(
@@ -484,7 +485,7 @@ namespace be.cyladex.communication.socket
                     statusInfo.RetryCount = ++ReverseTunnelRetryCount;
                     // The delay honours cancellation, so Dispose ends the retry loop with a
                     // TaskCanceledException.
-                    await Task.Delay(6000, _tokenSource.Token);// retry connection
+                    await Task.Delay(6000, _tokenSource.Token).ConfigureAwait(false);// retry connection
                 }
             }
         }
@@ -782,7 +783,7 @@ namespace be.cyladex.communication.socket
                     if (x.Exception != null)
                         throw x.Exception.InnerException;
                     await x.Result.StartFactoryReset(ipAddress);
-                });
+                }).Unwrap();
         }
 
         public Task<int> GetConnectionCheckingResultAsync(IProgress<string> progressReporter)
