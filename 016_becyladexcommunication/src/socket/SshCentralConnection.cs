@@ -382,7 +382,7 @@ namespace be.cyladex.communication.socket
             GetFileFromCentral(remoteUserPath, client, $@"{localDir}{localUserPath}", false);
             try
             {
-                GetFileFromCentral(remoteDiscriptionFirstPath, client, $@"{localDir}{localDiscriptionPath}", false);
+                GetFileFromCentral(remoteDiscriptionFirstPath, client, $@"{localDir}{localDiscriptionPath}", true);
             }
             catch (Exception)
             {
@@ -395,9 +395,10 @@ namespace be.cyladex.communication.socket
 
             try
             {
-                // Both backup locations tolerate a missing file, so when neither exists the
-                // download ends without a backup.nbt and without an error.
-                GetFileFromCentral(remoteBackupNbtFirstPath, client, $@"{localDir}{localBackUpPath}", false);
+                // A missing file at the first location falls through to the second, which tolerates
+                // a missing file, so when neither exists the download ends without a backup.nbt and
+                // without an error.
+                GetFileFromCentral(remoteBackupNbtFirstPath, client, $@"{localDir}{localBackUpPath}", true);
             }
             catch (Exception)
             {
