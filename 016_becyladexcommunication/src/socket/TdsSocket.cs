@@ -241,7 +241,7 @@ namespace be.cyladex.communication.socket
 
         private void FireDataReceivedOnEvent(DataReceivedEventArgs args)
         {
-            DataReceived(this, args);
+            DataReceived?.Invoke(this, args);
         }
     }
 }
