@@ -52,6 +52,7 @@ namespace Cyladex.SmartCommunication
             }
             catch (Exception)
             {
+                CloseSocket();
               
             }
             mConnecting = false;
@@ -202,11 +203,12 @@ namespace Cyladex.SmartCommunication
                 }
                 else
                 {
-                    IpSocket.Close();
+                    CloseSocket();
                 }
             }
             catch (Exception)
             {
+                CloseSocket();
             }
         }
 
