@@ -781,7 +781,8 @@ namespace Cyladex.SmartCommunication
                 if (data[i] < 0)
                     data[i] = (byte)(data[i] + 256);
             }
-            IntReport(data);
+            if (IntReport != null)
+                IntReport(data);
         }
 
         private void OnLogReport(List<byte> RecBuff)
@@ -791,7 +792,8 @@ namespace Cyladex.SmartCommunication
             {
                 data[i] = (char)RecBuff[i + 3];
             }
-            LogReport(data);
+            if (LogReport != null)
+                LogReport(data);
         }
 
         private void OnUnknownDevice(List<byte> RecBuff)
