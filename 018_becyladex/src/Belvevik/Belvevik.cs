@@ -144,6 +144,13 @@ namespace Belvevik
         [OptionalField()]
         public byte mBus = 1;
 
+        [OnDeserializing()]
+        private void SetOptionalDefaults(StreamingContext context)
+        {
+            mCentrale = 1;
+            mBus = 1;
+        }
+
         /// <summary>
         /// Reader 255 means the card is valid on all readers; ToString prints it as "All".
         /// </summary>
