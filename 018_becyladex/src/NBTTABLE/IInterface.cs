@@ -116,7 +116,7 @@ namespace NBTTABLE
             ii.mAudiozone = this.mAudiozone;
             ii.mSensorzone = this.mSensorzone;
             // Any exception stops conversion at that switch; the partly filled interface is still
-            // returned, and the IR and option settings after the loop are then not copied.
+            // returned, with the IR and option settings copied.
             try
             {
                 for (int i = 0; i < switch_array.Length; i++)
@@ -139,14 +139,13 @@ namespace NBTTABLE
                             break;
                     }
                 }
-
-                ii.SetBeepOnIR(this.BeepOnIR);
-                ii.SetIREnable(this.IREnable);
-                ii.Option = mOption;
             }
             catch (Exception e)
             { 
             }
+            ii.SetBeepOnIR(this.BeepOnIR);
+            ii.SetIREnable(this.IREnable);
+            ii.Option = mOption;
             return ii;
         }
 
