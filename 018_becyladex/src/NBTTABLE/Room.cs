@@ -49,9 +49,13 @@ namespace NBTTABLE
         public Room(string name, int AudioZone, int[] SensorZones):base(name)
         {
             this.mAudio = AudioZone;
-            // An array shorter than five is replaced by five zeros, dropping its values; a longer
+            // An array shorter than five is copied into five slots, the rest left zero; a longer
             // one is kept whole and shared with the caller.
-            if (SensorZones.Length < 5) this.mSensors = new Int32[5];
+            if (SensorZones.Length < 5)
+            {
+                this.mSensors = new Int32[5];
+                Array.Copy(SensorZones, this.mSensors, SensorZones.Length);
+            }
             else
                 this.mSensors = SensorZones;
         }
