@@ -963,7 +963,7 @@ namespace NBTTABLE
             SERVUSTB.Add(0x55); SERVUSTB.Add(0xAA);
             SERVUSTB.Add((byte)fnc);
             SERVUSTB.Add(0);
-            if (fnc == 101) last--;
+            if (fnc == 101 && last > 0) last--;
             SERVUSTB.Add(last);
             return last;
         }
@@ -1172,6 +1172,7 @@ namespace NBTTABLE
                 icons[i, r].fnc[k] = icons[i, r].fnc[k + 1];
                 icons[i, r].load[k] = icons[i, r].load[k + 1];
                 icons[i, r].options[k] = icons[i, r].options[k + 1];
+                icons[i, r].mCen[k] = icons[i, r].mCen[k + 1];
             }
             icons[i, r].fnc[icons[i, r].count] = 0;
         }
@@ -1484,14 +1485,12 @@ namespace NBTTABLE
                         case 66:
                             fnc = 31;
                             iconnr = 6;
-                            // Audio zone and sensor loads are stored one lower in the function
-                            // list, which matches how they are sent in the function records below.
+                            // Audio zone loads are stored one lower in the function list.
                             ld--;
                             break;
                         case 65:
                             fnc = 20;
                             iconnr = 5;
-                            ld--;
                             break;
                         default:
                             iconnr = 0;
@@ -1553,7 +1552,7 @@ namespace NBTTABLE
                         TVTABEL.Add(50);
                         TVTABEL.Add(90);
                         byte type;
-                        if ((tabel.Sensors[sensKey].GetSensType() & 0x7) == 6 || (tabel.Sensors[sensKey].GetSensType() & 0x7) == 101) type = 0x81; else type = (byte)(tabel.Sensors[sensKey].GetSensType() & 0x7);
+                        if ((tabel.Sensors[sensKey].GetSensType() & 0x7) == 6 || tabel.Sensors[sensKey].GetSensType() == 101) type = 0x81; else type = (byte)(tabel.Sensors[sensKey].GetSensType() & 0x7);
                         if (tabel.Sensors[sensKey].GetFnc(0) == 0 && tabel.Sensors[sensKey].GetFnc(1) == 0) TVTABEL.Add(type); else TVTABEL.Add((byte)(type | 0x80));
                         TVTABEL.Add(tabel.Sensors[sensKey].GetDayByte());
                         TVTABEL.Add(tabel.Sensors[sensKey].GetNightByte());
