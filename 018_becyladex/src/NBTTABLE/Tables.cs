@@ -1168,8 +1168,8 @@ namespace NBTTABLE
                         {
                             if ((iinterfaces[key + b].getKind() == 23) || (iinterfaces[key + b].getKind() == 28))
                             {
-                                iinterfaces.Remove(key + b);
                                 DeleteReference(100, key + b);
+                                iinterfaces.Remove(key + b);
                             }
                             else
                                 break;
@@ -1193,8 +1193,8 @@ namespace NBTTABLE
                                 // contiguous; remRef is cleared so the deleted key itself is not
                                 // removed afterwards.
                                 iinterfaces[key + b - 1] = iinterfaces[key + b];                              
-                                iinterfaces.Remove(key + b);
                                 DeleteReference(100, key + b);
+                                iinterfaces.Remove(key + b);
                                 remRef = false;
                             }
                             else
@@ -1234,48 +1234,48 @@ namespace NBTTABLE
             switch (fnc)
             {
                 case 10: //gmd
-                    if (DeleteResult(generalmoods[key].Name)) generalmoods.Remove(key);
+                    if (DeleteResult(generalmoods[key].Name)) generalmoods.Remove(key); else return;
                     break;
                 case 217:
                     rgbDimmers.Remove(key);
                     break;
                 case 8: //lmd
-                    if (DeleteResult(localmoods[key].Name)) localmoods.Remove(key);
+                    if (DeleteResult(localmoods[key].Name)) localmoods.Remove(key); else return;
                     break;
                 case 5: // timed
                 case 12: // timed
-                    if (DeleteResult(timedfncs[key].Name)) timedfncs.Remove(key);
+                    if (DeleteResult(timedfncs[key].Name)) timedfncs.Remove(key); else return;
                     break;
                 case 9: // tlm
-                    if (DeleteResult(timedlmoods[key].Name)) timedlmoods.Remove(key);
+                    if (DeleteResult(timedlmoods[key].Name)) timedlmoods.Remove(key); else return;
                     break;
                 case 6: // motor
-                    if (DeleteResult(motorfncs[key].Name)) motorfncs.Remove(key);
+                    if (DeleteResult(motorfncs[key].Name)) motorfncs.Remove(key); else return;
                     break;
                 case 4: // if else
-                    if (DeleteResult(ifelsefncs[key].Name)) ifelsefncs.Remove(key);
+                    if (DeleteResult(ifelsefncs[key].Name)) ifelsefncs.Remove(key); else return;
                     break;
                 case 11: // trans
-                    if (DeleteResult(transfncs[key].Name)) transfncs.Remove(key);
+                    if (DeleteResult(transfncs[key].Name)) transfncs.Remove(key); else return;
                     break;
                 case 60: // condition
-                    if (DeleteResult(conditions[key].Name)) conditions.Remove(key);
+                    if (DeleteResult(conditions[key].Name)) conditions.Remove(key); else return;
                     break;
                 case 54: // message
-                    if (DeleteResult(messages[key].Name)) messages.Remove(key);
+                    if (DeleteResult(messages[key].Name)) messages.Remove(key); else return;
                     break;
                 case 15: // flag
-                    if (DeleteResult(flags[key].Name)) flags.Remove(key);
+                    if (DeleteResult(flags[key].Name)) flags.Remove(key); else return;
                     break;
                 case 3: // proces
-                    if (DeleteResult(procesfncs[key].Name)) procesfncs.Remove(key);
+                    if (DeleteResult(procesfncs[key].Name)) procesfncs.Remove(key); else return;
                     break;
                 case 7: // fan
-                    if (DeleteResult(fanfncs[key].Name)) fanfncs.Remove(key);
+                    if (DeleteResult(fanfncs[key].Name)) fanfncs.Remove(key); else return;
                     break;
             }
-            // References are cleared even when the user cancels the dialog, so bindings to a
-            // function that still exists are reset as well.
+            // References are cleared only when the function was removed; a cancelled dialog
+            // returns above and keeps its bindings.
             DeleteReference(fnc, key);
         }
 

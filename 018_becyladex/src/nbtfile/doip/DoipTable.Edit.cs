@@ -1233,8 +1233,8 @@ namespace be.cyladex.nbtfile.doip
 
         /// <summary>
         /// Deletes a function after the user confirms, as NBTTABLE.Tables does; the references to it
-        /// in buttons, general moods and local moods are cleared in any case. True when it was
-        /// deleted.
+        /// in buttons, general moods and local moods are cleared unless the user cancels. True when
+        /// it was deleted.
         /// </summary>
         public bool DeleteFunction(int fnc, int key)
         {
@@ -1242,6 +1242,8 @@ namespace be.cyladex.nbtfile.doip
             bool deleted = false;
             if (device != null && (fnc == 217 || DeleteResult(device.Name)))
                 deleted = RemoveFunction(fnc, key);
+            else if (device != null)
+                return false;
             // A key below 0x10000 is the number itself, valid on every central unit.
             if (device != null && key >= 0x10000)
                 DeleteReference(fnc, device.Load, device.Centrale);
