@@ -196,7 +196,17 @@ namespace NBTTABLE
 
         public object Clone()
         {
-            return this;
+            if (GetType().IsSerializable)
+            {
+                System.Runtime.Serialization.Formatters.Binary.BinaryFormatter BinFormatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+                MemoryStream MemStream = new MemoryStream();
+                BinFormatter.Serialize(MemStream, this);
+                MemStream.Position = 0;
+                return BinFormatter.Deserialize(MemStream);
+            }
+            TTObject copy = (TTObject)MemberwiseClone();
+            copy.PropertyChanged = null;
+            return copy;
         }
 
         protected void OnPropertyChanged(string propertyName)
