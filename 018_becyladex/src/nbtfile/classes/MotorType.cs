@@ -139,8 +139,8 @@ namespace be.cyladex.nbtfile.classes
             list.Add(GetMotorDescription(MotorTypes.DOUBLE_SHUTTERS, "DOUBLE_SHUTTERS", "DOUBLE_SHUTTERS_DESC", "OPEN", "CLOSED", be.cyladex.nbtbase.constants.Arrows.LeftRight_open));
             list.Add(GetMotorDescription(MotorTypes.GARAGE_DOOR, "GARAGE_DOOR", "GARAGE_DOOR_DESC", "OPEN", "CLOSED", be.cyladex.nbtbase.constants.Arrows.UpDown_up));
             list.Add(GetMotorDescription(MotorTypes.SLIDING_GATE_LEFT, "SLIDING_GATE_LEFT", "SLIDING_GATE_LEFT_DESC", "OPEN", "CLOSED", be.cyladex.nbtbase.constants.Arrows.LeftRight_left));
-            // Uses the same left arrow as SLIDING_GATE_LEFT.
-            list.Add(GetMotorDescription(MotorTypes.SLIDING_GATE_RIGHT, "SLIDING_GATE_RIGHT", "SLIDING_GATE_RIGHT_DESC", "OPEN", "CLOSED", be.cyladex.nbtbase.constants.Arrows.LeftRight_left));
+            // Mirrors SLIDING_GATE_LEFT with the right arrow.
+            list.Add(GetMotorDescription(MotorTypes.SLIDING_GATE_RIGHT, "SLIDING_GATE_RIGHT", "SLIDING_GATE_RIGHT_DESC", "OPEN", "CLOSED", be.cyladex.nbtbase.constants.Arrows.LeftRight_right));
             list.Add(GetMotorDescription(MotorTypes.DOUBLE_GATE, "DOUBLE_GATE", "DOUBLE_GATE_DESC", "OPEN", "CLOSED", be.cyladex.nbtbase.constants.Arrows.LeftRight_open));
             list.Add(GetMotorDescription(MotorTypes.SINGLE_GATE, "SINGLE_GATE", "SINGLE_GATE_DESC", "OPEN", "CLOSED", be.cyladex.nbtbase.constants.Arrows.MotorCW));
             list.Add(GetMotorDescription(MotorTypes.AWNING, "AWNING", "AWNING_DESC", "OPEN", "CLOSED", be.cyladex.nbtbase.constants.Arrows.UpDown_down));
