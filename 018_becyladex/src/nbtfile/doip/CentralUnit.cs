@@ -139,7 +139,7 @@ namespace be.cyladex.nbtfile.doip
                         Type = TYPE_PICO;
                         break;
                     case TDS_CENTRALIS:
-                        Type = TYPE_MICROS;
+                        Type = TYPE_CENTRALIS;
                         break;
                     default:
                         Type = TYPE_MICROS;
@@ -275,6 +275,8 @@ namespace be.cyladex.nbtfile.doip
 			CentralUnit clone = new CentralUnit(this.Nr, this.Type, this.Name, this.SerialNumber, this.MacAdres, this.IpAdres, this.PortNr, this._extension);
             clone.USBAdres = this.USBAdres;
             clone.IsUSBCom = this.IsUSBCom;
+            clone.mBaudRates = (int[])this.mBaudRates.Clone();
+            clone.G2onG3 = this.G2onG3;
 			return clone;
 		}
 
