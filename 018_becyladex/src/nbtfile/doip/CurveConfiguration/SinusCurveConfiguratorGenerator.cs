@@ -31,7 +31,7 @@ namespace be.cyladex.nbtfile.doip.CurveConfiguration
                 // overlap appears.
                 item.StopTime = listToComplete[1].StartTime;
                 item.StartKelvin = listToComplete[1].StartKelvin;
-                item.StopKelvin = listToComplete[1].StopKelvin;
+                item.StopKelvin = listToComplete[1].StartKelvin;
                 item.IsStartKelvinCoupledToMiniumKelvin = listToComplete[1].IsStartKelvinCoupledToMiniumKelvin;
                 item.IsStartKelvinCoupledToMaximumKelvin = listToComplete[1].IsStartKelvinCoupledToMaximumKelvin;
                 // The stop coupling flags are copied from the neighbour's start flags, matching
@@ -44,7 +44,7 @@ namespace be.cyladex.nbtfile.doip.CurveConfiguration
                 // The trailing filler starts where the last real segment stops and runs on to
                 // midnight.
                 item2.StartTime = listToComplete[listToComplete.Count -2].StopTime;
-                item2.StartKelvin = listToComplete[listToComplete.Count - 2].StartKelvin;
+                item2.StartKelvin = listToComplete[listToComplete.Count - 2].StopKelvin;
                 item2.StopKelvin = listToComplete[listToComplete.Count - 2].StopKelvin;
                 item2.IsStartKelvinCoupledToMiniumKelvin = listToComplete[listToComplete.Count - 2].IsStopKelvinCoupledToMiniumKelvin;
                 item2.IsStartKelvinCoupledToMaximumKelvin = listToComplete[listToComplete.Count - 2].IsStopKelvinCoupledToMaximumKelvin;
