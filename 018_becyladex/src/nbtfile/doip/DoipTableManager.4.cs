@@ -174,7 +174,8 @@ namespace be.cyladex.nbtfile.doip
                     // returned here.
                     result = DoipTable.GetNextFunctionAdresses((short)TTDevice.FunctionTypes.TUNABLE_LIGHT, (byte)outputInterface.Address.CentralUnit, outputInterface.mTcCount, true)[0];
                     //gebruikere moeten zien bij diere adresen van dali apparaten witte lampen horen
-                    result = (short)(fysicalDimme.Load - outputInterface.mDimStart + result);
+                    if (result != -1)
+                        result = (short)(fysicalDimme.Load - outputInterface.mDimStart + result);
                 }                     
                 else
                     result = DoipTable.GetNextFunctionAdresses((short)TTDevice.FunctionTypes.TUNABLE_LIGHT, (byte)outputInterface.Address.CentralUnit, 1, true)[0];
