@@ -355,9 +355,10 @@ namespace be.cyladex.nbtfile.doip
 					DoipTable.audiozones.Add(zone.GetHashCode(), zone);
 					audioInterface.mAudZones.Add(zone.GetHashCode(),audioInterface.mAudZones.Count);
 					serialDevice.mZones.Add(zone.GetHashCode());
+					list.Add(zone);
 				}
 			}
-			// Zones are created and registered, but the returned list stays empty.
+			// Zones are created, registered and returned in the list.
 			return list;
 		}
 
