@@ -286,6 +286,7 @@ namespace be.cyladex.nbtfile.doip
                     case 2:
                         if (!button && ttfs.Act == 2)
                             lvl = (byte)ProsoftClass.ConvertPercToDimVal((int)lvl);
+                        else if (act == 16 || act == 18 || act == 19) fnc = act;
                         break;
                     case 20:
                         if (act == 28)
@@ -388,6 +389,7 @@ namespace be.cyladex.nbtfile.doip
                         }
                         break;
                     default:
+                        if (fnc == 119 || fnc == 129) opt = act;
                         if (button)
                         {
                             if (lvl == 255) lvl = 3;
@@ -469,7 +471,7 @@ namespace be.cyladex.nbtfile.doip
                                 if (key == 88) { key = 0; }
                                 if (!usedMotorGroups.Contains((key - 1) / 4) || key == 0)
                                 {
-                                    if (!newMotorList.ContainsKey(key))
+                                    if (!newMotorList.ContainsKey(key) || key == 0)
                                     {
                                         nextFreeKey = key;
                                         break;
@@ -753,7 +755,7 @@ namespace be.cyladex.nbtfile.doip
                                 if (key == 88) { key = 0; }
                                 if (!usedMotorGroups.Contains((key - 1) / 4) || key == 0)
                                 {
-                                    if (!newMotorList.ContainsKey(key))
+                                    if (!newMotorList.ContainsKey(key) || key == 0)
                                     {
                                         nextFreeKey = key;
                                         break;
@@ -2055,8 +2057,8 @@ namespace be.cyladex.nbtfile.doip
             }
             catch (Exception)
             {
-                // Any failure returns null, and RecalTable then carries null into the next steps.
-                return null;
+                // Any failure returns the table as it stands, and RecalTable carries it into the next steps.
+                return table;
             }
 
             return table;
