@@ -629,6 +629,8 @@ namespace be.cyladex.nbtfile.doip
 												break;
 											}
 										case 61:
+											crtTTO = null;
+											crtTTS = null;
 											crtTTB = ((InputInterface)crtInf).GetButtonAtIndex(t);
 											break;
 										case 30:
@@ -911,6 +913,8 @@ namespace be.cyladex.nbtfile.doip
 												break;
 											}
 										case 61:
+											crtTTO = null;
+											crtTTS = null;
 											crtTTB = ((InputInterface)crtInf).GetButtonAtIndex(t);
 											break;
 										case 30:
@@ -1112,7 +1116,7 @@ namespace be.cyladex.nbtfile.doip
                                                     for (int i = 0; i < 8; i++)
                                                     {
                                                         TTDimmer disD = crtOutput.mDimmers[i];
-                                                        TTRelay disR = crtOutput.mRelays[i];
+                                                        TTRelay disR = oi.mRelays[i];
                                                         disR.Room = disD.Room;
                                                         disR.Icon = disD.Icon;
                                                         disR.Name = disD.Name;
