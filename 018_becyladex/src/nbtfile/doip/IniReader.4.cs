@@ -1081,6 +1081,7 @@ namespace be.cyladex.nbtfile.doip
 
                                     case Groups.TTDRYCONTACT:
                                         {
+                                            Sens = null;
                                             bt = ((InputInterface)inputInterface).GetButtonAtIndex(index);
                                             break;
                                         }
@@ -1377,6 +1378,7 @@ namespace be.cyladex.nbtfile.doip
                                         break;
 
                                     case Groups.TTDRYCONTACT:
+                                        Sens = null;
                                         bt = ((InputInterface)inputInterface).GetButtonAtIndex(index);
                                         break;
 
