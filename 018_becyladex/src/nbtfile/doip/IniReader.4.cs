@@ -1528,9 +1528,9 @@ namespace be.cyladex.nbtfile.doip
                                                 //50 might be started at another offset
                                                 if ((((AVSoftInterface)inputInterface).OldAudioSourceStart != -1) &&
                                                     (((AVSoftInterface)inputInterface).OldAudioSourceStart < 256) &&
-                                                    (nbn50 > 256))
+                                                    (nbn50 >= 256))
                                                 {
-                                                    // Source numbers above 256 are reduced to their low
+                                                    // Source numbers from 256 up are reduced to their low
                                                     // byte under the same old-start rule used for
                                                     // sources in pass one, so that they point at the
                                                     // stored sources.

@@ -168,14 +168,14 @@ namespace be.cyladex.nbtfile.doip
                         if (pars.Length >= 36)
                            glblvar.EnableLogging = bool.Parse(pars[35]);
 
-                        // When exactly 37 fields are present, this check passes but pars[37] is
-                        // out of range. The catch then drops the rest of the global line, and
-                        // table.GlbVar is not assigned.
+                        // Each of these optional fields is read only when the line holds it.
                         if (pars.Length >= 37)
                         {
                            glblvar.mPwdProtect = bool.Parse(pars[36]);
-                           glblvar.mEnablePwdReset = bool.Parse(pars[37]);
-                           glblvar.EnableSunFunctionOverrule = bool.Parse(pars[38]);
+                           if (pars.Length >= 38)
+                              glblvar.mEnablePwdReset = bool.Parse(pars[37]);
+                           if (pars.Length >= 39)
+                              glblvar.EnableSunFunctionOverrule = bool.Parse(pars[38]);
                         }
 
                         if (pars.Length >= 40)
@@ -309,12 +309,12 @@ namespace be.cyladex.nbtfile.doip
 
                         if (pars.Length >= 15)
                            senStart = Int32.Parse(pars[14]);
-                        // The check is for 16 fields but reads index 16, so a line with exactly 16
-                        // fields throws here.
+                        // The TC start at index 16 is read only when the line holds it.
                         if (pars.Length >= 16)
                         {
                            counterStart = Int32.Parse(pars[15]);
-                           tcStart = Int32.Parse(pars[16]);
+                           if (pars.Length >= 17)
+                              tcStart = Int32.Parse(pars[16]);
                         }
 
                         if (pars.Length >= 18)
@@ -1201,11 +1201,10 @@ namespace be.cyladex.nbtfile.doip
                               break;
                            case Interfaces.INTERFACE_AUDIO_SOFT_AUDIO_SOURCES:
 
-                              // This condition is stricter (> 256) than pass 1's handling of
-                              // sources, so a load of exactly 256 is folded in pass 1 but not
-                              // here.
+                              // This condition matches pass 1's handling of sources, so a load
+                              // of 256 or more is folded in both passes.
                               if ( ((AVSoftInterface)inter).OldAudioSourceStart != -1 && ((AVSoftInterface)inter).OldAudioSourceStart < 256 &&
-                                 loadNr > 256)
+                                 loadNr >= 256)
                               {
                                  loadNr &= 255;
                               }
@@ -1696,7 +1695,7 @@ namespace be.cyladex.nbtfile.doip
                               break;
                            case Interfaces.INTERFACE_AUDIO_SOFT_AUDIO_SOURCES:
                               if (((AVSoftInterface) inter).OldAudioSourceStart != -1 &&
-                                  ((AVSoftInterface) inter).OldAudioSourceStart < 256 && loadNr > 256)
+                                  ((AVSoftInterface) inter).OldAudioSourceStart < 256 && loadNr >= 256)
                               {
                                  loadNr &= 255;
                               }
@@ -1978,7 +1977,7 @@ namespace be.cyladex.nbtfile.doip
                                     // Old-format zones assume an AV interface. For an IR interface
                                     // the cast throws, and the rest of the line is logged.
                                     if (((AVSoftInterface) inter).OldAudioSourceStart != -1 &&
-                                        ((AVSoftInterface) inter).OldAudioSourceStart < 256 && sourceNr > 256)
+                                        ((AVSoftInterface) inter).OldAudioSourceStart < 256 && sourceNr >= 256)
                                     {
                                        sourceNr &= 255;
                                     }
@@ -2202,7 +2201,6 @@ namespace be.cyladex.nbtfile.doip
                         }
                         else
                         {
-                           file.Close();
                            throw new Exception(
                               "Could not parse option line due to missing parent interface,device or function");
                         }
