@@ -288,7 +288,7 @@ namespace be.cyladex.nbtfile.doip
                     // Delays are appended only for output positions whose set was actually
                     // written, so an empty slot adds no delay field.
                     string filler = "";
-                    for (int t = 0; t < posl.Count; t++) if (posl.Contains(t)) filler += ";" + lm.mDelay[t].ToString();
+                    for (int t = 0; t < 10; t++) if (posl.Contains(t)) filler += ";" + lm.mDelay[t].ToString();
                     stwr.WriteLine("o;" + lm.Room.ToString() + ";" + lm.Icon.ToString() + filler);
 
                     // Name
@@ -550,7 +550,7 @@ namespace be.cyladex.nbtfile.doip
                         if (WriteFncSet(tr.GetOutput(t), stwr)) posl.Add(t);
                     }
                     string filler = "o";
-                    for (int t = 0; t < posl.Count; t++) if (posl.Contains(t)) filler += ";" + tr.GetLogic(t).ToString();
+                    for (int t = 0; t < 5; t++) if (posl.Contains(t)) filler += ";" + tr.GetLogic(t).ToString();
                     stwr.WriteLine(filler);
                 }
 
