@@ -191,6 +191,7 @@ namespace be.cyladex.nbtfile.doip
                             }
                             catch (AggregateException)
                             {
+                                ok = false;
 
                             }
                         }
