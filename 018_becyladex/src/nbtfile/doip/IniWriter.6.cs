@@ -458,10 +458,12 @@ namespace be.cyladex.nbtfile.doip
                 textWriter.WriteStartElement("SENSORSZONES");
                 for (int i = 0; i < sensors.Count; i++)
                 {
+                    bool exec = false;
                     try
                     {
                         TTSensor s = doipTableManager.DoipTable.Sensors[sensors[i]];
                         textWriter.WriteStartElement("SENSORZONE");
+                        exec = true;
                         textWriter.WriteAttributeString("name", s.Name);
                         textWriter.WriteAttributeString("cen", s.Centrale.ToString());
                         textWriter.WriteAttributeString("ld", s.mAdres.mNr.ToString());
@@ -505,6 +507,7 @@ namespace be.cyladex.nbtfile.doip
                     }
                     catch (Exception)
                     {
+                        if (exec) textWriter.WriteEndElement();
                     }
                 }
                 textWriter.WriteEndElement();
