@@ -261,7 +261,7 @@ namespace be.cyladex.nbtfile.doip
             DirectoryInfo[] dires = dirinfo.GetDirectories();
             for (int i = 0; i < dires.Length; i++)
             {
-                AddToArchive(crc, s, dires[i], dirinfo.Name + "\\");
+                AddToArchive(crc, s, dires[i], baseDir + dirinfo.Name + "\\");
             }
         }
 
