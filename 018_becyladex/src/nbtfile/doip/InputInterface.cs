@@ -597,6 +597,7 @@ namespace be.cyladex.nbtfile.doip
             {
                 foreach (TTButton b in mButtons.Values)
                 {
+                    if (b == null) continue;
                     // Function 30 entries carry the central unit and must follow the panel when it
                     // moves to another central unit. This runs before base.Address is set, so
                     // Address still holds the old value.
