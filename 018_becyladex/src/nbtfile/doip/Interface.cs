@@ -181,17 +181,16 @@ namespace be.cyladex.nbtfile.doip
 		public void forceSetDimCount(int value)
 		{
 			// The name is only rewritten when it ends in a bracketed part, and that part is
-			// replaced by the range built from the count held before this call.
+			// replaced by the range built from the new count.
 			int brPos = Name.IndexOf("(");
 			if (brPos != -1 && Name.Substring(brPos).EndsWith(")"))
 			{
-				// Last channel of the old range, for example start 5 with count 4 gives 5 + (5 -
+				// Last channel of the new range, for example start 5 with count 4 gives 4 + (5 -
 				// 1) = 8, so the name becomes "Name (5 - 8)".
-				int num = mDimCount + (mDimStart - 1); ;
+				int num = value + (mDimStart - 1); ;
 				Name = Name.Substring(0, brPos).Trim() + " (" +mDimStart + " - "+ num + ")" ;
 			}
-			// The new count is stored only after the name is built, so the name shows the range
-			// from the old count.
+			// The new count is stored after the name is built from it.
 			mDimCount = value;
 		}
 
