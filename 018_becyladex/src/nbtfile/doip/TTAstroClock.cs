@@ -72,12 +72,12 @@ namespace be.cyladex.nbtfile.doip
         }
 
         /// <summary>
-        /// The clone shares the event array with this object, and Latitude and Longitude are not
+        /// The clone gets its own copy of the event array, and Latitude and Longitude are
         /// copied.
         /// </summary>
         public override object Clone()
         {
-            return new TTAstroClock(Name, mAdres, _eventActions);
+            return new TTAstroClock(Name, mAdres, (Tuple<Events, double, TTFncSet>[])_eventActions.Clone()) { Latitude = Latitude, Longitude = Longitude };
         }
 
         public override IEnumerable<TTFncSet> GetAllFunctionSets()
