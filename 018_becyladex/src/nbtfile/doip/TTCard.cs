@@ -85,9 +85,8 @@ namespace be.cyladex.nbtfile.doip
         }
         public override int GetHashCode()
         {
-            // Hash uses object identity while Equals uses ID, so cards with equal IDs may hash
-            // differently.
-            return base.GetHashCode();
+            // Hash uses ID, matching Equals.
+            return mID.GetHashCode();
         }
 
         /// <summary>
