@@ -27,9 +27,8 @@ namespace be.cyladex.nbtfile.doip
 
         public override object Clone()
         {
-            // Shares the same address object with the original, so CreateCopy on a clone also
-            // changes the original's load.
-            return new TTDisplayDev(mAdres, Room, Icon);
+            // Gives the clone its own address object, so changes to the clone leave the original alone.
+            return new TTDisplayDev(new TTAdres((byte)mAdres.Centrale, (byte)mAdres.mFnc, (short)mAdres.mNr), Room, Icon);
         }
 
         internal override string GetDisplayString(bool addfunction, bool addNumber, DoipTable tabel)
