@@ -462,8 +462,8 @@ namespace be.cyladex.nbtfile.doip
             analogDelta = glbVar.getAnalogDeltaVal();
             // Array references are shared with the source rather than copied.
             workdays = glbVar.workdays;
-            TeltoString = glbVar.workdays;
-            TeltoNummer = glbVar.workdays;
+            TeltoString = glbVar.TeltoString;
+            TeltoNummer = glbVar.TeltoNummer;
             adres1Ins = glbVar.adres1Ins;
             adres1Kl = glbVar.adres1Kl;
             adres2Ins = glbVar.adres2Ins;
