@@ -155,9 +155,11 @@ namespace be.cyladex.nbtfile.doip {
                                 
                             } else {
                                 
-                                // Non-GUI keys are assumed to exist in InputInterfaces; a missing
-                                // key throws.
-                                InputInterface iii = tabel.InputInterfaces[tmpKey];
+                                // Non-GUI keys are assumed to exist in InputInterfaces as a table key
+                                // or a display key; a missing key throws.
+                                InputInterface iii = tabel.InputInterfaces.ContainsKey(tmpKey)
+                                    ? tabel.InputInterfaces[tmpKey]
+                                    : tabel.InputInterfaces.First(x => x.Value.GetDisplayKey() == tmpKey).Value;
                                 // The address includes the central unit only when more than one
                                 // central exists.
                                 if (tabel.Centrales.Count > 1)
