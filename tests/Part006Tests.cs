@@ -121,6 +121,21 @@ namespace Tests
 			Assert.False(copy.IsFloorPlanBased());
 		}
 
+		// Opening an old project converts its GUI tables; one that never got an IP address (a serial-port
+		// GUI) converts with its name and no address.
+		[Fact]
+		public void OldGuiTableWithoutAnAddressConverts()
+		{
+			var old = new GuiTable { mName = "Hall", mSerialPort = true };
+			old.pages.Add(new Page("Ground", 1));
+
+			var gui = old.ConvertToDoipGuiTable();
+
+			Assert.Equal("Hall", gui.GetName());
+			Assert.Null(gui.mIPAddress);
+			Assert.Single(gui.mPages);
+		}
+
 		// A ControlTower GUI (TDS 15111) holds a single page: switching to it drops the others.
 		[Fact]
 		public void ControlTowerGuiKeepsOnlyItsFirstPage()
