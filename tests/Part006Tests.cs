@@ -136,6 +136,22 @@ namespace Tests
 			Assert.Single(gui.mPages);
 		}
 
+		// Design a GUI: a button whose image was set to none and then back to shown is painted
+		// without an image.
+		[Fact]
+		public void ButtonShownAgainWithoutItsImagePaints()
+		{
+			var button = new GuiButton(new Bitmap(16, 16), GuiButton.LIGHT);
+			button.SetShowImage(false);
+			button.SetShowImage(true);
+
+			using (var bmp = new Bitmap(64, 64))
+			using (var g = Graphics.FromImage(bmp))
+				button.PaintToBitmap(g, null);
+
+			Assert.Null(button.Image);
+		}
+
 		// A ControlTower GUI (TDS 15111) holds a single page: switching to it drops the others.
 		[Fact]
 		public void ControlTowerGuiKeepsOnlyItsFirstPage()
