@@ -46,6 +46,15 @@ namespace Tests
 			listener.Stop();
 		}
 
+		// 010: a pulse meter with no unit (the default) shows a value too long for six characters as HIGH.
+		[Fact]
+		public void PulseMeterWithoutUnitShowsALongValueAsHigh()
+		{
+			var meter = new Sensor("Water", 8, new[] { 20 }, new[] { 1 }, new[] { 0 }, new[] { 0 }, 1, "", "", 1, false, 1, 1);
+
+			Assert.Equal("HIGH", meter.GetDisplayVal(1234567.8));
+		}
+
 		// 010: the reference list gives a device the items that show it and asks its starting state (one
 		// group per unit and function, the panel's own function 216 left out). Behind the licence step, as
 		// the unit reports once running: its report on a motor comes off the installation's queue, leaves
