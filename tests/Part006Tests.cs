@@ -61,6 +61,36 @@ namespace Tests
 			}
 		}
 
+		// A project's motor pictures go to the library state by state (FormDuplicateImage, no icon import);
+		// importing the same set as icons then finds it there.
+		[Fact]
+		public void MotorPicturesGoToTheLibraryStateByState()
+		{
+			string category = "Test" + Guid.NewGuid().ToString("N");
+			string src = TempDir();
+			string icons = TempDir();
+			var states = new[] { "opening", "opened", "closed", "closing" };
+			var colors = new[] { Color.Yellow, Color.White, Color.Black, Color.Gray };
+			for (int i = 0; i < 4; i++)
+			{
+				SaveGif(Path.Combine(src, "UBlind-" + states[i] + ".gif"), colors[i]);
+				SaveGif(Path.Combine(icons, "Blind-" + states[i] + ".gif"), colors[i]);
+			}
+			string lib = GuiImageLibrary.GetLibraryPathForIcon(category).Replace('\\', '/');
+			try
+			{
+				GuiImageLibrary.AddImageToLibrary(src, "Blind", true, category, false);
+
+				foreach (string state in states)
+					Assert.Equal(File.ReadAllBytes(Path.Combine(src, "UBlind-" + state + ".gif")), File.ReadAllBytes(Path.Combine(lib, "Blind-" + state + ".gif")));
+				Assert.True(GuiImageLibrary.CheckImageInLibrary(icons, "Blind-opening.gif", true, category));
+			}
+			finally
+			{
+				if (Directory.Exists(lib)) Directory.Delete(lib, true);
+			}
+		}
+
 		// TFT favourites and rooms: the table written as the interface's XML file and read back as the
 		// program reads it (XmlDocument, starting at the declaration).
 		[Fact]
