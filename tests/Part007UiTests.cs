@@ -88,6 +88,24 @@ namespace Tests
 			}
 		}
 
+		// Factory reset: the unit's network console may start an image's progress at "0/total"; the line sets the
+		// rootfs bar to 0 and the next lines are still followed.
+		[Fact]
+		public void FactoryResetProgressMayStartAtZero()
+		{
+			using (var reset = new be.cyladex.nbtbase.forms.FormComFactoryReset(null))
+			{
+				reset.GetType().GetMethod("ResetWithoutPassthrough", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(reset, null);
+				var processLine = reset.GetType().GetMethod("processLine", BindingFlags.NonPublic | BindingFlags.Instance);
+				processLine.Invoke(reset, new object[] { "Processing update 'rootfs'\n" });
+				processLine.Invoke(reset, new object[] { "0/3\n" });
+				var bar = Field<ProgressBar>(reset, "progressBarRootfs");
+				Assert.Equal(0, bar.Value);
+				processLine.Invoke(reset, new object[] { "2/3\n" });
+				Assert.Equal(2, bar.Value);
+			}
+		}
+
 		// Opus panel: moving a function down swaps its order with the next one, and both changes
 		// reach the model through the synchronisation FormInputDef sets.
 		[Fact]
