@@ -1,11 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using be.cyladex.nbtfile;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtfile.interfaces;
 using be.cyladex.prosoft;
 using be.cyladex.prosoft.Classes;
+using be.cyladex.prosoft.Classes.cloud.Models;
 using NBTTABLE;
 using Xunit;
 
@@ -78,6 +81,33 @@ namespace Tests
 			finally
 			{
 				File.Delete(file);
+				workspace.Dispose();
+			}
+		}
+
+		// Linking a project to a cloud installation merges the installation's users: a table user found by e-mail
+		// that already carries the cloud's id for it is the same user, and takes the system integrator role in place.
+		[Fact]
+		public void CloudUserMatchedByEmailTakesItsRoleInPlace()
+		{
+			var workspace = (ProsoftWorkspaceContext)WorkspaceFactory.CreateNewWorkspaceContext("ProsoftTests");
+			try
+			{
+				var table = new DoipTable(5);
+				workspace.DoipTableManager.DoipTable = table;
+				table.InitTabel();
+				var user = new be.cyladex.nbtfile.users.User { Name = "Anna", EmailAddress = "anna@example.org", mId = 3 };
+				table.users.Users.Add(user);
+				var cloudUser = new InstallationUser { IdInProsoft = 3, Roles = new List<string> { "si" }, User = new User { Email = "anna@example.org" } };
+
+				typeof(ProsoftDoipTableManager).GetMethod("MergeSystemIntigratorUser", BindingFlags.NonPublic | BindingFlags.Instance)
+					.Invoke(workspace.DoipTableManager, new object[] { new InstallationInfo(), new[] { cloudUser } });
+
+				Assert.Same(user, table.users.Users.Single(u => u.EmailAddress == "anna@example.org"));
+				Assert.True(user.IsSystemIntegrator);
+			}
+			finally
+			{
 				workspace.Dispose();
 			}
 		}
