@@ -249,6 +249,54 @@ namespace Tests
 			}
 		}
 
+		// Edit > Rooms, Enter on the list's last row, where the grid keeps the selection: the room form opens on that
+		// row's room.
+		[Fact]
+		public void EnterOnTheLastRowOfTheRoomListOpensThatRoom()
+		{
+			int step = 0, selected = -1, opened = -2;
+			Exception error = null;
+			var driver = new UiDriver(() => step);
+			var main = NewMainWindow(new List<string>(), driver);
+			driver.Tick += (s, e) =>
+			{
+				var top = Application.OpenForms.Cast<Form>().Last();
+				if (step == 0 && top is FormList)
+				{
+					step = 1;
+					var grid = Field<DataGridView>(top, "dtgList");
+					var last = grid.Rows[grid.Rows.Count - 1];
+					grid.CurrentCell = last.Cells["name"];
+					selected = ((CmbObject)last.Cells["name"].Value).Index;
+					top.BeginInvoke(new Action(() =>
+					{
+						try
+						{
+							typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { new KeyEventArgs(Keys.Enter) });
+							typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { new KeyPressEventArgs('\r') });
+						}
+						catch (TargetInvocationException ex) { error = ex.InnerException; step = 2; }
+					}));
+				}
+				else if (step == 1 && top is FormRoom) { step = 2; opened = Field<int>(top, "mKey"); top.Close(); }
+				else if (step == 2 && top is FormList) { step = 3; Field<Button>(top, "btnOK").PerformClick(); }
+			};
+			try
+			{
+				main.GetType().GetMethod("roomsToolStripMenuItem_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { main, EventArgs.Empty });
+				for (int i = 0; i < 10; i++) { System.Threading.Thread.Sleep(100); Application.DoEvents(); }
+				Assert.Null(error);
+				Assert.Equal(3, step);
+				Assert.Equal(selected, opened);
+			}
+			finally
+			{
+				main.Dispose();
+				WorkspaceContext.Current.Dispose();
+				driver.Stop();
+			}
+		}
+
 		// Edit > Functions, Flag, New: a flag named in FormFlag and taken with OK is in the table, and the list takes
 		// input again (Mono leaves a dialog's owner disabled when the dialog is disposed before it is closed) and
 		// closes with OK.
