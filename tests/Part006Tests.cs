@@ -195,6 +195,27 @@ namespace Tests
 			Assert.Equal("One", Assert.Single(gui.mPages).mName);
 		}
 
+		// OLED icons at start (FormMain's OLEDThread): two categories holding an icon of one name, and
+		// a shipped folder without Arrows (as the first start makes it), still load the icons.
+		[Fact]
+		public void OledIconsLoadWithARepeatedNameAndWithoutArrows()
+		{
+			string dir = TempDir();
+			foreach (string category in new[] { "Lights", "Devices" })
+				SaveGif(Path.Combine(Directory.CreateDirectory(Path.Combine(dir, "OLED Icons", "Cyladex", category)).FullName, "lamp-on.gif"), Color.White);
+			var loaded = new System.Collections.Generic.List<OLEDIcon>(OLEDLibrary.mOledIcons.Values);
+			try
+			{
+				new OLEDLibrary().OLEDInit(dir);
+				Assert.True(OLEDLibrary.mOledIcons.ContainsKey("lamp"));
+			}
+			finally
+			{
+				OLEDLibrary.mOledIcons.Clear();
+				foreach (OLEDIcon icon in loaded) OLEDLibrary.mOledIcons[icon.mName] = icon;
+			}
+		}
+
 		// OLED button pages: FormOLED edits a clone; a landscape pair coupled below ends four
 		// buttons on; the table sent to the panel gets the alarm and sensor pages.
 		[Fact]
