@@ -70,6 +70,30 @@ namespace Tests
 			}
 		}
 
+		// Receive from a unit that keeps its backup.nbt (the project) only in /data/prosoft, the second
+		// place looked at: the backup comes with the other files.
+		[Fact]
+		public void ReceiveTakesTheBackupFromItsSecondPlace()
+		{
+			string root = CentralUnitStandIn.UnitRoot, dir = NewFolder();
+			File.WriteAllText(root + "/cyladex/jprosoft/local.ini", "[central]\nnr=1\n");
+			File.WriteAllText(root + "/cyladex/jprosoft/description.ini", "[description]\n");
+			File.Delete(root + "/data/log/prosoft/backup.nbt");
+			File.WriteAllBytes(root + "/data/prosoft/backup.nbt", new byte[] { 1, 2, 3 });
+			try
+			{
+				using (var connection = Connect())
+					connection.GetNbtFileFromCentralAsync(dir, new CentralConnectionStatusInfo()).Wait();
+				Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(Path.Combine(dir, "backup.nbt")));
+			}
+			finally
+			{
+				File.Delete(root + "/data/prosoft/backup.nbt");
+				File.Delete(root + "/cyladex/jprosoft/description.ini");
+				File.Delete(root + "/cyladex/jprosoft/local.ini");
+			}
+		}
+
 		// The unit's logs: today's log goes into the zip, the logs of past days into the doip
 		// log folder (year/month/doip-day.log), found through getlogdiroutput.sh.
 		[Fact]
