@@ -1,7 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtfile.doip;
+using be.cyladex.nbtfile.doip.CurveConfiguration;
 using be.cyladex.prosoft;
+using NBTTABLE;
 using Xunit;
 
 namespace Tests
@@ -35,6 +41,69 @@ namespace Tests
 				File.Delete(zip);
 				workspace.Dispose();
 			}
+		}
+
+		// Edit > Functions, Delete on a flag, the confirmation cancelled (DoipTable.DeleteFunction): the flag stays and a
+		// button bound to it keeps its function.
+		[Fact]
+		public void ACancelledFunctionDeleteKeepsTheFunctionAndItsBindings()
+		{
+			var table = new DoipTable(5);
+			table.InitTabel();
+			table.flags.Add(3, new TTFlag("Night", 3));
+			var inputs = table.CreateInterface((int)be.cyladex.nbtbase.constants.Interfaces.DIGINP, table.Centrales[1]);
+			table.InputInterfaces.Add(inputs.Address.GetHashCode(), inputs);
+			inputs.GetButtonAtIndex(0).SetSFncSet(new TTFncSet(15, 3, 1));
+			var driver = new UiDriver();
+			driver.Tick += (s, e) =>
+			{
+				var top = Application.OpenForms.Cast<Form>().LastOrDefault();
+				if (top != null && top.GetType().Name == "MessageBoxForm") top.Close();
+			};
+			driver.Start();
+			try
+			{
+				Assert.False(table.DeleteFunction(15, 3));
+			}
+			finally
+			{
+				driver.Stop();
+			}
+			Assert.True(table.flags.ContainsKey(3));
+			Assert.Equal(15, inputs.GetButtonAtIndex(0).kort.mFnc);
+			Assert.Equal(3, inputs.GetButtonAtIndex(0).kort.Load);
+		}
+
+		// The input form edits a clone of the security zones (FormInputDef) and puts it in the table on OK only: a zone
+		// renamed in the clone keeps its name in the table.
+		[Fact]
+		public void ARenamedSecurityZoneInAClonedListLeavesTheTableAsItWas()
+		{
+			var zones = new ObjectList<int, SecZone>();
+			zones.Add(1, new SecZone("Garage"));
+			var copy = zones.Clone();
+			copy[1].Name = "Shed";
+			Assert.Equal("Garage", zones[1].Name);
+		}
+
+		// Options > OK completes the edited daylight curve again (FormOption.btnOK_Click): the fillers it already has
+		// stay flat at the kelvin where the first segment starts and the last one stops.
+		[Fact]
+		public void ACompletedCurveKeepsItsFillersFlatAtTheJoints()
+		{
+			var generator = new SinusCurveConfiguratorGenerator();
+			var items = generator.AutoCompleteConfiguration(new List<SinusCurveConfigurationItem>
+			{
+				new SinusCurveConfigurationItem { StartTime = 420, StopTime = 840, StartKelvin = 2700, StopKelvin = 6500 },
+				new SinusCurveConfigurationItem { StartTime = 840, StopTime = 1260, StartKelvin = 6500, StopKelvin = 2700 },
+			});
+			items[1].StartKelvin = 3000;
+			items[2].StopKelvin = 3200;
+
+			items = generator.AutoCompleteConfiguration(items);
+
+			Assert.Equal(new short[] { 3000, 3000 }, new[] { items[0].StartKelvin, items[0].StopKelvin });
+			Assert.Equal(new short[] { 3200, 3200 }, new[] { items[3].StartKelvin, items[3].StopKelvin });
 		}
 	}
 }
