@@ -105,5 +105,34 @@ namespace Tests
 			Assert.Equal(new short[] { 3000, 3000 }, new[] { items[0].StartKelvin, items[0].StopKelvin });
 			Assert.Equal(new short[] { 3200, 3200 }, new[] { items[3].StartKelvin, items[3].StopKelvin });
 		}
+
+		// The GUI icon library keeps its icons in folders below "GUI Icons"; one three levels deep must come back
+		// in its place after export and import.
+		[Fact]
+		public void DeepLibraryIconIsImportedBackInItsFolder()
+		{
+			string common = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "CYLADEX", "PROSOFT");
+			string top = Path.Combine(common, "GUI Icons", "test-" + Guid.NewGuid().ToString("N"));
+			string icon = Path.Combine(top, "Lights", "lamp.png");
+			string zip = Path.Combine(Path.GetTempPath(), "prosoft-library-" + Guid.NewGuid().ToString("N") + ".zip");
+			var workspace = (ProsoftWorkspaceContext)WorkspaceFactory.CreateNewWorkspaceContext("ProsoftTests");
+			try
+			{
+				Directory.CreateDirectory(Path.GetDirectoryName(icon));
+				File.WriteAllText(icon, "lamp");
+				workspace.DoipWriter.ExportSettings(zip);
+				Directory.Delete(top, true);
+
+				workspace.DoipReader.ImportSettings(zip, new DoipTable(5));
+
+				Assert.Equal("lamp", File.ReadAllText(icon));
+			}
+			finally
+			{
+				if (Directory.Exists(top)) Directory.Delete(top, true);
+				File.Delete(zip);
+				workspace.Dispose();
+			}
+		}
 	}
 }
