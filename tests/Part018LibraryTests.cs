@@ -8,6 +8,7 @@ using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtfile.doip.CurveConfiguration;
 using be.cyladex.prosoft;
 using NBTTABLE;
+using be.cyladex.prosoft.Classes;
 using Xunit;
 
 namespace Tests
@@ -131,6 +132,39 @@ namespace Tests
 			{
 				if (Directory.Exists(top)) Directory.Delete(top, true);
 				File.Delete(zip);
+				workspace.Dispose();
+			}
+		}
+
+		// A counter function whose outputs sit in slots 0 and 2 is saved and opened again: the outputs come back in
+		// slots 0 and 1, each with its own delay.
+		[Fact]
+		public void CounterDelaysOfSparseOutputsSurviveSaveAndOpen()
+		{
+			var workspace = (ProsoftWorkspaceContext)WorkspaceFactory.CreateNewWorkspaceContext("ProsoftTests");
+			var table = new DoipTable(5);
+			workspace.DoipTableManager.DoipTable = table;
+			table.InitTabel();
+			var counter = new TTLocalMood("Stairs", 2, 9);
+			counter.mOutput[0] = new TTFncSet(1, 1, 1, 0, 255, 0);
+			counter.mOutput[2] = new TTFncSet(1, 2, 1, 0, 255, 0);
+			counter.mDelay[0] = 5;
+			counter.mDelay[2] = 7;
+			table.timedlmoods.Add(2, counter);
+			string file = Path.Combine(Path.GetTempPath(), "prosoft-test-" + Guid.NewGuid().ToString("N") + ".nbt");
+			try
+			{
+				Assert.True(workspace.DoipWriter.WriteToDisk(file, workspace.DoipTableManager, workspace.IconConfigurationRepository));
+				workspace.DoipTableManager.DoipTable = new DoipTable(3);
+				new NbtLoaderService().LoadFile(file, workspace.WorkFolderService, workspace, "3.0.0.0", "");
+
+				TTLocalMood back = workspace.DoipTableManager.DoipTable.timedlmoods[2];
+				Assert.Equal(2, back.mOutput[1].Load);
+				Assert.Equal(new[] { 5, 7 }, back.mDelay.Take(2));
+			}
+			finally
+			{
+				File.Delete(file);
 				workspace.Dispose();
 			}
 		}
