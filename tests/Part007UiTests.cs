@@ -818,6 +818,29 @@ namespace Tests
 			}
 		}
 
+		// Output options: a relay power too large for a number puts the stored power back when
+		// the box is left.
+		[Fact]
+		public void ARelayPowerTooLargeIsPutBackWhenTheBoxIsLeft()
+		{
+			var relay = new OutputInterface("Relays", (int)Interfaces.TDS13500, new BusAdres(1, 1, 5), 1, 0, 0, 0).mRelays.Values[0];
+			relay.mPower = 60;
+			using (var form = new Form())
+			using (var options = new be.cyladex.prosoft.forms.gui.OutputOptions.DefaultRelayOptions { Relay = relay })
+			{
+				var other = new TextBox();
+				form.Controls.Add(options);
+				form.Controls.Add(other);
+				form.Show();
+				var power = Field<TextBox>(options, "txbPower");
+				power.Focus();
+				power.Text = "99999999999";
+				other.Focus();
+				Assert.Equal("60", power.Text);
+				Assert.Equal(60, relay.mPower);
+			}
+		}
+
 		// Edit > Inputs > New: a TDS15200 takes its variant from the picker (kind 256 is AVSOFT's), and a TDS14065 (hvac,
 		// kind 59, MULTIPLE_MODBUS's) its HVAC device from the device dialog before the input form opens (a device made
 		// there is on the IR cookie); its sensor set to the IR cookie type there takes the device's limits. Saved and
