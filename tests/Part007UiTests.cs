@@ -841,6 +841,33 @@ namespace Tests
 			}
 		}
 
+		// Functions > Tunable white: a Kelvin value typed and taken with Enter (the OK button,
+		// the box keeping focus) is stored in the dimmer.
+		[Fact]
+		public void AKelvinValueTakenWithEnterIsStoredInTheTunableWhiteDimmer()
+		{
+			var captions = new List<string>();
+			var driver = new UiDriver(() => string.Join(" ", captions));
+			var main = NewMainWindow(captions, driver);
+			try
+			{
+				var dimmer = WorkspaceContext.Current.DoipTableManager.CreateBasicTcDimmer(WorkspaceContext.Current.DoipTableManager.DoipTable.Centrales.Values[0].Nr);
+				var form = new FormTunableWhite(main) { BasicTcDimmer = dimmer };
+				form.Show();
+				var warm = Field<TextBox>(form, "txtWarmWhiteKelvin");
+				warm.Focus();
+				warm.Text = "2900";
+				((Button)form.AcceptButton).PerformClick();
+				Assert.Equal(2900, dimmer.KelvinWarmWhite);
+			}
+			finally
+			{
+				main.Dispose();
+				WorkspaceContext.Current.Dispose();
+				driver.Stop();
+			}
+		}
+
 		// Edit > Inputs > New: a TDS15200 takes its variant from the picker (kind 256 is AVSOFT's), and a TDS14065 (hvac,
 		// kind 59, MULTIPLE_MODBUS's) its HVAC device from the device dialog before the input form opens (a device made
 		// there is on the IR cookie); its sensor set to the IR cookie type there takes the device's limits. Saved and
