@@ -709,6 +709,36 @@ namespace Tests
 			}
 		}
 
+		// A servus interface opened in the input form and its address box left unchanged: the servus it has keeps
+		// its place in the project.
+		[Fact]
+		public void AServusKeepsItsSetupWhenItsAddressIsLeftUnchanged()
+		{
+			var driver = new UiDriver();
+			var main = NewMainWindow(new List<string>(), driver);
+			try
+			{
+				var table = WorkspaceContext.Current.DoipTableManager.DoipTable;
+				var servusInterface = table.CreateInterface((int)Interfaces.TDS_SERVUS, table.Centrales[1]);
+				int key = servusInterface.Address.GetHashCode();
+				table.InputInterfaces.Add(key, servusInterface);
+				var servus = new Servus();
+				table.servussen.Add(key, servus);
+				using (var form = new FormInputDef(key, main))
+				{
+					form.Show();
+					form.GetType().GetMethod("txbAdress_Leave", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { form, EventArgs.Empty });
+				}
+				Assert.Same(servus, table.servussen[key]);
+			}
+			finally
+			{
+				main.Dispose();
+				WorkspaceContext.Current.Dispose();
+				driver.Stop();
+			}
+		}
+
 		// File > Save As and File > Open of a MICROS project with a TDS12022 (a key's function, a page name and a line of
 		// text) and a TDS12064 (a key's function, its favourite): the buzzer and display lines ("+;1;51", "+;1;16") their
 		// writers put under both are read, so the project opens without a message and both panels keep what was set.
