@@ -61,6 +61,36 @@ namespace Tests
 			}
 		}
 
+		// A project's motor pictures go to the library state by state (FormDuplicateImage, no icon import);
+		// importing the same set as icons then finds it there.
+		[Fact]
+		public void MotorPicturesGoToTheLibraryStateByState()
+		{
+			string category = "Test" + Guid.NewGuid().ToString("N");
+			string src = TempDir();
+			string icons = TempDir();
+			var states = new[] { "opening", "opened", "closed", "closing" };
+			var colors = new[] { Color.Yellow, Color.White, Color.Black, Color.Gray };
+			for (int i = 0; i < 4; i++)
+			{
+				SaveGif(Path.Combine(src, "UBlind-" + states[i] + ".gif"), colors[i]);
+				SaveGif(Path.Combine(icons, "Blind-" + states[i] + ".gif"), colors[i]);
+			}
+			string lib = GuiImageLibrary.GetLibraryPathForIcon(category).Replace('\\', '/');
+			try
+			{
+				GuiImageLibrary.AddImageToLibrary(src, "Blind", true, category, false);
+
+				foreach (string state in states)
+					Assert.Equal(File.ReadAllBytes(Path.Combine(src, "UBlind-" + state + ".gif")), File.ReadAllBytes(Path.Combine(lib, "Blind-" + state + ".gif")));
+				Assert.True(GuiImageLibrary.CheckImageInLibrary(icons, "Blind-opening.gif", true, category));
+			}
+			finally
+			{
+				if (Directory.Exists(lib)) Directory.Delete(lib, true);
+			}
+		}
+
 		// TFT favourites and rooms: the table written as the interface's XML file and read back as the
 		// program reads it (XmlDocument, starting at the declaration).
 		[Fact]
@@ -121,6 +151,37 @@ namespace Tests
 			Assert.False(copy.IsFloorPlanBased());
 		}
 
+		// Opening an old project converts its GUI tables; one that never got an IP address (a serial-port
+		// GUI) converts with its name and no address.
+		[Fact]
+		public void OldGuiTableWithoutAnAddressConverts()
+		{
+			var old = new GuiTable { mName = "Hall", mSerialPort = true };
+			old.pages.Add(new Page("Ground", 1));
+
+			var gui = old.ConvertToDoipGuiTable();
+
+			Assert.Equal("Hall", gui.GetName());
+			Assert.Null(gui.mIPAddress);
+			Assert.Single(gui.mPages);
+		}
+
+		// Design a GUI: a button whose image was set to none and then back to shown is painted
+		// without an image.
+		[Fact]
+		public void ButtonShownAgainWithoutItsImagePaints()
+		{
+			var button = new GuiButton(new Bitmap(16, 16), GuiButton.LIGHT);
+			button.SetShowImage(false);
+			button.SetShowImage(true);
+
+			using (var bmp = new Bitmap(64, 64))
+			using (var g = Graphics.FromImage(bmp))
+				button.PaintToBitmap(g, null);
+
+			Assert.Null(button.Image);
+		}
+
 		// A ControlTower GUI (TDS 15111) holds a single page: switching to it drops the others.
 		[Fact]
 		public void ControlTowerGuiKeepsOnlyItsFirstPage()
@@ -132,6 +193,27 @@ namespace Tests
 			gui.TDS = GuiTable.FTPPT;
 
 			Assert.Equal("One", Assert.Single(gui.mPages).mName);
+		}
+
+		// OLED icons at start (FormMain's OLEDThread): two categories holding an icon of one name, and
+		// a shipped folder without Arrows (as the first start makes it), still load the icons.
+		[Fact]
+		public void OledIconsLoadWithARepeatedNameAndWithoutArrows()
+		{
+			string dir = TempDir();
+			foreach (string category in new[] { "Lights", "Devices" })
+				SaveGif(Path.Combine(Directory.CreateDirectory(Path.Combine(dir, "OLED Icons", "Cyladex", category)).FullName, "lamp-on.gif"), Color.White);
+			var loaded = new System.Collections.Generic.List<OLEDIcon>(OLEDLibrary.mOledIcons.Values);
+			try
+			{
+				new OLEDLibrary().OLEDInit(dir);
+				Assert.True(OLEDLibrary.mOledIcons.ContainsKey("lamp"));
+			}
+			finally
+			{
+				OLEDLibrary.mOledIcons.Clear();
+				foreach (OLEDIcon icon in loaded) OLEDLibrary.mOledIcons[icon.mName] = icon;
+			}
 		}
 
 		// OLED button pages: FormOLED edits a clone; a landscape pair coupled below ends four

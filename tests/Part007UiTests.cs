@@ -88,6 +88,24 @@ namespace Tests
 			}
 		}
 
+		// Factory reset: the unit's network console may start an image's progress at "0/total"; the line sets the
+		// rootfs bar to 0 and the next lines are still followed.
+		[Fact]
+		public void FactoryResetProgressMayStartAtZero()
+		{
+			using (var reset = new be.cyladex.nbtbase.forms.FormComFactoryReset(null))
+			{
+				reset.GetType().GetMethod("ResetWithoutPassthrough", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(reset, null);
+				var processLine = reset.GetType().GetMethod("processLine", BindingFlags.NonPublic | BindingFlags.Instance);
+				processLine.Invoke(reset, new object[] { "Processing update 'rootfs'\n" });
+				processLine.Invoke(reset, new object[] { "0/3\n" });
+				var bar = Field<ProgressBar>(reset, "progressBarRootfs");
+				Assert.Equal(0, bar.Value);
+				processLine.Invoke(reset, new object[] { "2/3\n" });
+				Assert.Equal(2, bar.Value);
+			}
+		}
+
 		// Opus panel: moving a function down swaps its order with the next one, and both changes
 		// reach the model through the synchronisation FormInputDef sets.
 		[Fact]
@@ -222,6 +240,54 @@ namespace Tests
 				Assert.Equal(3, step);
 				Assert.Contains("Kitchen 2", names);
 				Assert.DoesNotContain("", names);
+			}
+			finally
+			{
+				main.Dispose();
+				WorkspaceContext.Current.Dispose();
+				driver.Stop();
+			}
+		}
+
+		// Edit > Rooms, Enter on the list's last row, where the grid keeps the selection: the room form opens on that
+		// row's room.
+		[Fact]
+		public void EnterOnTheLastRowOfTheRoomListOpensThatRoom()
+		{
+			int step = 0, selected = -1, opened = -2;
+			Exception error = null;
+			var driver = new UiDriver(() => step);
+			var main = NewMainWindow(new List<string>(), driver);
+			driver.Tick += (s, e) =>
+			{
+				var top = Application.OpenForms.Cast<Form>().Last();
+				if (step == 0 && top is FormList)
+				{
+					step = 1;
+					var grid = Field<DataGridView>(top, "dtgList");
+					var last = grid.Rows[grid.Rows.Count - 1];
+					grid.CurrentCell = last.Cells["name"];
+					selected = ((CmbObject)last.Cells["name"].Value).Index;
+					top.BeginInvoke(new Action(() =>
+					{
+						try
+						{
+							typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { new KeyEventArgs(Keys.Enter) });
+							typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { new KeyPressEventArgs('\r') });
+						}
+						catch (TargetInvocationException ex) { error = ex.InnerException; step = 2; }
+					}));
+				}
+				else if (step == 1 && top is FormRoom) { step = 2; opened = Field<int>(top, "mKey"); top.Close(); }
+				else if (step == 2 && top is FormList) { step = 3; Field<Button>(top, "btnOK").PerformClick(); }
+			};
+			try
+			{
+				main.GetType().GetMethod("roomsToolStripMenuItem_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { main, EventArgs.Empty });
+				for (int i = 0; i < 10; i++) { System.Threading.Thread.Sleep(100); Application.DoEvents(); }
+				Assert.Null(error);
+				Assert.Equal(3, step);
+				Assert.Equal(selected, opened);
 			}
 			finally
 			{
@@ -643,6 +709,36 @@ namespace Tests
 			}
 		}
 
+		// A servus interface opened in the input form and its address box left unchanged: the servus it has keeps
+		// its place in the project.
+		[Fact]
+		public void AServusKeepsItsSetupWhenItsAddressIsLeftUnchanged()
+		{
+			var driver = new UiDriver();
+			var main = NewMainWindow(new List<string>(), driver);
+			try
+			{
+				var table = WorkspaceContext.Current.DoipTableManager.DoipTable;
+				var servusInterface = table.CreateInterface((int)Interfaces.TDS_SERVUS, table.Centrales[1]);
+				int key = servusInterface.Address.GetHashCode();
+				table.InputInterfaces.Add(key, servusInterface);
+				var servus = new Servus();
+				table.servussen.Add(key, servus);
+				using (var form = new FormInputDef(key, main))
+				{
+					form.Show();
+					form.GetType().GetMethod("txbAdress_Leave", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { form, EventArgs.Empty });
+				}
+				Assert.Same(servus, table.servussen[key]);
+			}
+			finally
+			{
+				main.Dispose();
+				WorkspaceContext.Current.Dispose();
+				driver.Stop();
+			}
+		}
+
 		// File > Save As and File > Open of a MICROS project with a TDS12022 (a key's function, a page name and a line of
 		// text) and a TDS12064 (a key's function, its favourite): the buzzer and display lines ("+;1;51", "+;1;16") their
 		// writers put under both are read, so the project opens without a message and both panels keep what was set.
@@ -748,6 +844,56 @@ namespace Tests
 				main.Dispose();
 				WorkspaceContext.Current.Dispose();
 				File.Delete(file);
+				driver.Stop();
+			}
+		}
+
+		// Output options: a relay power too large for a number puts the stored power back when
+		// the box is left.
+		[Fact]
+		public void ARelayPowerTooLargeIsPutBackWhenTheBoxIsLeft()
+		{
+			var relay = new OutputInterface("Relays", (int)Interfaces.TDS13500, new BusAdres(1, 1, 5), 1, 0, 0, 0).mRelays.Values[0];
+			relay.mPower = 60;
+			using (var form = new Form())
+			using (var options = new be.cyladex.prosoft.forms.gui.OutputOptions.DefaultRelayOptions { Relay = relay })
+			{
+				var other = new TextBox();
+				form.Controls.Add(options);
+				form.Controls.Add(other);
+				form.Show();
+				var power = Field<TextBox>(options, "txbPower");
+				power.Focus();
+				power.Text = "99999999999";
+				other.Focus();
+				Assert.Equal("60", power.Text);
+				Assert.Equal(60, relay.mPower);
+			}
+		}
+
+		// Functions > Tunable white: a Kelvin value typed and taken with Enter (the OK button,
+		// the box keeping focus) is stored in the dimmer.
+		[Fact]
+		public void AKelvinValueTakenWithEnterIsStoredInTheTunableWhiteDimmer()
+		{
+			var captions = new List<string>();
+			var driver = new UiDriver(() => string.Join(" ", captions));
+			var main = NewMainWindow(captions, driver);
+			try
+			{
+				var dimmer = WorkspaceContext.Current.DoipTableManager.CreateBasicTcDimmer(WorkspaceContext.Current.DoipTableManager.DoipTable.Centrales.Values[0].Nr);
+				var form = new FormTunableWhite(main) { BasicTcDimmer = dimmer };
+				form.Show();
+				var warm = Field<TextBox>(form, "txtWarmWhiteKelvin");
+				warm.Focus();
+				warm.Text = "2900";
+				((Button)form.AcceptButton).PerformClick();
+				Assert.Equal(2900, dimmer.KelvinWarmWhite);
+			}
+			finally
+			{
+				main.Dispose();
+				WorkspaceContext.Current.Dispose();
 				driver.Stop();
 			}
 		}

@@ -84,6 +84,7 @@ namespace be.cyladex.prosoft.usercontrols {
         /// selected clock are left out because they paint themselves on top.
         /// </summary>
         public override void PaintToBitmap(IRenderedControl sender, bool refresh) {
+            if (mRenderedImage != null) mRenderedImage.Dispose();
             mRenderedImage = new Bitmap(this.Width, this.Height);
             Graphics g = Graphics.FromImage(mRenderedImage);
 
@@ -335,8 +336,11 @@ namespace be.cyladex.prosoft.usercontrols {
                 }
             //The clock is not yet drawn, we need to draw it if it has to be drawn now.
             } else {
-                if (mustbedrawn)
+                if (mustbedrawn) {
+                    if (mPaintMode == 1)
+                        this.CreateClocksPerDay();
                     DrawClock(mAllClocks[key], key);
+                }
             }
             // When the panel was just removed, this leaves no clock selected.
             SetSelectedClock(key);

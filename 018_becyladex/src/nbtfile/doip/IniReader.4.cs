@@ -1081,6 +1081,7 @@ namespace be.cyladex.nbtfile.doip
 
                                     case Groups.TTDRYCONTACT:
                                         {
+                                            Sens = null;
                                             bt = ((InputInterface)inputInterface).GetButtonAtIndex(index);
                                             break;
                                         }
@@ -1377,6 +1378,7 @@ namespace be.cyladex.nbtfile.doip
                                         break;
 
                                     case Groups.TTDRYCONTACT:
+                                        Sens = null;
                                         bt = ((InputInterface)inputInterface).GetButtonAtIndex(index);
                                         break;
 
@@ -1526,9 +1528,9 @@ namespace be.cyladex.nbtfile.doip
                                                 //50 might be started at another offset
                                                 if ((((AVSoftInterface)inputInterface).OldAudioSourceStart != -1) &&
                                                     (((AVSoftInterface)inputInterface).OldAudioSourceStart < 256) &&
-                                                    (nbn50 > 256))
+                                                    (nbn50 >= 256))
                                                 {
-                                                    // Source numbers above 256 are reduced to their low
+                                                    // Source numbers from 256 up are reduced to their low
                                                     // byte under the same old-start rule used for
                                                     // sources in pass one, so that they point at the
                                                     // stored sources.
