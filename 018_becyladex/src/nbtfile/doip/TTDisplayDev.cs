@@ -28,7 +28,7 @@ namespace be.cyladex.nbtfile.doip
         public override object Clone()
         {
             // Gives the clone its own address object, so changes to the clone leave the original alone.
-            return new TTDisplayDev(new TTAdres((byte)mAdres.Centrale, (byte)mAdres.mFnc, (short)mAdres.mNr), Room, Icon);
+            return new TTDisplayDev((TTAdres)mAdres.Clone(), Room, Icon);
         }
 
         internal override string GetDisplayString(bool addfunction, bool addNumber, DoipTable tabel)

@@ -451,9 +451,7 @@ namespace be.cyladex.prosoft.Classes.cloud.rest
                 if (x.Exception != null)
                     throw x.Exception;
 
-                var response = x.Result;
-                var restResponse = response.GetResult<InstallationInfo>(_xrfTokenSupplier);
-                return restResponse;
+                return x.Result.GetResult<InstallationInfo>(_xrfTokenSupplier);
             });
 
             return result;

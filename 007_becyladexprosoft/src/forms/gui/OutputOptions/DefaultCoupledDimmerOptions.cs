@@ -155,13 +155,9 @@ namespace be.cyladex.prosoft.forms.gui.OutputOptions
 
                 Dimmer.mPower = newVal;
             }
-            catch (FormatException)
+            catch (Exception ex) when (ex is FormatException || ex is OverflowException)
             {
                 // set original back
-                txbPower.Text = Dimmer.mPower.ToString();
-            }
-            catch (OverflowException)
-            {
                 txbPower.Text = Dimmer.mPower.ToString();
             }
         }

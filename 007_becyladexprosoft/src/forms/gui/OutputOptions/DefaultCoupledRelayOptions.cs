@@ -110,13 +110,9 @@ namespace be.cyladex.prosoft.forms.gui.OutputOptions
 
                 Relay.mPower = newVal;
             }
-            catch (FormatException)
+            catch (Exception ex) when (ex is FormatException || ex is OverflowException)
             {
                 // set original back
-                txbPower.Text = Relay.mPower.ToString();
-            }
-            catch (OverflowException)
-            {
                 txbPower.Text = Relay.mPower.ToString();
             }
         }

@@ -136,11 +136,7 @@ namespace be.cyladex.prosoft.forms.gui.OutputOptions
 				Int32 power = Int32.Parse(txbPower.Text);
 				Dimmer.mPower = power;
 			}
-			catch(FormatException)
-			{
-				txbPower.Text = Dimmer.mPower.ToString();
-			}
-			catch(OverflowException)
+			catch(Exception ex) when (ex is FormatException || ex is OverflowException)
 			{
 				txbPower.Text = Dimmer.mPower.ToString();
 			}

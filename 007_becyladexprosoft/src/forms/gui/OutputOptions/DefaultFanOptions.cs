@@ -115,11 +115,7 @@ namespace be.cyladex.prosoft.forms.gui.OutputOptions
 				Int32 power = Int32.Parse(txbPower.Text);
 				Fan.mPower = power;
 			}
-			catch (FormatException)
-			{
-				txbPower.Text = Fan.mPower.ToString();
-			}
-			catch (OverflowException)
+			catch (Exception ex) when (ex is FormatException || ex is OverflowException)
 			{
 				txbPower.Text = Fan.mPower.ToString();
 			}

@@ -86,11 +86,7 @@ namespace be.cyladex.prosoft.forms.gui.OutputOptions
 				var power = Int32.Parse(txbPower.Text);
 				Relay.mPower = power; 
 			}
-			catch(FormatException)
-			{
-				txbPower.Text = Relay.mPower +"";
-			}
-			catch(OverflowException)
+			catch(Exception ex) when (ex is FormatException || ex is OverflowException)
 			{
 				txbPower.Text = Relay.mPower +"";
 			}
