@@ -151,7 +151,7 @@ namespace be.cyladex.nbtfile.doip
             // All three function sets are cloned so the copy shares none of them. The bus address
             // is shared, not copied.
             var motionDetector = new TTMotionDetector(string.Copy(Name), mAdres.mNr, Output.Clone(),
-                LightCondition.Clone(), ExtraCondition.Clone(), Delay)
+                LightCondition.Clone(), ExtraCondition?.Clone(), Delay)
             {
                 InterfaceAddress = InterfaceAddress,
                 BaseDelay = BaseDelay
