@@ -1243,12 +1243,12 @@ namespace be.cyladex.nbtfile.doip
                     string titleStr = "";
                     string valStr = "";
                     
-                    if (iface.Kind == Interfaces.DAIKINLAN)
+                    if (iface != null && iface.Kind == Interfaces.DAIKINLAN)
                     {
                         titleStr = resMan.GetString("lblDaikinZoneNr") + " ";
                         valStr = GetExternalSensZoneStr((byte)Interfaces.DAIKINLAN);
                     }
-                    else if (iface.Kind == Interfaces.MITSUBISHILAN)
+                    else if (iface != null && iface.Kind == Interfaces.MITSUBISHILAN)
                     {
                         titleStr = resMan.GetString("MitsubishiZoneNr") + " ";
                         valStr = GetExternalSensZoneStr((byte)Interfaces.MITSUBISHILAN);
@@ -1686,8 +1686,8 @@ namespace be.cyladex.nbtfile.doip
 
                 case (byte)Sensors.HUMIDITY_SENSOR:
 
-                    // res is still 0 at this point, so this check always passes and the humidity
-                    // value is returned as 0.
+                    // The humidity percentage is sent as is and must lie within 0–100.
+                    res = (int)value;
                     if (!(res >= 0) || !(res <= 100))
                         throw new InvalidValueException();
                     break;
