@@ -105,6 +105,8 @@ namespace be.cyladex.nbtfile.doip.interfaces
 
         protected override string GetOptionLine()
         {
+            if (GetScreenSaver() == null)
+                return base.GetOptionLine() + ";" + GetDisplayTimeOut().ToString();
             IEnumerable<byte> scros = GetScreenSaver().GetOptions();
             string sb = "";
             foreach (byte b in scros)
@@ -120,9 +122,11 @@ namespace be.cyladex.nbtfile.doip.interfaces
         {
             //TFT does not have display settings as other interfaces, the settings for them are written over in the screentable itself (e.g. screensaver type)
             //screensaver settings is also written in the screentable
+            // GetScreenTable without a manager never creates the screen table, so nothing is
+            // written when it does not exist.
+            if (GetScreenTable() == null)
+                return;
             stwr.WriteLine("+;" + ((int)NBT_ACTION.WRITE_SET).ToString() + ";" + ((int)NBT_FUNC.SetDisplay).ToString() + ";" + Address.GetHashCodeNC().ToString() + ";Display on " + Name);
-            // The screen table is expected to exist here; GetScreenTable without a manager never
-            // creates it.
             stwr.WriteLine(GetScreenTable().GetOptionString());
         }
 
@@ -223,8 +227,7 @@ namespace be.cyladex.nbtfile.doip.interfaces
 
         public TTScreenSaver GetScreenSaver()
         {
-            // Returns null for kinds other than Aurus_TFT, which callers such as GetOptionLine do
-            // not check.
+            // Returns null for kinds other than Aurus_TFT, which callers must check.
             if (Kind != Interfaces.Aurus_TFT)
                 return null;
             if (mScreenSaver == null)
