@@ -273,6 +273,8 @@ namespace be.cyladex.nbtfile.doip.interfaces
                         setList.Add(1.ToString());
                         setList.Add(shortLoad.ToString());
                     }
+                    else
+                        return;
                     sets = setList.ToArray();
                 }
                 // After the version 3 fix, sets[2] is the load and sets[3] the central. Zones that
