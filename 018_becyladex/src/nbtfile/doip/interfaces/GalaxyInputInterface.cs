@@ -82,7 +82,7 @@ namespace be.cyladex.nbtfile.doip.interfaces
                         zonename = tabel.seczones[load].Name;
                     element.AddText("Input " + i.ToString() + ": " + mButtons[i].GetInfo(), 4, 1);
                     element.AddBlankLine(6);
-                    element.AddData("Function:", tabel.MakeString(mButtons[i].getSFnc(), mButtons[i].getSFncSet().Load, mButtons[i].getSFncSet().Centrale), 3, 10);
+                    element.AddData("Function:", tabel.MakeString(mButtons[i].getLFnc(), mButtons[i].getLFncSet().Load, mButtons[i].getLFncSet().Centrale), 3, 10);
                     element.AddData("Galaxy zone nr:", load.ToString(), 3, 10);
                     element.AddData("Galaxy zone name:", zonename, 3, 10);
                 }
