@@ -43,13 +43,13 @@ namespace be.cyladex.nbtfile.doip.interfaces
             cloneMotion.DetectorLinkedWithOther = DetectorLinkedWithOther;
             cloneMotion.DefineStarLight = DefineStarLight;
             cloneMotion.DefineMotionDetector = DefineMotionDetector;
-            // These checks look at the clone, whose address is read from the cloned interface's
+            // The first check looks at the clone, whose address is read from the cloned interface's
             // buttons.
             if (cloneMotion.MotionDetectorAddress != null)
             {
                 cloneMotion.MotionDetectorAddress = (TTAdres)MotionDetectorAddress.Clone();
             }
-            if (cloneMotion.StarLightMotionDetectorAddress != null)
+            if (StarLightMotionDetectorAddress != null)
             {
                 cloneMotion.StarLightMotionDetectorAddress = (TTAdres)StarLightMotionDetectorAddress.Clone();
             }
