@@ -136,8 +136,8 @@ namespace be.cyladex.nbtfile.doip.interfaces
                     for (int i = 0; i < 4; i++)
                         PrintButton(element, i, true, true, true, true, true, true, tabel, "Input");
                     // Indices 4 to 7 are remote-only buttons, so they print with the button flag
-                    // off.
-                    for (int i = 4; i < 8; i++)
+                    // off. IRTDS12135 has only its four inputs.
+                    for (int i = 4; i < mInpCount; i++)
                         PrintButton(element, i, true, true, true, false, true, true, tabel, "Input");
                     break;
                 case Interfaces.TDS12301:
