@@ -240,10 +240,11 @@ namespace be.cyladex.nbtfile.doip.interfaces
                 case Interfaces.DaikinHVAC:
                 case Interfaces.MitsubishiHVAC:
                 case Interfaces.ModbusHVAC:
-                    // Prints one line per assigned sensor, using indices 0 to Count-1. This
-                    // assumes the local indices are packed from 0.
-                    for (int i = 0; i < Sensors.Count; ++i)
-                        PrintSensButton(element, i, tabel);
+                    // Prints one line per assigned sensor, in slot order over all slots the
+                    // gateway can hold.
+                    for (int i = 0; i < mSensCount; ++i)
+                        if (Sensors.ContainsValue(i))
+                            PrintSensButton(element, i, tabel);
                     break;
             }
         }
