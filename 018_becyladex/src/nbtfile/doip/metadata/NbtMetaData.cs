@@ -156,7 +156,7 @@ namespace be.cyladex.nbtfile.doip.metadata
             // name.
             string[] cloudAndName = cloudAndInstallName.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
             if (cloudAndName.Length == 1)
-                CloudIdentifier = int.Parse(cloudAndName[0]);
+                CloudIdentifier = Int64.Parse(cloudAndName[0]);
             else if (cloudAndName.Length > 1)
                 InstallationName = cloudAndName[1];
 
