@@ -303,13 +303,13 @@ namespace be.cyladex.nbtfile.doip.motors
 
         public  void ProcesLineFromNbt(DoipTable table, string line, int version, bool fixAudioZoneLoad = false)
         {
-            // Empty entries are dropped, so an empty text field would shift every later index by
-            // one.
+            // Empty entries are dropped here; option lines are split again keeping inner empty
+            // entries, so an empty text field does not shift every later index by one.
             var sets = line.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
             switch (sets[0])
             {
                 case "o":
-                    ProcesOptionLineFromNbt(sets, version);
+                    ProcesOptionLineFromNbt(line.TrimEnd(';').Split(';'), version);
                     break;
                 case "-":
                     ProcesFunctionSetFromNbt(sets, version);
