@@ -156,6 +156,13 @@ namespace be.cyladex.nbtfile.doip.viewModels
                     InitValidLevelIndications();
 
                     OnPropertyChanged(FUNCTION1_VISIBLE_PROPERTY);
+                    OnPropertyChanged(FUNCTION2_VISIBLE_PROPERTY);
+                    OnPropertyChanged(FUNCTION3_VISIBLE_PROPERTY);
+                    OnPropertyChanged(FUNCTION1_TEXT_PROPERTY);
+                    OnPropertyChanged(FUNCTION2_TEXT_PROPERTY);
+                    OnPropertyChanged(FUNCTION3_TEXT_PROPERTY);
+                    OnPropertyChanged(SUPPORTS_DOUBLE_RUNTIME_PROPERTY);
+                    OnPropertyChanged(SUPPORTS_SINGLE_RUNTIME_PROPERTY);
                 }
             }
         }
