@@ -413,7 +413,7 @@ namespace be.cyladex.nbtfile.screentables
 			{
 				if (!functions.Contains(mAdressen.Keys[i].GetScreenFunction()))
 				{
-					byte[] bytes = BitConverter.GetBytes(i + OptionsOffset);
+					byte[] bytes = BitConverter.GetBytes((ushort)(i + OptionsOffset));
 					bytes.CopyTo(toRet, (mAdressen.Keys[i].GetScreenFunction() - 1) * 2);
 					functions.Add(mAdressen.Keys[i].GetScreenFunction());
 				}
