@@ -369,13 +369,19 @@ namespace be.cyladex.nbtfile.usercontrols
                     this.cmbFunction.SelectKey(actualselectedfunction);
                 return;
             }
-            // When the list is rebuilt, the stored function is selected without that mapping, so a
-            // stored FDimmerIO_* value finds no matching key here.
+            // When the list is rebuilt, the stored function is selected with the same mapping.
             this.cmbFunction.ClearItems();
             cmbFunction.Enabled = true;
 
             this.FillFunctionsCombobox_Include(functionsToInclude);
-            this.cmbFunction.SelectKey(actualselectedfunction);
+            if (actualselectedfunction == (int) Functions.FDimmerIO_Up)
+                this.cmbFunction.SelectKey((int) Functions.FUpDimmer);
+            else if (actualselectedfunction == (int) Functions.FDimmerIO_Down)
+                this.cmbFunction.SelectKey((int) Functions.FDIO_Down);
+            else if (actualselectedfunction == (int) Functions.FDimmerIO_Fade)
+                this.cmbFunction.SelectKey((int) Functions.FDIO_Fade);
+            else
+                this.cmbFunction.SelectKey(actualselectedfunction);
         }
 
         /// <summary>
@@ -517,11 +523,11 @@ namespace be.cyladex.nbtfile.usercontrols
                     this.SelectLoad();
                 }
 
-                // The placeholder is chosen only when nothing matched. Otherwise the text is
-                // blanked; with DropDown style this may change the selection that was just made.
+                // The placeholder is chosen only when nothing matched. Otherwise, when nothing is
+                // selected, the text is blanked.
                 if (NoFncSelected && (cmbLoad.SelectedIndex == -1))
                     cmbLoad.SelectedIndex = 0;
-                else
+                else if (cmbLoad.SelectedIndex == -1)
                     cmbLoad.Text = "";
             }
 
