@@ -40,7 +40,7 @@ namespace be.cyladex.nbtfile.usercontrols
 
             // The service layout shows no level or colour controls at all.
             if (LayOut == LAYOUT_SERVICE)
-            { ColorVisible = false; cmbLevel.Visible = false; }
+            { ColorVisible = false; cmbLevel.Visible = false; lvlbusy = false; }
             else
             {
                 // The colour controls are hidden by default. Only the colour and tunable-white
@@ -51,6 +51,7 @@ namespace be.cyladex.nbtfile.usercontrols
                 if (mParentFnc == 1000)
                 {
                     cmbLevel.Enabled = false;
+                    lvlbusy = false;
                 }
                 else if (mFncset.Load == BUSDEVICE_NONE)
                 {
@@ -1480,9 +1481,9 @@ namespace be.cyladex.nbtfile.usercontrols
                                                                 // The step is StepSize / 5 in integer division.
                                                                 // StepSize 10 gives a step of 2, which yields 0, 2,
                                                                 // ... 240, or 121 items. StepSize 25 gives a step of
-                                                                // 5 and 49 items. The index only advances when
-                                                                // StepSize is 5 or more.
-                                                                for (int index = 0; index <= 240; index += reSens.StepSize / 5)
+                                                                // 5 and 49 items. The step is at least 1, so a
+                                                                // StepSize below 5 lists every index.
+                                                                for (int index = 0; index <= 240; index += Math.Max(1, reSens.StepSize / 5))
                                                                     cmbLevel.Items.Add(new DudObject(index, 1));
                                                                 break;
                                                             case 3:

@@ -276,8 +276,8 @@ namespace be.cyladex.nbtfile.usercontrols
             int fromVal = sens.GetMinimumTdsTarget();
             int toVal = sens.GetMaxTdsTarget();
 
-            // StepSize must be positive, or this loop never ends.
-            for (int i = fromVal; i <= toVal; i += sens.StepSize)
+            // The step is at least 1, so a StepSize of 0 lists every value.
+            for (int i = fromVal; i <= toVal; i += Math.Max(1, sens.StepSize))
                 this.cmbLevel.Items.Add(new CmbObject(i, DudObject.StaticToString((float)((i / 10.0) - 273.0), 1)));
 
             // The returned level puts Lvl in the low byte and mOpt in the next byte, so a target
