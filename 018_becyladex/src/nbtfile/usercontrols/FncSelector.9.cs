@@ -121,8 +121,8 @@ namespace be.cyladex.nbtfile.usercontrols
             }
             else if (this.mFncset.mFnc == 42)
             {
-                // The as-cast gives null when the device at this address is not a TTTCDimmerGroup,
-                // and the range query below then dereferences it.
+                // The as-cast gives null when the device at this address is not a TTTCDimmerGroup;
+                // the range query below is then skipped.
                 TTTCDimmerGroup tcDimmerGroup = tabel.GetDevice(mFncset.GetTTAdres()) as TTTCDimmerGroup;
                 short SelectedColorTemperatureInKelvin = mFncset.GetKelvinForTc();
                 byte Brightness = mFncset.GetBrightnessForTc();
@@ -165,9 +165,13 @@ namespace be.cyladex.nbtfile.usercontrols
 
                 // The group range is the overlap of all its dimmers: the warmest end is the
                 // highest of the minimums, e.g. dimmers starting at 2700 K and 3000 K give 3000 K.
-                // Max throws when the group has no DALI or basic TC dimmers. Union also removes
+                // When the group has no DALI or basic TC dimmers, 2700 K is the fallback lower
+                // bound and the dialog's range is left as it is. Union also removes
                 // duplicate values, which does not change the result.
-                short minKelvin = (from x in tcDimmerGroup.TcDimmers.OfType<TTDaliTcDimmer>()
+                short minKelvin = 2700;
+                if (tcDimmerGroup != null && (tcDimmerGroup.TcDimmers.OfType<TTDaliTcDimmer>().Any() || tcDimmerGroup.TcDimmers.OfType<TTBasicTcDimmer>().Any()))
+                {
+                minKelvin = (from x in tcDimmerGroup.TcDimmers.OfType<TTDaliTcDimmer>()
                                    select x.MinimumKelvin).Union(
                                    from x in tcDimmerGroup.TcDimmers.OfType<TTBasicTcDimmer>()
                                    select x.KelvinWarmWhite).Max();
@@ -179,6 +183,7 @@ namespace be.cyladex.nbtfile.usercontrols
                                     select x.KelvinColdWhite).Min();
 
                 tcSelectorDialog.SetMinimumMaxumKelvinRange(minKelvin, maxKelvin);
+                }
 
                 // The stored Kelvin is used only when it is non-zero, temperature colour is on and
                 // the set is not tied to the daylight curve; otherwise the dialog starts at the
