@@ -224,8 +224,7 @@ namespace be.cyladex.nbtfile.usercontrols
 
 		private void ShowRealText()
 		{
-			if(UsePasswordChar)
-				this.PasswordChar = this.mPassWordCharacter;
+			this.PasswordChar = UsePasswordChar ? this.mPassWordCharacter : '\0';
 			base.ForeColor = mNormalForeColor;
 			base.Font = mNormalFont;
 			// mSetEvent stops InfoTextBox_TextChanged from treating this programmatic write as
