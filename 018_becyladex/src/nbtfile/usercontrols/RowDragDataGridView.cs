@@ -544,7 +544,7 @@ namespace be.cyladex.nbtfile.userControls {
         void ColorTemperatureSelector_PropertyChanged(object sender, PropertyChangedEventArgs e) {
             // These strings must match, letter for letter, the property names the selector raises;
             // any other spelling never matches.
-            if ((e.PropertyName == "IsSetBightnessEnabled") ||
+            if ((e.PropertyName == "IsSetBrightnessEnabled") ||
                 (e.PropertyName == "IsSetColorTemperatureEnabled")) {
                 // OK is always enabled while the brightness section is hidden. Otherwise at least
                 // one of temperature or brightness has to be switched on.
@@ -555,7 +555,7 @@ namespace be.cyladex.nbtfile.userControls {
                         colorTemperatureSelector.IsSetColorTemperatureEnabled ||
                         colorTemperatureSelector.IsSetBrightnessEnabled;
             }
-            if ((e.PropertyName == "IsSetBightnessEnabled") && colorTemperatureSelector.Brightness == 254)
+            if ((e.PropertyName == "IsSetBrightnessEnabled") && colorTemperatureSelector.Brightness == 254)
                 this.colorTemperatureSelector.Brightness = this.DefaultBrightness;
             if ((e.PropertyName == "IsSetColorTemperatureEnabled") && colorTemperatureSelector.ColorTemperatureInKelvin == 0)
                 colorTemperatureSelector.ColorTemperatureInKelvin = DefaultColorTemperature;
