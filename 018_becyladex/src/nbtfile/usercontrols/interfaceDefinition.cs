@@ -206,7 +206,7 @@ namespace be.cyladex.nbtfile.userControls
                     // The candidate address is built separately, so the stored address stays
                     // untouched until the free check passes.
                     BusAdres addressBeingChanged = new BusAdres(0, 0, 0);
-                    addressBeingChanged.SetAutobusNr(((CmbObject)cmbBus.SelectedItem).Index.ToString());
+                    addressBeingChanged.SetAutobusNr(cmbBus.SelectedItem == null ? mDisplayedInterface.Address.Autobus.ToString() : ((CmbObject)cmbBus.SelectedItem).Index.ToString());
                     addressBeingChanged.SetAutobusAddress(txbBusAddress.Text);
                     addressBeingChanged.SetCentralUnit(((CmbObject)cmbCentralUnit.SelectedItem).Index.ToString());
 
@@ -221,7 +221,7 @@ namespace be.cyladex.nbtfile.userControls
                     {
                         // Only the bus number and address are copied; the central unit is not
                         // edited here.
-                        mDisplayedInterface.Address.SetAutobusNr(((CmbObject)cmbBus.SelectedItem).Index.ToString());
+                        mDisplayedInterface.Address.SetAutobusNr(addressBeingChanged.Autobus.ToString());
                         mDisplayedInterface.Address.SetAutobusAddress(txbBusAddress.Text);
                     }
                     else
