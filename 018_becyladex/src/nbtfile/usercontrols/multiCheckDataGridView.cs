@@ -29,15 +29,15 @@ namespace be.cyladex.nbtfile.userControls
                 // box cell gets the inverse of the clicked cell's value; other cells are skipped.
                 if (SelectedCells.Contains(clickedCell))
                 {
-                    bool newValue = !(bool)clickedCell.Value;
+                    bool newValue = !(clickedCell.Value is bool && (bool)clickedCell.Value);
                     foreach (DataGridViewCell cell in SelectedCells)
                     {
                         if (cell is DataGridViewCheckBoxCell) cell.Value = newValue;
                     }
 
-                    // This needs at least one whole selected row with a column 1. Skipping the
+                    // When a whole row is selected, column 1 of the first one becomes current. Skipping the
                     // base handler keeps the multi-selection intact.
-                    CurrentCell = SelectedRows[0].Cells[1];
+                    if (SelectedRows.Count > 0) CurrentCell = SelectedRows[0].Cells[1];
                     return;
                 }
             }
