@@ -30,6 +30,7 @@ namespace be.cyladex.nbtfile.users
         {
             this.mIndex = UserPropertyColumnIndex.Generic;
             this.mPropertyName = propertyName;
+            this.prop = TypeDescriptor.GetProperties(typeof(UserModel))[propertyName];
         }
 
         public int Compare(UserModel x, UserModel y)
