@@ -515,6 +515,14 @@ namespace be.cyladex.nbtfile.users
                         ar.ReaderKey = to.GetHashCode();
                 }
             }
+            foreach (Group group in mGroups)
+            {
+                foreach (AccessRule ar in group.AccessRules)
+                {
+                    if (ar.ReaderKey == from.GetHashCode())
+                        ar.ReaderKey = to.GetHashCode();
+                }
+            }
         }
         #endregion
 
