@@ -48,6 +48,10 @@ namespace be.cyladex.irtable.irtable
             {
                 // Ouput array too small!
             }
+            catch (ArgumentException)
+            {
+                // Ouput array too small!
+            }
             return new ByteCode(bytes);
         }
 
