@@ -69,7 +69,7 @@ namespace be.cyladex.irtable.irtable
 
         internal override void WriteCode(StreamWriter w, string header, int ZoneSrcNr)
         {
-            byte[] bytes = GetCodeBytes();
+            byte[] bytes = GetCodeBytes() ?? new byte[0];
             String str = "";
             foreach (byte t in bytes)
                 str += t + ";";
@@ -153,9 +153,9 @@ namespace be.cyladex.irtable.irtable
                 }
                 else
                 {
-                    // Only byte 5 is read as the wait time in ms and stored divided by 5, so 200
-                    // ms becomes 40. Time values above 255 cannot be represented this way.
-                    int tijdinms = bytes[5];
+                    // Bytes 4 and 5 are read as the wait time in ms and stored divided by 5, so 200
+                    // ms becomes 40.
+                    int tijdinms = NumberHelper.BytesToShort(bytes, 4);
                     byte waitbyte = (byte) (tijdinms/5);
                     SetCodeBytes(new[] {(byte) 0xB4, waitbyte});
                 }

@@ -60,15 +60,16 @@ namespace be.cyladex.irtable.irtable
         internal override void WriteCode(StreamWriter w, string header, int ZoneSrcNr)
         {
             string s = "";
-            int nb = mCode.Length;
+            byte[] code = mCode ?? new byte[0];
+            int nb = code.Length;
             if (!IsWaitCode && nb > 0)
             { // exclude crlf
-                if (mCode[nb-1] == 10) nb--;
-                if (nb > 0 && mCode[nb-1] == 13) nb--;
+                if (code[nb-1] == 10) nb--;
+                if (nb > 0 && code[nb-1] == 13) nb--;
             }
             // Each byte is written in decimal, so the bytes 13 and 10 come out as "13;10;".
-            for (int i = 0; i < mCode.Length; i++) s = s + mCode[i] + ";";
-            w.WriteLine(header + mDirection + ";" + mVolgNr + ";" + ZoneSrcNr + ";" + mProtocol + ";" + mP1 + ";" + mP2 + ";" + mP3 + ";" + mP4 + ";" + mP5 + ";" + mCode.Length + ";" + s);
+            for (int i = 0; i < code.Length; i++) s = s + code[i] + ";";
+            w.WriteLine(header + mDirection + ";" + mVolgNr + ";" + ZoneSrcNr + ";" + mProtocol + ";" + mP1 + ";" + mP2 + ";" + mP3 + ";" + mP4 + ";" + mP5 + ";" + code.Length + ";" + s);
         }
 
         internal override SerialCodePart Clone()
