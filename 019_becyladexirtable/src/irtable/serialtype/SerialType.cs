@@ -290,8 +290,9 @@ namespace be.cyladex.irtable.irtable.serialtype
 		}
 
 		/// <summary>
-		/// Protocol "36" is plain IR only at baud code 19200, otherwise TDS14042; an unknown
-		/// protocol leaves CarrierType at its default.
+		/// Protocol "36" is plain IR only when the communication code (serial) is 5, the marker
+		/// GetSetupStringCommunication writes for IR, otherwise TDS14042; an unknown protocol
+		/// leaves CarrierType at its default.
 		/// </summary>
 		public SerialType (String name, String ProtocolAsString, byte serial, byte baud
 			, byte resend, byte querry, byte recmess, bool cyladex
@@ -515,8 +516,8 @@ namespace be.cyladex.irtable.irtable.serialtype
 		public SerialReceiveCode GetSerialRcvCode(int VolgNr){
 			if (mRcvCodes.Count == 0)
 				return null;
-			// Indexes by mVolgNr, not by the VolgNr argument.
-			return mRcvCodes [mVolgNr];
+			// Indexes by the VolgNr argument.
+			return mRcvCodes [VolgNr];
 		}
 
 		public SerialCode AddSerialCode(string name, string device, string znNr){
