@@ -109,8 +109,7 @@ namespace be.cyladex.prosoft.avsoft
 
 
                     // FirstOrDefault yields null when the stored maximum is not one of the listed
-                    // values, which leaves no selection; btnOK_Click later casts SelectedItem and
-                    // calls GetFloatIndex on it without a null check.
+                    // values, which leaves no selection; btnOK_Click then keeps the copied value.
                     txtMaxTemperature.SelectedItem = txtMaxTemperature.Items.OfType<DudObject>().FirstOrDefault((x) => x.GetFloatIndex() == serialType.MaximumTemperature);
 
                     txtMinTemperature.SelectedItem = txtMinTemperature.Items.OfType<DudObject>().FirstOrDefault((x) => x.GetFloatIndex() == serialType.MinimumTemperature);
@@ -360,8 +359,10 @@ namespace be.cyladex.prosoft.avsoft
                     else
                     {
                         ((SerialTypeHVAC)serType).ModeAndSpeed = this.modeAndSpeedSelector1.GetModeAndSpeeds();
-                        ((SerialTypeHVAC)serType).MaximumTemperature = ((DudObject)txtMaxTemperature.SelectedItem).GetFloatIndex();
-                        ((SerialTypeHVAC)serType).MinimumTemperature = ((DudObject)txtMinTemperature.SelectedItem).GetFloatIndex();
+                        if (txtMaxTemperature.SelectedItem != null)
+                            ((SerialTypeHVAC)serType).MaximumTemperature = ((DudObject)txtMaxTemperature.SelectedItem).GetFloatIndex();
+                        if (txtMinTemperature.SelectedItem != null)
+                            ((SerialTypeHVAC)serType).MinimumTemperature = ((DudObject)txtMinTemperature.SelectedItem).GetFloatIndex();
                     }
                     theBrand.mTypes.Add(serType.mName, serType);
                     this.Close();
