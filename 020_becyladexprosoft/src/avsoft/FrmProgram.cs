@@ -339,8 +339,8 @@ namespace be.cyladex.prosoft.avsoft
                 {
                     // Each IR code is retried until it succeeds or is cancelled. After a failure
                     // the generator is re-initialised before the next attempt. On the sixth
-                    // consecutive failure the handler returns at once, skipping the cleanup at the
-                    // end: the port stays open and the buttons and cursor are not restored.
+                    // consecutive failure the remaining phases are skipped and the run ends
+                    // through the cleanup at the end.
                     while (true)
                     {
                         if (mCancelled) break;
@@ -358,7 +358,7 @@ namespace be.cyladex.prosoft.avsoft
                             if (!mComPort.PC_SAVETOI2C(codes[i], codes[i].Code[1] + 2))
                             {
                                 telFout++;
-                                if (telFout > 5) return;
+                                if (telFout > 5) goto stop;
                             }
                             else
                             {
@@ -445,6 +445,7 @@ namespace be.cyladex.prosoft.avsoft
 
             // Command 0x04 is sent after every run, whatever the outcome. cancel_Click sends the
             // same command when it aborts a transfer.
+            stop:
             mComPort.SendCmd(0x04);
             cancel.Enabled = true;
             ok.Enabled = true;
