@@ -500,19 +500,19 @@ namespace be.cyladex.prosoft.avsoft
                 // SelectedRows[0] throws when no row is selected. Callers from this form do not
                 // catch it.
                 mSelectedCodeListID = dtgvPollingCodes.SelectedRows[0].Index;
-                // The row index is mapped to a key as "QUERY" + (row + 1). This only matches when
-                // the groups are numbered without gaps and sort in that order. With QUERY1 and
-                // QUERY3 present, row 1 looks up QUERY2 and the method returns without editing.
-                int numInput = mSelectedCodeListID + 1;
-                if (!PollingGroupsList.ContainsKey("QUERY" + numInput.ToString()))
+                // The row index is the key index in the SortedList, in the same order as
+                // FillPollingCodeList. The group number is read from the key after "QUERY".
+                string key = PollingGroupsList.Keys[mSelectedCodeListID];
+                int numInput;
+                if (!int.TryParse(key.Substring(5), out numInput))
                     return;
 
-                frmQueryCodeDetails = new FrmPollingCodes(PollingGroupsList["QUERY" + numInput.ToString()], mDevice, numInput);
+                frmQueryCodeDetails = new FrmPollingCodes(PollingGroupsList[key], mDevice, numInput);
 
 
                 if (frmQueryCodeDetails.ShowDialog() == DialogResult.OK)
                 {
-                    PollingGroupsList["QUERY" + numInput.ToString()] = frmQueryCodeDetails.GetResult();
+                    PollingGroupsList[key] = frmQueryCodeDetails.GetResult();
                     FillPollingCodeList(mSelectedCodeListID);
                 }
             }
