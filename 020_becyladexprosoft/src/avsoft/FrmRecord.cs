@@ -349,23 +349,24 @@ namespace be.cyladex.prosoft.avsoft
             }
         }
         /// <summary>
-        /// Batch recording writes recorded code i into the row at rowindex + i, taking the code and
-        /// part number that row carries. Rows without a SerialCode tag are skipped and still use up
-        /// an index.
+        /// Batch recording writes the first recorded code into the selected row and each next one
+        /// into the first part of the next code, as the batch dialog steps through the codes. Rows
+        /// without a SerialCode tag are skipped.
         /// </summary>
         private void mSerialTester_ButtonBatchRecord_Clicked(ucTest sender)
         {
             List<byte[]> codes = ShowFormBatchRecord(sender, true);
             if (codes == null) return;
-            int rowindex = getSelectedDataGridViewCodeIndex();
+            int rowindex = getSelectedDataGridViewRow().Index;
 
             for (int i = 0; i < codes.Count; i++)
             {
-                SerialCode sCode = GetSerialCodeForRowIndex(rowindex + i);
+                if (i > 0) do rowindex++; while (GetCodePartNrForRowIndex(rowindex) > 1);
+                SerialCode sCode = GetSerialCodeForRowIndex(rowindex);
                 if (sCode == null) continue;
-                int codePartNr = GetCodePartNrForRowIndex(rowindex + i);
+                int codePartNr = GetCodePartNrForRowIndex(rowindex);
                 sCode.SetCodeBytesForSerialCodePart(codePartNr, codes[i]);
-                GetSelectedDataGridView().Rows[rowindex + i].Cells[2].Value = sCode.GetTimeForSerialCodePart(codePartNr).ToString() + " mS";
+                GetSelectedDataGridView().Rows[rowindex].Cells[2].Value = sCode.GetTimeForSerialCodePart(codePartNr).ToString() + " mS";
             }
         }
         private void mSerialTester_ButtonDelete_Clicked(ucTest sender)
