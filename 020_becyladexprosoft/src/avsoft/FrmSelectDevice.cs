@@ -107,6 +107,16 @@ namespace be.cyladex.prosoft.avsoft
 				mCommProtocol = mOutput.SerialOutputType;
 			else
 				okCancelPanel1.CancelButton.Visible = false;
+            if (!add)
+            {
+                grbDeviceType.Visible = true;
+                mCodeEvent = true;
+                if (mCommProtocol == SerialOutputType.SerialBus)
+                    rdbHvacDevice.Checked = true;
+                else
+                    rdbAvDevice.Checked = true;
+                mCodeEvent = false;
+            }
 
 			FillLsvBrandType();
 			if (!mAdd && mOutput != null)
@@ -115,11 +125,6 @@ namespace be.cyladex.prosoft.avsoft
 				// appear in the list for anything to be selected.
 				SelectBrandAndType(mOutput.mDevices[mIndex].mBrand, mOutput.mDevices[mIndex].mType);
 			}
-            if (!add)
-            {
-                grbDeviceType.Visible = true;
-				rdbAvDevice.Checked = true;
-            }
 		}
         private void PreInitialize(SerialOutput output, int index, bool add, SortedList<int, TdsPortWrapper> connectionInfo)
         {
