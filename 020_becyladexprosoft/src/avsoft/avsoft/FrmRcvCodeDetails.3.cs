@@ -447,7 +447,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                         if (txbZonePosinCode.Text == "") return;
                         antidupehexcode = new byte[max];
                         for (int i = 0; i < ZoneNrSignat.Length; i++)
-                            antidupehexcode[i + 9] = ZoneNrSignat[i][0];
+                            antidupehexcode[i + DELIMITER_BYTES_CNT] = ZoneNrSignat[i][0];
                         posinfo = txbZonePosinCode.Text;
                         ShowCharHighlightedOnPosition(txbZonePosinCode.Text, MakeVariables);
                     }
