@@ -17,7 +17,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft.classes {
                 if (s.Length > 1)
                     return s;
                 else
-                    return "0" + s;
+                    return s.PadLeft(2, '0');
             }
             catch (Exception) {
                 return "";
