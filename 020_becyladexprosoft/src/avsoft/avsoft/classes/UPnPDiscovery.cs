@@ -59,6 +59,8 @@ namespace be.cyladex.prosoft.avsoft.avsoft.classes {
                 udpClient.Send(bytesToSend, bytesToSend.Length, mcastEP);
             } catch (Exception) {
                 // An interface that cannot bind or send is skipped without collecting replies.
+                if (udpClient != null)
+                    udpClient.Close();
                 return;
             }
             StringBuilder received = new StringBuilder();
@@ -66,13 +68,14 @@ namespace be.cyladex.prosoft.avsoft.avsoft.classes {
             // regardless of the MX timeout passed to Discover.
             long endTimeMillis = DateTime.Now.Ticks / 10000 + 3 * 1000;
             while (endTimeMillis > DateTime.Now.Ticks / 10000) {
-                if (udpClient.Available > 0) {
+                while (udpClient.Available > 0) {
                     // Receive overwrites mcastEP with the replying sender's endpoint.
                     byte[] recvBytes = udpClient.Receive(ref mcastEP);
                     received.Append(Encoding.ASCII.GetString(recvBytes));
                 }
                 Thread.Sleep(100);
             }
+            udpClient.Close();
             GetIpAddressFromReply(received.ToString());
         }
 
