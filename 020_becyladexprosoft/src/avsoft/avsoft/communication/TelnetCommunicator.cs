@@ -117,6 +117,13 @@ namespace be.cyladex.prosoft.avsoft.avsoft.communication
                 try
                 {
                     len = clientSocket.Client.Receive(inStream);
+                    if (len == 0)
+                    {
+                        ConnStatus = AudioIpConnStatus.NOT_CONNECTED;
+                        running = false;
+                        clientSocket.Close();
+                        break;
+                    }
                     List<byte> newByteList = new List<byte>();
                     for (int i = 0; i < len; i++)
                         newByteList.Add(inStream[i]);
