@@ -249,12 +249,13 @@ namespace be.cyladex.prosoft.avsoft.avsoft.forms
 
         private void FormBatchRecord_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // ProgressReceived stays subscribed here, so progress events can still reach this form
-            // after it has closed.
+            // All communicator events are unsubscribed here, so none can reach this form after it
+            // has closed.
             if (mSerialCommunicator != null)
             {
                 mSerialCommunicator.InterfaceReplyReceived -= mSerialTester_InterfaceReplyReceived;
                 mSerialCommunicator.CodeRecorded -= mSerialTester_CodeRecorded;
+                mSerialCommunicator.ProgressReceived -= SerialCommunicator_ProgressReceived;
             }
         }
 
