@@ -461,7 +461,10 @@ namespace be.cyladex.prosoft.avsoft.avsoft
             catch (Exception)
             {
                 // Any exception during setup is swallowed. The remaining steps are skipped and the
-                // form still opens, partly filled, with no message to the user.
+                // form still opens, partly filled, with no message to the user, but OK is disabled
+                // so the partly rebuilt code cannot be saved.
+                mRcvCode = rcvcode.Clone();
+                pnlOKCancel.OKButton.Enabled = false;
                 return;
             }
         }
