@@ -512,14 +512,21 @@ namespace be.cyladex.prosoft.avsoft
                 if (index == 0) mCheckBoxen[k][inputNr].Enabled = false;
                 else mCheckBoxen[k][inputNr].Enabled = true;
 
-                // Key 0 ("NONE") normally has no entry in Audsources, so choosing NONE leaves Nr
-                // and CentralNr as they are and only clears availability.
+                // Key 0 ("NONE") normally has no entry in Audsources, so choosing NONE is handled
+                // separately and resets Nr and CentralNr to "no source".
                 if (formAV_Soft.DoipTableManager.DoipTable.Audsources.ContainsKey(index))
                 {
                     var source = formAV_Soft.DoipTableManager.DoipTable.Audsources[index];
                     zone.mInputs[inputNr].Nr = source.Load;
                     // CentralNr is taken from the zone's Centrale, not from the source's.
                     zone.mInputs[inputNr].CentralNr = zone.Centrale;
+
+                    formAV_Soft.SetSaved(false);
+                }
+                else if (index == 0)
+                {
+                    zone.mInputs[inputNr].Nr = 0;
+                    zone.mInputs[inputNr].CentralNr = -1;
 
                     formAV_Soft.SetSaved(false);
                 }
