@@ -57,7 +57,7 @@ namespace be.cyladex.prosoft.avsoft
             _doipTableManager.AddAudioZones(intf as AVSoftInterface, brand, stype, o);
             _doipTableManager.AddAudioSources(intf as AVSoftInterface, brand, stype, mOutput, "RS232");
             if (stype is SerialTypeOther)
-                _doipTableManager.AddOtherDevices(intf, brand, stype, mOutput, "IP");
+                _doipTableManager.AddOtherDevices(intf, brand, stype, mOutput, "RS232");
 
             ReCalChilds();
             formAV_Soft.SetSaved(false);
