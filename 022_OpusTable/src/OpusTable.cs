@@ -51,6 +51,7 @@ namespace OpusTable
             {
                 SipCredentials = (SipCredentials) SipCredentials?.Clone(),
                 BusAddress = BusAddress,
+                Name = Name,
                 Passcode = Passcode,
                 Rooms =
                     Rooms.Select(x => x.Clone())
@@ -145,13 +146,14 @@ namespace OpusTable
         {
             // A null current list becomes empty, so every incoming function is reported as added.
             if (MiscellaneousFunctions == null) MiscellaneousFunctions = new List<Function>();
+            var newFunctions = newTable.MiscellaneousFunctions ?? new List<Function>();
             // BusAddress is also assigned in MergeDevices; both take the new table's value.
             BusAddress = newTable.BusAddress;
             foreach (var function in MiscellaneousFunctions.ToList())
             {
                 // A function whose triple no longer appears in the new table is deleted and
                 // reported.
-                var existingFunction = newTable.MiscellaneousFunctions.FirstOrDefault(x => x.Load == function.Load && x.Central == function.Central && x.FunctionType == function.FunctionType);
+                var existingFunction = newFunctions.FirstOrDefault(x => x.Load == function.Load && x.Central == function.Central && x.FunctionType == function.FunctionType);
                 if (existingFunction == null)
                 {
                     MiscellaneousFunctions.Remove(function);
@@ -159,7 +161,7 @@ namespace OpusTable
                 }
             }
 
-            foreach (var function in newTable.MiscellaneousFunctions)
+            foreach (var function in newFunctions)
             {
                 var existingFunction = MiscellaneousFunctions.FirstOrDefault(x => x.Load == function.Load && x.Central == function.Central && x.FunctionType == function.FunctionType);
                 if (existingFunction == null)
