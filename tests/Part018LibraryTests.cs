@@ -136,6 +136,23 @@ namespace Tests
 			}
 		}
 
+		// Setup > a card reader moved to another bus address (DoipTable.ChangeAddresForInputInterface) while access is
+		// managed by groups: the group's rule for that reader follows it to the new address.
+		[Fact]
+		public void AGroupAccessRuleFollowsACardReaderToItsNewAddress()
+		{
+			var table = new DoipTable(5);
+			table.InitTabel();
+			var reader = table.CreateInterface(25, table.Centrales[1]);
+			int oldKey = reader.Address.GetHashCode();
+			table.InputInterfaces.Add(oldKey, reader);
+			table.users.mGroups[0].AccessRules.Add(new be.cyladex.nbtfile.users.AccessRule(oldKey, true, null, null));
+
+			table.ChangeAddresForInputInterface(oldKey, oldKey + 1);
+
+			Assert.Equal(oldKey + 1, table.users.mGroups[0].AccessRules[0].ReaderKey);
+		}
+
 		// A counter function whose outputs sit in slots 0 and 2 is saved and opened again: the outputs come back in
 		// slots 0 and 1, each with its own delay.
 		[Fact]
