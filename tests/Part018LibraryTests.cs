@@ -185,5 +185,22 @@ namespace Tests
 				workspace.Dispose();
 			}
 		}
+
+		// A function selector's tunable-white button (FncSelector.9) on a set stored without brightness (254): the
+		// user ticks "Set brightness"; the dialog offers the default 100 %, so OK does not store "no brightness" again.
+		[Fact]
+		public void TickingBrightnessInTheTunableWhiteDialogOffersTheDefaultBrightness()
+		{
+			using (var dialog = new be.cyladex.nbtfile.userControls.TunableWhiteConfigurationDialog(true, false)
+				{ DefaultBrightness = 100, DefaultColorTemperature = 2700, Brightness = 254, IsSetColorTemperatureEnabled = false, IsSetBrightnessEnabled = false })
+			{
+				const System.Reflection.BindingFlags Own = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+				object selector = dialog.GetType().GetField("colorTemperatureSelector", Own).GetValue(dialog);
+				((CheckBox)selector.GetType().GetField("chkBrightness", Own).GetValue(selector)).Checked = true;
+
+				Assert.Equal(100, dialog.Brightness);
+				Assert.True(((Button)dialog.GetType().GetField("btnOk", Own).GetValue(dialog)).Enabled);
+			}
+		}
 	}
 }
