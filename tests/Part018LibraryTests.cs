@@ -202,5 +202,47 @@ namespace Tests
 				Assert.True(((Button)dialog.GetType().GetField("btnOk", Own).GetValue(dialog)).Enabled);
 			}
 		}
+
+		// A project linked to a cloud installation whose id is beyond the 32-bit range is saved and opened again:
+		// it opens with the same id.
+		[Fact]
+		public void ALargeCloudIdentifierSurvivesSaveAndOpen()
+		{
+			var workspace = (ProsoftWorkspaceContext)WorkspaceFactory.CreateNewWorkspaceContext("ProsoftTests");
+			var table = new DoipTable(5);
+			workspace.DoipTableManager.DoipTable = table;
+			table.InitTabel();
+			table.NbtMetaData.CloudIdentifier = 5000000000L;
+			string file = Path.Combine(Path.GetTempPath(), "prosoft-test-" + Guid.NewGuid().ToString("N") + ".nbt");
+			try
+			{
+				Assert.True(workspace.DoipWriter.WriteToDisk(file, workspace.DoipTableManager, workspace.IconConfigurationRepository));
+				workspace.DoipTableManager.DoipTable = new DoipTable(3);
+				string shown = null;
+				var driver = new UiDriver();
+				driver.Tick += (s, e) =>
+				{
+					var top = Application.OpenForms.Cast<Form>().LastOrDefault();
+					if (top != null && top.GetType().Name == "MessageBoxForm") { shown = top.Text; top.Close(); }
+				};
+				driver.Start();
+				try
+				{
+					new NbtLoaderService().LoadFile(file, workspace.WorkFolderService, workspace, "3.0.0.0", "");
+				}
+				finally
+				{
+					driver.Stop();
+				}
+
+				Assert.Null(shown);
+				Assert.Equal(5000000000L, workspace.DoipTableManager.DoipTable.NbtMetaData.CloudIdentifier);
+			}
+			finally
+			{
+				File.Delete(file);
+				workspace.Dispose();
+			}
+		}
 	}
 }
