@@ -244,5 +244,15 @@ namespace Tests
 				workspace.Dispose();
 			}
 		}
+
+		// A humidity condition level typed as 60 % in the function selector is converted to the value sent to the
+		// central unit: 60, not 0.
+		[Fact]
+		public void ATypedHumidityLevelIsConvertedToItsPercentage()
+		{
+			var sensor = new TTSensor("Bathroom", 1, 4);
+			sensor.SetType((int)be.cyladex.nbtbase.constants.Sensors.HUMIDITY_SENSOR);
+			Assert.Equal(60, sensor.GetTDSValueFromLevel(60f, 28));
+		}
 	}
 }
