@@ -136,6 +136,23 @@ namespace Tests
 			}
 		}
 
+		// Setup > a card reader moved to another bus address (DoipTable.ChangeAddresForInputInterface) while access is
+		// managed by groups: the group's rule for that reader follows it to the new address.
+		[Fact]
+		public void AGroupAccessRuleFollowsACardReaderToItsNewAddress()
+		{
+			var table = new DoipTable(5);
+			table.InitTabel();
+			var reader = table.CreateInterface(25, table.Centrales[1]);
+			int oldKey = reader.Address.GetHashCode();
+			table.InputInterfaces.Add(oldKey, reader);
+			table.users.mGroups[0].AccessRules.Add(new be.cyladex.nbtfile.users.AccessRule(oldKey, true, null, null));
+
+			table.ChangeAddresForInputInterface(oldKey, oldKey + 1);
+
+			Assert.Equal(oldKey + 1, table.users.mGroups[0].AccessRules[0].ReaderKey);
+		}
+
 		// A counter function whose outputs sit in slots 0 and 2 is saved and opened again: the outputs come back in
 		// slots 0 and 1, each with its own delay.
 		[Fact]
@@ -167,6 +184,75 @@ namespace Tests
 				File.Delete(file);
 				workspace.Dispose();
 			}
+		}
+
+		// A function selector's tunable-white button (FncSelector.9) on a set stored without brightness (254): the
+		// user ticks "Set brightness"; the dialog offers the default 100 %, so OK does not store "no brightness" again.
+		[Fact]
+		public void TickingBrightnessInTheTunableWhiteDialogOffersTheDefaultBrightness()
+		{
+			using (var dialog = new be.cyladex.nbtfile.userControls.TunableWhiteConfigurationDialog(true, false)
+				{ DefaultBrightness = 100, DefaultColorTemperature = 2700, Brightness = 254, IsSetColorTemperatureEnabled = false, IsSetBrightnessEnabled = false })
+			{
+				const System.Reflection.BindingFlags Own = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+				object selector = dialog.GetType().GetField("colorTemperatureSelector", Own).GetValue(dialog);
+				((CheckBox)selector.GetType().GetField("chkBrightness", Own).GetValue(selector)).Checked = true;
+
+				Assert.Equal(100, dialog.Brightness);
+				Assert.True(((Button)dialog.GetType().GetField("btnOk", Own).GetValue(dialog)).Enabled);
+			}
+		}
+
+		// A project linked to a cloud installation whose id is beyond the 32-bit range is saved and opened again:
+		// it opens with the same id.
+		[Fact]
+		public void ALargeCloudIdentifierSurvivesSaveAndOpen()
+		{
+			var workspace = (ProsoftWorkspaceContext)WorkspaceFactory.CreateNewWorkspaceContext("ProsoftTests");
+			var table = new DoipTable(5);
+			workspace.DoipTableManager.DoipTable = table;
+			table.InitTabel();
+			table.NbtMetaData.CloudIdentifier = 5000000000L;
+			string file = Path.Combine(Path.GetTempPath(), "prosoft-test-" + Guid.NewGuid().ToString("N") + ".nbt");
+			try
+			{
+				Assert.True(workspace.DoipWriter.WriteToDisk(file, workspace.DoipTableManager, workspace.IconConfigurationRepository));
+				workspace.DoipTableManager.DoipTable = new DoipTable(3);
+				string shown = null;
+				var driver = new UiDriver();
+				driver.Tick += (s, e) =>
+				{
+					var top = Application.OpenForms.Cast<Form>().LastOrDefault();
+					if (top != null && top.GetType().Name == "MessageBoxForm") { shown = top.Text; top.Close(); }
+				};
+				driver.Start();
+				try
+				{
+					new NbtLoaderService().LoadFile(file, workspace.WorkFolderService, workspace, "3.0.0.0", "");
+				}
+				finally
+				{
+					driver.Stop();
+				}
+
+				Assert.Null(shown);
+				Assert.Equal(5000000000L, workspace.DoipTableManager.DoipTable.NbtMetaData.CloudIdentifier);
+			}
+			finally
+			{
+				File.Delete(file);
+				workspace.Dispose();
+			}
+		}
+
+		// A humidity condition level typed as 60 % in the function selector is converted to the value sent to the
+		// central unit: 60, not 0.
+		[Fact]
+		public void ATypedHumidityLevelIsConvertedToItsPercentage()
+		{
+			var sensor = new TTSensor("Bathroom", 1, 4);
+			sensor.SetType((int)be.cyladex.nbtbase.constants.Sensors.HUMIDITY_SENSOR);
+			Assert.Equal(60, sensor.GetTDSValueFromLevel(60f, 28));
 		}
 	}
 }
