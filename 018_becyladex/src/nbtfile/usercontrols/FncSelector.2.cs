@@ -357,23 +357,14 @@ namespace be.cyladex.nbtfile.usercontrols
             // three FDimmerIO_* values are mapped to their FUpDimmer/FDIO_* counterparts because
             // only those keys exist in the list.
             var needsUpdate = this.cmbFunction.ItemListNeedsUpdate(functionsToInclude);
-            if (!needsUpdate)
+            if (needsUpdate)
             {
-                if (actualselectedfunction == (int) Functions.FDimmerIO_Up)
-                    this.cmbFunction.SelectKey((int) Functions.FUpDimmer);
-                else if (actualselectedfunction == (int) Functions.FDimmerIO_Down)
-                    this.cmbFunction.SelectKey((int) Functions.FDIO_Down);
-                else if (actualselectedfunction == (int) Functions.FDimmerIO_Fade)
-                    this.cmbFunction.SelectKey((int) Functions.FDIO_Fade);
-                else
-                    this.cmbFunction.SelectKey(actualselectedfunction);
-                return;
-            }
-            // When the list is rebuilt, the stored function is selected with the same mapping.
-            this.cmbFunction.ClearItems();
-            cmbFunction.Enabled = true;
+                // When the list is rebuilt, the stored function is selected with the same mapping.
+                this.cmbFunction.ClearItems();
+                cmbFunction.Enabled = true;
 
-            this.FillFunctionsCombobox_Include(functionsToInclude);
+                this.FillFunctionsCombobox_Include(functionsToInclude);
+            }
             if (actualselectedfunction == (int) Functions.FDimmerIO_Up)
                 this.cmbFunction.SelectKey((int) Functions.FUpDimmer);
             else if (actualselectedfunction == (int) Functions.FDimmerIO_Down)
