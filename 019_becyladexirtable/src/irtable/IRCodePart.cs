@@ -44,11 +44,7 @@ namespace be.cyladex.irtable.irtable
                 bytes[1] = (byte) mCode.Length;
                 Array.Copy(mCode, 0, bytes, 2, mCode.Length);
             }
-            catch (IndexOutOfRangeException)
-            {
-                // Ouput array too small!
-            }
-            catch (ArgumentException)
+            catch (Exception ex) when (ex is IndexOutOfRangeException || ex is ArgumentException)
             {
                 // Ouput array too small!
             }
