@@ -23,7 +23,7 @@ import pika
 
 serial, password, installation = sys.argv[1:4]
 unit_port, relay_key = (int(sys.argv[4]), sys.argv[5]) if len(sys.argv) > 5 else (None, None)
-config = os.path.join(os.path.dirname(os.path.abspath(__file__)), '../../007_becyladexprosoft/src/App.config')
+config = os.path.join(os.path.dirname(os.path.abspath(__file__)), '../../src/be/cyladex/prosoft/App.config')
 settings = dict(re.findall(r'key="([^"]*)" value="([^"]*)"', open(config).read()))
 tunnel = {}
 
