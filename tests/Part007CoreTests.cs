@@ -18,7 +18,7 @@ namespace Tests
 
 		// The cloud login and the device login are protected (DPAPI; Mono's managed
 		// ProtectedData on Linux) and read back as saved; clearing removes them. Both
-		// passwords hold ';', the separator of the stored pairs (issues 41, 49).
+		// passwords hold ';', the separator of the stored pairs.
 		[Fact]
 		public void CredentialStoreKeepsCloudAndDeviceLoginsUntilCleared()
 		{

@@ -61,7 +61,7 @@ namespace Tests
 		}
 	}
 
-	// Issue 13: the cloud jobs through 007's CloudService and CredentialManager, built with the
+	// The cloud jobs through 007's CloudService and CredentialManager, built with the
 	// REST clients and resource paths of the program's settings, against the stand-in.
 	public class Part013Tests : IClassFixture<CloudStandIn>
 	{
@@ -158,7 +158,7 @@ namespace Tests
 			Assert.True(poll.IsAvailable);
 		}
 	
-		// Issue 15, its cloud part: the relay's host key fingerprint as the repository hands it to
+		// The remote connection's cloud part: the relay's host key fingerprint as the repository hands it to
 		// the SSH host key check (MD5 of the key, as SSH.NET reports it).
 		[Fact]
 		public void RelayServerFingerprintMatchesItsHostKey()
@@ -172,7 +172,7 @@ namespace Tests
 			Assert.Equal(System.Security.Cryptography.MD5.Create().ComputeHash(Convert.FromBase64String(CloudStandIn.RelayKey)), finger);
 		}
 
-		// Issue 15, its cloud part: registering for AMQP asks for the installation's channel of
+		// The remote connection's cloud part: registering for AMQP asks for the installation's channel of
 		// this device; the first time the cloud has none and the channel is created, then found.
 		[Fact]
 		public void ChannelOfDeviceIsCreatedOnceThenFound()
@@ -190,7 +190,7 @@ namespace Tests
 			_credentials.ForceRemoveCredentials();
 		}
 	
-		// Issue 15, its cloud part: the tunnel the central unit posted to the cloud reaches the
+		// The remote connection's cloud part: the tunnel the central unit posted to the cloud reaches the
 		// reverse-tunnel connection through SshTunnelService, and deleting it leaves no valid info.
 		[Fact]
 		public void TunnelPostedByUnitIsGivenToProgramUntilDeleted()

@@ -68,7 +68,7 @@ namespace Tests
 		}
 	}
 
-	// Issues 15 and 35: File > Open location as the program opens it after a sign-in. The program starts (no workspace,
+	// File > Open location as the program opens it after a sign-in. The program starts (no workspace,
 	// nothing stored), the sign-in form at start takes the account (registering this PC as a device), the installation
 	// holds the unit, and the main window opens FormRemoteConnection on it (FormInstallationsOfIntegrator's Connect). The
 	// form's own workspace registers this PC with the installation for AMQP, the unit's AMQP side
@@ -130,7 +130,7 @@ namespace Tests
 				Assert.True(((ProsoftWorkspaceContext)signedIn).DoipWriter.WriteToDisk(unitRoot + "/data/log/prosoft/backup.nbt", signedIn.DoipTableManager, signedIn.IconConfigurationRepository));
 				table.Centrales[1].Name = "Local unit";
 				// The work folder of the form's workspace (named after the program's product) as an earlier open or receive
-				// leaves it (issue 41): a project's backup.nbt in its root.
+				// leaves it: a project's backup.nbt in its root.
 				var workFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), typeof(FormMain).Assembly.GetCustomAttribute<AssemblyProductAttribute>().Product)).FullName;
 				Assert.True(((ProsoftWorkspaceContext)signedIn).DoipWriter.WriteToDisk(Path.Combine(workFolder, "backup.nbt"), signedIn.DoipTableManager, signedIn.IconConfigurationRepository));
 				// In the unit's folder there, an earlier download of its project that ended part way: longer, no keyword at its end.
