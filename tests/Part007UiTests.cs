@@ -806,7 +806,7 @@ namespace Tests
 				Func<Interfaces, OutputInterface> add = kind =>
 				{
 					var address = table.GetNextIOAdress(table.Centrales.Values[0], true);
-					var latch = table.GetNextOLatch((int)kind, (int)table.Centrales.Values[0].Nr);
+					var latch = table.GetNextOLatch((int)kind, table.Centrales.Values[0].Nr);
 					var made = new OutputInterface((int)kind, address, latch[0], latch[1], latch[2], latch[3], "");
 					table.ointerfaces.Add(address.GetHashCode(), made);
 					return made;
@@ -887,7 +887,7 @@ namespace Tests
 				var warm = Field<TextBox>(form, "txtWarmWhiteKelvin");
 				warm.Focus();
 				warm.Text = "2900";
-				((Button)form.AcceptButton).PerformClick();
+				form.AcceptButton.PerformClick();
 				Assert.Equal(2900, dimmer.KelvinWarmWhite);
 			}
 			finally
@@ -1075,7 +1075,7 @@ namespace Tests
 					for (int i = 0; i < controls.Count; i++)
 						controls.AddRange(controls[i].Controls.Cast<Control>());
 					controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
-					top.BeginInvoke(new Action(((Button)top.AcceptButton).PerformClick));
+					top.BeginInvoke(new Action(top.AcceptButton.PerformClick));
 				}
 				else if (top != null)
 				{
@@ -1275,7 +1275,7 @@ namespace Tests
 						top.BeginInvoke(new Action(Field<Button>(top, "btnOK").PerformClick));
 					}
 					else if (top != null && top.GetType().DeclaringType == typeof(CommonDialog))
-						top.BeginInvoke(new Action(((Button)top.AcceptButton).PerformClick));
+						top.BeginInvoke(new Action(top.AcceptButton.PerformClick));
 					else if (top != null)
 						top.Close();
 				};
