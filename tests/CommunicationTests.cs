@@ -6,7 +6,7 @@ namespace Tests
 {
 	public class CommunicationTests
 	{
-		// The AMQP handshake the program sends to a central unit, written and read back by 016's converter.
+		// The AMQP handshake the program sends to a central unit, written and read back by the communication library's converter.
 		[Fact]
 		public void HandshakeMessageRoundTripsThroughTheAmqpConverter()
 		{

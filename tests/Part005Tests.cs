@@ -14,7 +14,7 @@ namespace Tests
 	// The touch-panel program's parts that run without WPF.
 	public class Part005Tests
 	{
-		// 017: a request goes out as STX, length, body and checksum; before the central unit has
+		// Cyladex.SmartCommunication: a request goes out as STX, length, body and checksum; before the central unit has
 		// granted a licence, function requests send nothing.
 		[Fact]
 		public void TelegramPortFramesRequestsAndHoldsFunctionsUntilLicensed()
@@ -46,7 +46,7 @@ namespace Tests
 			listener.Stop();
 		}
 
-		// 010: a pulse meter with no unit (the default) shows a value too long for six characters as HIGH.
+		// Cyladex.SmartLogic: a pulse meter with no unit (the default) shows a value too long for six characters as HIGH.
 		[Fact]
 		public void PulseMeterWithoutUnitShowsALongValueAsHigh()
 		{
@@ -55,7 +55,7 @@ namespace Tests
 			Assert.Equal("HIGH", meter.GetDisplayVal(1234567.8));
 		}
 
-		// 010: the reference list gives a device the items that show it and asks its starting state (one
+		// Cyladex.SmartLogic: the reference list gives a device the items that show it and asks its starting state (one
 		// group per unit and function, the panel's own function 216 left out). Behind the licence step, as
 		// the unit reports once running: its report on a motor comes off the installation's queue, leaves
 		// the starting-state requests, and the motor's update, as the window makes it, gives its position.

@@ -542,7 +542,7 @@ namespace Tests
 		}
 
 		// Edit > Functions, GMD, New: the list's kind 10 opens the general mood form (Functions.GENERALMOOD is the GMD
-		// code), and a mood named there and taken with OK is in the table (Part007WorkspaceTests saves and opens one).
+		// code), and a mood named there and taken with OK is in the table (NewProjectIsSavedAndOpensAgain saves and opens one).
 		[Fact]
 		public void AGeneralMoodAddedThroughTheFunctionListIsInTheTable()
 		{

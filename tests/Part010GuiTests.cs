@@ -10,7 +10,7 @@ namespace Tests
 	public class Part010GuiTests
 	{
 		// The panel file the main program writes for a GUI (IniWriter.WriteGui, the test export's action 1) is read
-		// by the touch-panel program's reader (010 XMLReader), which finds the GUI's pages.
+		// by the touch-panel program's reader (Cyladex.SmartLogic.XMLReader), which finds the GUI's pages.
 		[Fact]
 		public void PanelFileWrittenByTheProgramIsReadByThePanel()
 		{

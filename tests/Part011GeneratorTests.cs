@@ -9,7 +9,7 @@ namespace Tests
 {
 	public class Part011GeneratorTests
 	{
-		// The voice and Opus tables of a small project, generated as on save and transmit (003/014 factories, which
+		// The voice and Opus tables of a small project, generated as on save and transmit (their ArtifactGeneratorFactory classes, which
 		// the workspace's providers hand out), written as file and as zip, and read back with the same rooms.
 		[Fact]
 		public void VoiceAndOpusTablesOfAProjectAreWrittenAsFileAndZipAndReadBack()

@@ -16,7 +16,7 @@ using Xunit;
 
 namespace Tests
 {
-	// 011/022/012/003/014: the voice and Opus tables the program derives from a project.
+	// The voice and Opus tables the program derives from a project.
 	public class Part011Tests
 	{
 		static VoiceTable.Function VoiceFn(short load, string name, string suggestion = null)
@@ -98,7 +98,7 @@ namespace Tests
 			public ResourceManager GetResourceManager(string resourcePath) { return new KeyNames(); }
 		}
 
-		// The voice-assistance panel's export (FormMain.14): a copy of the table, hidden rooms and
+		// The voice-assistance panel's export (FormMain): a copy of the table, hidden rooms and
 		// unnamed functions left out, as "room / category<TAB>name" text for the clipboard.
 		[Fact]
 		public void VoiceConfigurationExportListsNamedFunctionsPerRoom()
@@ -121,7 +121,7 @@ namespace Tests
 			return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
 		}
 
-		// The main window's "Voice assistance" button on a new MICROS project (FormMain.17): the voice
+		// The main window's "Voice assistance" button on a new MICROS project (FormMain): the voice
 		// interface it adds takes its name from the catalog, the page lists the rooms with functions
 		// and the selected room's functions, and a voice name typed there is kept through Save As and Open.
 		[Fact]

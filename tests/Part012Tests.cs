@@ -37,7 +37,7 @@ namespace Tests
 				CheckLayout(c, faults);
 		}
 
-		// Each form and control of 007 in the build opens with its .resx layout (the designer's
+		// Each form and control of the program in the build opens with its .resx layout (the designer's
 		// ApplyResources finds its resources), shows and closes again.
 		[Fact]
 		public void FormsAndControlsOpenWithTheirLayoutAndClose()

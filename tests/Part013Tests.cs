@@ -61,7 +61,7 @@ namespace Tests
 		}
 	}
 
-	// The cloud jobs through 007's CloudService and CredentialManager, built with the
+	// The cloud jobs through the program's CloudService and CredentialManager, built with the
 	// REST clients and resource paths of the program's settings, against the stand-in.
 	public class Part013Tests : IClassFixture<CloudStandIn>
 	{

@@ -15,7 +15,7 @@ using Xunit;
 namespace Tests
 {
 	// The central unit jobs as the program joins them: FormMain's CentraleConnector keeps one
-	// CentraleConnection per unit of the project (ConnectionFactory → 016's SSH connection), and
+	// CentraleConnection per unit of the project (ConnectionFactory → the communication library's SSH connection), and
 	// FormCom hands them the jobs; here against the stand-in (stubs/centralunit, 127.0.0.1:55955).
 	public class Part014ConnectionTests : IClassFixture<CentralUnitStandIn>
 	{

@@ -40,7 +40,7 @@ namespace Tests
 			Socket.ReceiveTimeout = 10000;
 		}
 
-		// A socket manager as 007's ConnectionFactory makes it, with the licence provider the test gives.
+		// A socket manager as the program's ConnectionFactory makes it, with the licence provider the test gives.
 		public TdsSocketConnectionManager Connect()
 		{
 			Licence = new TestLicence(Key);
@@ -97,7 +97,7 @@ namespace Tests
 		}
 	}
 
-	// The licence provider the test gives for what follows the licence step (007's ProsoftLicenseProvider signs
+	// The licence provider the test gives for what follows the licence step (the program's ProsoftLicenseProvider signs
 	// with the withheld key): it keeps the unit's request and answers with the licence string unsigned.
 	sealed class TestLicence : ILicenseProvider
 	{
@@ -153,7 +153,7 @@ namespace Tests
 			}
 		}
 
-		// The licence request as the program meets it: 007's ConnectionFactory (Direct; internal, so reached by
+		// The licence request as the program meets it: its ConnectionFactory (Direct; internal, so reached by
 		// reflection) makes the socket manager with ProsoftLicenseProvider and TdsProsoftSignProvider and turns on
 		// the unit's logs. The key is withheld: signing throws, nothing answers the unit, the connection never runs.
 		[Fact]

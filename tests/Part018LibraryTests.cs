@@ -15,7 +15,7 @@ namespace Tests
 {
 	public class Part018LibraryTests
 	{
-		// File > Export libraries and Import libraries (FormMain.16): the shared settings library is packed into a
+		// File > Export libraries and Import libraries (FormMain): the shared settings library is packed into a
 		// zip by the workspace's writer and put back in its place by the reader.
 		[Fact]
 		public void LibraryExportedToZipIsImportedBack()
@@ -186,7 +186,7 @@ namespace Tests
 			}
 		}
 
-		// A function selector's tunable-white button (FncSelector.9) on a set stored without brightness (254): the
+		// A function selector's tunable-white button (FncSelector) on a set stored without brightness (254): the
 		// user ticks "Set brightness"; the dialog offers the default 100 %, so OK does not store "no brightness" again.
 		[Fact]
 		public void TickingBrightnessInTheTunableWhiteDialogOffersTheDefaultBrightness()

@@ -8,7 +8,7 @@ namespace Tests
 {
 	public class Part021ListTests
 	{
-		// A function list of the data model (018's TTDeviceList on 021's TTSortedList): kept in key order, and
+		// A function list of the data model (TTDeviceList on the base classes' TTSortedList): kept in key order, and
 		// every add, remove and clear told to its listeners, as the table manager and the forms rely on.
 		[Fact]
 		public void FunctionListKeepsKeyOrderAndReportsEachChange()
