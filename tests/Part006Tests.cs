@@ -20,7 +20,7 @@ namespace Tests
 	{
 		static string TempDir()
 		{
-			string dir = Path.Combine(Path.GetTempPath(), "p006_" + Guid.NewGuid().ToString("N"));
+			string dir = Path.Combine(Path.GetTempPath(), "prosoft-gui-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
 			return dir;
 		}

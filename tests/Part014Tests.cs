@@ -52,7 +52,7 @@ namespace Tests
 
 		private static string NewFolder()
 		{
-			var dir = Path.Combine(Path.GetTempPath(), "p014-" + Guid.NewGuid().ToString("N"));
+			var dir = Path.Combine(Path.GetTempPath(), "prosoft-unit-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
 			return dir;
 		}
