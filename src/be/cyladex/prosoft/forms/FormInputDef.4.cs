@@ -630,9 +630,9 @@ namespace be.cyladex.prosoft.forms
         case 30:
         case 31:
           // Variables declared inside a case are scoped to the whole switch block, not to the
-          // case. So num3 here and y in the audio case cannot be declared again under another case
+          // case. So switchRowY here and y in the audio case cannot be declared again under another case
           // label.
-          int num3 = 320;
+          int switchRowY = 320;
           // For 30 and 31 each switch button is also appended to mSensorButtons, so these controls
           // can be reached through both lists. That appending is why mSensorButtons is only added
           // to here and never passed to MakeSensorButtons.
@@ -644,19 +644,19 @@ namespace be.cyladex.prosoft.forms
           if (((CmbObject) this.cmbInterfaces.SelectedItem).Index == 31)
           {
             this.SetButtonNumber(this.mSwitchButtons, 0, 7, 9);
-            num3 = 52;
+            switchRowY = 52;
           }
           // The x positions step by 16, which matches the button width of 16. Four buttons run
           // from 220 to 268 and four from 148 to 196, leaving an 8-pixel break between buttons 3
           // and 4 (196 + 16 = 212, against 220).
-          this.mSwitchButtons[7].Location = new Point(this.GetWidth(268), this.GetHeigth(num3));
-          this.mSwitchButtons[6].Location = new Point(this.GetWidth(252), this.GetHeigth(num3));
-          this.mSwitchButtons[5].Location = new Point(this.GetWidth(236), this.GetHeigth(num3));
-          this.mSwitchButtons[4].Location = new Point(this.GetWidth(220), this.GetHeigth(num3));
-          this.mSwitchButtons[3].Location = new Point(this.GetWidth(196), this.GetHeigth(num3));
-          this.mSwitchButtons[2].Location = new Point(this.GetWidth(180), this.GetHeigth(num3));
-          this.mSwitchButtons[1].Location = new Point(this.GetWidth(164), this.GetHeigth(num3));
-          this.mSwitchButtons[0].Location = new Point(this.GetWidth(148), this.GetHeigth(num3));
+          this.mSwitchButtons[7].Location = new Point(this.GetWidth(268), this.GetHeigth(switchRowY));
+          this.mSwitchButtons[6].Location = new Point(this.GetWidth(252), this.GetHeigth(switchRowY));
+          this.mSwitchButtons[5].Location = new Point(this.GetWidth(236), this.GetHeigth(switchRowY));
+          this.mSwitchButtons[4].Location = new Point(this.GetWidth(220), this.GetHeigth(switchRowY));
+          this.mSwitchButtons[3].Location = new Point(this.GetWidth(196), this.GetHeigth(switchRowY));
+          this.mSwitchButtons[2].Location = new Point(this.GetWidth(180), this.GetHeigth(switchRowY));
+          this.mSwitchButtons[1].Location = new Point(this.GetWidth(164), this.GetHeigth(switchRowY));
+          this.mSwitchButtons[0].Location = new Point(this.GetWidth(148), this.GetHeigth(switchRowY));
           this.SetSwitchButtonSize(16, 34);
           break;
         case 63:
