@@ -264,7 +264,7 @@ namespace be.cyladex.prosoft.forms
     internal void FillDataGrid()
     {
       List<SortItem> sortlist = new List<SortItem>();
-      string text1 = "";
+      string shortName = "";
       this.dtgList.Rows.Clear();
       CentralUnit centralUnit = this.FrmMain.ActiveCentrale;
       bool showCentrale = false;
@@ -281,9 +281,9 @@ namespace be.cyladex.prosoft.forms
           {
             if (inputinterfaces.Values[pos].Address.CentralUnit == centralUnit.Nr)
             {
-              text1 = inputinterfaces.Values[pos].Address.ToString(showCentrale) + " " + FrmMain.ShortNames.IntShort[inputinterfaces.Values[pos].GetKind()];
-              CmbObject text2 = new CmbObject(inputinterfaces.Keys[pos], inputinterfaces.Values[pos].Name);
-              sortlist.Add(new SortItem(text1, (CmbObject) null, (CmbObject) null, text2));
+              shortName = inputinterfaces.Values[pos].Address.ToString(showCentrale) + " " + FrmMain.ShortNames.IntShort[inputinterfaces.Values[pos].GetKind()];
+              CmbObject name = new CmbObject(inputinterfaces.Keys[pos], inputinterfaces.Values[pos].Name);
+              sortlist.Add(new SortItem(shortName, (CmbObject) null, (CmbObject) null, name));
             }
           }
           break;
@@ -313,14 +313,14 @@ namespace be.cyladex.prosoft.forms
           {
             if (prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.audiozones.Values[pos].Centrale == FrmMain.ActiveCentrale.Nr)
             {
-              string text2 = "";
+              string zoneNumber = "";
                 if (showCentrale)
-                    text2 = CentralUnit.GetCentralUnitName(centralUnit.Nr) + " ";
-                text2 += prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.audiozones.Values[pos].Load.ToString();
+                    zoneNumber = CentralUnit.GetCentralUnitName(centralUnit.Nr) + " ";
+                zoneNumber += prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.audiozones.Values[pos].Load.ToString();
               // Pads single digits to two ("7" becomes "07"). When a central unit name is
               // prefixed, the string is already longer and stays as it is.
-              text2 = text2.PadLeft(2, '0');
-              sortlist.Add(new SortItem(FrmMain.ShortNames.FncShort[31] + " " + text2, new CmbObject(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.audiozones.Keys[pos], prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.audiozones.Values[pos].Name)));
+              zoneNumber = zoneNumber.PadLeft(2, '0');
+              sortlist.Add(new SortItem(FrmMain.ShortNames.FncShort[31] + " " + zoneNumber, new CmbObject(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.audiozones.Keys[pos], prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.audiozones.Values[pos].Name)));
             }
           }
           break;
@@ -331,13 +331,13 @@ namespace be.cyladex.prosoft.forms
           {
             if (prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.Sensors.Values[pos].Centrale == FrmMain.ActiveCentrale.Nr)
             {
-              string text2 = "";
+              string zoneNumber = "";
                 if (showCentrale)
-                    text2 = CentralUnit.GetCentralUnitName(centralUnit.Nr) + " ";
+                    zoneNumber = CentralUnit.GetCentralUnitName(centralUnit.Nr) + " ";
                 // Sensor zones show only the low 12 bits of their key, so 4101 appears as 05.
-                text2 += (prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.Sensors.Keys[pos] & 4095).ToString();
-              text2 = text2.PadLeft(2, '0');
-              sortlist.Add(new SortItem(FrmMain.ShortNames.FncShort[20] + " " + text2, new CmbObject(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.Sensors.Keys[pos], prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.Sensors.Values[pos].Name)));
+                zoneNumber += (prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.Sensors.Keys[pos] & 4095).ToString();
+              zoneNumber = zoneNumber.PadLeft(2, '0');
+              sortlist.Add(new SortItem(FrmMain.ShortNames.FncShort[20] + " " + zoneNumber, new CmbObject(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.Sensors.Keys[pos], prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.Sensors.Values[pos].Name)));
             }
           }
           break;
@@ -348,9 +348,9 @@ namespace be.cyladex.prosoft.forms
           {
             if (outputInterfaces.Values[pos].Address.CentralUnit == centralUnit.Nr)
             {
-                text1 = outputInterfaces.Values[pos].Address.ToString(showCentrale) + " " +FrmMain.ShortNames.IntShort[outputInterfaces.Values[pos].GetKind()];
-              CmbObject text2 = new CmbObject(outputInterfaces.Keys[pos], outputInterfaces.Values[pos].Name);
-              sortlist.Add(new SortItem(text1, (CmbObject) null, (CmbObject) null, text2));
+                shortName = outputInterfaces.Values[pos].Address.ToString(showCentrale) + " " +FrmMain.ShortNames.IntShort[outputInterfaces.Values[pos].GetKind()];
+              CmbObject name = new CmbObject(outputInterfaces.Keys[pos], outputInterfaces.Values[pos].Name);
+              sortlist.Add(new SortItem(shortName, (CmbObject) null, (CmbObject) null, name));
             }
           }
           break;
@@ -374,13 +374,13 @@ namespace be.cyladex.prosoft.forms
                   // give REL 19. The same number is the row key, which StartEdit maps back to its
                   // interface.
                   if (showCentrale)
-                      text1 = "REL " + CentralUnit.GetCentralUnitName(centralUnit.Nr) + " " + (values.mRelStart + keyValuePair.Key).ToString();
+                      shortName = "REL " + CentralUnit.GetCentralUnitName(centralUnit.Nr) + " " + (values.mRelStart + keyValuePair.Key).ToString();
                   else
-                      text1 = "REL " + (values.mRelStart + keyValuePair.Key).ToString();
-                CmbObject text2 = new CmbObject(keyValuePair.Value.Room, prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetRoomName(keyValuePair.Value.Room));
-                CmbObject text3 = new CmbObject(keyValuePair.Value.Icon, prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetIconName(keyValuePair.Value.Icon));
-                CmbObject text4 = new CmbObject(values.mRelStart + keyValuePair.Key, keyValuePair.Value.Name);
-                sortlist.Add(new SortItem(text1, text2, text3, text4));
+                      shortName = "REL " + (values.mRelStart + keyValuePair.Key).ToString();
+                CmbObject room = new CmbObject(keyValuePair.Value.Room, prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetRoomName(keyValuePair.Value.Room));
+                CmbObject icon = new CmbObject(keyValuePair.Value.Icon, prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetIconName(keyValuePair.Value.Icon));
+                CmbObject name = new CmbObject(values.mRelStart + keyValuePair.Key, keyValuePair.Value.Name);
+                sortlist.Add(new SortItem(shortName, room, icon, name));
               }
             }
           }
@@ -397,14 +397,14 @@ namespace be.cyladex.prosoft.forms
               {
 
                   if (showCentrale)
-                      text1 = "DIM " + CentralUnit.GetCentralUnitName(centralUnit.Nr) + " " + (values.mDimStart + keyValuePair.Key).ToString();
+                      shortName = "DIM " + CentralUnit.GetCentralUnitName(centralUnit.Nr) + " " + (values.mDimStart + keyValuePair.Key).ToString();
                   else
-                      text1 = "DIM " + (values.mDimStart + keyValuePair.Key).ToString();
+                      shortName = "DIM " + (values.mDimStart + keyValuePair.Key).ToString();
 
-                CmbObject text2 = new CmbObject(keyValuePair.Value.Room, prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetRoomName(keyValuePair.Value.Room));
-                  CmbObject text3 = new CmbObject(keyValuePair.Value.Icon, prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetIconName(keyValuePair.Value.Icon));
-                  CmbObject text4 = new CmbObject(values.mDimStart + keyValuePair.Key, keyValuePair.Value.Name);
-                sortlist.Add(new SortItem(text1, text2, text3, text4));
+                CmbObject room = new CmbObject(keyValuePair.Value.Room, prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetRoomName(keyValuePair.Value.Room));
+                  CmbObject icon = new CmbObject(keyValuePair.Value.Icon, prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetIconName(keyValuePair.Value.Icon));
+                  CmbObject name = new CmbObject(values.mDimStart + keyValuePair.Key, keyValuePair.Value.Name);
+                sortlist.Add(new SortItem(shortName, room, icon, name));
               }
             }
           }
@@ -421,13 +421,13 @@ namespace be.cyladex.prosoft.forms
               {
 
                   if (showCentrale)
-                      text1 = "MOT " + CentralUnit.GetCentralUnitName(centralUnit.Nr) + " " + (values.mMotStart + keyValuePair.Key).ToString();
+                      shortName = "MOT " + CentralUnit.GetCentralUnitName(centralUnit.Nr) + " " + (values.mMotStart + keyValuePair.Key).ToString();
                   else
-                      text1 = "MOT " + (values.mMotStart + keyValuePair.Key).ToString();
-                CmbObject text2 = new CmbObject(keyValuePair.Value.Room, prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetRoomName(keyValuePair.Value.Room));
-                CmbObject text3 = new CmbObject(keyValuePair.Value.Icon, prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetIconName(keyValuePair.Value.Icon));
-                CmbObject text4 = new CmbObject(values.mMotStart + keyValuePair.Key, keyValuePair.Value.Name);
-                sortlist.Add(new SortItem(text1, text2, text3, text4));
+                      shortName = "MOT " + (values.mMotStart + keyValuePair.Key).ToString();
+                CmbObject room = new CmbObject(keyValuePair.Value.Room, prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetRoomName(keyValuePair.Value.Room));
+                CmbObject icon = new CmbObject(keyValuePair.Value.Icon, prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetIconName(keyValuePair.Value.Icon));
+                CmbObject name = new CmbObject(values.mMotStart + keyValuePair.Key, keyValuePair.Value.Name);
+                sortlist.Add(new SortItem(shortName, room, icon, name));
               }
             }
           }
@@ -586,20 +586,20 @@ namespace be.cyladex.prosoft.forms
 				    else
 					    fncShortname += keyValuePair.Key.ToString();
 
-				    CmbObject text2 = new CmbObject(keyValuePair.Key, keyValuePair.Value.Name);
+				    CmbObject name = new CmbObject(keyValuePair.Key, keyValuePair.Value.Name);
           if (showIconRoom)
           {
             // The layout is set for each added fan, so when no fan matches, the grid keeps the
             // columns of the previous list.
             this.SetupDataGrid(4);
-            CmbObject text3 = new CmbObject(keyValuePair.Value.Room, prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetRoomName(keyValuePair.Value.Room));
-            CmbObject text4 = new CmbObject(keyValuePair.Value.Icon, prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetIconName(keyValuePair.Value.Icon));
-	          sortlist.Add(new SortItem(fncShortname, text3, text4, text2));
+            CmbObject room = new CmbObject(keyValuePair.Value.Room, prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetRoomName(keyValuePair.Value.Room));
+            CmbObject icon = new CmbObject(keyValuePair.Value.Icon, prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetIconName(keyValuePair.Value.Icon));
+	          sortlist.Add(new SortItem(fncShortname, room, icon, name));
           }
           else
           {
             this.SetupDataGrid(2);
-	          sortlist.Add(new SortItem(fncShortname, text2));
+	          sortlist.Add(new SortItem(fncShortname, name));
           }
         }
       }
