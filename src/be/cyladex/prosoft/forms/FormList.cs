@@ -277,7 +277,7 @@ namespace be.cyladex.prosoft.forms
         case 211:
           this.SetupDataGrid(2);
           TTSortedList<int, InputInterface> inputinterfaces = prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces;
-          for (int pos = 0; pos < (int) inputinterfaces.Count; ++pos)
+          for (int pos = 0; pos < inputinterfaces.Count; ++pos)
           {
             if (inputinterfaces.Values[pos].Address.CentralUnit == centralUnit.Nr)
             {
@@ -290,7 +290,7 @@ namespace be.cyladex.prosoft.forms
         case 214:
           this.SetupDataGrid(2);
             TTSortedList<int, InputInterface> inpInterfaces = prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces;
-            for (int pos = 0; pos < (int) inpInterfaces.Count; ++pos)
+            for (int pos = 0; pos < inpInterfaces.Count; ++pos)
           {
                 if (inpInterfaces.Values[pos].Address.CentralUnit == centralUnit.Nr)
               {
@@ -344,7 +344,7 @@ namespace be.cyladex.prosoft.forms
         case 207:
           this.SetupDataGrid(2);
           TTSortedList<int, OutputInterface> outputInterfaces = prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces;
-          for (int pos = 0; pos < (int) outputInterfaces.Count; ++pos)
+          for (int pos = 0; pos < outputInterfaces.Count; ++pos)
           {
             if (outputInterfaces.Values[pos].Address.CentralUnit == centralUnit.Nr)
             {
@@ -357,7 +357,7 @@ namespace be.cyladex.prosoft.forms
         case 208:
           this.SetupDataGrid(4);
           TTSortedList<int, OutputInterface> relayoutputInterfaces = prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces;
-          for (int pos = 0; pos < (int) relayoutputInterfaces.Count; ++pos)
+          for (int pos = 0; pos < relayoutputInterfaces.Count; ++pos)
           {
             if (relayoutputInterfaces.Values[pos].mRelays.Count > 0 && relayoutputInterfaces.Values[pos].Address.CentralUnit == centralUnit.Nr)
             {
@@ -388,7 +388,7 @@ namespace be.cyladex.prosoft.forms
         case 209:
           this.SetupDataGrid(4);
           TTSortedList<int, OutputInterface> dimoutputInterfaces = prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces;
-          for (int pos = 0; pos < (int) dimoutputInterfaces.Count; ++pos)
+          for (int pos = 0; pos < dimoutputInterfaces.Count; ++pos)
           {
             if (dimoutputInterfaces.Values[pos].mDimmers.Count > 0 && dimoutputInterfaces.Values[pos].Address.CentralUnit == centralUnit.Nr)
             {
@@ -412,7 +412,7 @@ namespace be.cyladex.prosoft.forms
         case 210:
           this.SetupDataGrid(4);
           TTSortedList<int, OutputInterface> motoroutputInterfaces = prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces;
-          for (int pos = 0; pos < (int) motoroutputInterfaces.Count; ++pos)
+          for (int pos = 0; pos < motoroutputInterfaces.Count; ++pos)
           {
             if (motoroutputInterfaces.Values[pos].mMotors.Count > 0 && motoroutputInterfaces.Values[pos].Address.CentralUnit == centralUnit.Nr)
             {
@@ -1783,7 +1783,7 @@ namespace be.cyladex.prosoft.forms
           else if (this.cmbList.SelectedItem.Index == 213)
           {
             TTSortedList<int, InputInterface> inputinterfaces = prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces;
-            for (int index = 0; index < (int) inputinterfaces.Count; ++index)
+            for (int index = 0; index < inputinterfaces.Count; ++index)
             {
               // Every input interface in list group 2 is searched for the sensor key, and a dialog
               // opens for each match.
@@ -1804,7 +1804,7 @@ namespace be.cyladex.prosoft.forms
           else if (this.cmbList.SelectedItem.Index == 212)
           {
             TTSortedList<int, InputInterface> inputinterfaces = prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces;
-            for (int index = 0; index < (int) inputinterfaces.Count; ++index)
+            for (int index = 0; index < inputinterfaces.Count; ++index)
             {
               // The same search runs over list group 4 for the audio zone key.
               if (ProsoftClass.GetListGroup(inputinterfaces.Values[index].GetKind()).Contains((byte) 4))
@@ -2012,7 +2012,7 @@ namespace be.cyladex.prosoft.forms
     {
       List<SortItem> sortItemList = new List<SortItem>();
       int currentCentrale = FrmMain.ActiveCentrale.Nr;
-      for (int key = 0; key < (int) OList.Count; ++key)
+      for (int key = 0; key < OList.Count; ++key)
       {
         TTObject ttObject = (TTObject) OList.Values[key];
         if (!ttObject.Name.Trim().Equals(""))
