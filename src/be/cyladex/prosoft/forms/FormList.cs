@@ -1422,7 +1422,7 @@ namespace be.cyladex.prosoft.forms
           break;
         case 203:
           InputInterface inputInterface = prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces[index];
-          bool flag = true;
+          bool canCopy = true;
           // Kind 260 interfaces are counted across the workspace, and a copy is refused once
           // GetMaxOpus is reached.
           if ((int)inputInterface.Kind == 260)
@@ -1439,7 +1439,7 @@ namespace be.cyladex.prosoft.forms
           if (address != null)
           {
             int hashCode = address.GetHashCode();
-            int num = 1;
+            int blockSize = 1;
             // Sets how many interface entries are copied as one block. Kinds 30, 38, 40 and 43
             // take two, and kind 42 takes its Option value. Kinds 22 and 27 take one plus each
             // directly following entry (index + 1 to + 4) of kind 23 or 28, stopping at the first
@@ -1450,10 +1450,10 @@ namespace be.cyladex.prosoft.forms
               case 38:
               case 40:
               case 43:
-                num = 2;
+                blockSize = 2;
                 break;
               case 42:
-                num = inputInterface.Option;
+                blockSize = inputInterface.Option;
                 break;
               case 22:
               case 27:
@@ -1462,7 +1462,7 @@ namespace be.cyladex.prosoft.forms
                   try
                   {
                     if ((int)prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces[index + i].Kind == 23 || (int)prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces[index + i].Kind == 28)
-                      ++num;
+                      ++blockSize;
                     else
                       break;
                   }
@@ -1475,20 +1475,20 @@ namespace be.cyladex.prosoft.forms
             }
             // Every target key is checked before anything is added, so a block is copied whole or
             // not at all.
-            for (int num2 = 0; num2 < num; ++num2)
+            for (int offset = 0; offset < blockSize; ++offset)
             {
-              if (!prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.InterfaceFree(hashCode + num2))
+              if (!prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.InterfaceFree(hashCode + offset))
               {
-                flag = false;
+                canCopy = false;
                 break;
               }
             }
-            if (flag)
+            if (canCopy)
             {
               // Copy i reads source key index + i and is stored under key hashCode + i at bus
-              // address AutobusAddress + i. With num 3 and hashCode H the copies land on keys H, H
+              // address AutobusAddress + i. With blockSize 3 and hashCode H the copies land on keys H, H
               // + 1 and H + 2 at consecutive addresses.
-              for (int i = 0; i < num; ++i)
+              for (int i = 0; i < blockSize; ++i)
               {
                 InputInterface interfaces = (InputInterface) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces[index + i].CreateCopy(new BusAdres(address.CentralUnit, address.Autobus, address.AutobusAddress + (byte) i), prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable);
                 prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces.Add(hashCode + i, interfaces);
@@ -1497,13 +1497,13 @@ namespace be.cyladex.prosoft.forms
             }
           }
           else
-            flag = false;
-          if (!flag)
+            canCopy = false;
+          if (!canCopy)
         	  MessageBox.Show(Rsm.GetString("msbText1"), "CYLADEX " + RsmPro.GetString("Domotic_System"), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 	      break;
         case 204:
           OutputInterface outputInterface = prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces[index];
-          flag = true;
+          canCopy = true;
           BusAdres nextIOadress = prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetNextIOAdress(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.Centrales[((Interface) outputInterface).Address.CentralUnit],true);
           if (nextIOadress != null)
           {
@@ -1513,7 +1513,7 @@ namespace be.cyladex.prosoft.forms
 	        if (prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.Centrales.Count > 1)
 				MessageBox.Show("Adding interface on central unit " + central.Name);
 	        int hashCode = nextIOadress.GetHashCode();
-            int num = 1;
+            int blockSize = 1;
             OutputInterface outputInterfaceToCopy = (OutputInterface)prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces[index].Clone();
             // Output kinds 249 and 250 are copied as two consecutive entries and kind 253 as four.
             // The clone is only used to read the kind.
@@ -1521,23 +1521,23 @@ namespace be.cyladex.prosoft.forms
             {
               case 249:
               case 250:
-                num = 2;
+                blockSize = 2;
                 break;
               case 253:
-                num = 4;
+                blockSize = 4;
                 break;
             }
-            for (int i = 0; i < num; ++i)
+            for (int i = 0; i < blockSize; ++i)
             {
               if (!prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.InterfaceFree(hashCode + i))
               {
-                flag = false;
+                canCopy = false;
                 break;
               }
             }
-            if (flag)
+            if (canCopy)
             {
-              for (int i = 0; i < num; ++i)
+              for (int i = 0; i < blockSize; ++i)
               {
                 OutputInterface interfaces = (OutputInterface) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces[index + i].CreateCopy(new BusAdres(nextIOadress.CentralUnit, nextIOadress.Autobus, nextIOadress.AutobusAddress + (byte) i), prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable);
                 prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces.Add(hashCode + i, interfaces);
@@ -1546,103 +1546,103 @@ namespace be.cyladex.prosoft.forms
             }
           }
           else
-            flag = false;
-          if (!flag)
+            canCopy = false;
+          if (!canCopy)
             MessageBox.Show(Rsm.GetString("msbText2"), "CYLADEX " + RsmPro.GetString("Domotic_System"), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
           break;
         case 206:
           int fnc = this.cmbList.SelectedItem.Index;
-          // -1 means no free function address is left. Every CreateCopy call below takes num1 as a
+          // -1 means no free function address is left. Every CreateCopy call below takes freeAddress as a
           // short.
-          short num1 = (short) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetNextFunctionAdress(fnc, FrmMain.ActiveCentrale.Nr);
-          int selectKey = num1;
-          if ((int) num1 != -1)
+          short freeAddress = (short) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetNextFunctionAdress(fnc, FrmMain.ActiveCentrale.Nr);
+          int selectKey = freeAddress;
+          if ((int) freeAddress != -1)
           {
             switch (fnc)
             {
               case 8:
                 TTLocalMood ttLocalMood10 = prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.localmoods[index];
-                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.localmoods.Add((int) num1, (TTLocalMood) ttLocalMood10.CreateCopy(num1));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.localmoods.Add((int) freeAddress, (TTLocalMood) ttLocalMood10.CreateCopy(freeAddress));
                 // Copying a dimmable local mood also updates the dimmable group for the new
                 // address.
                 if (ttLocalMood10.Dimmable)
                 {
-                    prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.UpdateDimmableGroup(num1);
+                    prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.UpdateDimmableGroup(freeAddress);
                 }
                 break;
               case (byte)Functions.TCDIMMER:
-                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.tcDimmers.Add((int)num1, (TTCDimmerBase)(TTBasicTcDimmer)WorkspaceContext.Current.DoipTableManager.DoipTable.tcDimmers[index].CreateCopy(num1));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.tcDimmers.Add((int)freeAddress, (TTCDimmerBase)(TTBasicTcDimmer)WorkspaceContext.Current.DoipTableManager.DoipTable.tcDimmers[index].CreateCopy(freeAddress));
                 break;
               case (byte)Functions.RGBDIMMER:
-                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.rgbDimmers.Add((int)num1, (TTRGBDimmerBase)(TTRGBDimmer)WorkspaceContext.Current.DoipTableManager.DoipTable.rgbDimmers[index].CreateCopy(num1));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.rgbDimmers.Add((int)freeAddress, (TTRGBDimmerBase)(TTRGBDimmer)WorkspaceContext.Current.DoipTableManager.DoipTable.rgbDimmers[index].CreateCopy(freeAddress));
                 break;
               case (byte)Functions.RGBGROUP:
-                TTRgbDimmerGroup groupb = (TTRgbDimmerGroup) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.rgbGroups[index].CreateCopy(num1);
+                TTRgbDimmerGroup groupb = (TTRgbDimmerGroup) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.rgbGroups[index].CreateCopy(freeAddress);
                   // Groups, motor functions and general moods are stored under the copy's hash
-                  // code rather than num1. For groups that hash is also the row selected
+                  // code rather than freeAddress. For groups that hash is also the row selected
                   // afterwards.
                   prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.rgbGroups.Add(groupb.GetHashCode(), groupb);
                   selectKey = groupb.GetHashCode();
                 break;
 	          case (byte)Functions.TCDIMGROUP:
-		        TTTCDimmerGroup twGroup = (TTTCDimmerGroup)WorkspaceContext.Current.DoipTableManager.DoipTable.twGroups[index].CreateCopy(num1);
+		        TTTCDimmerGroup twGroup = (TTTCDimmerGroup)WorkspaceContext.Current.DoipTableManager.DoipTable.twGroups[index].CreateCopy(freeAddress);
 		        WorkspaceContext.Current.DoipTableManager.DoipTable.twGroups.Add(twGroup.GetHashCode(), twGroup);
 		        selectKey = twGroup.GetHashCode();
 		        break;
           case (byte)Functions.MOTORGROUP:
-              TTMotorGroup groupa = (TTMotorGroup) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.motorGroups[index].CreateCopy(num1);
+              TTMotorGroup groupa = (TTMotorGroup) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.motorGroups[index].CreateCopy(freeAddress);
                   prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.motorGroups.Add(groupa.GetHashCode(), groupa);
                   selectKey = groupa.GetHashCode();
                 break;
               case 9:
-                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.timedlmoods.Add((int) num1, (TTLocalMood) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.timedlmoods[index].CreateCopy(num1));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.timedlmoods.Add((int) freeAddress, (TTLocalMood) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.timedlmoods[index].CreateCopy(freeAddress));
                 break;
               case (byte)Functions.STEP:
-                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.stepfuncties.Add((int) num1, (TTLocalMood) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.stepfuncties[index].CreateCopy(num1));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.stepfuncties.Add((int) freeAddress, (TTLocalMood) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.stepfuncties[index].CreateCopy(freeAddress));
                 break;
               case 7:
-                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.fanfncs.Add((int) num1, (TTFanFnc) WorkspaceContext.Current.DoipTableManager.DoipTable.fanfncs[index].CreateCopy(num1));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.fanfncs.Add((int) freeAddress, (TTFanFnc) WorkspaceContext.Current.DoipTableManager.DoipTable.fanfncs[index].CreateCopy(freeAddress));
                 break;
               case 22:
-                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.fanCoilFunctions.Add((int) num1, (TTFanCoil) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.fanCoilFunctions[index].CreateCopy(num1));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.fanCoilFunctions.Add((int) freeAddress, (TTFanCoil) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.fanCoilFunctions[index].CreateCopy(freeAddress));
                 break;
               case 19:
-                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.ventfncs.Add((int) num1, (TTVentilation) WorkspaceContext.Current.DoipTableManager.DoipTable.ventfncs[index].CreateCopy(num1));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.ventfncs.Add((int) freeAddress, (TTVentilation) WorkspaceContext.Current.DoipTableManager.DoipTable.ventfncs[index].CreateCopy(freeAddress));
                 break;
               case 4:
-                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.ifelsefncs.Add((int) num1, (TTIfElseFnc) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.ifelsefncs[index].CreateCopy(num1));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.ifelsefncs.Add((int) freeAddress, (TTIfElseFnc) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.ifelsefncs[index].CreateCopy(freeAddress));
                 break;
               case 6:
-                TTMotorFnc ttMotorPfnc = (TTMotorFnc) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.motorfncs[index].CreateCopy(num1);
+                TTMotorFnc ttMotorPfnc = (TTMotorFnc) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.motorfncs[index].CreateCopy(freeAddress);
                 prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.motorfncs.Add(ttMotorPfnc.GetHashCode(), ttMotorPfnc);
                 break;
               case 12:
-                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.motionDetectors.Add((int) num1, (TTMotionDetector) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.motionDetectors[index].CreateCopy(num1));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.motionDetectors.Add((int) freeAddress, (TTMotionDetector) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.motionDetectors[index].CreateCopy(freeAddress));
                 break;
               case 5:
-                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.timedfncs.Add((int) num1, (TTTimedFnc) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.timedfncs[index].CreateCopy(num1));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.timedfncs.Add((int) freeAddress, (TTTimedFnc) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.timedfncs[index].CreateCopy(freeAddress));
                 break;
               case 3:
-                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.procesfncs.Add((int)num1, (TTProcesFnc)WorkspaceContext.Current.DoipTableManager.DoipTable.procesfncs[index].CreateCopy(num1));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.procesfncs.Add((int)freeAddress, (TTProcesFnc)WorkspaceContext.Current.DoipTableManager.DoipTable.procesfncs[index].CreateCopy(freeAddress));
                 break;
               case 23:
-                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.calculations.Add((int)num1, (TTCalculation)WorkspaceContext.Current.DoipTableManager.DoipTable.calculations[index].CreateCopy(num1));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.calculations.Add((int)freeAddress, (TTCalculation)WorkspaceContext.Current.DoipTableManager.DoipTable.calculations[index].CreateCopy(freeAddress));
                 break;
               case 11:
-                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.transfncs.Add((int) num1, (TTTransFnc) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.transfncs[index].CreateCopy(num1));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.transfncs.Add((int) freeAddress, (TTTransFnc) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.transfncs[index].CreateCopy(freeAddress));
                 break;
               case 15:
-                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.flags.Add((int) num1, (TTFlag) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.flags[index].CreateCopy(num1));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.flags.Add((int) freeAddress, (TTFlag) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.flags[index].CreateCopy(freeAddress));
                 break;
               case 54:
-                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.messages.Add((int) num1, (TTMessage) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.messages[index].CreateCopy(num1));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.messages.Add((int) freeAddress, (TTMessage) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.messages[index].CreateCopy(freeAddress));
                 break;
               case 10:
-                TTGeneralMood ttGeneralMood = (TTGeneralMood) WorkspaceContext.Current.DoipTableManager.DoipTable.generalmoods[index].CreateCopy(num1);
+                TTGeneralMood ttGeneralMood = (TTGeneralMood) WorkspaceContext.Current.DoipTableManager.DoipTable.generalmoods[index].CreateCopy(freeAddress);
                 prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.generalmoods.Add(ttGeneralMood.GetHashCode(), ttGeneralMood);
                 break;
               case 60:
-                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.conditions.Add((int) num1, (TTCondition) WorkspaceContext.Current.DoipTableManager.DoipTable.conditions[index].CreateCopy(num1));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.conditions.Add((int) freeAddress, (TTCondition) WorkspaceContext.Current.DoipTableManager.DoipTable.conditions[index].CreateCopy(freeAddress));
                 break;
             }
             this.FillDataGrid(selectKey);
