@@ -1839,43 +1839,43 @@ namespace be.cyladex.prosoft.forms
           }
           break;
         case 204:
-          int num = 0;
+          int localPosition = 0;
           int activeFncKey = this.cmbList.SelectedItem.Index;
           OutputInterface mOinterface = null;
-          int key1 = 0;
+          int interfaceKey = 0;
           switch (activeFncKey)
           {
             case 208:
-              key1 = WorkspaceContext.Current.DoipTableManager.DoipTable.GetBusaddrFromRelais(selectedKey, centralUnit.Nr).GetHashCode();
-              mOinterface = WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces[key1];
+              interfaceKey = WorkspaceContext.Current.DoipTableManager.DoipTable.GetBusaddrFromRelais(selectedKey, centralUnit.Nr).GetHashCode();
+              mOinterface = WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces[interfaceKey];
               // Row keys of the relay, dimmer and motor lists are absolute numbers. The interface
               // is looked up by that number, and the local position is the number minus the
               // interface's start.
-              num = selectedKey - mOinterface.mRelStart;
+              localPosition = selectedKey - mOinterface.mRelStart;
               break;
             case 209:
-              key1 = WorkspaceContext.Current.DoipTableManager.DoipTable.GetBusaddrFromDimmer(selectedKey, centralUnit.Nr).GetHashCode();
-              mOinterface = WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces[key1];
-              num = selectedKey - mOinterface.mDimStart;
+              interfaceKey = WorkspaceContext.Current.DoipTableManager.DoipTable.GetBusaddrFromDimmer(selectedKey, centralUnit.Nr).GetHashCode();
+              mOinterface = WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces[interfaceKey];
+              localPosition = selectedKey - mOinterface.mDimStart;
               break;
             case 210:
-              key1 = WorkspaceContext.Current.DoipTableManager.DoipTable.GetBusaddrFromMotor(selectedKey, centralUnit.Nr).GetHashCode();
-              mOinterface = WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces[key1];
-              num = selectedKey - mOinterface.mMotStart;
+              interfaceKey = WorkspaceContext.Current.DoipTableManager.DoipTable.GetBusaddrFromMotor(selectedKey, centralUnit.Nr).GetHashCode();
+              mOinterface = WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces[interfaceKey];
+              localPosition = selectedKey - mOinterface.mMotStart;
               break;
             case 219:
             case 222:
-				key1 = WorkspaceContext.Current.DoipTableManager.DoipTable.GetBusAddressFromMultiSpeedFan(selectedKey, (Functions)activeFncKey).GetHashCode();
-				mOinterface = WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces[key1];
-                num = mOinterface.mFans.IndexOfKey(selectedKey);
+				interfaceKey = WorkspaceContext.Current.DoipTableManager.DoipTable.GetBusAddressFromMultiSpeedFan(selectedKey, (Functions)activeFncKey).GetHashCode();
+				mOinterface = WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces[interfaceKey];
+                localPosition = mOinterface.mFans.IndexOfKey(selectedKey);
                 break;
             default:
-              key1 = selectedKey;
-              mOinterface = WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces[key1];
-              num = 0;
+              interfaceKey = selectedKey;
+              mOinterface = WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces[interfaceKey];
+              localPosition = 0;
               break;
           }
-          FormOutputDef frmoutputdef = new FormOutputDef(mOinterface.GetKind(), key1, this, centralUnit);
+          FormOutputDef frmoutputdef = new FormOutputDef(mOinterface.GetKind(), interfaceKey, this, centralUnit);
           frmoutputdef.ShowDialog();
           break;
         case 206:
