@@ -1556,13 +1556,13 @@ namespace be.cyladex.prosoft.forms
           // short.
           short freeAddress = (short) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetNextFunctionAdress(fnc, FrmMain.ActiveCentrale.Nr);
           int selectKey = freeAddress;
-          if ((int) freeAddress != -1)
+          if (freeAddress != -1)
           {
             switch (fnc)
             {
               case 8:
                 TTLocalMood ttLocalMood10 = prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.localmoods[index];
-                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.localmoods.Add((int) freeAddress, (TTLocalMood) ttLocalMood10.CreateCopy(freeAddress));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.localmoods.Add(freeAddress, (TTLocalMood) ttLocalMood10.CreateCopy(freeAddress));
                 // Copying a dimmable local mood also updates the dimmable group for the new
                 // address.
                 if (ttLocalMood10.Dimmable)
@@ -1571,10 +1571,10 @@ namespace be.cyladex.prosoft.forms
                 }
                 break;
               case (byte)Functions.TCDIMMER:
-                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.tcDimmers.Add((int)freeAddress, (TTCDimmerBase)(TTBasicTcDimmer)WorkspaceContext.Current.DoipTableManager.DoipTable.tcDimmers[index].CreateCopy(freeAddress));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.tcDimmers.Add(freeAddress, (TTCDimmerBase)(TTBasicTcDimmer)WorkspaceContext.Current.DoipTableManager.DoipTable.tcDimmers[index].CreateCopy(freeAddress));
                 break;
               case (byte)Functions.RGBDIMMER:
-                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.rgbDimmers.Add((int)freeAddress, (TTRGBDimmerBase)(TTRGBDimmer)WorkspaceContext.Current.DoipTableManager.DoipTable.rgbDimmers[index].CreateCopy(freeAddress));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.rgbDimmers.Add(freeAddress, (TTRGBDimmerBase)(TTRGBDimmer)WorkspaceContext.Current.DoipTableManager.DoipTable.rgbDimmers[index].CreateCopy(freeAddress));
                 break;
               case (byte)Functions.RGBGROUP:
                 TTRgbDimmerGroup groupb = (TTRgbDimmerGroup) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.rgbGroups[index].CreateCopy(freeAddress);
@@ -1595,54 +1595,54 @@ namespace be.cyladex.prosoft.forms
                   selectKey = groupa.GetHashCode();
                 break;
               case 9:
-                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.timedlmoods.Add((int) freeAddress, (TTLocalMood) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.timedlmoods[index].CreateCopy(freeAddress));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.timedlmoods.Add(freeAddress, (TTLocalMood) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.timedlmoods[index].CreateCopy(freeAddress));
                 break;
               case (byte)Functions.STEP:
-                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.stepfuncties.Add((int) freeAddress, (TTLocalMood) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.stepfuncties[index].CreateCopy(freeAddress));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.stepfuncties.Add(freeAddress, (TTLocalMood) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.stepfuncties[index].CreateCopy(freeAddress));
                 break;
               case 7:
-                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.fanfncs.Add((int) freeAddress, (TTFanFnc) WorkspaceContext.Current.DoipTableManager.DoipTable.fanfncs[index].CreateCopy(freeAddress));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.fanfncs.Add(freeAddress, (TTFanFnc) WorkspaceContext.Current.DoipTableManager.DoipTable.fanfncs[index].CreateCopy(freeAddress));
                 break;
               case 22:
-                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.fanCoilFunctions.Add((int) freeAddress, (TTFanCoil) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.fanCoilFunctions[index].CreateCopy(freeAddress));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.fanCoilFunctions.Add(freeAddress, (TTFanCoil) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.fanCoilFunctions[index].CreateCopy(freeAddress));
                 break;
               case 19:
-                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.ventfncs.Add((int) freeAddress, (TTVentilation) WorkspaceContext.Current.DoipTableManager.DoipTable.ventfncs[index].CreateCopy(freeAddress));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.ventfncs.Add(freeAddress, (TTVentilation) WorkspaceContext.Current.DoipTableManager.DoipTable.ventfncs[index].CreateCopy(freeAddress));
                 break;
               case 4:
-                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.ifelsefncs.Add((int) freeAddress, (TTIfElseFnc) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.ifelsefncs[index].CreateCopy(freeAddress));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.ifelsefncs.Add(freeAddress, (TTIfElseFnc) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.ifelsefncs[index].CreateCopy(freeAddress));
                 break;
               case 6:
                 TTMotorFnc ttMotorPfnc = (TTMotorFnc) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.motorfncs[index].CreateCopy(freeAddress);
                 prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.motorfncs.Add(ttMotorPfnc.GetHashCode(), ttMotorPfnc);
                 break;
               case 12:
-                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.motionDetectors.Add((int) freeAddress, (TTMotionDetector) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.motionDetectors[index].CreateCopy(freeAddress));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.motionDetectors.Add(freeAddress, (TTMotionDetector) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.motionDetectors[index].CreateCopy(freeAddress));
                 break;
               case 5:
-                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.timedfncs.Add((int) freeAddress, (TTTimedFnc) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.timedfncs[index].CreateCopy(freeAddress));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.timedfncs.Add(freeAddress, (TTTimedFnc) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.timedfncs[index].CreateCopy(freeAddress));
                 break;
               case 3:
-                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.procesfncs.Add((int)freeAddress, (TTProcesFnc)WorkspaceContext.Current.DoipTableManager.DoipTable.procesfncs[index].CreateCopy(freeAddress));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.procesfncs.Add(freeAddress, (TTProcesFnc)WorkspaceContext.Current.DoipTableManager.DoipTable.procesfncs[index].CreateCopy(freeAddress));
                 break;
               case 23:
-                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.calculations.Add((int)freeAddress, (TTCalculation)WorkspaceContext.Current.DoipTableManager.DoipTable.calculations[index].CreateCopy(freeAddress));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.calculations.Add(freeAddress, (TTCalculation)WorkspaceContext.Current.DoipTableManager.DoipTable.calculations[index].CreateCopy(freeAddress));
                 break;
               case 11:
-                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.transfncs.Add((int) freeAddress, (TTTransFnc) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.transfncs[index].CreateCopy(freeAddress));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.transfncs.Add(freeAddress, (TTTransFnc) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.transfncs[index].CreateCopy(freeAddress));
                 break;
               case 15:
-                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.flags.Add((int) freeAddress, (TTFlag) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.flags[index].CreateCopy(freeAddress));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.flags.Add(freeAddress, (TTFlag) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.flags[index].CreateCopy(freeAddress));
                 break;
               case 54:
-                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.messages.Add((int) freeAddress, (TTMessage) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.messages[index].CreateCopy(freeAddress));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.messages.Add(freeAddress, (TTMessage) prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.messages[index].CreateCopy(freeAddress));
                 break;
               case 10:
                 TTGeneralMood ttGeneralMood = (TTGeneralMood) WorkspaceContext.Current.DoipTableManager.DoipTable.generalmoods[index].CreateCopy(freeAddress);
                 prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.generalmoods.Add(ttGeneralMood.GetHashCode(), ttGeneralMood);
                 break;
               case 60:
-                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.conditions.Add((int) freeAddress, (TTCondition) WorkspaceContext.Current.DoipTableManager.DoipTable.conditions[index].CreateCopy(freeAddress));
+                prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.conditions.Add(freeAddress, (TTCondition) WorkspaceContext.Current.DoipTableManager.DoipTable.conditions[index].CreateCopy(freeAddress));
                 break;
             }
             this.FillDataGrid(selectKey);
@@ -2053,7 +2053,7 @@ namespace be.cyladex.prosoft.forms
 			      AddDeviceToSortList(sortItemList, OList.Values[key], OList.Keys[key], ShowCentrale, shortname);
 	      }
       }
-      return (List<SortItem>) sortItemList;
+      return sortItemList;
     }
 	  private void AddDeviceToSortList<V>(List<SortItem> sortlist, TTScreenDevice dev, int key, bool ShowCentrale, string shortname , V dataOpbject) where V : TTDevice
 	  {
