@@ -571,14 +571,14 @@ namespace be.cyladex.prosoft.usercontrols
 					// longer holds, then add the ones it holds that the grid lacks. Entries are
 					// matched with ==.
 					List<DaliDriverInfo> itemsToRemove = daliBallastInfoBindingSource.OfType<DaliDriverInfo>().Where((DaliDriverInfo item) => !upToDateList.Any((DaliDriverInfo x) => x == item)).ToList();
-					foreach (DaliDriverInfo item2 in itemsToRemove)
+					foreach (DaliDriverInfo staleDriver in itemsToRemove)
 					{
-						daliBallastInfoBindingSource.Remove(item2);
+						daliBallastInfoBindingSource.Remove(staleDriver);
 					}
 					List<DaliDriverInfo> itemsToAdd = upToDateList.Where((DaliDriverInfo item) => !daliBallastInfoBindingSource.OfType<DaliDriverInfo>().Any((DaliDriverInfo x) => x == item)).ToList();
-					foreach (DaliDriverInfo item3 in itemsToAdd)
+					foreach (DaliDriverInfo newDriver in itemsToAdd)
 					{
-						daliBallastInfoBindingSource.Add(item3);
+						daliBallastInfoBindingSource.Add(newDriver);
 					}
 				}
 				else
@@ -748,16 +748,16 @@ namespace be.cyladex.prosoft.usercontrols
 					// Same matching as the address change: drop the entries the returned list
 					// lacks, add the ones the grid lacks, matching with ==.
 					List<DaliDriverInfo> itemsToRemove = daliBallastInfoBindingSource.OfType<DaliDriverInfo>().Where((DaliDriverInfo item) => !upToDateList.Any((DaliDriverInfo x) => x == item)).ToList();
-					foreach (DaliDriverInfo item2 in itemsToRemove)
+					foreach (DaliDriverInfo staleDriver in itemsToRemove)
 					{
-						daliBallastInfoBindingSource.Remove(item2);
+						daliBallastInfoBindingSource.Remove(staleDriver);
 					}
 					List<DaliDriverInfo> itemsToAdd = upToDateList.Where((DaliDriverInfo item) => !daliBallastInfoBindingSource.OfType<DaliDriverInfo>().Any((DaliDriverInfo x) => x == item)).ToList();
 					// Adding comes after removing, so the check against the grid sees the trimmed
 					// list.
-					foreach (DaliDriverInfo item3 in itemsToAdd)
+					foreach (DaliDriverInfo newDriver in itemsToAdd)
 					{
-						daliBallastInfoBindingSource.Add(item3);
+						daliBallastInfoBindingSource.Add(newDriver);
 					}
 				}
 				catch (NoFreeDaliAdressAvailableException)
