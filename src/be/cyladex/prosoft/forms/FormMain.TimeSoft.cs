@@ -172,13 +172,13 @@ namespace be.cyladex.prosoft.forms {
                     ToolStripMenuItem item = new ToolStripMenuItem(sens.Name);
                     // Each list needs its own item because a ToolStripItem belongs to one owner at
                     // a time. Both items carry the sensor address in Tag for the click handler.
-                    ToolStripMenuItem item2 = new ToolStripMenuItem(sens.Name);
+                    ToolStripMenuItem contextMenuItem = new ToolStripMenuItem(sens.Name);
                     item.Tag = sens.mAdres;
-                    item2.Tag = sens.mAdres;
+                    contextMenuItem.Tag = sens.mAdres;
                     item.Click += new EventHandler(showThermostatClocksToolStripMenuItem_Click);
-                    item2.Click += new EventHandler(showThermostatClocksToolStripMenuItem_Click);
+                    contextMenuItem.Click += new EventHandler(showThermostatClocksToolStripMenuItem_Click);
                     showThermostatClocksToolStripMenuItem.DropDownItems.Add(item);
-                    cmsThermostatClocks.Items.Add(item2);
+                    cmsThermostatClocks.Items.Add(contextMenuItem);
 
                     // The combo key is the address hash code.
                     // cmbThermoStatZone_SelectedIndexChanged builds a TTAdres back from that key,
