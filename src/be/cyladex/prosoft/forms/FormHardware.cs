@@ -343,9 +343,9 @@ namespace be.cyladex.prosoft.forms
 				return;
 			if (MessageBox.Show(FrmMain.RsmText.GetString("msbText69").Replace("\\n", "\n"), "CYLADEX " + FrmMain.RsmPro.GetString("Domotic_System"), MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == System.Windows.Forms.DialogResult.Yes)
 			{
-				string str = "PROSOFT " + FrmMain.RsmPro.GetString("files");
+				string filterName = "PROSOFT " + FrmMain.RsmPro.GetString("files");
 				System.Windows.Forms.OpenFileDialog openDialog = new System.Windows.Forms.OpenFileDialog();
-				openDialog.Filter = str + "(*.nbt)|*.nbt|" + FrmMain.RsmPro.GetString("All_files") + " (*.*)|*.*";
+				openDialog.Filter = filterName + "(*.nbt)|*.nbt|" + FrmMain.RsmPro.GetString("All_files") + " (*.*)|*.*";
 				if (openDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
 				{
 					Cursor = Cursors.WaitCursor;

@@ -107,20 +107,20 @@ namespace be.cyladex.prosoft.forms
             for (int i = 0; i < InputInterface.Sensors.Count; i++)
                 if (InputInterface.Sensors.Values[i] != mInputNr)
                     if (sensorzones[InputInterface.Sensors.Keys[i]].mExternalZoneNr == zonenr && (groupnr == sensorzones[InputInterface.Sensors.Keys[i]].mSystemNr || groupnr == -1)) {
-                        string str = null;
+                        string clashingSensorName = null;
 
                         // If the sensor is not a TTDevice, the cast throws and the message falls
                         // back to "sensor ?".
                         try
                         {
-                            str = ((TTDevice) sensorzones[InputInterface.Sensors.Keys[i]]).Name;
+                            clashingSensorName = ((TTDevice) sensorzones[InputInterface.Sensors.Keys[i]]).Name;
                         }
                         catch (Exception)
                         {
                         }
 
-                        if (str != null)
-                            TTMessageBox.Show(RsmInt.GetString("msbText8") + " (" + str + ")");
+                        if (clashingSensorName != null)
+                            TTMessageBox.Show(RsmInt.GetString("msbText8") + " (" + clashingSensorName + ")");
                         else
                             TTMessageBox.Show(RsmInt.GetString("msbText8") + " (sensor ?)");
                         return false;
