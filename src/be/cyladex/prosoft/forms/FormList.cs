@@ -320,7 +320,7 @@ namespace be.cyladex.prosoft.forms
               // Pads single digits to two ("7" becomes "07"). When a central unit name is
               // prefixed, the string is already longer and stays as it is.
               zoneNumber = zoneNumber.PadLeft(2, '0');
-              sortlist.Add(new SortItem(FrmMain.ShortNames.FncShort[31] + " " + zoneNumber, new CmbObject(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.audiozones.Keys[pos], prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.audiozones.Values[pos].Name)));
+              sortlist.Add(new SortItem(FrmMain.ShortNames.FncShort[(int) Functions.AUDZONE] + " " + zoneNumber, new CmbObject(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.audiozones.Keys[pos], prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.audiozones.Values[pos].Name)));
             }
           }
           break;
@@ -337,7 +337,7 @@ namespace be.cyladex.prosoft.forms
                 // Sensor zones show only the low 12 bits of their key, so 4101 appears as 05.
                 zoneNumber += (prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.Sensors.Keys[pos] & 4095).ToString();
               zoneNumber = zoneNumber.PadLeft(2, '0');
-              sortlist.Add(new SortItem(FrmMain.ShortNames.FncShort[20] + " " + zoneNumber, new CmbObject(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.Sensors.Keys[pos], prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.Sensors.Values[pos].Name)));
+              sortlist.Add(new SortItem(FrmMain.ShortNames.FncShort[(int) Functions.SENSOR] + " " + zoneNumber, new CmbObject(prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.Sensors.Keys[pos], prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.Sensors.Values[pos].Name)));
             }
           }
           break;
