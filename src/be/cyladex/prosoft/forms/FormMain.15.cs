@@ -295,7 +295,7 @@ public partial class FormMain : System.Windows.Forms.Form, System.ComponentModel
                     // A NotSupportedException from the shared edit handler sends this function to
                     // the local switch instead. The central unit passed here is ActiveCentrale,
                     // not the one from the tag.
-                    be.cyladex.prosoft.Classes.FunctionSelectorButtonHandler.Handle_Edit_Press(WorkspaceContext.Current.DoipTableManager.DoipTable, this, fnc, ld, (int)ActiveCentrale.Nr, 206);
+                    be.cyladex.prosoft.Classes.FunctionSelectorButtonHandler.Handle_Edit_Press(WorkspaceContext.Current.DoipTableManager.DoipTable, this, fnc, ld, ActiveCentrale.Nr, 206);
                 }
                 catch (NotSupportedException)
                 {

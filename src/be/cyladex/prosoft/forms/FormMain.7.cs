@@ -926,7 +926,7 @@ namespace be.cyladex.prosoft.forms
 
         public List<int> SortClocks()
         {
-            return SortClocks((int)ActiveCentrale.Nr);
+            return SortClocks(ActiveCentrale.Nr);
         }
 
         public List<int> SortClocks(int nr)

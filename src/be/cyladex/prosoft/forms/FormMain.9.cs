@@ -89,7 +89,7 @@ namespace be.cyladex.prosoft.forms
 
 				// Reset before the walks so the warning at the end only reflects this rebuild.
 				mOverFlowError = false;
-				FillHList((int)ActiveCentrale.Nr, trvList, notUsedList, noOutputsList, fncNodes);
+				FillHList(ActiveCentrale.Nr, trvList, notUsedList, noOutputsList, fncNodes);
 
 				foreach (CentralUnit centrale in WorkspaceContext.Current.DoipTableManager.DoipTable.Centrales.Values)
 				{

@@ -168,7 +168,7 @@ namespace be.cyladex.prosoft.forms {
             //get all themostats from doip
 
             foreach (TTSensor sens in WorkspaceContext.Current.DoipTableManager.DoipTable.Sensors.Values) {
-                if (sens.IsThermostatOnCentralUnit((int)ActiveCentrale.Nr)) {
+                if (sens.IsThermostatOnCentralUnit(ActiveCentrale.Nr)) {
                     ToolStripMenuItem item = new ToolStripMenuItem(sens.Name);
                     // Each list needs its own item because a ToolStripItem belongs to one owner at
                     // a time. Both items carry the sensor address in Tag for the click handler.
