@@ -724,7 +724,7 @@ namespace be.cyladex.prosoft.forms
 
 			// A new mood passes its Load to the list refill.
 			if (this.mNew)
-				this.FrmList.FillDataGrid((int)mGMD.Load);
+				this.FrmList.FillDataGrid(mGMD.Load);
 			else
 				this.FrmList.FillDataGrid();
 

@@ -159,7 +159,7 @@ namespace be.cyladex.prosoft.forms
             // takes that value so the grid refresh below can find the row.
             if (mKey == (-1))
             {
-                WorkspaceContext.Current.DoipTableManager.DoipTable.videoDoorPhones.Add((int)mIPCamera.Load, mIPCamera);
+                WorkspaceContext.Current.DoipTableManager.DoipTable.videoDoorPhones.Add(mIPCamera.Load, mIPCamera);
                 mKey = mIPCamera.Load;
             }
             else
