@@ -148,8 +148,7 @@ namespace be.cyladex.prosoft.forms
             // MultiSelect is off, so at most one item can be selected; returns null when none is.
             if (this.lsvInterfaces.SelectedItems.Count > 0 && this.lsvInterfaces.SelectedItems[0] != null)
             {
-                TdsInterfaceTypeDefinition interfaceType = this.lsvInterfaces.SelectedItems[0].Tag as TdsInterfaceTypeDefinition;
-                return interfaceType;
+                return this.lsvInterfaces.SelectedItems[0].Tag as TdsInterfaceTypeDefinition;
             }
             else
                 return null;

@@ -729,8 +729,7 @@ namespace be.cyladex.prosoft.forms
                     s1 = "0" + i1;
                 if (i2 < 10)
                     s2 = "0" + i2;
-                int result = string.Compare(s1, s2);
-                return result;
+                return string.Compare(s1, s2);
             }
         }
     }
