@@ -315,7 +315,7 @@ namespace be.cyladex.prosoft.forms
             if (InputInterface is AURUS_OLED_Interface)
             {
                 int coupleNr = getOledCoupleNr();
-                bool b = true;
+                bool noConflict = true;
                 bool bCoupled = false;
                 var oledTable = ((AURUS_OLED_Interface) InputInterface).mOledTable;
                 if (InputInterface.Orientation == 1)
@@ -350,10 +350,10 @@ namespace be.cyladex.prosoft.forms
                     // An uncoupled pair may only be offered coupling while both buttons are still
                     // DONTKNOW.
                     if ( ((AURUS_OLED_Interface) InputInterface).mOledTable.getButton( mInputNr ).IsCoupled != OLEDButton.COUPLE_NONE  // deze knop is te hergebruiken
-                        || ((AURUS_OLED_Interface) InputInterface).mOledTable.getButton( coupleNr ).IsCoupled != OLEDButton.COUPLE_NONE ) b = false; // conflict niet te hergebruiken
+                        || ((AURUS_OLED_Interface) InputInterface).mOledTable.getButton( coupleNr ).IsCoupled != OLEDButton.COUPLE_NONE ) noConflict = false; // conflict niet te hergebruiken
                 }
 
-                if ( !bCoupled & b )
+                if ( !bCoupled & noConflict )
                 {
                     bool bCanCouple = ButtonCanCouple();
                     if ( InputInterface.Orientation == 1 )
