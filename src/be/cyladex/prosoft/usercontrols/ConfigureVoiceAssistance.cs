@@ -124,9 +124,9 @@ namespace be.cyladex.prosoft.usercontrols
             if (this.dgrItems.SelectedRows.Count > 0 &&
                 ((ItemVoiceSelectionFunctionItemViewModel)this.dgrItems.SelectedRows[0].DataBoundItem).VoiceFriendlyName != this.dgrItems.SelectedRows[0].Cells[indexVoiceFriendlyColunm].EditedFormattedValue.ToString())
             {
-                var temp = this.dgrItems.SelectedRows[0].DataBoundItem as ItemVoiceSelectionFunctionItemViewModel;
-                ((VoiceTable.Function)temp.Model).Name = this.dgrItems.SelectedRows[0].Cells[indexVoiceFriendlyColunm].EditedFormattedValue.ToString();
-                temp.VoiceFriendlyName = this.dgrItems.SelectedRows[0].Cells[indexVoiceFriendlyColunm].EditedFormattedValue.ToString();
+                var selectedFunction = this.dgrItems.SelectedRows[0].DataBoundItem as ItemVoiceSelectionFunctionItemViewModel;
+                ((VoiceTable.Function)selectedFunction.Model).Name = this.dgrItems.SelectedRows[0].Cells[indexVoiceFriendlyColunm].EditedFormattedValue.ToString();
+                selectedFunction.VoiceFriendlyName = this.dgrItems.SelectedRows[0].Cells[indexVoiceFriendlyColunm].EditedFormattedValue.ToString();
             }
         }
 

@@ -246,11 +246,11 @@ namespace be.cyladex.prosoft.forms.gui
             // it.
             if (LoadCount == 1)
             {
-                var temp =
+                var onlyLoadItem =
                     Controls.OfType<OutputLoadItem>()
                         .Where(x => x.LoadNumber == 0)
                         .First();
-                temp.Output = ActiveOutput;
+                onlyLoadItem.Output = ActiveOutput;
             }
             else
                 ActiveOutputLoadItem = Controls.OfType<OutputLoadItem>().FirstOrDefault(x => x.Output == ActiveOutput);
