@@ -174,13 +174,13 @@ namespace be.cyladex.prosoft.forms
                 if (ta.TagMetaData == "suffix") name = ta.Tag;
             DlgSave.Filter = "PROSOFT " + RsmPro.GetString("files") + "(*.nbt)|*.nbt";
             DlgSave.FileName = mFilename;
-            string name2 = null;
+            string suffixedName = null;
             if (name != null)
             {
                 // Example: with a file name "DOMUS.nbt" and suffix "abc" the proposed name is
                 // "DOMUS_abc.nbt". Every ".nbt" in the name is removed, not only the extension.
-                name2 = string.Format("{0}_{1}.nbt", DlgSave.FileName.Replace(".nbt", ""), name);
-                DlgSave.FileName = name2;
+                suffixedName = string.Format("{0}_{1}.nbt", DlgSave.FileName.Replace(".nbt", ""), name);
+                DlgSave.FileName = suffixedName;
             }
             DialogResult dlgr = DlgSave.ShowDialog();
             if (dlgr == DialogResult.OK)
