@@ -133,31 +133,31 @@ namespace be.cyladex.prosoft.forms {
             // The span from min to max is 24 intervals, so minutes = x * 60 / interval. Example:
             // with an interval of 40 px, x = 130 px past min gives 195 minutes, which is 3:15.
             int minuten = (int)Math.Round(x * (24 * 60) / (max - min), 0);
-            int min2 = minuten % 60;
+            int minute = minuten % 60;
             int hour = minuten / 60;
             // Snaps to the nearest quarter hour: 0–7 to :00, 8–22 to :15, 23–37 to :30, 38–52 to
             // :45, and 53–59 to the next full hour.
-            if (min2 < 8)
-                min2 = 0;
+            if (minute < 8)
+                minute = 0;
             else
-                if (min2 < 23)
-                    min2 = 15;
+                if (minute < 23)
+                    minute = 15;
                 else
-                    if (min2 < 38)
-                        min2 = 30;
+                    if (minute < 38)
+                        minute = 30;
                     else
-                        if (min2 < 53)
-                            min2 = 45;
+                        if (minute < 53)
+                            minute = 45;
                         else {
-                            min2 = 0;
+                            minute = 0;
                             hour += 1;
                         }
             //final test is less than 24 hours
             if (hour >= 24) {
                 hour = 23;
-                min2 = 59;
+                minute = 59;
             }
-            return new DateTime(reference.Year, reference.Month, reference.Day, hour, min2, 0);
+            return new DateTime(reference.Year, reference.Month, reference.Day, hour, minute, 0);
         }
 
         private void FillThermostatViewMenu() {
