@@ -361,25 +361,25 @@ namespace be.cyladex.prosoft.forms
           {
             if (relayoutputInterfaces.Values[pos].mRelays.Count > 0 && relayoutputInterfaces.Values[pos].Address.CentralUnit == centralUnit.Nr)
             {
-              OutputInterface values = relayoutputInterfaces.Values[pos];
-              foreach (KeyValuePair<int, TTRelay> keyValuePair in values.mRelays)
+              OutputInterface outputInterface = relayoutputInterfaces.Values[pos];
+              foreach (KeyValuePair<int, TTRelay> keyValuePair in outputInterface.mRelays)
               {
                   // Net effect of the three checks: a relay is listed only when its interface is
                   // not a special relay interface and its Option flag is false.
-                  if ((int)values.Kind == 249 && keyValuePair.Value.Option == true) continue;
-                  if (values.IsSpecialRelayInterface() == true) continue;
-                  if (values.IsSpecialRelayInterface() == false && keyValuePair.Value.Option == true) continue;
+                  if ((int)outputInterface.Kind == 249 && keyValuePair.Value.Option == true) continue;
+                  if (outputInterface.IsSpecialRelayInterface() == true) continue;
+                  if (outputInterface.IsSpecialRelayInterface() == false && keyValuePair.Value.Option == true) continue;
 
                   // The relay number is mRelStart plus the relay's key, e.g. start 17 and key 2
                   // give REL 19. The same number is the row key, which StartEdit maps back to its
                   // interface.
                   if (showCentrale)
-                      shortName = "REL " + CentralUnit.GetCentralUnitName(centralUnit.Nr) + " " + (values.mRelStart + keyValuePair.Key).ToString();
+                      shortName = "REL " + CentralUnit.GetCentralUnitName(centralUnit.Nr) + " " + (outputInterface.mRelStart + keyValuePair.Key).ToString();
                   else
-                      shortName = "REL " + (values.mRelStart + keyValuePair.Key).ToString();
+                      shortName = "REL " + (outputInterface.mRelStart + keyValuePair.Key).ToString();
                 CmbObject room = new CmbObject(keyValuePair.Value.Room, prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetRoomName(keyValuePair.Value.Room));
                 CmbObject icon = new CmbObject(keyValuePair.Value.Icon, prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetIconName(keyValuePair.Value.Icon));
-                CmbObject name = new CmbObject(values.mRelStart + keyValuePair.Key, keyValuePair.Value.Name);
+                CmbObject name = new CmbObject(outputInterface.mRelStart + keyValuePair.Key, keyValuePair.Value.Name);
                 sortlist.Add(new SortItem(shortName, room, icon, name));
               }
             }
@@ -392,18 +392,18 @@ namespace be.cyladex.prosoft.forms
           {
             if (dimoutputInterfaces.Values[pos].mDimmers.Count > 0 && dimoutputInterfaces.Values[pos].Address.CentralUnit == centralUnit.Nr)
             {
-              OutputInterface values = dimoutputInterfaces.Values[pos];
-              foreach (KeyValuePair<int, TTDimmer> keyValuePair in values.mDimmers)
+              OutputInterface outputInterface = dimoutputInterfaces.Values[pos];
+              foreach (KeyValuePair<int, TTDimmer> keyValuePair in outputInterface.mDimmers)
               {
 
                   if (showCentrale)
-                      shortName = "DIM " + CentralUnit.GetCentralUnitName(centralUnit.Nr) + " " + (values.mDimStart + keyValuePair.Key).ToString();
+                      shortName = "DIM " + CentralUnit.GetCentralUnitName(centralUnit.Nr) + " " + (outputInterface.mDimStart + keyValuePair.Key).ToString();
                   else
-                      shortName = "DIM " + (values.mDimStart + keyValuePair.Key).ToString();
+                      shortName = "DIM " + (outputInterface.mDimStart + keyValuePair.Key).ToString();
 
                 CmbObject room = new CmbObject(keyValuePair.Value.Room, prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetRoomName(keyValuePair.Value.Room));
                   CmbObject icon = new CmbObject(keyValuePair.Value.Icon, prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetIconName(keyValuePair.Value.Icon));
-                  CmbObject name = new CmbObject(values.mDimStart + keyValuePair.Key, keyValuePair.Value.Name);
+                  CmbObject name = new CmbObject(outputInterface.mDimStart + keyValuePair.Key, keyValuePair.Value.Name);
                 sortlist.Add(new SortItem(shortName, room, icon, name));
               }
             }
@@ -416,17 +416,17 @@ namespace be.cyladex.prosoft.forms
           {
             if (motoroutputInterfaces.Values[pos].mMotors.Count > 0 && motoroutputInterfaces.Values[pos].Address.CentralUnit == centralUnit.Nr)
             {
-              OutputInterface values = motoroutputInterfaces.Values[pos];
-              foreach (KeyValuePair<int, TTMotor> keyValuePair in values.mMotors)
+              OutputInterface outputInterface = motoroutputInterfaces.Values[pos];
+              foreach (KeyValuePair<int, TTMotor> keyValuePair in outputInterface.mMotors)
               {
 
                   if (showCentrale)
-                      shortName = "MOT " + CentralUnit.GetCentralUnitName(centralUnit.Nr) + " " + (values.mMotStart + keyValuePair.Key).ToString();
+                      shortName = "MOT " + CentralUnit.GetCentralUnitName(centralUnit.Nr) + " " + (outputInterface.mMotStart + keyValuePair.Key).ToString();
                   else
-                      shortName = "MOT " + (values.mMotStart + keyValuePair.Key).ToString();
+                      shortName = "MOT " + (outputInterface.mMotStart + keyValuePair.Key).ToString();
                 CmbObject room = new CmbObject(keyValuePair.Value.Room, prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetRoomName(keyValuePair.Value.Room));
                 CmbObject icon = new CmbObject(keyValuePair.Value.Icon, prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetIconName(keyValuePair.Value.Icon));
-                CmbObject name = new CmbObject(values.mMotStart + keyValuePair.Key, keyValuePair.Value.Name);
+                CmbObject name = new CmbObject(outputInterface.mMotStart + keyValuePair.Key, keyValuePair.Value.Name);
                 sortlist.Add(new SortItem(shortName, room, icon, name));
               }
             }
