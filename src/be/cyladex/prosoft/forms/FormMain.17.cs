@@ -675,12 +675,12 @@ namespace be.cyladex.prosoft.forms
 
             if (nrOfInterfacesOfThisType > 0)
             {
-                int num = nrOfInterfacesOfThisType + 1;
-                string newName = interf.Name + " " + num;
+                int nameNumber = nrOfInterfacesOfThisType + 1;
+                string newName = interf.Name + " " + nameNumber;
                 while (WorkspaceContext.Current.DoipTableManager.DoipTable.InputInterfaces.Any(x => x.Value.Name.StartsWith(newName)))
                 {
-                    num++;
-                    newName = interf.Name + " " + num;
+                    nameNumber++;
+                    newName = interf.Name + " " + nameNumber;
                 }
                 interf.Name = newName;
             }
