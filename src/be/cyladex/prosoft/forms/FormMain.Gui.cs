@@ -355,12 +355,12 @@ namespace be.cyladex.prosoft.forms
                         }
                         else
                         {
-                            string text1 = "";
-                            string text2 = "";
-                            string text3 = "";
-                            string text4 = "";
+                            string messageLine1 = "";
+                            string messageLine2 = "";
+                            string messageLine3 = "";
+                            string messageLine4 = "";
 
-                            if (MessageBox.Show(text1 + "\n" + text2 + "\n" + text3 + "\n" + text4, "CYLADEX " + RsmPro.GetString("Domotic_System"), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
+                            if (MessageBox.Show(messageLine1 + "\n" + messageLine2 + "\n" + messageLine3 + "\n" + messageLine4, "CYLADEX " + RsmPro.GetString("Domotic_System"), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
                             {
                                 allSucceeded &= importGuiImageToLib(file, false, IconFolder);
                             }
