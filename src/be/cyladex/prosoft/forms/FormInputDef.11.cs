@@ -501,7 +501,7 @@ namespace be.cyladex.prosoft.forms
             // The double cast throws InvalidCastException when the interface is not an
             // HVACInputInterface. The bounds come in the order min group, max group, min zone, max
             // zone.
-            var groupZoneBounds = ((HVACInputInterface)(object)InputInterface).GetGroupZoneBounds();
+            var groupZoneBounds = ((HVACInputInterface)InputInterface).GetGroupZoneBounds();
             int minGroupNr = groupZoneBounds[0];
             int maxGroupNr = groupZoneBounds[1];
             int minZoneNr = groupZoneBounds[2];

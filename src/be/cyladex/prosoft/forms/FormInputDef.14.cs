@@ -96,21 +96,21 @@ namespace be.cyladex.prosoft.forms
 
             _formList.FrmMain.SetSaved(false);
 
-            if ((object) InputInterface is OpusInterface<OpusTable.OpusTable>)
+            if (InputInterface is OpusInterface<OpusTable.OpusTable>)
             {
                 // Room and function order is restored before the table is attached to the
                 // interface.
                 _opusTable.RestoreOrderOfRoom().Rooms.ForEach(x => x.RestoreOrderOfFunctions());
 
-                ((OpusInterface<OpusTable.OpusTable>) (object) InputInterface).OpusTable = _opusTable;
-                ((OpusInterface<OpusTable.OpusTable>) (object) InputInterface).OpusTable.DoorBellCamera =
+                ((OpusInterface<OpusTable.OpusTable>) InputInterface).OpusTable = _opusTable;
+                ((OpusInterface<OpusTable.OpusTable>) InputInterface).OpusTable.DoorBellCamera =
                     ((CmbObject) cmbBellPushButton.SelectedItem).Index;
             }
 
             var opusSipSettings = opusSipSettingsControl.getOpusSipSettings();
-            if ((object) InputInterface is IDummyOpusInterface<ISipCredentials>)
+            if (InputInterface is IDummyOpusInterface<ISipCredentials>)
             {
-                ((IDummyOpusInterface<ISipCredentials>) (object) InputInterface).GetTable()
+                ((IDummyOpusInterface<ISipCredentials>) InputInterface).GetTable()
                     .SetSipCredentials(new SipCredentials
                     {
                         HostName = opusSipSettings.SipServer,

@@ -314,7 +314,7 @@ namespace be.cyladex.prosoft.forms
           // mOledTable.mPages must hold at least as many entries as there are tab pages, otherwise
           // the index throws.
           for (int i = 0; i < this.tbcAurusOLED.TabPages.Count; ++i)
-            this.tbcAurusOLED.TabPages[i].Text = ((AURUS_OLED_Interface) (object) this.InputInterface).mOledTable.mPages[i].mName;
+            this.tbcAurusOLED.TabPages[i].Text = ((AURUS_OLED_Interface) this.InputInterface).mOledTable.mPages[i].mName;
           // The handler is called directly with a null sender and null event arguments, so it must
           // not dereference either.
           this.tbcAurusOLED_SelectedIndexChanged(null, null);

@@ -198,7 +198,7 @@ namespace be.cyladex.prosoft.forms {
       } else {
         // Bounds are read as [minGroup, maxGroup, minZone, maxZone], so the array needs at least
         // four entries.
-        bounds = ((HVACInputInterface)(object)InputInterface).GetGroupZoneBounds();
+        bounds = ((HVACInputInterface)InputInterface).GetGroupZoneBounds();
       }
       int minGroup = bounds[0];
       int maxGroup = bounds[1];
@@ -241,20 +241,20 @@ namespace be.cyladex.prosoft.forms {
       } else if (senstype == TTSensor.TEMPERATURE_IR_COOKIE) {
         // Limits come from the HVAC device type of the IR interface. The casts throw if
         // InputInterface or the device type is not the expected HVAC type.
-        var device = global::be.cyladex.irtable.irtable.SerialLibrary.GetSerialTypeForDevice(((IR_Cookie_HVAC)(object)InputInterface).GetHVACDevice());
+        var device = global::be.cyladex.irtable.irtable.SerialLibrary.GetSerialTypeForDevice(((IR_Cookie_HVAC)InputInterface).GetHVACDevice());
         tempsens.mMinimum = ((global::be.cyladex.irtable.irtable.serialtype.SerialTypeHVAC)(object)device).MinimumTemperature;
         tempsens.mMaximum = ((global::be.cyladex.irtable.irtable.serialtype.SerialTypeHVAC)(object)device).MaximumTemperature;
         tempsens.SensMaxTemp = tempsens.mMaximum;
         tempsens.SensMinTemp = tempsens.mMinimum;
         tempsens.SetDay(20);
         tempsens.SetNight(16);
-        tempsens.SpeedCount = ((IR_Cookie_HVAC)(object)InputInterface).SupportedFanSpeeds;               
-        tempsens.mExternalAutoSpeed = ((IR_Cookie_HVAC)(object)InputInterface).HasAutoSpeed;
-        tempsens.AllowCooling = ((IR_Cookie_HVAC)(object)InputInterface).AllowCooling;
-        tempsens.AllowDry = ((IR_Cookie_HVAC)(object)InputInterface).AllowDry;
-        tempsens.AllowHeating = ((IR_Cookie_HVAC)(object)InputInterface).AllowHeating;
-        tempsens.AllowVentilation = ((IR_Cookie_HVAC)(object)InputInterface).AllowVentilation;
-        tempsens.HasSwing = ((IR_Cookie_HVAC)(object)InputInterface).HasSwing;
+        tempsens.SpeedCount = ((IR_Cookie_HVAC)InputInterface).SupportedFanSpeeds;               
+        tempsens.mExternalAutoSpeed = ((IR_Cookie_HVAC)InputInterface).HasAutoSpeed;
+        tempsens.AllowCooling = ((IR_Cookie_HVAC)InputInterface).AllowCooling;
+        tempsens.AllowDry = ((IR_Cookie_HVAC)InputInterface).AllowDry;
+        tempsens.AllowHeating = ((IR_Cookie_HVAC)InputInterface).AllowHeating;
+        tempsens.AllowVentilation = ((IR_Cookie_HVAC)InputInterface).AllowVentilation;
+        tempsens.HasSwing = ((IR_Cookie_HVAC)InputInterface).HasSwing;
         tempsens.SetStandby(2);
         tempsens.SetCoolingNight(30);
       } else if (senstype == TTSensor.TEMPERATURE_HVAC_SENSOR) {
