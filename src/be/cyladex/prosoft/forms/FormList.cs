@@ -2513,21 +2513,21 @@ namespace be.cyladex.prosoft.forms
 	    {
 		    case 209:
 		      for (int index = 100; index > 0; --index)
-		        this.dudLevel.Items.Add((object) new CmbObject(index, index.ToString() + "%"));
-		      this.dudLevel.Items.Add((object) new CmbObject(0, this.Rsm.GetString("OFF")));
+		        this.dudLevel.Items.Add(new CmbObject(index, index.ToString() + "%"));
+		      this.dudLevel.Items.Add(new CmbObject(0, this.Rsm.GetString("OFF")));
 		      break;
 		    case 6:
 		    case 210:
-		      this.dudLevel.Items.Add((object) new CmbObject(1, "UP"));
-		      this.dudLevel.Items.Add((object) new CmbObject(2, "DOWN"));
-		      this.dudLevel.Items.Add((object) new CmbObject(3, this.Rsm.GetString("OFF")));
+		      this.dudLevel.Items.Add(new CmbObject(1, "UP"));
+		      this.dudLevel.Items.Add(new CmbObject(2, "DOWN"));
+		      this.dudLevel.Items.Add(new CmbObject(3, this.Rsm.GetString("OFF")));
 		      break;
 		    case 10:
-		      this.dudLevel.Items.Add((object) new CmbObject((int) byte.MaxValue, this.Rsm.GetString("ON")));
+		      this.dudLevel.Items.Add(new CmbObject(byte.MaxValue, this.Rsm.GetString("ON")));
 		      break;
 		    default:
-		      this.dudLevel.Items.Add((object) new CmbObject((int) byte.MaxValue, this.Rsm.GetString("ON")));
-		      this.dudLevel.Items.Add((object) new CmbObject(0, this.Rsm.GetString("OFF")));
+		      this.dudLevel.Items.Add(new CmbObject(byte.MaxValue, this.Rsm.GetString("ON")));
+		      this.dudLevel.Items.Add(new CmbObject(0, this.Rsm.GetString("OFF")));
 		      break;
 	    }
 	    this.dudLevel.Text = "";
