@@ -283,7 +283,7 @@ namespace be.cyladex.prosoft.forms
             {
               shortName = inputinterfaces.Values[pos].Address.ToString(showCentrale) + " " + FrmMain.ShortNames.IntShort[inputinterfaces.Values[pos].GetKind()];
               CmbObject name = new CmbObject(inputinterfaces.Keys[pos], inputinterfaces.Values[pos].Name);
-              sortlist.Add(new SortItem(shortName, (CmbObject) null, (CmbObject) null, name));
+              sortlist.Add(new SortItem(shortName, null, null, name));
             }
           }
           break;
@@ -350,7 +350,7 @@ namespace be.cyladex.prosoft.forms
             {
                 shortName = outputInterfaces.Values[pos].Address.ToString(showCentrale) + " " +FrmMain.ShortNames.IntShort[outputInterfaces.Values[pos].GetKind()];
               CmbObject name = new CmbObject(outputInterfaces.Keys[pos], outputInterfaces.Values[pos].Name);
-              sortlist.Add(new SortItem(shortName, (CmbObject) null, (CmbObject) null, name));
+              sortlist.Add(new SortItem(shortName, null, null, name));
             }
           }
           break;
@@ -2024,7 +2024,7 @@ namespace be.cyladex.prosoft.forms
           CmbObject room = new CmbObject(1, prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetRoomSectionName(ttObject));
           // The room section is passed as the icon argument, and the rooms branch of SortDataGrid
           // reads it from mIcon. Its index is always 1, so room sections sort by text only.
-          sortItemList.Add(new SortItem(shortname1, (CmbObject) null, room, name));
+          sortItemList.Add(new SortItem(shortname1, null, room, name));
         }
       }
       return sortItemList;
