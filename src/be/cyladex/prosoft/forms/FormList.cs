@@ -2017,8 +2017,7 @@ namespace be.cyladex.prosoft.forms
         TTObject ttObject = (TTObject) OList.Values[key];
         if (!ttObject.Name.Trim().Equals(""))
         {
-          string text = "";
-          string str = text + OList.Keys[key].ToString();
+          string str = OList.Keys[key].ToString();
           string shortname1 = shortname + " " + str.PadLeft(2, '0');
           CmbObject name = new CmbObject(OList.Keys[key], ttObject.Name);
           CmbObject room = new CmbObject(1, prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetRoomSectionName(ttObject));
