@@ -2017,13 +2017,13 @@ namespace be.cyladex.prosoft.forms
         TTObject ttObject = (TTObject) OList.Values[key];
         if (!ttObject.Name.Trim().Equals(""))
         {
-          string str = OList.Keys[key].ToString();
-          string shortname1 = shortname + " " + str.PadLeft(2, '0');
+          string keyText = OList.Keys[key].ToString();
+          string rowShortName = shortname + " " + keyText.PadLeft(2, '0');
           CmbObject name = new CmbObject(OList.Keys[key], ttObject.Name);
           CmbObject room = new CmbObject(1, prosoft.WorkspaceContext.Current.DoipTableManager.DoipTable.GetRoomSectionName(ttObject));
           // The room section is passed as the icon argument, and the rooms branch of SortDataGrid
           // reads it from mIcon. Its index is always 1, so room sections sort by text only.
-          sortItemList.Add(new SortItem(shortname1, null, room, name));
+          sortItemList.Add(new SortItem(rowShortName, null, room, name));
         }
       }
       return sortItemList;
