@@ -2169,26 +2169,26 @@ namespace be.cyladex.prosoft.forms
           case 209:
           case 214:
 			  case (byte)Functions.RGBDIMMER:
-            int nr1 = GetOutputFnc(mFnc);
+            int outputFnc = GetOutputFnc(mFnc);
             int nr2 = mLd;
-            int nr3 = GetOutputLd(nr1, nr2);
+            int outputLd = GetOutputLd(outputFnc, nr2);
             if (this.mPort != null && mPort.ConnectionStatus == ConnectionStatus.Connected)
             {
                     int logerr = 0;
                     // Only one function log is kept open on the port. The first selection opens
-                    // nr1 with 255. A different function first closes the previous log with 0 and
+                    // outputFnc with 255. A different function first closes the previous log with 0 and
                     // then opens the new one. The same function sends nothing. mLog remembers the
                     // open log, -1 for none.
                     if (mLog == -1)
-                        logerr = mPort.SendFunctionLog(nr1, 255);
-                    else if (mLog != nr1)
+                        logerr = mPort.SendFunctionLog(outputFnc, 255);
+                    else if (mLog != outputFnc)
                     {
                         mPort.SendFunctionLog(mLog, 0);
-                        logerr = mPort.SendFunctionLog(nr1, 255);
+                        logerr = mPort.SendFunctionLog(outputFnc, 255);
                     } 
                     // A nonzero result leaves mLog unchanged and hides the test panel.
                     if (logerr == 0)
-                        mLog = nr1;
+                        mLog = outputFnc;
                     else
                     {
                         this.SetTestOnlineOptions(false, 0, 0);
@@ -2197,7 +2197,7 @@ namespace be.cyladex.prosoft.forms
                       // The state is not returned here. It comes back later as an ExtReport event,
                       // and UpdateGUI shows the panel from that report. A result of -1 or -2 hides
                       // the panel.
-                      int getreturn = mPort.SendFunctionGet((byte)centrale, (byte)nr1, nr3);
+                      int getreturn = mPort.SendFunctionGet((byte)centrale, (byte)outputFnc, outputLd);
                     if (getreturn == -2 || getreturn == -1)
                         this.SetTestOnlineOptions(false, 0, 0);
                    
