@@ -2170,8 +2170,7 @@ namespace be.cyladex.prosoft.forms
           case 214:
 			  case (byte)Functions.RGBDIMMER:
             int outputFnc = GetOutputFnc(mFnc);
-            int nr2 = mLd;
-            int outputLd = GetOutputLd(outputFnc, nr2);
+            int outputLd = GetOutputLd(outputFnc, mLd);
             if (this.mPort != null && mPort.ConnectionStatus == ConnectionStatus.Connected)
             {
                     int logerr = 0;
