@@ -83,7 +83,7 @@ namespace GUISOFT.Controls
                     this.imgGrid.Width = mImgWidth;
                     this.imgGrid.Height = mImgHeight;
                 }
-                imgGrid.SetValue(Control.BackgroundProperty, (Brush)mActiveImages[0]);
+                imgGrid.SetValue(Control.BackgroundProperty, mActiveImages[0]);
                 return;
             }
 
@@ -172,7 +172,7 @@ namespace GUISOFT.Controls
             {
                 imgGrid.Width = img.ImageSource.Width;
                 imgGrid.Height = img.ImageSource.Height;
-                imgGrid.SetValue(Control.BackgroundProperty, (Brush)img);
+                imgGrid.SetValue(Control.BackgroundProperty, img);
             }
         }
 

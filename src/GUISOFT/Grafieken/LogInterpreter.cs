@@ -1058,7 +1058,7 @@ namespace GUISOFT.Grafieken
                                         string[] line = logLines[i2].Split(new char[] { ';' });
                                         DateTime igen = January1_1970.AddMilliseconds(Int64.Parse(line[0]));
                                         DateTime lokaleTijd = igen.ToLocalTime();
-                                        DateTime aggr = new DateTime((int)lokaleTijd.Year, (int)lokaleTijd.Month, 15);
+                                        DateTime aggr = new DateTime(lokaleTijd.Year, lokaleTijd.Month, 15);
                                         //all days the same stamp for easier processing
                                         if (!logggg.ContainsKey(aggr))
                                             logggg.Add(aggr, new int[] { Int32.Parse(line[1]), Int32.Parse(line[2]) });
@@ -1083,7 +1083,7 @@ namespace GUISOFT.Grafieken
                                         string[] line = logLines[i2].Split(new char[] { ';' });
                                         DateTime igen = January1_1970.AddMilliseconds(Int64.Parse(line[0]));
                                         DateTime lokaleTijd = igen.ToLocalTime();
-                                        DateTime aggr = new DateTime((int)lokaleTijd.Year, (int)lokaleTijd.Month, 15);
+                                        DateTime aggr = new DateTime(lokaleTijd.Year, lokaleTijd.Month, 15);
                                         //all days the same stamp for easier processing
                                         if (!logggg.ContainsKey(aggr))
                                             logggg.Add(aggr, Int32.Parse(line[1]));

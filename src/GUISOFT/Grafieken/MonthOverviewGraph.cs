@@ -57,7 +57,7 @@ namespace GUISOFT.Grafieken
             {
                 // Labels run on across panels, so panel i shows weeks 6i to 6i + 5. Each label
                 // gives the Monday and Sunday as day/month, e.g. "28/4 - 4/5".
-                DateTime begin = (DateTime)(mStartDate.Date);
+                DateTime begin = mStartDate.Date;
 
                 for (int i = 0; i < scrollGrid.Length; i++)
                 {

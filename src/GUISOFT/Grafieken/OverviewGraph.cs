@@ -310,12 +310,12 @@ namespace GUISOFT.Grafieken
                         // below.
                         if (!(mSensor.mType != 1 && mSensor.mType != 6) || mSensor.mType == 101)
                         {
-                            for (int i = (int)start; i <= (int)end; i += 10)
+                            for (int i = start; i <= end; i += 10)
                             {
                                 double xpos = lineStart;
                                 // Converts the value to a top-down pixel row: minmin maps to the
                                 // bottom edge and minmin + range3 to the top.
-                                double ypos = (mDrawingGrid[0].Height - (mDrawingGrid[0].Height * ((int)i - (double)minmin)) / (double)range3);
+                                double ypos = (mDrawingGrid[0].Height - (mDrawingGrid[0].Height * (i - (double)minmin)) / (double)range3);
                                 string displayVal = mSensor.GetDisplayVal(i);
 
                                 this.Dispatcher.Invoke(new AddLineToLayoutRootHandler(this.AddLineAndLableToLayoutRoot), new object[] { xpos, ypos, mLijnBrush, displayVal });

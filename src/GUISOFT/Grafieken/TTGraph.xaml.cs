@@ -409,8 +409,8 @@ namespace GUISOFT.Grafieken
 
                             if (local.Date.CompareTo(refDate) >= 0)
                             {
-                                double val1 = getDoubleSensorVal((int)int.Parse(parts[1]));
-                                double val2 = getDoubleSensorVal((int)int.Parse(parts[2]));
+                                double val1 = getDoubleSensorVal(int.Parse(parts[1]));
+                                double val2 = getDoubleSensorVal(int.Parse(parts[2]));
                                 if (!double.IsNaN(val1) && !double.IsNaN(val2))
                                 {
                                     // SortedList.Add throws on a duplicate timestamp; the catch
@@ -439,7 +439,7 @@ namespace GUISOFT.Grafieken
 
                             if (local.Date.CompareTo(refDate) >= 0)
                             {
-                                double val = getDoubleSensorVal((int)int.Parse(parts[1]),false);
+                                double val = getDoubleSensorVal(int.Parse(parts[1]),false);
                                 if (!double.IsNaN(val))
                                 {
                                     try
@@ -741,7 +741,7 @@ namespace GUISOFT.Grafieken
                     case Sensor.TYPE_LIGHT_SENSOR_U:
                     case Sensor.TYPE_LIGHT_SENSOR_NU:
                     case Sensor.TYPE_LIGHT_SENSOR_UV:
-                        dval = Sensor.ConvertSensValToLux((int)ival);
+                        dval = Sensor.ConvertSensValToLux(ival);
                         break;
 
                     case Sensor.TYPE_WIND_SPEED_SENSOR:
