@@ -44,7 +44,7 @@ namespace GuiSettings
 
             //create dictionary of properties by position
             var allProperties = typeof(GuiSettings).GetProperties()
-                .ToDictionary(x => ((ValuePositionAttribute)x.GetCustomAttributes(false).OfType<ValuePositionAttribute>().First()).Position,
+                .ToDictionary(x => x.GetCustomAttributes(false).OfType<ValuePositionAttribute>().First().Position,
                               x => x);
 
             //assign values if available, after skipping version

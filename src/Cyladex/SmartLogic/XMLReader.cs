@@ -299,7 +299,7 @@ namespace Cyladex.SmartLogic
                     try
                     {
                         byte centrale = (byte)(int.Parse(itemVariables.GetNamedItem("cen").Value));
-                        byte functie = (byte)(byte.Parse(itemVariables.GetNamedItem("fnc").Value));
+                        byte functie = byte.Parse(itemVariables.GetNamedItem("fnc").Value);
                         byte option = byte.Parse(itemVariables.GetNamedItem("opt").Value);
                         byte level = byte.Parse(itemVariables.GetNamedItem("lvl").Value);
                         byte action = byte.Parse(ReadNamedItemFromNodeMap(itemVariables, "act", "0"));
