@@ -159,16 +159,16 @@ namespace Cyladex.SmartLogic
         /// </summary>
         public void Update(int err, byte[] data)
         {
-            bool b1 = false;            
+            bool up = false;            
             if (data[0] == 1)
-                b1 = true;
+                up = true;
 
-            bool b2 = true;
+            bool on = true;
             if (data[1] == 0)
-                b2 = false;
+                on = false;
 
-            mOn = b2;
-            mUp = b1;
+            mOn = on;
+            mUp = up;
 
             //combination of wind and sun protection
             if(data.Length > 2)
