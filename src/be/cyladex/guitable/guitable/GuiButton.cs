@@ -317,8 +317,7 @@ namespace be.cyladex.guitable.guitable
 
         public Rectangle GetDisplayRect()
         {
-            Rectangle r = mDispRect;
-            return r;
+            return mDispRect;
         }
 
         /// <summary>

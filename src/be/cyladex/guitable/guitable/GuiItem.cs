@@ -190,8 +190,7 @@ namespace be.cyladex.guitable.guitable
             MemoryStream ms = new MemoryStream();
             bf.Serialize(ms, this);
             ms.Position = 0;
-            GuiItem pg = (GuiItem)bf.Deserialize(ms);
-            return pg;
+            return (GuiItem)bf.Deserialize(ms);
 
         }
         /// <summary>

@@ -263,8 +263,7 @@ namespace be.cyladex.oledtable.oledtable
         /// </summary>
         private Image GetImageFromFile(String path)
         {
-            Image orig = Image.FromStream(new MemoryStream(File.ReadAllBytes(path)));
-            return orig;
+            return Image.FromStream(new MemoryStream(File.ReadAllBytes(path)));
         }
 
         /// <summary>
