@@ -668,12 +668,12 @@ namespace Cyladex.SmartLogic
                 String text1 = variables.GetNamedItem("text1").Value;
                 String text2 = variables.GetNamedItem("text2").Value;
 
-                Alarm alarmObject = new Alarm(text1, text2, tabel.mInstallations[0],new TTAdres(centrale,54,loadaddress));
+                Alarm alarmObject = new Alarm(text1, text2, tabel.mInstallations[0],new TTAdres(centrale,NbtConstants.FNCALARM,loadaddress));
                 alarmObject.mBeeps = beeps;
                 // The dictionary key uses centrale 0, while the Alarm itself keeps the real
                 // centrale. Alarms on different centrales with the same ld therefore collide and
                 // throw.
-                tabel.mInstallations[0].mAlarms.Add(new TTAdres((byte)0, 54, loadaddress),alarmObject);
+                tabel.mInstallations[0].mAlarms.Add(new TTAdres((byte)0, NbtConstants.FNCALARM, loadaddress),alarmObject);
             }            
         }
 
