@@ -1176,9 +1176,9 @@ namespace GUISOFT.Grafieken
             {
                 if (mType == 1)
                 {
-                    if (mSensor.mType == 1)
+                    if (mSensor.mType == Sensor.TYPE_TEMPERATURE_SENSOR)
                         return RemovePeaks(values);
-                    else if (mSensor.mType == 102)
+                    else if (mSensor.mType == Sensor.TYPE_WIND_SPEED_SENSOR)
                         return RemovePeaks(values);
                 }
                 else if (mType == 2)
@@ -1208,7 +1208,7 @@ namespace GUISOFT.Grafieken
                     schaal.Add(values.Keys[0], values.Values[0]);
 
                 bool isTemp = mSensor.IsTempSensor();
-                if (!isTemp && mSensor.mType != 102)
+                if (!isTemp && mSensor.mType != Sensor.TYPE_WIND_SPEED_SENSOR)
                     return schaal;
 
                 // Trend of the last kept step: 1 rising, -1 falling, 0 flat. Because it starts at

@@ -788,7 +788,7 @@ namespace GUISOFT.Grafieken
                                 if (state > 32512) continue;//filter out layer ok's and info messages
                                 DateTime toLocalTime = January1_1970.AddMilliseconds(Int64.Parse(lineSplit[0]));
                                 DateTime toLocalLocalTime = toLocalTime.ToLocalTime();
-                                if (Int32.Parse(adres[1]) == 20 && (mInstallation.mSensors[new TTAdres(Byte.Parse(adres[0]), (byte)20, Int16.Parse(adres[2]))].mType == 8 || mInstallation.mSensors[new TTAdres(Byte.Parse(adres[0]), (byte)20, Int16.Parse(adres[2]))].mType == 9))
+                                if (Int32.Parse(adres[1]) == 20 && (mInstallation.mSensors[new TTAdres(Byte.Parse(adres[0]), (byte)20, Int16.Parse(adres[2]))].mType == Sensor.TYPE_PULSE_COUNTER || mInstallation.mSensors[new TTAdres(Byte.Parse(adres[0]), (byte)20, Int16.Parse(adres[2]))].mType == Sensor.TYPE_24h_PULSE_COUNTER))
                                 {
                                     //get battery state from log
                                     if (lineSplit[2] == "Q")
@@ -808,7 +808,7 @@ namespace GUISOFT.Grafieken
                                     {
                                         if (!dayTotaalOn.ContainsKey(toLocalLocalTime))
                                         {
-                                            if (Int32.Parse(adres[1]) == 20 && mInstallation.mSensors[new TTAdres(Byte.Parse(adres[0]), (byte)20, Int16.Parse(adres[2]))].mType == 1)
+                                            if (Int32.Parse(adres[1]) == 20 && mInstallation.mSensors[new TTAdres(Byte.Parse(adres[0]), (byte)20, Int16.Parse(adres[2]))].mType == Sensor.TYPE_TEMPERATURE_SENSOR)
                                             {
                                                 if (state > 2230 && state < 3730) dayTotaalOn.Add(toLocalLocalTime, state);
                                             }
@@ -828,7 +828,7 @@ namespace GUISOFT.Grafieken
                                 {
                                     int base2 = mInstallation.mSensors[new TTAdres(Byte.Parse(adres[0]), (byte)20, Int16.Parse(adres[2]))].mType;
                                     int cur = base2;
-                                    if (cur == 8 || cur == 9)
+                                    if (cur == Sensor.TYPE_PULSE_COUNTER || cur == Sensor.TYPE_24h_PULSE_COUNTER)
                                         type = 2;
                                     break;
                                 }

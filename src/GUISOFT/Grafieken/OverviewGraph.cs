@@ -308,7 +308,7 @@ namespace GUISOFT.Grafieken
                         // Sensor types 1, 6 and 101 get a gridline at every multiple of 10 on the
                         // rounded scale. All other sensors fall through to the power-of-ten steps
                         // below.
-                        if (!(mSensor.mType != 1 && mSensor.mType != 6) || mSensor.mType == 101)
+                        if (!(mSensor.mType != Cyladex.SmartLogic.Sensor.TYPE_TEMPERATURE_SENSOR && mSensor.mType != Cyladex.SmartLogic.Sensor.TYPE_TEMPERATURE_SENSOR_485) || mSensor.mType == Cyladex.SmartLogic.Sensor.TYPE_TEMPERATURE_SENSOR_UPDATABLE_MEM)
                         {
                             for (int i = start; i <= end; i += 10)
                             {
