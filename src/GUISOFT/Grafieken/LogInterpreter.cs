@@ -826,9 +826,8 @@ namespace GUISOFT.Grafieken
                         {
                             case 20:
                                 {
-                                    int base2 = mInstallation.mSensors[new TTAdres(Byte.Parse(adres[0]), (byte)20, Int16.Parse(adres[2]))].mType;
-                                    int cur = base2;
-                                    if (cur == Sensor.TYPE_PULSE_COUNTER || cur == Sensor.TYPE_24h_PULSE_COUNTER)
+                                    int sensorType = mInstallation.mSensors[new TTAdres(Byte.Parse(adres[0]), (byte)20, Int16.Parse(adres[2]))].mType;
+                                    if (sensorType == Sensor.TYPE_PULSE_COUNTER || sensorType == Sensor.TYPE_24h_PULSE_COUNTER)
                                         type = 2;
                                     break;
                                 }
