@@ -87,11 +87,11 @@ namespace VideoImageProvider.SourceProvider
                 VideoDecoder.PixelFormat.Bgra32,
                 ScalingQuality.Bicubic);
         }
-        private static void GetDpi(out float dipX, out float dpiY)
+        private static void GetDpi(out float dpiX, out float dpiY)
         {
             using (Graphics g = Graphics.FromHwnd(IntPtr.Zero))
             {
-                dipX = g.DpiX;
+                dpiX = g.DpiX;
                 dpiY = g.DpiY;
             }
         }
