@@ -52,18 +52,18 @@ namespace VoiceTable
         /// </summary>
         public void Merge(object source, IObserver<ItemChanged> changes)
         {
-            var f = source as Function;
-            if (f == null)
+            var newFunction = source as Function;
+            if (newFunction == null)
             {
                 return;
             }
             // These three fields form the identity used by Room to match functions, so they are
             // equal on both sides already.
-            this.Central = f.Central;
-            this.FunctionType = f.FunctionType;
-            this.Load = f.Load;
-            this.Category = f.Category;
-            this.SuggestionName = f.SuggestionName;
+            this.Central = newFunction.Central;
+            this.FunctionType = newFunction.FunctionType;
+            this.Load = newFunction.Load;
+            this.Category = newFunction.Category;
+            this.SuggestionName = newFunction.SuggestionName;
         }
     }
 }

@@ -46,13 +46,13 @@ namespace VoiceTable
         /// </summary>
         public void Merge(object source, IObserver<ItemChanged> changes)
         {
-            var s = source as Room;
-            if (s == null)
+            var newRoom = source as Room;
+            if (newRoom == null)
             {
                 return;
             }
             // Check for new or modified items
-            foreach (var function in s.Funtions)
+            foreach (var function in newRoom.Funtions)
             {
                 var existingFunc = this.Funtions.FirstOrDefault(
                     x => x.Load == function.Load && x.FunctionType == function.FunctionType
@@ -75,7 +75,7 @@ namespace VoiceTable
             {
                 // A function added above always matches here, so it is never reported as removed
                 // in the same merge.
-                if (!s.Funtions.Any(
+                if (!newRoom.Funtions.Any(
                     x => x.Load == function.Load && x.FunctionType == function.FunctionType
                          && x.Central == function.Central))
                 {
