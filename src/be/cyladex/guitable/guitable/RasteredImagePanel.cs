@@ -105,10 +105,10 @@ namespace be.cyladex.guitable.guitable
                     veelvoud = i * mInterval;
                     i++;
                 }
-                for (float f = mOffsetX; f < this.Width; f += veelvoud)
+                for (float x = mOffsetX; x < this.Width; x += veelvoud)
                 {
-                    for (float g2 = mOffsetY; g2 < this.Height; g2 += veelvoud)
-                        g.FillEllipse(mBrush, f - 0.5f, g2 - 0.5f, 1, 1);
+                    for (float y = mOffsetY; y < this.Height; y += veelvoud)
+                        g.FillEllipse(mBrush, x - 0.5f, y - 0.5f, 1, 1);
                 }
             }
         }
