@@ -157,7 +157,7 @@ namespace Cyladex.SmartLogic
 
         public bool IsTempSensor()
         {
-            if (this.mType == 1 || this.mType == 6 || this.mType == 101) return true;
+            if (this.mType == TYPE_TEMPERATURE_SENSOR || this.mType == TYPE_TEMPERATURE_SENSOR_485 || this.mType == TYPE_TEMPERATURE_SENSOR_UPDATABLE_MEM) return true;
             else return false;
         }
         /// <summary>
@@ -169,17 +169,17 @@ namespace Cyladex.SmartLogic
             string retVal = "";
             switch (this.mType)
             {
-                case 1:
-                case 6:
-                case 101:
+                case TYPE_TEMPERATURE_SENSOR:
+                case TYPE_TEMPERATURE_SENSOR_485:
+                case TYPE_TEMPERATURE_SENSOR_UPDATABLE_MEM:
                     retVal = value.ToString("0.0") + "°C"; break;
                 case 2:
                     retVal = ((int)value).ToString() + "%"; break;
-                case 7:
-                case 102:
+                case TYPE_DAILY_VARYING_ANALOG_METER:
+                case TYPE_WIND_SPEED_SENSOR:
                     retVal = GetAnalogDisplayVal(value); break;
-                case 8:
-                case 9:
+                case TYPE_PULSE_COUNTER:
+                case TYPE_24h_PULSE_COUNTER:
                     retVal = GetPulseDisplayVal(value); break;
                 default:
                     retVal = GetLuxString(value); break;
@@ -217,18 +217,18 @@ namespace Cyladex.SmartLogic
             double convVal;
             switch (mType)
             {
-                case 1:
-                case 6:
-                case 101:
+                case TYPE_TEMPERATURE_SENSOR:
+                case TYPE_TEMPERATURE_SENSOR_485:
+                case TYPE_TEMPERATURE_SENSOR_UPDATABLE_MEM:
                     retVal = Sensor.ConvertSensValToTemp(value).ToString("0.0") + "°C"; break;
                 case 2:
                     retVal = ConvertSensValToHum(value).ToString() + "%"; break;
-                case 7:
-                case 102:
+                case TYPE_DAILY_VARYING_ANALOG_METER:
+                case TYPE_WIND_SPEED_SENSOR:
                     convVal = Math.Round(ConvertSensValToAnalog(value), this.mDecimals);
                     retVal = GetAnalogDisplayVal(convVal); break;
-                case 8:
-                case 9:
+                case TYPE_PULSE_COUNTER:
+                case TYPE_24h_PULSE_COUNTER:
                     convVal = Math.Round(ConvertSensValToPulse(value), this.mDecimals);
                     retVal = GetPulseDisplayVal(convVal); break;
                 default:
