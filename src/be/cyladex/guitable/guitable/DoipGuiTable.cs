@@ -58,7 +58,7 @@ namespace be.cyladex.guitable.guitable
         /// TDS selects the screen variant; it is compared with 15101, 15105 and 15111 elsewhere in
         /// this class.
         /// </summary>
-        private int mTDS = 15100;
+        private int mTDS = GuiTable.MFP;
         public int TDS
         {
             get
@@ -69,7 +69,7 @@ namespace be.cyladex.guitable.guitable
             {
                 // Setting 15111 keeps only the first page and drops the rest permanently.
                 mTDS = value;
-                if (mTDS == 15111)
+                if (mTDS == GuiTable.FTPPT)
                 {
                     while (mPages.Count > 1) mPages.RemoveAt(1);
                 }
@@ -585,7 +585,7 @@ namespace be.cyladex.guitable.guitable
         public bool IsFloorPlanBased()
         {
 
-            if (mTDS == 15101)
+            if (mTDS == GuiTable.GP)
                 return false;
 
             return true;
@@ -688,8 +688,8 @@ namespace be.cyladex.guitable.guitable
         {
             switch (TDS)
             {
-                case 15105:
-                case 15111:
+                case GuiTable.FTP:
+                case GuiTable.FTPPT:
                     return true;
             }
             return false;

@@ -21,7 +21,7 @@ namespace be.cyladex.guitable.guitable
         private Image mImage = null;
 
         private Bitmap mRenderedImage = null;
-        public int mTDS = 15105;
+        public int mTDS = GuiTable.FTP;
         public bool mInitPanel = false;
 
         public RasteredImagePanel()
@@ -84,7 +84,7 @@ namespace be.cyladex.guitable.guitable
             Graphics g = e.Graphics;
             g.Clear(this.BackColor);
             // With mTDS 15101 the composed bitmap is skipped and only the base paint runs.
-            if (mTDS == 15101)
+            if (mTDS == GuiTable.GP)
             {
                 base.OnPaint(e);
                 return;
@@ -116,7 +116,7 @@ namespace be.cyladex.guitable.guitable
         public void PaintToBitmap(IRenderedControl sender = null, bool refresh = true)
         {
             // Nothing is composed while the panel is being initialised or when mTDS is 15101.
-            if (mInitPanel || mTDS == 15101) return;
+            if (mInitPanel || mTDS == GuiTable.GP) return;
             mRenderedImage = new Bitmap(this.Width, this.Height);
             Graphics g = Graphics.FromImage(mRenderedImage);
             // Alpha 0, so this fill is fully transparent.
