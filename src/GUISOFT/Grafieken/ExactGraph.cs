@@ -346,7 +346,7 @@ namespace GUISOFT.Grafieken
 
                             // Bars always start at zero, and a flat series gets a range that
                             // starts at zero instead of having no range.
-                            if (minVal == maxVal || mType == 2)
+                            if (minVal == maxVal || mType == TTGraph.TYPE_BLOCK)
                                 minVal = 0;
 
                             // The casts truncate toward zero, so -3.5 becomes -3 before it is
@@ -358,7 +358,7 @@ namespace GUISOFT.Grafieken
                             // For example, 21.3..24.8 becomes 20..30, then 10..30, then 0..30. The
                             // minimum only moves down while it is above zero; otherwise the
                             // maximum grows.
-                            if (mType == 1)
+                            if (mType == TTGraph.TYPE_LINE)
                             {
                                 while (minValue % 10 != 0) minValue--;
                                 while (maxValue % 10 != 0) maxValue++;
@@ -380,7 +380,7 @@ namespace GUISOFT.Grafieken
 
                             // Only bar charts are kept from going below zero. Lines and states may
                             // start below zero.
-                            if (mType != 1 && mType != 3)
+                            if (mType != TTGraph.TYPE_LINE && mType != TTGraph.TYPE_ONOFF)
                             {
                                 if (minwaarde < 0) minwaarde = 0;
                             }
@@ -390,7 +390,7 @@ namespace GUISOFT.Grafieken
                             // States use a fixed scale: -10..110 for mFunction 2 and -0.1..1.1 for
                             // the rest. This places 0 and 1, or 0 and 100, a tenth of the span
                             // from the edges.
-                            if (mType == 3)
+                            if (mType == TTGraph.TYPE_ONOFF)
                             {
                                 if (mFunction == 2)
                                 {
@@ -462,7 +462,7 @@ namespace GUISOFT.Grafieken
                             // only the first four; bars try all of them.
                             int[] arr = new int[] { 1, 2, 4, 10, 20, 40, 100, 200, 400, 1000 };
                             int index3 = 0;
-                            if (mType == 1)
+                            if (mType == TTGraph.TYPE_LINE)
                             {
                                 if (mSensor.IsTempSensor())
                                 {
@@ -559,7 +559,7 @@ namespace GUISOFT.Grafieken
                                     }
                                 }
                             }
-                            else if (mType == 3)
+                            else if (mType == TTGraph.TYPE_ONOFF)
                             {
                                 if (mFunction == 1 || mFunction == 103 || mFunction == 6 || mFunction == 15)
                                 {
@@ -624,7 +624,7 @@ namespace GUISOFT.Grafieken
                                     }
                                 }
                             }
-                            else if (mType == 2)
+                            else if (mType == TTGraph.TYPE_BLOCK)
                             {
                                 string unit = mSensor.mUnit;
 
@@ -693,7 +693,7 @@ namespace GUISOFT.Grafieken
                             int lastindex2 = 0;
                             DateTime dat = new DateTime();
 
-                            if (mType == 1)
+                            if (mType == TTGraph.TYPE_LINE)
                             {
                                 for (int i = 0; i < schaalDatas.Count; i++)
                                 {
@@ -848,7 +848,7 @@ namespace GUISOFT.Grafieken
                                     datagridarray[l1].Children.Add(l);
                                 }
                             }
-                            else if (mType == 3)
+                            else if (mType == TTGraph.TYPE_ONOFF)
                             {
                                 for (int i = 0; i < schaalDatas.Count; i++)
                                 {
@@ -1006,7 +1006,7 @@ namespace GUISOFT.Grafieken
                                 }
 
                             }
-                            else if (mType == 2)
+                            else if (mType == TTGraph.TYPE_BLOCK)
                             {
                                 double width = 16;
                                 int hourValues = 24;
@@ -1174,18 +1174,18 @@ namespace GUISOFT.Grafieken
         {
             try
             {
-                if (mType == 1)
+                if (mType == TTGraph.TYPE_LINE)
                 {
                     if (mSensor.mType == Sensor.TYPE_TEMPERATURE_SENSOR)
                         return RemovePeaks(values);
                     else if (mSensor.mType == Sensor.TYPE_WIND_SPEED_SENSOR)
                         return RemovePeaks(values);
                 }
-                else if (mType == 2)
+                else if (mType == TTGraph.TYPE_BLOCK)
                 {
                     return GetHourTotals(values);
                 }
-                else if (mType == 3)
+                else if (mType == TTGraph.TYPE_ONOFF)
                 {
                     return GetDeviceStates(values);
                 }

@@ -148,11 +148,11 @@ namespace GUISOFT.Grafieken
         {
             switch (mType)
             {
-                case 1:
+                case TTGraph.TYPE_LINE:
                     SetData(values[1], values[0]);
                     break;
-                case 2:
-                case 3:
+                case TTGraph.TYPE_BLOCK:
+                case TTGraph.TYPE_ONOFF:
                     SetData(values[0], new SortedList<DateTime, double>());
                     break;
                 default:
@@ -245,12 +245,12 @@ namespace GUISOFT.Grafieken
                 foreach (double value in minimums.Values) { if (Max == null || (value < Max && Max != null)) Max = value; if (Min == null || (value > Min && Min != null)) Min = value; }
 
                 // Bars (type 2), and a series whose values are all equal, get a baseline of 0.
-                if (Max == Min || mType == 2) Max = 0;
+                if (Max == Min || mType == TTGraph.TYPE_BLOCK) Max = 0;
 
                 // The cast to int truncates toward zero.
                 int start=(int)Max, end=(int)Min;
                 
-                if (mType == 1)
+                if (mType == TTGraph.TYPE_LINE)
                 {
                     //round to units of 10
                     while (start%10!=0) start--;
@@ -283,7 +283,7 @@ namespace GUISOFT.Grafieken
                 // a tenth above. Example: scale 0..30 gives minmin -3 and range3 36, so the plot
                 // covers -3..33.
                 double minmin = Max.Value - range3 / 10.0;
-                if (!(mType == 1))
+                if (!(mType == TTGraph.TYPE_LINE))
                 {
                     // Bars are never drawn below 0. With minmin clamped, all of the extra fifth
                     // lands above the top.
@@ -304,7 +304,7 @@ namespace GUISOFT.Grafieken
                 double multivalue=0.0;
                 switch (mType)
                 {
-                    case 1:
+                    case TTGraph.TYPE_LINE:
                         // Sensor types 1, 6 and 101 get a gridline at every multiple of 10 on the
                         // rounded scale. All other sensors fall through to the power-of-ten steps
                         // below.
@@ -389,10 +389,10 @@ namespace GUISOFT.Grafieken
 
                         break;
 
-                    case 2:
-                    case 3:
+                    case TTGraph.TYPE_BLOCK:
+                    case TTGraph.TYPE_ONOFF:
                         string eenheid="";
-                        if(mType==3) eenheid="H";
+                        if(mType==TTGraph.TYPE_ONOFF) eenheid="H";
                         else eenheid=mSensor.mUnit;
                         
 
@@ -492,7 +492,7 @@ namespace GUISOFT.Grafieken
                 if (values.Count == 0) return;
                 switch (mType)
                 {
-                    case 1:
+                    case TTGraph.TYPE_LINE:
                         
                         Point? firstPoint=null;
                         int dikte = 3;
@@ -577,8 +577,8 @@ namespace GUISOFT.Grafieken
                             prevcanvaspos = canvaspos;
                         }
                         break;
-                    case 2:
-                    case 3:
+                    case TTGraph.TYPE_BLOCK:
+                    case TTGraph.TYPE_ONOFF:
                         double width=20;
                         if (mPointCount > 10)width = 16;
                         // Bars fill 20 of every 24 parts of a day slot, or 16 when a page shows

@@ -310,7 +310,7 @@ namespace GUISOFT.Grafieken
                 }
 
                 // Bars of type 2 always start from zero, as does a flat series.
-                if (Minimum == Maximum || mType == 2)
+                if (Minimum == Maximum || mType == TTGraph.TYPE_BLOCK)
                     Maximum = 0;
 
                 int MinMin = (int)Maximum;
@@ -318,7 +318,7 @@ namespace GUISOFT.Grafieken
 
                 // Rounds the bounds out to multiples of 10 and keeps a span of at least 30, e.g.
                 // 18..24 becomes 0..30.
-                if (mType == 1)
+                if (mType == TTGraph.TYPE_LINE)
                 {
                     while (MinMin % 10 != 0)
                         MinMin--;
@@ -354,7 +354,7 @@ namespace GUISOFT.Grafieken
                 double minmin = (double)Maximum.Value - range / 10;
 
                 // Only temperature-type data may go below zero on the axis.
-                if (mType != 1)
+                if (mType != TTGraph.TYPE_LINE)
                 {
                     if (minmin < 0)
                         minmin = 0;
@@ -378,7 +378,7 @@ namespace GUISOFT.Grafieken
 
                 switch (mType)
                 {
-                    case 1:
+                    case TTGraph.TYPE_LINE:
                         double y;
                         if (mSensor.IsTempSensor())
                         {
@@ -452,11 +452,11 @@ namespace GUISOFT.Grafieken
                         }
                         break;
 
-                    case 2:
-                    case 3:
+                    case TTGraph.TYPE_BLOCK:
+                    case TTGraph.TYPE_ONOFF:
                         string kind = "";
 
-                        if (mType == 3)
+                        if (mType == TTGraph.TYPE_ONOFF)
                             kind = "H";
                         else
                             kind = mSensor.mUnit;
@@ -556,7 +556,7 @@ namespace GUISOFT.Grafieken
 
                 switch (mType)
                 {
-                    case 1:
+                    case TTGraph.TYPE_LINE:
                         SolidColorBrush scb = new SolidColorBrush(kleur);
                         scb.Freeze();
 
@@ -612,8 +612,8 @@ namespace GUISOFT.Grafieken
                         }
                         break;
 
-                    case 2:
-                    case 3:
+                    case TTGraph.TYPE_BLOCK:
+                    case TTGraph.TYPE_ONOFF:
                         // Each month is split into 24 units and the bar uses spaceBetween of them,
                         // centred. Example: width 720 gives bar 40 and offset 10 in a 60 column.
                         double spaceBetween = 20;
