@@ -6,6 +6,7 @@ using System.IO.Compression;
 using System.Linq;
 using System.Text;
 using be.cyladex.nbtbase.classes;
+using be.cyladex.nbtbase.constants;
 using be.cyladex.nbtbase.interfaces;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtfile.doip.interfaces;
@@ -160,7 +161,7 @@ namespace OpusTable.Generator
         {
             foreach (var room in  opus.Rooms)
             {
-                var unused = room.Funtions.Where(function => function.FunctionType == 218).Where(function=> !opus.Devices.Any(x=>x.Id == function.DeviceId)).ToList();
+                var unused = room.Funtions.Where(function => function.FunctionType == (byte)Functions.IP_VIDEO_DOORPHONE).Where(function=> !opus.Devices.Any(x=>x.Id == function.DeviceId)).ToList();
                 foreach (var function in unused)
                     room.Funtions.Remove(function);
             }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using be.cyladex.nbtbase.constants;
 using be.cyladex.nbtfile.doip;
 using be.cyladex.nbtfile.doip.Extensions;
 using be.cyladex.nbtfile.doip.groups;
@@ -207,7 +208,7 @@ namespace OpusTable.Generator.Extensions
             opusTable.MiscellaneousFunctions.Add(new Function
             {
                 Central = 0,
-                FunctionType = 14,
+                FunctionType = (byte)Functions.REGIME,
                 Load = 0,
                 IsSubscribable = true,
                 IsReadonly = false,
@@ -478,7 +479,7 @@ namespace OpusTable.Generator.Extensions
             // function with FunctionType 218 points at by DeviceId are removed. A device with a
             // SIP id is kept even when no room uses it.
             var devices = opusTable.Devices.ToList().Where(device => device.SipInfo == null || string.IsNullOrWhiteSpace(device.SipInfo.Id))
-                 .Where(device => !opusTable.Rooms.Any(x => x.Funtions.Any(y => y.FunctionType == 218 && y.DeviceId == device.Id)));
+                 .Where(device => !opusTable.Rooms.Any(x => x.Funtions.Any(y => y.FunctionType == (byte)Functions.IP_VIDEO_DOORPHONE && y.DeviceId == device.Id)));
 
             // Devices is snapshotted with ToList before the lazy Where, so removing from
             // opusTable.Devices while iterating does not modify the sequence being enumerated.
@@ -494,7 +495,7 @@ namespace OpusTable.Generator.Extensions
         {
             // Visibility depends on room functions with FunctionType 218 whose DeviceId matches.
             // Run this after AddRooms, because AddRooms creates those door-phone functions.
-            var devices = opusTable.Devices.ToList().Where(device => opusTable.Rooms.Any(x => x.Funtions.Any(y => y.FunctionType == 218 && y.DeviceId == device.Id)));
+            var devices = opusTable.Devices.ToList().Where(device => opusTable.Rooms.Any(x => x.Funtions.Any(y => y.FunctionType == (byte)Functions.IP_VIDEO_DOORPHONE && y.DeviceId == device.Id)));
             foreach (var device in devices) device.IsVisibleToUsers = true;
             return opusTable;
         }
@@ -519,9 +520,9 @@ namespace OpusTable.Generator.Extensions
 
         private static Function TransformMotorFunction(Function motorFunction)
         {
-            if (motorFunction.FunctionType == 103)
+            if (motorFunction.FunctionType == (byte)Functions.BUSMOTOR)
             {
-                motorFunction.FunctionType = 6;
+                motorFunction.FunctionType = (byte)Functions.MOTOR;
             }
 
             return motorFunction;
