@@ -641,7 +641,7 @@ namespace be.cyladex.nbtfile.doip
                     leesstream.Close();
                     return true;
                 }
-                bool flag1 = false;
+                bool hasEndMarker = false;
                
                 int pagenummer = 0;
                
@@ -681,7 +681,7 @@ namespace be.cyladex.nbtfile.doip
                                 if (tokens[6].Trim() != "") embutton.ArrowName = tokens[6].Trim();//new
                             }
                             break;
-                        case "TTHIF": flag1 = true; break;
+                        case "TTHIF": hasEndMarker = true; break;
                         default:
                             break;
                     }
@@ -693,7 +693,7 @@ namespace be.cyladex.nbtfile.doip
 
                 }
                 leesstream.Close();
-                if (!flag1)
+                if (!hasEndMarker)
                 {
                     return true;
                 }

@@ -328,42 +328,42 @@ namespace be.cyladex.nbtfile.doip
 
             if (repInterval == 4)
             {
-                string str2 = "";
+                string dayName = "";
                 DayOfWeek dayOfWeek = this.Date.DayOfWeek;
                 if (dayOfWeek == DayOfWeek.Monday)
                 {
-                    str2 = s.GetString("Monday");
+                    dayName = s.GetString("Monday");
                 }
                 else if (dayOfWeek == DayOfWeek.Tuesday)
                 {
-                    str2 = s.GetString("Tuesday");
+                    dayName = s.GetString("Tuesday");
                 }
                 else if (dayOfWeek == DayOfWeek.Wednesday)
                 {
-                    str2 = s.GetString("Wednesday");
+                    dayName = s.GetString("Wednesday");
                 }
                 else if (dayOfWeek == DayOfWeek.Thursday)
                 {
-                    str2 = s.GetString("Thursday");
+                    dayName = s.GetString("Thursday");
                 }
                 else if (dayOfWeek == DayOfWeek.Friday)
                 {
-                    str2 = s.GetString("Friday");
+                    dayName = s.GetString("Friday");
                 }
                 else if (dayOfWeek == DayOfWeek.Saturday)
                 {
-                    str2 = s.GetString("Saturday");
+                    dayName = s.GetString("Saturday");
                 }
                 else if (dayOfWeek == DayOfWeek.Sunday)
                 {
-                    str2 = s.GetString("Sunday");
+                    dayName = s.GetString("Sunday");
                 }
                 // This branch handles repInterval 4, so the test against 1 here is never true.
                 if (this.repInterval == 1)
                 {
-                    return (string.Format(s.GetString("EVERY_X_DAYOFWEEK"), str2) + " " + str);
+                    return (string.Format(s.GetString("EVERY_X_DAYOFWEEK"), dayName) + " " + str);
                 }
-                str = str2 + " " + string.Format(s.GetString("REP_X_WEEKS"), this.repCount) + " " + str;
+                str = dayName + " " + string.Format(s.GetString("REP_X_WEEKS"), this.repCount) + " " + str;
                 return str;
             }
 
@@ -551,11 +551,11 @@ namespace be.cyladex.nbtfile.doip
             }
             else if (num == 5)
             {
-                int num4 = this.repCount;
+                int stepCounter = this.repCount;
                 dtm = new DateTime(ticks.Ticks);
                 // When AddMonths goes out of range, the date is restarted and the step counter is
                 // doubled, so the loop ends once the counter passes 0x6c38 (27704).
-                while ((DateTime.Compare(dtm, pbDay.Date) < 0) && (num4 <= 0x6c38))
+                while ((DateTime.Compare(dtm, pbDay.Date) < 0) && (stepCounter <= 0x6c38))
                 {
                     try
                     {
@@ -564,17 +564,17 @@ namespace be.cyladex.nbtfile.doip
                     catch (ArgumentOutOfRangeException)
                     {
                         dtm = new DateTime(ticks.Ticks);
-                        num4 += num4;
+                        stepCounter += stepCounter;
                     }
                 }
                 ticks = dtm;
             }
             else if (num == 8)
             {
-                int num2 = this.repCount;
+                int stepCounter = this.repCount;
                 dtm = new DateTime(ticks.Ticks);
-                num2 = this.repCount;
-                while ((DateTime.Compare(dtm, pbDay.Date) < 0) && (num2 <= 8))
+                stepCounter = this.repCount;
+                while ((DateTime.Compare(dtm, pbDay.Date) < 0) && (stepCounter <= 8))
                 {
                     try
                     {
@@ -583,7 +583,7 @@ namespace be.cyladex.nbtfile.doip
                     catch (ArgumentOutOfRangeException)
                     {
                         dtm = new DateTime(ticks.Ticks);
-                        num2 += this.repCount;
+                        stepCounter += this.repCount;
                     }
                 }
                 ticks = dtm;
@@ -674,7 +674,7 @@ namespace be.cyladex.nbtfile.doip
             }
             else
             {
-                int num1;
+                int stepCounter;
                 DateTime ticks;
                 int repInterval = this.repInterval;
                 switch (repInterval)
@@ -708,34 +708,34 @@ namespace be.cyladex.nbtfile.doip
                         }
                         break;
                     case 5:
-                        num1 = this.repCount;
+                        stepCounter = this.repCount;
                         ticks = new DateTime(this.Date.Ticks);
-                        while ((DateTime.Compare(this.Date, tijd) > 0) && (num1 <= 0x6c38))
+                        while ((DateTime.Compare(this.Date, tijd) > 0) && (stepCounter <= 0x6c38))
                         {
                             try
                             {
-                                this.Date = this.Date.AddMonths(-1 * num1);
+                                this.Date = this.Date.AddMonths(-1 * stepCounter);
                             }
                             catch (ArgumentOutOfRangeException)
                             {
                                 this.Date = new DateTime(ticks.Ticks);
-                                num1 += num1;
+                                stepCounter += stepCounter;
                             }
                         }
                         break;
                     case 8:
-                        num1 = this.repCount;
+                        stepCounter = this.repCount;
                         ticks = new DateTime(this.Date.Ticks);
-                        while ((DateTime.Compare(this.Date, tijd) > 0) && (num1 <= 8))
+                        while ((DateTime.Compare(this.Date, tijd) > 0) && (stepCounter <= 8))
                         {
                             try
                             {
-                                this.Date = this.Date.AddYears(-1 * num1);
+                                this.Date = this.Date.AddYears(-1 * stepCounter);
                             }
                             catch (ArgumentOutOfRangeException)
                             {
                                 this.Date = new DateTime(ticks.Ticks);
-                                num1 += num1;
+                                stepCounter += stepCounter;
                             }
                         }
                         break;
@@ -757,7 +757,7 @@ namespace be.cyladex.nbtfile.doip
             }
             else
             {
-                int num1;
+                int stepCounter;
                 DateTime dtm;
                 int repInterval = this.repInterval;
                 switch (repInterval)
@@ -791,18 +791,18 @@ namespace be.cyladex.nbtfile.doip
                         }
                         break;
                     case 5:
-                        num1 = this.repCount;
+                        stepCounter = this.repCount;
                         dtm = new DateTime(ticks.Ticks);
-                        while ((DateTime.Compare(ticks, tijd) < 0) && (num1 <= 0x6c38))
+                        while ((DateTime.Compare(ticks, tijd) < 0) && (stepCounter <= 0x6c38))
                         {
                             try
                             {
-                                ticks = ticks.AddMonths(num1);
+                                ticks = ticks.AddMonths(stepCounter);
                             }
                             catch (ArgumentOutOfRangeException)
                             {
                                 ticks = new DateTime(dtm.Ticks);
-                                num1 += num1;
+                                stepCounter += stepCounter;
                             }
                         }
                         break;

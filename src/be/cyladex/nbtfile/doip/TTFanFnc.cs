@@ -56,16 +56,16 @@ namespace be.cyladex.nbtfile.doip
             textArray1 = new string[] { selector.GetLevelString(), funFnc.FncShort[this.mOutpfan.mFnc], tabel.MakeString((int)this.mOutpfan.mFnc, (int)this.mOutpfan.Load, (int)this.mOutpfan.Centrale), selector.GetDelayString() };
             element.AddText(textArray1, new int[] { 10, 80, 120, 5 }, 3);
             ResourceManager s = new ResourceManager("be.cyladex.resources.Resources.TwoFunctionForm", typeof(ProsoftNames).Assembly);
-            string str2 = "";
+            string settingLabel = "";
             if (this.mSetting == 0)
             {
-                str2 = s.GetString("FAN_SETTING_1");
+                settingLabel = s.GetString("FAN_SETTING_1");
             }
             else
             {
-                str2 = s.GetString("FAN_SETTING_2");
+                settingLabel = s.GetString("FAN_SETTING_2");
             }
-            element.AddData("FAN_SETTING_LABEL", str2, 3, 10);
+            element.AddData("FAN_SETTING_LABEL", settingLabel, 3, 10);
             element.AddBlankLine();
         }
 
