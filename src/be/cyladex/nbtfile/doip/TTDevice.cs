@@ -172,10 +172,10 @@ namespace be.cyladex.nbtfile.doip
                     text += CentralUnit.GetCentralUnitName(Centrale);
                     text += " ";
                 }
-                string text2 = GetLoadAsString();
-                text2 = text2.PadLeft(2, '0');
-                text2 = text2.PadLeft(3, ' ');
-                text += text2;
+                string loadText = GetLoadAsString();
+                loadText = loadText.PadLeft(2, '0');
+                loadText = loadText.PadLeft(3, ' ');
+                text += loadText;
                 text += "  ";
             }
             return text;

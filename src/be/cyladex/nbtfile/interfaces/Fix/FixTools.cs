@@ -382,21 +382,21 @@ namespace be.cyladex.nbtfile.interfaces.Fix
                     foundInFunctionSets.Add(gfncSet);
             foreach (ItemList[,] itemListArray in doipTable.servussen.Select(x => x.Value.icons))
             {
-                for (int index1 = 0; index1 < itemListArray.GetLength(0); ++index1)
+                for (int rowIndex = 0; rowIndex < itemListArray.GetLength(0); ++rowIndex)
                 {
-                    for (int index2 = 0; index2 < itemListArray.GetLength(1); ++index2)
+                    for (int columnIndex = 0; columnIndex < itemListArray.GetLength(1); ++columnIndex)
                     {
-                        int index3 = 0;
+                        int entryIndex = 0;
                         // One ItemList can match more than once, so it can be added to servusList
                         // several times. MoveSensor only rewrites entries that match the old load,
                         // so a repeated list does no extra harm.
-                        while (index3 < itemListArray[index1, index2].fnc.Length)
+                        while (entryIndex < itemListArray[rowIndex, columnIndex].fnc.Length)
                         {
-                            if (itemListArray[index1, index2].fnc[index3] == fnc && itemListArray[index1, index2].load[index3] == ld && itemListArray[index1, index2].mCen[index3] == cen)
+                            if (itemListArray[rowIndex, columnIndex].fnc[entryIndex] == fnc && itemListArray[rowIndex, columnIndex].load[entryIndex] == ld && itemListArray[rowIndex, columnIndex].mCen[entryIndex] == cen)
                             {
-                                servusList.Add(itemListArray[index1, index2]);
+                                servusList.Add(itemListArray[rowIndex, columnIndex]);
                             }
-                            ++index3;
+                            ++entryIndex;
                         }
                     }
                 }
