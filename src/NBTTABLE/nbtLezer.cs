@@ -76,15 +76,13 @@ namespace NBTTABLE
 				byte b = (byte)this.s.ReadByte();
 				byte b2 = (byte)this.s.ReadByte();
 				byte b3 = (byte)this.s.ReadByte();
-				bool flag = b != 75 || b2 != 38 || (b3 != 80 && b3 != 78);
-				if (flag)
+				if (b != 75 || b2 != 38 || (b3 != 80 && b3 != 78))
 				{
 					this.s.Close();
 					this.s.Dispose();
 					return null;
 				}
-				bool flag2 = b3 == 80;
-				if (flag2)
+				if (b3 == 80)
 				{
 					byte b4 = (byte)this.s.ReadByte();
 					this.s.Close();
@@ -94,8 +92,7 @@ namespace NBTTABLE
 						(int)b4
 					};
 				}
-				bool flag3 = b3 == 78;
-				if (flag3)
+				if (b3 == 78)
 				{
 					int[] array = new int[4];
 					for (int i = 0; i < 4; i++)
@@ -111,8 +108,7 @@ namespace NBTTABLE
 			{
 
                 _relayLogStream.OnNext(new LogEntry(Origin.File,"read nbt",this.GetType().Name,string.Format("Could not check the file version from file {0}. {1}",filename,ex),ex.StackTrace,global::System.Diagnostics.EventLogEntryType.Error));
-				bool flag4 = this.s != null;
-				if (flag4)
+				if (this.s != null)
 				{
 					this.s.Close();
 					this.s.Dispose();
@@ -130,14 +126,12 @@ namespace NBTTABLE
 				byte b = (byte)this.s.ReadByte();
 				byte b2 = (byte)this.s.ReadByte();
 				byte b3 = (byte)this.s.ReadByte();
-				bool flag = b != 75 || b2 != 38 || (b3 != 80 && b3 != 78);
-				if (flag)
+				if (b != 75 || b2 != 38 || (b3 != 80 && b3 != 78))
 				{
 					this.s.Close();
 					return 3;
 				}
-				bool flag2 = b3 == 80;
-				if (flag2)
+				if (b3 == 80)
 				{
 					byte b4 = (byte)this.s.ReadByte();
 				}
@@ -154,8 +148,7 @@ namespace NBTTABLE
 			}
 			catch (Exception ex)
 			{
-				bool flag3 = this.s != null;
-				if (flag3)
+				if (this.s != null)
 				{
 					this.s.Close();
 				}
@@ -180,8 +173,7 @@ namespace NBTTABLE
 				byte b = (byte)this.s.ReadByte();
 				byte b2 = (byte)this.s.ReadByte();
 				byte b3 = (byte)this.s.ReadByte();
-				bool flag = b != 75 || b2 != 38 || (b3 != 80 && b3 != 78);
-				if (flag)
+				if (b != 75 || b2 != 38 || (b3 != 80 && b3 != 78))
 				{
 					global::System.Windows.Forms.MessageBox.Show("nbtlezer: No NBT file");
 					result = null;
@@ -190,8 +182,7 @@ namespace NBTTABLE
 				{
 					bool flag2 = true;
 					byte[] array = new byte[1];
-					bool flag3 = b3 == 80;
-					if (flag3)
+					if (b3 == 80)
 					{
 						flag2 = false;
 						array = new byte[]
@@ -201,8 +192,7 @@ namespace NBTTABLE
 					}
 					else
 					{
-						bool flag4 = b3 == 78;
-						if (flag4)
+						if (b3 == 78)
 						{
 							array = new byte[]
 							{
@@ -211,22 +201,18 @@ namespace NBTTABLE
 								(byte)this.s.ReadByte(),
 								(byte)this.s.ReadByte()
 							};
-							bool flag5 = array[0] == 3 && array[1] == 0 && array[2] == 0 && array[3] == 0;
-							if (flag5)
+							if (array[0] == 3 && array[1] == 0 && array[2] == 0 && array[3] == 0)
 							{
 								flag2 = false;
 							}
 						}
 					}
 					int num = this.s.ReadByte();
-					bool flag6 = num != 3 && num != 5 && num != 6;
-					if (flag6)
+					if (num != 3 && num != 5 && num != 6)
 					{
-						bool flag7 = num == 1;
-						if (flag7)
+						if (num == 1)
 						{
-							bool flag8 = global::System.Windows.Forms.MessageBox.Show(this.RsmText.GetString("msbText40").Replace("\\n", "\n"), "CYLADEX " + this.RsmPro.GetString("Domotic_System"), global::System.Windows.Forms.MessageBoxButtons.YesNo, global::System.Windows.Forms.MessageBoxIcon.Exclamation) != global::System.Windows.Forms.DialogResult.Yes;
-							if (flag8)
+							if (global::System.Windows.Forms.MessageBox.Show(this.RsmText.GetString("msbText40").Replace("\\n", "\n"), "CYLADEX " + this.RsmPro.GetString("Domotic_System"), global::System.Windows.Forms.MessageBoxButtons.YesNo, global::System.Windows.Forms.MessageBoxIcon.Exclamation) != global::System.Windows.Forms.DialogResult.Yes)
 							{
 								this.s.Close();
 								result = null;
@@ -235,11 +221,9 @@ namespace NBTTABLE
 						}
 						else
 						{
-							bool flag9 = num == 0;
-							if (flag9)
+							if (num == 0)
 							{
-								bool flag10 = global::System.Windows.Forms.MessageBox.Show(this.RsmText.GetString("msbText41").Replace("\\n", "\n"), "CYLADEX " + this.RsmPro.GetString("Domotic_System"), global::System.Windows.Forms.MessageBoxButtons.YesNo, global::System.Windows.Forms.MessageBoxIcon.Exclamation) != global::System.Windows.Forms.DialogResult.Yes;
-								if (flag10)
+								if (global::System.Windows.Forms.MessageBox.Show(this.RsmText.GetString("msbText41").Replace("\\n", "\n"), "CYLADEX " + this.RsmPro.GetString("Domotic_System"), global::System.Windows.Forms.MessageBoxButtons.YesNo, global::System.Windows.Forms.MessageBoxIcon.Exclamation) != global::System.Windows.Forms.DialogResult.Yes)
 								{
 									this.s.Close();
 									result = null;
@@ -260,8 +244,7 @@ namespace NBTTABLE
 					if (flag11)
 					{
 						Tables tables = new Tables(num);
-						bool flag12 = array.Length == 1 && array[0] == 73;
-						if (flag12)
+						if (array.Length == 1 && array[0] == 73)
 						{
 							for (int i = 0; i < 251; i++)
 							{
@@ -339,8 +322,7 @@ namespace NBTTABLE
 							tables.seczones = this.readSecZone();
 							tables.rooms = this.readRoom();
 							this.servuscount = this.s.ReadByte();
-							bool flag13 = this.servuscount > 0;
-							if (flag13)
+							if (this.servuscount > 0)
 							{
 								List<byte> list = new List<byte>();
 								for (int n = 0; n < 100; n++)
@@ -362,8 +344,7 @@ namespace NBTTABLE
 							b2 = (byte)this.s.ReadByte();
 							b3 = (byte)this.s.ReadByte();
 							this.s.Close();
-							bool flag14 = b != 75 || b2 != 38 || b3 != 80;
-							if (flag14)
+							if (b != 75 || b2 != 38 || b3 != 80)
 							{
 								global::System.Windows.Forms.MessageBox.Show("nbtlezer: No NBT file");
 								result = null;
@@ -375,8 +356,7 @@ namespace NBTTABLE
 						}
 						else
 						{
-							bool flag15 = array.Length == 1 && (array[0] == 75 || array[0] == 76 || array[0] == 80);
-							if (flag15)
+							if (array.Length == 1 && (array[0] == 75 || array[0] == 76 || array[0] == 80))
 							{
 								formatter.Binder = new nbtLezer.VersionBinder();
 								tables = (Tables)formatter.Deserialize(this.s);
@@ -386,8 +366,7 @@ namespace NBTTABLE
 								b2 = (byte)this.s.ReadByte();
 								b3 = (byte)this.s.ReadByte();
 								this.s.Close();
-								bool flag16 = b != 75 || b2 != 38 || b3 != 80;
-								if (flag16)
+								if (b != 75 || b2 != 38 || b3 != 80)
 								{
 									global::System.Windows.Forms.MessageBox.Show("No NBT file");
 									result = null;
@@ -400,8 +379,7 @@ namespace NBTTABLE
 								result = doipTable;
 								return result;
 							}
-							bool flag17 = array.Length == 4 && array[0] == 3;
-							if (flag17)
+							if (array.Length == 4 && array[0] == 3)
 							{
 								formatter.Binder = new nbtLezer.VersionBinder();
 								tables = (Tables)formatter.Deserialize(this.s);
@@ -410,8 +388,7 @@ namespace NBTTABLE
 								b2 = (byte)this.s.ReadByte();
 								b3 = (byte)this.s.ReadByte();
 								this.s.Close();
-								bool flag18 = b != 75 || b2 != 38 || b3 != 78;
-								if (flag18)
+								if (b != 75 || b2 != 38 || b3 != 78)
 								{
 									global::System.Windows.Forms.MessageBox.Show("No NBT file");
 									result = null;
@@ -428,8 +405,7 @@ namespace NBTTABLE
 					{
 						int num3 = (int)this.s.Position;
 						this.s.Close();
-						bool flag19 = inr == null;
-						if (flag19)
+						if (inr == null)
 						{
 							inr = new be.cyladex.nbtfile.doip.IniReader(this.mDirName);
 						}
@@ -441,11 +417,9 @@ namespace NBTTABLE
 							inr.GUI_Duplicate_Image_Read += new be.cyladex.guitable.guitable.GUI_Duplicate_Image_Read_Handler(this.FireGUI_Duplicate_Image_Read);
 							inr.Protected_File_Read += new be.cyladex.nbtfile.doip.Protected_File_Handler(this.FireProtected_File_Handler);
 							be.cyladex.nbtfile.doip.DoipTable doipTable3 = inr.ReadFromDisk(filename, num3, import, coolingSystemTypes, heatingSystemTypes);
-							bool flag20 = doipTable3 != null;
-							if (flag20)
+							if (doipTable3 != null)
 							{
-								bool flag21 = !import;
-								if (flag21)
+								if (!import)
 								{
 									doipTable3.CheckTable();
 									bool mRGB_GUI_RECALL = inr.mRGB_GUI_RECALL;
@@ -483,8 +457,7 @@ namespace NBTTABLE
 
 		private void FireProtected_File_Handler(IPassWordRequester ipass, int i)
 		{
-			bool flag = this.Protected_File_Read != null;
-			if (flag)
+			if (this.Protected_File_Read != null)
 			{
 				this.Protected_File_Read.Invoke(ipass, i);
 			}
@@ -492,8 +465,7 @@ namespace NBTTABLE
 
 		private void FireGUI_Duplicate_Image_Read(GuiButton sender, string dir, string name, bool motor, string ImageIcon)
 		{
-			bool flag = this.GUI_Duplicate_Image_Read != null;
-			if (flag)
+			if (this.GUI_Duplicate_Image_Read != null)
 			{
 				this.GUI_Duplicate_Image_Read.Invoke(sender, dir, name, motor, ImageIcon);
 			}
@@ -501,8 +473,7 @@ namespace NBTTABLE
 
 		private void FireOLED_Duplicates_Read(SortedList<string, OLEDIcon> duplicates, be.cyladex.nbtfile.doip.DoipTable table)
 		{
-			bool flag = this.OLED_Duplicates_Read != null;
-			if (flag)
+			if (this.OLED_Duplicates_Read != null)
 			{
 				this.OLED_Duplicates_Read.Invoke(duplicates, table);
 			}
@@ -510,8 +481,7 @@ namespace NBTTABLE
 
 		private void FireIRDB_Duplicates_Read(SortedList<string, SerialBrand> duplicates, be.cyladex.nbtfile.doip.DoipTable table)
 		{
-			bool flag = this.IRDB_Duplicates_Read != null;
-			if (flag)
+			if (this.IRDB_Duplicates_Read != null)
 			{
 				this.IRDB_Duplicates_Read.Invoke(duplicates, table);
 			}
@@ -519,8 +489,7 @@ namespace NBTTABLE
 
 		private void FireGUI_Button_V1_Read(int skin, GuiButton gb, be.cyladex.nbtfile.doip.DoipTable tabel)
 		{
-			bool flag = this.GUI_Button_V1_Read != null;
-			if (flag)
+			if (this.GUI_Button_V1_Read != null)
 			{
 				this.GUI_Button_V1_Read.Invoke(skin, gb, tabel);
 			}
@@ -529,8 +498,7 @@ namespace NBTTABLE
 		private be.cyladex.nbtfile.doip.DoipTable ConvertToDoipTabel(Tables tabel, ICoolingSystemTypeService coolingSystemTypes, IHeatingSystemTypeService heatingSystemTypes)
 		{
 			be.cyladex.nbtfile.doip.DoipTable doipTable = new be.cyladex.nbtfile.doip.DoipTable(tabel.mSystem);
-			bool flag = tabel.mSystem == 0 || tabel.mSystem == 1;
-			if (flag)
+			if (tabel.mSystem == 0 || tabel.mSystem == 1)
 			{
 				doipTable.mOldCentral = tabel.mSystem;
 				tabel.mSystem = 5;
@@ -557,8 +525,7 @@ namespace NBTTABLE
 			}
 			foreach (KeyValuePair<int, Sensor> keyValuePair in tabel.sensors)
 			{
-				bool flag2 = keyValuePair.Value.Name == null;
-				if (flag2)
+				if (keyValuePair.Value.Name == null)
 				{
 					keyValuePair.Value.Name = "Sensor " + keyValuePair.Key.ToString();
 				}
@@ -575,8 +542,7 @@ namespace NBTTABLE
 			}
 			foreach (KeyValuePair<int, TransFnc> keyValuePair2 in tabel.transfncs)
 			{
-				bool flag3 = keyValuePair2.Value.Name == null;
-				if (flag3)
+				if (keyValuePair2.Value.Name == null)
 				{
 					keyValuePair2.Value.Name = "TRA " + keyValuePair2.Key.ToString();
 				}
@@ -584,8 +550,7 @@ namespace NBTTABLE
 			}
 			foreach (KeyValuePair<int, TimedFnc> keyValuePair3 in tabel.timedfncs)
 			{
-				bool flag4 = keyValuePair3.Value.Name == null;
-				if (flag4)
+				if (keyValuePair3.Value.Name == null)
 				{
 					keyValuePair3.Value.Name = "TMD " + keyValuePair3.Key.ToString();
 				}
@@ -593,8 +558,7 @@ namespace NBTTABLE
 			}
 			foreach (KeyValuePair<int, IfElseFnc> keyValuePair4 in tabel.ifelsefncs)
 			{
-				bool flag5 = keyValuePair4.Value.Name == null;
-				if (flag5)
+				if (keyValuePair4.Value.Name == null)
 				{
 					keyValuePair4.Value.Name = "IFE " + keyValuePair4.Key.ToString();
 				}
@@ -602,8 +566,7 @@ namespace NBTTABLE
 			}
 			foreach (KeyValuePair<int, FanFnc> keyValuePair5 in tabel.fanfncs)
 			{
-				bool flag6 = keyValuePair5.Value.Name == null;
-				if (flag6)
+				if (keyValuePair5.Value.Name == null)
 				{
 					keyValuePair5.Value.Name = "FAN " + keyValuePair5.Key.ToString();
 				}
@@ -611,8 +574,7 @@ namespace NBTTABLE
 			}
 			foreach (KeyValuePair<int, MotorFnc> keyValuePair6 in tabel.motorfncs)
 			{
-				bool flag7 = keyValuePair6.Value.Name == null;
-				if (flag7)
+				if (keyValuePair6.Value.Name == null)
 				{
 					keyValuePair6.Value.Name = "MTR " + keyValuePair6.Key.ToString();
 				}
@@ -620,8 +582,7 @@ namespace NBTTABLE
 			}
 			foreach (KeyValuePair<int, LocalMood> keyValuePair7 in tabel.localmoods)
 			{
-				bool flag8 = keyValuePair7.Value.Name == null;
-				if (flag8)
+				if (keyValuePair7.Value.Name == null)
 				{
 					keyValuePair7.Value.Name = "LMD " + keyValuePair7.Key.ToString();
 				}
@@ -633,8 +594,7 @@ namespace NBTTABLE
 			}
 			foreach (KeyValuePair<int, LocalMood> keyValuePair8 in tabel.timedlmoods)
 			{
-				bool flag9 = keyValuePair8.Value.Name == null;
-				if (flag9)
+				if (keyValuePair8.Value.Name == null)
 				{
 					keyValuePair8.Value.Name = "TMD " + keyValuePair8.Key.ToString();
 				}
@@ -642,8 +602,7 @@ namespace NBTTABLE
 			}
 			foreach (KeyValuePair<int, GeneralMood> keyValuePair9 in tabel.generalmoods)
 			{
-				bool flag10 = keyValuePair9.Value.Name == null;
-				if (flag10)
+				if (keyValuePair9.Value.Name == null)
 				{
 					keyValuePair9.Value.Name = "GMD " + keyValuePair9.Key.ToString();
 				}
@@ -674,8 +633,7 @@ namespace NBTTABLE
 			doipTable.servussen = tabel.servussen;
 			foreach (Servus servus in doipTable.servussen.Values)
 			{
-				bool flag12 = servus.rooms.mCen == null;
-				if (flag12)
+				if (servus.rooms.mCen == null)
 				{
 					servus.rooms.mCen = new int[50];
 					for (int i = 0; i < 8; i++)
@@ -741,8 +699,7 @@ namespace NBTTABLE
 				byte b = (byte)this.s.ReadByte();
 				byte b2 = (byte)this.s.ReadByte();
 				byte b3 = (byte)this.s.ReadByte();
-				bool flag = b != 84 || b2 != 68 || b3 != 83;
-				if (flag)
+				if (b != 84 || b2 != 68 || b3 != 83)
 				{
 					global::System.Windows.Forms.MessageBox.Show("nbtlezer: No Clk file");
 					result = new SortedList<int, be.cyladex.nbtfile.doip.TTClockLine>();
@@ -752,8 +709,7 @@ namespace NBTTABLE
 					SortedList<int, be.cyladex.nbtfile.doip.TTClockLine> sortedList = new SortedList<int, be.cyladex.nbtfile.doip.TTClockLine>();
 					byte b4 = (byte)this.s.ReadByte();
 					byte b5 = (byte)this.s.ReadByte();
-					bool flag2 = b4 == 2;
-					if (flag2)
+					if (b4 == 2)
 					{
 						for (int i = 0; i < 100; i++)
 						{
@@ -769,8 +725,7 @@ namespace NBTTABLE
 							be.cyladex.nbtbase.classes.TTFncSet ttfncSet = be.cyladex.nbtfile.doip.GConvertor.ConvertFncSet(fncSet, tabel);
 							int num9 = this.s.ReadByte();
 							int num10 = this.s.ReadByte();
-							bool flag3 = num5 > 90;
-							if (flag3)
+							if (num5 > 90)
 							{
 								num5 += 1900;
 							}
