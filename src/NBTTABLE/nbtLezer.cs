@@ -248,8 +248,8 @@ namespace NBTTABLE
 						{
 							for (int i = 0; i < 251; i++)
 							{
-								byte[] array2 = new byte[53];
-								this.s.Read(array2, 0, 53);
+								byte[] skippedBytes = new byte[53];
+								this.s.Read(skippedBytes, 0, 53);
 							}
 							tables.iinterfaces = this.readIInterface();
 							tables.audiozones = this.readAudioZone();
@@ -272,15 +272,15 @@ namespace NBTTABLE
 							tables.taal = this.readVBLong();
 							tables.glbVar.outpWait = this.s.ReadByte();
 							tables.glbVar.dlaLong = this.s.ReadByte();
-							int[] array3 = new int[7];
+							int[] workdays = new int[7];
 							for (int j = 0; j < 7; j++)
 							{
-								array3[j] = this.s.ReadByte();
+								workdays[j] = this.s.ReadByte();
 							}
 							tables.glbVar.workdays = new int[7];
 							for (int k = 0; k < 7; k++)
 							{
-								tables.glbVar.workdays[k] = array3[k];
+								tables.glbVar.workdays[k] = workdays[k];
 							}
 							tables.glbVar.verwarming = this.s.ReadByte();
 							tables.glbVar.koeling = this.s.ReadByte();
@@ -289,18 +289,18 @@ namespace NBTTABLE
 							tables.glbVar.SetAnalogDelta(ProsoftClass.GetFloatValue(this.s.ReadByte(), true, 1));
 							tables.glbVar.hysHum = this.s.ReadByte();
 							tables.glbVar.hysLux = this.s.ReadByte();
-							int[] array4 = new int[7];
+							int[] teltoString = new int[7];
 							for (int l = 0; l < 7; l++)
 							{
-								array4[l] = this.s.ReadByte();
+								teltoString[l] = this.s.ReadByte();
 							}
-							tables.glbVar.TeltoString = array4;
-							int[] array5 = new int[7];
+							tables.glbVar.TeltoString = teltoString;
+							int[] teltoNummer = new int[7];
 							for (int m = 0; m < 7; m++)
 							{
-								array5[m] = this.s.ReadByte();
+								teltoNummer[m] = this.s.ReadByte();
 							}
-							tables.glbVar.TeltoNummer = array5;
+							tables.glbVar.TeltoNummer = teltoNummer;
 							tables.glbVar.outpStart = this.readFncSet();
 							tables.glbVar.autoZomertijd = this.s.ReadByte();
 							tables.glbVar.fadeIn = this.s.ReadByte();
@@ -335,10 +335,10 @@ namespace NBTTABLE
 								tables.radios = this.readTuner();
 								tables.cameras = this.readCamera();
 							}
-							int[] array6 = new int[101];
-							for (int num2 = 0; num2 < 101; num2++)
+							int[] trailingBytes = new int[101];
+							for (int byteIndex = 0; byteIndex < 101; byteIndex++)
 							{
-								array6[num2] = this.s.ReadByte();
+								trailingBytes[byteIndex] = this.s.ReadByte();
 							}
 							b = (byte)this.s.ReadByte();
 							b2 = (byte)this.s.ReadByte();
@@ -713,25 +713,25 @@ namespace NBTTABLE
 					{
 						for (int i = 0; i < 100; i++)
 						{
-							int num = this.s.ReadByte();
-							int num2 = this.s.ReadByte();
-							int num3 = this.s.ReadByte();
-							int num4 = this.s.ReadByte();
-							int num5 = this.s.ReadByte();
-							int num6 = this.s.ReadByte();
-							int num7 = this.s.ReadByte();
-							int num8 = this.s.ReadByte();
+							int minute = this.s.ReadByte();
+							int hour = this.s.ReadByte();
+							int day = this.s.ReadByte();
+							int month = this.s.ReadByte();
+							int year = this.s.ReadByte();
+							int clockList = this.s.ReadByte();
+							int repInterval = this.s.ReadByte();
+							int repCount = this.s.ReadByte();
 							be.cyladex.nbtbase.classes.FncSet fncSet = this.readFncSet();
 							be.cyladex.nbtbase.classes.TTFncSet ttfncSet = be.cyladex.nbtfile.doip.GConvertor.ConvertFncSet(fncSet, tabel);
 							int num9 = this.s.ReadByte();
 							int num10 = this.s.ReadByte();
-							if (num5 > 90)
+							if (year > 90)
 							{
-								num5 += 1900;
+								year += 1900;
 							}
 							else
 							{
-								num5 += global::System.DateTime.Now.Year - global::System.DateTime.Now.Year % 100;
+								year += global::System.DateTime.Now.Year - global::System.DateTime.Now.Year % 100;
 							}
 							DateTime dateTime = default(DateTime);
 							try
@@ -739,12 +739,12 @@ namespace NBTTABLE
 								bool flag4 = tabel.GetDevice(new TTAdres(1, ttfncSet.mFnc, ttfncSet.Load)) != null;
 								if (flag4)
 								{
-									dateTime = new DateTime(num5, num4, num3, num2, num, 0);
+									dateTime = new DateTime(year, month, day, hour, minute, 0);
 									bool flag5 = ttfncSet.mFnc != 0;
 									if (flag5)
 									{
 										short nextFunctionAdress = (short)tabel.GetNextFunctionAdress(69, 1);
-										be.cyladex.nbtfile.doip.TTClockLine ttclockLine = new be.cyladex.nbtfile.doip.TTClockLine(dateTime, ttfncSet, num8, num7, num6, 0, 1, nextFunctionAdress, false, "");
+										be.cyladex.nbtfile.doip.TTClockLine ttclockLine = new be.cyladex.nbtfile.doip.TTClockLine(dateTime, ttfncSet, repCount, repInterval, clockList, 0, 1, nextFunctionAdress, false, "");
 										ttclockLine.SetDays(tabel.GlbVar.GetWorkWeekendDays());
 										sortedList.Add(ttclockLine.mAdres.GetHashCode(), ttclockLine);
 									}
@@ -762,41 +762,41 @@ namespace NBTTABLE
 						{
 							for (int j = 0; j < 100; j++)
 							{
-								int num11 = this.s.ReadByte();
-								int num12 = this.s.ReadByte();
-								int num13 = this.s.ReadByte();
-								int num14 = this.s.ReadByte();
-								int num15 = this.s.ReadByte();
-								int num16 = this.s.ReadByte();
-								int num17 = this.s.ReadByte();
-								int num18 = this.s.ReadByte();
-								int num19 = this.s.ReadByte();
-								int num20 = this.s.ReadByte();
-								int num21 = this.s.ReadByte();
+								int minute = this.s.ReadByte();
+								int hour = this.s.ReadByte();
+								int day = this.s.ReadByte();
+								int month = this.s.ReadByte();
+								int year = this.s.ReadByte();
+								int clockList = this.s.ReadByte();
+								int repInterval = this.s.ReadByte();
+								int repCount = this.s.ReadByte();
+								int fnc = this.s.ReadByte();
+								int load = this.s.ReadByte();
+								int level = this.s.ReadByte();
 								int num22 = this.s.ReadByte();
 								int num23 = this.s.ReadByte();
-								bool flag7 = tabel.TryGetDevice(1, num19, num20) != null;
+								bool flag7 = tabel.TryGetDevice(1, fnc, load) != null;
 								if (flag7)
 								{
-									be.cyladex.nbtbase.classes.FncSet fncSet2 = this.CheckOldFnc(new be.cyladex.nbtbase.classes.FncSet(num19, num20, 0, (float)num21, 1), tabel);
-									bool flag8 = num15 > 90;
+									be.cyladex.nbtbase.classes.FncSet fncSet2 = this.CheckOldFnc(new be.cyladex.nbtbase.classes.FncSet(fnc, load, 0, (float)level, 1), tabel);
+									bool flag8 = year > 90;
 									if (flag8)
 									{
-										num15 += 1900;
+										year += 1900;
 									}
 									else
 									{
-										num15 += global::System.DateTime.Now.Year - global::System.DateTime.Now.Year % 100;
+										year += global::System.DateTime.Now.Year - global::System.DateTime.Now.Year % 100;
 									}
 									DateTime dateTime2 = default(DateTime);
 									try
 									{
-										dateTime2 = new DateTime(num15, num14, num13, num12, num11, 0);
+										dateTime2 = new DateTime(year, month, day, hour, minute, 0);
 										bool flag9 = fncSet2.GetFnc() != 0;
 										if (flag9)
 										{
 											short nextFunctionAdress2 = (short)tabel.GetNextFunctionAdress(69, 1);
-											be.cyladex.nbtfile.doip.TTClockLine ttclockLine2 = new be.cyladex.nbtfile.doip.TTClockLine(dateTime2, be.cyladex.nbtfile.doip.GConvertor.ConvertFncSet(fncSet2, tabel), num18, num17, num16, 0, 1, nextFunctionAdress2, false, "");
+											be.cyladex.nbtfile.doip.TTClockLine ttclockLine2 = new be.cyladex.nbtfile.doip.TTClockLine(dateTime2, be.cyladex.nbtfile.doip.GConvertor.ConvertFncSet(fncSet2, tabel), repCount, repInterval, clockList, 0, 1, nextFunctionAdress2, false, "");
 											ttclockLine2.SetDays(tabel.GlbVar.GetWorkWeekendDays());
 											sortedList.Add(ttclockLine2.mAdres.GetHashCode(), ttclockLine2);
 										}
