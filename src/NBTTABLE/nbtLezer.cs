@@ -994,13 +994,13 @@ namespace NBTTABLE
 			ObjectList<int, AudioZone> objectList = new ObjectList<int, AudioZone>(this.max_audiozones);
 			for (int i = 1; i <= this.max_audiozones; i++)
 			{
-				int num = this.s.ReadByte();
-				int num2 = this.s.ReadByte();
+				int kind = this.s.ReadByte();
+				int param = this.s.ReadByte();
 				string text = this.readString(50);
 				bool flag = !text.Trim().Equals("");
 				if (flag)
 				{
-					objectList.Add(i, new AudioZone(num, num2, text));
+					objectList.Add(i, new AudioZone(kind, param, text));
 				}
 			}
 			return objectList;
@@ -1096,19 +1096,19 @@ namespace NBTTABLE
 			FunctionList<int, LocalMood> functionList = new FunctionList<int, LocalMood>(this.max_localmoods);
 			for (int i = 0; i < this.max_localmoods; i++)
 			{
-					be.cyladex.nbtbase.classes.FncSet[] array = new be.cyladex.nbtbase.classes.FncSet[10];
+					be.cyladex.nbtbase.classes.FncSet[] outputs = new be.cyladex.nbtbase.classes.FncSet[10];
 				for (int j = 0; j < 10; j++)
 				{
-					array[j] = this.readFncSet();
+					outputs[j] = this.readFncSet();
 				}
-				int num = this.s.ReadByte();
+				int toggle = this.s.ReadByte();
 				string text = this.readString(50);
-				int num2 = this.s.ReadByte();
-				int num3 = this.s.ReadByte();
+				int room = this.s.ReadByte();
+				int icon = this.s.ReadByte();
 				bool flag = !text.Trim().Equals("");
 				if (flag)
 				{
-					functionList.Add(i, new LocalMood(array, num, num2, num3, text, 8));
+					functionList.Add(i, new LocalMood(outputs, toggle, room, icon, text, 8));
 				}
 			}
 			return functionList;
@@ -1119,19 +1119,19 @@ namespace NBTTABLE
 			FunctionList<int, LocalMood> functionList = new FunctionList<int, LocalMood>(this.max_timedlmoods);
 			for (int i = 0; i < this.max_timedlmoods; i++)
 			{
-				int num = this.s.ReadByte();
-				be.cyladex.nbtbase.classes.FncSet[] array = new be.cyladex.nbtbase.classes.FncSet[10];
+				int toggle = this.s.ReadByte();
+				be.cyladex.nbtbase.classes.FncSet[] outputs = new be.cyladex.nbtbase.classes.FncSet[10];
 				for (int j = 0; j < 10; j++)
 				{
-					array[j] = this.readFncSet();
+					outputs[j] = this.readFncSet();
 				}
 				string text = this.readString(50);
-				int num2 = this.s.ReadByte();
-				int num3 = this.s.ReadByte();
+				int room = this.s.ReadByte();
+				int icon = this.s.ReadByte();
 				bool flag = !text.Trim().Equals("");
 				if (flag)
 				{
-					functionList.Add(i, new LocalMood(array, num, num2, num3, text, 9));
+					functionList.Add(i, new LocalMood(outputs, toggle, room, icon, text, 9));
 				}
 			}
 			return functionList;
@@ -1139,33 +1139,33 @@ namespace NBTTABLE
 
 		private FunctionList<int, GeneralMood> readGeneralMood()
 		{
-			int num = 240;
-			int num2 = 120;
+			int lastRelay = 240;
+			int lastDimmer = 120;
 			FunctionList<int, GeneralMood> functionList = new FunctionList<int, GeneralMood>(this.max_generalmoods);
 			for (int i = 0; i < this.max_generalmoods; i++)
 			{
-				int[] array = new int[num + 1];
-				int[] array2 = new int[num2 + 1];
-				be.cyladex.nbtbase.classes.FncSet[] array3 = new be.cyladex.nbtbase.classes.FncSet[6];
-				for (int j = 0; j <= num; j++)
+				int[] relayLevels = new int[lastRelay + 1];
+				int[] dimmerLevels = new int[lastDimmer + 1];
+				be.cyladex.nbtbase.classes.FncSet[] extraFunctions = new be.cyladex.nbtbase.classes.FncSet[6];
+				for (int j = 0; j <= lastRelay; j++)
 				{
-					array[j] = this.s.ReadByte();
+					relayLevels[j] = this.s.ReadByte();
 				}
-				for (int k = 0; k <= num2; k++)
+				for (int k = 0; k <= lastDimmer; k++)
 				{
-					array2[k] = this.s.ReadByte();
+					dimmerLevels[k] = this.s.ReadByte();
 				}
 				for (int l = 0; l <= 5; l++)
 				{
-					array3[l] = this.readFncSet();
+					extraFunctions[l] = this.readFncSet();
 				}
 				string text = this.readString(50);
-				int num3 = this.s.ReadByte();
-				int num4 = this.s.ReadByte();
+				int room = this.s.ReadByte();
+				int icon = this.s.ReadByte();
 				bool flag = !text.Trim().Equals("");
 				if (flag)
 				{
-					functionList.Add(i, new GeneralMood(array, array2, array3, text, num3, num4));
+					functionList.Add(i, new GeneralMood(relayLevels, dimmerLevels, extraFunctions, text, room, icon));
 				}
 			}
 			return functionList;
