@@ -531,14 +531,14 @@ namespace be.cyladex.nbtfile.doip
                 // end this loop.
                 while (DateTime.Compare(ticks.Date, pbDay.Date) < 0)
                 {
-                    ticks = ticks.AddMinutes((double)this.repCount);
+                    ticks = ticks.AddMinutes(this.repCount);
                 }
             }
             else if (num == 2)
             {
                 while (DateTime.Compare(ticks.Date, pbDay.Date) < 0)
                 {
-                    ticks = ticks.AddHours((double)this.repCount);
+                    ticks = ticks.AddHours(this.repCount);
                 }
             }
             else if (num == 3)
@@ -684,13 +684,13 @@ namespace be.cyladex.nbtfile.doip
                     case 1:
                         while (DateTime.Compare(this.Date, tijd) > 0)
                         {
-                            this.Date = this.Date.AddMinutes((double)(-1 * this.repCount));
+                            this.Date = this.Date.AddMinutes(-1 * this.repCount);
                         }
                         break;
                     case 2:
                         while (DateTime.Compare(this.Date, tijd) > 0)
                         {
-                            this.Date = this.Date.AddHours((double)(-1 * this.repCount));
+                            this.Date = this.Date.AddHours(-1 * this.repCount);
                         }
                         break;
                     case 3:
@@ -698,13 +698,13 @@ namespace be.cyladex.nbtfile.doip
                     case 7:
                         while (DateTime.Compare(this.Date, tijd) > 0)
                         {
-                            this.Date = this.Date.AddDays((double)(-1 * this.repCount));
+                            this.Date = this.Date.AddDays(-1 * this.repCount);
                         }
                         break;
                     case 4:
                         while (DateTime.Compare(this.Date, tijd) > 0)
                         {
-                            this.Date = this.Date.AddDays((double)(-7 * this.repCount));
+                            this.Date = this.Date.AddDays(-7 * this.repCount);
                         }
                         break;
                     case 5:
@@ -767,13 +767,13 @@ namespace be.cyladex.nbtfile.doip
                     case 1:
                         while (DateTime.Compare(ticks, tijd) < 0)
                         {
-                            ticks = ticks.AddMinutes((double)this.repCount);
+                            ticks = ticks.AddMinutes(this.repCount);
                         }
                         break;
                     case 2:
                         while (DateTime.Compare(ticks, tijd) < 0)
                         {
-                            ticks = ticks.AddHours((double)this.repCount);
+                            ticks = ticks.AddHours(this.repCount);
                         }
                         break;
                     case 3:
@@ -781,13 +781,13 @@ namespace be.cyladex.nbtfile.doip
                     case 7:
                         while (DateTime.Compare(ticks, tijd) < 0)
                         {
-                            ticks = ticks.AddDays((double)this.repCount);
+                            ticks = ticks.AddDays(this.repCount);
                         }
                         break;
                     case 4:
                         while (DateTime.Compare(ticks, tijd) < 0)
                         {
-                            ticks = ticks.AddDays((double)(7 * this.repCount));
+                            ticks = ticks.AddDays(7 * this.repCount);
                         }
                         break;
                     case 5:
