@@ -523,14 +523,14 @@ namespace NBTTABLE
 			{
 				doipTable.audiozones.Add(tabel.audiozones.Keys[tabel.audiozones.IndexOfValue(audioZone)], audioZone.ConvertToTTAudioZone());
 			}
-			foreach (KeyValuePair<int, Sensor> keyValuePair in tabel.sensors)
+			foreach (KeyValuePair<int, Sensor> sensorEntry in tabel.sensors)
 			{
-				if (keyValuePair.Value.Name == null)
+				if (sensorEntry.Value.Name == null)
 				{
-					keyValuePair.Value.Name = "Sensor " + keyValuePair.Key.ToString();
+					sensorEntry.Value.Name = "Sensor " + sensorEntry.Key.ToString();
 				}
-				be.cyladex.nbtfile.doip.TTSensor ttsensor = keyValuePair.Value.ConvertToTTSensor(tabel.sensors.Keys[tabel.sensors.IndexOfValue(keyValuePair.Value)]);
-				doipTable.Sensors.Add(tabel.sensors.Keys[tabel.sensors.IndexOfValue(keyValuePair.Value)] | 4096, ttsensor);
+				be.cyladex.nbtfile.doip.TTSensor ttsensor = sensorEntry.Value.ConvertToTTSensor(tabel.sensors.Keys[tabel.sensors.IndexOfValue(sensorEntry.Value)]);
+				doipTable.Sensors.Add(tabel.sensors.Keys[tabel.sensors.IndexOfValue(sensorEntry.Value)] | 4096, ttsensor);
 			}
 			foreach (IInterface iinterface in tabel.iinterfaces.Values)
 			{
@@ -540,73 +540,73 @@ namespace NBTTABLE
 			{
 				doipTable.AddGUI(guiTable.ConvertToDoipGuiTable());
 			}
-			foreach (KeyValuePair<int, TransFnc> keyValuePair2 in tabel.transfncs)
+			foreach (KeyValuePair<int, TransFnc> transFncEntry in tabel.transfncs)
 			{
-				if (keyValuePair2.Value.Name == null)
+				if (transFncEntry.Value.Name == null)
 				{
-					keyValuePair2.Value.Name = "TRA " + keyValuePair2.Key.ToString();
+					transFncEntry.Value.Name = "TRA " + transFncEntry.Key.ToString();
 				}
-				doipTable.transfncs.Add(tabel.transfncs.Keys[tabel.transfncs.IndexOfValue(keyValuePair2.Value)], keyValuePair2.Value.ConvertToTTTransFnc(doipTable, (short)tabel.transfncs.Keys[tabel.transfncs.IndexOfValue(keyValuePair2.Value)]));
+				doipTable.transfncs.Add(tabel.transfncs.Keys[tabel.transfncs.IndexOfValue(transFncEntry.Value)], transFncEntry.Value.ConvertToTTTransFnc(doipTable, (short)tabel.transfncs.Keys[tabel.transfncs.IndexOfValue(transFncEntry.Value)]));
 			}
-			foreach (KeyValuePair<int, TimedFnc> keyValuePair3 in tabel.timedfncs)
+			foreach (KeyValuePair<int, TimedFnc> timedFncEntry in tabel.timedfncs)
 			{
-				if (keyValuePair3.Value.Name == null)
+				if (timedFncEntry.Value.Name == null)
 				{
-					keyValuePair3.Value.Name = "TMD " + keyValuePair3.Key.ToString();
+					timedFncEntry.Value.Name = "TMD " + timedFncEntry.Key.ToString();
 				}
-				doipTable.timedfncs.Add(tabel.timedfncs.Keys[tabel.timedfncs.IndexOfValue(keyValuePair3.Value)], keyValuePair3.Value.ConvertToTTTimedFnc(doipTable, (short)tabel.timedfncs.Keys[tabel.timedfncs.IndexOfValue(keyValuePair3.Value)]));
+				doipTable.timedfncs.Add(tabel.timedfncs.Keys[tabel.timedfncs.IndexOfValue(timedFncEntry.Value)], timedFncEntry.Value.ConvertToTTTimedFnc(doipTable, (short)tabel.timedfncs.Keys[tabel.timedfncs.IndexOfValue(timedFncEntry.Value)]));
 			}
-			foreach (KeyValuePair<int, IfElseFnc> keyValuePair4 in tabel.ifelsefncs)
+			foreach (KeyValuePair<int, IfElseFnc> ifElseFncEntry in tabel.ifelsefncs)
 			{
-				if (keyValuePair4.Value.Name == null)
+				if (ifElseFncEntry.Value.Name == null)
 				{
-					keyValuePair4.Value.Name = "IFE " + keyValuePair4.Key.ToString();
+					ifElseFncEntry.Value.Name = "IFE " + ifElseFncEntry.Key.ToString();
 				}
-				doipTable.ifelsefncs.Add(tabel.ifelsefncs.Keys[tabel.ifelsefncs.IndexOfValue(keyValuePair4.Value)], keyValuePair4.Value.ConvertToTTIfElseFnc(doipTable, (short)tabel.ifelsefncs.Keys[tabel.ifelsefncs.IndexOfValue(keyValuePair4.Value)]));
+				doipTable.ifelsefncs.Add(tabel.ifelsefncs.Keys[tabel.ifelsefncs.IndexOfValue(ifElseFncEntry.Value)], ifElseFncEntry.Value.ConvertToTTIfElseFnc(doipTable, (short)tabel.ifelsefncs.Keys[tabel.ifelsefncs.IndexOfValue(ifElseFncEntry.Value)]));
 			}
-			foreach (KeyValuePair<int, FanFnc> keyValuePair5 in tabel.fanfncs)
+			foreach (KeyValuePair<int, FanFnc> fanFncEntry in tabel.fanfncs)
 			{
-				if (keyValuePair5.Value.Name == null)
+				if (fanFncEntry.Value.Name == null)
 				{
-					keyValuePair5.Value.Name = "FAN " + keyValuePair5.Key.ToString();
+					fanFncEntry.Value.Name = "FAN " + fanFncEntry.Key.ToString();
 				}
-				doipTable.fanfncs.Add(tabel.fanfncs.Keys[tabel.fanfncs.IndexOfValue(keyValuePair5.Value)], keyValuePair5.Value.ConvertToTTFanFnc(doipTable, (short)tabel.fanfncs.Keys[tabel.fanfncs.IndexOfValue(keyValuePair5.Value)]));
+				doipTable.fanfncs.Add(tabel.fanfncs.Keys[tabel.fanfncs.IndexOfValue(fanFncEntry.Value)], fanFncEntry.Value.ConvertToTTFanFnc(doipTable, (short)tabel.fanfncs.Keys[tabel.fanfncs.IndexOfValue(fanFncEntry.Value)]));
 			}
-			foreach (KeyValuePair<int, MotorFnc> keyValuePair6 in tabel.motorfncs)
+			foreach (KeyValuePair<int, MotorFnc> motorFncEntry in tabel.motorfncs)
 			{
-				if (keyValuePair6.Value.Name == null)
+				if (motorFncEntry.Value.Name == null)
 				{
-					keyValuePair6.Value.Name = "MTR " + keyValuePair6.Key.ToString();
+					motorFncEntry.Value.Name = "MTR " + motorFncEntry.Key.ToString();
 				}
-				doipTable.motorfncs.Add(tabel.motorfncs.Keys[tabel.motorfncs.IndexOfValue(keyValuePair6.Value)], keyValuePair6.Value.ConvertToTTMotorFnc((short)tabel.motorfncs.Keys[tabel.motorfncs.IndexOfValue(keyValuePair6.Value)], doipTable));
+				doipTable.motorfncs.Add(tabel.motorfncs.Keys[tabel.motorfncs.IndexOfValue(motorFncEntry.Value)], motorFncEntry.Value.ConvertToTTMotorFnc((short)tabel.motorfncs.Keys[tabel.motorfncs.IndexOfValue(motorFncEntry.Value)], doipTable));
 			}
-			foreach (KeyValuePair<int, LocalMood> keyValuePair7 in tabel.localmoods)
+			foreach (KeyValuePair<int, LocalMood> localMoodEntry in tabel.localmoods)
 			{
-				if (keyValuePair7.Value.Name == null)
+				if (localMoodEntry.Value.Name == null)
 				{
-					keyValuePair7.Value.Name = "LMD " + keyValuePair7.Key.ToString();
+					localMoodEntry.Value.Name = "LMD " + localMoodEntry.Key.ToString();
 				}
-				doipTable.localmoods.Add(tabel.localmoods.Keys[tabel.localmoods.IndexOfValue(keyValuePair7.Value)], keyValuePair7.Value.ConvertToTTLocalmood(doipTable, 8, tabel.localmoods.Keys[tabel.localmoods.IndexOfValue(keyValuePair7.Value)]));
+				doipTable.localmoods.Add(tabel.localmoods.Keys[tabel.localmoods.IndexOfValue(localMoodEntry.Value)], localMoodEntry.Value.ConvertToTTLocalmood(doipTable, 8, tabel.localmoods.Keys[tabel.localmoods.IndexOfValue(localMoodEntry.Value)]));
 			}
 			foreach (RGBDimmer rgbdimmer in tabel.rgbDimmers.Values)
 			{
 				doipTable.rgbDimmers.Add(tabel.rgbDimmers.Keys[tabel.rgbDimmers.IndexOfValue(rgbdimmer)], (be.cyladex.nbtfile.doip.TTRGBDimmerBase)rgbdimmer.ConvertToTTRGB(doipTable, tabel.rgbDimmers.Keys[tabel.rgbDimmers.IndexOfValue(rgbdimmer)]));
 			}
-			foreach (KeyValuePair<int, LocalMood> keyValuePair8 in tabel.timedlmoods)
+			foreach (KeyValuePair<int, LocalMood> timedMoodEntry in tabel.timedlmoods)
 			{
-				if (keyValuePair8.Value.Name == null)
+				if (timedMoodEntry.Value.Name == null)
 				{
-					keyValuePair8.Value.Name = "TMD " + keyValuePair8.Key.ToString();
+					timedMoodEntry.Value.Name = "TMD " + timedMoodEntry.Key.ToString();
 				}
-				doipTable.timedlmoods.Add(tabel.timedlmoods.Keys[tabel.timedlmoods.IndexOfValue(keyValuePair8.Value)], keyValuePair8.Value.ConvertToTTLocalmood(doipTable, 9, tabel.timedlmoods.Keys[tabel.timedlmoods.IndexOfValue(keyValuePair8.Value)]));
+				doipTable.timedlmoods.Add(tabel.timedlmoods.Keys[tabel.timedlmoods.IndexOfValue(timedMoodEntry.Value)], timedMoodEntry.Value.ConvertToTTLocalmood(doipTable, 9, tabel.timedlmoods.Keys[tabel.timedlmoods.IndexOfValue(timedMoodEntry.Value)]));
 			}
-			foreach (KeyValuePair<int, GeneralMood> keyValuePair9 in tabel.generalmoods)
+			foreach (KeyValuePair<int, GeneralMood> generalMoodEntry in tabel.generalmoods)
 			{
-				if (keyValuePair9.Value.Name == null)
+				if (generalMoodEntry.Value.Name == null)
 				{
-					keyValuePair9.Value.Name = "GMD " + keyValuePair9.Key.ToString();
+					generalMoodEntry.Value.Name = "GMD " + generalMoodEntry.Key.ToString();
 				}
-				be.cyladex.nbtfile.doip.TTGeneralMood ttgeneralMood = keyValuePair9.Value.ConvertToTTGeneralMood(doipTable, tabel.generalmoods.Keys[tabel.generalmoods.IndexOfValue(keyValuePair9.Value)]);
+				be.cyladex.nbtfile.doip.TTGeneralMood ttgeneralMood = generalMoodEntry.Value.ConvertToTTGeneralMood(doipTable, tabel.generalmoods.Keys[tabel.generalmoods.IndexOfValue(generalMoodEntry.Value)]);
 				doipTable.generalmoods.Add(ttgeneralMood.GetHashCode(), ttgeneralMood);
 			}
 			foreach (Condition condition in tabel.conditions.Values)
@@ -621,14 +621,14 @@ namespace NBTTABLE
 			{
 				doipTable.procesfncs.Add(tabel.procesfncs.Keys[tabel.procesfncs.IndexOfValue(procesFnc)], procesFnc.ConvertToTTProcesFnc(doipTable, (short)tabel.procesfncs.Keys[tabel.procesfncs.IndexOfValue(procesFnc)]));
 			}
-			foreach (Flag flag11 in tabel.flags.Values)
+			foreach (Flag nbtFlag in tabel.flags.Values)
 			{
-				doipTable.flags.Add(tabel.flags.Keys[tabel.flags.IndexOfValue(flag11)], flag11.ConvertToTTFlag(tabel.flags.Keys[tabel.flags.IndexOfValue(flag11)]));
+				doipTable.flags.Add(tabel.flags.Keys[tabel.flags.IndexOfValue(nbtFlag)], nbtFlag.ConvertToTTFlag(tabel.flags.Keys[tabel.flags.IndexOfValue(nbtFlag)]));
 			}
 			doipTable.seczones = tabel.seczones;
-			foreach (KeyValuePair<int, Room> keyValuePair10 in tabel.rooms)
+			foreach (KeyValuePair<int, Room> roomEntry in tabel.rooms)
 			{
-				doipTable.rooms.Add(keyValuePair10.Key, keyValuePair10.Value);
+				doipTable.rooms.Add(roomEntry.Key, roomEntry.Value);
 			}
 			doipTable.servussen = tabel.servussen;
 			foreach (Servus servus in doipTable.servussen.Values)
