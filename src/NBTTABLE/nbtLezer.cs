@@ -951,13 +951,13 @@ namespace NBTTABLE
 					bool swDimmer = true;
 					bool swMemory = false;
 					bool swEditMood = false;
-					be.cyladex.nbtbase.classes.FncSet fncSet = this.readFncSet();
-					fncSet.SetLvl(3f);
-					be.cyladex.nbtbase.classes.FncSet fncSet2 = this.readFncSet();
-					fncSet2.SetLvl(3f);
-					string text2 = this.readString(50).Trim();
-					string text3 = this.readString(7).Trim();
-					string text4 = this.readString(7).Trim();
+					be.cyladex.nbtbase.classes.FncSet shortFncSet = this.readFncSet();
+					shortFncSet.SetLvl(3f);
+					be.cyladex.nbtbase.classes.FncSet longFncSet = this.readFncSet();
+					longFncSet.SetLvl(3f);
+					string comment = this.readString(50).Trim();
+					string engravingTop = this.readString(7).Trim();
+					string engravingBottom = this.readString(7).Trim();
 					int with = this.readVBInt();
 					bool flag2 = (with & 128) == 0;
 					if (flag2)
@@ -982,7 +982,7 @@ namespace NBTTABLE
 					bool flag6 = !text.Trim().Equals("");
 					if (flag6)
 					{
-						objectList[i].addSw(j, fncSet, fncSet2, text2, text3, text4, swBit, swDimmer, swMemory, swEditMood);
+						objectList[i].addSw(j, shortFncSet, longFncSet, comment, engravingTop, engravingBottom, swBit, swDimmer, swMemory, swEditMood);
 					}
 				}
 			}
