@@ -1274,14 +1274,14 @@ namespace NBTTABLE
 			for (int i = 0; i < this.max_messages; i++)
 			{
 				string text = this.readString(50);
-				string text2 = this.readString(16);
-				string text3 = this.readString(16);
-				int num = this.s.ReadByte();
-				int num2 = this.s.ReadByte();
+				string line1 = this.readString(16);
+				string line2 = this.readString(16);
+				int type = this.s.ReadByte();
+				int beeps = this.s.ReadByte();
 				bool flag = !text.Trim().Equals("");
 				if (flag)
 				{
-					objectList.Add(i, new Message(text, text2, text3, num, num2));
+					objectList.Add(i, new Message(text, line1, line2, type, beeps));
 				}
 			}
 			return objectList;
@@ -1293,24 +1293,24 @@ namespace NBTTABLE
 			for (int i = 0; i < this.max_ointerfaces; i++)
 			{
 				string text = this.readString(50);
-				int num = this.s.ReadByte();
-				int num2 = this.s.ReadByte();
-				Output[] array = new Output[8];
+				int kind = this.s.ReadByte();
+				int latch = this.s.ReadByte();
+				Output[] outputs = new Output[8];
 				for (int j = 0; j < 8; j++)
 				{
-					string text2 = this.readString(50);
-					int num3 = this.s.ReadByte();
-					int num4 = this.readVBInt();
-					int num5 = this.s.ReadByte();
-					int num6 = this.s.ReadByte();
+					string outputName = this.readString(50);
+					int icon = this.s.ReadByte();
+					int power = this.readVBInt();
+					int pulseTime = this.s.ReadByte();
+					int room = this.s.ReadByte();
 					int num7 = this.s.ReadByte();
 					int num8 = this.s.ReadByte();
-					array[j] = new Output(text2, num3, num4, num5, num6, 1);
+					outputs[j] = new Output(outputName, icon, power, pulseTime, room, 1);
 				}
 				bool flag = !text.Trim().Equals("");
 				if (flag)
 				{
-					OInterface value = new OInterface(text, num, num2, array);
+					OInterface value = new OInterface(text, kind, latch, outputs);
 					objectList.Add(i, value);
 				}
 			}
@@ -1323,13 +1323,13 @@ namespace NBTTABLE
 			for (int i = 0; i < this.max_procesfncs; i++)
 			{
 				string text = this.readString(50);
-				be.cyladex.nbtbase.classes.FncSet fncSet = this.readFncSet();
-				be.cyladex.nbtbase.classes.FncSet fncSet2 = this.readFncSet();
-				int num = this.readVBInt();
+				be.cyladex.nbtbase.classes.FncSet checkSet = this.readFncSet();
+				be.cyladex.nbtbase.classes.FncSet outputSet = this.readFncSet();
+				int setting = this.readVBInt();
 				bool flag = !text.Trim().Equals("");
 				if (flag)
 				{
-					objectList.Add(i, new ProcesFnc(text, fncSet, fncSet2, num));
+					objectList.Add(i, new ProcesFnc(text, checkSet, outputSet, setting));
 				}
 			}
 			return objectList;
@@ -1341,12 +1341,12 @@ namespace NBTTABLE
 			for (int i = 0; i < this.max_flags; i++)
 			{
 				string text = this.readString(50);
-				int num = this.s.ReadByte();
-				int num2 = this.s.ReadByte();
+				int room = this.s.ReadByte();
+				int icon = this.s.ReadByte();
 				bool flag = !text.Trim().Equals("");
 				if (flag)
 				{
-					functionList.Add(i, new Flag(text, num, num2));
+					functionList.Add(i, new Flag(text, room, icon));
 				}
 			}
 			return functionList;
@@ -1538,20 +1538,20 @@ namespace NBTTABLE
 		{
 			byte[] buffer = new byte[2];
 			int num = this.s.Read(buffer, 0, 2);
-			int num2 = this.vbIntToInt(buffer);
+			int fnc = this.vbIntToInt(buffer);
 			num = this.s.Read(buffer, 0, 2);
-			int num3 = this.vbIntToInt(buffer);
+			int opt = this.vbIntToInt(buffer);
 			num = this.s.Read(buffer, 0, 2);
-			int num4 = this.vbIntToInt(buffer);
+			int load = this.vbIntToInt(buffer);
 			num = this.s.Read(buffer, 0, 2);
-			int num5 = this.vbIntToInt(buffer);
+			int level = this.vbIntToInt(buffer);
 			num = this.s.Read(buffer, 0, 2);
-			int num6 = this.vbIntToInt(buffer);
-			if (num2 == 65 || num2 == 28 || num2 == 111 || num2 == 66 || num2 == 20)
+			int delay = this.vbIntToInt(buffer);
+			if (fnc == 65 || fnc == 28 || fnc == 111 || fnc == 66 || fnc == 20)
 			{
-				num4++;
+				load++;
 			}
-			return new be.cyladex.nbtbase.classes.FncSet(num2, num4, num3, (float)num5, num6, 1);
+			return new be.cyladex.nbtbase.classes.FncSet(fnc, load, opt, (float)level, delay, 1);
 		}
 
 		private string bytesToString(byte[] buffer, int offset, int count)
