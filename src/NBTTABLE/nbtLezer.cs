@@ -1429,78 +1429,78 @@ namespace NBTTABLE
 
 		private Tuner readTuner()
 		{
-			int[] array = new int[50];
-			string[] array2 = new string[50];
+			int[] frequencies = new int[50];
+			string[] names = new string[50];
 			for (int i = 0; i < 50; i++)
 			{
-				array[i] = this.readVBInt();
+				frequencies[i] = this.readVBInt();
 			}
 			for (int j = 0; j < 50; j++)
 			{
-				array2[j] = this.readString(25);
+				names[j] = this.readString(25);
 			}
-			return new Tuner(array, array2);
+			return new Tuner(frequencies, names);
 		}
 
 		private Camera readCamera()
 		{
-			int[] array = new int[50];
-			string[] array2 = new string[50];
-			int[] array3 = new int[50];
-			int[] array4 = new int[50];
-			string[] array5 = new string[50];
-			string[] array6 = new string[50];
+			int[] frequencies = new int[50];
+			string[] names = new string[50];
+			int[] functions = new int[50];
+			int[] loads = new int[50];
+			string[] doorDtmf = new string[50];
+			string[] talkDtmf = new string[50];
 			for (int i = 0; i < 50; i++)
 			{
-				array[i] = this.readVBInt();
+				frequencies[i] = this.readVBInt();
 			}
 			for (int j = 0; j < 50; j++)
 			{
-				array2[j] = this.readString(25);
+				names[j] = this.readString(25);
 			}
 			for (int k = 0; k < 50; k++)
 			{
-				array3[k] = this.s.ReadByte();
+				functions[k] = this.s.ReadByte();
 			}
 			for (int l = 0; l < 50; l++)
 			{
-				array4[l] = this.s.ReadByte();
+				loads[l] = this.s.ReadByte();
 			}
 			for (int m = 0; m < 50; m++)
 			{
-				array5[m] = this.readString(5);
+				doorDtmf[m] = this.readString(5);
 			}
 			for (int n = 0; n < 50; n++)
 			{
-				array6[n] = this.readString(5);
+				talkDtmf[n] = this.readString(5);
 			}
-			return new Camera(array, array2, array3, array4, array5, array6);
+			return new Camera(frequencies, names, functions, loads, doorDtmf, talkDtmf);
 		}
 
 		private ItemList readItemList()
 		{
-			int[] array = new int[50];
-			int[] array2 = new int[50];
-			int[] array3 = new int[50];
-			int[] array4 = new int[50];
+			int[] functions = new int[50];
+			int[] loads = new int[50];
+			int[] options = new int[50];
+			int[] centrals = new int[50];
 			for (int i = 0; i < 50; i++)
 			{
-				array[i] = this.s.ReadByte();
+				functions[i] = this.s.ReadByte();
 			}
 			for (int j = 0; j < 50; j++)
 			{
-				array2[j] = this.s.ReadByte();
+				loads[j] = this.s.ReadByte();
 			}
 			for (int k = 0; k < 50; k++)
 			{
-				array3[k] = this.s.ReadByte();
+				options[k] = this.s.ReadByte();
 			}
 			for (int l = 0; l < 50; l++)
 			{
-				array4[l] = 1;
+				centrals[l] = 1;
 			}
-			int num = this.s.ReadByte();
-			ItemList result = new ItemList(array, array2, array3, num, array4);
+			int count = this.s.ReadByte();
+			ItemList result = new ItemList(functions, loads, options, count, centrals);
 			return result;
 		}
 
