@@ -1218,44 +1218,44 @@ namespace NBTTABLE
 			for (int i = 0; i < this.max_conditions; i++)
 			{
 				string text;
-				be.cyladex.nbtbase.classes.FncSet[] array = new be.cyladex.nbtbase.classes.FncSet[6];
-				int[] array2 = new int[6];
+				be.cyladex.nbtbase.classes.FncSet[] outputs = new be.cyladex.nbtbase.classes.FncSet[6];
+				int[] conditions = new int[6];
 				text = this.readString(50);
 				for (int j = 0; j < 6; j++)
 				{
-					array[j] = this.readFncSet();
-					bool flag2 = array[j].GetFnc() == 28;
+					outputs[j] = this.readFncSet();
+					bool flag2 = outputs[j].GetFnc() == 28;
 					if (flag2)
 					{
-						float num;
-						int sensType = sens[(int)array[j].GetLd()].GetSensType();
+						float level;
+						int sensType = sens[(int)outputs[j].GetLd()].GetSensType();
 						switch (sensType)
 						{
 						case 1:
 						case 6:
 						case 101:
-							num = (array[j].GetLvl() - 80f) / 2f;
+							level = (outputs[j].GetLvl() - 80f) / 2f;
 							break;
 						case 3:
 						case 4:
 						case 5:
-							num = (float)(Math.Pow(10.0, (double)array[j].GetLvl() / 40.0) - 1.0);
+							level = (float)(Math.Pow(10.0, (double)outputs[j].GetLvl() / 40.0) - 1.0);
 							break;
 						default:
-							num = array[j].GetLvl();
+							level = outputs[j].GetLvl();
 							break;
 						}
-						array[j].SetLvl(num);
+						outputs[j].SetLvl(level);
 					}
 				}
 				for (int k = 0; k < 6; k++)
 				{
-					array2[k] = this.readVBInt();
+					conditions[k] = this.readVBInt();
 				}
 				bool flag3 = !text.Trim().Equals("");
 				if (flag3)
 				{
-					objectList.Add(i, new Condition(text, array, array2));
+					objectList.Add(i, new Condition(text, outputs, conditions));
 				}
 			}
 			return objectList;
