@@ -403,7 +403,7 @@ namespace NBTTABLE
 					}
 					else
 					{
-						int num3 = (int)this.s.Position;
+						int startPosition = (int)this.s.Position;
 						this.s.Close();
 						if (inr == null)
 						{
@@ -416,7 +416,7 @@ namespace NBTTABLE
 							inr.OLED_Duplicates_Read += new be.cyladex.nbtfile.doip.OLED_Duplicates_Read_Handler(this.FireOLED_Duplicates_Read);
 							inr.GUI_Duplicate_Image_Read += new be.cyladex.guitable.guitable.GUI_Duplicate_Image_Read_Handler(this.FireGUI_Duplicate_Image_Read);
 							inr.Protected_File_Read += new be.cyladex.nbtfile.doip.Protected_File_Handler(this.FireProtected_File_Handler);
-							be.cyladex.nbtfile.doip.DoipTable doipTable3 = inr.ReadFromDisk(filename, num3, import, coolingSystemTypes, heatingSystemTypes);
+							be.cyladex.nbtfile.doip.DoipTable doipTable3 = inr.ReadFromDisk(filename, startPosition, import, coolingSystemTypes, heatingSystemTypes);
 							if (doipTable3 != null)
 							{
 								if (!import)
