@@ -407,8 +407,7 @@ namespace be.cyladex.nbtfile.classes
             {
                 // An out-of-range index returns 0 instead of throwing; mVersieBytes holds 15
                 // entries.
-                int r = mVersieBytes[nr];
-                return r;
+                return mVersieBytes[nr];
             }
             catch (System.Exception)
             {

@@ -878,8 +878,7 @@ namespace be.cyladex.nbtfile.doip
 		{
 			try
 			{
-				List<byte> data = mDaliTable.GetDaliTableBytes();
-				return data;
+				return mDaliTable.GetDaliTableBytes();
 			}
 			catch (Exception e)
 			{

@@ -274,8 +274,7 @@ namespace be.cyladex.nbtfile.usercontrols
             {
                 // A device that is not a TTMotorBase makes the cast throw, and the catch turns
                 // that into null. Callers then get no motor actions.
-                var motor = (TTMotorBase) tabel.GetDevice(mFncset.GetTTAdres());
-                return motor;
+                return (TTMotorBase) tabel.GetDevice(mFncset.GetTTAdres());
             }
             catch (Exception)
             {

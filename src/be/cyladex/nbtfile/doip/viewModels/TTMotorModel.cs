@@ -331,8 +331,7 @@ namespace be.cyladex.nbtfile.doip.viewModels
         {
             get
             {
-                DateTime dt = IntToDateTimeRef2000(mMotor.mMinimumHoldTimeSun);
-                return dt;
+                return IntToDateTimeRef2000(mMotor.mMinimumHoldTimeSun);
             }
             set
             {
@@ -381,8 +380,7 @@ namespace be.cyladex.nbtfile.doip.viewModels
         {
             get
             {
-                DateTime dt = IntToDateTimeRef2000(mMotor.mMinimumHoldTimeWind);
-                return dt;
+                return IntToDateTimeRef2000(mMotor.mMinimumHoldTimeWind);
             }
             set
             {
@@ -599,14 +597,12 @@ namespace be.cyladex.nbtfile.doip.viewModels
         #region Utility methods
         private int DateTimeToInt(DateTime value)
         {
-            int timeTotalSeconds = value.Hour * 3600 + value.Minute * 60 + value.Second;
-            return timeTotalSeconds;
+            return value.Hour * 3600 + value.Minute * 60 + value.Second;
         }
 
         private DateTime IntToDateTimeRef2000(int seconds)
         {
-            DateTime dt = new DateTime(2000, 1, 1).AddSeconds(seconds);
-            return dt;
+            return new DateTime(2000, 1, 1).AddSeconds(seconds);
         }
 
         /// <summary>
