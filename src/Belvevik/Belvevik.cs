@@ -111,8 +111,7 @@ namespace Belvevik
         /// </summary>
         internal be.cyladex.nbtfile.doip.CentralUnit ConvertToDoipTable()
         {
-            be.cyladex.nbtfile.doip.CentralUnit cTemp = new be.cyladex.nbtfile.doip.CentralUnit((byte)mNr, this.mType, this.mName, this.mSerialNr, this.mMacAdres, this.mIpAdres, this.mPortNr, this.mExtension);
-            return cTemp;
+            return new be.cyladex.nbtfile.doip.CentralUnit((byte)mNr, this.mType, this.mName, this.mSerialNr, this.mMacAdres, this.mIpAdres, this.mPortNr, this.mExtension);
         }
     }
 //=========================================================================================================

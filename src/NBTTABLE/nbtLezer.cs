@@ -1500,8 +1500,7 @@ namespace NBTTABLE
 				centrals[l] = 1;
 			}
 			int count = this.s.ReadByte();
-			ItemList result = new ItemList(functions, loads, options, count, centrals);
-			return result;
+			return new ItemList(functions, loads, options, count, centrals);
 		}
 
 		private string readString(int l)
