@@ -194,12 +194,12 @@ namespace be.cyladex.nbtfile.doip
             while (index < 5)
             {
                 selector.setFncSet(this.mOutp[index], -1);
-                string[] textArray1 = new string[2];
+                string[] columns = new string[2];
                 string conditionText = this.GetCString((int)this.GetCondition(index));
                 string levelText = selector.GetLevelString();
-                textArray1[0] = funFnc.FncShort[this.mOutp[index].mFnc];
-                textArray1[1] = tabel.MakeString((int)this.mOutp[index].mFnc, (int)this.mOutp[index].Load, (int)this.mOutp[index].Centrale) + " " + conditionText + " " + levelText;
-                element.AddText(textArray1, new int[] { 10, 80 }, 3);
+                columns[0] = funFnc.FncShort[this.mOutp[index].mFnc];
+                columns[1] = tabel.MakeString((int)this.mOutp[index].mFnc, (int)this.mOutp[index].Load, (int)this.mOutp[index].Centrale) + " " + conditionText + " " + levelText;
+                element.AddText(columns, new int[] { 10, 80 }, 3);
                 // Printing stops at the first empty input (function 0) after the current one. Each
                 // printed join uses the logic of the next input.
                 if ((index < 4 && this.mOutp[index + 1].mFnc != (byte)0))
