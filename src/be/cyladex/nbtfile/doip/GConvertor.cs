@@ -586,13 +586,13 @@ namespace be.cyladex.nbtfile.doip
                         int[] dimmers = new int[505];
 
                         int[] tmp2 = m.GetDimmers();
-                        int i2 = 0;
-                        for (i2 = 0; i2 < tmp.Length; i2++) relais[i2] = tmp[i2];
-                        for (; i2 < relais.Length; i2++) relais[i2] = 3;
+                        int slot = 0;
+                        for (slot = 0; slot < tmp.Length; slot++) relais[slot] = tmp[slot];
+                        for (; slot < relais.Length; slot++) relais[slot] = 3;
 
-                        i2 = 0;
-                        for (i2 = 0; i2 < tmp2.Length; i2++) dimmers[i2] = tmp2[i2];
-                        for (; i2 < dimmers.Length; i2++) dimmers[i2] = 3;
+                        slot = 0;
+                        for (slot = 0; slot < tmp2.Length; slot++) dimmers[slot] = tmp2[slot];
+                        for (; slot < dimmers.Length; slot++) dimmers[slot] = 3;
 
                         m.SetRelais(relais);
                         m.SetDimmers(dimmers);
@@ -914,13 +914,13 @@ namespace be.cyladex.nbtfile.doip
                         int[] dimmers = new int[505];
 
                         int[] tmp2 = m.GetDimmers();
-                        int i2 = 0;
-                        for (i2 = 0; i2 < tmp.Length; i2++) relais[i2] = tmp[i2];
-                        for (; i2 < relais.Length; i2++) relais[i2] = 3;
+                        int slot = 0;
+                        for (slot = 0; slot < tmp.Length; slot++) relais[slot] = tmp[slot];
+                        for (; slot < relais.Length; slot++) relais[slot] = 3;
 
-                        i2 = 0;
-                        for (i2 = 0; i2 < tmp2.Length; i2++) dimmers[i2] = tmp2[i2];
-                        for (; i2 < dimmers.Length; i2++) dimmers[i2] = 3;
+                        slot = 0;
+                        for (slot = 0; slot < tmp2.Length; slot++) dimmers[slot] = tmp2[slot];
+                        for (; slot < dimmers.Length; slot++) dimmers[slot] = 3;
 
                         m.SetRelais(relais);
                         m.SetDimmers(dimmers);
