@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using be.cyladex.nbtbase.classes;
+using be.cyladex.nbtbase.constants;
 using be.cyladex.nbtfile.doip.interfaces.audio;
 using be.cyladex.guitable;
 using be.cyladex.guitable.guitable;
@@ -104,7 +105,7 @@ namespace be.cyladex.nbtfile.doip
                 // in.
                 if (interf.mSensCount > 0)
                     continue;
-                if (interf.GetKind() == 0x100)
+                if (interf.GetKind() == (int)Interfaces.TDS15200)
                 {
                     var tdsInterfaceDefinition = TdsInterfaceService.GetTdsInterfaceDefinition(interf.GetKind());
                     // Option must match one of the possible types, or First throws.
@@ -129,7 +130,7 @@ namespace be.cyladex.nbtfile.doip
 
             // Only kind 239 is resynchronised; an interface of any other kind, or no matching
             // interface, leaves everything unchanged.
-            if (outputInterface.GetKind() == 239)
+            if (outputInterface.GetKind() == (int)Interfaces.TDS13621)
                 SynchronizeTds13621(outputInterface);
             
         }

@@ -1683,7 +1683,7 @@ namespace be.cyladex.nbtfile.doip
         {
             List<InputInterface> picosAnalogIns = new List<InputInterface>();
             foreach (InputInterface iface in table.InputInterfaces.Values)
-                if (iface.GetKind() == 58) picosAnalogIns.Add(iface);
+                if (iface.GetKind() == (int)Interfaces.PICOS_ANA) picosAnalogIns.Add(iface);
 
             foreach (InputInterface picosAnalogIn in picosAnalogIns)
                 RecalculatePicosSensors(table, picosAnalogIn);

@@ -401,7 +401,7 @@ namespace be.cyladex.nbtfile.doip
 						xmlTextWriter.WriteAttributeString("name", displayString);
 						xmlTextWriter.WriteAttributeString("readonly", "false");
 
-						if ((int)outputInterface.Kind == 242 || (int)outputInterface.Kind == 239)
+						if (outputInterface.Kind == Interfaces.TDS13620 || outputInterface.Kind == Interfaces.TDS13621)
 						{
 							outputInterface.mDaliTable.WriteDaliDimmer(keyValuePair.Key, xmlTextWriter);
 						}
@@ -732,7 +732,7 @@ namespace be.cyladex.nbtfile.doip
 								flag = false;
 						}
 
-						if ((int)outputInterface.Kind == 249)
+						if (outputInterface.Kind == Interfaces.TLREL)
 						{
 							flag = false;
 							// A kind-249 interface is listed only if the interface at the address

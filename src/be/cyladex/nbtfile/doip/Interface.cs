@@ -169,7 +169,7 @@ namespace be.cyladex.nbtfile.doip
 			{
 				// For kind 239 the dim count can be set once through this setter; after that it
 				// stays fixed, and only initDimCount or forceSetDimCount can change it.
-				if (GetKind() == 239 && mDimCount != -1) return; //mDimCount must not by override except init
+				if (GetKind() == (int)Interfaces.TDS13621 && mDimCount != -1) return; //mDimCount must not by override except init
 				mDimCount = value;
 			}
 		}
