@@ -46,7 +46,7 @@ namespace be.cyladex.nbtfile.doip
             short index = 0;
             while (index < 5)
             {
-                if (((this.mOutp[index] != null) && (this.mOutp[index].mFnc != (byte)0)))
+                if (((this.mOutp[index] != null) && (this.mOutp[index].mFnc != 0)))
                 {
                     num++;
                 }
@@ -202,7 +202,7 @@ namespace be.cyladex.nbtfile.doip
                 element.AddText(columns, new int[] { 10, 80 }, 3);
                 // Printing stops at the first empty input (function 0) after the current one. Each
                 // printed join uses the logic of the next input.
-                if ((index < 4 && this.mOutp[index + 1].mFnc != (byte)0))
+                if ((index < 4 && this.mOutp[index + 1].mFnc != 0))
                 {
                     element.AddText(this.GetLString(this.mLogic[index + 1]), 3, 0x6E);
                 }

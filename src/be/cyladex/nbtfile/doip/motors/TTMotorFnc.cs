@@ -233,7 +233,7 @@ namespace be.cyladex.nbtfile.doip.motors
 		public override int GetArrowForScreen(Arrows arrow)
 		{
 			// START_STOP has no direction, so no arrow is shown.
-			if (this.mMotorFunctionType == MotorFunctionTypes.START_STOP)	return (int) 0;
+			if (this.mMotorFunctionType == MotorFunctionTypes.START_STOP)	return 0;
 			else return  base.GetArrowForScreen(arrow);
 		}
 		
