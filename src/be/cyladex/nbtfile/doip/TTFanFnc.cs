@@ -46,14 +46,14 @@ namespace be.cyladex.nbtfile.doip
             FncSelector selector = new FncSelector();
             selector.setTables(tabel);
             selector.setFncSet(this.mOutplight, -1);
-            string[] columns = new string[] { selector.GetLevelString(), funFnc.FncShort[this.mOutplight.mFnc], tabel.MakeString((int)this.mOutplight.mFnc, (int)this.mOutplight.Load, (int)this.mOutplight.Centrale) };
+            string[] columns = new string[] { selector.GetLevelString(), funFnc.FncShort[this.mOutplight.mFnc], tabel.MakeString(this.mOutplight.mFnc, this.mOutplight.Load, this.mOutplight.Centrale) };
             element.AddText(columns, new int[] { 10, 80, 120 }, 3);
             selector = new FncSelector();
             selector.setTables(tabel);
             // The selector needs this function to build the fan delay string.
             selector.mFunction = this;
             selector.setFncSet(this.mOutpfan, -1);
-            columns = new string[] { selector.GetLevelString(), funFnc.FncShort[this.mOutpfan.mFnc], tabel.MakeString((int)this.mOutpfan.mFnc, (int)this.mOutpfan.Load, (int)this.mOutpfan.Centrale), selector.GetDelayString() };
+            columns = new string[] { selector.GetLevelString(), funFnc.FncShort[this.mOutpfan.mFnc], tabel.MakeString(this.mOutpfan.mFnc, this.mOutpfan.Load, this.mOutpfan.Centrale), selector.GetDelayString() };
             element.AddText(columns, new int[] { 10, 80, 120, 5 }, 3);
             ResourceManager s = new ResourceManager("be.cyladex.resources.Resources.TwoFunctionForm", typeof(ProsoftNames).Assembly);
             string settingLabel = "";

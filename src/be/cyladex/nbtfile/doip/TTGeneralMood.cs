@@ -329,7 +329,7 @@ namespace be.cyladex.nbtfile.doip
                 element.AddText(new String[] {
                     rFncSel.GetLevelString(),
                     rSN.FncShort[(int)mExtfncs[i].mFnc],
-                    tabel.MakeString((int)mExtfncs[i].mFnc,(int)mExtfncs[i].Load, (int)mExtfncs[i].Centrale) },
+                    tabel.MakeString(mExtfncs[i].mFnc,mExtfncs[i].Load, mExtfncs[i].Centrale) },
                     new int[] { 10, 80, 120, 5 }, 3);
             }
 

@@ -102,7 +102,7 @@ namespace be.cyladex.nbtfile.doip
             element.AddText(new String[] { 
                 rFncSel.GetLevelString(), 
                 rSN.FncShort[(int)mCondition.mFnc],
-                tabel.MakeString((int)mCondition.mFnc, mCondition.Load, mCondition.Centrale)}, 
+                tabel.MakeString(mCondition.mFnc, mCondition.Load, mCondition.Centrale)}, 
                 new int[] { 20, 90, 130 }, 3);
 
             //if true
@@ -113,7 +113,7 @@ namespace be.cyladex.nbtfile.doip
             element.AddText(new String[] { 
                 rFncSel.GetLevelString(), 
                 rSN.FncShort[(int)mContrue.mFnc],
-                tabel.MakeString((int)mContrue.mFnc,mContrue.Load, mContrue.Centrale)}, 
+                tabel.MakeString(mContrue.mFnc,mContrue.Load, mContrue.Centrale)}, 
                 new int[] { 20, 90, 130 }, 3);
 
             //if false
@@ -124,7 +124,7 @@ namespace be.cyladex.nbtfile.doip
             element.AddText(new String[] { 
                 rFncSel.GetLevelString(), 
                 rSN.FncShort[(int)mConfalse.mFnc],
-                tabel.MakeString((int)mConfalse.mFnc, mConfalse.Load, mConfalse.Centrale)}, 
+                tabel.MakeString(mConfalse.mFnc, mConfalse.Load, mConfalse.Centrale)}, 
                 new int[] { 20, 90, 130 }, 3);
             element.AddBlankLine();
         }

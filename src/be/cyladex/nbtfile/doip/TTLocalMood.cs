@@ -106,7 +106,7 @@ namespace be.cyladex.nbtfile.doip {
                         fsel.setParentOpt(opt);
                         fsel.setParentFnc(mAdres.mFnc);
                         fsel.setFncSet(this.mOutput[ii],-1);
-                        element.AddText(new String[] { fsel.GetLevelString(), shrtNms.FncShort[mOutput[ii].mFnc], tabel.MakeString((int)this.mOutput[ii].mFnc, (int)this.mOutput[ii].Load, (int)this.mOutput[ii].Centrale) }, new int[] { 10, 160, 200 }, 3);
+                        element.AddText(new String[] { fsel.GetLevelString(), shrtNms.FncShort[mOutput[ii].mFnc], tabel.MakeString(this.mOutput[ii].mFnc, this.mOutput[ii].Load, this.mOutput[ii].Centrale) }, new int[] { 10, 160, 200 }, 3);
                     }
                 }
             }
@@ -125,7 +125,7 @@ namespace be.cyladex.nbtfile.doip {
                         nbtfile.usercontrols.FncSelector fncsel = new nbtfile.usercontrols.FncSelector();
                         fncsel.setTables(tabel);
                         fncsel.setFncSet(this.mOutput[ii],-1);
-                        element.AddText(new String[] { fncsel.GetLevelString(), shrtNms.FncShort[mOutput[ii].mFnc], tabel.MakeString((int)this.mOutput[ii].mFnc, (int)this.mOutput[ii].Load, (int)this.mOutput[ii].Centrale) }, new int[] { 10, 160, 200 }, 3);
+                        element.AddText(new String[] { fncsel.GetLevelString(), shrtNms.FncShort[mOutput[ii].mFnc], tabel.MakeString(this.mOutput[ii].mFnc, this.mOutput[ii].Load, this.mOutput[ii].Centrale) }, new int[] { 10, 160, 200 }, 3);
                     }
                 }
 

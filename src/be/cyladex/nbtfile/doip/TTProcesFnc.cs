@@ -73,12 +73,12 @@ namespace be.cyladex.nbtfile.doip {
             
             ResourceManager rm = new ResourceManager("be.cyladex.resources.Resources.TwoFunctionForm", typeof(ProsoftNames).Assembly);
             element.AddText(rm.GetString("FNC_PROCES3"), 3, 10);
-            element.AddText(new String[]{fncsel.GetLevelString(), shrtNms.FncShort[this.mChk.mFnc], tabel.MakeString((int)this.mChk.mFnc, (int)this.mChk.Load, (int)this.mChk.Centrale)}, new int[]{20,90,130}, 3);           
+            element.AddText(new String[]{fncsel.GetLevelString(), shrtNms.FncShort[this.mChk.mFnc], tabel.MakeString(this.mChk.mFnc, this.mChk.Load, this.mChk.Centrale)}, new int[]{20,90,130}, 3);           
             fncsel = new FncSelector();
             fncsel.setTables(tabel);
             fncsel.setFncSet(this.mOutp, -1);            
             element.AddText(rm.GetString("FNC_PROCES4"), 3, 10);
-            element.AddText(new String[] { fncsel.GetLevelString(), shrtNms.FncShort[this.mOutp.mFnc], tabel.MakeString((int)this.mOutp.mFnc, (int)this.mOutp.Load, (int)this.mOutp.Centrale) }, new int[] { 20, 90, 130 }, 3);
+            element.AddText(new String[] { fncsel.GetLevelString(), shrtNms.FncShort[this.mOutp.mFnc], tabel.MakeString(this.mOutp.mFnc, this.mOutp.Load, this.mOutp.Centrale) }, new int[] { 20, 90, 130 }, 3);
 
             String s = "";
             // Setting 0 values other than 0 and 1 all print as the third option.
