@@ -303,7 +303,7 @@ namespace be.cyladex.nbtfile.doip
             // beside "10:00".
             string str = this.Date.ToShortTimeString().PadLeft(5, ' ') + " ";
             str = str + new ShortNames().FncShort[(int)this.mOutput.mFnc] + " ";
-            str = str + tabel.MakeString((int)this.mOutput.mFnc, (int)this.mOutput.Load, (int)this.mOutput.Centrale) + " ";
+            str = str + tabel.MakeString(this.mOutput.mFnc, this.mOutput.Load, this.mOutput.Centrale) + " ";
             selector.setFncSet(this.mOutput, -1);
             string optionString = selector.GetOptionString();
             if (!((optionString.Trim().Equals("")))) {str = str + optionString + " ";}

@@ -198,7 +198,7 @@ namespace be.cyladex.nbtfile.doip
                 string conditionText = this.GetCString((int)this.GetCondition(index));
                 string levelText = selector.GetLevelString();
                 columns[0] = funFnc.FncShort[this.mOutp[index].mFnc];
-                columns[1] = tabel.MakeString((int)this.mOutp[index].mFnc, (int)this.mOutp[index].Load, (int)this.mOutp[index].Centrale) + " " + conditionText + " " + levelText;
+                columns[1] = tabel.MakeString(this.mOutp[index].mFnc, this.mOutp[index].Load, this.mOutp[index].Centrale) + " " + conditionText + " " + levelText;
                 element.AddText(columns, new int[] { 10, 80 }, 3);
                 // Printing stops at the first empty input (function 0) after the current one. Each
                 // printed join uses the logic of the next input.

@@ -328,8 +328,8 @@ namespace be.cyladex.nbtfile.doip
 
             element.AddText(rescOptForm.GetString("Service"), 4, 1);
             element.AddBlankLine(6);
-            element.AddData(rescOptForm.GetString("AutoStart"), tabel.MakeString((int)outpStart.mFnc, (int)outpStart.Load, -1), 3, 10);
-            element.AddData(rescOptForm.GetString("NoActAlarm"), tabel.MakeString((int)service.mAlarm.mFnc, (int)service.mAlarm.Load, -1), 3, 10);
+            element.AddData(rescOptForm.GetString("AutoStart"), tabel.MakeString(outpStart.mFnc, outpStart.Load, -1), 3, 10);
+            element.AddData(rescOptForm.GetString("NoActAlarm"), tabel.MakeString(service.mAlarm.mFnc, service.mAlarm.Load, -1), 3, 10);
             IntervalPicker pkInterval = new IntervalPicker();
             pkInterval.SetInterval(service.mNoactiondla);
             element.AddData(rescOptForm.GetString("NoActionTimer"), pkInterval.GetIntervalString(), 3, 10);

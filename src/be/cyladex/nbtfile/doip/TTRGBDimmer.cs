@@ -111,9 +111,9 @@ namespace be.cyladex.nbtfile.doip {
             String txt = GetDisplayString(true, true, tabel);
             element.AddText(txt, 4, 1);
             element.AddBlankLine(6);
-            element.AddText(new String[] { rm.GetString("RED"), shrtNms.FncShort[this.Rood.mFnc], tabel.MakeString((int)this.Rood.mFnc,this.Rood.Load, (int)this.Rood.Centrale) }, new int[] { 10, 100, 140 }, 3);
-            element.AddText(new String[] { rm.GetString("GREEN"), shrtNms.FncShort[this.Groen.mFnc], tabel.MakeString((int)this.Groen.mFnc, this.Groen.Load, (int)this.Groen.Centrale) }, new int[] { 10, 100, 140 }, 3);
-            element.AddText(new String[] { rm.GetString("BLUE"), shrtNms.FncShort[this.Blauw.mFnc], tabel.MakeString((int)this.Blauw.mFnc, this.Blauw.Load, (int)this.Blauw.Centrale) }, new int[] { 10, 100, 140 }, 3);
+            element.AddText(new String[] { rm.GetString("RED"), shrtNms.FncShort[this.Rood.mFnc], tabel.MakeString(this.Rood.mFnc,this.Rood.Load, this.Rood.Centrale) }, new int[] { 10, 100, 140 }, 3);
+            element.AddText(new String[] { rm.GetString("GREEN"), shrtNms.FncShort[this.Groen.mFnc], tabel.MakeString(this.Groen.mFnc, this.Groen.Load, this.Groen.Centrale) }, new int[] { 10, 100, 140 }, 3);
+            element.AddText(new String[] { rm.GetString("BLUE"), shrtNms.FncShort[this.Blauw.mFnc], tabel.MakeString(this.Blauw.mFnc, this.Blauw.Load, this.Blauw.Centrale) }, new int[] { 10, 100, 140 }, 3);
         }
     }
 }
