@@ -240,38 +240,38 @@ namespace be.cyladex.nbtfile.doip
 				xmlTextWriter.WriteAttributeString("prosoftversion", "PROSOFT SUITE V" + Application.ProductVersion);
 				// busN is true when at least one input or output interface on this central unit
 				// sits on autobus N, for N from 1 to 4.
-				bool[] flagArray = new bool[4];
+				bool[] busInUse = new bool[4];
 				for (int index = 0; index < 4; ++index)
 				{
-					bool flag = false;
+					bool onBus = false;
 					foreach (InputInterface inputInterface in tabel.InputInterfaces.Values)
 					{
 						if (inputInterface.Address.Autobus == index + 1 && inputInterface.Address.CentralUnit == centrale)
 						{
-							flag = true;
+							onBus = true;
 							break;
 						}
 					}
 
-					if (!flag)
+					if (!onBus)
 					{
 						foreach (OutputInterface outputInterface in tabel.ointerfaces.Values)
 						{
 							if (outputInterface.Address.Autobus == index + 1 && outputInterface.Address.CentralUnit == centrale)
 							{
-								flag = true;
+								onBus = true;
 								break;
 							}
 						}
 					}
 
-					flagArray[index] = flag;
+					busInUse[index] = onBus;
 				}
 
-				xmlTextWriter.WriteAttributeString("bus1", flagArray[0].ToString());
-				xmlTextWriter.WriteAttributeString("bus2", flagArray[1].ToString());
-				xmlTextWriter.WriteAttributeString("bus3", flagArray[2].ToString());
-				xmlTextWriter.WriteAttributeString("bus4", flagArray[3].ToString());
+				xmlTextWriter.WriteAttributeString("bus1", busInUse[0].ToString());
+				xmlTextWriter.WriteAttributeString("bus2", busInUse[1].ToString());
+				xmlTextWriter.WriteAttributeString("bus3", busInUse[2].ToString());
+				xmlTextWriter.WriteAttributeString("bus4", busInUse[3].ToString());
 
 				//BEGIN PAGES
 				xmlTextWriter.WriteStartElement("PAGES");
@@ -724,17 +724,17 @@ namespace be.cyladex.nbtfile.doip
 					if (outputInterface.Address.CentralUnit == centrale)
 					{
 						int tds = outputInterface.getTDS(tabel);
-						bool flag = true;
+						bool isListed = true;
 						// Interfaces with TDS 13100 and 10115 are listed only when mSystem is 5.
 						if (tds == 13100 || tds == 10115)
 						{
 							if (tabel.mSystem != 5)
-								flag = false;
+								isListed = false;
 						}
 
 						if (outputInterface.Kind == Interfaces.TLREL)
 						{
-							flag = false;
+							isListed = false;
 							// A kind-249 interface is listed only if the interface at the address
 							// just before it has at least one dimmer whose Option flag is false.
 							// That neighbour must exist, or the lookup throws and the file is not
@@ -744,13 +744,13 @@ namespace be.cyladex.nbtfile.doip
 							{
 								if (!ointerface.mDimmers.Values[index].Option)
 								{
-									flag = true;
+									isListed = true;
 									break;
 								}
 							}
 						}
 
-						if (flag)
+						if (isListed)
 						{
 							xmlTextWriter.WriteStartElement("INTERFACE");
 							xmlTextWriter.WriteAttributeString("name", outputInterface.Name);
@@ -758,16 +758,16 @@ namespace be.cyladex.nbtfile.doip
 							xmlTextWriter.WriteAttributeString("bus", outputInterface.Address.Autobus.ToString() ?? "");
 							xmlTextWriter.WriteAttributeString("adres", outputInterface.Address.AutobusAddress.ToString() ?? "");
 							xmlTextWriter.WriteAttributeString("tds", tds.ToString() ?? "");
-							int num = 1;
+							int interfaceIndex = 1;
 							Interfaces kind = outputInterface.Kind;
 							switch ((int)kind)
 							{
 								case 249:
-									num = 2;
+									interfaceIndex = 2;
 									break;
 							}
 
-							xmlTextWriter.WriteAttributeString("index", num.ToString() ?? "");
+							xmlTextWriter.WriteAttributeString("index", interfaceIndex.ToString() ?? "");
 							xmlTextWriter.WriteEndElement();
 						}
 					}
