@@ -576,22 +576,22 @@ namespace be.cyladex.nbtfile.doip
                             m.SetExtFncs(i, RecalOldFncSet(m.GetExtFncs(i), tabel));
                         }
 
-                        int[] tmp;
+                        int[] oldRelais;
                         // General moods are widened to 505 relay and dimmer slots; the new slots
                         // are filled with 3, the same filler used for unset entries.
                         int[] relais = new int[505];
 
-                        tmp = m.GetRelais();
+                        oldRelais = m.GetRelais();
 
                         int[] dimmers = new int[505];
 
-                        int[] tmp2 = m.GetDimmers();
+                        int[] oldDimmers = m.GetDimmers();
                         int slot = 0;
-                        for (slot = 0; slot < tmp.Length; slot++) relais[slot] = tmp[slot];
+                        for (slot = 0; slot < oldRelais.Length; slot++) relais[slot] = oldRelais[slot];
                         for (; slot < relais.Length; slot++) relais[slot] = 3;
 
                         slot = 0;
-                        for (slot = 0; slot < tmp2.Length; slot++) dimmers[slot] = tmp2[slot];
+                        for (slot = 0; slot < oldDimmers.Length; slot++) dimmers[slot] = oldDimmers[slot];
                         for (; slot < dimmers.Length; slot++) dimmers[slot] = 3;
 
                         m.SetRelais(relais);
@@ -906,20 +906,20 @@ namespace be.cyladex.nbtfile.doip
                             m.SetExtFncs(i, RecalOldFncSet(m.GetExtFncs(i), tabel));
                         }
 
-                        int[] tmp;
+                        int[] oldRelais;
                         int[] relais = new int[505];
 
-                        tmp = m.GetRelais();
+                        oldRelais = m.GetRelais();
 
                         int[] dimmers = new int[505];
 
-                        int[] tmp2 = m.GetDimmers();
+                        int[] oldDimmers = m.GetDimmers();
                         int slot = 0;
-                        for (slot = 0; slot < tmp.Length; slot++) relais[slot] = tmp[slot];
+                        for (slot = 0; slot < oldRelais.Length; slot++) relais[slot] = oldRelais[slot];
                         for (; slot < relais.Length; slot++) relais[slot] = 3;
 
                         slot = 0;
-                        for (slot = 0; slot < tmp2.Length; slot++) dimmers[slot] = tmp2[slot];
+                        for (slot = 0; slot < oldDimmers.Length; slot++) dimmers[slot] = oldDimmers[slot];
                         for (; slot < dimmers.Length; slot++) dimmers[slot] = 3;
 
                         m.SetRelais(relais);
