@@ -159,9 +159,9 @@ namespace be.cyladex.nbtfile.doip
                                     crtLine = null;
                                     int t = Int32.Parse(lineContents[1]);
                                     string n = lineContents[2];
-                                    int a1 = Int32.Parse(lineContents[3]);
-                                    int a2 = Int32.Parse(lineContents[4]);
-                                    int a3 = Int32.Parse(lineContents[5]);
+                                    int centrale = Int32.Parse(lineContents[3]);
+                                    int bus = Int32.Parse(lineContents[4]);
+                                    int adres = Int32.Parse(lineContents[5]);
                                     int startNumber = 0;
                                     int oldStartNumber = 0;
                                     int oldStartNumberLoad = 0;
@@ -186,7 +186,7 @@ namespace be.cyladex.nbtfile.doip
                                         }
 
                                     }
-                                    BusAdres ba = new BusAdres(a1, a2, a3);
+                                    BusAdres ba = new BusAdres(centrale, bus, adres);
                                     if (Interface.GetIOType(t) == Interface.INPUT)
                                     {
                                         crtInf = InputInterface.CreateInputInterface(n, t, ba, oldStartNumber, oldStartNumberLoad, functionId, startScene, 0);
@@ -565,12 +565,12 @@ namespace be.cyladex.nbtfile.doip
                                     crtLine = null;
                                     int t = Int32.Parse(lineContents[1]);
                                     string n = lineContents[2];
-                                    int a1 = Int32.Parse(lineContents[3]);
-                                    int a2 = Int32.Parse(lineContents[4]);
-                                    int a3 = Int32.Parse(lineContents[5]);
+                                    int centrale = Int32.Parse(lineContents[3]);
+                                    int bus = Int32.Parse(lineContents[4]);
+                                    int adres = Int32.Parse(lineContents[5]);
                                     int modNr = -1;
                                     if (lineContents.Length > 6) modNr = Int32.Parse(lineContents[6]);
-                                    BusAdres ba = new BusAdres(a1, a2, a3);
+                                    BusAdres ba = new BusAdres(centrale, bus, adres);
                                     if (Interface.GetIOType(t) == Interface.INPUT)
                                     {
                                         crtInf = (InputInterface)table.InputInterfaces[ba.GetHashCode()];
@@ -855,12 +855,12 @@ namespace be.cyladex.nbtfile.doip
 									crtLine = null;
 									int t = Int32.Parse(lineContents[1]);
 									string n = lineContents[2];
-									int a1 = Int32.Parse(lineContents[3]);
-									int a2 = Int32.Parse(lineContents[4]);
-									int a3 = Int32.Parse(lineContents[5]);
+									int centrale = Int32.Parse(lineContents[3]);
+									int bus = Int32.Parse(lineContents[4]);
+									int adres = Int32.Parse(lineContents[5]);
 									int modNr = -1;
 									if (lineContents.Length > 6) modNr = Int32.Parse(lineContents[6]);
-									BusAdres ba = new BusAdres(a1, a2, a3);
+									BusAdres ba = new BusAdres(centrale, bus, adres);
 									if (Interface.GetIOType(t) == Interface.INPUT)
 									{
 										crtInf = (InputInterface)table.InputInterfaces[ba.GetHashCode()];
