@@ -435,11 +435,11 @@ namespace be.cyladex.nbtfile.doip
                 {
                     // Only the red channel is used as the grey level. Dividing by 17 maps 0..255
                     // onto 0..15, so 255 becomes 15 and 136 becomes 8.
-                    int tmp = img.GetPixel(i, j).R / 17;
-                    int tmp2 = 0;
+                    int highNibble = img.GetPixel(i, j).R / 17;
+                    int lowNibble = 0;
                     if (i > 0)
-                        tmp2 = img.GetPixel(i - 1, j).R / 17;
-                    dt.Add((byte)(((tmp & 0xf) << 4) | (tmp2 & 0xf)));
+                        lowNibble = img.GetPixel(i - 1, j).R / 17;
+                    dt.Add((byte)(((highNibble & 0xf) << 4) | (lowNibble & 0xf)));
                 }
             }
 
