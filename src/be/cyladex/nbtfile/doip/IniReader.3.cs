@@ -241,11 +241,11 @@ namespace be.cyladex.nbtfile.doip
 									string namesw = lineContents[4];
 									switch (mt){
 										case 103:
-											int ad = Int32.Parse(lineContents[5]);
-                                            int ad1 = Int32.Parse(lineContents[6]);
-                                            int ad2 = Int32.Parse(lineContents[7]);
-                                            int ad3 = Int32.Parse(lineContents[8]);
-                                            int ad4 = Int32.Parse(lineContents[9]);
+											int pulseTime = Int32.Parse(lineContents[5]);
+                                            int runtime = Int32.Parse(lineContents[6]);
+                                            int motorIcon = Int32.Parse(lineContents[7]);
+                                            int motorRoom = Int32.Parse(lineContents[8]);
+                                            int motorPower = Int32.Parse(lineContents[9]);
                                             // The first motor line fixes the module's base number
                                             // as mo - t. Later motors derive their number from
                                             // that base plus their own index, not from their own
@@ -253,9 +253,9 @@ namespace be.cyladex.nbtfile.doip
                                             if (crtInf.mMotStart == -1) crtInf.mMotStart = mo - t;
 											crtTTB = null;
 											crtTTS = null;
-											crtTTO = TTMotor.CreateMotor((nbtbase.constants.Interfaces)crtInf.GetKind(), namesw, ad2,
-                                                ad3, (byte)crtInf.Address.CentralUnit,
-                                                (short)(crtInf.mMotStart + t), ad4, ad, ad1);
+											crtTTO = TTMotor.CreateMotor((nbtbase.constants.Interfaces)crtInf.GetKind(), namesw, motorIcon,
+                                                motorRoom, (byte)crtInf.Address.CentralUnit,
+                                                (short)(crtInf.mMotStart + t), motorPower, pulseTime, runtime);
 											// "<NOT USED>" outputs are still created and become
 											// the current output, but they are not stored on the
 											// module. A later pass that indexes that slot then
