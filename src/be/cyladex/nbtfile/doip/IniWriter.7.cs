@@ -299,13 +299,13 @@ namespace be.cyladex.nbtfile.doip
                                 mt = tmf.mMotorType.TypeOfMotor;
                             }
                         }
-                        foreach (var c in tabel.ointerfaces.Values)
+                        foreach (var outputInterface in tabel.ointerfaces.Values)
                         {
-                            foreach (var c2 in c.mMotors)
+                            foreach (var motorEntry in outputInterface.mMotors)
                             {
-                                if (it.mFncSet.AddresEquals(c.Address.CentralUnit, (int)TTFnc.Fnc.MOTOR, c.mMotStart + c2.Key))
+                                if (it.mFncSet.AddresEquals(outputInterface.Address.CentralUnit, (int)TTFnc.Fnc.MOTOR, outputInterface.mMotStart + motorEntry.Key))
                                 {
-                                    mt = c2.Value.mMotorType.TypeOfMotor;
+                                    mt = motorEntry.Value.mMotorType.TypeOfMotor;
                                 }
                             }
                         }
