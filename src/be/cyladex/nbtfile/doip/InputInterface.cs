@@ -857,7 +857,7 @@ namespace be.cyladex.nbtfile.doip
         {
             var rm = new ResourceManager("be.cyladex.resources.Resources.InputDefForm", typeof(ProsoftNames).Assembly);
             var rmp = new ResourceManager("be.cyladex.resources.NBTRes.ProSoftRes", typeof(ProsoftNames).Assembly);
-            var rmp2 = new ResourceManager("be.cyladex.resources.Resources.Pictures", typeof(ProsoftNames).Assembly);
+            var picturesResources = new ResourceManager("be.cyladex.resources.Resources.Pictures", typeof(ProsoftNames).Assembly);
           
             if (extended)
             {
@@ -881,7 +881,7 @@ namespace be.cyladex.nbtfile.doip
                 if (Kind == Interfaces.MODBUS_SLAVE)
                     element.AddText(new[] { rm.GetString("ModbusSlaveType"), HVACInputInterface.GetModbusSlaveName(Option) }, new[] { 1, 7 }, new[] { 4, 3 });
 
-                var imgInter = GetImage(rmp2);
+                var imgInter = GetImage(picturesResources);
                 if (imgInter != null)
                     element.AddImage(imgInter);
 
