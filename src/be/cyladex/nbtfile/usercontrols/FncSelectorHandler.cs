@@ -1,10 +1,7 @@
-using System.Windows.Forms;
-using be.cyladex.nbtbase.classes;
-
-namespace be.cyladex.nbtfile.userControls
+namespace be.cyladex.nbtfile.usercontrols
 {
     /// <summary>
-    /// Passes both the short and the long function set together; fsNew marks a new set.
+    /// Only the selector is passed; handlers read its state themselves.
     /// </summary>
-    public delegate void FncSetChangedHandler( TTFncSet fsShort, TTFncSet fsLong, bool fsNew );
+    public delegate void FncSelectorHandler( FncSelector sender );
 }
