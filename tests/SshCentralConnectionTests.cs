@@ -41,7 +41,7 @@ namespace Tests
 	// The communication library's SSH connection to a central unit, as the program opens it for transmit, receive and logs
 	// (ConnectionFactory.GetSshCentralConnection): the project's unit address and SSH port (a
 	// CentralUnit's PortNr, 55955 by default) and the login from the program's settings.
-	public class Part014Tests : IClassFixture<CentralUnitStandIn>
+	public class SshCentralConnectionTests : IClassFixture<CentralUnitStandIn>
 	{
 		private static SshCentralConnection Connect()
 		{

@@ -113,7 +113,7 @@ namespace Tests
 		}
 	}
 
-	public class Part016Tests
+	public class TdsSocketConnectionTests
 	{
 		private static void Until(Func<bool> condition) { Assert.True(SpinWait.SpinUntil(condition, 10000)); }
 

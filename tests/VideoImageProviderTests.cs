@@ -7,7 +7,7 @@ namespace Tests
 {
 	// SourceProviderFactory cannot be called under Mono: it names RtspProvider, whose WPF bitmap
 	// field needs PresentationCore, which Mono lacks. What runs is the search that cuts MJPEG frames.
-	public class Part008Tests
+	public class VideoImageProviderTests
 	{
 		private static int Find(byte[] array, byte[] needle, int startIndex, int sourceLength)
 		{

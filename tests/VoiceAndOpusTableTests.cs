@@ -17,7 +17,7 @@ using Xunit;
 namespace Tests
 {
 	// The voice and Opus tables the program derives from a project.
-	public class Part011Tests
+	public class VoiceAndOpusTableTests
 	{
 		static VoiceTable.Function VoiceFn(short load, string name, string suggestion = null)
 		{
@@ -130,7 +130,7 @@ namespace Tests
 			var closer = new UiDriver { Interval = 300 };
 			closer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) if (f.Modal) f.Close(); };
 			closer.Start();
-			var main = Part007UiTests.OpenMainWindow(3);
+			var main = ProgramUiTests.OpenMainWindow(3);
 			string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "voice-" + Guid.NewGuid().ToString("N") + ".nbt");
 			try
 			{

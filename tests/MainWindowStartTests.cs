@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-	public class Part010Tests
+	public class MainWindowStartTests
 	{
 		static bool HasMenu(Control parent)
 		{

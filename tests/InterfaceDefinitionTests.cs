@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-	public class Part009DefinitionsTests
+	public class InterfaceDefinitionTests
 	{
 		// The workspace the factory builds reads the definition files beside the program: the interface list
 		// (FormList) offers TDS12134 only while its definition is active, each definition carries its category,

@@ -75,11 +75,11 @@ namespace Tests
 	// (stubs/centralunit/amqp.py) gets the TDS handshake from this PC's login and opens its reverse tunnel to the relay,
 	// and the unit's files come through the relay into the work folder: its project opens in the main window, whose
 	// workspace is now the form's, in Remote mode.
-	public class Part015Tests : IClassFixture<RemoteStandIns>
+	public class RemoteConnectionTests : IClassFixture<RemoteStandIns>
 	{
 		private readonly RemoteStandIns _standIns;
 
-		public Part015Tests(RemoteStandIns standIns) { _standIns = standIns; }
+		public RemoteConnectionTests(RemoteStandIns standIns) { _standIns = standIns; }
 
 		private static T Field<T>(object owner, string name)
 		{
@@ -118,7 +118,7 @@ namespace Tests
 				else if (top is FormRemoteConnection && DateTime.Now - started > TimeSpan.FromSeconds(120)) top.Close();
 			};
 			driver.Start();
-			var main = Part007UiTests.OpenMainWindow(3);
+			var main = ProgramUiTests.OpenMainWindow(3);
 			var signedIn = WorkspaceContext.Current;
 			Process unitSide = null;
 			try

@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Tests
 {
-	public class Part007WorkspaceTests
+	public class WorkspaceTests
 	{
 		// The workspace the factory builds (Program.Main) saves a new project with its writer (FormMain.SaveNBT) and
 		// loads it again through its DoipTableManager by NbtLoaderService (the open path): rooms, unit, flags, local

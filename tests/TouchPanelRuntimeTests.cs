@@ -12,7 +12,7 @@ using Xunit;
 namespace Tests
 {
 	// The touch-panel program's parts that run without WPF.
-	public class Part005Tests
+	public class TouchPanelRuntimeTests
 	{
 		// Cyladex.SmartCommunication: a request goes out as STX, length, body and checksum; before the central unit has
 		// granted a licence, function requests send nothing.

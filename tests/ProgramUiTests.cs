@@ -51,7 +51,7 @@ namespace Tests
 		}
 	}
 
-	public class Part007UiTests
+	public class ProgramUiTests
 	{
 		private static T Field<T>(object owner, string name)
 		{

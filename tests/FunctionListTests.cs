@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-	public class Part021ListTests
+	public class FunctionListTests
 	{
 		// A function list of the data model (TTDeviceList on the base classes' TTSortedList): kept in key order, and
 		// every add, remove and clear told to its listeners, as the table manager and the forms rely on.

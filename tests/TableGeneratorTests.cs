@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-	public class Part011GeneratorTests
+	public class TableGeneratorTests
 	{
 		// The voice and Opus tables of a small project, generated as on save and transmit (their ArtifactGeneratorFactory classes, which
 		// the workspace's providers hand out), written as file and as zip, and read back with the same rooms.

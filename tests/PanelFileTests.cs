@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-	public class Part010GuiTests
+	public class PanelFileTests
 	{
 		// The panel file the main program writes for a GUI (IniWriter.WriteGui, the test export's action 1) is read
 		// by the touch-panel program's reader (Cyladex.SmartLogic.XMLReader), which finds the GUI's pages.

@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Tests
 {
-	public class Part012Tests
+	public class FormLayoutTests
 	{
 		// Controls side by side that are neither docked nor hidden must not cover each other and have a
 		// size; tables have a style for each column and row.

@@ -16,7 +16,7 @@ using Xunit;
 
 namespace Tests
 {
-	public class Part006Tests
+	public class PanelTableTests
 	{
 		static string TempDir()
 		{

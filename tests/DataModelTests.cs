@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Tests
 {
-	public class Part018LibraryTests
+	public class DataModelTests
 	{
 		// File > Export libraries and Import libraries (FormMain): the shared settings library is packed into a
 		// zip by the workspace's writer and put back in its place by the reader.

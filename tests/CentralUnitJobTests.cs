@@ -17,7 +17,7 @@ namespace Tests
 	// The central unit jobs as the program joins them: FormMain's CentraleConnector keeps one
 	// CentraleConnection per unit of the project (ConnectionFactory → the communication library's SSH connection), and
 	// FormCom hands them the jobs; here against the stand-in (stubs/centralunit, 127.0.0.1:55955).
-	public class Part014ConnectionTests : IClassFixture<CentralUnitStandIn>
+	public class CentralUnitJobTests : IClassFixture<CentralUnitStandIn>
 	{
 		private static bool Pump(Func<bool> done, int seconds)
 		{

@@ -63,13 +63,13 @@ namespace Tests
 
 	// The cloud jobs through the program's CloudService and CredentialManager, built with the
 	// REST clients and resource paths of the program's settings, against the stand-in.
-	public class Part013Tests : IClassFixture<CloudStandIn>
+	public class CloudServiceTests : IClassFixture<CloudStandIn>
 	{
 		private readonly CloudStandIn _cloud;
 		private readonly CredentialManager _credentials;
 		private readonly CloudService _service;
 
-		public Part013Tests(CloudStandIn cloud)
+		public CloudServiceTests(CloudStandIn cloud)
 		{
 			_cloud = cloud;
 			var token = new XsrfTokenSupplier();

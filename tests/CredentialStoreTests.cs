@@ -9,7 +9,7 @@ namespace Tests
 	// The program's workspace and services: the credential store the workspace loads at start.
 	// The store writes cloud.ini and device.ini under the machine's common application data
 	// folder, the same files the program uses, so every test leaves them cleared.
-	public class Part007CoreTests
+	public class CredentialStoreTests
 	{
 		private static void EnsureStoreFolder()
 		{

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-	public class Part021Tests
+	public class ColorTemperatureSelectorTests
 	{
 		// Tunable white: the colour temperature set on the selector (as the function selector's
 		// dialog does) is rounded to hundreds, half up, and handed to its gradient.

@@ -6,7 +6,7 @@ namespace Tests
 {
 	// FormOutputDef's OK path validates the DALI table of the output interface first and stays
 	// open (with a warning) when DaliTable.Validate refuses it.
-	public class Part007DaliTests
+	public class DaliTableTests
 	{
 		[Fact]
 		public void ValidateRefusesADimmerLeftWithoutBallast()
