@@ -109,16 +109,16 @@ namespace be.cyladex.prosoft.Classes.Plotter
             SinusCurveConfigurationItem startingPoint)
         {
             var futureCurves = new SinusCurveConfigurationItem[sinusCurveConfiguration.Count];
-            var list1 = new List<SinusCurveConfigurationItem>();
-            var list2 = new List<SinusCurveConfigurationItem>();
+            var curvesBefore = new List<SinusCurveConfigurationItem>();
+            var curvesAfter = new List<SinusCurveConfigurationItem>();
             foreach (var nbtMathColorCurveItem in sinusCurveConfiguration)
             {
                 if (nbtMathColorCurveItem != startingPoint)
                 {
                     if (futureCurves[0] != startingPoint)
-                        list1.Add(nbtMathColorCurveItem);
+                        curvesBefore.Add(nbtMathColorCurveItem);
                     else
-                        list2.Add(nbtMathColorCurveItem);
+                        curvesAfter.Add(nbtMathColorCurveItem);
                 }
                 else
                 {
@@ -127,13 +127,13 @@ namespace be.cyladex.prosoft.Classes.Plotter
             }
 
             var index = 1;
-            foreach (var nbtMathColorCurveItem in list2)
+            foreach (var nbtMathColorCurveItem in curvesAfter)
             {
                 futureCurves[index] = nbtMathColorCurveItem;
                 ++index;
             }
 
-            foreach (var nbtMathColorCurveItem in list1)
+            foreach (var nbtMathColorCurveItem in curvesBefore)
             {
                 futureCurves[index] = nbtMathColorCurveItem;
                 ++index;
@@ -153,13 +153,13 @@ namespace be.cyladex.prosoft.Classes.Plotter
         {
             var a = ((double) targetColorInKelvin - segmentToUse.StartKelvin) /
                     (segmentToUse.StopKelvin - segmentToUse.StartKelvin);
-            var num1 = 1.0 - 2.0 * a;
-            var num2 = Math.Asin(num1);
-            var num3 = -num2 / 3.1415926535897931 + 0.5;
-            var num4 = num3 * (segmentToUse.StopTime - segmentToUse.StartTime) + segmentToUse.StartTime;
-            if (num4 < currentTime)
+            var sineValue = 1.0 - 2.0 * a;
+            var angle = Math.Asin(sineValue);
+            var timeShare = -angle / 3.1415926535897931 + 0.5;
+            var minute = timeShare * (segmentToUse.StopTime - segmentToUse.StartTime) + segmentToUse.StartTime;
+            if (minute < currentTime)
                 return -1;
-            return (int) num4;
+            return (int) minute;
         }
 
         public short getTemperatureColorInKelvin()
