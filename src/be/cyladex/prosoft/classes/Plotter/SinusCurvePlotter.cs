@@ -155,7 +155,7 @@ namespace be.cyladex.prosoft.Classes.Plotter
                     (segmentToUse.StopKelvin - segmentToUse.StartKelvin);
             var sineValue = 1.0 - 2.0 * a;
             var angle = Math.Asin(sineValue);
-            var timeShare = -angle / 3.1415926535897931 + 0.5;
+            var timeShare = -angle / Math.PI + 0.5;
             var minute = timeShare * (segmentToUse.StopTime - segmentToUse.StartTime) + segmentToUse.StartTime;
             if (minute < currentTime)
                 return -1;
