@@ -147,7 +147,7 @@ namespace be.cyladex.prosoft.diagnostics
 
         private void OnCurrentFunctionChanged()
         {
-            //Fix for #9600 - Vraagt foutmeldingen op bij openen diagnose, zowel voor verlichting en domotica
+            //Vraagt foutmeldingen op bij openen diagnose, zowel voor verlichting en domotica
             if( CurrentFunction != 0)
                 mPort.SendFunctionLog(CurrentFunction, 255);
         }
