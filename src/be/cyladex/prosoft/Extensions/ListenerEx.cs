@@ -23,7 +23,7 @@ namespace be.cyladex.prosoft.Extensions
             {
                 // The handler runs before removal; if it throws, the subscription stays and fires
                 // again on the next raise.
-                handler((object)src, args);
+                handler(src, args);
                 eventInfo.RemoveEventHandler(eventSource, internalHandler);
             };
 
@@ -43,7 +43,7 @@ namespace be.cyladex.prosoft.Extensions
             {
                 if (condition(src, args))
                 {
-                    handler((object)src, args);
+                    handler(src, args);
                     eventInfo.RemoveEventHandler(eventSource, internalHandler);
                 }
             };
@@ -63,7 +63,7 @@ namespace be.cyladex.prosoft.Extensions
 
             internalHandler = (src, args) =>
             {
-                handler((object)src, args);
+                handler(src, args);
                 eventInfo.RemoveEventHandler(eventSource, internalHandler);
             };
 
@@ -79,7 +79,7 @@ namespace be.cyladex.prosoft.Extensions
             {
                 if (condition(src, args))
                 {
-                    handler((object)src, args);
+                    handler(src, args);
                     eventInfo.RemoveEventHandler(eventSource, internalHandler);
                 }
             };
@@ -99,7 +99,7 @@ namespace be.cyladex.prosoft.Extensions
 
             internalHandler = (src, args) =>
             {
-                handler((object)src, args);
+                handler(src, args);
                 eventInfo.RemoveEventHandler(eventSource, internalHandler);
             };
 
@@ -119,7 +119,7 @@ namespace be.cyladex.prosoft.Extensions
             {
                 if (condition(src, args))
                 {
-                    handler((object)src, args);
+                    handler(src, args);
                     eventInfo.RemoveEventHandler(eventSource, internalHandler);
                 }
             };
