@@ -188,7 +188,7 @@ namespace be.cyladex.prosoft.diagnostics
                                     labelMax = labelMax.Replace(mUnit, "");
 
                                 Maximum = (int)(double.Parse(labelMax) * mPulsePerUnit);
-                                TickFrequency = (int)Maximum / 10;
+                                TickFrequency = Maximum / 10;
                             }
                             else
                             {
@@ -197,7 +197,7 @@ namespace be.cyladex.prosoft.diagnostics
                                 // SetLabel applies the inverse. Example: 9999 with 1000 pulses per
                                 // unit, 1 RT unit per unit and an hourly base gives 9,999,000.
                                 Maximum = (int)(double.Parse(labelMax) * 3600 * mPulsePerUnit / ((double)mRTUnitsPerUnit * GetSecondsPerTimeBase(mTimeBase)));
-                                TickFrequency = (int)Maximum / 10;
+                                TickFrequency = Maximum / 10;
 
                                 double maxTime = GetSecondsPerTimeBase(mTimeBase);
 
@@ -217,7 +217,7 @@ namespace be.cyladex.prosoft.diagnostics
                                 if (maxPerc < maxPulse)
                                 {
                                     Maximum = (int)(maxPerc * 3600 * mPulsePerUnit / ((double)mRTUnitsPerUnit * GetSecondsPerTimeBase(mTimeBase)));
-                                    TickFrequency = (int)Maximum / 10;
+                                    TickFrequency = Maximum / 10;
 
                                     // formatting
                                     System.Globalization.NumberFormatInfo nf = new System.Globalization.NumberFormatInfo();
@@ -439,10 +439,10 @@ namespace be.cyladex.prosoft.diagnostics
                                     // Inverse of the Maximum formula in Initialize. Example: 1000
                                     // pulses per unit, 1 RT unit per unit and an hourly base turn
                                     // level 2500 into 2500 * 3600 / (3600 * 1000) = 2.5.
-                                    rDec = (double)((double)mLvl * ((double)mRTUnitsPerUnit * (double)GetSecondsPerTimeBase(mTimeBase)) / (3600.0 * mPulsePerUnit));
+                                    rDec = (double)mLvl * ((double)mRTUnitsPerUnit * GetSecondsPerTimeBase(mTimeBase)) / (3600.0 * mPulsePerUnit);
                                 }
                                 else
-                                    rDec = (double)mLvl / (double)mPulsePerUnit;
+                                    rDec = (double)mLvl / mPulsePerUnit;
 
                                 double rRounded = Math.Round(rDec, mDecimals);
 
