@@ -431,8 +431,7 @@ namespace be.cyladex.prosoft.Classes.cloud
 
             try
             {
-                var result = await _cloudInstallationDataSourceClient.GetExistingInstallationForSerialAsync(serialnumber, _credentialService.GetUserCredentials());
-                return result;
+                return await _cloudInstallationDataSourceClient.GetExistingInstallationForSerialAsync(serialnumber, _credentialService.GetUserCredentials());
             }
             catch (Exception e)
             {

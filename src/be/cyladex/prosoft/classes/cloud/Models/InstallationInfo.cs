@@ -67,9 +67,8 @@ namespace be.cyladex.prosoft.Classes.cloud.Models
         /// </summary>
         public string ConvertToJson()
         {
-            var result = JsonConvert.SerializeObject(this, Formatting.None,
+            return JsonConvert.SerializeObject(this, Formatting.None,
                 new JsonSerializerSettings {DefaultValueHandling = DefaultValueHandling.Ignore});
-            return result;
         }
     }
 }

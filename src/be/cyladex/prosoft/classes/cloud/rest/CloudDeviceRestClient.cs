@@ -96,8 +96,7 @@ namespace be.cyladex.prosoft.Classes.cloud.rest
             request.AddCookie("XSRF-TOKEN", _xrfTokenSupplier.XsrfToken);
             var response = client.Delete(request);
           
-            var result = response.GetResult<DeviceInfo>(_xrfTokenSupplier);
-            return result;
+            return response.GetResult<DeviceInfo>(_xrfTokenSupplier);
         }
 
         public Task<DeviceInfo> DeleteDeviceAsync(long deviceId, NetworkCredential credentials)
@@ -143,8 +142,7 @@ namespace be.cyladex.prosoft.Classes.cloud.rest
 
             var response = client.Execute(request);
 
-            var result = response.GetResult<DeviceInfo>(_xrfTokenSupplier);
-            return result;
+            return response.GetResult<DeviceInfo>(_xrfTokenSupplier);
         }
 
         public Task<DeviceInfo> GetDeviceDetailsAsync(long deviceId, NetworkCredential credentials)

@@ -70,8 +70,7 @@ namespace be.cyladex.prosoft.Classes.cloud.rest
             request.AddJsonBody(addCentralUnitInfo);
 
             var restResponse = client.Post(request);
-            var result = restResponse.GetResult<CentralUnitInfo>(_xrfTokenSupplier);
-            return result;
+            return restResponse.GetResult<CentralUnitInfo>(_xrfTokenSupplier);
         }
         /// <summary>
         /// Task-based form of AddCentralUnit. The returned task faults if the token fetch, the POST
@@ -137,8 +136,7 @@ namespace be.cyladex.prosoft.Classes.cloud.rest
                             throw x.Exception;
 
                         var response = x.Result;
-                        var restResponse = response.GetResult<CentralUnitInfo>(_xrfTokenSupplier);
-                        return restResponse;
+                        return response.GetResult<CentralUnitInfo>(_xrfTokenSupplier);
                     });
 
             return result;
@@ -192,8 +190,7 @@ namespace be.cyladex.prosoft.Classes.cloud.rest
                     throw x.Exception;
 
                 var response = x.Result;
-                var restResponse = response.GetResult<CentralUnitInfo>(_xrfTokenSupplier);
-                return restResponse;
+                return response.GetResult<CentralUnitInfo>(_xrfTokenSupplier);
             });
 
             return result;
@@ -216,8 +213,7 @@ namespace be.cyladex.prosoft.Classes.cloud.rest
             request.AddJsonBody(installation);
 
             var restResponse = client.Post(request);
-            var result = restResponse.GetResult<InstallationInfo>(_xrfTokenSupplier);
-            return result;
+            return restResponse.GetResult<InstallationInfo>(_xrfTokenSupplier);
         }
         public Task<InstallationInfo> AddInstallationAsync(InstallationInfo installation, NetworkCredential credentials)
         {
@@ -252,8 +248,7 @@ namespace be.cyladex.prosoft.Classes.cloud.rest
                     throw x.Exception;
 
                 var response = x.Result;
-                var restResponse = response.GetResult<InstallationInfo>(_xrfTokenSupplier);
-                return restResponse;
+                return response.GetResult<InstallationInfo>(_xrfTokenSupplier);
             });
 
             return result;
@@ -282,8 +277,7 @@ namespace be.cyladex.prosoft.Classes.cloud.rest
             request.AddJsonBody(installationGroup);
 
             var restResponse = client.Post(request);
-            var result = restResponse.GetResult<InstallationGroup>(_xrfTokenSupplier);
-            return result;
+            return restResponse.GetResult<InstallationGroup>(_xrfTokenSupplier);
         }
         public Task<InstallationGroup> AddInstallationGroupAsync(InstallationInfo installation, InstallationGroup installationGroup, NetworkCredential credentials)
         {
@@ -325,8 +319,7 @@ namespace be.cyladex.prosoft.Classes.cloud.rest
                     throw x.Exception;
 
                 var response = x.Result;
-                var restResponse = response.GetResult<InstallationGroup>(_xrfTokenSupplier);
-                return restResponse;
+                return response.GetResult<InstallationGroup>(_xrfTokenSupplier);
             });
 
             return result;
@@ -353,8 +346,7 @@ namespace be.cyladex.prosoft.Classes.cloud.rest
             request.AddJsonBody(installationUser);
 
             var restResponse = client.Post(request);
-            var result = restResponse.GetResult<InstallationUser>(_xrfTokenSupplier);
-            return result;
+            return restResponse.GetResult<InstallationUser>(_xrfTokenSupplier);
         }
         public Task<InstallationUser> AddInstallationUserAsync(InstallationInfo installation, InstallationUser installationUser, NetworkCredential credentials)
         {
@@ -396,8 +388,7 @@ namespace be.cyladex.prosoft.Classes.cloud.rest
                         throw x.Exception;
 
                     var response = x.Result;
-                    var restResponse = response.GetResult<InstallationUser>(_xrfTokenSupplier);
-                    return restResponse;
+                    return response.GetResult<InstallationUser>(_xrfTokenSupplier);
                 });
 
             return result;
@@ -419,8 +410,7 @@ namespace be.cyladex.prosoft.Classes.cloud.rest
             request.AddCookie("XSRF-TOKEN", _xrfTokenSupplier.XsrfToken);
 
             var restResponse = client.Delete(request);
-            var result = restResponse.GetResult<InstallationInfo>(_xrfTokenSupplier);
-            return result;
+            return restResponse.GetResult<InstallationInfo>(_xrfTokenSupplier);
         }
         public Task<InstallationInfo> DeleteInstallationAsync(long installationId, NetworkCredential credentials)
         {
@@ -501,8 +491,7 @@ namespace be.cyladex.prosoft.Classes.cloud.rest
                 {
                     if (result.Exception == null)
                     {
-                        var centralUnits = result.Result.GetResult<List<InstallationInfo>>(_xrfTokenSupplier);
-                        return centralUnits;
+                        return result.Result.GetResult<List<InstallationInfo>>(_xrfTokenSupplier);
                     }
                     else
                     {
@@ -521,8 +510,7 @@ namespace be.cyladex.prosoft.Classes.cloud.rest
             request.Credentials = networkCredential;
 
             var result = restClient.Execute(request);
-            var centralUnits = result.GetResult<List<InstallationInfo>>(_xrfTokenSupplier);
-            return centralUnits;
+            return result.GetResult<List<InstallationInfo>>(_xrfTokenSupplier);
         }
 
         /// <summary>
@@ -535,8 +523,7 @@ namespace be.cyladex.prosoft.Classes.cloud.rest
             var request = new RestRequest(string.Format("{0}{1}/", _installationUrl, installationId), Method.GET);
             request.Credentials = credentials;
             var result = restClient.Execute(request);
-            var installations = result.GetResult<InstallationInfo>(_xrfTokenSupplier);
-            return installations;
+            return result.GetResult<InstallationInfo>(_xrfTokenSupplier);
         }
         public Task<InstallationInfo> GetInstallationDetailsAsync(long installationId, NetworkCredential credentials)
         {
@@ -548,8 +535,7 @@ namespace be.cyladex.prosoft.Classes.cloud.rest
                 {
                     if (result.Exception == null)
                     {
-                        var centralUnits = result.Result.GetResult<InstallationInfo>(_xrfTokenSupplier);
-                        return centralUnits;
+                        return result.Result.GetResult<InstallationInfo>(_xrfTokenSupplier);
                     }
                     else
                     {
@@ -570,8 +556,7 @@ namespace be.cyladex.prosoft.Classes.cloud.rest
             if (systemIntegratorInstallationsOnly)
                 request.AddQueryParameter("role", RoleValues.si.ToString());
             var result = restClient.Execute(request);
-            var installations = result.GetResult<IEnumerable<InstallationInfo>>(_xrfTokenSupplier);
-            return installations;
+            return result.GetResult<IEnumerable<InstallationInfo>>(_xrfTokenSupplier);
         }
         public Task<IEnumerable<InstallationInfo>> GetInstallationsAsync(NetworkCredential credentials, bool systemIntegratorInstallationsOnly)
         {
@@ -585,8 +570,7 @@ namespace be.cyladex.prosoft.Classes.cloud.rest
             {
                 if (result.Exception == null)
                 {
-                    var centralUnits = result.Result.GetResult<IEnumerable<InstallationInfo>>(_xrfTokenSupplier);
-                    return centralUnits;
+                    return result.Result.GetResult<IEnumerable<InstallationInfo>>(_xrfTokenSupplier);
                 }
                 else
                 {
@@ -608,8 +592,7 @@ namespace be.cyladex.prosoft.Classes.cloud.rest
                 {
                     if (result.Exception == null)
                     {
-                        var users = result.Result.GetResult<IEnumerable<InstallationUser>>(_xrfTokenSupplier);
-                        return users;
+                        return result.Result.GetResult<IEnumerable<InstallationUser>>(_xrfTokenSupplier);
                     }
                     else
                     {
@@ -631,8 +614,7 @@ namespace be.cyladex.prosoft.Classes.cloud.rest
                 {
                     if (result.Exception == null)
                     {
-                        var users = result.Result.GetResult<IEnumerable<InstallationGroup>>(_xrfTokenSupplier);
-                        return users;
+                        return result.Result.GetResult<IEnumerable<InstallationGroup>>(_xrfTokenSupplier);
                     }
                     else
                     {
@@ -650,8 +632,7 @@ namespace be.cyladex.prosoft.Classes.cloud.rest
             request.Credentials = credentials;
             var result = restClient.Execute(request);
 
-            var users = result.GetResult<IEnumerable<InstallationUser>>(_xrfTokenSupplier);
-            return users;
+            return result.GetResult<IEnumerable<InstallationUser>>(_xrfTokenSupplier);
         }
     }
 }

@@ -31,8 +31,7 @@ namespace be.cyladex.prosoft.Classes.cloud.rest
             var response = client.Execute(request);
 
             // Deserialized as a list and returned through the IEnumerable interface.
-            var result = response.GetResult<List<ServiceSubscriptionDetailInfo>>(_xrfTokenSupplier);
-            return result;
+            return response.GetResult<List<ServiceSubscriptionDetailInfo>>(_xrfTokenSupplier);
         }
         public Task<IEnumerable<ServiceSubscriptionDetailInfo>> GetServiceSubscriptionsAsync(NetworkCredential credentials)
         {
