@@ -70,9 +70,8 @@ public static class StringEx
         var month = split[split.Length - 2];
         var year = split[split.Length - 3];
 
-        var ret = new DateTime(int.Parse(year), int.Parse(month),
+        return new DateTime(int.Parse(year), int.Parse(month),
             int.Parse(System.Text.RegularExpressions.Regex.Match(day, @"\d+").Value));
-        return ret;
     }
 }
 }

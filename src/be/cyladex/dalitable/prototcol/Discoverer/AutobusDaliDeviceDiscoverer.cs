@@ -58,7 +58,7 @@ namespace be.cyladex.dalitable.prototcol.Discoverer
                 // an empty list.
                 return interfaceInfosTask.Result.Where(y => y.GetTdsNumber() == 13621).Select(y =>
                 {
-                    var deviceInfo = new AutoBusDeviceInfo()
+                    return new AutoBusDeviceInfo()
                     {
                         DeviceType = DaliDeviceType.TDS13621,
                         Id = $"{y.BusNumber} {y.AutoBusAdress}",
@@ -67,7 +67,6 @@ namespace be.cyladex.dalitable.prototcol.Discoverer
                         IsAlive = true,
                         ConnectionService = TdsConnectionService
                     };
-                    return deviceInfo;
                 }).ToList();
             }
             catch (Exception) { }
