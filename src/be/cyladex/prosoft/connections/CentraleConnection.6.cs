@@ -705,7 +705,7 @@ namespace be.cyladex.prosoft.connections
             return "'" + (value ?? "").Replace("'", "'\\''") + "'";
         }
 
-        private void ShowMessageBox(string p, int p_2)
+        private void ShowMessageBox(string message, int centralNr)
         {
         }
 
