@@ -462,7 +462,7 @@ namespace be.cyladex.prosoft.connections
 									// mDownloadAct holds one queued job (1–9). It runs once and is
 									// reset to 0 afterwards, even on failure, so a failed job is
 									// not retried.
-									if (mDownloadAct != 0)
+									if (mDownloadAct != DA_NONE)
 									{
 										string action = string.Empty;
 										// SSH.NET's RunCommand reports failure through the exit
@@ -475,19 +475,19 @@ namespace be.cyladex.prosoft.connections
 
 											switch (mDownloadAct)
 											{
-												case 1:
+												case DA_TRANSMIT:
 													action = "Transmitting";
 													ComErrorReport result = TransmitNbt();
 													Parent.FrmMain.SendComReport(result, ConnectionDisplay);
 													break;
 
-												case 2:
+												case DA_RECEIVE:
 													action = "Receiving";
 													logJobErrorCode = ReceiveNbt();
 													Parent.FrmMain.SendLogReport(logJobErrorCode, ConnectionDisplay);
 													break;
 
-												case 3:
+												case DA_GETLOG:
 													action = "GetLogs";
 													var logHistoryRetrievalTimeoutSetting = ConfigurationManager.AppSettings["LogHistoryRetrievalTimeoutInSeconds"];
 													// A setting that is not an integer makes int.Parse
@@ -540,7 +540,7 @@ namespace be.cyladex.prosoft.connections
 													mLogFile = null;
 													break;
 
-												case 4:
+												case DA_CHECKSD:
 													action = "CheckSD";
 													logJobErrorCode = CheckSD();
 													// This report is sent only after mDownloadAct has
@@ -548,32 +548,32 @@ namespace be.cyladex.prosoft.connections
 													writeLog = true;
 													break;
 
-												case 5:
+												case DA_FORMATSD:
 													action = "FormatSD";
 													logJobErrorCode = FormatSD(true);
 													Parent.FrmMain.SendLogReport(logJobErrorCode, ConnectionDisplay);
 													break;
 
-												case 6:
+												case DA_PRODUCTION_FORMAT:
 													action = "FormatSD";
 													logJobErrorCode = FormatSD(false);
 													Parent.FrmMain.SendLogReport(logJobErrorCode, ConnectionDisplay);
 													break;
 
-												case 7:
+												case DA_PWD_CHANGE:
 													action = "ChangePassword";
 													logJobErrorCode = SetPwd();
 													if (PwdUpdateCompleteEvent != null)
 														PwdUpdateCompleteEvent(logJobErrorCode, this);
 													break;
 
-												case 8:
+												case DA_PWD_CLEAR:
 													action = "ClearPassword";
 													logJobErrorCode = ClearPwdThr();
 													if (PwdUpdateCompleteEvent != null)
 														PwdUpdateCompleteEvent(logJobErrorCode, this);
 													break;
-												case 9:
+												case DA_PWD_ROOT:
 													action = "RootPassword";
 													logJobErrorCode = RootPwd();
 													if (PwdUpdateCompleteEvent != null)
@@ -593,20 +593,20 @@ namespace be.cyladex.prosoft.connections
 											// other jobs send nothing when they throw.
 											switch (mDownloadAct)
 											{
-												case 1:
+												case DA_TRANSMIT:
 													Parent.FrmMain.SendComReport(new ComErrorReport(), ConnectionDisplay);
 													break;
-												case 3:
+												case DA_GETLOG:
 													Parent.FrmMain.SendLogReport(1, ConnectionDisplay);
 													break;
-												case 4:
+												case DA_CHECKSD:
 													Parent.FrmMain.SendLogReport(4, ConnectionDisplay);
 													break;
 											}
 										}
 
 										mLastDownloadAct = mDownloadAct;
-										mDownloadAct = 0;
+										mDownloadAct = DA_NONE;
 										if (writeLog)
 											Parent.FrmMain.SendLogReport(logJobErrorCode, ConnectionDisplay);
 									}
@@ -650,7 +650,7 @@ namespace be.cyladex.prosoft.connections
 								// An interrupt while a job is queued skips the sleep so the job
 								// runs on the next pass. Any other interrupt tears the connection
 								// down.
-								if (mDownloadAct != 0 && !mNeedToStop)
+								if (mDownloadAct != DA_NONE && !mNeedToStop)
 								{
 									continue;
 								}

@@ -32,7 +32,7 @@ namespace be.cyladex.prosoft.connections
                 {
                     // The download request is flagged before the interrupt, so the woken thread
                     // finds the flag already set.
-                    mDownloadAct = 1;
+                    mDownloadAct = DA_TRANSMIT;
                     mThread.Interrupt();
                     return true;
                 }

@@ -511,7 +511,7 @@ namespace be.cyladex.prosoft.connections
             {
                 if (IsConnectedOrRunning())
                 {
-                    mDownloadAct = 2;
+                    mDownloadAct = DA_RECEIVE;
                     mThread.Interrupt();
                     return true;
                 }
@@ -562,7 +562,7 @@ namespace be.cyladex.prosoft.connections
             {
                 if (IsConnectedOrRunning())
                 {
-                    mDownloadAct = 4;
+                    mDownloadAct = DA_CHECKSD;
                     mThread.Interrupt();
                 }
             }
@@ -895,9 +895,9 @@ namespace be.cyladex.prosoft.connections
                 {
                     // Production formatting uses action 6 and normal formatting uses action 5.
                     if (production)
-                        mDownloadAct = 6;
+                        mDownloadAct = DA_PRODUCTION_FORMAT;
                     else
-                        mDownloadAct = 5;
+                        mDownloadAct = DA_FORMATSD;
                     mThread.Interrupt();
                 }
             }

@@ -555,7 +555,7 @@ namespace be.cyladex.prosoft.connections
             {
                 // Interrupt wakes the worker if it is sleeping or blocked, so it can act on the
                 // new mDownloadAct. Without a live, connected worker the values are only stored.
-                mDownloadAct = 3;
+                mDownloadAct = DA_GETLOG;
                 mThread.Interrupt();
             }
         }

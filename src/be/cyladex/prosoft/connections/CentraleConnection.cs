@@ -510,8 +510,8 @@ namespace be.cyladex.prosoft.connections
         }
         public bool IsRecieving()
         {
-            // mDownloadAct holds one of the DA_ codes, and 2 is DA_RECEIVE.
-            return mDownloadAct == 2;
+            // mDownloadAct holds one of the DA_ codes.
+            return mDownloadAct == DA_RECEIVE;
         }
 
         internal int GetConnectingStatus()
