@@ -64,10 +64,9 @@ namespace be.cyladex.prosoft.connections
                     bool unmount = UnmountSD(SdCardPartitions);
                     if (!unmount)
                     {
-                        // Literal result codes sit beside the SD_FORMAT_ constants: 5 for unmount,
-                        // 8 for mkdosfs still running, 6 for mount, 9 for no data archive, and 2
-                        // at the end of the no-feedback branch. Callers have to handle both kinds.
-                        return 5;
+                        // The no-feedback branch ends with a literal 2 instead of an SD_FORMAT_
+                        // constant. Callers have to handle both kinds.
+                        return SD_UNMOUNT_ERROR;
                     }
                     ConnectionDisplay.SetlblStatusText(SshRes.GetString("FormattingSD") + " 1%");
 
@@ -110,7 +109,7 @@ namespace be.cyladex.prosoft.connections
                     }
                     if (!passedMkdos)
                     {
-                        return 8;
+                        return SD_FORMAT_FAILED;
                     }
 
                     ConnectionDisplay.SetlblStatusText(SshRes.GetString("FormattingSD") + " 2%");
@@ -118,7 +117,7 @@ namespace be.cyladex.prosoft.connections
                     bool mountedNeuw = MountSD(SdCardPartitions);
                     if (!mountedNeuw)
                     {
-                        return 6;
+                        return SD_MOUNT_ERROR;
                     }
                     ConnectionDisplay.SetlblStatusText(SshRes.GetString("FormattingSD") + " 3%");
                     //partities inspelen
@@ -146,7 +145,7 @@ namespace be.cyladex.prosoft.connections
                         { }
                         if (dataFile == "")
                         {
-                            return 9;
+                            return SD_FORMAT_CP_ERROR;
                         }
 
                         // mFormattingSD gates MScp_Uploading, so only this upload reports format
