@@ -77,18 +77,18 @@ namespace be.cyladex.prosoft.connections
             if (!nbt)
             {
 
-                comReport.WriteFileError = 0;
-                comReport.DownloadError = 0;
-                comReport.BackUpError = 0;
+                comReport.WriteFileError = ComErrorReport.T_NOT_DONE;
+                comReport.DownloadError = ComErrorReport.T_NOT_DONE;
+                comReport.BackUpError = ComErrorReport.T_NOT_DONE;
                 if (!mUpgrade)
-                        comReport.StartUpError = 0;
+                        comReport.StartUpError = ComErrorReport.T_NOT_DONE;
 
             }
 
             if (!mUpgrade)
             {
-                comReport.InstallUpgradeError = 0;
-                comReport.TransmitUpgradeError = 0;
+                comReport.InstallUpgradeError = ComErrorReport.T_NOT_DONE;
+                comReport.TransmitUpgradeError = ComErrorReport.T_NOT_DONE;
             }
 
 
@@ -281,12 +281,12 @@ namespace be.cyladex.prosoft.connections
                         // later run from sending the archives again.
                         if (mErrorCode == 0)
                         {
-                            comReport.TransmitUpgradeError = 1;
+                            comReport.TransmitUpgradeError = ComErrorReport.T_SUCCES;
                             ConnectionDisplay.SetUpgradeChecked(false);
                         }
                         else
                         {
-                            comReport.TransmitUpgradeError = 2;
+                            comReport.TransmitUpgradeError = ComErrorReport.T_FAILED;
                             return comReport;
                         }
                     }
@@ -305,11 +305,11 @@ namespace be.cyladex.prosoft.connections
                         //eerst de bestanden aanmaken.
                         if (!WriteFiles())
                         {
-                            comReport.WriteFileError = 2;
+                            comReport.WriteFileError = ComErrorReport.T_FAILED;
                             return comReport;
                         }
 
-                        comReport.WriteFileError = 1;
+                        comReport.WriteFileError = ComErrorReport.T_SUCCES;
 
                         // nu beginnen met te downloaden
                         try
@@ -596,11 +596,11 @@ namespace be.cyladex.prosoft.connections
                                     "/cyladex/httpdir/gui_files/", "iSGUI_V3");
                             if (mErrorCode != 0)
                             {
-                                comReport.DownloadError = 2;
+                                comReport.DownloadError = ComErrorReport.T_FAILED;
                                 return comReport;
                             }
 
-                            comReport.DownloadError = 1;
+                            comReport.DownloadError = ComErrorReport.T_SUCCES;
                         }
                         catch (Exception ex)
                         {
@@ -609,7 +609,7 @@ namespace be.cyladex.prosoft.connections
                                 $"Failed to transmit all DOIP table files to central unit {Central.Nr}. {ex.Message}",
                                 ex.StackTrace,
                                 EventLogEntryType.Error));
-                            comReport.DownloadError = 2;
+                            comReport.DownloadError = ComErrorReport.T_FAILED;
                             return comReport;
                         }
 
@@ -627,7 +627,7 @@ namespace be.cyladex.prosoft.connections
                                     "/data/log/temp/description.ini");
                                 PutFile(new FileInfo(WorkFolderService.WorkFolderPath + "\\backup.nbt"),
                                     "/data/log/prosoft/backup.nbt");
-                                comReport.BackUpError = 1;
+                                comReport.BackUpError = ComErrorReport.T_SUCCES;
                                 _relayLogStream.OnNext(new LogEntry(Origin.DoIp, LogSessionCategory.Transmitting,
                                     GetType().Name,
                                     $"Successfully transmitted backup.nbt to central unit {Central.Nr}",
@@ -643,7 +643,7 @@ namespace be.cyladex.prosoft.connections
                                 // mErrorCode, so the servus, upgrade and production steps still
                                 // run.
                                 mErrorCode = 0;
-                                comReport.BackUpError = 2;
+                                comReport.BackUpError = ComErrorReport.T_FAILED;
                             }
                         }
                     }
@@ -779,7 +779,7 @@ namespace be.cyladex.prosoft.connections
                                             // Any exception while building one interface is
                                             // swallowed, so the others are still built. The failed
                                             // one keeps its initial report value.
-                                            comReport.ServusCreateErrors[intnr] = 1;
+                                            comReport.ServusCreateErrors[intnr] = ComErrorReport.T_SUCCES;
                                         }
                                         else
                                         {
@@ -1010,7 +1010,7 @@ namespace be.cyladex.prosoft.connections
 
                             // Any install error skips the rest of the upgrade and the copy to
                             // production, and returns with InstallUpgradeError 2.
-                            comReport.InstallUpgradeError = 1;
+                            comReport.InstallUpgradeError = ComErrorReport.T_SUCCES;
                         }
                         catch (Exception ex)
                         {
@@ -1019,7 +1019,7 @@ namespace be.cyladex.prosoft.connections
                                 $"Failed transmitting flow to central unit {Central.Nr}. {ex.Message}",
                                 ex.StackTrace,
                                 EventLogEntryType.Error));
-                            comReport.InstallUpgradeError = 2;
+                            comReport.InstallUpgradeError = ComErrorReport.T_FAILED;
                             return comReport;
                         }
                     }
@@ -1133,14 +1133,14 @@ namespace be.cyladex.prosoft.connections
                         // first success sets 1 and stops the loop.
                         var retryTotal = SD_FORMAT_NOPARTITIONS;
                         ConnectionDisplay.SetlblStatusText(SshRes.GetString("Reloading"));
-                        comReport.StartUpError = 2;
+                        comReport.StartUpError = ComErrorReport.T_FAILED;
                         for (var i = 0; i < retryTotal; i++)
                         {
                             try
                             {
                                 DownloadVersionFile("/cyladex/jprosoft/jprosoft.run",
                                     WorkFolderService.WorkFolderPath + "\\jprosoft" + Central.Nr + ".run");
-                                comReport.StartUpError = 1;
+                                comReport.StartUpError = ComErrorReport.T_SUCCES;
                                 break;
                             }
                             catch (Exception ex)
@@ -1278,7 +1278,7 @@ namespace be.cyladex.prosoft.connections
                                                 if (percent == 100)
                                                 {
                                                     Ssh.RunCommand("rm /temp/servussen/" + bestanditem);
-                                                    comReport.ServusTransmitErros[adr.GetHashCode()] = 1;
+                                                    comReport.ServusTransmitErros[adr.GetHashCode()] = ComErrorReport.T_SUCCES;
                                                     ConnectionDisplay.SetServus(adr.GetHashCode(), false);
                                                     File.Delete(WorkFolderService.WorkFolderPath + "\\servussen" +
                                                                 Central.Nr +
@@ -1366,7 +1366,7 @@ namespace be.cyladex.prosoft.connections
                                 // On HomeWorks units StartUpError is set to 1 before the restart.
                                 // A dropped connection or a timeout while nanos restarts is
                                 // ignored.
-                                comReport.StartUpError = 1;
+                                comReport.StartUpError = ComErrorReport.T_SUCCES;
 
                                 try
                                 {
@@ -1395,7 +1395,7 @@ namespace be.cyladex.prosoft.connections
                                 EventLogEntryType.Error));
                             // Without an SSH session no restart can be sent, so the startup stage
                             // is marked failed.
-                            comReport.StartUpError = 2;
+                            comReport.StartUpError = ComErrorReport.T_FAILED;
                         }
 
                         // After an upgrade the versions are read again while the session is still
