@@ -501,7 +501,7 @@ namespace be.cyladex.prosoft.connections
 																"Unable to get logs because no active connection is present for central unit {0} with serial number. {1}",
 																Central.Nr, Central.GetSerialNumberAsInt()), EventLogEntryType.Warning, DateTime.Now));
 
-														logJobErrorCode = 1;
+														logJobErrorCode = CentralUnitLogService.LOG_FAILED;
 
 														// The job ends here with log report 1; mDownloadAct
 														// is reset below.
@@ -597,10 +597,10 @@ namespace be.cyladex.prosoft.connections
 													Parent.FrmMain.SendComReport(new ComErrorReport(), ConnectionDisplay);
 													break;
 												case DA_GETLOG:
-													Parent.FrmMain.SendLogReport(1, ConnectionDisplay);
+													Parent.FrmMain.SendLogReport(CentralUnitLogService.LOG_FAILED, ConnectionDisplay);
 													break;
 												case DA_CHECKSD:
-													Parent.FrmMain.SendLogReport(4, ConnectionDisplay);
+													Parent.FrmMain.SendLogReport(SD_CHECK_ERROR, ConnectionDisplay);
 													break;
 											}
 										}
