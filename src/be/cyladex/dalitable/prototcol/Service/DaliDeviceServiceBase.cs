@@ -2273,8 +2273,8 @@ namespace be.cyladex.dalitable.prototcol.Service
         /// </summary>
         public void SwitchAdresses(DaliDriverInfo selectedBallast, DaliDriverInfo toSwapBallast, byte freeAdress)
         {
-            byte temp = selectedBallast.Adress;
-            byte temp2 = toSwapBallast.Adress;
+            byte originalSelectedAdress = selectedBallast.Adress;
+            byte originalToSwapAdress = toSwapBallast.Adress;
 
             // Change selected ballast adress to a free adress
             ChangeAddress(selectedBallast.Adress, freeAdress);
@@ -2286,15 +2286,15 @@ namespace be.cyladex.dalitable.prototcol.Service
             TaskEx.Delay(150).Wait();
 
             // Change ballast to switch to original selected ballast adress
-            ChangeAddress(toSwapBallast.Adress, temp);
+            ChangeAddress(toSwapBallast.Adress, originalSelectedAdress);
 
-            toSwapBallast.Adress = temp;
+            toSwapBallast.Adress = originalSelectedAdress;
 
             TaskEx.Delay(150).Wait();
             //Change selected ballast to new adress from ballast to switch
-            ChangeAddress(selectedBallast.Adress, temp2);
+            ChangeAddress(selectedBallast.Adress, originalToSwapAdress);
 
-            selectedBallast.Adress = (temp2);
+            selectedBallast.Adress = (originalToSwapAdress);
         }
 
         public virtual void RestoreDaliDriverState() { }
