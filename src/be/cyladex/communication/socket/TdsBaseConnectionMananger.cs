@@ -302,7 +302,7 @@ namespace be.cyladex.communication.socket
         private void ProcessInterfaceInfoListReport(DoipReceiveMessageRecorder mMessage)
         {
             int pos = 0;
-            var temp = new List<InterfaceInfoMessage>();
+            var interfaceInfos = new List<InterfaceInfoMessage>();
             var messageData = mMessage.GetData();
             while (pos < messageData.Length)
             {
@@ -317,13 +317,13 @@ namespace be.cyladex.communication.socket
                 // Each record is also raised on its own through InterfaceReport before the whole
                 // list is raised.
                 if (InterfaceReport != null) InterfaceReport(data);
-                temp.Add(_interfaceInfoMessageConverter.MessageAsBytesToMessageObject(data));
+                interfaceInfos.Add(_interfaceInfoMessageConverter.MessageAsBytesToMessageObject(data));
                 pos += length;
             }
             // The list event fires even when no record was parsed, so waiting callers receive an
             // empty list.
             if (InterfaceMessageListReport != null)
-                InterfaceMessageListReport(temp);
+                InterfaceMessageListReport(interfaceInfos);
         }
 
         /// <summary>
@@ -467,9 +467,9 @@ namespace be.cyladex.communication.socket
         public virtual int SendInterfaceUpgrade(byte cen, byte bus, byte nr, short param)
         {
             // The parameter goes out as two big-endian bytes after the interface header.
-            var temp = new byte[2];
-            AddShortToByteArray(param, temp, 0);
-            return SendInterfaceMessage(TdsPortCommands.InterfaceUpgrade, cen, bus, nr, temp);
+            var paramBytes = new byte[2];
+            AddShortToByteArray(param, paramBytes, 0);
+            return SendInterfaceMessage(TdsPortCommands.InterfaceUpgrade, cen, bus, nr, paramBytes);
         }
 
 
