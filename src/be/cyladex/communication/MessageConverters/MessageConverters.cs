@@ -403,11 +403,11 @@ namespace be.cyladex.communication.MessageConverters
 
 				// A shorter field is reversed into the low bytes and padded with zeros. For
 				// example, {0x01, 0x02} becomes 0x0102 = 258.
-				var tmp = new byte[Marshal.SizeOf(typeof (int))];
-				var myByte = bytes.Reverse().ToArray();
-				Array.Copy(myByte, tmp, myByte.Length);
+				var paddedBytes = new byte[Marshal.SizeOf(typeof (int))];
+				var reversedBytes = bytes.Reverse().ToArray();
+				Array.Copy(reversedBytes, paddedBytes, reversedBytes.Length);
 
-				return BitConverter.ToInt32(tmp, 0);
+				return BitConverter.ToInt32(paddedBytes, 0);
 			}
 			if (propertyType == typeof (byte))
 				return bytes[0];
