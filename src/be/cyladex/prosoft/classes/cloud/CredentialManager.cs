@@ -325,13 +325,13 @@ namespace be.cyladex.prosoft.Classes.cloud
         {
             // The locally generated password is only sent with the request. The stored
             // DevicePassword is the one returned by the server.
-            string num = GenerateRandomDeviceUserPassword(_randomDevicePasswordLength);
+            string generatedPassword = GenerateRandomDeviceUserPassword(_randomDevicePasswordLength);
             DeviceInfo info = new DeviceInfo
             {
                 Name = Environment.MachineName,
                 User = CloudUser,
                 TdsNumber = _tdsNumber,
-                Password = num,
+                Password = generatedPassword,
                 MachineIdentifier = GetMachineUUID()
             };
             // Authorised with the user credentials. If this call throws, the device fields are
