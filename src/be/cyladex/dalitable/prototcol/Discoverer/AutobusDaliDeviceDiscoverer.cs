@@ -31,17 +31,17 @@ namespace be.cyladex.dalitable.prototcol.Discoverer
         /// </summary>
         private string GetAdressDisplayString(byte central, byte bus, byte autobusAdress)
         {
-            var char1 = Convert.ToChar((byte)(central + 64));
-            var x = (int)autobusAdress;
-            if (x >= 100)
-                x -= 100;
-            var str = x.ToString();
-            var num = str.PadLeft(2, '0');
+            var centralLetter = Convert.ToChar((byte)(central + 64));
+            var address = (int)autobusAdress;
+            if (address >= 100)
+                address -= 100;
+            var addressText = address.ToString();
+            var addressCode = addressText.PadLeft(2, '0');
             if (autobusAdress >= 100)
-                num = "O" + num;
+                addressCode = "O" + addressCode;
             else
-                num = "I" + num;
-            return string.Join("", char1.ToString(), bus.ToString()," ", num.ToString());
+                addressCode = "I" + addressCode;
+            return string.Join("", centralLetter.ToString(), bus.ToString()," ", addressCode.ToString());
         }
 
         public IEnumerable<DaliDeviceInfo> GetDaliDeviceInfos()
