@@ -952,12 +952,12 @@ namespace be.cyladex.prosoft.connections
                                 Ssh.RunCommand("sudo chmod -R 777 /cyladex/jprosoft/");
                                 try
                                 {
-                                    var temp = WorkFolderService.WorkFolderPath + "\\root" + Central.Nr + ".ini";
+                                    var localRootIni = WorkFolderService.WorkFolderPath + "\\root" + Central.Nr + ".ini";
                                     // The local copy is deleted whether or not it was uploaded, so
                                     // the next run starts without it.
-                                    if (File.Exists(temp))
-                                        PutFile(new FileInfo(temp), "/cyladex/jprosoft/root.ini");
-                                    File.Delete(temp);
+                                    if (File.Exists(localRootIni))
+                                        PutFile(new FileInfo(localRootIni), "/cyladex/jprosoft/root.ini");
+                                    File.Delete(localRootIni);
                                     _relayLogStream.OnNext(new LogEntry(Origin.DoIp, LogSessionCategory.Transmitting,
                                         GetType().Name,
                                         $"Successfully transmitted root file to central unit {Central.Nr}",
