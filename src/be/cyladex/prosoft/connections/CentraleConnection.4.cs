@@ -209,7 +209,7 @@ namespace be.cyladex.prosoft.connections
                             // ignored, and nothing is restored.
                             try
                             {
-                                GetFile("/cyladex/jprosoft/root.ini",
+                                GetFile(RootIniPath,
                                     WorkFolderService.WorkFolderPath + "\\root" + Central.Nr + ".ini");
                             }
                             catch (Exception)
@@ -956,7 +956,7 @@ namespace be.cyladex.prosoft.connections
                                     // The local copy is deleted whether or not it was uploaded, so
                                     // the next run starts without it.
                                     if (File.Exists(localRootIni))
-                                        PutFile(new FileInfo(localRootIni), "/cyladex/jprosoft/root.ini");
+                                        PutFile(new FileInfo(localRootIni), RootIniPath);
                                     File.Delete(localRootIni);
                                     _relayLogStream.OnNext(new LogEntry(Origin.DoIp, LogSessionCategory.Transmitting,
                                         GetType().Name,
