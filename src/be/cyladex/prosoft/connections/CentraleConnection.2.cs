@@ -530,7 +530,7 @@ namespace be.cyladex.prosoft.connections
 														.Subscribe(x =>
 															ConnectionDisplay.SetlblStatusText(SshRes.GetString("Downloading") + " " + statusInfo.FileName));
 
-													logJobErrorCode = centralUnitLogService.GetLogs(mLogFile, SD_FORMAT_ERROR, statusInfo);
+													logJobErrorCode = centralUnitLogService.GetLogs(mLogFile, 14, statusInfo);
 
 													subscription.Dispose();
 

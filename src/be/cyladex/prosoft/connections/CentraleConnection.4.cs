@@ -499,11 +499,11 @@ namespace be.cyladex.prosoft.connections
                                             int addr = int.Parse(dirpath.Substring(5));
                                             // 61440 is 0xF000, so only bits 12–15 of the parsed
                                             // number are kept. After shifting right by
-                                            // SD_FORMAT_NOK they must equal Central.Nr for the
+                                            // 12 they must equal Central.Nr for the
                                             // folder to count as this unit's. Folders for other
                                             // units are skipped, so one work folder can serve
                                             // several central units.
-                                            int nr = (addr & 61440) >> SD_FORMAT_NOK;
+                                            int nr = (addr & 61440) >> 12;
                                             if (nr == Central.Nr)
                                             {
                                                 needbmp = true;
@@ -556,7 +556,7 @@ namespace be.cyladex.prosoft.connections
                                         // doesn't parse throws and fails the whole download-folder
                                         // step.
                                         int pc = int.Parse(dirpath.Substring(9));
-                                        int nr = (pc & 61440) >> SD_FORMAT_NOK;
+                                        int nr = (pc & 61440) >> 12;
                                         if (nr == Central.Nr)
                                         {
                                             CreateRemoteDir("/data/log/prosoft/download/" + dirpath + "/");
@@ -1116,8 +1116,8 @@ namespace be.cyladex.prosoft.connections
                         if (isv3)
                         {
                             var cmdA = Ssh.CreateCommand("sudo systemctl restart nanos");
-                            // The command timeout is SD_FORMAT_NOPARTITIONS seconds.
-                            cmdA.CommandTimeout = new TimeSpan(0, 0, SD_FORMAT_NOPARTITIONS);
+                            // The command timeout is 20 seconds.
+                            cmdA.CommandTimeout = new TimeSpan(0, 0, 20);
                             cmdA.Execute();
                         }
                         else
@@ -1129,9 +1129,9 @@ namespace be.cyladex.prosoft.connections
                             $"Send reload nbt command to central unit {Central.Nr}", EventLogEntryType.Information));
 
                         // StartUpError stays 2 unless jprosoft.run can be downloaded. The file is
-                        // polled up to SD_FORMAT_NOPARTITIONS times with 5 s between attempts. The
+                        // polled up to 20 times with 5 s between attempts. The
                         // first success sets 1 and stops the loop.
-                        var retryTotal = SD_FORMAT_NOPARTITIONS;
+                        var retryTotal = 20;
                         ConnectionDisplay.SetlblStatusText(SshRes.GetString("Reloading"));
                         comReport.StartUpError = ComErrorReport.T_FAILED;
                         for (var i = 0; i < retryTotal; i++)
@@ -1179,7 +1179,7 @@ namespace be.cyladex.prosoft.connections
                             else
                                 Ssh.RunCommand("cat /proc/driver/iocmd > /temp/driver");
 
-                            Thread.Sleep(SD_FORMAT_NOPARTITIONS);
+                            Thread.Sleep(20);
                             Scp.Download("/temp/driver",
                                 new FileInfo(WorkFolderService.WorkFolderPath + "\\driver" + Central.Nr + ".txt"));
                             Ssh.RunCommand("rm /temp/driver");
@@ -1371,7 +1371,7 @@ namespace be.cyladex.prosoft.connections
                                 try
                                 {
                                     var cmd = Ssh.CreateCommand("sudo systemctl restart nanos");
-                                    cmd.CommandTimeout = new TimeSpan(0, 0, SD_FORMAT_NOPARTITIONS);
+                                    cmd.CommandTimeout = new TimeSpan(0, 0, 20);
                                     cmd.Execute();
                                 }
                                 catch (SshConnectionException)

@@ -285,7 +285,7 @@ namespace be.cyladex.prosoft.connections
                         bool passed = true;
 
                         Thread.Sleep(10000);
-                        if (UnmountSD(150, (int)verdeelEind + 2, SD_FORMAT_UNTAR_FAILED, SdCardPartitions))
+                        if (UnmountSD(150, (int)verdeelEind + 2, 10, SdCardPartitions))
                         {
                             ConnectionDisplay.SetlblStatusText(SshRes.GetString("FormattingSD") + " 98%");
                             if (MountSD(SdCardPartitions))
@@ -313,7 +313,7 @@ namespace be.cyladex.prosoft.connections
                     {
                         Thread.Sleep(10000);
                         ConnectionDisplay.SetlblStatusText(SshRes.GetString("FormattingSD") + " 98%");
-                        if (!UnmountSD(150, (int)verdeelEind + 2, SD_FORMAT_UNTAR_FAILED, SdCardPartitions))
+                        if (!UnmountSD(150, (int)verdeelEind + 2, 10, SdCardPartitions))
                             return SD_FORMAT_PRODUCTION_FAILED;
                         Ssh.RunCommand("echo 3E1 > /dev/iocmd");
                         ConnectionDisplay.SetlblStatusText(SshRes.GetString("FormattingSD") + " 99%");
@@ -604,11 +604,11 @@ namespace be.cyladex.prosoft.connections
             foreach (var item in local.GetFiles())
             {
                 int tries = 0;
-                // The retry bound is the value of SD_FORMAT_UNTAR_FAILED. Once a file reaches that
+                // The retry bound is 10. Once a file reaches that
                 // count of tries, the method returns false even if the last upload then matches.
-                while (!CheckFileCheckSum(item.FullName, remote + item.Name) && tries <= SD_FORMAT_UNTAR_FAILED)
+                while (!CheckFileCheckSum(item.FullName, remote + item.Name) && tries <= 10)
                 {
-                    if (tries == SD_FORMAT_UNTAR_FAILED)
+                    if (tries == 10)
                         retval = false;
                     PutFile(item, remote + item.Name);
                     tries++;
@@ -1214,7 +1214,7 @@ namespace be.cyladex.prosoft.connections
                     return ComErrorReport.T_FAILED;
 
                 var cmd = ssh.CreateCommand("sudo reboot");
-                cmd.CommandTimeout = new TimeSpan(0, 0, SD_FORMAT_NOPARTITIONS);
+                cmd.CommandTimeout = new TimeSpan(0, 0, 20);
                 cmd.Execute();
             }
             catch (SshConnectionException)
