@@ -806,7 +806,7 @@ namespace be.cyladex.prosoft.connections
                 return (int)ConnectionResult.TX_NO_SCP;
             }
 
-            int myremounttries = 2;
+            int unmountResult = 2;
 
             //needed to remount
             bool result = true;
@@ -828,7 +828,7 @@ namespace be.cyladex.prosoft.connections
                     Ssh.RunCommand("/cyladex/jprosoft/killjava.sh > /dev/null 2>&1 &");
                     Thread.Sleep(10000);
                     if (!UnmountSD(SdCardPartitions))
-                        myremounttries = (int)ConnectionResult.TX_UNMOUNT_FAILED;
+                        unmountResult = (int)ConnectionResult.TX_UNMOUNT_FAILED;
                     else
                         result = CheckSinglePartition(SdCardPartitions);
                 }
@@ -851,7 +851,7 @@ namespace be.cyladex.prosoft.connections
             {
                 if (!stopcade)
                     return (int)ConnectionResult.TX_NO_SCP;
-                myremounttries = (int)ConnectionResult.TX_NO_SCP;
+                unmountResult = (int)ConnectionResult.TX_NO_SCP;
             }
             // Only the single-partition path stopped the unit, so only it removes the .rec files,
             // remounts and restarts. The two-partition path returns SD_CHECK_CORRUPTION when not
@@ -866,8 +866,8 @@ namespace be.cyladex.prosoft.connections
                 Thread.Sleep(1000);
                 if (!StartJava())
                     return (int)ConnectionResult.TX_SET_DEVICETIME_FAILED;
-                if (myremounttries != 2)
-                    return myremounttries;
+                if (unmountResult != 2)
+                    return unmountResult;
                 if (result)
                     return (int)ConnectionResult.TX_SD_CHECK_FINISHED;
                 else
