@@ -806,7 +806,7 @@ namespace be.cyladex.prosoft.connections
                 return (int)ConnectionResult.TX_NO_SCP;
             }
 
-            int unmountResult = 2;
+            int unmountResult = SD_CHECK_OK;
 
             //needed to remount
             bool result = true;
@@ -866,7 +866,7 @@ namespace be.cyladex.prosoft.connections
                 Thread.Sleep(1000);
                 if (!StartJava())
                     return (int)ConnectionResult.TX_SET_DEVICETIME_FAILED;
-                if (unmountResult != 2)
+                if (unmountResult != SD_CHECK_OK)
                     return unmountResult;
                 if (result)
                     return (int)ConnectionResult.TX_SD_CHECK_FINISHED;
