@@ -1183,13 +1183,13 @@ namespace be.cyladex.prosoft.connections
                             Scp.Download("/temp/driver",
                                 new FileInfo(WorkFolderService.WorkFolderPath + "\\driver" + Central.Nr + ".txt"));
                             Ssh.RunCommand("rm /temp/driver");
-                            var sr = File.ReadAllLines(WorkFolderService.WorkFolderPath + "\\driver" + Central.Nr +
+                            var driverLines = File.ReadAllLines(WorkFolderService.WorkFolderPath + "\\driver" + Central.Nr +
                                                        ".txt");
                             // The text after the first colon on the second line must equal
                             // CModules_ver exactly. A missing line, a failed download or any other
                             // error also marks the driver upgrade as failed.
-                            var rr = sr[1].Split(':')[1];
-                            if (!Parent.CModules_ver.Equals(rr))
+                            var driverVersion = driverLines[1].Split(':')[1];
+                            if (!Parent.CModules_ver.Equals(driverVersion))
                             {
                                 comReport.UpgradeDriversFailed = true;
                             }
