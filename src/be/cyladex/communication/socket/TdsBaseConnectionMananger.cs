@@ -513,16 +513,16 @@ namespace be.cyladex.communication.socket
         /// </summary>
         protected virtual int SendInterfaceMessage(TdsPortCommands command, byte cen, byte bus, byte nr, byte[] data)
         {
-            int ln = 0;
+            int dataLength = 0;
             if (data != null)
-                ln = data.Length;
-            byte[] message = new byte[4 + ln];
+                dataLength = data.Length;
+            byte[] message = new byte[4 + dataLength];
             message[0] = (byte)command;
             message[1] = cen;
             message[2] = bus;
             message[3] = nr;
-            if (ln > 0)
-                Array.Copy(data, 0, message, 4, ln);
+            if (dataLength > 0)
+                Array.Copy(data, 0, message, 4, dataLength);
             return SendMessageToTDS(message);
         }
 
@@ -531,13 +531,13 @@ namespace be.cyladex.communication.socket
         /// </summary>
         protected virtual int SendInterfaceMessage(TdsPortCommands command, byte[] data)
         {
-            int ln = 0;
+            int dataLength = 0;
             if (data != null)
-                ln = data.Length;
-            byte[] message = new byte[1 + ln];
+                dataLength = data.Length;
+            byte[] message = new byte[1 + dataLength];
             message[0] = (byte)command;
-            if (ln > 0)
-                Array.Copy(data, 0, message, 1, ln);
+            if (dataLength > 0)
+                Array.Copy(data, 0, message, 1, dataLength);
             return SendMessageToTDS(message);
         }
 
@@ -691,8 +691,8 @@ namespace be.cyladex.communication.socket
         {
             // A log line may start with "<unix ticks>;". When that prefix parses as a number it
             // supplies the timestamp and is removed. Otherwise the current time is used.
-            var c = new System.Text.UTF8Encoding();
-            var rawMessageFromDoip = c.GetString(mMessage.GetData());
+            var utf8 = new System.Text.UTF8Encoding();
+            var rawMessageFromDoip = utf8.GetString(mMessage.GetData());
             // The text as received, prefix included, is what LogReport listeners get. Only the log
             // stream sees the cleaned text.
             var returnString = rawMessageFromDoip;
