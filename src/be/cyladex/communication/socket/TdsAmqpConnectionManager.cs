@@ -568,11 +568,11 @@ namespace be.cyladex.communication.socket
 
         public bool IsValidMessage()
         {
-            byte c = 0;
+            byte checksum = 0;
             for (int i = 0; i < _recBuff.Count - 1; i++)
-                c += _recBuff[i];
+                checksum += _recBuff[i];
 
-            if (c == _recBuff[_recBuff.Count - 1])
+            if (checksum == _recBuff[_recBuff.Count - 1])
                 return true;
             return false;
         }
