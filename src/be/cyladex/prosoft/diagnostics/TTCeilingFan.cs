@@ -36,15 +36,15 @@ namespace be.cyladex.prosoft.diagnostics
             }
             e.Graphics.DrawRectangle(new Pen(Color.Black), 0, 0, mFeedbackZoneWidth, Height - 1);
 
-            string t = "";
+            string speedText = "";
             // Speed 0 shows no text. Any other speed is used as an index into mSpeeds, so it must
             // be within that array or painting throws.
             if (speed != 0)
-                t = TTMultiSpeedFanBase.mSpeeds[speed];
+                speedText = TTMultiSpeedFanBase.mSpeeds[speed];
 
             // The text for speed 2 starts at x 9; all other speeds start at x 17.
             int tOffset = speed == 2 ? 9 : 17;
-            e.Graphics.DrawString(t, new Font("Arial", 8, FontStyle.Bold), new SolidBrush(Color.Black), new Point(tOffset, 9));
+            e.Graphics.DrawString(speedText, new Font("Arial", 8, FontStyle.Bold), new SolidBrush(Color.Black), new Point(tOffset, 9));
         }
 
         public override void SetState(byte errorLengte, byte[] data)
