@@ -1977,11 +1977,11 @@ namespace be.cyladex.dalitable.prototcol.Service
             byte responseCode;
             DaliCommand nextCommand = daliConfiguration[dali_cmd_number.DALI_CMD_QUERY_CONTROL_GEAR];
 
-            byte x = nextCommand.daliCommandAddr;
+            byte commandAddress = nextCommand.daliCommandAddr;
             // The query goes to one short address: index 5 gives 1 | 0x0A = 0x0B.
-            x |= (byte)(daliIndex << 1);
+            commandAddress |= (byte)(daliIndex << 1);
 
-            var hasAnswer = WriteToDali(x, nextCommand.daliCommandCode, out data, out responseCode);
+            var hasAnswer = WriteToDali(commandAddress, nextCommand.daliCommandCode, out data, out responseCode);
 
             if (hasAnswer)
             {
@@ -1995,18 +1995,18 @@ namespace be.cyladex.dalitable.prototcol.Service
 
                 nextCommand = daliConfiguration[dali_cmd_number.DALI_CMD_QUERY_DEVICE_TYPE];
 
-                x = nextCommand.daliCommandAddr;
-                x |= (byte)(daliIndex << 1);
+                commandAddress = nextCommand.daliCommandAddr;
+                commandAddress |= (byte)(daliIndex << 1);
 
-                if (WriteToDali(x, nextCommand.daliCommandCode, out data, out responseCode))
+                if (WriteToDali(commandAddress, nextCommand.daliCommandCode, out data, out responseCode))
                     ballast.Type = data;
 
                 nextCommand = daliConfiguration[dali_cmd_number.DALI_CMD_QUERY_VERSION_NUMBER];
 
-                x = nextCommand.daliCommandAddr;
-                x |= (byte)(daliIndex << 1);
+                commandAddress = nextCommand.daliCommandAddr;
+                commandAddress |= (byte)(daliIndex << 1);
 
-                if (WriteToDali(x, nextCommand.daliCommandCode, out data, out responseCode))
+                if (WriteToDali(commandAddress, nextCommand.daliCommandCode, out data, out responseCode))
                     ballast.Version = data;
 
                 return ballast;
