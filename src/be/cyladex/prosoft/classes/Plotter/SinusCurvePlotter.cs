@@ -216,8 +216,8 @@ namespace be.cyladex.prosoft.Classes.Plotter
         /// </summary>
         private int getCurrentTimeInMinuits()
         {
-            var now1 = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day);
-            return (int) (DateTime.Now - now1).TotalMinutes;
+            var midnight = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day);
+            return (int) (DateTime.Now - midnight).TotalMinutes;
         }
 
         public void setKelvinAccuracy(short kelvinAccuracy)
