@@ -336,11 +336,11 @@ namespace be.cyladex.prosoft.Classes.cloud
             };
             // Authorised with the user credentials. If this call throws, the device fields are
             // left unchanged.
-            DeviceInfo info2 = CloudDeviceDataSourceClient.AddDevice(info, GetUserCredentials());
+            DeviceInfo registeredDevice = CloudDeviceDataSourceClient.AddDevice(info, GetUserCredentials());
             // Example: TDS number 42 and device id 7 give "ui_42_7".
-            DeviceUserName = string.Format("ui_{0}_{1}", _tdsNumber, info2.DeviceId);
-            DevicePassword = info2.Password;
-            Device = info2;
+            DeviceUserName = string.Format("ui_{0}_{1}", _tdsNumber, registeredDevice.DeviceId);
+            DevicePassword = registeredDevice.Password;
+            Device = registeredDevice;
         }
 
         /// <summary> Sets the device credentials with the specified username and password which are send from an external source without checking the server</summary>
