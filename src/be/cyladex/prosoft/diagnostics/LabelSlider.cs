@@ -308,9 +308,9 @@ namespace be.cyladex.prosoft.diagnostics
             stringSize = e.Graphics.MeasureString(mMaxLabel, new Font("Arial", 8));
             int XPosMaxLabel = (int)(this.Width - stringSize.Width - 0);
             
-            e.Graphics.DrawString(mMinLabel, new Font("Arial", 8), new SolidBrush(Color.Black), (float)XPosMinLabel, 30);
-            e.Graphics.DrawString(mCurLabel, new Font("Arial", 8, FontStyle.Bold), new SolidBrush(Color.Black), (float)XPosCurLabel, 30);
-            e.Graphics.DrawString(mMaxLabel, new Font("Arial", 8), new SolidBrush(Color.Black), (float)XPosMaxLabel, 30);
+            e.Graphics.DrawString(mMinLabel, new Font("Arial", 8), new SolidBrush(Color.Black), XPosMinLabel, 30);
+            e.Graphics.DrawString(mCurLabel, new Font("Arial", 8, FontStyle.Bold), new SolidBrush(Color.Black), XPosCurLabel, 30);
+            e.Graphics.DrawString(mMaxLabel, new Font("Arial", 8), new SolidBrush(Color.Black), XPosMaxLabel, 30);
 
             if (mIsInError)
             {
