@@ -131,22 +131,22 @@ namespace be.cyladex.prosoft.diagnostics
                     return;
                 }
 
-                int value2;
+                int level;
                 // A counter without real-time display reads a 32-bit big-endian total from bytes
                 // 16 to 19. Every other case reads 16 bits from bytes 0 and 1. For example, 0x01
                 // 0x02 gives 258. A counter frame shorter than 20 bytes throws, and the outer
                 // catch then skips the refresh.
                 if ((mType == 8 || mType == 9) && !mShowRealTime)
                 {
-                    value2 = (data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19];
+                    level = (data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19];
                 }
                 else
-                    value2 = (data[0] << 8) | data[1];
+                    level = (data[0] << 8) | data[1];
 
                 // Second value, big-endian from bytes 2 and 3.
-                int value1 = (data[2] << 8) | data[3];
+                int target = (data[2] << 8) | data[3];
 
-                mBar.SetLabel(value2, value1);
+                mBar.SetLabel(level, target);
 
                 try
                 {
