@@ -1153,12 +1153,12 @@ namespace be.cyladex.prosoft.connections
                                 {
                                     Thread.Sleep(5000);
                                 }
-                                catch (ThreadInterruptedException ex2)
+                                catch (ThreadInterruptedException interruptedEx)
                                 {
                                     _relayLogStream.OnNext(new LogEntry(Origin.DoIp, LogSessionCategory.Transmitting,
                                         GetType().Name,
                                         $"Sleep was interrupted for checking reload of nbt for central unit {Central.Nr}",
-                                        ex2.StackTrace, EventLogEntryType.Warning));
+                                        interruptedEx.StackTrace, EventLogEntryType.Warning));
                                 }
                             }
                         }
