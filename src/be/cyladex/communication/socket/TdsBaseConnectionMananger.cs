@@ -427,7 +427,7 @@ namespace be.cyladex.communication.socket
                     message = new byte[3 + 100 * 2];
                 else
                     message = new byte[3 + (loads.Count - pos) * 2];
-                message[0] = 0x09;
+                message[0] = (byte)TdsPortCommands.FunctionGroupGet;
                 message[1] = cen;
                 message[2] = Fnc;
                 int i = 0;
@@ -449,7 +449,7 @@ namespace be.cyladex.communication.socket
         {
             // Layout: 0x03, function, state. Both values are truncated to a byte.
             byte[] message = new byte[3];
-            message[0] = 0x03;
+            message[0] = (byte)TdsPortCommands.FunctionLog;
             message[1] = (byte)Fnc;
             message[2] = (byte)State;
 
@@ -460,7 +460,7 @@ namespace be.cyladex.communication.socket
         {
             byte[] message = new byte[1];
             // The send result is discarded, so a failure here is not reported to the caller.
-            message[0] = 23;
+            message[0] = (byte)TdsPortCommands.CloudConnectionStatus;
             SendMessageToTDS(message);
         }
 
@@ -568,7 +568,7 @@ namespace be.cyladex.communication.socket
         public virtual int SendInterfaceGet(byte cen, byte bus, byte adres, byte active)
         {
             byte[] message = new byte[5];
-            message[0] = 0x05;
+            message[0] = (byte)TdsPortCommands.ActiveInterfaceTest;
             message[1] = cen;
             message[2] = bus;
             message[3] = adres;
