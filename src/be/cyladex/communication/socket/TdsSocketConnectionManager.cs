@@ -189,7 +189,7 @@ namespace be.cyladex.communication.socket {
         private int SendKeepAlive() {
             if (ConnectionStatus != ConnectionStatus.Running) return 0;
             var bytes = new byte[1];
-            bytes[0] = 0x0b;
+            bytes[0] = (byte)TdsPortCommands.KeepAlive;
             _ackReceived = false;
             return SendMessageToTDS(bytes);
         }
