@@ -64,8 +64,9 @@ namespace be.cyladex.prosoft.connections
                     bool unmount = UnmountSD(SdCardPartitions);
                     if (!unmount)
                     {
-                        // The no-feedback branch ends with a literal 2 instead of an SD_FORMAT_
-                        // constant. Callers have to handle both kinds.
+                        // Besides the SD_FORMAT_ codes, the unmount and mount steps return
+                        // SD_UNMOUNT_ERROR and SD_MOUNT_ERROR, and the no-feedback branch ends
+                        // with a literal 2. Callers have to handle all of them.
                         return SD_UNMOUNT_ERROR;
                     }
                     ConnectionDisplay.SetlblStatusText(SshRes.GetString("FormattingSD") + " 1%");
