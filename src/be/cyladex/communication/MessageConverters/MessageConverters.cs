@@ -215,14 +215,14 @@ namespace be.cyladex.communication.MessageConverters
 		private void ValideDirectAmqpMessage(byte[] messageFromAmqp, out string[] headerParams, out string[] messageBody,
 			out Type messageType)
 		{
-			var str = Encoding.Default.GetString(messageFromAmqp);
+			var messageText = Encoding.Default.GetString(messageFromAmqp);
 
 			// This check runs after decoding, but it is cheap either way. An empty array cannot
 			// reach the split.
 			if (messageFromAmqp.Length == 0)
 				throw new ArgumentException("Could not extract the header params from the message. Empty message");
 
-			var headerAndBodyAsStr = str.Split(_newLineSeperator, StringSplitOptions.RemoveEmptyEntries);
+			var headerAndBodyAsStr = messageText.Split(_newLineSeperator, StringSplitOptions.RemoveEmptyEntries);
 			if (headerAndBodyAsStr.Length == 0)
 				throw new ArgumentException("Message does not contain any header params");
 			var headerAsStr = headerAndBodyAsStr[0];
@@ -231,7 +231,7 @@ namespace be.cyladex.communication.MessageConverters
 
 			// Everything after the first "\n" is the body. With no "\n", IndexOf returns -1 and
 			// the body becomes the whole string, header included.
-			messageBody = str.Substring(str.IndexOf(_newLineSeperator[0]) + _newLineSeperator[0].Length)
+			messageBody = messageText.Substring(messageText.IndexOf(_newLineSeperator[0]) + _newLineSeperator[0].Length)
 				.Split(_newLineSeperator, StringSplitOptions.None);
 			// Empty entries are kept, so "X;;b" yields ["X","","b"] and b stays at position 2.
 			headerParams = headerAsStr.Split(_customHeaderParamSeperator, StringSplitOptions.None);
