@@ -186,33 +186,33 @@ namespace be.cyladex.nbtbase.classes
             {
                 //compare different addresses
 
-                var obj2 = (TTAdres)obj;
+                var other = (TTAdres)obj;
 
-                if (obj2.Centrale < this.Centrale)
+                if (other.Centrale < this.Centrale)
                 {
                     return 1;
                 }
-                else if (obj2.Centrale > this.Centrale)
+                else if (other.Centrale > this.Centrale)
                 {
                     return -1;
                 }
                 else
                 {
-                    if (obj2.mFnc < this.mFnc)
+                    if (other.mFnc < this.mFnc)
                     {
                         return 1;
                     }
-                    else if (obj2.mFnc > this.mFnc)
+                    else if (other.mFnc > this.mFnc)
                     {
                         return -1;
                     }
                     else
                     {
-                        if (obj2.mNr < this.mNr)
+                        if (other.mNr < this.mNr)
                         {
                             return 1;
                         }
-                        else if (obj2.mNr > this.mNr)
+                        else if (other.mNr > this.mNr)
                         {
                             return -1;
                         }
