@@ -125,7 +125,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                     }
                     else if (mRcvCode.GetPwrPayloadEncoding() == CODING_DELIM_IP)
                     {
-                        if (((SerialType)mDevice).mProtocolAsString != "IPASCII")
+                        if (mDevice.mProtocolAsString != "IPASCII")
                         {
                             // For IP codes the OFF value sits right after the delimiter header and
                             // the ON value sits at index 11.
@@ -146,7 +146,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                         // For RS232 the code bytes form a table indexed by received value. The
                         // index whose byte is 1 is the ON value, and the first index whose byte is
                         // 0 is the OFF value. If a second 0 is found, OFF is shown as 0.
-                        if (((SerialType)mDevice).CarrierType == CarrierType.RS232)
+                        if (mDevice.CarrierType == CarrierType.RS232)
                         {
                             bool isSet = false;
                             for (byte i = 0; i < mRcvCode.GetPwrLength(); i++)
@@ -220,7 +220,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                     }
                     else
                     {
-                        if (((SerialType)mDevice).mProtocolAsString == "IPHEX")
+                        if (mDevice.mProtocolAsString == "IPHEX")
                         {
                             if (mRcvCode.GetVolCodebytes()[DELIMITER_BYTES_CNT] == 0x08)
                             {
@@ -335,8 +335,8 @@ namespace be.cyladex.prosoft.avsoft.avsoft
 				// With no usable columns, both parts become a single 0xFF byte.
 				if  (columnCounter == 0) 
 				{
-					SignaturePart = new ReceiveCodePart("STRING", txbSerialCodeName.Text, ((SerialType)mDevice).mProtocolAsString, "0", "END", "0", "0", "0", "0", "0", 1, colB);
-					SamplePart = new ReceiveCodePart("SAMPLE", txbSerialCodeName.Text, ((SerialType)mDevice).mProtocolAsString, "0", "END", "0", "0", "0", "0", "0", 1, colB);
+					SignaturePart = new ReceiveCodePart("STRING", txbSerialCodeName.Text, mDevice.mProtocolAsString, "0", "END", "0", "0", "0", "0", "0", 1, colB);
+					SamplePart = new ReceiveCodePart("SAMPLE", txbSerialCodeName.Text, mDevice.mProtocolAsString, "0", "END", "0", "0", "0", "0", "0", 1, colB);
 				}
 				else
 				{
@@ -344,7 +344,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
 		        	antidupehexcode = new byte[columnCounter];
 		            for (int i = 0; i < columnCounter; i++)
 		            {
-                        if (((SerialType)mDevice).IsAsciiProtocol)
+                        if (mDevice.IsAsciiProtocol)
                         {
                             // In ASCII mode only a "?" in a cell tagged 1 is a wildcard. An
                             // untagged "?" is matched as the literal character, and only the first
@@ -374,7 +374,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                         }
 					}
 		            
-		            SamplePart = new ReceiveCodePart("SAMPLE", txbSerialCodeName.Text, ((SerialType)mDevice).mProtocolAsString, "0", "END", "0", "0", "0", "0", "0", antidupehexcode.Length, antidupehexcode);	            
+		            SamplePart = new ReceiveCodePart("SAMPLE", txbSerialCodeName.Text, mDevice.mProtocolAsString, "0", "END", "0", "0", "0", "0", "0", antidupehexcode.Length, antidupehexcode);	            
 		
 		            for (int i = 0; i < columnCounter; i++)
 		            {
@@ -383,16 +383,16 @@ namespace be.cyladex.prosoft.avsoft.avsoft
 		                // it with 0xFE, and every other protocol marks it with 0xFF.
 		                if ((int)dgvSampleCode.Rows[0].Cells[i].Tag == 1)
 		                {
-                            if (((SerialType)mDevice).CarrierType == CarrierType.RS232) hexcode[i] = 0xFF;
+                            if (mDevice.CarrierType == CarrierType.RS232) hexcode[i] = 0xFF;
                             else
                             {
-                                if(((SerialType)mDevice).mProtocolAsString == "IPASCII") hexcode[i] = 0xFE;
+                                if(mDevice.mProtocolAsString == "IPASCII") hexcode[i] = 0xFE;
                                 else hexcode[i] = 0xFF;
                             }
 		                }
 		            }
 		
-		            SignaturePart = new ReceiveCodePart("STRING", txbSerialCodeName.Text, ((SerialType)mDevice).mProtocolAsString, "0", "END", "0", "0", "0", "0", "0", hexcode.Length, hexcode);
+		            SignaturePart = new ReceiveCodePart("STRING", txbSerialCodeName.Text, mDevice.mProtocolAsString, "0", "END", "0", "0", "0", "0", "0", hexcode.Length, hexcode);
 				}	
             }
             catch (Exception e){
@@ -420,7 +420,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                 ReadTranslationDataFromDatagrid(dgvZoneSignatures, ZoneNrSignat);
                 byte[] antidupehexcode = null;
                 string posinfo = "";
-                if (((SerialType)mDevice).CarrierType == CarrierType.RS232)
+                if (mDevice.CarrierType == CarrierType.RS232)
                 {
                     antidupehexcode = InterpreteAsRS232PositionRelated(txbZonePosinCode.Text, ZoneNrSignat, false);
                     posinfo = txbZonePosinCode.Text;
@@ -477,7 +477,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                         }
                     }
                 }
-                Zonepart = new ReceiveCodePart("ZONE", txbSerialCodeName.Text, ((SerialType)mDevice).mProtocolAsString, "0", "INDEX", posinfo, "0", "0", "0", "0", antidupehexcode.Length, antidupehexcode);
+                Zonepart = new ReceiveCodePart("ZONE", txbSerialCodeName.Text, mDevice.mProtocolAsString, "0", "INDEX", posinfo, "0", "0", "0", "0", antidupehexcode.Length, antidupehexcode);
             }
             catch (InvalidTranslationDataException)
             {
@@ -510,7 +510,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                 ReadTranslationDataFromDatagrid(dgvSrcSignatures, SrcNrSignat);
                 byte[] antidupehexcode = null;
                 string posinfo = "";
-                if (((SerialType)mDevice).CarrierType == CarrierType.RS232)
+                if (mDevice.CarrierType == CarrierType.RS232)
                 {
                     antidupehexcode = InterpreteAsRS232PositionRelated(txbSrcPosinCode.Text, SrcNrSignat, false);
                     Srcpart = new ReceiveCodePart("SRC", txbSerialCodeName.Text, "ASCII", "0", "INDEX", txbSrcPosinCode.Text, "0", "0", "0", "0", antidupehexcode.Length, antidupehexcode);
@@ -559,7 +559,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                             }
                         }
                     }
-                    Srcpart = new ReceiveCodePart("SRC", txbSerialCodeName.Text, ((SerialType)mDevice).mProtocolAsString, "0", "INDEX", posinfo, "0", "0", "0", "0", antidupehexcode.Length, antidupehexcode);
+                    Srcpart = new ReceiveCodePart("SRC", txbSerialCodeName.Text, mDevice.mProtocolAsString, "0", "INDEX", posinfo, "0", "0", "0", "0", antidupehexcode.Length, antidupehexcode);
                 }
                 
             }
@@ -593,7 +593,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                 string posinfo = "";
 
                 #region RS232
-                if (((SerialType)mDevice).CarrierType == CarrierType.RS232)
+                if (mDevice.CarrierType == CarrierType.RS232)
                 {
                     if (cmbPwrProtocol.SelectedKey == 1)
                     {
@@ -601,7 +601,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                         // value. InitReceiveCode reads this back as 0 for OFF and 1 for ON.
                         antidupehexcode = InterpreteAsRS232PositionRelated(txbPwrPosinCode.Text, new byte[][] { PwrValOFF, PwrValON }, true);
                         posinfo = txbPwrPosinCode.Text;
-                        Pwrpart = new ReceiveCodePart("PWR", txbSerialCodeName.Text, ((SerialType)mDevice).mProtocolAsString, "0", "INDEX", posinfo, "0", "0", "0", "0", antidupehexcode.Length, antidupehexcode);
+                        Pwrpart = new ReceiveCodePart("PWR", txbSerialCodeName.Text, mDevice.mProtocolAsString, "0", "INDEX", posinfo, "0", "0", "0", "0", antidupehexcode.Length, antidupehexcode);
                         ShowCharHighlightedOnPosition(txbPwrPosinCode.Text, MakeVariables);
                     }
                     else if (cmbPwrProtocol.SelectedKey == 3)
@@ -610,7 +610,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                         antidupehexcode = new byte[1];
                         colB[0] = (byte)cmbPowerValue.SelectedKey;
                         posinfo = CODING_SINGLE_POSSIBILITY;
-                        Pwrpart = new ReceiveCodePart("PWR", txbSerialCodeName.Text, ((SerialType)mDevice).mProtocolAsString, "0", "INDEX", posinfo, "0", "0", "0", "0", 1, colB);
+                        Pwrpart = new ReceiveCodePart("PWR", txbSerialCodeName.Text, mDevice.mProtocolAsString, "0", "INDEX", posinfo, "0", "0", "0", "0", 1, colB);
                     }
                 }
                 #endregion
@@ -623,10 +623,10 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                         antidupehexcode = new byte[11];
                         antidupehexcode[DELIMITER_BYTES_CNT] = (byte)cmbPowerValue.SelectedKey;
                         posinfo = CODING_SINGLE_POSSIBILITY;
-                        Pwrpart = new ReceiveCodePart("PWR", txbSerialCodeName.Text, ((SerialType)mDevice).mProtocolAsString, "0", "INDEX", posinfo, "0", "0", "0", "0", antidupehexcode.Length, antidupehexcode);
+                        Pwrpart = new ReceiveCodePart("PWR", txbSerialCodeName.Text, mDevice.mProtocolAsString, "0", "INDEX", posinfo, "0", "0", "0", "0", antidupehexcode.Length, antidupehexcode);
                     }
                     #region IP
-                    if (((SerialType)mDevice).mProtocolAsString == "IPASCII")
+                    if (mDevice.mProtocolAsString == "IPASCII")
                     {
                         if (cmbPwrProtocol.SelectedKey == 2)
                         {
@@ -645,7 +645,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                             ShowCharsHighlightedForDelim(antidupehexcode, MakeVariables);
                         }
                     }
-                    else if (((SerialType)mDevice).mProtocolAsString == "IPHEX")
+                    else if (mDevice.mProtocolAsString == "IPHEX")
                     {
                         if (cmbPwrProtocol.SelectedKey == 2)
                         {
@@ -671,7 +671,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                     }
                     #endregion
 
-                    Pwrpart = new ReceiveCodePart("PWR", txbSerialCodeName.Text, ((SerialType)mDevice).mProtocolAsString, "0", "INDEX", posinfo, "0", "0", "0", "0", antidupehexcode.Length, antidupehexcode);
+                    Pwrpart = new ReceiveCodePart("PWR", txbSerialCodeName.Text, mDevice.mProtocolAsString, "0", "INDEX", posinfo, "0", "0", "0", "0", antidupehexcode.Length, antidupehexcode);
                 }
 
             }
@@ -698,7 +698,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                 txbVolEndDelim_Leave(txbVolEndDelim, null);
 
                 #region RS232
-                if (((SerialType)mDevice).CarrierType == CarrierType.RS232)
+                if (mDevice.CarrierType == CarrierType.RS232)
                 {
                     if (cmbVolProtocol.SelectedKey == 2)
                     {
@@ -709,13 +709,13 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                         // bytes are kept.
                         byte[] newTransCode = CreateCodeBytesWithDelimInfo(indexToCompensate.Length + DELIMITER_BYTES_CNT, VolBgnDelim[0], txbVolNrDelimSkip.Text, VolEndDelim[0], 1, 1, txbVolNrPosSkip.Text, txbMaxLenVol.Text);
                         Array.Copy(indexToCompensate, 0, newTransCode, DELIMITER_BYTES_CNT, indexToCompensate.Length);
-                        Volpart = new ReceiveCodePart("VOL", txbSerialCodeName.Text, ((SerialType)mDevice).mProtocolAsString, "0", "INDEX", CODING_DELIM_RS232, "0", "0", "0", "0", newTransCode.Length, newTransCode);
+                        Volpart = new ReceiveCodePart("VOL", txbSerialCodeName.Text, mDevice.mProtocolAsString, "0", "INDEX", CODING_DELIM_RS232, "0", "0", "0", "0", newTransCode.Length, newTransCode);
                         ShowCharsHighlightedForDelim(newTransCode, MakeVariables);
                     }
                     else if (cmbVolProtocol.SelectedKey == 1)
                     {
                         byte[] indexToCompensate = GetVolumeBytesRS232();
-                        Volpart = new ReceiveCodePart("VOL", txbSerialCodeName.Text, ((SerialType)mDevice).mProtocolAsString, "0", "INDEX", txbVolPosinCode.Text, "0", "0", "0", "0", indexToCompensate.Length, indexToCompensate);
+                        Volpart = new ReceiveCodePart("VOL", txbSerialCodeName.Text, mDevice.mProtocolAsString, "0", "INDEX", txbVolPosinCode.Text, "0", "0", "0", "0", indexToCompensate.Length, indexToCompensate);
                         ShowCharHighlightedOnPosition(txbVolPosinCode.Text, MakeVariables);
                     }
                     else if (cmbVolProtocol.SelectedKey == 3)
@@ -726,7 +726,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                             colB[0] = 100;
                         else
                             colB[0] = 0;
-                        Volpart = new ReceiveCodePart("VOL", txbSerialCodeName.Text, ((SerialType)mDevice).mProtocolAsString, "0", "INDEX", CODING_SINGLE_POSSIBILITY, "0", "0", "0", "0", 1, colB);
+                        Volpart = new ReceiveCodePart("VOL", txbSerialCodeName.Text, mDevice.mProtocolAsString, "0", "INDEX", CODING_SINGLE_POSSIBILITY, "0", "0", "0", "0", 1, colB);
                     }
                 }
                 #endregion
@@ -739,14 +739,14 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                         // 19 bytes hold the header, the 0x08 marker and two 4-byte floats.
                         byte[] newTransCode = CreateCodeBytesWithDelimInfo(19, VolBgnDelim[0], txbVolNrDelimSkip.Text, VolEndDelim[0], 1, 1, txbVolNrPosSkip.Text, txbMaxLenVol.Text);
                         Array.Copy(indexToCompensate, 0, newTransCode, DELIMITER_BYTES_CNT, indexToCompensate.Length);
-                        Volpart = new ReceiveCodePart("VOL", txbSerialCodeName.Text, ((SerialType)mDevice).mProtocolAsString, "0", "INDEX", CODING_DELIM_IP, "0", "0", "0", "0", newTransCode.Length, newTransCode);
+                        Volpart = new ReceiveCodePart("VOL", txbSerialCodeName.Text, mDevice.mProtocolAsString, "0", "INDEX", CODING_DELIM_IP, "0", "0", "0", "0", newTransCode.Length, newTransCode);
                         ShowCharsHighlightedForDelim(newTransCode, MakeVariables);
                     }
                     else if (cmbVolProtocol.SelectedKey == 1)
                     {
                         byte[] newTransCode = new byte[DELIMITER_BYTES_CNT + indexToCompensate.Length];
                         Array.Copy(indexToCompensate, 0, newTransCode, DELIMITER_BYTES_CNT, indexToCompensate.Length);
-                        Volpart = new ReceiveCodePart("VOL", txbSerialCodeName.Text, ((SerialType)mDevice).mProtocolAsString, "0", "INDEX", txbVolPosinCode.Text, "0", "0", "0", "0", newTransCode.Length, newTransCode);
+                        Volpart = new ReceiveCodePart("VOL", txbSerialCodeName.Text, mDevice.mProtocolAsString, "0", "INDEX", txbVolPosinCode.Text, "0", "0", "0", "0", newTransCode.Length, newTransCode);
                         ShowCharHighlightedOnPosition(txbVolPosinCode.Text, MakeVariables);
                     }
                 }
