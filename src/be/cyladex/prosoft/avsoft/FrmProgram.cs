@@ -540,14 +540,14 @@ namespace be.cyladex.prosoft.avsoft
                 TTAudioZone audiozone = null;
                 // Zones are matched by a lookup key built from the central unit and the zone
                 // number, not by the raw zone number.
-                Int32 mZoneThingy = TTAudioZone.GenerateLookUpKey((Byte)ii.Address.CentralUnit, (int)i);
+                Int32 zoneKey = TTAudioZone.GenerateLookUpKey((Byte)ii.Address.CentralUnit, (int)i);
                 foreach (SerialOutput ser in ii.mIRtable.mOutputs)
                 {
                     foreach (TTSerialDevice dev in ser.mDevices)
                     {
                         foreach (int zone in dev.mZones)
                         {
-                            if (zone == mZoneThingy)
+                            if (zone == zoneKey)
                             {
                                 serialoutput = ser;
                                 serialdevice = dev;
@@ -580,7 +580,7 @@ namespace be.cyladex.prosoft.avsoft
                             // This uses serialoutput and serialdevice from the search above. The
                             // same variables are shared by all three sections, so they may still
                             // hold an earlier match.
-                            SerialCodePart serialcodepart = serialoutput.GetAmpCode(serialoutput.mDevices.IndexOf(serialdevice), serialdevice.mZones.IndexOf((int)mZoneThingy), volindex + 1, i_codes);
+                            SerialCodePart serialcodepart = serialoutput.GetAmpCode(serialoutput.mDevices.IndexOf(serialdevice), serialdevice.mZones.IndexOf((int)zoneKey), volindex + 1, i_codes);
                             if (serialcodepart != null)
                                 singleCode = serialcodepart.GetByteCode(serialoutput.mIndex, SerialLibrary.mSerialBrands[serialdevice.mBrand].mTypes[serialdevice.mType].CarrierType);
                             else
@@ -631,14 +631,14 @@ namespace be.cyladex.prosoft.avsoft
             {
                 bool foundZone = false;
                 TTAudioSource audiozone = null;
-                Int32 mSrcThingy = TTAudioSource.GenerateLookUpKey((Byte)ii.Address.CentralUnit, (int)i);
+                Int32 sourceKey = TTAudioSource.GenerateLookUpKey((Byte)ii.Address.CentralUnit, (int)i);
                 foreach (SerialOutput ser in ii.mIRtable.mOutputs)
                 {
                     foreach (TTSerialDevice dev in ser.mDevices)
                     {
                         foreach (int source in dev.mSources)
                         {
-                            if (source == mSrcThingy)
+                            if (source == sourceKey)
                             {
                                 // If the source key is missing from Audsources, the indexer throws
                                 // and the match is skipped. Because serialoutput and serialdevice
@@ -673,7 +673,7 @@ namespace be.cyladex.prosoft.avsoft
 
                         for (int i_codes = 1; i_codes < 11; i_codes++)
                         {
-                            SerialCodePart serialcodepart = serialoutput.GetSrcCode(serialoutput.mDevices.IndexOf(serialdevice), serialdevice.mSources.IndexOf(mSrcThingy), src + 1, i_codes);
+                            SerialCodePart serialcodepart = serialoutput.GetSrcCode(serialoutput.mDevices.IndexOf(serialdevice), serialdevice.mSources.IndexOf(sourceKey), src + 1, i_codes);
                             if (serialcodepart != null)
                                 singleCode = serialcodepart.GetByteCode(serialoutput.mIndex, SerialLibrary.mSerialBrands[serialdevice.mBrand].mTypes[serialdevice.mType].CarrierType);
                             else
