@@ -540,7 +540,7 @@ namespace be.cyladex.prosoft.avsoft
                 TTAudioZone audiozone = null;
                 // Zones are matched by a lookup key built from the central unit and the zone
                 // number, not by the raw zone number.
-                Int32 zoneKey = TTAudioZone.GenerateLookUpKey((Byte)ii.Address.CentralUnit, (int)i);
+                Int32 zoneKey = TTAudioZone.GenerateLookUpKey((Byte)ii.Address.CentralUnit, i);
                 foreach (SerialOutput ser in ii.mIRtable.mOutputs)
                 {
                     foreach (TTSerialDevice dev in ser.mDevices)
@@ -580,7 +580,7 @@ namespace be.cyladex.prosoft.avsoft
                             // This uses serialoutput and serialdevice from the search above. The
                             // same variables are shared by all three sections, so they may still
                             // hold an earlier match.
-                            SerialCodePart serialcodepart = serialoutput.GetAmpCode(serialoutput.mDevices.IndexOf(serialdevice), serialdevice.mZones.IndexOf((int)zoneKey), volindex + 1, i_codes);
+                            SerialCodePart serialcodepart = serialoutput.GetAmpCode(serialoutput.mDevices.IndexOf(serialdevice), serialdevice.mZones.IndexOf(zoneKey), volindex + 1, i_codes);
                             if (serialcodepart != null)
                                 singleCode = serialcodepart.GetByteCode(serialoutput.mIndex, SerialLibrary.mSerialBrands[serialdevice.mBrand].mTypes[serialdevice.mType].CarrierType);
                             else
@@ -631,7 +631,7 @@ namespace be.cyladex.prosoft.avsoft
             {
                 bool foundZone = false;
                 TTAudioSource audiozone = null;
-                Int32 sourceKey = TTAudioSource.GenerateLookUpKey((Byte)ii.Address.CentralUnit, (int)i);
+                Int32 sourceKey = TTAudioSource.GenerateLookUpKey((Byte)ii.Address.CentralUnit, i);
                 foreach (SerialOutput ser in ii.mIRtable.mOutputs)
                 {
                     foreach (TTSerialDevice dev in ser.mDevices)
@@ -735,7 +735,7 @@ namespace be.cyladex.prosoft.avsoft
                 bool foundDevice = false;
                 TTOtherDevice otherDevice = null;
 
-                Int32 device_offset = TTOtherDevice.GenerateLookUpKey((Byte)ii.Address.CentralUnit, (int)i);
+                Int32 device_offset = TTOtherDevice.GenerateLookUpKey((Byte)ii.Address.CentralUnit, i);
                 foreach (SerialOutput ser in ii.mIRtable.mOutputs)
                 {
                     foreach (TTSerialDevice dev in ser.mDevices)
@@ -905,7 +905,7 @@ namespace be.cyladex.prosoft.avsoft
                     {
                         int nr = doiptabel.audiozones[ii.mAudZones.Keys[i]].mInputs[j].Nr;
                         int cnr = doiptabel.audiozones[ii.mAudZones.Keys[i]].mInputs[j].CentralNr;
-                        Int32 inputkey = TTAudioSource.GenerateLookUpKey((Byte)cnr, (int)nr);
+                        Int32 inputkey = TTAudioSource.GenerateLookUpKey((Byte)cnr, nr);
                         if (doiptabel.Audsources.ContainsKey(inputkey) && (doiptabel.Audsources[inputkey].mControlled | (doiptabel.Audsources[inputkey].mInternal)))
                             byteCode.Code[index_pos * 8 + j] = (byte)(nr - ii.AudSourceStart + 1);//Source Load index number
                         else
