@@ -94,7 +94,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                     // Delimiter protocol
                     if (part.mPayloadEncoding == CODING_DELIM_RS232 || part.mPayloadEncoding == CODING_DELIM_IP)
                     {
-                        cmbProtocol.SelectedKey = 2;
+                        cmbProtocol.SelectedKey = DELIM;
                         // Delimiter layout: Code[2] is the begin delimiter, Code[3] the delimiter
                         // count, Code[4] the end delimiter, Code[7] the positions skipped and
                         // Code[8] the max length. In each of these, 0xFF means not set.
@@ -128,7 +128,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                         // Parts without a single-possibility combo stop here, before the protocol
                         // key is changed.
                         if (cmbSinglePos == null) return;
-                        cmbProtocol.SelectedKey = 3;
+                        cmbProtocol.SelectedKey = SINGLE;
                         // For single possibility, the chosen key is the first byte after the
                         // delimiter header.
                         cmbSinglePos.SelectedKey = part.Code[DELIMITER_BYTES_CNT];
@@ -136,7 +136,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                         // Position protocol
                     else
                     {
-                        cmbProtocol.SelectedKey = 1;
+                        cmbProtocol.SelectedKey = POS_REL;
                         // A position part keeps its 1-based position as the encoding string
                         // itself.
                         posInCode.Text = part.mPayloadEncoding;
@@ -170,14 +170,14 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                         // Single possibility protocol
                     else if (part.mPayloadEncoding == CODING_SINGLE_POSSIBILITY)
                     {
-                        cmbLine2Protocol.SelectedKey = 5;
+                        cmbLine2Protocol.SelectedKey = DISPLAY_CHARS_EXACTLY;
                         // For an exact line, the whole code is shown as the expected ASCII text.
                         txbLine2CharsDisplayed.Text = Encoding.ASCII.GetString(part.Code);
                     }
                         // Position protocol
                     else
                     {
-                        cmbProtocol.SelectedKey = 4;
+                        cmbProtocol.SelectedKey = DISPLAY_CHARS_FROM_POS;
                         CharsFromPosition.Text = part.mPayloadEncoding;
                     }
                 }
@@ -199,7 +199,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
             //First init all the visual fields related to protocol
             ShowHideVisuals(Zonepart, cmbZoneProtocol.SelectedKey, grbZonePos, grbZoneDelim, grbZoneValues, grbZoneSinglePos, null, null);
             //Set the default values
-            if (cmbZoneProtocol.SelectedKey == 2) //DELIMITER
+            if (cmbZoneProtocol.SelectedKey == DELIM) //DELIMITER
             {
                 // These defaults match what InitReceiveCode shows for unset bytes: count 1, skip
                 // 0, and the device stop byte as the end delimiter.
@@ -210,7 +210,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                 // new protocol at once.
                 txbMaxLenZone_Leave(sender, e);
             }
-            else if (cmbZoneProtocol.SelectedKey == 1) //POS
+            else if (cmbZoneProtocol.SelectedKey == POS_REL) //POS
             {
                 txbMaxLenZone_Leave(sender, e);
             }
@@ -221,14 +221,14 @@ namespace be.cyladex.prosoft.avsoft.avsoft
             //First init all the visual fields related to protocol
             ShowHideVisuals(Srcpart, cmbSrcProtocol.SelectedKey, grbSrcPos, grbSrcDelim, grbSrcValues, grbSrcSinglePos, null, null);
             //Set the default values
-            if (cmbSrcProtocol.SelectedKey == 2) //DELIMITER
+            if (cmbSrcProtocol.SelectedKey == DELIM) //DELIMITER
             {
                 txbSrcNrDelimSkip.Text = "1";
                 txbSrcNrPosSkip.Text = "0";
                 txbSrcEndDelim.Text = System.Text.Encoding.ASCII.GetString(new byte[] { mDevice.mRecByteStop });
                 txbMaxSrcLen_Leave(sender, e);
             }
-            else if (cmbSrcProtocol.SelectedKey == 1) //POS
+            else if (cmbSrcProtocol.SelectedKey == POS_REL) //POS
             {
                 txbMaxSrcLen_Leave(sender, e);
             }
@@ -239,14 +239,14 @@ namespace be.cyladex.prosoft.avsoft.avsoft
             //First init all the visual fields related to protocol
             ShowHideVisuals(Pwrpart, cmbPwrProtocol.SelectedKey, grbPwrPos, grbPwrDelim, null, grbPwrFix, grbPowerConfig, null);
             //Set the default values
-            if (cmbPwrProtocol.SelectedKey == 2) //DELIMITER
+            if (cmbPwrProtocol.SelectedKey == DELIM) //DELIMITER
             {
                 txbPwrNrDelimSkip.Text = "1";
                 txbPwrNrPosSkip.Text = "0";
                 txbPwrEndDelim.Text = System.Text.Encoding.ASCII.GetString(new byte[] { mDevice.mRecByteStop });
                 txbMaxLenPwr_Leave(sender, e);
             }
-            else if (cmbPwrProtocol.SelectedKey == 1 || (cmbPwrProtocol.SelectedKey == 3)) //POS
+            else if (cmbPwrProtocol.SelectedKey == POS_REL || (cmbPwrProtocol.SelectedKey == SINGLE)) //POS
             {
                 txbMaxLenPwr_Leave(sender, e);
             }
@@ -257,14 +257,14 @@ namespace be.cyladex.prosoft.avsoft.avsoft
             //First init all the visual fields related to protocol
             ShowHideVisuals(Volpart, cmbVolProtocol.SelectedKey, grbVolPosinCode, grbVolDelim, null, grbVolFix, grbVolumeConfig, null);
             //Set the default values
-            if (cmbVolProtocol.SelectedKey == 2) //DELIMITER
+            if (cmbVolProtocol.SelectedKey == DELIM) //DELIMITER
             {
                 txbVolNrDelimSkip.Text = "1";
                 txbVolNrPosSkip.Text = "0";
                 txbVolEndDelim.Text = System.Text.Encoding.ASCII.GetString(new byte[] { mDevice.mRecByteStop });
                 txbMaxLenVol_Leave(sender, e);
             }
-            else if (cmbVolProtocol.SelectedKey == 1 || cmbVolProtocol.SelectedKey == 3) //POS
+            else if (cmbVolProtocol.SelectedKey == POS_REL || cmbVolProtocol.SelectedKey == SINGLE) //POS
             {
                 txbMaxLenVol_Leave(sender, e);
             }
@@ -276,14 +276,14 @@ namespace be.cyladex.prosoft.avsoft.avsoft
             //First init all the visual fields related to protocol
             ShowHideVisuals(Line1part, cmbLine1Protocol.SelectedKey, grbLine1Pos, grbLine1Delim, null, null, null, grbLine1StraightForward);
             //Set the default values
-            if (cmbLine1Protocol.SelectedKey == 2) //DELIMITER
+            if (cmbLine1Protocol.SelectedKey == DELIM) //DELIMITER
             {
                 txbLine1NrDelimSkip.Text = "1";
                 txbLine1NrPosSkip.Text = "0";
                 txbLine1EndCodeDelim.Text = System.Text.Encoding.ASCII.GetString(new byte[] { mDevice.mRecByteStop });
                 txbMaxLenLine1_Leave(sender, e);
             }
-            else if (cmbLine1Protocol.SelectedKey == 4 || cmbLine1Protocol.SelectedKey == 5) //POS
+            else if (cmbLine1Protocol.SelectedKey == DISPLAY_CHARS_FROM_POS || cmbLine1Protocol.SelectedKey == DISPLAY_CHARS_EXACTLY) //POS
             {
                 txbMaxLenLine1_Leave(sender, e);
             }
@@ -294,14 +294,14 @@ namespace be.cyladex.prosoft.avsoft.avsoft
             //First init all the visual fields related to protocol
             ShowHideVisuals(Line2part, cmbLine2Protocol.SelectedKey, grbLine2Pos, grbLine2Delim, null, null, null, grbLine2StraightForward);
             //Set the default values
-            if (cmbLine2Protocol.SelectedKey == 2) //DELIMITER
+            if (cmbLine2Protocol.SelectedKey == DELIM) //DELIMITER
             {
                 txbLine2NrDelimSkip.Text = "1";
                 txbLine2NrPosSkip.Text = "0";
                 txbLine2EndCodeDelim.Text = System.Text.Encoding.ASCII.GetString(new byte[] { mDevice.mRecByteStop });
                 txbMaxLenLine2_Leave(sender, e);
             }
-            else if (cmbLine2Protocol.SelectedKey == 4 || (cmbLine2Protocol.SelectedKey == 5)) //POS
+            else if (cmbLine2Protocol.SelectedKey == DISPLAY_CHARS_FROM_POS || (cmbLine2Protocol.SelectedKey == DISPLAY_CHARS_EXACTLY)) //POS
             {
                 txbMaxLenLine2_Leave(sender, e);
             }
@@ -316,7 +316,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
         private void ShowHideVisuals(ReceiveCodePart part, int protocol, GroupBox pos, GroupBox delim, GroupBox values, GroupBox fix, GroupBox config, GroupBox exact)
         {
             //NONE
-            if (protocol == 0)
+            if (protocol == NOT_DEFINED)
             {
                 if (part != null) part = null;
                 ShowHideVisual(pos, false);
@@ -328,7 +328,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                 ShowHideVisual(exact, false);
             }
                 // DELIMITER && RS232/IP
-            else if (protocol == 2)
+            else if (protocol == DELIM)
             {
                 ShowHideVisual(pos, false);
                 ShowHideVisual(delim, true);
@@ -337,7 +337,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                 ShowHideVisual(fix, false);
             }
             // POSITION
-            if (protocol == 1)
+            if (protocol == POS_REL)
             {
                 ShowHideVisual(pos, true);
                 ShowHideVisual(delim, false);
@@ -347,7 +347,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
 
             }
                 // SINGLE POSSIBILITY
-            else if (protocol == 3)
+            else if (protocol == SINGLE)
             {
                 ShowHideVisual(pos, false);
                 ShowHideVisual(delim, false);
@@ -358,7 +358,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
 
                 // GLOBAL LINE1 AND 2
                 // verwachtte letter na pos
-            else if (protocol == 4)
+            else if (protocol == DISPLAY_CHARS_FROM_POS)
             {
 
                 ShowHideVisual(pos, true);
@@ -366,7 +366,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                 ShowHideVisual(exact, false);
             }
                 // volledige line waarbij verwachte line mag pos 0!
-            else if (protocol == 5)
+            else if (protocol == DISPLAY_CHARS_EXACTLY)
             {
 
                 ShowHideVisual(pos, false);

@@ -117,7 +117,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                     // and any other value selects ON.
                     if (mRcvCode.GetPwrPayloadEncoding() == CODING_SINGLE_POSSIBILITY && mRcvCode.GetPwrPart().mPayloadEncoding == CODING_DELIM_RS232)
                     {
-                        cmbPwrProtocol.SelectedKey = 3;
+                        cmbPwrProtocol.SelectedKey = SINGLE;
                         if (mRcvCode.GetPwrCodebytes()[0] == 0)
                             cmbPowerValue.SelectedKey = 0;
                         else
@@ -194,7 +194,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                     // index 1.
                     if (mRcvCode.GetVolPayloadEncoding() == CODING_SINGLE_POSSIBILITY)
                     {
-                        cmbVolProtocol.SelectedKey = 3;
+                        cmbVolProtocol.SelectedKey = SINGLE;
                         if (mRcvCode.GetVolCodebytes()[0] == 0)
                             cmbVolValue.SelectedIndex = 1;
                         else
@@ -408,7 +408,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
             try
             {
                 RemoveHighlights();
-                if (cmbZoneProtocol.SelectedKey == 0)
+                if (cmbZoneProtocol.SelectedKey == NOT_DEFINED)
                 {
                     Zonepart = null;
                     return;
@@ -433,7 +433,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                     int max = DELIMITER_BYTES_CNT;
                     for (int i = 0; i < ZoneNrSignat.Length; i++)
                         max += ZoneNrSignat[i].Length + 1;
-                    if (cmbZoneProtocol.SelectedKey == 2)
+                    if (cmbZoneProtocol.SelectedKey == DELIM)
                     {
                         if (txbZoneDelim.Text == "") return;
                         if (txbZoneEndDelim.Text == "")
@@ -442,7 +442,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                         posinfo = CODING_DELIM_IP;
                         ShowCharsHighlightedForDelim(antidupehexcode, MakeVariables);
                     }
-                    else if (cmbZoneProtocol.SelectedKey == 1)
+                    else if (cmbZoneProtocol.SelectedKey == POS_REL)
                     {
                         if (txbZonePosinCode.Text == "") return;
                         antidupehexcode = new byte[max];
@@ -451,7 +451,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                         posinfo = txbZonePosinCode.Text;
                         ShowCharHighlightedOnPosition(txbZonePosinCode.Text, MakeVariables);
                     }
-                    else if (cmbZoneProtocol.SelectedKey == 3)
+                    else if (cmbZoneProtocol.SelectedKey == SINGLE)
                     {
                         // In single-possibility mode the code is 11 bytes, and the chosen combo
                         // key is written right after the header.
@@ -462,7 +462,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                     // Both delimiter and position modes rewrite the table after the header as
                     // length-prefixed signatures, in row order. This overwrites the bytes written
                     // before it.
-                    if (cmbZoneProtocol.SelectedKey == 2 || cmbZoneProtocol.SelectedKey == 1)
+                    if (cmbZoneProtocol.SelectedKey == DELIM || cmbZoneProtocol.SelectedKey == POS_REL)
                     {
                         int teller = DELIMITER_BYTES_CNT;
                         for (int i = 0; i < ZoneNrSignat.Length; i++)
@@ -500,7 +500,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
             try
             {
                 RemoveHighlights();
-                if (cmbSrcProtocol.SelectedKey == 0)
+                if (cmbSrcProtocol.SelectedKey == NOT_DEFINED)
                 {
                     Srcpart = null;
                     return;
@@ -521,7 +521,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                     int max = DELIMITER_BYTES_CNT;
                     for (int i = 0; i < SrcNrSignat.Length; i++)
                         max += SrcNrSignat[i].Length + 1;
-                    if (cmbSrcProtocol.SelectedKey == 2)
+                    if (cmbSrcProtocol.SelectedKey == DELIM)
                     {
                         if (txbSrcDelim.Text == "") return;
                         if (txbSrcEndDelim.Text == "")
@@ -530,7 +530,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                         posinfo = CODING_DELIM_IP;
                         ShowCharsHighlightedForDelim(antidupehexcode, MakeVariables);
                     }
-                    else if (cmbSrcProtocol.SelectedKey == 1)
+                    else if (cmbSrcProtocol.SelectedKey == POS_REL)
                     {
                         if (txbSrcPosinCode.Text == "") return;
                         antidupehexcode = new byte[max];
@@ -539,13 +539,13 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                         posinfo = txbSrcPosinCode.Text;
                         ShowCharHighlightedOnPosition(txbSrcPosinCode.Text, MakeVariables);
                     }
-                    else if (cmbSrcProtocol.SelectedKey == 3)
+                    else if (cmbSrcProtocol.SelectedKey == SINGLE)
                     {
                         antidupehexcode = new byte[11];
                         antidupehexcode[DELIMITER_BYTES_CNT] = (byte)cmbSrcSinglePos.SelectedKey;
                         posinfo = CODING_SINGLE_POSSIBILITY;
                     }
-                    if (cmbSrcProtocol.SelectedKey == 2 || cmbSrcProtocol.SelectedKey == 1)
+                    if (cmbSrcProtocol.SelectedKey == DELIM || cmbSrcProtocol.SelectedKey == POS_REL)
                     {
                         int teller = DELIMITER_BYTES_CNT;
                         for (int i = 0; i < dgvSrcSignatures.Rows.Count; i++)
@@ -581,7 +581,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
             try
             {
                 RemoveHighlights();
-                if (cmbPwrProtocol.SelectedKey == 0)
+                if (cmbPwrProtocol.SelectedKey == NOT_DEFINED)
                     return;
                 if (txbPwrOFFVal.Text == "") return;
                 if (txbPwrONVal.Text == "") return;
@@ -595,7 +595,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                 #region RS232
                 if (mDevice.CarrierType == CarrierType.RS232)
                 {
-                    if (cmbPwrProtocol.SelectedKey == 1)
+                    if (cmbPwrProtocol.SelectedKey == POS_REL)
                     {
                         // For RS232 the OFF and ON values become a table indexed by received
                         // value. InitReceiveCode reads this back as 0 for OFF and 1 for ON.
@@ -604,7 +604,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                         Pwrpart = new ReceiveCodePart("PWR", txbSerialCodeName.Text, mDevice.mProtocolAsString, "0", "INDEX", posinfo, "0", "0", "0", "0", antidupehexcode.Length, antidupehexcode);
                         ShowCharHighlightedOnPosition(txbPwrPosinCode.Text, MakeVariables);
                     }
-                    else if (cmbPwrProtocol.SelectedKey == 3)
+                    else if (cmbPwrProtocol.SelectedKey == SINGLE)
                     {
                         byte[] colB = new byte[1];
                         antidupehexcode = new byte[1];
@@ -618,7 +618,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                 {
                     // In single-possibility mode the part is built here and then built again at
                     // the end of the method with the same bytes.
-                    if (cmbPwrProtocol.SelectedKey == 3)
+                    if (cmbPwrProtocol.SelectedKey == SINGLE)
                     {
                         antidupehexcode = new byte[11];
                         antidupehexcode[DELIMITER_BYTES_CNT] = (byte)cmbPowerValue.SelectedKey;
@@ -628,7 +628,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                     #region IP
                     if (mDevice.mProtocolAsString == "IPASCII")
                     {
-                        if (cmbPwrProtocol.SelectedKey == 2)
+                        if (cmbPwrProtocol.SelectedKey == DELIM)
                         {
                             if (txbPwrDelim.Text == "") return;
                             // IPASCII layout: the header, then the OFF length and OFF bytes, then
@@ -647,7 +647,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                     }
                     else if (mDevice.mProtocolAsString == "IPHEX")
                     {
-                        if (cmbPwrProtocol.SelectedKey == 2)
+                        if (cmbPwrProtocol.SelectedKey == DELIM)
                         {
                             if (txbPwrDelim.Text == "") return;
                             if (txbPwrEndDelim.Text == "") return;
@@ -659,7 +659,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                             posinfo = CODING_DELIM_IP;
                             ShowCharsHighlightedForDelim(antidupehexcode, MakeVariables);
                         }
-                        else if (cmbPwrProtocol.SelectedKey == 1)
+                        else if (cmbPwrProtocol.SelectedKey == POS_REL)
                         {
                             antidupehexcode = new byte[12];
                             if (txbPwrPosinCode.Text == "") return;
@@ -690,7 +690,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
             try
             {
                 RemoveHighlights();
-                if (cmbVolProtocol.SelectedKey == 0)
+                if (cmbVolProtocol.SelectedKey == NOT_DEFINED)
                     return;
                 if (txbVolMaxValue.Text == "") return;
                 if (txbVolMinValue.Text == "") return;
@@ -700,7 +700,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                 #region RS232
                 if (mDevice.CarrierType == CarrierType.RS232)
                 {
-                    if (cmbVolProtocol.SelectedKey == 2)
+                    if (cmbVolProtocol.SelectedKey == DELIM)
                     {
                         if (txbVolDelim.Text == "") return;
                         byte[] indexToCompensate = GetVolumeBytesRS232();
@@ -712,13 +712,13 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                         Volpart = new ReceiveCodePart("VOL", txbSerialCodeName.Text, mDevice.mProtocolAsString, "0", "INDEX", CODING_DELIM_RS232, "0", "0", "0", "0", newTransCode.Length, newTransCode);
                         ShowCharsHighlightedForDelim(newTransCode, MakeVariables);
                     }
-                    else if (cmbVolProtocol.SelectedKey == 1)
+                    else if (cmbVolProtocol.SelectedKey == POS_REL)
                     {
                         byte[] indexToCompensate = GetVolumeBytesRS232();
                         Volpart = new ReceiveCodePart("VOL", txbSerialCodeName.Text, mDevice.mProtocolAsString, "0", "INDEX", txbVolPosinCode.Text, "0", "0", "0", "0", indexToCompensate.Length, indexToCompensate);
                         ShowCharHighlightedOnPosition(txbVolPosinCode.Text, MakeVariables);
                     }
-                    else if (cmbVolProtocol.SelectedKey == 3)
+                    else if (cmbVolProtocol.SelectedKey == SINGLE)
                     {
                         byte[] colB = new byte[1];
                         // Combo index 0 stores 100 and index 1 stores 0.
@@ -733,7 +733,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                 else
                 {
                     byte[] indexToCompensate = GetVolumeBytesIP();
-                    if (cmbVolProtocol.SelectedKey == 2)
+                    if (cmbVolProtocol.SelectedKey == DELIM)
                     {
                         if (txbVolDelim.Text == "") return;
                         // 19 bytes hold the header, the 0x08 marker and two 4-byte floats.
@@ -742,7 +742,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                         Volpart = new ReceiveCodePart("VOL", txbSerialCodeName.Text, mDevice.mProtocolAsString, "0", "INDEX", CODING_DELIM_IP, "0", "0", "0", "0", newTransCode.Length, newTransCode);
                         ShowCharsHighlightedForDelim(newTransCode, MakeVariables);
                     }
-                    else if (cmbVolProtocol.SelectedKey == 1)
+                    else if (cmbVolProtocol.SelectedKey == POS_REL)
                     {
                         byte[] newTransCode = new byte[DELIMITER_BYTES_CNT + indexToCompensate.Length];
                         Array.Copy(indexToCompensate, 0, newTransCode, DELIMITER_BYTES_CNT, indexToCompensate.Length);

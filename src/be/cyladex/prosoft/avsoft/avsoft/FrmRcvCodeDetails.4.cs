@@ -196,13 +196,13 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                 // Old highlights are cleared first, so only the current line's marking remains in
                 // the sample grid.
                 RemoveHighlights();
-                if (protocol == 0) return null;
+                if (protocol == NOT_DEFINED) return null;
 
                 ReceiveCodePart codePart = null;
                 //RS232
                 if (mDevice.CarrierType == CarrierType.RS232)
                 {
-                    if (protocol == 2)
+                    if (protocol == DELIM)
                     {
                         if (delim == "") return null;
                         try
@@ -220,7 +220,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                         {
                         }
                     }
-                    else if (protocol == 4)
+                    else if (protocol == DISPLAY_CHARS_FROM_POS)
                     {
                         if (startpos.Length == 0) return null;
 
@@ -232,7 +232,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                                                        bfx.Length, bfx);
                         ShowCharsHighlightedFromPosition(startpos, MakeVariables);
                     }
-                    else if (protocol == 5)
+                    else if (protocol == DISPLAY_CHARS_EXACTLY)
                     {
                         if (exact.Length == 0) return null;
 
@@ -246,7 +246,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                 //IP
                 else
                 {
-                    if (protocol == 2)
+                    if (protocol == DELIM)
                     {
                         if (delim == "") return null;
 
@@ -256,7 +256,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                                                        bfdx.Length, bfdx);
                         ShowCharsHighlightedForDelim(bfdx, MakeVariables);
                     }
-                    else if (protocol == 4)
+                    else if (protocol == DISPLAY_CHARS_FROM_POS)
                     {
                         if (startpos.Length == 0) return null;
                         
