@@ -32,13 +32,13 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                         // means fixed; the highlight routines read these tags back.
                         if (!(ret[i] != 0xFF && ret[i] != 0xFE) || ret[i] == 0xFC)//empty positions will be put variable
                         {
-                            dgvSampleCode.Rows[0].Cells[i].Tag = 1;
+                            dgvSampleCode.Rows[0].Cells[i].Tag = VARIABLE;
                             dgvSampleCode.Rows[0].Cells[i].Value = "?";
                             dgvSampleCode.Rows[0].Cells[i].Style.BackColor = VARColor;
                         }
                         else
                         {
-                            dgvSampleCode.Rows[0].Cells[i].Tag = 2;
+                            dgvSampleCode.Rows[0].Cells[i].Tag = IDENTIFIER;
                             dgvSampleCode.Rows[0].Cells[i].Style.BackColor = FIXIDColor;
                             // In ASCII protocols a fixed cell keeps its value, because the sample
                             // part below fills it with the character. Other protocols show the
@@ -885,15 +885,15 @@ namespace be.cyladex.prosoft.avsoft.avsoft
             {
                 for (int i = 0; i < dgvSampleCode.Rows[0].Cells.Count; i++) //rows[0] omdat maar een rij
                 {
-                    if ((int)dgvSampleCode.Rows[0].Cells[i].Tag == 2)
+                    if ((int)dgvSampleCode.Rows[0].Cells[i].Tag == IDENTIFIER)
                         dgvSampleCode.Rows[0].Cells[i].Style.BackColor = FIXIDColor;
-                    else if ((int)dgvSampleCode.Rows[0].Cells[i].Tag == 1)
+                    else if ((int)dgvSampleCode.Rows[0].Cells[i].Tag == VARIABLE)
                         dgvSampleCode.Rows[0].Cells[i].Style.BackColor = VARColor;
-                    else if ((int)dgvSampleCode.Rows[0].Cells[i].Tag == 2)
+                    else if ((int)dgvSampleCode.Rows[0].Cells[i].Tag == IDENTIFIER)
                         dgvSampleCode.Rows[0].Cells[i].Style.BackColor = FIXIDColor;
                     else
                     {
-                        dgvSampleCode.Rows[0].Cells[i].Tag = 1;
+                        dgvSampleCode.Rows[0].Cells[i].Tag = VARIABLE;
                         dgvSampleCode.Rows[0].Cells[i].Style.BackColor = VARColor;
                     }
                 }
@@ -1133,10 +1133,10 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                 // VariablesCreated is raised. Without it, the cell is only painted yellow.
                 if (MakeVariables)
                 {
-                    if ((int)dgvSampleCode.Rows[0].Cells[index].Tag == 2) //If tag is fixed , set variable
+                    if ((int)dgvSampleCode.Rows[0].Cells[index].Tag == IDENTIFIER) //If tag is fixed , set variable
                     {
                         VariablesCreated = true;
-                        dgvSampleCode.Rows[0].Cells[index].Tag = 1;
+                        dgvSampleCode.Rows[0].Cells[index].Tag = VARIABLE;
                         dgvSampleCode.Rows[0].Cells[index].Style.BackColor = FIXIDColor;
                     }
                 }

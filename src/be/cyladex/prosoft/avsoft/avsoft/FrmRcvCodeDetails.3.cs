@@ -349,7 +349,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                             // In ASCII mode only a "?" in a cell tagged 1 is a wildcard. An
                             // untagged "?" is matched as the literal character, and only the first
                             // byte of each cell's text is used.
-                            if (dgvSampleCode.Rows[0].Cells[i].Value.ToString() == "?" && (int)dgvSampleCode.Rows[0].Cells[i].Tag == 1)
+                            if (dgvSampleCode.Rows[0].Cells[i].Value.ToString() == "?" && (int)dgvSampleCode.Rows[0].Cells[i].Tag == VARIABLE)
                             {
                                 antidupehexcode[i] = 0xFF;
                             }
@@ -381,7 +381,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
 		                hexcode[i] = antidupehexcode[i];
 		                // A cell tagged 1 is a variable position in the signature. IPASCII marks
 		                // it with 0xFE, and every other protocol marks it with 0xFF.
-		                if ((int)dgvSampleCode.Rows[0].Cells[i].Tag == 1)
+		                if ((int)dgvSampleCode.Rows[0].Cells[i].Tag == VARIABLE)
 		                {
                             if (mDevice.CarrierType == CarrierType.RS232) hexcode[i] = 0xFF;
                             else

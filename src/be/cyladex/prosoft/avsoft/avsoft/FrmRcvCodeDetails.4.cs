@@ -321,7 +321,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                 //doing it this way because changing the  of the first datagridviewrow after filling in data for 1st time does not work
                 for (int i = 0; i < dgvSampleCode.Rows[0].Cells.Count; i++)
                 {
-                    dgvSampleCode.Rows[0].Cells[i].Tag = 2;
+                    dgvSampleCode.Rows[0].Cells[i].Tag = IDENTIFIER;
                     dgvSampleCode.Rows[0].Cells[i].Style.BackColor = FIXIDColor;
                     dgvSampleCode.Rows[0].Cells[i].Value = txbSampleCode.Text[i].ToString();
                 }
@@ -376,8 +376,8 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                         // only when every tagged cell in the selection has the same kind.
                         if (c.Tag != null)
                         {
-                            if ((int) c.Tag == 2) bFIXID = true;
-                            else if ((int) c.Tag == 1) bVar = true;
+                            if ((int) c.Tag == IDENTIFIER) bFIXID = true;
+                            else if ((int) c.Tag == VARIABLE) bVar = true;
                         }
                     }
 
@@ -399,15 +399,15 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                 {
                     // The clicked menu item's Tag carries the kind; anything other than 2 marks
                     // the cell as variable.
-                    if (int.Parse(e.ClickedItem.Tag.ToString()) == 2)
+                    if (int.Parse(e.ClickedItem.Tag.ToString()) == IDENTIFIER)
                     {
                         c.Style.BackColor = FIXIDColor;
-                        c.Tag = 2;
+                        c.Tag = IDENTIFIER;
                     }
                     else
                     {
                         c.Style.BackColor = VARColor;
-                        c.Tag = 1;
+                        c.Tag = VARIABLE;
                     }
                     c.Selected = false;
                 }
@@ -428,14 +428,14 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                     {
                         (sender as DataGridView).Rows[0].Cells[i].Tag = null;
                         (sender as DataGridView).Rows[0].Cells[i].Style.BackColor = VARColor;
-                        (sender as DataGridView).Rows[0].Cells[i].Tag = 1;
+                        (sender as DataGridView).Rows[0].Cells[i].Tag = VARIABLE;
                     }
                     else
                     {
 
                         if ((sender as DataGridView).Rows[0].Cells[i].Tag == null)
                         {
-                            (sender as DataGridView).Rows[0].Cells[i].Tag = 1;
+                            (sender as DataGridView).Rows[0].Cells[i].Tag = VARIABLE;
                             (sender as DataGridView).Rows[0].Cells[i].Style.BackColor = VARColor;
                         }
                     }
@@ -505,7 +505,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                     if (dgvSampleCode.Rows[0].Cells[i].Selected)
                     {
                         dgvSampleCode.Rows[0].Cells[i].Selected = false;
-                        dgvSampleCode.Rows[0].Cells[i].Tag = 1;
+                        dgvSampleCode.Rows[0].Cells[i].Tag = VARIABLE;
                         dgvSampleCode.Rows[0].Cells[i].Style.BackColor = VARColor;
                     }
                 }
@@ -521,7 +521,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                     if (dgvSampleCode.Rows[0].Cells[i].Selected)
                     {
                         dgvSampleCode.Rows[0].Cells[i].Selected = false;
-                        dgvSampleCode.Rows[0].Cells[i].Tag = 2;
+                        dgvSampleCode.Rows[0].Cells[i].Tag = IDENTIFIER;
                         dgvSampleCode.Rows[0].Cells[i].Style.BackColor = FIXIDColor;
                     }
                 }
