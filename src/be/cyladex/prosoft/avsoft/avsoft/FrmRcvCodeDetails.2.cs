@@ -98,29 +98,29 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                         // Delimiter layout: Code[2] is the begin delimiter, Code[3] the delimiter
                         // count, Code[4] the end delimiter, Code[7] the positions skipped and
                         // Code[8] the max length. In each of these, 0xFF means not set.
-                        delim.Text = ShowDataOnForm(part.Code[2]);
-                        if (part.Code[4] == 0xFF)
+                        delim.Text = ShowDataOnForm(part.Code[START_DELIMITER]);
+                        if (part.Code[END_DELIMITER] == 0xFF)
                             endDelim.Text = "";
                         else
-                            endDelim.Text = ShowDataOnForm(part.Code[4]);
+                            endDelim.Text = ShowDataOnForm(part.Code[END_DELIMITER]);
                         // An unset count shows as 1, matching FindDelimPos, which treats 0xFF as
                         // the first occurrence.
-                        if (part.Code[3] == 0xFF)
+                        if (part.Code[HOEVEELSTE_DELIMITER] == 0xFF)
                             delimSkip.Text = "1";
                         else
-                            delimSkip.Text = part.Code[3].ToString();
+                            delimSkip.Text = part.Code[HOEVEELSTE_DELIMITER].ToString();
                         // An unset skip shows as 0, the same default that
                         // CreateCodeBytesWithDelimInfo stores.
-                        if (part.Code[7] == 0xFF)
+                        if (part.Code[NR_OF_SKIPS_AFTER_DELIMITER] == 0xFF)
                             posSkip.Text = "0";
                         else
-                            posSkip.Text = part.Code[7].ToString();
+                            posSkip.Text = part.Code[NR_OF_SKIPS_AFTER_DELIMITER].ToString();
                         // An unset max length leaves the box empty. When stored again, empty
                         // becomes 0xFF.
-                        if (part.Code[8] == 0xFF)
+                        if (part.Code[MAX_LEN_ASCII_STRING] == 0xFF)
                             max.Text = "";
                         else
-                            max.Text = part.Code[8].ToString();
+                            max.Text = part.Code[MAX_LEN_ASCII_STRING].ToString();
                     }
                         // Single possibility protocols
                     else if (part.mPayloadEncoding == CODING_SINGLE_POSSIBILITY)
@@ -1028,9 +1028,9 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                     {
                         // The start is the delimiter position plus the skip plus 1. For "Z=12\r"
                         // with '=' at count 1 and skip 0: 1 + 0 + 1 = 2.
-                        startpos = FindDelimPos(lbyte, code[2], code[3]);
-                        if (!(code[7] == 0xFF))
-                            startpos += code[7];
+                        startpos = FindDelimPos(lbyte, code[START_DELIMITER], code[HOEVEELSTE_DELIMITER]);
+                        if (!(code[NR_OF_SKIPS_AFTER_DELIMITER] == 0xFF))
+                            startpos += code[NR_OF_SKIPS_AFTER_DELIMITER];
                         startpos += 1;
                         //Find first position after delimiter
                         //not really necessary but shows the user what is variable and what not
@@ -1042,10 +1042,10 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                     }        
                 // End
                 // the chars af the end are variable on the maxlength specified
-                if (code[4] == 0xFF)
+                if (code[END_DELIMITER] == 0xFF)
                     endpos = -1;//Take the whole string when max is -1 or size have been reached
                 else
-                    endpos = lbyte.IndexOf(code[4], startpos);//Search delimiter after startpos
+                    endpos = lbyte.IndexOf(code[END_DELIMITER], startpos);//Search delimiter after startpos
                 // With no end delimiter, or none found after the start, the range runs to the end
                 // of the sample.
                 if (endpos == -1)
@@ -1059,7 +1059,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
 
                 // The range is also capped at code[8] bytes. When that byte is unset (0xFF), the
                 // cap is 255.
-                for (int i = startpos; (i <= endpos) && (i - startpos) < code[8]; i++)
+                for (int i = startpos; (i <= endpos) && (i - startpos) < code[MAX_LEN_ASCII_STRING]; i++)
                     ShowCellHiglighted(i, MakeVariables);
             }
             catch (Exception ex)
@@ -1153,15 +1153,15 @@ namespace be.cyladex.prosoft.avsoft.avsoft
             // The layout matches InitReceiveCode, so length must be at least 10. An empty count
             // becomes 1, an empty skip 0 and an empty max length 0xFF.
             byte[] code = new byte[length];
-            code[0] = 0;
-            code[1] = 0xFF;
-            code[2] = delim;
-            code[3] = HexCodec.AsciiStringToByte(delimCount, 1);
-            code[4] = endDelim;
-            code[5] = AsciiOther;
-            code[6] = direct;
-            code[7] = HexCodec.AsciiStringToByte(PosSkip, 0);
-            code[8] = HexCodec.AsciiStringToByte(maxLen, 0xFF);
+            code[MIN_POS_IN_MSG] = 0;
+            code[MAX_POS_IN_MSG] = 0xFF;
+            code[START_DELIMITER] = delim;
+            code[HOEVEELSTE_DELIMITER] = HexCodec.AsciiStringToByte(delimCount, 1);
+            code[END_DELIMITER] = endDelim;
+            code[ASCII_OR_OTHER] = AsciiOther;
+            code[VALUE_OR_TRANSLATION_ARRAY] = direct;
+            code[NR_OF_SKIPS_AFTER_DELIMITER] = HexCodec.AsciiStringToByte(PosSkip, 0);
+            code[MAX_LEN_ASCII_STRING] = HexCodec.AsciiStringToByte(maxLen, 0xFF);
             code[9] = 0;
             return code;
         }
