@@ -438,7 +438,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                         if (txbZoneDelim.Text == "") return;
                         if (txbZoneEndDelim.Text == "")
                             ZoneEndDelim[0] = 0xFF;
-                        antidupehexcode = CreateCodeBytesWithDelimInfo(max, ZoneBgnDelim[0], txbZoneNrDelimSkip.Text, ZoneEndDelim[0], 1, 0, txbZoneNrPosSkip.Text, txbMaxLenZone.Text);
+                        antidupehexcode = CreateCodeBytesWithDelimInfo(max, ZoneBgnDelim[0], txbZoneNrDelimSkip.Text, ZoneEndDelim[0], ASCII, DIRECT_VALUE, txbZoneNrPosSkip.Text, txbMaxLenZone.Text);
                         posinfo = CODING_DELIM_IP;
                         ShowCharsHighlightedForDelim(antidupehexcode, MakeVariables);
                     }
@@ -526,7 +526,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                         if (txbSrcDelim.Text == "") return;
                         if (txbSrcEndDelim.Text == "")
                             SrcEndDelim[0] = 0xFF;
-                        antidupehexcode = CreateCodeBytesWithDelimInfo(max, SrcBgnDelim[0], txbSrcNrDelimSkip.Text, SrcEndDelim[0], 1, 0, txbSrcNrPosSkip.Text, txbMaxSrcLen.Text);
+                        antidupehexcode = CreateCodeBytesWithDelimInfo(max, SrcBgnDelim[0], txbSrcNrDelimSkip.Text, SrcEndDelim[0], ASCII, DIRECT_VALUE, txbSrcNrPosSkip.Text, txbMaxSrcLen.Text);
                         posinfo = CODING_DELIM_IP;
                         ShowCharsHighlightedForDelim(antidupehexcode, MakeVariables);
                     }
@@ -634,7 +634,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                             // IPASCII layout: the header, then the OFF length and OFF bytes, then
                             // the ON length and ON bytes, hence the extra 2 in the size.
                             int max = DELIMITER_BYTES_CNT + PwrValOFF.Length + PwrValON.Length + 2;
-                            antidupehexcode = CreateCodeBytesWithDelimInfo(max, PwrBgnDelim[0], txbPwrNrDelimSkip.Text, PwrEndDelim[0], 1, 0, txbPwrNrPosSkip.Text, txbMaxLenPwr.Text);
+                            antidupehexcode = CreateCodeBytesWithDelimInfo(max, PwrBgnDelim[0], txbPwrNrDelimSkip.Text, PwrEndDelim[0], ASCII, DIRECT_VALUE, txbPwrNrPosSkip.Text, txbMaxLenPwr.Text);
                             antidupehexcode[DELIMITER_BYTES_CNT] = Convert.ToByte(PwrValOFF.Length);
                             for (int i = 0; i < PwrValOFF.Length; i++)
                                 antidupehexcode[DELIMITER_BYTES_CNT + i + 1] = PwrValOFF[i];
@@ -653,7 +653,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                             if (txbPwrEndDelim.Text == "") return;
                             // IPHEX stores one byte each: OFF right after the header and ON at
                             // index 11, in a 12-byte code.
-                            antidupehexcode = CreateCodeBytesWithDelimInfo(12, PwrBgnDelim[0], txbPwrNrDelimSkip.Text, PwrEndDelim[0], 1, 0, txbPwrNrPosSkip.Text, txbMaxLenPwr.Text);
+                            antidupehexcode = CreateCodeBytesWithDelimInfo(12, PwrBgnDelim[0], txbPwrNrDelimSkip.Text, PwrEndDelim[0], ASCII, DIRECT_VALUE, txbPwrNrPosSkip.Text, txbMaxLenPwr.Text);
                             antidupehexcode[DELIMITER_BYTES_CNT] = PwrValOFF[0];
                             antidupehexcode[11] = PwrValON[0];
                             posinfo = CODING_DELIM_IP;
@@ -707,7 +707,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                         // The delimiter header is created first. The table from
                         // GetVolumeBytesRS232 is then copied in after the header, so the header
                         // bytes are kept.
-                        byte[] newTransCode = CreateCodeBytesWithDelimInfo(indexToCompensate.Length + DELIMITER_BYTES_CNT, VolBgnDelim[0], txbVolNrDelimSkip.Text, VolEndDelim[0], 1, 1, txbVolNrPosSkip.Text, txbMaxLenVol.Text);
+                        byte[] newTransCode = CreateCodeBytesWithDelimInfo(indexToCompensate.Length + DELIMITER_BYTES_CNT, VolBgnDelim[0], txbVolNrDelimSkip.Text, VolEndDelim[0], ASCII, TRANSLATION_ARRAY, txbVolNrPosSkip.Text, txbMaxLenVol.Text);
                         Array.Copy(indexToCompensate, 0, newTransCode, DELIMITER_BYTES_CNT, indexToCompensate.Length);
                         Volpart = new ReceiveCodePart("VOL", txbSerialCodeName.Text, mDevice.mProtocolAsString, "0", "INDEX", CODING_DELIM_RS232, "0", "0", "0", "0", newTransCode.Length, newTransCode);
                         ShowCharsHighlightedForDelim(newTransCode, MakeVariables);
@@ -737,7 +737,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                     {
                         if (txbVolDelim.Text == "") return;
                         // 19 bytes hold the header, the 0x08 marker and two 4-byte floats.
-                        byte[] newTransCode = CreateCodeBytesWithDelimInfo(19, VolBgnDelim[0], txbVolNrDelimSkip.Text, VolEndDelim[0], 1, 1, txbVolNrPosSkip.Text, txbMaxLenVol.Text);
+                        byte[] newTransCode = CreateCodeBytesWithDelimInfo(19, VolBgnDelim[0], txbVolNrDelimSkip.Text, VolEndDelim[0], ASCII, TRANSLATION_ARRAY, txbVolNrPosSkip.Text, txbMaxLenVol.Text);
                         Array.Copy(indexToCompensate, 0, newTransCode, DELIMITER_BYTES_CNT, indexToCompensate.Length);
                         Volpart = new ReceiveCodePart("VOL", txbSerialCodeName.Text, mDevice.mProtocolAsString, "0", "INDEX", CODING_DELIM_IP, "0", "0", "0", "0", newTransCode.Length, newTransCode);
                         ShowCharsHighlightedForDelim(newTransCode, MakeVariables);

@@ -209,7 +209,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                         {
                             // Only the first byte of each delimiter array is used. An empty array
                             // throws here, and on RS232 the inner catch then leaves codePart null.
-                            byte[] bfd = CreateCodeBytesWithDelimInfo(DELIMITER_BYTES_CNT, beginDelim[0], delimSkip, endDelim[0], ASCII, 0, posSkip, maxLenght);
+                            byte[] bfd = CreateCodeBytesWithDelimInfo(DELIMITER_BYTES_CNT, beginDelim[0], delimSkip, endDelim[0], ASCII, DIRECT_VALUE, posSkip, maxLenght);
                             codePart = new ReceiveCodePart(partID, txbSerialCodeName.Text, mDevice.mProtocolAsString, "0", "INDEX",
                                                            CODING_DELIM_RS232, "0", "0", "0", "0",
                                                            bfd.Length, bfd);
@@ -250,7 +250,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                     {
                         if (delim == "") return null;
 
-                        byte[] bfdx = CreateCodeBytesWithDelimInfo(DELIMITER_BYTES_CNT, beginDelim[0], delimSkip, endDelim[0], ASCII, 0, posSkip, maxLenght);
+                        byte[] bfdx = CreateCodeBytesWithDelimInfo(DELIMITER_BYTES_CNT, beginDelim[0], delimSkip, endDelim[0], ASCII, DIRECT_VALUE, posSkip, maxLenght);
                         codePart = new ReceiveCodePart(partID, txbSerialCodeName.Text, mDevice.mProtocolAsString, "0", "INDEX",
                                                        CODING_DELIM_IP, "0", "0", "0", "0",
                                                        bfdx.Length, bfdx);
