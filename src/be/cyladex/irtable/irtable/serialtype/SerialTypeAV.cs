@@ -40,13 +40,11 @@ namespace be.cyladex.irtable.irtable.serialtype
             switch (devtype)
             {
                 case ("AMP"):
-                    SerialTypeAmplifier amp = new SerialTypeAmplifier(name, protocolAsString, serial, baud, links, alloff, resend, zncount, srccount, sourcecontrol, querry, recmess, cyladex, recstart, recstop); 
-                    return amp;
+                    return new SerialTypeAmplifier(name, protocolAsString, serial, baud, links, alloff, resend, zncount, srccount, sourcecontrol, querry, recmess, cyladex, recstart, recstop);
                 case ("SRC"):
-                    SerialTypeSource src = new SerialTypeSource(name, protocolAsString, serial,  baud, resend, srccount, querry, recmess, cyladex, recstart, recstop); return src;
+                    return new SerialTypeSource(name, protocolAsString, serial,  baud, resend, srccount, querry, recmess, cyladex, recstart, recstop);
                 case ("OTH"):
-                    SerialTypeOther oth = new SerialTypeOther(name, protocolAsString, serial, baud, resend, othercount, querry, recmess, cyladex, recstart, recstop);
-                    return oth;
+                    return new SerialTypeOther(name, protocolAsString, serial, baud, resend, othercount, querry, recmess, cyladex, recstart, recstop);
             }
             return null;
         }
@@ -59,10 +57,9 @@ namespace be.cyladex.irtable.irtable.serialtype
             switch (devtype)
             {
                 case ("AMP"):
-                    SerialTypeAmplifier amp = new SerialTypeAmplifier(name, protocolAsString, portNr, driver, option, zonecnt, srccnt, srcCntrl, querycnt, rcvcodecnt, cyladex, strRecstart, strRecstop); 
-                    return amp;
+                    return new SerialTypeAmplifier(name, protocolAsString, portNr, driver, option, zonecnt, srccnt, srcCntrl, querycnt, rcvcodecnt, cyladex, strRecstart, strRecstop);
                 case ("SRC"):
-                    SerialTypeSource src = new SerialTypeSource(name, protocolAsString, portNr, driver, option, srccnt,  querycnt,rcvcodecnt, cyladex, strRecstart, strRecstop); return src;
+                    return new SerialTypeSource(name, protocolAsString, portNr, driver, option, srccnt,  querycnt,rcvcodecnt, cyladex, strRecstart, strRecstop);
             }
             return null;
         }

@@ -211,16 +211,13 @@ namespace be.cyladex.irtable.irtable.serialtype
                 switch (functie)
                 {
                     case (Actions.ZONE_OFF):
-                        SerialCode code = GetSerialCode("SYSTEM OFF", zonenr, zeroBased);
-                        return code;
+                        return GetSerialCode("SYSTEM OFF", zonenr, zeroBased);
 
                     case (Actions.ALL_OFF):
-                        SerialCode koe2 = GetSerialCode("ALL ZONES OFF", zonenr, zeroBased);
-                        return koe2;
+                        return GetSerialCode("ALL ZONES OFF", zonenr, zeroBased);
 
                     case (Actions.ZONE_ON):
-                        SerialCode koe = GetSerialCode("SYSTEM ON", zonenr, zeroBased);
-                        return koe;
+                        return GetSerialCode("SYSTEM ON", zonenr, zeroBased);
 
                     case (Actions.ZONE_SOURCE_1):
                         return GetSerialCode("SELECT SRC1", zonenr, zeroBased);
