@@ -145,8 +145,7 @@ namespace be.cyladex.irtable.communication
             //...en het commando versturen
             try
             {
-                byte[] Antw = SndToIrGen(Msg, 30000);
-                return Antw;
+                return SndToIrGen(Msg, 30000);
             }
             catch (ComException ce)
             {

@@ -138,8 +138,7 @@ namespace be.cyladex.irtable.irtable
                 for (int i = 0; i < bytesClone.Length; i++)
                     bytesClone[i] = mCode[i];
             }
-            var irCodePart = new IRCodePart(mDirection, mVolgNr.ToString(), bytesClone);
-            return irCodePart;
+            return new IRCodePart(mDirection, mVolgNr.ToString(), bytesClone);
         }
 
         public override int GetHashCode()

@@ -195,8 +195,7 @@ namespace be.cyladex.irtable.irtable
         {
             // The clone is built from the serialized bytes including the header, so it goes
             // through the same parsing as bytes read back in.
-            var LongCodePart = new IRLongCodePart(mDirection, mVolgNr.ToString(), GetCodeBytes());
-            return LongCodePart;
+            return new IRLongCodePart(mDirection, mVolgNr.ToString(), GetCodeBytes());
         }
 
         internal override HexToIrConvertor GetHexToIrConvertor()

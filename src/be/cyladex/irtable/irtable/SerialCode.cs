@@ -193,8 +193,7 @@ namespace be.cyladex.irtable.irtable
 
 		private SerialCode CreateBasicClone ( )
 		{
-			var result = new SerialCode ( this.mName, this.mDispName, this.mDevType, this.mZoneSourceNr.ToString ( ) );
-			return result;
+			return new SerialCode ( this.mName, this.mDispName, this.mDevType, this.mZoneSourceNr.ToString ( ) );
 		}
 
 		private void CloneCodePartsToSerialCode ( SerialCode serialCode )
