@@ -433,7 +433,7 @@ namespace be.cyladex.nbtbase.classes
                 case 4:
                 case 5:
                 case 11:
-                    return (float)Math.Round((float)(Math.Pow(10d, (double)(b / 40.0)) - 1), 2);
+                    return (float)Math.Round((float)(Math.Pow(10d, b / 40.0) - 1), 2);
 
                 default:
                     return (float)b;
@@ -448,17 +448,17 @@ namespace be.cyladex.nbtbase.classes
         {
             if (value <= 1)
             {
-                float newValuePart0 = (float)Math.Round((float)(value), 2);
+                float newValuePart0 = (float)Math.Round(value, 2);
                 return newValuePart0;
             }
             if (value < 20)
             {
-                float newValuePart0 = (float)Math.Round((float)(value), 1);
+                float newValuePart0 = (float)Math.Round(value, 1);
                 return newValuePart0;
             }
             else
             {
-                float newValuePart0 = +(float)Math.Round((float)value);
+                float newValuePart0 = +(float)Math.Round(value);
                 return newValuePart0;
             }
             
