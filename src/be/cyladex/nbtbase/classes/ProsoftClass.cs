@@ -448,18 +448,15 @@ namespace be.cyladex.nbtbase.classes
         {
             if (value <= 1)
             {
-                float newValuePart0 = (float)Math.Round(value, 2);
-                return newValuePart0;
+                return (float)Math.Round(value, 2);
             }
             if (value < 20)
             {
-                float newValuePart0 = (float)Math.Round(value, 1);
-                return newValuePart0;
+                return (float)Math.Round(value, 1);
             }
             else
             {
-                float newValuePart0 = +(float)Math.Round(value);
-                return newValuePart0;
+                return +(float)Math.Round(value);
             }
             
         }
