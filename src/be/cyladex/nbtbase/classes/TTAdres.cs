@@ -120,43 +120,43 @@ namespace be.cyladex.nbtbase.classes
             if (obj != null && obj.GetType() == this.GetType())
             {
 
-                TTAdres a2 = (TTAdres)obj;
+                TTAdres other = (TTAdres)obj;
 
                 if (
-                a2.Centrale == this.Centrale
-                && a2.mFnc == this.mFnc
-                && a2.mNr == this.mNr
+                other.Centrale == this.Centrale
+                && other.mFnc == this.mFnc
+                && other.mNr == this.mNr
                  )
                 {
                     return true;
                 }
-                if (a2.mFnc == 20
-                && a2.mFnc == this.mFnc
+                if (other.mFnc == 20
+                && other.mFnc == this.mFnc
             )
                 {
                    
-                        if ((a2.mNr & 4095) == (this.mNr & 4095))
+                        if ((other.mNr & 4095) == (this.mNr & 4095))
                         {
-                            int a2CenInNr = (a2.mNr & 61440) >> 12;
+                            int otherCenInNr = (other.mNr & 61440) >> 12;
                             int thisCenInNr = (this.mNr & 61440) >> 12;
 
                             // Two different controllers encoded in the number never match.
-                            if (thisCenInNr != 0 && a2CenInNr != 0 && a2CenInNr != thisCenInNr)
+                            if (thisCenInNr != 0 && otherCenInNr != 0 && otherCenInNr != thisCenInNr)
                                 return false;
 
-                            if (thisCenInNr != 0 && thisCenInNr == a2.Centrale)
+                            if (thisCenInNr != 0 && thisCenInNr == other.Centrale)
                                 return true;
 
-                            if ((a2CenInNr != 0) && (a2CenInNr == this.Centrale))
+                            if ((otherCenInNr != 0) && (otherCenInNr == this.Centrale))
                                 return true;
 
                         }
 
                     
                 }
-                if (a2.IsMotorFunction && this.IsMotorFunction)
+                if (other.IsMotorFunction && this.IsMotorFunction)
                 {
-                    if (a2.Centrale == this.Centrale && a2.mNr == this.mNr)
+                    if (other.Centrale == this.Centrale && other.mNr == this.mNr)
                         return true;
                 }
 
