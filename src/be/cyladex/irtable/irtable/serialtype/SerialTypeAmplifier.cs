@@ -246,16 +246,16 @@ namespace be.cyladex.irtable.irtable.serialtype
                     // Prefers a plain VOLUME DOWN code, then the START variant, then STOP. The
                     // first one found is returned.
                     case (Actions.ZONE_VOLUME_DOWN):
-                        SerialCode c1 = GetSerialCode("VOLUME DOWN", zonenr, zeroBased);
-                        if (c1 == null) c1 = GetSerialCode("VOLUME DOWN START", zonenr, zeroBased);
-                        if (c1 == null) c1 = GetSerialCode("VOLUME DOWN STOP", zonenr, zeroBased);
-                        return c1;
+                        SerialCode volumeDownCode = GetSerialCode("VOLUME DOWN", zonenr, zeroBased);
+                        if (volumeDownCode == null) volumeDownCode = GetSerialCode("VOLUME DOWN START", zonenr, zeroBased);
+                        if (volumeDownCode == null) volumeDownCode = GetSerialCode("VOLUME DOWN STOP", zonenr, zeroBased);
+                        return volumeDownCode;
 
                     case (Actions.ZONE_VOLUME_UP):
-                        SerialCode c2 = GetSerialCode("VOLUME UP", zonenr, zeroBased);
-                        if (c2 == null) c2 = GetSerialCode("VOLUME UP START", zonenr, zeroBased);
-                        if (c2 == null) c2 = GetSerialCode("VOLUME UP STOP", zonenr, zeroBased);
-                        return c2;
+                        SerialCode volumeUpCode = GetSerialCode("VOLUME UP", zonenr, zeroBased);
+                        if (volumeUpCode == null) volumeUpCode = GetSerialCode("VOLUME UP START", zonenr, zeroBased);
+                        if (volumeUpCode == null) volumeUpCode = GetSerialCode("VOLUME UP STOP", zonenr, zeroBased);
+                        return volumeUpCode;
 
                     // Returns the code for the lowest level from 0 to 100 that has a "VOLUME SET
                     // n" code, or null if none does.
