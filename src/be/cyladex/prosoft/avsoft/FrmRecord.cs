@@ -1195,7 +1195,7 @@ namespace be.cyladex.prosoft.avsoft
             if (mSerialDevice.IsHexProtocol)
             {
 
-                for (int test = 0; test < 145; test++)
+                for (int column = 0; column < 145; column++)
                 {
                     DataGridViewTextBoxColumn col = new DataGridViewTextBoxColumn();
                     col.CellTemplate.Style.Alignment = DataGridViewContentAlignment.MiddleRight;
@@ -1203,7 +1203,7 @@ namespace be.cyladex.prosoft.avsoft
                     col.MaxInputLength = 2;
                     col.Width = 30;
                     col.SortMode = DataGridViewColumnSortMode.NotSortable;
-                    col.HeaderText = (test + 1).ToString();
+                    col.HeaderText = (column + 1).ToString();
                     dtgv.Columns.Add(col);
                 }
             }
@@ -1295,8 +1295,8 @@ namespace be.cyladex.prosoft.avsoft
                                     // Hex bytes go into columns 2 onwards, one byte per cell. A
                                     // code longer than the columns available throws, and the catch
                                     // below drops the whole row.
-                                    for (int test = 0; test < codebytes.Length; test++)
-                                        row.Cells[test + 2].Value = codebytes[test].ToString("X");
+                                    for (int byteIndex = 0; byteIndex < codebytes.Length; byteIndex++)
+                                        row.Cells[byteIndex + 2].Value = codebytes[byteIndex].ToString("X");
                                 }
                             }
                             else
@@ -1428,7 +1428,7 @@ namespace be.cyladex.prosoft.avsoft
                                 {
                                     try
                                     {
-                                        int test = int.Parse(str, NumberStyles.HexNumber);
+                                        int parsed = int.Parse(str, NumberStyles.HexNumber);
                                         validated = true;
                                     }
                                     catch (Exception)
@@ -1453,11 +1453,11 @@ namespace be.cyladex.prosoft.avsoft
                         }
                         // Bytes are collected from column 2 onwards and stop at the first empty
                         // cell. A gap therefore ends the code, and any later cells are ignored.
-                        for (int test = 2; test < row.Cells.Count; test++)
+                        for (int column = 2; column < row.Cells.Count; column++)
                         {
-                            if (row.Cells[test].EditedFormattedValue != null && !row.Cells[test].EditedFormattedValue.ToString().Equals(""))
+                            if (row.Cells[column].EditedFormattedValue != null && !row.Cells[column].EditedFormattedValue.ToString().Equals(""))
                             {
-                                _ByteShippedToPort.Add((byte)int.Parse(row.Cells[test].EditedFormattedValue.ToString(), NumberStyles.HexNumber));
+                                _ByteShippedToPort.Add((byte)int.Parse(row.Cells[column].EditedFormattedValue.ToString(), NumberStyles.HexNumber));
                             }
                             else
                             {
@@ -1474,8 +1474,8 @@ namespace be.cyladex.prosoft.avsoft
                             {
                                 temp = Encoding.ASCII.GetBytes(row.Cells[2].EditedFormattedValue.ToString());
 
-                                for (int test = 0; test < temp.Length; test++)
-                                    _ByteShippedToPort.Add(temp[test]);
+                                for (int byteIndex = 0; byteIndex < temp.Length; byteIndex++)
+                                    _ByteShippedToPort.Add(temp[byteIndex]);
                             }
                         }
                         catch (Exception)
