@@ -636,7 +636,7 @@ namespace be.cyladex.nbtbase.classes
         public bool HasDevice()
         {
             // Function 0 or load -1 means no device is linked.
-            if (mFnc == 0 || Load == -1)
+            if (mFnc == TTFunction.NONE || Load == -1)
                 return false;
             else
                 return true;
@@ -670,7 +670,7 @@ namespace be.cyladex.nbtbase.classes
         public bool WriteToNbt(StreamWriter stwr, char type)
         {
             // Function 0 is an empty task and is not written.
-            if (mFnc == 0)
+            if (mFnc == TTFunction.NONE)
                 return false;
 
             // Writing uses an adjusted clone so the file encoding never alters the in-memory task.
@@ -680,7 +680,7 @@ namespace be.cyladex.nbtbase.classes
         }
         public bool WriteToNbt(StreamWriter stwr, string type)
         {
-            if (mFnc == 0)
+            if (mFnc == TTFunction.NONE)
                 return false;
 
             TTFncSet ttfs = CheckTTFncSetForWrite();
