@@ -7,6 +7,7 @@ using System.Xml;
 
 using System.Windows.Forms;
 using System.Data;
+using be.cyladex.nbtbase.constants;
 
 namespace be.cyladex.nbtbase.classes
 {
@@ -130,7 +131,7 @@ namespace be.cyladex.nbtbase.classes
                 {
                     return true;
                 }
-                if (other.mFnc == 20
+                if (other.mFnc == TTFunction.SENSOR
                 && other.mFnc == this.mFnc
             )
                 {
@@ -317,9 +318,9 @@ namespace be.cyladex.nbtbase.classes
             {
                 switch (mFnc)
                 {
-                    case 6:
-                    case 55:
-                    case 103:
+                    case (byte)Functions.MOTOR:
+                    case (byte)Functions.MTRUPDOWN:
+                    case (byte)Functions.BUSMOTOR:
                         return true;
                 }
                 return false;
