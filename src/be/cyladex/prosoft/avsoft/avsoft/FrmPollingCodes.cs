@@ -197,7 +197,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft {
 						// The grid layout was chosen with IsHexProtocol, so if both flags are
 						// false the single ASCII column is read as hex bytes.
 						if (mDevice.IsAsciiProtocol) {
-							sc.SetCodeBytesForSerialCodePart(1, ascii.GetBytes((string)dgvRequestCodes.Rows[i].Cells[1].Value.ToString()));
+							sc.SetCodeBytesForSerialCodePart(1, ascii.GetBytes(dgvRequestCodes.Rows[i].Cells[1].Value.ToString()));
 						} else {
 							List<byte> tmpCode = new List<byte>();
 							for (int j = 1; j < dgvRequestCodes.Columns.Count; j++) {
