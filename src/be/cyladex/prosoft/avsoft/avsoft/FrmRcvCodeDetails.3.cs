@@ -50,8 +50,8 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                 {
                     for (int i = 0; i < ((SerialTypeAmplifier)mDevice).mZoneCount; i++)
                     {
-                        dgvZoneSignatures.Rows[i].Cells[0].Value = ("Zone " + (i + 1)).ToString();
-                        cmbZoneSinglePos.AddItem(new CmbObject(i, ("Zone " + (i + 1)).ToString()));
+                        dgvZoneSignatures.Rows[i].Cells[0].Value = "Zone " + (i + 1);
+                        cmbZoneSinglePos.AddItem(new CmbObject(i, "Zone " + (i + 1)));
                         dgvZoneSignatures.Rows[i].Cells[1].Value = (i + 1).ToString();
                     }
                 }
