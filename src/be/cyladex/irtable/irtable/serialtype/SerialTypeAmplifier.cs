@@ -260,13 +260,13 @@ namespace be.cyladex.irtable.irtable.serialtype
                     // Returns the code for the lowest level from 0 to 100 that has a "VOLUME SET
                     // n" code, or null if none does.
                     case (Actions.ZONE_VOLUME_TO):
-                        SerialCode c15 = null;
+                        SerialCode volumeSetCode = null;
                         for (int i = 0; i <= 100; i++)
                         {
-                            c15 = GetSerialCode("VOLUME SET " + i, zonenr, zeroBased);
-                            if (c15 != null) return c15;
+                            volumeSetCode = GetSerialCode("VOLUME SET " + i, zonenr, zeroBased);
+                            if (volumeSetCode != null) return volumeSetCode;
                         }
-                        return c15;
+                        return volumeSetCode;
 
                     case (Actions.ZONE_VOLUME_MUTE):
                         return GetSerialCode("MUTE", zonenr, zeroBased);
