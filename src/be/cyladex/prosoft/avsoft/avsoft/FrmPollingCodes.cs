@@ -70,23 +70,23 @@ namespace be.cyladex.prosoft.avsoft.avsoft {
 				if (mDevice.IsHexProtocol) {
 					for (int i = 0; i < 145; i++) //CodesPerZoneNr
 					{
-						DataGridViewTextBoxColumn dc1 = new DataGridViewTextBoxColumn();
-						dc1.CellTemplate.Style.Alignment = DataGridViewContentAlignment.MiddleRight;
-						dc1.FillWeight = 100;
-						dc1.MaxInputLength = 2; //One hex byte can have two chars
-						dc1.SortMode = DataGridViewColumnSortMode.NotSortable;
-						dc1.HeaderText = (i + 1).ToString();
-						dc1.Name = "Clmn" + dgvRequestCodes.ColumnCount.ToString();
-						dc1.Width = 30;
-						this.dgvRequestCodes.Columns.Add(dc1);
+						DataGridViewTextBoxColumn codeColumn = new DataGridViewTextBoxColumn();
+						codeColumn.CellTemplate.Style.Alignment = DataGridViewContentAlignment.MiddleRight;
+						codeColumn.FillWeight = 100;
+						codeColumn.MaxInputLength = 2; //One hex byte can have two chars
+						codeColumn.SortMode = DataGridViewColumnSortMode.NotSortable;
+						codeColumn.HeaderText = (i + 1).ToString();
+						codeColumn.Name = "Clmn" + dgvRequestCodes.ColumnCount.ToString();
+						codeColumn.Width = 30;
+						this.dgvRequestCodes.Columns.Add(codeColumn);
 					}
 				} else {
-					DataGridViewColumn dc1 = new DataGridViewColumn(new DataGridViewTextBoxCell());
-					dc1.HeaderText = RmText.GetString("AsciiCode");
-					dc1.Name = "ClmnAscii";
-					dc1.Visible = true;
-					dc1.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
-					this.dgvRequestCodes.Columns.Add(dc1);
+					DataGridViewColumn codeColumn = new DataGridViewColumn(new DataGridViewTextBoxCell());
+					codeColumn.HeaderText = RmText.GetString("AsciiCode");
+					codeColumn.Name = "ClmnAscii";
+					codeColumn.Visible = true;
+					codeColumn.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
+					this.dgvRequestCodes.Columns.Add(codeColumn);
 				}
 				for (int i = 0; i < RowsNr; ++i) {
 					dgvRequestCodes.Rows[i].Cells[0].Value = (i + 1).ToString();
