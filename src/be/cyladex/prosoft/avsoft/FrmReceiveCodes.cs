@@ -177,11 +177,11 @@ namespace be.cyladex.prosoft.avsoft
                         }
                         i++;
                     }
-                    FrmPollingCodes newry = new FrmPollingCodes(new List<SerialCode>(), mDevice, i);
+                    FrmPollingCodes newPollingForm = new FrmPollingCodes(new List<SerialCode>(), mDevice, i);
 
-                    if (newry.ShowDialog() == DialogResult.OK)
+                    if (newPollingForm.ShowDialog() == DialogResult.OK)
                     {
-                        PollingGroupsList.Add("QUERY" + i.ToString(), newry.GetResult());
+                        PollingGroupsList.Add("QUERY" + i.ToString(), newPollingForm.GetResult());
                         FillPollingCodeList(mSelectedCodeListID);
                     }
                 }
