@@ -133,11 +133,11 @@ namespace be.cyladex.nbtbase.usercontrols
 
             var s = value.ToString().ToCharArray();
             var lastfigures = new String(s.Skip(Max(0, s.Count() - RoundLastFiguresUnit)).ToArray());
-            var intstring = Int32.Parse(lastfigures);
+            var lastFiguresValue = Int32.Parse(lastfigures);
 
             var d = (int)Pow(10, RoundLastFiguresUnit);
 
-            return Int32.Parse(lastfigures) < d / 2 ? value - intstring : value - intstring + d;
+            return Int32.Parse(lastfigures) < d / 2 ? value - lastFiguresValue : value - lastFiguresValue + d;
         }
 
         /// <summary>
