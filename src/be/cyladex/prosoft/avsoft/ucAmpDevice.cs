@@ -179,7 +179,7 @@ namespace be.cyladex.prosoft.avsoft
             // mCheckBoxen[0], so the type needs at least one zone and one input.
             AddZonesPanel(audioType);
                         
-            for (int j2 = 0; j2 < in_count; j2++)
+            for (int inputIndex = 0; inputIndex < in_count; inputIndex++)
             {
                 Label lblInput = new Label();
                 lblInput.TextAlign = ContentAlignment.MiddleCenter;
@@ -188,8 +188,8 @@ namespace be.cyladex.prosoft.avsoft
                 // The labels above the checkbox columns show the sources of the first zone only.
                 TTAudioZone zone = formAV_Soft.DoipTableManager.DoipTable.audiozones[mOutput.mDevices[mIndex].mZones[0]];
 
-                int inputNr = zone.mInputs[j2].Nr;
-                int centrale = zone.mInputs[j2].CentralNr;
+                int inputNr = zone.mInputs[inputIndex].Nr;
+                int centrale = zone.mInputs[inputIndex].CentralNr;
 
                 #region TOOLTIP
                 // Nr 0 means no source is connected, so the label stays empty.
@@ -204,7 +204,7 @@ namespace be.cyladex.prosoft.avsoft
                 // This centres the label over the first zone's checkbox in the same column. For
                 // example, a checkbox with Left 40 and Width 20 and a label 100 wide gives 40 + 10
                 // - 50 = 0.
-                int position = mCheckBoxen[0][j2].Left + mCheckBoxen[0][j2].Width / 2 - lblInput.Width / 2;
+                int position = mCheckBoxen[0][inputIndex].Left + mCheckBoxen[0][inputIndex].Width / 2 - lblInput.Width / 2;
                 lblInput.Location = new Point(position, 3);
                 zonesPanel.Controls.Add(lblInput);
 
