@@ -195,7 +195,7 @@ namespace be.cyladex.prosoft.avsoft
                 // Nr 0 means no source is connected, so the label stays empty.
                 if (inputNr != 0)
                 {
-                    var sourceKey = TTAudioSource.GenerateLookUpKey((byte)centrale, (int)inputNr);
+                    var sourceKey = TTAudioSource.GenerateLookUpKey((byte)centrale, inputNr);
                     lblInput.Text = formAV_Soft.DoipTableManager.DoipTable.Audsources[sourceKey].Name;
                 }
                 else lblInput.Text = "";
@@ -282,7 +282,7 @@ namespace be.cyladex.prosoft.avsoft
                     cb.CheckAlign = ContentAlignment.MiddleCenter;
                     cb.CheckedChanged += new EventHandler(chbS_CheckedChanged);
 
-                    int index = TTAudioSource.GenerateLookUpKey((byte)formAV_Soft.DoipTableManager.DoipTable.audiozones[mOutput.mDevices[mIndex].mZones[j]].mInputs[k].CentralNr, (int)formAV_Soft.DoipTableManager.DoipTable.audiozones[mOutput.mDevices[mIndex].mZones[j]].mInputs[k].Nr);
+                    int index = TTAudioSource.GenerateLookUpKey((byte)formAV_Soft.DoipTableManager.DoipTable.audiozones[mOutput.mDevices[mIndex].mZones[j]].mInputs[k].CentralNr, formAV_Soft.DoipTableManager.DoipTable.audiozones[mOutput.mDevices[mIndex].mZones[j]].mInputs[k].Nr);
                     // An input still marked available whose source key is no longer in Audsources
                     // is reset to "no source", so the table never points to a removed source.
                     if (formAV_Soft.DoipTableManager.DoipTable.audiozones[mOutput.mDevices[mIndex].mZones[j]].mInputs[k].Available

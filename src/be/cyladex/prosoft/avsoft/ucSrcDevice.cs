@@ -138,7 +138,7 @@ namespace be.cyladex.prosoft.avsoft
             var type = mOutput.mDevices[mIndex].mType;
             var arg = brand + " - " + type;
             if (TTMessageBox.Show(string.Format(FrmMain.RsmText.GetString("msbText55"), arg), System.Windows.Forms.MessageBoxButtons.OKCancel, System.Windows.Forms.MessageBoxIcon.Question) == DialogResult.Cancel) return;
-            var intf = (InputInterface)FrmMain.DoipTableManager.DoipTable.InputInterfaces[((CmbObject)FrmMain.lsbAudInterfaces.SelectedItem).Index];
+            var intf = FrmMain.DoipTableManager.DoipTable.InputInterfaces[((CmbObject)FrmMain.lsbAudInterfaces.SelectedItem).Index];
             // This must run before RemoveAt, because the source ids are read from the device.
             foreach (var v in mOutput.mDevices[mIndex].mSources)
             {
