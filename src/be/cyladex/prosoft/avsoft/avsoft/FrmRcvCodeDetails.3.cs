@@ -316,7 +316,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
             {
                 // Commits any pending grid edit before the cells are read.
                 dgvSampleCode_Leave(dgvSampleCode, null);
-                byte[] hexcode, antidupehexcode;
+                byte[] signatureBytes, sampleBytes;
                 byte[] byteArray = new byte[1];
                 byte[] colB = new byte[1];
                 colB[0] = 0xff;
@@ -340,8 +340,8 @@ namespace be.cyladex.prosoft.avsoft.avsoft
 				}
 				else
 				{
-		        	hexcode = new byte[columnCounter];
-		        	antidupehexcode = new byte[columnCounter];
+		        	signatureBytes = new byte[columnCounter];
+		        	sampleBytes = new byte[columnCounter];
 		            for (int i = 0; i < columnCounter; i++)
 		            {
                         if (mDevice.IsAsciiProtocol)
@@ -351,12 +351,12 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                             // byte of each cell's text is used.
                             if (dgvSampleCode.Rows[0].Cells[i].Value.ToString() == "?" && (int)dgvSampleCode.Rows[0].Cells[i].Tag == VARIABLE)
                             {
-                                antidupehexcode[i] = 0xFF;
+                                sampleBytes[i] = 0xFF;
                             }
                             else
                             {
                                 byteArray = System.Text.Encoding.ASCII.GetBytes(dgvSampleCode.Rows[0].Cells[i].Value.ToString());
-                                antidupehexcode[i] = byteArray[0];
+                                sampleBytes[i] = byteArray[0];
                             }
                         }
                         else
@@ -365,34 +365,34 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                             // the hex text does not parse.
                             if (dgvSampleCode.Rows[0].Cells[i].Value.ToString() == "?" )
                             {
-                                antidupehexcode[i] = 0xFF;
+                                sampleBytes[i] = 0xFF;
                             }
                             else
                             {
-                                antidupehexcode[i] = HexCodec.HexStringToByte(dgvSampleCode.Rows[0].Cells[i].Value.ToString(), 0xFF);
+                                sampleBytes[i] = HexCodec.HexStringToByte(dgvSampleCode.Rows[0].Cells[i].Value.ToString(), 0xFF);
                             }
                         }
 					}
 		            
-		            SamplePart = new ReceiveCodePart("SAMPLE", txbSerialCodeName.Text, mDevice.mProtocolAsString, "0", "END", "0", "0", "0", "0", "0", antidupehexcode.Length, antidupehexcode);	            
+		            SamplePart = new ReceiveCodePart("SAMPLE", txbSerialCodeName.Text, mDevice.mProtocolAsString, "0", "END", "0", "0", "0", "0", "0", sampleBytes.Length, sampleBytes);	            
 		
 		            for (int i = 0; i < columnCounter; i++)
 		            {
-		                hexcode[i] = antidupehexcode[i];
+		                signatureBytes[i] = sampleBytes[i];
 		                // A cell tagged 1 is a variable position in the signature. IPASCII marks
 		                // it with 0xFE, and every other protocol marks it with 0xFF.
 		                if ((int)dgvSampleCode.Rows[0].Cells[i].Tag == VARIABLE)
 		                {
-                            if (mDevice.CarrierType == CarrierType.RS232) hexcode[i] = 0xFF;
+                            if (mDevice.CarrierType == CarrierType.RS232) signatureBytes[i] = 0xFF;
                             else
                             {
-                                if(mDevice.mProtocolAsString == "IPASCII") hexcode[i] = 0xFE;
-                                else hexcode[i] = 0xFF;
+                                if(mDevice.mProtocolAsString == "IPASCII") signatureBytes[i] = 0xFE;
+                                else signatureBytes[i] = 0xFF;
                             }
 		                }
 		            }
 		
-		            SignaturePart = new ReceiveCodePart("STRING", txbSerialCodeName.Text, mDevice.mProtocolAsString, "0", "END", "0", "0", "0", "0", "0", hexcode.Length, hexcode);
+		            SignaturePart = new ReceiveCodePart("STRING", txbSerialCodeName.Text, mDevice.mProtocolAsString, "0", "END", "0", "0", "0", "0", "0", signatureBytes.Length, signatureBytes);
 				}	
             }
             catch (Exception e){
@@ -418,11 +418,11 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                 txbZoneDelim_Leave(txbZoneDelim, null);
                 txbZoneEndDelim_Leave(txbZoneEndDelim, null);
                 ReadTranslationDataFromDatagrid(dgvZoneSignatures, ZoneNrSignat);
-                byte[] antidupehexcode = null;
+                byte[] codeBytes = null;
                 string posinfo = "";
                 if (mDevice.CarrierType == CarrierType.RS232)
                 {
-                    antidupehexcode = InterpreteAsRS232PositionRelated(txbZonePosinCode.Text, ZoneNrSignat, false);
+                    codeBytes = InterpreteAsRS232PositionRelated(txbZonePosinCode.Text, ZoneNrSignat, false);
                     posinfo = txbZonePosinCode.Text;
                     ShowCharHighlightedOnPosition(txbZonePosinCode.Text, MakeVariables);
                 }
@@ -438,16 +438,16 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                         if (txbZoneDelim.Text == "") return;
                         if (txbZoneEndDelim.Text == "")
                             ZoneEndDelim[0] = 0xFF;
-                        antidupehexcode = CreateCodeBytesWithDelimInfo(max, ZoneBgnDelim[0], txbZoneNrDelimSkip.Text, ZoneEndDelim[0], ASCII, DIRECT_VALUE, txbZoneNrPosSkip.Text, txbMaxLenZone.Text);
+                        codeBytes = CreateCodeBytesWithDelimInfo(max, ZoneBgnDelim[0], txbZoneNrDelimSkip.Text, ZoneEndDelim[0], ASCII, DIRECT_VALUE, txbZoneNrPosSkip.Text, txbMaxLenZone.Text);
                         posinfo = CODING_DELIM_IP;
-                        ShowCharsHighlightedForDelim(antidupehexcode, MakeVariables);
+                        ShowCharsHighlightedForDelim(codeBytes, MakeVariables);
                     }
                     else if (cmbZoneProtocol.SelectedKey == POS_REL)
                     {
                         if (txbZonePosinCode.Text == "") return;
-                        antidupehexcode = new byte[max];
+                        codeBytes = new byte[max];
                         for (int i = 0; i < ZoneNrSignat.Length; i++)
-                            antidupehexcode[i + DELIMITER_BYTES_CNT] = ZoneNrSignat[i][0];
+                            codeBytes[i + DELIMITER_BYTES_CNT] = ZoneNrSignat[i][0];
                         posinfo = txbZonePosinCode.Text;
                         ShowCharHighlightedOnPosition(txbZonePosinCode.Text, MakeVariables);
                     }
@@ -455,8 +455,8 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                     {
                         // In single-possibility mode the code is 11 bytes, and the chosen combo
                         // key is written right after the header.
-                        antidupehexcode = new byte[11];
-                        antidupehexcode[DELIMITER_BYTES_CNT] = (byte)cmbZoneSinglePos.SelectedKey;
+                        codeBytes = new byte[11];
+                        codeBytes[DELIMITER_BYTES_CNT] = (byte)cmbZoneSinglePos.SelectedKey;
                         posinfo = CODING_SINGLE_POSSIBILITY;
                     }
                     // Both delimiter and position modes rewrite the table after the header as
@@ -469,15 +469,15 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                         {
                             if (ZoneNrSignat[i] != null)
                             {
-                                antidupehexcode[teller] = (byte)ZoneNrSignat[i].Length;
+                                codeBytes[teller] = (byte)ZoneNrSignat[i].Length;
                                 teller++;
-                                Array.Copy(ZoneNrSignat[i], 0, antidupehexcode, teller, ZoneNrSignat[i].Length);
+                                Array.Copy(ZoneNrSignat[i], 0, codeBytes, teller, ZoneNrSignat[i].Length);
                                 teller += ZoneNrSignat[i].Length;
                             }
                         }
                     }
                 }
-                Zonepart = new ReceiveCodePart("ZONE", txbSerialCodeName.Text, mDevice.mProtocolAsString, "0", "INDEX", posinfo, "0", "0", "0", "0", antidupehexcode.Length, antidupehexcode);
+                Zonepart = new ReceiveCodePart("ZONE", txbSerialCodeName.Text, mDevice.mProtocolAsString, "0", "INDEX", posinfo, "0", "0", "0", "0", codeBytes.Length, codeBytes);
             }
             catch (InvalidTranslationDataException)
             {
@@ -508,12 +508,12 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                 txbSrcDelim_Leave(txbSrcDelim, null);
                 txbSrcEndDelim_Leave(txbSrcEndDelim, null);
                 ReadTranslationDataFromDatagrid(dgvSrcSignatures, SrcNrSignat);
-                byte[] antidupehexcode = null;
+                byte[] codeBytes = null;
                 string posinfo = "";
                 if (mDevice.CarrierType == CarrierType.RS232)
                 {
-                    antidupehexcode = InterpreteAsRS232PositionRelated(txbSrcPosinCode.Text, SrcNrSignat, false);
-                    Srcpart = new ReceiveCodePart("SRC", txbSerialCodeName.Text, "ASCII", "0", "INDEX", txbSrcPosinCode.Text, "0", "0", "0", "0", antidupehexcode.Length, antidupehexcode);
+                    codeBytes = InterpreteAsRS232PositionRelated(txbSrcPosinCode.Text, SrcNrSignat, false);
+                    Srcpart = new ReceiveCodePart("SRC", txbSerialCodeName.Text, "ASCII", "0", "INDEX", txbSrcPosinCode.Text, "0", "0", "0", "0", codeBytes.Length, codeBytes);
                     ShowCharHighlightedOnPosition(txbSrcPosinCode.Text, MakeVariables);
                 }
                 else
@@ -526,23 +526,23 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                         if (txbSrcDelim.Text == "") return;
                         if (txbSrcEndDelim.Text == "")
                             SrcEndDelim[0] = 0xFF;
-                        antidupehexcode = CreateCodeBytesWithDelimInfo(max, SrcBgnDelim[0], txbSrcNrDelimSkip.Text, SrcEndDelim[0], ASCII, DIRECT_VALUE, txbSrcNrPosSkip.Text, txbMaxSrcLen.Text);
+                        codeBytes = CreateCodeBytesWithDelimInfo(max, SrcBgnDelim[0], txbSrcNrDelimSkip.Text, SrcEndDelim[0], ASCII, DIRECT_VALUE, txbSrcNrPosSkip.Text, txbMaxSrcLen.Text);
                         posinfo = CODING_DELIM_IP;
-                        ShowCharsHighlightedForDelim(antidupehexcode, MakeVariables);
+                        ShowCharsHighlightedForDelim(codeBytes, MakeVariables);
                     }
                     else if (cmbSrcProtocol.SelectedKey == POS_REL)
                     {
                         if (txbSrcPosinCode.Text == "") return;
-                        antidupehexcode = new byte[max];
+                        codeBytes = new byte[max];
                         for (int i = 0; i < SrcNrSignat.Length; i++)
-                            antidupehexcode[i + DELIMITER_BYTES_CNT] = SrcNrSignat[i][0];
+                            codeBytes[i + DELIMITER_BYTES_CNT] = SrcNrSignat[i][0];
                         posinfo = txbSrcPosinCode.Text;
                         ShowCharHighlightedOnPosition(txbSrcPosinCode.Text, MakeVariables);
                     }
                     else if (cmbSrcProtocol.SelectedKey == SINGLE)
                     {
-                        antidupehexcode = new byte[11];
-                        antidupehexcode[DELIMITER_BYTES_CNT] = (byte)cmbSrcSinglePos.SelectedKey;
+                        codeBytes = new byte[11];
+                        codeBytes[DELIMITER_BYTES_CNT] = (byte)cmbSrcSinglePos.SelectedKey;
                         posinfo = CODING_SINGLE_POSSIBILITY;
                     }
                     if (cmbSrcProtocol.SelectedKey == DELIM || cmbSrcProtocol.SelectedKey == POS_REL)
@@ -552,14 +552,14 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                         {
                             if (SrcNrSignat[i] != null)
                             {
-                                antidupehexcode[teller] = Convert.ToByte(SrcNrSignat[i].Length);
+                                codeBytes[teller] = Convert.ToByte(SrcNrSignat[i].Length);
                                 for (int j = 0; j < SrcNrSignat[i].Length; j++)
-                                    antidupehexcode[teller + j + 1] = Convert.ToByte(SrcNrSignat[i][j]);
+                                    codeBytes[teller + j + 1] = Convert.ToByte(SrcNrSignat[i][j]);
                                 teller += Convert.ToByte(SrcNrSignat[i].Length) + 1;
                             }
                         }
                     }
-                    Srcpart = new ReceiveCodePart("SRC", txbSerialCodeName.Text, mDevice.mProtocolAsString, "0", "INDEX", posinfo, "0", "0", "0", "0", antidupehexcode.Length, antidupehexcode);
+                    Srcpart = new ReceiveCodePart("SRC", txbSerialCodeName.Text, mDevice.mProtocolAsString, "0", "INDEX", posinfo, "0", "0", "0", "0", codeBytes.Length, codeBytes);
                 }
                 
             }
@@ -589,7 +589,7 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                 txbPwrEndDelim_Leave(txbPwrEndDelim, null);
                 txbPwrONVal_Leave(txbPwrONVal, null);
                 txbPwrOFFVal_Leave(txbPwrOFFVal, null);
-                byte[] antidupehexcode = null;
+                byte[] codeBytes = null;
                 string posinfo = "";
 
                 #region RS232
@@ -599,15 +599,15 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                     {
                         // For RS232 the OFF and ON values become a table indexed by received
                         // value. InitReceiveCode reads this back as 0 for OFF and 1 for ON.
-                        antidupehexcode = InterpreteAsRS232PositionRelated(txbPwrPosinCode.Text, new byte[][] { PwrValOFF, PwrValON }, true);
+                        codeBytes = InterpreteAsRS232PositionRelated(txbPwrPosinCode.Text, new byte[][] { PwrValOFF, PwrValON }, true);
                         posinfo = txbPwrPosinCode.Text;
-                        Pwrpart = new ReceiveCodePart("PWR", txbSerialCodeName.Text, mDevice.mProtocolAsString, "0", "INDEX", posinfo, "0", "0", "0", "0", antidupehexcode.Length, antidupehexcode);
+                        Pwrpart = new ReceiveCodePart("PWR", txbSerialCodeName.Text, mDevice.mProtocolAsString, "0", "INDEX", posinfo, "0", "0", "0", "0", codeBytes.Length, codeBytes);
                         ShowCharHighlightedOnPosition(txbPwrPosinCode.Text, MakeVariables);
                     }
                     else if (cmbPwrProtocol.SelectedKey == SINGLE)
                     {
                         byte[] colB = new byte[1];
-                        antidupehexcode = new byte[1];
+                        codeBytes = new byte[1];
                         colB[0] = (byte)cmbPowerValue.SelectedKey;
                         posinfo = CODING_SINGLE_POSSIBILITY;
                         Pwrpart = new ReceiveCodePart("PWR", txbSerialCodeName.Text, mDevice.mProtocolAsString, "0", "INDEX", posinfo, "0", "0", "0", "0", 1, colB);
@@ -620,10 +620,10 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                     // the end of the method with the same bytes.
                     if (cmbPwrProtocol.SelectedKey == SINGLE)
                     {
-                        antidupehexcode = new byte[11];
-                        antidupehexcode[DELIMITER_BYTES_CNT] = (byte)cmbPowerValue.SelectedKey;
+                        codeBytes = new byte[11];
+                        codeBytes[DELIMITER_BYTES_CNT] = (byte)cmbPowerValue.SelectedKey;
                         posinfo = CODING_SINGLE_POSSIBILITY;
-                        Pwrpart = new ReceiveCodePart("PWR", txbSerialCodeName.Text, mDevice.mProtocolAsString, "0", "INDEX", posinfo, "0", "0", "0", "0", antidupehexcode.Length, antidupehexcode);
+                        Pwrpart = new ReceiveCodePart("PWR", txbSerialCodeName.Text, mDevice.mProtocolAsString, "0", "INDEX", posinfo, "0", "0", "0", "0", codeBytes.Length, codeBytes);
                     }
                     #region IP
                     if (mDevice.mProtocolAsString == "IPASCII")
@@ -634,15 +634,15 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                             // IPASCII layout: the header, then the OFF length and OFF bytes, then
                             // the ON length and ON bytes, hence the extra 2 in the size.
                             int max = DELIMITER_BYTES_CNT + PwrValOFF.Length + PwrValON.Length + 2;
-                            antidupehexcode = CreateCodeBytesWithDelimInfo(max, PwrBgnDelim[0], txbPwrNrDelimSkip.Text, PwrEndDelim[0], ASCII, DIRECT_VALUE, txbPwrNrPosSkip.Text, txbMaxLenPwr.Text);
-                            antidupehexcode[DELIMITER_BYTES_CNT] = Convert.ToByte(PwrValOFF.Length);
+                            codeBytes = CreateCodeBytesWithDelimInfo(max, PwrBgnDelim[0], txbPwrNrDelimSkip.Text, PwrEndDelim[0], ASCII, DIRECT_VALUE, txbPwrNrPosSkip.Text, txbMaxLenPwr.Text);
+                            codeBytes[DELIMITER_BYTES_CNT] = Convert.ToByte(PwrValOFF.Length);
                             for (int i = 0; i < PwrValOFF.Length; i++)
-                                antidupehexcode[DELIMITER_BYTES_CNT + i + 1] = PwrValOFF[i];
-                            antidupehexcode[11 + PwrValOFF.Length] = Convert.ToByte(PwrValON.Length);
+                                codeBytes[DELIMITER_BYTES_CNT + i + 1] = PwrValOFF[i];
+                            codeBytes[11 + PwrValOFF.Length] = Convert.ToByte(PwrValON.Length);
                             for (int i = 0; i < PwrValON.Length; i++)
-                                antidupehexcode[11 + i + PwrValOFF.Length + 1] = PwrValON[i];
+                                codeBytes[11 + i + PwrValOFF.Length + 1] = PwrValON[i];
                             posinfo = CODING_DELIM_IP;
-                            ShowCharsHighlightedForDelim(antidupehexcode, MakeVariables);
+                            ShowCharsHighlightedForDelim(codeBytes, MakeVariables);
                         }
                     }
                     else if (mDevice.mProtocolAsString == "IPHEX")
@@ -653,25 +653,25 @@ namespace be.cyladex.prosoft.avsoft.avsoft
                             if (txbPwrEndDelim.Text == "") return;
                             // IPHEX stores one byte each: OFF right after the header and ON at
                             // index 11, in a 12-byte code.
-                            antidupehexcode = CreateCodeBytesWithDelimInfo(12, PwrBgnDelim[0], txbPwrNrDelimSkip.Text, PwrEndDelim[0], ASCII, DIRECT_VALUE, txbPwrNrPosSkip.Text, txbMaxLenPwr.Text);
-                            antidupehexcode[DELIMITER_BYTES_CNT] = PwrValOFF[0];
-                            antidupehexcode[11] = PwrValON[0];
+                            codeBytes = CreateCodeBytesWithDelimInfo(12, PwrBgnDelim[0], txbPwrNrDelimSkip.Text, PwrEndDelim[0], ASCII, DIRECT_VALUE, txbPwrNrPosSkip.Text, txbMaxLenPwr.Text);
+                            codeBytes[DELIMITER_BYTES_CNT] = PwrValOFF[0];
+                            codeBytes[11] = PwrValON[0];
                             posinfo = CODING_DELIM_IP;
-                            ShowCharsHighlightedForDelim(antidupehexcode, MakeVariables);
+                            ShowCharsHighlightedForDelim(codeBytes, MakeVariables);
                         }
                         else if (cmbPwrProtocol.SelectedKey == POS_REL)
                         {
-                            antidupehexcode = new byte[12];
+                            codeBytes = new byte[12];
                             if (txbPwrPosinCode.Text == "") return;
-                            antidupehexcode[DELIMITER_BYTES_CNT] = PwrValOFF[0];
-                            antidupehexcode[11] = PwrValON[0];
+                            codeBytes[DELIMITER_BYTES_CNT] = PwrValOFF[0];
+                            codeBytes[11] = PwrValON[0];
                             posinfo = txbPwrPosinCode.Text;
                             ShowCharHighlightedOnPosition(txbPwrPosinCode.Text, MakeVariables);
                         }
                     }
                     #endregion
 
-                    Pwrpart = new ReceiveCodePart("PWR", txbSerialCodeName.Text, mDevice.mProtocolAsString, "0", "INDEX", posinfo, "0", "0", "0", "0", antidupehexcode.Length, antidupehexcode);
+                    Pwrpart = new ReceiveCodePart("PWR", txbSerialCodeName.Text, mDevice.mProtocolAsString, "0", "INDEX", posinfo, "0", "0", "0", "0", codeBytes.Length, codeBytes);
                 }
 
             }
