@@ -64,8 +64,8 @@ namespace be.cyladex.irtable.irtable
                         int val = mCode[i];
                         // Swaps the two nibbles of each byte before it is written, so 0x12 is
                         // written as 0x21 (decimal 33).
-                        int tt = ((val << 4 & 0xF0) + (val >> 4 & 0x0F));
-                        bytes[i] = (byte) tt;
+                        int swapped = ((val << 4 & 0xF0) + (val >> 4 & 0x0F));
+                        bytes[i] = (byte) swapped;
                     }
                     catch (Exception)
                     {

@@ -44,27 +44,27 @@ namespace be.cyladex.irtable.irtable
         {
             if (mCode == null)
                 return null;
-            var list_teller = new List<byte>();
+            var codeBytes = new List<byte>();
             if ((mDirection == "WAIT") && (mCode != null))
             {
                 // A wait code is output as a single timing of mCode[1]*5, after a length header
                 // and two zero bytes.
                 byte[] timingbyte = NumberHelper.ShortToByteArray((short) (mCode[1]*5)).ToArray();
-                list_teller.AddRange(NumberHelper.ShortToByteArray((short) timingbyte.Length));
-                list_teller.Add(0x00);
-                list_teller.Add(0x00);
-                list_teller.AddRange(timingbyte);
+                codeBytes.AddRange(NumberHelper.ShortToByteArray((short) timingbyte.Length));
+                codeBytes.Add(0x00);
+                codeBytes.Add(0x00);
+                codeBytes.AddRange(timingbyte);
             }
             else
             {
                 // Header: the code length as a short, then the frequency, then a reserved zero
                 // byte, then the interval bytes.
-                list_teller.AddRange(NumberHelper.ShortToByteArray(mCodeLength));
-                list_teller.Add(mFrequency);
-                list_teller.Add(0x00);
-                list_teller.AddRange(mCode);
+                codeBytes.AddRange(NumberHelper.ShortToByteArray(mCodeLength));
+                codeBytes.Add(mFrequency);
+                codeBytes.Add(0x00);
+                codeBytes.AddRange(mCode);
             }
-            return list_teller.ToArray();
+            return codeBytes.ToArray();
         }
 
         internal override void WriteCode(StreamWriter w, string header, int ZoneSrcNr)
@@ -99,7 +99,7 @@ namespace be.cyladex.irtable.irtable
         {
             // Two bytes per edge; this count is the length written in the header.
             mCodeLength = (short) (edgeTimes.Count*2);
-            var list_teller = new List<byte>();
+            var codeBytes = new List<byte>();
             double prevTime = 0;
             foreach (double time in edgeTimes)
             {
@@ -108,9 +108,9 @@ namespace be.cyladex.irtable.irtable
                 double edgeTime = (time - prevTime)*(100/1d);
                 var shortValue = (short) Math.Round(edgeTime, 0);
                 prevTime = time;
-                list_teller.AddRange(NumberHelper.ShortToByteArray(shortValue));
+                codeBytes.AddRange(NumberHelper.ShortToByteArray(shortValue));
             }
-            mCode = list_teller.ToArray();
+            mCode = codeBytes.ToArray();
         }
 
         internal override void SetCodeBytes(byte[] bytes)
