@@ -106,9 +106,8 @@ namespace be.cyladex.irtable.irtable
         {
             var bytesClone = new byte[Code.Length];
             Array.Copy(Code, bytesClone, Code.Length);
-            var ReceiveCode = new ReceiveCodePart(mName, mDispname, mDevType, mZoneSrcNr, mDataencoding,
+            return new ReceiveCodePart(mName, mDispname, mDevType, mZoneSrcNr, mDataencoding,
                 mPayloadEncoding, mp2, mp3, mp4, mp5, mLength, bytesClone);
-            return ReceiveCode;
         }
 
 
