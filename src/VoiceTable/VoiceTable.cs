@@ -17,7 +17,7 @@ namespace VoiceTable
         public List<Room> Rooms { get; set; }
 
         /// <summary>
-        /// Action of a voice message button (FormMain.6).
+        /// Action of a voice message button (FormMain.GuiDragDrop).
         /// </summary>
         public enum Mode
         {

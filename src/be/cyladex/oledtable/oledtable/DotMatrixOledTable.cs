@@ -5,7 +5,7 @@ namespace be.cyladex.oledtable.oledtable
     /// </summary>
     public static class DotMatrixOledTable
     {
-        /// <summary>Action of a message button placed on a GUI (FormMain.6).</summary>
+        /// <summary>Action of a message button placed on a GUI (FormMain.GuiDragDrop).</summary>
         public enum Mode
         {
             ANIMATE
