@@ -1,5 +1,5 @@
 // Stand-in for the RtspClientSharp library (RTSP/RTP client), which no registry here serves.
-// Only what 008's RtspProvider calls: it opens the TCP session to the camera and asks OPTIONS,
+// Only what VideoImageProvider's RtspProvider calls: it opens the TCP session to the camera and asks OPTIONS,
 // then holds the session until cancelled. It parses no RTP, so FrameReceived is never raised.
 using System;
 using System.IO;

@@ -1,5 +1,5 @@
 // Stand-in for the missing video decoder layer (FFmpegVideoDecoder and its parameters), which wraps
-// native FFmpeg libraries that are not here. Only what 008's RtspProvider calls. It decodes nothing:
+// native FFmpeg libraries that are not here. Only what VideoImageProvider's RtspProvider calls. It decodes nothing:
 // TryDecode gives null, so a frame is dropped as the provider does with any undecodable frame.
 using System.Drawing;
 using RtspClientSharp.RawFrames.Video;

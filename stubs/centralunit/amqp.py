@@ -1,9 +1,9 @@
 #!/usr/bin/python3
-"""Stands in for the central unit's AMQP side of the remote connection (016 TdsAmqpConnectionManager's
+"""Stands in for the central unit's AMQP side of the remote connection (the communication library's TdsAmqpConnectionManager's
 peer). Signs in to the broker as cu_<serial> with the password the program registered for the unit
 in the cloud, reads what the program sends the installation (exchange X.<installation>.IN, routing
 key <installation>.<unit>.<kind>.<device login>) and answers on X.<installation>.OUT to the reply key
-the message names, in the form of 016's DirectAmqpMessageConverter (header "id;a;b", then one
+the message names, in the form of the communication library's DirectAmqpMessageConverter (header "id;a;b", then one
 value a line):
   p_handshake;<reply key>\n<protocol>\n<TDS>\n  ->  ackhandshake;<installation>;<unit>\n<protocol>\n
   kal;<reply key>\n                             ->  ackal;<installation>;<unit>\n

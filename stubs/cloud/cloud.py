@@ -1,5 +1,5 @@
 #!/usr/bin/env python3
-"""Stands in for the cloud REST server that 007's classes/cloud/rest clients call: users, devices,
+"""Stands in for the cloud REST server that the program's classes/cloud/rest clients call: users, devices,
 installations (central units, installation users and groups), channels, SSH relay servers and
 service subscriptions, kept in memory. Basic authentication with a challenge (the clients send
 their credentials after a 401), XSRF-TOKEN cookie / X-XSRF-TOKEN header on changing calls, and

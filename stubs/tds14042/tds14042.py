@@ -1,7 +1,7 @@
 #!/usr/bin/env python3
 # Stand-in for the TDS14042 IR learner on a serial port (a device; not rebuilt). It opens a
 # pseudo-terminal, links it as the port name the program opens ("COM" + mIrSoftPort, in the
-# working directory, for Mono), and answers the frames of 019's ClsCom: the greeting ("P...*")
+# working directory, for Mono), and answers the frames of the IR table's ClsCom: the greeting ("P...*")
 # with OK, each 'T',length,command,...,sum frame with OK or ER, a test code (command 3, then the
 # 256-byte buffer: flasher, code length, code, zero padding) has the code inside its buffer kept
 # as what the flashers sent, and a record (command 0) answers with the
