@@ -240,8 +240,7 @@ namespace NBTTABLE
 						}
 					}
 					this.setVars(num);
-					bool flag11 = !flag2;
-					if (flag11)
+					if (!flag2)
 					{
 						Tables tables = new Tables(num);
 						if (array.Length == 1 && array[0] == 73)
@@ -422,8 +421,7 @@ namespace NBTTABLE
 								if (!import)
 								{
 									doipTable3.CheckTable();
-									bool mRGB_GUI_RECALL = inr.mRGB_GUI_RECALL;
-									if (mRGB_GUI_RECALL)
+									if (inr.mRGB_GUI_RECALL)
 									{
 										global::System.Windows.Forms.MessageBox.Show(this.RsmText.GetString("msbText24"), "CYLADEX " + this.RsmPro.GetString("Domotic_System"));
 									}
@@ -736,12 +734,10 @@ namespace NBTTABLE
 							DateTime dateTime = default(DateTime);
 							try
 							{
-								bool flag4 = tabel.GetDevice(new TTAdres(1, ttfncSet.mFnc, ttfncSet.Load)) != null;
-								if (flag4)
+								if (tabel.GetDevice(new TTAdres(1, ttfncSet.mFnc, ttfncSet.Load)) != null)
 								{
 									dateTime = new DateTime(year, month, day, hour, minute, 0);
-									bool flag5 = ttfncSet.mFnc != 0;
-									if (flag5)
+									if (ttfncSet.mFnc != 0)
 									{
 										short nextFunctionAdress = (short)tabel.GetNextFunctionAdress(69, 1);
 										be.cyladex.nbtfile.doip.TTClockLine ttclockLine = new be.cyladex.nbtfile.doip.TTClockLine(dateTime, ttfncSet, repCount, repInterval, clockList, 0, 1, nextFunctionAdress, false, "");
@@ -757,8 +753,7 @@ namespace NBTTABLE
 					}
 					else
 					{
-						bool flag6 = b4 == 1;
-						if (flag6)
+						if (b4 == 1)
 						{
 							for (int j = 0; j < 100; j++)
 							{
@@ -775,12 +770,10 @@ namespace NBTTABLE
 								int level = this.s.ReadByte();
 								int num22 = this.s.ReadByte();
 								int num23 = this.s.ReadByte();
-								bool flag7 = tabel.TryGetDevice(1, fnc, load) != null;
-								if (flag7)
+								if (tabel.TryGetDevice(1, fnc, load) != null)
 								{
 									be.cyladex.nbtbase.classes.FncSet fncSet2 = this.CheckOldFnc(new be.cyladex.nbtbase.classes.FncSet(fnc, load, 0, (float)level, 1), tabel);
-									bool flag8 = year > 90;
-									if (flag8)
+									if (year > 90)
 									{
 										year += 1900;
 									}
@@ -792,8 +785,7 @@ namespace NBTTABLE
 									try
 									{
 										dateTime2 = new DateTime(year, month, day, hour, minute, 0);
-										bool flag9 = fncSet2.GetFnc() != 0;
-										if (flag9)
+										if (fncSet2.GetFnc() != 0)
 										{
 											short nextFunctionAdress2 = (short)tabel.GetNextFunctionAdress(69, 1);
 											be.cyladex.nbtfile.doip.TTClockLine ttclockLine2 = new be.cyladex.nbtfile.doip.TTClockLine(dateTime2, be.cyladex.nbtfile.doip.GConvertor.ConvertFncSet(fncSet2, tabel), repCount, repInterval, clockList, 0, 1, nextFunctionAdress2, false, "");
@@ -812,8 +804,7 @@ namespace NBTTABLE
 					b2 = (byte)this.s.ReadByte();
 					b3 = (byte)this.s.ReadByte();
 					this.s.Close();
-					bool flag10 = b != 84 || b2 != 68 || b3 != 83;
-					if (flag10)
+					if (b != 84 || b2 != 68 || b3 != 83)
 					{
 						global::System.Windows.Forms.MessageBox.Show("nbtlezer: No Clk file");
 						result = new SortedList<int, be.cyladex.nbtfile.doip.TTClockLine>();
@@ -886,14 +877,12 @@ namespace NBTTABLE
 				case 49:
 				{
 					fs.SetOpt(fs.GetFnc());
-					bool flag = fs.GetFnc() == 44;
-					if (flag)
+					if (fs.GetFnc() == 44)
 					{
 						fs.SetOpt(44 + (int)fs.GetLvl());
 						fs.SetLvl(255f);
 					}
-					bool flag2 = fs.GetOpt() == 36;
-					if (flag2)
+					if (fs.GetOpt() == 36)
 					{
 						fs.SetOpt(38);
 					}
@@ -931,8 +920,7 @@ namespace NBTTABLE
 			{
 				string text = this.readString(50);
 				num = this.readVBInt();
-				bool flag = !text.Trim().Equals("");
-				if (flag)
+				if (!text.Trim().Equals(""))
 				{
 					objectList.Add(i, new IInterface(text, num));
 					objectList[i].setAudiozone(this.readVBInt());
@@ -959,28 +947,23 @@ namespace NBTTABLE
 					string engravingTop = this.readString(7).Trim();
 					string engravingBottom = this.readString(7).Trim();
 					int with = this.readVBInt();
-					bool flag2 = (with & 128) == 0;
-					if (flag2)
+					if ((with & 128) == 0)
 					{
 						swBit = false;
 					}
-					bool flag3 = (with & 64) == 0;
-					if (flag3)
+					if ((with & 64) == 0)
 					{
 						swDimmer = false;
 					}
-					bool flag4 = (with & 32) > 0;
-					if (flag4)
+					if ((with & 32) > 0)
 					{
 						swMemory = true;
 					}
-					bool flag5 = (with & 16) > 0;
-					if (flag5)
+					if ((with & 16) > 0)
 					{
 						swEditMood = true;
 					}
-					bool flag6 = !text.Trim().Equals("");
-					if (flag6)
+					if (!text.Trim().Equals(""))
 					{
 						objectList[i].addSw(j, shortFncSet, longFncSet, comment, engravingTop, engravingBottom, swBit, swDimmer, swMemory, swEditMood);
 					}
@@ -997,8 +980,7 @@ namespace NBTTABLE
 				int kind = this.s.ReadByte();
 				int param = this.s.ReadByte();
 				string text = this.readString(50);
-				bool flag = !text.Trim().Equals("");
-				if (flag)
+				if (!text.Trim().Equals(""))
 				{
 					objectList.Add(i, new AudioZone(kind, param, text));
 				}
@@ -1013,8 +995,7 @@ namespace NBTTABLE
 			{
 				string text = this.readString(50);
 				be.cyladex.nbtbase.classes.FncSet fncSet = this.readFncSet();
-				bool flag = !text.Trim().Equals("");
-				if (flag)
+				if (!text.Trim().Equals(""))
 				{
 					objectList.Add(i, new TransFnc(text, fncSet));
 				}
@@ -1029,8 +1010,7 @@ namespace NBTTABLE
 			{
 				be.cyladex.nbtbase.classes.FncSet fncSet = this.readFncSet();
 				string text = this.readString(50);
-				bool flag = !text.Trim().Equals("");
-				if (flag)
+				if (!text.Trim().Equals(""))
 				{
 					objectList.Add(i, new TimedFnc(text, fncSet));
 				}
@@ -1047,8 +1027,7 @@ namespace NBTTABLE
 				be.cyladex.nbtbase.classes.FncSet fncSet = this.readFncSet();
 				be.cyladex.nbtbase.classes.FncSet fncSet2 = this.readFncSet();
 				be.cyladex.nbtbase.classes.FncSet fncSet3 = this.readFncSet();
-				bool flag = !text.Trim().Equals("");
-				if (flag)
+				if (!text.Trim().Equals(""))
 				{
 					objectList.Add(i, new IfElseFnc(text, fncSet, fncSet2, fncSet3));
 				}
@@ -1065,8 +1044,7 @@ namespace NBTTABLE
 				be.cyladex.nbtbase.classes.FncSet fncSet2 = this.readFncSet();
 				string text = this.readString(50);
 				int num = this.s.ReadByte();
-				bool flag = !text.Trim().Equals("");
-				if (flag)
+				if (!text.Trim().Equals(""))
 				{
 					objectList.Add(i, new FanFnc(fncSet, fncSet2, text, num));
 				}
@@ -1082,8 +1060,7 @@ namespace NBTTABLE
 				be.cyladex.nbtbase.classes.FncSet fncSet = this.readFncSet();
 				be.cyladex.nbtbase.classes.FncSet fncSet2 = this.readFncSet();
 				string text = this.readString(50);
-				bool flag = !text.Trim().Equals("");
-				if (flag)
+				if (!text.Trim().Equals(""))
 				{
 					objectList.Add(i, new MotorFnc(fncSet, fncSet2, text));
 				}
@@ -1105,8 +1082,7 @@ namespace NBTTABLE
 				string text = this.readString(50);
 				int room = this.s.ReadByte();
 				int icon = this.s.ReadByte();
-				bool flag = !text.Trim().Equals("");
-				if (flag)
+				if (!text.Trim().Equals(""))
 				{
 					functionList.Add(i, new LocalMood(outputs, toggle, room, icon, text, 8));
 				}
@@ -1128,8 +1104,7 @@ namespace NBTTABLE
 				string text = this.readString(50);
 				int room = this.s.ReadByte();
 				int icon = this.s.ReadByte();
-				bool flag = !text.Trim().Equals("");
-				if (flag)
+				if (!text.Trim().Equals(""))
 				{
 					functionList.Add(i, new LocalMood(outputs, toggle, room, icon, text, 9));
 				}
@@ -1162,8 +1137,7 @@ namespace NBTTABLE
 				string text = this.readString(50);
 				int room = this.s.ReadByte();
 				int icon = this.s.ReadByte();
-				bool flag = !text.Trim().Equals("");
-				if (flag)
+				if (!text.Trim().Equals(""))
 				{
 					functionList.Add(i, new GeneralMood(relayLevels, dimmerLevels, extraFunctions, text, room, icon));
 				}
@@ -1203,8 +1177,7 @@ namespace NBTTABLE
 					high[m] = (byte)this.s.ReadByte();
 				}
 				string text = this.readString(50);
-				bool flag = !text.Trim().Equals("");
-				if (flag)
+				if (!text.Trim().Equals(""))
 				{
 					objectList.Add(i, new Sensor(bm, sensor, extra1, extra2, sonde, data, low, medium, high, text));
 				}
@@ -1224,8 +1197,7 @@ namespace NBTTABLE
 				for (int j = 0; j < 6; j++)
 				{
 					outputs[j] = this.readFncSet();
-					bool flag2 = outputs[j].GetFnc() == 28;
-					if (flag2)
+					if (outputs[j].GetFnc() == 28)
 					{
 						float level;
 						int sensType = sens[(int)outputs[j].GetLd()].GetSensType();
@@ -1252,8 +1224,7 @@ namespace NBTTABLE
 				{
 					conditions[k] = this.readVBInt();
 				}
-				bool flag3 = !text.Trim().Equals("");
-				if (flag3)
+				if (!text.Trim().Equals(""))
 				{
 					objectList.Add(i, new Condition(text, outputs, conditions));
 				}
@@ -1278,8 +1249,7 @@ namespace NBTTABLE
 				string line2 = this.readString(16);
 				int type = this.s.ReadByte();
 				int beeps = this.s.ReadByte();
-				bool flag = !text.Trim().Equals("");
-				if (flag)
+				if (!text.Trim().Equals(""))
 				{
 					objectList.Add(i, new Message(text, line1, line2, type, beeps));
 				}
@@ -1307,8 +1277,7 @@ namespace NBTTABLE
 					int num8 = this.s.ReadByte();
 					outputs[j] = new Output(outputName, icon, power, pulseTime, room, 1);
 				}
-				bool flag = !text.Trim().Equals("");
-				if (flag)
+				if (!text.Trim().Equals(""))
 				{
 					OInterface value = new OInterface(text, kind, latch, outputs);
 					objectList.Add(i, value);
@@ -1326,8 +1295,7 @@ namespace NBTTABLE
 				be.cyladex.nbtbase.classes.FncSet checkSet = this.readFncSet();
 				be.cyladex.nbtbase.classes.FncSet outputSet = this.readFncSet();
 				int setting = this.readVBInt();
-				bool flag = !text.Trim().Equals("");
-				if (flag)
+				if (!text.Trim().Equals(""))
 				{
 					objectList.Add(i, new ProcesFnc(text, checkSet, outputSet, setting));
 				}
@@ -1343,8 +1311,7 @@ namespace NBTTABLE
 				string text = this.readString(50);
 				int room = this.s.ReadByte();
 				int icon = this.s.ReadByte();
-				bool flag = !text.Trim().Equals("");
-				if (flag)
+				if (!text.Trim().Equals(""))
 				{
 					functionList.Add(i, new Flag(text, room, icon));
 				}
@@ -1358,8 +1325,7 @@ namespace NBTTABLE
 			for (int i = 0; i < 512; i++)
 			{
 				string text = this.readString(50);
-				bool flag = !text.Trim().Equals("");
-				if (flag)
+				if (!text.Trim().Equals(""))
 				{
 					objectList.Add(i, new SecZone(text));
 				}
@@ -1379,8 +1345,7 @@ namespace NBTTABLE
 				{
 					array[j] = this.s.ReadByte();
 				}
-				bool flag = !text.Trim().Equals("");
-				if (flag)
+				if (!text.Trim().Equals(""))
 				{
 					objectList.Add(i, new Room(text, num, array));
 				}
@@ -1409,13 +1374,11 @@ namespace NBTTABLE
 					{
 						for (int m = 0; m < array[k, l].count; m++)
 						{
-							bool flag = array[k, l].fnc[m] == 20;
-							if (flag)
+							if (array[k, l].fnc[m] == 20)
 							{
 								array[k, l].load[m] += 1;
 							}
-							bool flag2 = array[k, l].fnc[m] == 31;
-							if (flag2)
+							if (array[k, l].fnc[m] == 31)
 							{
 								array[k, l].load[m] += 1;
 							}
@@ -1638,19 +1601,16 @@ namespace NBTTABLE
 
 		private void LoadGui(be.cyladex.nbtfile.doip.DoipTable tempTables, string filename)
 		{
-			bool flag = tempTables.guis != null && tempTables.guis.Count > 0;
-			if (flag)
+			if (tempTables.guis != null && tempTables.guis.Count > 0)
 			{
 				global::System.IO.FileInfo fileInfo = new global::System.IO.FileInfo(filename);
 				string directoryName = fileInfo.DirectoryName;
 				string text = fileInfo.Name;
 				text = text.Replace(".nbt", "");
-				bool flag2 = !global::System.IO.Directory.Exists(directoryName + "\\" + text + ".data");
-				if (flag2)
+				if (!global::System.IO.Directory.Exists(directoryName + "\\" + text + ".data"))
 				{
 					string text2 = this.RsmText.GetString("msbText19") + "\n" + this.RsmText.GetString("msbText20");
-					bool flag3 = global::System.Windows.Forms.MessageBox.Show(text2, "CYLADEX " + this.RsmPro.GetString("Domotic_System"), global::System.Windows.Forms.MessageBoxButtons.YesNo, global::System.Windows.Forms.MessageBoxIcon.Exclamation, global::System.Windows.Forms.MessageBoxDefaultButton.Button2) == global::System.Windows.Forms.DialogResult.Yes;
-					if (flag3)
+					if (global::System.Windows.Forms.MessageBox.Show(text2, "CYLADEX " + this.RsmPro.GetString("Domotic_System"), global::System.Windows.Forms.MessageBoxButtons.YesNo, global::System.Windows.Forms.MessageBoxIcon.Exclamation, global::System.Windows.Forms.MessageBoxDefaultButton.Button2) == global::System.Windows.Forms.DialogResult.Yes)
 					{
 						foreach (be.cyladex.guitable.guitable.DoipGuiTable doipGuiTable in tempTables.guis.Values)
 						{
@@ -1661,8 +1621,7 @@ namespace NBTTABLE
 								{
 									global::System.IO.FileInfo fileInfo2 = new global::System.IO.FileInfo(global::System.Windows.Forms.Application.ExecutablePath);
 									string text3 = "Cyladex";
-									bool flag4 = guiButton.mName.Substring(0, 1) == "U";
-									if (flag4)
+									if (guiButton.mName.Substring(0, 1) == "U")
 									{
 										text3 = "User";
 									}
@@ -1720,8 +1679,7 @@ namespace NBTTABLE
 									}
 									try
 									{
-										bool mMotor = guiButton.mMotor;
-										if (mMotor)
+										if (guiButton.mMotor)
 										{
 											guiButton.SetImageFromFilePath(fileInfo2.DirectoryName + "\\GUI Icons\\" + text3 + "\\" + text4 + "\\" + guiButton.mName.Substring(2) + "-opening.gif");
 										}
@@ -1739,8 +1697,7 @@ namespace NBTTABLE
 					}
 					else
 					{
-						bool flag5 = tempTables == null;
-						if (flag5)
+						if (tempTables == null)
 						{
 							tempTables = new be.cyladex.nbtfile.doip.DoipTable(3);
 						}
@@ -1790,20 +1747,16 @@ namespace NBTTABLE
 				string fullName = global::System.Reflection.Assembly.GetExecutingAssembly().FullName;
 				string typeName2 = string.Format("{0}, {1}", typeName, fullName);
 				type = global::System.Type.GetType(typeName2);
-				bool flag = type == null;
-				if (flag)
+				if (type == null)
 				{
 					typeName2 = string.Format("{0}, {1}", typeName, assemblyName);
 					type = global::System.Type.GetType(typeName2);
 				}
-				bool flag2 = type == null;
-				if (flag2)
+				if (type == null)
 				{
-					bool flag3 = typeName.Contains("GuiTable");
-					if (flag3)
+					if (typeName.Contains("GuiTable"))
 					{
-						bool flag4 = typeName.Contains("System.Collections.Generic.List");
-						if (flag4)
+						if (typeName.Contains("System.Collections.Generic.List"))
 						{
 							type = typeof(List<GuiTable>);
 						}
@@ -1814,11 +1767,9 @@ namespace NBTTABLE
 					}
 					else
 					{
-						bool flag5 = typeName.Contains("GuiLicense");
-						if (flag5)
+						if (typeName.Contains("GuiLicense"))
 						{
-							bool flag6 = typeName.Contains("System.Collections.Generic.List");
-							if (flag6)
+							if (typeName.Contains("System.Collections.Generic.List"))
 							{
 								type = typeof(List<GuiLicense>);
 							}
@@ -1829,11 +1780,9 @@ namespace NBTTABLE
 						}
 						else
 						{
-							bool flag7 = typeName.Contains("Prosoft.Page");
-							if (flag7)
+							if (typeName.Contains("Prosoft.Page"))
 							{
-								bool flag8 = typeName.Contains("System.Collections.Generic.List");
-								if (flag8)
+								if (typeName.Contains("System.Collections.Generic.List"))
 								{
 									type = typeof(List<Page>);
 								}
@@ -1844,11 +1793,9 @@ namespace NBTTABLE
 							}
 							else
 							{
-								bool flag9 = typeName.Contains("Prosoft.GuiItem");
-								if (flag9)
+								if (typeName.Contains("Prosoft.GuiItem"))
 								{
-									bool flag10 = typeName.Contains("System.Collections.Generic.List");
-									if (flag10)
+									if (typeName.Contains("System.Collections.Generic.List"))
 									{
 										type = typeof(List<GuiItem>);
 									}
@@ -1859,15 +1806,13 @@ namespace NBTTABLE
 								}
 								else
 								{
-									bool flag11 = typeName == "NBTTABLE.FncSet";
-									if (flag11)
+									if (typeName == "NBTTABLE.FncSet")
 									{
 										type = typeof(be.cyladex.nbtbase.classes.FncSet);
 									}
 									else
 									{
-										bool flag12 = typeName == "Prosoft.GuiIcon";
-										if (flag12)
+										if (typeName == "Prosoft.GuiIcon")
 										{
 											type = typeof(GuiIcon);
 										}
