@@ -94,14 +94,14 @@ namespace NBTTABLE
 				}
 				if (b3 == 78)
 				{
-					int[] array = new int[4];
+					int[] version = new int[4];
 					for (int i = 0; i < 4; i++)
 					{
-						array[i] = (int)((byte)this.s.ReadByte());
+						version[i] = (int)((byte)this.s.ReadByte());
 					}
 					this.s.Close();
 					this.s.Dispose();
-					return array;
+					return version;
 				}
 			}
 			catch (Exception ex)
@@ -180,12 +180,12 @@ namespace NBTTABLE
 				}
 				else
 				{
-					bool flag2 = true;
-					byte[] array = new byte[1];
+					bool iniFormat = true;
+					byte[] version = new byte[1];
 					if (b3 == 80)
 					{
-						flag2 = false;
-						array = new byte[]
+						iniFormat = false;
+						version = new byte[]
 						{
 							(byte)this.s.ReadByte()
 						};
@@ -194,23 +194,23 @@ namespace NBTTABLE
 					{
 						if (b3 == 78)
 						{
-							array = new byte[]
+							version = new byte[]
 							{
 								(byte)this.s.ReadByte(),
 								(byte)this.s.ReadByte(),
 								(byte)this.s.ReadByte(),
 								(byte)this.s.ReadByte()
 							};
-							if (array[0] == 3 && array[1] == 0 && array[2] == 0 && array[3] == 0)
+							if (version[0] == 3 && version[1] == 0 && version[2] == 0 && version[3] == 0)
 							{
-								flag2 = false;
+								iniFormat = false;
 							}
 						}
 					}
-					int num = this.s.ReadByte();
-					if (num != 3 && num != 5 && num != 6)
+					int systemNumber = this.s.ReadByte();
+					if (systemNumber != 3 && systemNumber != 5 && systemNumber != 6)
 					{
-						if (num == 1)
+						if (systemNumber == 1)
 						{
 							if (global::System.Windows.Forms.MessageBox.Show(this.RsmText.GetString("msbText40").Replace("\\n", "\n"), "CYLADEX " + this.RsmPro.GetString("Domotic_System"), global::System.Windows.Forms.MessageBoxButtons.YesNo, global::System.Windows.Forms.MessageBoxIcon.Exclamation) != global::System.Windows.Forms.DialogResult.Yes)
 							{
@@ -221,7 +221,7 @@ namespace NBTTABLE
 						}
 						else
 						{
-							if (num == 0)
+							if (systemNumber == 0)
 							{
 								if (global::System.Windows.Forms.MessageBox.Show(this.RsmText.GetString("msbText41").Replace("\\n", "\n"), "CYLADEX " + this.RsmPro.GetString("Domotic_System"), global::System.Windows.Forms.MessageBoxButtons.YesNo, global::System.Windows.Forms.MessageBoxIcon.Exclamation) != global::System.Windows.Forms.DialogResult.Yes)
 								{
@@ -239,11 +239,11 @@ namespace NBTTABLE
 							}
 						}
 					}
-					this.setVars(num);
-					if (!flag2)
+					this.setVars(systemNumber);
+					if (!iniFormat)
 					{
-						Tables tables = new Tables(num);
-						if (array.Length == 1 && array[0] == 73)
+						Tables tables = new Tables(systemNumber);
+						if (version.Length == 1 && version[0] == 73)
 						{
 							for (int i = 0; i < 251; i++)
 							{
@@ -355,12 +355,12 @@ namespace NBTTABLE
 						}
 						else
 						{
-							if (array.Length == 1 && (array[0] == 75 || array[0] == 76 || array[0] == 80))
+							if (version.Length == 1 && (version[0] == 75 || version[0] == 76 || version[0] == 80))
 							{
 								formatter.Binder = new nbtLezer.VersionBinder();
 								tables = (Tables)formatter.Deserialize(this.s);
 								tables.InitNonSerialized();
-								tables.mSystem = num;
+								tables.mSystem = systemNumber;
 								b = (byte)this.s.ReadByte();
 								b2 = (byte)this.s.ReadByte();
 								b3 = (byte)this.s.ReadByte();
@@ -378,7 +378,7 @@ namespace NBTTABLE
 								result = doipTable;
 								return result;
 							}
-							if (array.Length == 4 && array[0] == 3)
+							if (version.Length == 4 && version[0] == 3)
 							{
 								formatter.Binder = new nbtLezer.VersionBinder();
 								tables = (Tables)formatter.Deserialize(this.s);
@@ -502,8 +502,8 @@ namespace NBTTABLE
 				tabel.mSystem = 5;
 				foreach (OInterface oInterface in tabel.ointerfaces.Values)
 				{
-					int num = oInterface.GetKind();
-					if ((num >= 111 && num <= 114) || num == 131)
+					int kind = oInterface.GetKind();
+					if ((kind >= 111 && kind <= 114) || kind == 131)
 					{
 						doipTable.mOldCentralBus = oInterface.mAdres.Autobus;
 					}
@@ -513,9 +513,9 @@ namespace NBTTABLE
 					}
 				}
 			}
-			foreach (OInterface oInterface2 in tabel.ointerfaces.Values)
+			foreach (OInterface oInterface in tabel.ointerfaces.Values)
 			{
-				doipTable.ointerfaces.Add(oInterface2.mAdres.GetHashCode(), oInterface2.ConvertToOutputInterface());
+				doipTable.ointerfaces.Add(oInterface.mAdres.GetHashCode(), oInterface.ConvertToOutputInterface());
 			}
 			foreach (AudioZone audioZone in tabel.audiozones.Values)
 			{
@@ -704,10 +704,10 @@ namespace NBTTABLE
 				}
 				else
 				{
-					SortedList<int, be.cyladex.nbtfile.doip.TTClockLine> sortedList = new SortedList<int, be.cyladex.nbtfile.doip.TTClockLine>();
-					byte b4 = (byte)this.s.ReadByte();
+					SortedList<int, be.cyladex.nbtfile.doip.TTClockLine> clocks = new SortedList<int, be.cyladex.nbtfile.doip.TTClockLine>();
+					byte formatVersion = (byte)this.s.ReadByte();
 					byte b5 = (byte)this.s.ReadByte();
-					if (b4 == 2)
+					if (formatVersion == 2)
 					{
 						for (int i = 0; i < 100; i++)
 						{
@@ -742,7 +742,7 @@ namespace NBTTABLE
 										short nextFunctionAdress = (short)tabel.GetNextFunctionAdress(69, 1);
 										be.cyladex.nbtfile.doip.TTClockLine ttclockLine = new be.cyladex.nbtfile.doip.TTClockLine(dateTime, ttfncSet, repCount, repInterval, clockList, 0, 1, nextFunctionAdress, false, "");
 										ttclockLine.SetDays(tabel.GlbVar.GetWorkWeekendDays());
-										sortedList.Add(ttclockLine.mAdres.GetHashCode(), ttclockLine);
+										clocks.Add(ttclockLine.mAdres.GetHashCode(), ttclockLine);
 									}
 								}
 							}
@@ -753,7 +753,7 @@ namespace NBTTABLE
 					}
 					else
 					{
-						if (b4 == 1)
+						if (formatVersion == 1)
 						{
 							for (int j = 0; j < 100; j++)
 							{
@@ -772,7 +772,7 @@ namespace NBTTABLE
 								int num23 = this.s.ReadByte();
 								if (tabel.TryGetDevice(1, fnc, load) != null)
 								{
-									be.cyladex.nbtbase.classes.FncSet fncSet2 = this.CheckOldFnc(new be.cyladex.nbtbase.classes.FncSet(fnc, load, 0, (float)level, 1), tabel);
+									be.cyladex.nbtbase.classes.FncSet convertedFncSet = this.CheckOldFnc(new be.cyladex.nbtbase.classes.FncSet(fnc, load, 0, (float)level, 1), tabel);
 									if (year > 90)
 									{
 										year += 1900;
@@ -781,16 +781,16 @@ namespace NBTTABLE
 									{
 										year += global::System.DateTime.Now.Year - global::System.DateTime.Now.Year % 100;
 									}
-									DateTime dateTime2 = default(DateTime);
+									DateTime dateTime = default(DateTime);
 									try
 									{
-										dateTime2 = new DateTime(year, month, day, hour, minute, 0);
-										if (fncSet2.GetFnc() != 0)
+										dateTime = new DateTime(year, month, day, hour, minute, 0);
+										if (convertedFncSet.GetFnc() != 0)
 										{
-											short nextFunctionAdress2 = (short)tabel.GetNextFunctionAdress(69, 1);
-											be.cyladex.nbtfile.doip.TTClockLine ttclockLine2 = new be.cyladex.nbtfile.doip.TTClockLine(dateTime2, be.cyladex.nbtfile.doip.GConvertor.ConvertFncSet(fncSet2, tabel), repCount, repInterval, clockList, 0, 1, nextFunctionAdress2, false, "");
-											ttclockLine2.SetDays(tabel.GlbVar.GetWorkWeekendDays());
-											sortedList.Add(ttclockLine2.mAdres.GetHashCode(), ttclockLine2);
+											short nextFunctionAdress = (short)tabel.GetNextFunctionAdress(69, 1);
+											be.cyladex.nbtfile.doip.TTClockLine ttclockLine = new be.cyladex.nbtfile.doip.TTClockLine(dateTime, be.cyladex.nbtfile.doip.GConvertor.ConvertFncSet(convertedFncSet, tabel), repCount, repInterval, clockList, 0, 1, nextFunctionAdress, false, "");
+											ttclockLine.SetDays(tabel.GlbVar.GetWorkWeekendDays());
+											clocks.Add(ttclockLine.mAdres.GetHashCode(), ttclockLine);
 										}
 									}
 									catch (Exception)
@@ -811,7 +811,7 @@ namespace NBTTABLE
 					}
 					else
 					{
-						result = sortedList;
+						result = clocks;
 					}
 				}
 			}
@@ -915,14 +915,14 @@ namespace NBTTABLE
 		private ObjectList<int, IInterface> readIInterface()
 		{
 			ObjectList<int, IInterface> objectList = new ObjectList<int, IInterface>(this.max_iinterfaces);
-			int num;
+			int kind;
 			for (int i = 0; i < this.max_iinterfaces; i++)
 			{
-				string text = this.readString(50);
-				num = this.readVBInt();
-				if (!text.Trim().Equals(""))
+				string name = this.readString(50);
+				kind = this.readVBInt();
+				if (!name.Trim().Equals(""))
 				{
-					objectList.Add(i, new IInterface(text, num));
+					objectList.Add(i, new IInterface(name, kind));
 					objectList[i].setAudiozone(this.readVBInt());
 					objectList[i].setSensorzone(this.readVBInt());
 					objectList[i].setOptions(this.readVBInt());
@@ -963,7 +963,7 @@ namespace NBTTABLE
 					{
 						swEditMood = true;
 					}
-					if (!text.Trim().Equals(""))
+					if (!name.Trim().Equals(""))
 					{
 						objectList[i].addSw(j, shortFncSet, longFncSet, comment, engravingTop, engravingBottom, swBit, swDimmer, swMemory, swEditMood);
 					}
@@ -979,10 +979,10 @@ namespace NBTTABLE
 			{
 				int kind = this.s.ReadByte();
 				int param = this.s.ReadByte();
-				string text = this.readString(50);
-				if (!text.Trim().Equals(""))
+				string name = this.readString(50);
+				if (!name.Trim().Equals(""))
 				{
-					objectList.Add(i, new AudioZone(kind, param, text));
+					objectList.Add(i, new AudioZone(kind, param, name));
 				}
 			}
 			return objectList;
@@ -993,11 +993,11 @@ namespace NBTTABLE
 			ObjectList<int, TransFnc> objectList = new ObjectList<int, TransFnc>(this.max_transfncs);
 			for (int i = 0; i < this.max_transfncs; i++)
 			{
-				string text = this.readString(50);
-				be.cyladex.nbtbase.classes.FncSet fncSet = this.readFncSet();
-				if (!text.Trim().Equals(""))
+				string name = this.readString(50);
+				be.cyladex.nbtbase.classes.FncSet output = this.readFncSet();
+				if (!name.Trim().Equals(""))
 				{
-					objectList.Add(i, new TransFnc(text, fncSet));
+					objectList.Add(i, new TransFnc(name, output));
 				}
 			}
 			return objectList;
@@ -1008,11 +1008,11 @@ namespace NBTTABLE
 			ObjectList<int, TimedFnc> objectList = new ObjectList<int, TimedFnc>(this.max_timedfncs);
 			for (int i = 0; i < this.max_timedfncs; i++)
 			{
-				be.cyladex.nbtbase.classes.FncSet fncSet = this.readFncSet();
-				string text = this.readString(50);
-				if (!text.Trim().Equals(""))
+				be.cyladex.nbtbase.classes.FncSet output = this.readFncSet();
+				string name = this.readString(50);
+				if (!name.Trim().Equals(""))
 				{
-					objectList.Add(i, new TimedFnc(text, fncSet));
+					objectList.Add(i, new TimedFnc(name, output));
 				}
 			}
 			return objectList;
@@ -1023,13 +1023,13 @@ namespace NBTTABLE
 			ObjectList<int, IfElseFnc> objectList = new ObjectList<int, IfElseFnc>(this.max_ifelsefncs);
 			for (int i = 0; i < this.max_ifelsefncs; i++)
 			{
-				string text = this.readString(50);
-				be.cyladex.nbtbase.classes.FncSet fncSet = this.readFncSet();
-				be.cyladex.nbtbase.classes.FncSet fncSet2 = this.readFncSet();
-				be.cyladex.nbtbase.classes.FncSet fncSet3 = this.readFncSet();
-				if (!text.Trim().Equals(""))
+				string name = this.readString(50);
+				be.cyladex.nbtbase.classes.FncSet condition = this.readFncSet();
+				be.cyladex.nbtbase.classes.FncSet conTrue = this.readFncSet();
+				be.cyladex.nbtbase.classes.FncSet conFalse = this.readFncSet();
+				if (!name.Trim().Equals(""))
 				{
-					objectList.Add(i, new IfElseFnc(text, fncSet, fncSet2, fncSet3));
+					objectList.Add(i, new IfElseFnc(name, condition, conTrue, conFalse));
 				}
 			}
 			return objectList;
@@ -1040,13 +1040,13 @@ namespace NBTTABLE
 			ObjectList<int, FanFnc> objectList = new ObjectList<int, FanFnc>(this.max_fanfncs);
 			for (int i = 0; i < this.max_fanfncs; i++)
 			{
-				be.cyladex.nbtbase.classes.FncSet fncSet = this.readFncSet();
-				be.cyladex.nbtbase.classes.FncSet fncSet2 = this.readFncSet();
-				string text = this.readString(50);
-				int num = this.s.ReadByte();
-				if (!text.Trim().Equals(""))
+				be.cyladex.nbtbase.classes.FncSet light = this.readFncSet();
+				be.cyladex.nbtbase.classes.FncSet fan = this.readFncSet();
+				string name = this.readString(50);
+				int setting = this.s.ReadByte();
+				if (!name.Trim().Equals(""))
 				{
-					objectList.Add(i, new FanFnc(fncSet, fncSet2, text, num));
+					objectList.Add(i, new FanFnc(light, fan, name, setting));
 				}
 			}
 			return objectList;
@@ -1057,12 +1057,12 @@ namespace NBTTABLE
 			ObjectList<int, MotorFnc> objectList = new ObjectList<int, MotorFnc>(this.max_motorfncs);
 			for (int i = 0; i < this.max_motorfncs; i++)
 			{
-				be.cyladex.nbtbase.classes.FncSet fncSet = this.readFncSet();
-				be.cyladex.nbtbase.classes.FncSet fncSet2 = this.readFncSet();
-				string text = this.readString(50);
-				if (!text.Trim().Equals(""))
+				be.cyladex.nbtbase.classes.FncSet direction = this.readFncSet();
+				be.cyladex.nbtbase.classes.FncSet power = this.readFncSet();
+				string name = this.readString(50);
+				if (!name.Trim().Equals(""))
 				{
-					objectList.Add(i, new MotorFnc(fncSet, fncSet2, text));
+					objectList.Add(i, new MotorFnc(direction, power, name));
 				}
 			}
 			return objectList;
@@ -1079,12 +1079,12 @@ namespace NBTTABLE
 					outputs[j] = this.readFncSet();
 				}
 				int toggle = this.s.ReadByte();
-				string text = this.readString(50);
+				string name = this.readString(50);
 				int room = this.s.ReadByte();
 				int icon = this.s.ReadByte();
-				if (!text.Trim().Equals(""))
+				if (!name.Trim().Equals(""))
 				{
-					functionList.Add(i, new LocalMood(outputs, toggle, room, icon, text, 8));
+					functionList.Add(i, new LocalMood(outputs, toggle, room, icon, name, 8));
 				}
 			}
 			return functionList;
@@ -1101,12 +1101,12 @@ namespace NBTTABLE
 				{
 					outputs[j] = this.readFncSet();
 				}
-				string text = this.readString(50);
+				string name = this.readString(50);
 				int room = this.s.ReadByte();
 				int icon = this.s.ReadByte();
-				if (!text.Trim().Equals(""))
+				if (!name.Trim().Equals(""))
 				{
-					functionList.Add(i, new LocalMood(outputs, toggle, room, icon, text, 9));
+					functionList.Add(i, new LocalMood(outputs, toggle, room, icon, name, 9));
 				}
 			}
 			return functionList;
@@ -1134,12 +1134,12 @@ namespace NBTTABLE
 				{
 					extraFunctions[l] = this.readFncSet();
 				}
-				string text = this.readString(50);
+				string name = this.readString(50);
 				int room = this.s.ReadByte();
 				int icon = this.s.ReadByte();
-				if (!text.Trim().Equals(""))
+				if (!name.Trim().Equals(""))
 				{
-					functionList.Add(i, new GeneralMood(relayLevels, dimmerLevels, extraFunctions, text, room, icon));
+					functionList.Add(i, new GeneralMood(relayLevels, dimmerLevels, extraFunctions, name, room, icon));
 				}
 			}
 			return functionList;
@@ -1176,10 +1176,10 @@ namespace NBTTABLE
 				{
 					high[m] = (byte)this.s.ReadByte();
 				}
-				string text = this.readString(50);
-				if (!text.Trim().Equals(""))
+				string name = this.readString(50);
+				if (!name.Trim().Equals(""))
 				{
-					objectList.Add(i, new Sensor(bm, sensor, extra1, extra2, sonde, data, low, medium, high, text));
+					objectList.Add(i, new Sensor(bm, sensor, extra1, extra2, sonde, data, low, medium, high, name));
 				}
 			}
 			return objectList;
@@ -1190,10 +1190,10 @@ namespace NBTTABLE
 			ObjectList<int, Condition> objectList = new ObjectList<int, Condition>(this.max_conditions);
 			for (int i = 0; i < this.max_conditions; i++)
 			{
-				string text;
+				string name;
 				be.cyladex.nbtbase.classes.FncSet[] outputs = new be.cyladex.nbtbase.classes.FncSet[6];
 				int[] conditions = new int[6];
-				text = this.readString(50);
+				name = this.readString(50);
 				for (int j = 0; j < 6; j++)
 				{
 					outputs[j] = this.readFncSet();
@@ -1224,9 +1224,9 @@ namespace NBTTABLE
 				{
 					conditions[k] = this.readVBInt();
 				}
-				if (!text.Trim().Equals(""))
+				if (!name.Trim().Equals(""))
 				{
-					objectList.Add(i, new Condition(text, outputs, conditions));
+					objectList.Add(i, new Condition(name, outputs, conditions));
 				}
 			}
 			return objectList;
@@ -1244,14 +1244,14 @@ namespace NBTTABLE
 			ObjectList<int, Message> objectList = new ObjectList<int, Message>(this.max_messages);
 			for (int i = 0; i < this.max_messages; i++)
 			{
-				string text = this.readString(50);
+				string name = this.readString(50);
 				string line1 = this.readString(16);
 				string line2 = this.readString(16);
 				int type = this.s.ReadByte();
 				int beeps = this.s.ReadByte();
-				if (!text.Trim().Equals(""))
+				if (!name.Trim().Equals(""))
 				{
-					objectList.Add(i, new Message(text, line1, line2, type, beeps));
+					objectList.Add(i, new Message(name, line1, line2, type, beeps));
 				}
 			}
 			return objectList;
@@ -1262,7 +1262,7 @@ namespace NBTTABLE
 			ObjectList<int, OInterface> objectList = new ObjectList<int, OInterface>();
 			for (int i = 0; i < this.max_ointerfaces; i++)
 			{
-				string text = this.readString(50);
+				string name = this.readString(50);
 				int kind = this.s.ReadByte();
 				int latch = this.s.ReadByte();
 				Output[] outputs = new Output[8];
@@ -1277,9 +1277,9 @@ namespace NBTTABLE
 					int num8 = this.s.ReadByte();
 					outputs[j] = new Output(outputName, icon, power, pulseTime, room, 1);
 				}
-				if (!text.Trim().Equals(""))
+				if (!name.Trim().Equals(""))
 				{
-					OInterface value = new OInterface(text, kind, latch, outputs);
+					OInterface value = new OInterface(name, kind, latch, outputs);
 					objectList.Add(i, value);
 				}
 			}
@@ -1291,13 +1291,13 @@ namespace NBTTABLE
 			ObjectList<int, ProcesFnc> objectList = new ObjectList<int, ProcesFnc>(this.max_procesfncs);
 			for (int i = 0; i < this.max_procesfncs; i++)
 			{
-				string text = this.readString(50);
+				string name = this.readString(50);
 				be.cyladex.nbtbase.classes.FncSet checkSet = this.readFncSet();
 				be.cyladex.nbtbase.classes.FncSet outputSet = this.readFncSet();
 				int setting = this.readVBInt();
-				if (!text.Trim().Equals(""))
+				if (!name.Trim().Equals(""))
 				{
-					objectList.Add(i, new ProcesFnc(text, checkSet, outputSet, setting));
+					objectList.Add(i, new ProcesFnc(name, checkSet, outputSet, setting));
 				}
 			}
 			return objectList;
@@ -1308,12 +1308,12 @@ namespace NBTTABLE
 			FunctionList<int, Flag> functionList = new FunctionList<int, Flag>(this.max_flags);
 			for (int i = 0; i < this.max_flags; i++)
 			{
-				string text = this.readString(50);
+				string name = this.readString(50);
 				int room = this.s.ReadByte();
 				int icon = this.s.ReadByte();
-				if (!text.Trim().Equals(""))
+				if (!name.Trim().Equals(""))
 				{
-					functionList.Add(i, new Flag(text, room, icon));
+					functionList.Add(i, new Flag(name, room, icon));
 				}
 			}
 			return functionList;
@@ -1324,10 +1324,10 @@ namespace NBTTABLE
 			ObjectList<int, SecZone> objectList = new ObjectList<int, SecZone>(512);
 			for (int i = 0; i < 512; i++)
 			{
-				string text = this.readString(50);
-				if (!text.Trim().Equals(""))
+				string name = this.readString(50);
+				if (!name.Trim().Equals(""))
 				{
-					objectList.Add(i, new SecZone(text));
+					objectList.Add(i, new SecZone(name));
 				}
 			}
 			return objectList;
@@ -1338,16 +1338,16 @@ namespace NBTTABLE
 			ObjectList<int, Room> objectList = new ObjectList<int, Room>(50);
 			for (int i = 0; i < 50; i++)
 			{
-				string text = this.readString(25);
-				int num = this.s.ReadByte();
-				int[] array = new int[6];
+				string name = this.readString(25);
+				int audioZone = this.s.ReadByte();
+				int[] sensorZones = new int[6];
 				for (int j = 0; j < 6; j++)
 				{
-					array[j] = this.s.ReadByte();
+					sensorZones[j] = this.s.ReadByte();
 				}
-				if (!text.Trim().Equals(""))
+				if (!name.Trim().Equals(""))
 				{
-					objectList.Add(i, new Room(text, num, array));
+					objectList.Add(i, new Room(name, audioZone, sensorZones));
 				}
 			}
 			return objectList;
@@ -1355,39 +1355,39 @@ namespace NBTTABLE
 
 		private SortedList<int, Servus> readServus(int aantal, List<byte> serAdr)
 		{
-			SortedList<int, Servus> sortedList = new SortedList<int, Servus>();
-			for (byte b = 1; b <= (byte)aantal; b += 1)
+			SortedList<int, Servus> servussen = new SortedList<int, Servus>();
+			for (byte servusNr = 1; servusNr <= (byte)aantal; servusNr += 1)
 			{
-				ItemList[,] array = new ItemList[8, 50];
-				ItemList itemList = this.readItemList();
+				ItemList[,] icons = new ItemList[8, 50];
+				ItemList rooms = this.readItemList();
 				for (int i = 0; i < 8; i++)
 				{
 					for (int j = 0; j < 50; j++)
 					{
-						ItemList itemList2 = this.readItemList();
-						array[i, j] = itemList2;
+						ItemList icon = this.readItemList();
+						icons[i, j] = icon;
 					}
 				}
 				for (int k = 0; k < 8; k++)
 				{
 					for (int l = 0; l < 50; l++)
 					{
-						for (int m = 0; m < array[k, l].count; m++)
+						for (int m = 0; m < icons[k, l].count; m++)
 						{
-							if (array[k, l].fnc[m] == 20)
+							if (icons[k, l].fnc[m] == 20)
 							{
-								array[k, l].load[m] += 1;
+								icons[k, l].load[m] += 1;
 							}
-							if (array[k, l].fnc[m] == 31)
+							if (icons[k, l].fnc[m] == 31)
 							{
-								array[k, l].load[m] += 1;
+								icons[k, l].load[m] += 1;
 							}
 						}
 					}
 				}
-				sortedList.Add(serAdr.IndexOf(b), new Servus(itemList, array));
+				servussen.Add(serAdr.IndexOf(servusNr), new Servus(rooms, icons));
 			}
-			return sortedList;
+			return servussen;
 		}
 
 		private Tuner readTuner()
@@ -1468,16 +1468,16 @@ namespace NBTTABLE
 
 		private string readString(int l)
 		{
-			byte[] array = new byte[l];
-			int count = this.s.Read(array, 0, l);
+			byte[] buffer = new byte[l];
+			int bytesRead = this.s.Read(buffer, 0, l);
 			string result;
-			if (array[0] == 0)
+			if (buffer[0] == 0)
 			{
 				result = "";
 			}
 			else
 			{
-				result = this.bytesToString(array, 0, l);
+				result = this.bytesToString(buffer, 0, l);
 			}
 			return result;
 		}
@@ -1485,29 +1485,29 @@ namespace NBTTABLE
 		private int readVBInt()
 		{
 			byte[] buffer = new byte[2];
-			int num = this.s.Read(buffer, 0, 2);
+			int bytesRead = this.s.Read(buffer, 0, 2);
 			return this.vbIntToInt(buffer);
 		}
 
 		private int readVBLong()
 		{
 			byte[] buffer = new byte[4];
-			int num = this.s.Read(buffer, 0, 4);
+			int bytesRead = this.s.Read(buffer, 0, 4);
 			return this.vbLongToInt(buffer);
 		}
 
 		private be.cyladex.nbtbase.classes.FncSet readFncSet()
 		{
 			byte[] buffer = new byte[2];
-			int num = this.s.Read(buffer, 0, 2);
+			int bytesRead = this.s.Read(buffer, 0, 2);
 			int fnc = this.vbIntToInt(buffer);
-			num = this.s.Read(buffer, 0, 2);
+			bytesRead = this.s.Read(buffer, 0, 2);
 			int opt = this.vbIntToInt(buffer);
-			num = this.s.Read(buffer, 0, 2);
+			bytesRead = this.s.Read(buffer, 0, 2);
 			int load = this.vbIntToInt(buffer);
-			num = this.s.Read(buffer, 0, 2);
+			bytesRead = this.s.Read(buffer, 0, 2);
 			int level = this.vbIntToInt(buffer);
-			num = this.s.Read(buffer, 0, 2);
+			bytesRead = this.s.Read(buffer, 0, 2);
 			int delay = this.vbIntToInt(buffer);
 			if (fnc == 65 || fnc == 28 || fnc == 111 || fnc == 66 || fnc == 20)
 			{
@@ -1605,12 +1605,12 @@ namespace NBTTABLE
 			{
 				global::System.IO.FileInfo fileInfo = new global::System.IO.FileInfo(filename);
 				string directoryName = fileInfo.DirectoryName;
-				string text = fileInfo.Name;
-				text = text.Replace(".nbt", "");
-				if (!global::System.IO.Directory.Exists(directoryName + "\\" + text + ".data"))
+				string baseName = fileInfo.Name;
+				baseName = baseName.Replace(".nbt", "");
+				if (!global::System.IO.Directory.Exists(directoryName + "\\" + baseName + ".data"))
 				{
-					string text2 = this.RsmText.GetString("msbText19") + "\n" + this.RsmText.GetString("msbText20");
-					if (global::System.Windows.Forms.MessageBox.Show(text2, "CYLADEX " + this.RsmPro.GetString("Domotic_System"), global::System.Windows.Forms.MessageBoxButtons.YesNo, global::System.Windows.Forms.MessageBoxIcon.Exclamation, global::System.Windows.Forms.MessageBoxDefaultButton.Button2) == global::System.Windows.Forms.DialogResult.Yes)
+					string message = this.RsmText.GetString("msbText19") + "\n" + this.RsmText.GetString("msbText20");
+					if (global::System.Windows.Forms.MessageBox.Show(message, "CYLADEX " + this.RsmPro.GetString("Domotic_System"), global::System.Windows.Forms.MessageBoxButtons.YesNo, global::System.Windows.Forms.MessageBoxIcon.Exclamation, global::System.Windows.Forms.MessageBoxDefaultButton.Button2) == global::System.Windows.Forms.DialogResult.Yes)
 					{
 						foreach (be.cyladex.guitable.guitable.DoipGuiTable doipGuiTable in tempTables.guis.Values)
 						{
@@ -1619,13 +1619,13 @@ namespace NBTTABLE
 								guiPage.SetImage("");
 								foreach (global::be.cyladex.guitable.guitable.GuiButton guiButton in guiPage.mItems)
 								{
-									global::System.IO.FileInfo fileInfo2 = new global::System.IO.FileInfo(global::System.Windows.Forms.Application.ExecutablePath);
-									string text3 = "Cyladex";
+									global::System.IO.FileInfo exeInfo = new global::System.IO.FileInfo(global::System.Windows.Forms.Application.ExecutablePath);
+									string iconSetFolder = "Cyladex";
 									if (guiButton.mName.Substring(0, 1) == "U")
 									{
-										text3 = "User";
+										iconSetFolder = "User";
 									}
-									string text4 = "";
+									string categoryFolder = "";
 									string a = guiButton.mName.Substring(1, 1);
 									string text5 = a;
 									if (text5 != null)
@@ -1644,48 +1644,48 @@ namespace NBTTABLE
 															{
 																if (text5 == "U")
 																{
-																	text4 = "Urls";
+																	categoryFolder = "Urls";
 																}
 															}
 															else
 															{
-																text4 = "Audio";
+																categoryFolder = "Audio";
 															}
 														}
 														else
 														{
-															text4 = "Sensors";
+															categoryFolder = "Sensors";
 														}
 													}
 													else
 													{
-														text4 = "Motors";
+														categoryFolder = "Motors";
 													}
 												}
 												else
 												{
-													text4 = "Moods";
+													categoryFolder = "Moods";
 												}
 											}
 											else
 											{
-												text4 = "Devices";
+												categoryFolder = "Devices";
 											}
 										}
 										else
 										{
-											text4 = "Lights";
+											categoryFolder = "Lights";
 										}
 									}
 									try
 									{
 										if (guiButton.mMotor)
 										{
-											guiButton.SetImageFromFilePath(fileInfo2.DirectoryName + "\\GUI Icons\\" + text3 + "\\" + text4 + "\\" + guiButton.mName.Substring(2) + "-opening.gif");
+											guiButton.SetImageFromFilePath(exeInfo.DirectoryName + "\\GUI Icons\\" + iconSetFolder + "\\" + categoryFolder + "\\" + guiButton.mName.Substring(2) + "-opening.gif");
 										}
 										else
 										{
-											guiButton.SetImageFromFilePath(fileInfo2.DirectoryName + "\\GUI Icons\\" + text3 + "\\" + text4 + "\\" + guiButton.mName.Substring(2) + "-on.gif");
+											guiButton.SetImageFromFilePath(exeInfo.DirectoryName + "\\GUI Icons\\" + iconSetFolder + "\\" + categoryFolder + "\\" + guiButton.mName.Substring(2) + "-on.gif");
 										}
 									}
 									catch (Exception)
@@ -1705,20 +1705,20 @@ namespace NBTTABLE
 				}
 				else
 				{
-					foreach (be.cyladex.guitable.guitable.DoipGuiTable doipGuiTable2 in tempTables.guis.Values)
+					foreach (be.cyladex.guitable.guitable.DoipGuiTable doipGuiTable in tempTables.guis.Values)
 					{
-						foreach (be.cyladex.guitable.guitable.GuiPage guiPage2 in doipGuiTable2.mPages)
+						foreach (be.cyladex.guitable.guitable.GuiPage guiPage in doipGuiTable.mPages)
 						{
-							guiPage2.SetImage(string.Concat(new string[]
+							guiPage.SetImage(string.Concat(new string[]
 							{
 								directoryName,
 								"\\",
-								text,
+								baseName,
 								".data\\GUI_",
-								tempTables.guis.IndexOfValue(doipGuiTable2).ToString(),
+								tempTables.guis.IndexOfValue(doipGuiTable).ToString(),
 								"\\PAGE_",
-								doipGuiTable2.mPages.IndexOf(guiPage2).ToString(),
-								guiPage2.GetImageExt()
+								doipGuiTable.mPages.IndexOf(guiPage).ToString(),
+								guiPage.GetImageExt()
 							}));
 						}
 					}
@@ -1745,12 +1745,12 @@ namespace NBTTABLE
 				typeName = typeName.Replace("PROSOFT301", "PROSOFT302");
 				typeName = typeName.Replace("PROSOFT302", "NbtFile");
 				string fullName = global::System.Reflection.Assembly.GetExecutingAssembly().FullName;
-				string typeName2 = string.Format("{0}, {1}", typeName, fullName);
-				type = global::System.Type.GetType(typeName2);
+				string qualifiedTypeName = string.Format("{0}, {1}", typeName, fullName);
+				type = global::System.Type.GetType(qualifiedTypeName);
 				if (type == null)
 				{
-					typeName2 = string.Format("{0}, {1}", typeName, assemblyName);
-					type = global::System.Type.GetType(typeName2);
+					qualifiedTypeName = string.Format("{0}, {1}", typeName, assemblyName);
+					type = global::System.Type.GetType(qualifiedTypeName);
 				}
 				if (type == null)
 				{
