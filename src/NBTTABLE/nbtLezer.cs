@@ -73,26 +73,26 @@ namespace NBTTABLE
 			try
 			{
 				this.s = global::System.IO.File.Open(filename, global::System.IO.FileMode.Open, global::System.IO.FileAccess.Read);
-				byte b = (byte)this.s.ReadByte();
-				byte b2 = (byte)this.s.ReadByte();
-				byte b3 = (byte)this.s.ReadByte();
-				if (b != 75 || b2 != 38 || (b3 != 80 && b3 != 78))
+				byte signature1 = (byte)this.s.ReadByte();
+				byte signature2 = (byte)this.s.ReadByte();
+				byte signature3 = (byte)this.s.ReadByte();
+				if (signature1 != 75 || signature2 != 38 || (signature3 != 80 && signature3 != 78))
 				{
 					this.s.Close();
 					this.s.Dispose();
 					return null;
 				}
-				if (b3 == 80)
+				if (signature3 == 80)
 				{
-					byte b4 = (byte)this.s.ReadByte();
+					byte version = (byte)this.s.ReadByte();
 					this.s.Close();
 					this.s.Dispose();
 					return new int[]
 					{
-						(int)b4
+						(int)version
 					};
 				}
-				if (b3 == 78)
+				if (signature3 == 78)
 				{
 					int[] version = new int[4];
 					for (int i = 0; i < 4; i++)
@@ -123,15 +123,15 @@ namespace NBTTABLE
 			try
 			{
 				this.s = global::System.IO.File.Open(filename, global::System.IO.FileMode.Open, global::System.IO.FileAccess.Read);
-				byte b = (byte)this.s.ReadByte();
-				byte b2 = (byte)this.s.ReadByte();
-				byte b3 = (byte)this.s.ReadByte();
-				if (b != 75 || b2 != 38 || (b3 != 80 && b3 != 78))
+				byte signature1 = (byte)this.s.ReadByte();
+				byte signature2 = (byte)this.s.ReadByte();
+				byte signature3 = (byte)this.s.ReadByte();
+				if (signature1 != 75 || signature2 != 38 || (signature3 != 80 && signature3 != 78))
 				{
 					this.s.Close();
 					return 3;
 				}
-				if (b3 == 80)
+				if (signature3 == 80)
 				{
 					byte b4 = (byte)this.s.ReadByte();
 				}
@@ -170,10 +170,10 @@ namespace NBTTABLE
 			{
 				this.s = global::System.IO.File.Open(filename, global::System.IO.FileMode.Open, global::System.IO.FileAccess.Read);
 				global::System.Runtime.Serialization.IFormatter formatter = new global::System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-				byte b = (byte)this.s.ReadByte();
-				byte b2 = (byte)this.s.ReadByte();
-				byte b3 = (byte)this.s.ReadByte();
-				if (b != 75 || b2 != 38 || (b3 != 80 && b3 != 78))
+				byte signature1 = (byte)this.s.ReadByte();
+				byte signature2 = (byte)this.s.ReadByte();
+				byte signature3 = (byte)this.s.ReadByte();
+				if (signature1 != 75 || signature2 != 38 || (signature3 != 80 && signature3 != 78))
 				{
 					global::System.Windows.Forms.MessageBox.Show("nbtlezer: No NBT file");
 					result = null;
@@ -182,7 +182,7 @@ namespace NBTTABLE
 				{
 					bool iniFormat = true;
 					byte[] version = new byte[1];
-					if (b3 == 80)
+					if (signature3 == 80)
 					{
 						iniFormat = false;
 						version = new byte[]
@@ -192,7 +192,7 @@ namespace NBTTABLE
 					}
 					else
 					{
-						if (b3 == 78)
+						if (signature3 == 78)
 						{
 							version = new byte[]
 							{
@@ -339,11 +339,11 @@ namespace NBTTABLE
 							{
 								trailingBytes[byteIndex] = this.s.ReadByte();
 							}
-							b = (byte)this.s.ReadByte();
-							b2 = (byte)this.s.ReadByte();
-							b3 = (byte)this.s.ReadByte();
+							signature1 = (byte)this.s.ReadByte();
+							signature2 = (byte)this.s.ReadByte();
+							signature3 = (byte)this.s.ReadByte();
 							this.s.Close();
-							if (b != 75 || b2 != 38 || b3 != 80)
+							if (signature1 != 75 || signature2 != 38 || signature3 != 80)
 							{
 								global::System.Windows.Forms.MessageBox.Show("nbtlezer: No NBT file");
 								result = null;
@@ -361,11 +361,11 @@ namespace NBTTABLE
 								tables = (Tables)formatter.Deserialize(this.s);
 								tables.InitNonSerialized();
 								tables.mSystem = systemNumber;
-								b = (byte)this.s.ReadByte();
-								b2 = (byte)this.s.ReadByte();
-								b3 = (byte)this.s.ReadByte();
+								signature1 = (byte)this.s.ReadByte();
+								signature2 = (byte)this.s.ReadByte();
+								signature3 = (byte)this.s.ReadByte();
 								this.s.Close();
-								if (b != 75 || b2 != 38 || b3 != 80)
+								if (signature1 != 75 || signature2 != 38 || signature3 != 80)
 								{
 									global::System.Windows.Forms.MessageBox.Show("No NBT file");
 									result = null;
@@ -383,19 +383,19 @@ namespace NBTTABLE
 								formatter.Binder = new nbtLezer.VersionBinder();
 								tables = (Tables)formatter.Deserialize(this.s);
 								tables.InitNonSerialized();
-								b = (byte)this.s.ReadByte();
-								b2 = (byte)this.s.ReadByte();
-								b3 = (byte)this.s.ReadByte();
+								signature1 = (byte)this.s.ReadByte();
+								signature2 = (byte)this.s.ReadByte();
+								signature3 = (byte)this.s.ReadByte();
 								this.s.Close();
-								if (b != 75 || b2 != 38 || b3 != 78)
+								if (signature1 != 75 || signature2 != 38 || signature3 != 78)
 								{
 									global::System.Windows.Forms.MessageBox.Show("No NBT file");
 									result = null;
 									return result;
 								}
-                                be.cyladex.nbtfile.doip.DoipTable doipTable2 = this.ConvertToDoipTabel(tables, coolingSystemTypes, heatingSystemTypes);
-                                this.LoadGui(doipTable2, filename);
-								result = doipTable2;
+                                be.cyladex.nbtfile.doip.DoipTable doipTable = this.ConvertToDoipTabel(tables, coolingSystemTypes, heatingSystemTypes);
+                                this.LoadGui(doipTable, filename);
+								result = doipTable;
 								return result;
 							}
 						}
@@ -415,18 +415,18 @@ namespace NBTTABLE
 							inr.OLED_Duplicates_Read += new be.cyladex.nbtfile.doip.OLED_Duplicates_Read_Handler(this.FireOLED_Duplicates_Read);
 							inr.GUI_Duplicate_Image_Read += new be.cyladex.guitable.guitable.GUI_Duplicate_Image_Read_Handler(this.FireGUI_Duplicate_Image_Read);
 							inr.Protected_File_Read += new be.cyladex.nbtfile.doip.Protected_File_Handler(this.FireProtected_File_Handler);
-							be.cyladex.nbtfile.doip.DoipTable doipTable3 = inr.ReadFromDisk(filename, startPosition, import, coolingSystemTypes, heatingSystemTypes);
-							if (doipTable3 != null)
+							be.cyladex.nbtfile.doip.DoipTable doipTable = inr.ReadFromDisk(filename, startPosition, import, coolingSystemTypes, heatingSystemTypes);
+							if (doipTable != null)
 							{
 								if (!import)
 								{
-									doipTable3.CheckTable();
+									doipTable.CheckTable();
 									if (inr.mRGB_GUI_RECALL)
 									{
 										global::System.Windows.Forms.MessageBox.Show(this.RsmText.GetString("msbText24"), "CYLADEX " + this.RsmPro.GetString("Domotic_System"));
 									}
 								}
-								result = doipTable3;
+								result = doipTable;
 								return result;
 							}
 							result = null;
@@ -694,10 +694,10 @@ namespace NBTTABLE
 			{
 				this.s = global::System.IO.File.Open(filename, global::System.IO.FileMode.Open, global::System.IO.FileAccess.Read);
 				global::System.Runtime.Serialization.IFormatter formatter = new global::System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-				byte b = (byte)this.s.ReadByte();
-				byte b2 = (byte)this.s.ReadByte();
-				byte b3 = (byte)this.s.ReadByte();
-				if (b != 84 || b2 != 68 || b3 != 83)
+				byte signature1 = (byte)this.s.ReadByte();
+				byte signature2 = (byte)this.s.ReadByte();
+				byte signature3 = (byte)this.s.ReadByte();
+				if (signature1 != 84 || signature2 != 68 || signature3 != 83)
 				{
 					global::System.Windows.Forms.MessageBox.Show("nbtlezer: No Clk file");
 					result = new SortedList<int, be.cyladex.nbtfile.doip.TTClockLine>();
@@ -800,11 +800,11 @@ namespace NBTTABLE
 							}
 						}
 					}
-					b = (byte)this.s.ReadByte();
-					b2 = (byte)this.s.ReadByte();
-					b3 = (byte)this.s.ReadByte();
+					signature1 = (byte)this.s.ReadByte();
+					signature2 = (byte)this.s.ReadByte();
+					signature3 = (byte)this.s.ReadByte();
 					this.s.Close();
-					if (b != 84 || b2 != 68 || b3 != 83)
+					if (signature1 != 84 || signature2 != 68 || signature3 != 83)
 					{
 						global::System.Windows.Forms.MessageBox.Show("nbtlezer: No Clk file");
 						result = new SortedList<int, be.cyladex.nbtfile.doip.TTClockLine>();
