@@ -1002,12 +1002,12 @@ namespace NBTTABLE
                 {
                     // Icon lists are indexed by room number minus one, not by the position in the
                     // room list.
-                    int roomnr2 = rooms.load[roomnr] - 1;                    
-                    for (int l = 0; l < icons[iconnr, roomnr2].count; l++)
+                    int roomIndex = rooms.load[roomnr] - 1;                    
+                    for (int l = 0; l < icons[iconnr, roomIndex].count; l++)
                     {
-                        fnc = icons[iconnr, roomnr2].fnc[l];
-                        ld = icons[iconnr, roomnr2].load[l];
-                        cen = icons[iconnr, roomnr2].mCen[l];
+                        fnc = icons[iconnr, roomIndex].fnc[l];
+                        ld = icons[iconnr, roomIndex].load[l];
+                        cen = icons[iconnr, roomIndex].mCen[l];
                         if (fnc == (int)Functionality.Sensor)
                         {
                             // Sensor entries store the bare number, but the device lookup needs
@@ -1018,7 +1018,7 @@ namespace NBTTABLE
                         {
                             if (tabel.TryGetDevice(cen, fnc, ld) == null)
                             {
-                                RemoveFromList(iconnr, roomnr2, l);
+                                RemoveFromList(iconnr, roomIndex, l);
                                 // RemoveFromList shifts the next entry into slot l, so l is
                                 // stepped back to check that entry as well.
                                 l--;
@@ -1027,10 +1027,10 @@ namespace NBTTABLE
                             {
                                 // A device can exist but no longer fit this icon group or room;
                                 // FunctionTest decides, and a failing entry is removed.
-                                if (!tabel.FunctionTest(fnc, ld,iconnr ,(roomnr2+1), cen))
+                                if (!tabel.FunctionTest(fnc, ld,iconnr ,(roomIndex+1), cen))
                                 {
                                     // this will remove from list. (Sensors)
-                                    RemoveFromList(iconnr, roomnr2, l);
+                                    RemoveFromList(iconnr, roomIndex, l);
                                     l--;
                                 }
                             }
@@ -1152,12 +1152,12 @@ namespace NBTTABLE
         /// </summary>
         public int getVisibleRoomCount()
         {
-            int num = 0;
+            int visibleRooms = 0;
             for (int i = 0; i < rooms.fnc.Length; i++)
             {
-                if (rooms.fnc[i] == (int)Functionality.Room && (rooms.options[i] & 1) == 0) num++;
+                if (rooms.fnc[i] == (int)Functionality.Room && (rooms.options[i] & 1) == 0) visibleRooms++;
             }
-            return num;
+            return visibleRooms;
         }
 
         /// <summary>
@@ -1184,7 +1184,7 @@ namespace NBTTABLE
         /// </summary>
         private void SetServusIconList(string icon, int fnc, int ld, DoipTable tabel, int cen)
         {
-            int im, RoomNr, num = -1;
+            int im, RoomNr, iconNr = -1;
             string naam = tabel.GetName(fnc, ld, cen);
             if (tabel.FunctionExist(fnc, ld, cen))
             {
@@ -1196,14 +1196,14 @@ namespace NBTTABLE
                         // Devices with no room (room number 0 or less) get no light icon.
                         if (RoomNr > 0)
                         {
-                            if (im == 2) num = 0;
-                            else if (im == 1) num = 4;
-                            else if (im == 7) num = 5;
-                            else if (im == 8) num = 1;
-                            else if (im == 6) num = 1;
-                            if (num >= 0)
+                            if (im == 2) iconNr = 0;
+                            else if (im == 1) iconNr = 4;
+                            else if (im == 7) iconNr = 5;
+                            else if (im == 8) iconNr = 1;
+                            else if (im == 6) iconNr = 1;
+                            if (iconNr >= 0)
                             {
-                                AddToServusList(num, RoomNr, fnc, ld, cen);
+                                AddToServusList(iconNr, RoomNr, fnc, ld, cen);
                             }
                         }
                         break;
@@ -1211,24 +1211,24 @@ namespace NBTTABLE
                         foreach (int rnr in tabel.rooms.Keys)
                             if (tabel.rooms[rnr].GetAudioZone() == ld)
                             {
-                                num = 7;
+                                iconNr = 7;
                                 TTAudioZone zone = tabel.audiozones[ld];
-                                AddToServusList(num, rnr, fnc, zone.Load, zone.Centrale);
+                                AddToServusList(iconNr, rnr, fnc, zone.Load, zone.Centrale);
                             }
                         break;
                     case "TV":
-                        num = 3; RoomNr = 1;
-                        AddToServusList(num, RoomNr, fnc, ld, cen);
+                        iconNr = 3; RoomNr = 1;
+                        AddToServusList(iconNr, RoomNr, fnc, ld, cen);
                         break;
                     case "RADIO":
-                        num = 3;
+                        iconNr = 3;
                         RoomNr = 2;
-                        AddToServusList(num, RoomNr, fnc, ld, cen);
+                        AddToServusList(iconNr, RoomNr, fnc, ld, cen);
                         break;
                     case "CAMERA":
-                        num = 3;
+                        iconNr = 3;
                         RoomNr = 3;
-                        AddToServusList(num, RoomNr, fnc, ld, cen);
+                        AddToServusList(iconNr, RoomNr, fnc, ld, cen);
                         break;
                     case "SENS":
                         foreach (int rnr in tabel.rooms.Keys)
@@ -1240,8 +1240,8 @@ namespace NBTTABLE
                                 (tabel.rooms[rnr].GetSensorZone(4) == ld)
                             )
                             {
-                                num = 2;
-                                AddToServusList(num, rnr, fnc, ld, cen);
+                                iconNr = 2;
+                                AddToServusList(iconNr, rnr, fnc, ld, cen);
                             }
                         break;
                 }
