@@ -895,8 +895,8 @@ namespace NBTTABLE
         /// </summary>
         private int CountPhysicalInterfaces(Centrale c, int bus)
         {
-            int i2 = 0;
-            int j3 = 0;
+            int previousKind = 0;
+            int count = 0;
             foreach (IInterface interfac in this.iinterfaces.Values)
             {
                 if ((interfac.mAdres.CentralUnit == c.mNr) && (interfac.mAdres.Autobus == bus))
@@ -912,27 +912,27 @@ namespace NBTTABLE
                             break;
                         case 14:
                         case 24:
-                            // i2 holds the previous module's kind, so a run of equal kinds 14 or
+                            // previousKind holds the previous module's kind, so a run of equal kinds 14 or
                             // 24 is counted once.
-                            if (i2 != interfac.getKind()) j3++;
+                            if (previousKind != interfac.getKind()) count++;
                             break;
                         case 42:
                             if (interfac.mOption == 0) break;
-                            j3++;
+                            count++;
                             break;
                         default:
-                            j3++;
+                            count++;
                             break;
                     }
-                    i2 = interfac.getKind();
+                    previousKind = interfac.getKind();
                 }
             }
             foreach (OInterface ointerfac in this.ointerfaces.Values)
             {
                 if ((ointerfac.mAdres.CentralUnit == c.mNr) && (ointerfac.mAdres.Autobus == bus))
-                    j3++;
+                    count++;
             }
-            return j3;
+            return count;
         }
 
         public int RoomFree()
