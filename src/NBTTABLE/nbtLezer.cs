@@ -1626,23 +1626,22 @@ namespace NBTTABLE
 										iconSetFolder = "User";
 									}
 									string categoryFolder = "";
-									string a = guiButton.mName.Substring(1, 1);
-									string text5 = a;
-									if (text5 != null)
+									string categoryLetter = guiButton.mName.Substring(1, 1);
+									if (categoryLetter != null)
 									{
-										if (!(text5 == "L"))
+										if (!(categoryLetter == "L"))
 										{
-											if (!(text5 == "D"))
+											if (!(categoryLetter == "D"))
 											{
-												if (!(text5 == "M"))
+												if (!(categoryLetter == "M"))
 												{
-													if (!(text5 == "C"))
+													if (!(categoryLetter == "C"))
 													{
-														if (!(text5 == "S"))
+														if (!(categoryLetter == "S"))
 														{
-															if (!(text5 == "A"))
+															if (!(categoryLetter == "A"))
 															{
-																if (text5 == "U")
+																if (categoryLetter == "U")
 																{
 																	categoryFolder = "Urls";
 																}
