@@ -764,20 +764,20 @@ namespace NBTTABLE
         /// </summary>
         public bool InterfaceFree(Centrale c, bool output)
         {
-            int i = 0;
+            int modules = 0;
             for (int b = 1; b < 5; b++)
-                i += CountPhysicalInterfaces(c, b);
-            if (i >= 124)
+                modules += CountPhysicalInterfaces(c, b);
+            if (modules >= 124)
                 return false;
             if (output)
             {
-                int d = 0;
+                int outputs = 0;
                 foreach (var oInterface in ointerfaces.Values)
                 {
-                    if (oInterface.GetGroup() == 4) d += 4;
-                    else d += 8;
+                    if (oInterface.GetGroup() == 4) outputs += 4;
+                    else outputs += 8;
                 }
-                if (d >= 504) return false;
+                if (outputs >= 504) return false;
             }
             return true;
         }
@@ -789,13 +789,13 @@ namespace NBTTABLE
         /// </summary>
         public bool InterfaceFree(int adr)
         {
-            int i = (adr & 0xF000) >> 12;
+            int centraleNr = (adr & 0xF000) >> 12;
 
-            Centrale c = centrales[i];
+            Centrale c = centrales[centraleNr];
 
-            int j = (adr & 0x0F00) >> 8;
+            int bus = (adr & 0x0F00) >> 8;
 
-            if (CountPhysicalInterfaces(c, j) >= 31)
+            if (CountPhysicalInterfaces(c, bus) >= 31)
                 return false;
 
             if ((iinterfaces.ContainsKey(adr)) ||
@@ -831,12 +831,12 @@ namespace NBTTABLE
         {
             if (InterfaceFree(c, false))
             {
-                int i = 0;
+                int namedZones = 0;
                 for (int j = 0; j < audiozones.Count; j++)
                     if (!audiozones.Values[j].Name.Equals(""))
-                        i++;
+                        namedZones++;
                 // Counts only named audio zones, and allows a count equal to 50.
-                if (i <= 50)
+                if (namedZones <= 50)
                     return true;
             }
             return false;
@@ -855,23 +855,23 @@ namespace NBTTABLE
         /// </summary>
         public BusAdres GetNextIOAdress(Centrale c, bool output)
         {
-            int i = 1;
-            int j = 99;
+            int firstAdres = 1;
+            int lastAdres = 99;
             if (output)
             {
-                i = 101;
-                j = 199;
+                firstAdres = 101;
+                lastAdres = 199;
             }
-            int k = 2;
+            int busCount = 2;
             if (c.mExtension != Centrale.NO_EXT)
-                k = 4;
-            for (int l = 1; l <= k; l++)
+                busCount = 4;
+            for (int bus = 1; bus <= busCount; bus++)
             {
-                if (CountPhysicalInterfaces(c, l) < 31)
+                if (CountPhysicalInterfaces(c, bus) < 31)
                 {
-                    for (int i1 = i; i1 <= j; i1++)
+                    for (int adres = firstAdres; adres <= lastAdres; adres++)
                     {
-                        BusAdres busadres = new BusAdres(c.mNr, l, i1);
+                        BusAdres busadres = new BusAdres(c.mNr, bus, adres);
                         if (output)
                         {
                             if (!ointerfaces.ContainsKey(busadres.GetHashCode()))
