@@ -1051,10 +1051,10 @@ namespace NBTTABLE
                 for (int j = 1; j <= tabel.GetMaxRelais(); j++) SetServusIconList("LIGHT", (int)Functionality.Relay, j, tabel, i);
                 foreach (int moods in tabel.generalmoods.Keys) SetServusIconList("LIGHT", (int)Functionality.GroupMood, moods, tabel, i);
                 int nr = 0;
-                foreach (InputInterface i1 in tabel.InputInterfaces.Values)
+                foreach (InputInterface inputInterface in tabel.InputInterfaces.Values)
                 {
-                    if (i1.Kind == Interfaces.doCNT && i1.Address.CentralUnit == i) nr += 128;
-                    else if (i1.Kind == Interfaces.doIRT && i1.Address.CentralUnit == i) nr += 50;
+                    if (inputInterface.Kind == Interfaces.doCNT && inputInterface.Address.CentralUnit == i) nr += 128;
+                    else if (inputInterface.Kind == Interfaces.doIRT && inputInterface.Address.CentralUnit == i) nr += 50;
                 }
                 foreach (TTSensor sens in tabel.Sensors.Values)
                 {
@@ -1264,16 +1264,16 @@ namespace NBTTABLE
 
             if (icons[iconNr, RoomNr - 1].count < 50)
             {
-                int f = icons[iconNr, RoomNr - 1].count;
-                icons[iconNr, RoomNr - 1].fnc[f] = fnc;
-                icons[iconNr, RoomNr - 1].load[f] = ld;
+                int slot = icons[iconNr, RoomNr - 1].count;
+                icons[iconNr, RoomNr - 1].fnc[slot] = fnc;
+                icons[iconNr, RoomNr - 1].load[slot] = ld;
                 // New entries start visible with bit 1 cleared. Bit 2 is set only for flags in
                 // icon group 1.
-                icons[iconNr, RoomNr - 1].options[f] &= 0xFE;
-                icons[iconNr, RoomNr - 1].options[f] &= 0xFD;
-                if (iconNr == 1 && fnc == 15) icons[iconNr, RoomNr - 1].options[f] |= 4; else icons[iconNr, RoomNr - 1].options[f] &= 0xFB;
-                icons[iconNr, RoomNr - 1].mCen[f] = cen;
-                icons[iconNr, RoomNr - 1].count = f + 1;
+                icons[iconNr, RoomNr - 1].options[slot] &= 0xFE;
+                icons[iconNr, RoomNr - 1].options[slot] &= 0xFD;
+                if (iconNr == 1 && fnc == 15) icons[iconNr, RoomNr - 1].options[slot] |= 4; else icons[iconNr, RoomNr - 1].options[slot] &= 0xFB;
+                icons[iconNr, RoomNr - 1].mCen[slot] = cen;
+                icons[iconNr, RoomNr - 1].count = slot + 1;
             }
         }
 
