@@ -89,7 +89,7 @@ namespace NBTTABLE
 					this.s.Dispose();
 					return new int[]
 					{
-						(int)version
+						version
 					};
 				}
 				if (signature3 == 78)
@@ -97,7 +97,7 @@ namespace NBTTABLE
 					int[] version = new int[4];
 					for (int i = 0; i < 4; i++)
 					{
-						version[i] = (int)((byte)this.s.ReadByte());
+						version[i] = (byte)this.s.ReadByte();
 					}
 					this.s.Close();
 					this.s.Dispose();
@@ -1151,8 +1151,8 @@ namespace NBTTABLE
 			for (int i = 1; i <= this.max_sensors; i++)
 			{
 				byte b = (byte)this.s.ReadByte();
-				int bm = (int)(b & 7);
-				byte sensor = (byte)(((int)b & 248) / 8);
+				int bm = b & 7;
+				byte sensor = (byte)((b & 248) / 8);
 				byte extra1 = (byte)this.s.ReadByte();
 				byte extra2 = (byte)this.s.ReadByte();
 				byte sonde = (byte)this.s.ReadByte();
@@ -1200,7 +1200,7 @@ namespace NBTTABLE
 					if (outputs[j].GetFnc() == 28)
 					{
 						float level;
-						int sensType = sens[(int)outputs[j].GetLd()].GetSensType();
+						int sensType = sens[outputs[j].GetLd()].GetSensType();
 						switch (sensType)
 						{
 						case 1:
@@ -1529,13 +1529,13 @@ namespace NBTTABLE
 		private int vbIntToInt(byte[] buffer)
 		{
 			int num = 0;
-			return num + (int)(buffer[1] * 256) + (int)buffer[0];
+			return num + buffer[1] * 256 + buffer[0];
 		}
 
 		private int vbLongToInt(byte[] buffer)
 		{
 			int num = 0;
-			return num + (int)buffer[3] * 256 * 256 * 256 + (int)buffer[2] * 256 * 256 + (int)buffer[1] * 256 + (int)buffer[0];
+			return num + buffer[3] * 256 * 256 * 256 + buffer[2] * 256 * 256 + buffer[1] * 256 + buffer[0];
 		}
 
 		private void setVars(int system)
