@@ -1279,8 +1279,7 @@ namespace NBTTABLE
 				}
 				if (!name.Trim().Equals(""))
 				{
-					OInterface value = new OInterface(name, kind, latch, outputs);
-					objectList.Add(i, value);
+					objectList.Add(i, new OInterface(name, kind, latch, outputs));
 				}
 			}
 			return objectList;
@@ -1364,8 +1363,7 @@ namespace NBTTABLE
 				{
 					for (int j = 0; j < 50; j++)
 					{
-						ItemList icon = this.readItemList();
-						icons[i, j] = icon;
+						icons[i, j] = this.readItemList();
 					}
 				}
 				for (int k = 0; k < 8; k++)
