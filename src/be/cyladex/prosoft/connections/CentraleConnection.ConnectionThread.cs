@@ -459,8 +459,8 @@ namespace be.cyladex.prosoft.connections
 
 									int logJobErrorCode = 0;
 									bool writeLog = false;
-									// mDownloadAct holds one queued job (1–9). It runs once and is
-									// reset to 0 afterwards, even on failure, so a failed job is
+									// mDownloadAct holds one queued DA_ job. It runs once and is
+									// reset to DA_NONE afterwards, even on failure, so a failed job is
 									// not retried.
 									if (mDownloadAct != DA_NONE)
 									{
@@ -491,7 +491,7 @@ namespace be.cyladex.prosoft.connections
 													action = "GetLogs";
 													var logHistoryRetrievalTimeoutSetting = ConfigurationManager.AppSettings["LogHistoryRetrievalTimeoutInSeconds"];
 													// A setting that is not an integer makes int.Parse
-													// throw; the catch below then sends log report 1.
+													// throw; the catch below then sends LOG_FAILED.
 													int timeout = logHistoryRetrievalTimeoutSetting == null ? Constants.DefaultLogHistoryRetrievalTimeoutInSeconds : int.Parse(logHistoryRetrievalTimeoutSetting);
 
 													if(WorkspaceContext.Current.GetCentralConnectionService(Central.GetSerialNumberAsInt()) == null)
@@ -503,7 +503,7 @@ namespace be.cyladex.prosoft.connections
 
 														logJobErrorCode = CentralUnitLogService.LOG_FAILED;
 
-														// The job ends here with log report 1; mDownloadAct
+														// The job ends here with LOG_FAILED; mDownloadAct
 														// is reset below.
 														Parent.FrmMain.SendLogReport(logJobErrorCode, ConnectionDisplay);
 														break;
@@ -589,7 +589,7 @@ namespace be.cyladex.prosoft.connections
 																					Central.Nr, exc.Message), exc.StackTrace,
 																				EventLogEntryType.Error));
 
-											// Only jobs 1, 3 and 4 send a failure report; the
+											// Only the transmit, log and SD check jobs send a failure report; the
 											// other jobs send nothing when they throw.
 											switch (mDownloadAct)
 											{

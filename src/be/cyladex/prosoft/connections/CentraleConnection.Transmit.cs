@@ -1009,7 +1009,7 @@ namespace be.cyladex.prosoft.connections
                             }
 
                             // Any install error skips the rest of the upgrade and the copy to
-                            // production, and returns with InstallUpgradeError 2.
+                            // production, and returns with InstallUpgradeError T_FAILED.
                             comReport.InstallUpgradeError = ComErrorReport.T_SUCCES;
                         }
                         catch (Exception ex)
@@ -1128,9 +1128,9 @@ namespace be.cyladex.prosoft.connections
                         _relayLogStream.OnNext(new LogEntry(Origin.DoIp, LogSessionCategory.Transmitting, GetType().Name,
                             $"Send reload nbt command to central unit {Central.Nr}", EventLogEntryType.Information));
 
-                        // StartUpError stays 2 unless jprosoft.run can be downloaded. The file is
+                        // StartUpError stays T_FAILED unless jprosoft.run can be downloaded. The file is
                         // polled up to 20 times with 5 s between attempts. The
-                        // first success sets 1 and stops the loop.
+                        // first success sets T_SUCCES and stops the loop.
                         var retryTotal = 20;
                         ConnectionDisplay.SetlblStatusText(SshRes.GetString("Reloading"));
                         comReport.StartUpError = ComErrorReport.T_FAILED;
@@ -1363,7 +1363,7 @@ namespace be.cyladex.prosoft.connections
                         {
                             if (isv3)
                             {
-                                // On HomeWorks units StartUpError is set to 1 before the restart.
+                                // On HomeWorks units StartUpError is set to T_SUCCES before the restart.
                                 // A dropped connection or a timeout while nanos restarts is
                                 // ignored.
                                 comReport.StartUpError = ComErrorReport.T_SUCCES;

@@ -893,7 +893,7 @@ namespace be.cyladex.prosoft.connections
             {
                 if (IsConnectedOrRunning())
                 {
-                    // Production formatting uses action 6 and normal formatting uses action 5.
+                    // Production formatting uses DA_PRODUCTION_FORMAT and normal formatting uses DA_FORMATSD.
                     if (production)
                         mDownloadAct = DA_PRODUCTION_FORMAT;
                     else
