@@ -55,17 +55,17 @@ namespace be.cyladex.oledtable.oledtable
                 // 5.
                 switch (mPages[page].mButtons[index].IsCoupled) // Zet index om naar dit van dit huidige scherm
                 {
-                    case 0:
-                    case 3:
+                    case OLEDButton.COUPLE_NONE:
+                    case OLEDButton.COUPLE_SLAVE:
                         {
                             return null;
                         }
-                    case 1:
+                    case OLEDButton.COUPLE_RIGHT:
                         {
                             nieuweIndex = index + 1;
                         }
                         break;
-                    case 2:
+                    case OLEDButton.COUPLE_BELOW:
                         {
                             if (mVertical) nieuweIndex = index + 2;
                             else nieuweIndex = index + 4;

@@ -701,14 +701,14 @@ namespace be.cyladex.prosoft.forms
                 case 62:
                     switch (((AURUS_OLED_Interface) InputInterface).mOledTable.mPages[tbcAurusOLED.SelectedIndex].mButtons[mInputNr % 8].IsCoupled)
                     {
-                        case 1:
+                        case OLEDButton.COUPLE_RIGHT:
                             inputDescription.chbCoupleHorizontal.Checked = true;
                             inputDescription.chbCoupleHorizontal.Enabled = true;
 
                             inputDescription.chbCoupleVertical.Checked = false;
                             inputDescription.chbCoupleVertical.Enabled = false;
                             break;
-                        case 2:
+                        case OLEDButton.COUPLE_BELOW:
                             inputDescription.chbCoupleHorizontal.Checked = false;
                             inputDescription.chbCoupleHorizontal.Enabled = false;
 
@@ -719,7 +719,7 @@ namespace be.cyladex.prosoft.forms
                         // orientation it is shown checked and locked. Otherwise the loop finds the
                         // button whose partner is this one and mirrors that button's vertical
                         // state, still locked.
-                        case 3:
+                        case OLEDButton.COUPLE_SLAVE:
                             if (InputInterface.Orientation == 0)
                             {
                                 inputDescription. chbCoupleHorizontal.Checked = true;
@@ -733,7 +733,7 @@ namespace be.cyladex.prosoft.forms
                                 {
                                     if (((AURUS_OLED_Interface) InputInterface).mOledTable.getCoupledButton(tbcAurusOLED.SelectedIndex, a) == btn1)
                                     {
-                                        if (((AURUS_OLED_Interface) InputInterface).mOledTable.mPages[tbcAurusOLED.SelectedIndex].mButtons[a].IsCoupled == 2)
+                                        if (((AURUS_OLED_Interface) InputInterface).mOledTable.mPages[tbcAurusOLED.SelectedIndex].mButtons[a].IsCoupled == OLEDButton.COUPLE_BELOW)
                                         {
                                             inputDescription.chbCoupleVertical.Checked = true;
                                             inputDescription.chbCoupleVertical.Enabled = false;
@@ -752,7 +752,7 @@ namespace be.cyladex.prosoft.forms
                             break;
                         // Uncoupled: only the checkbox for the current orientation can be enabled,
                         // and only when ButtonCanCouple allows it.
-                        case 0:
+                        case OLEDButton.COUPLE_NONE:
                             inputDescription. chbCoupleHorizontal.Checked = false;
                             inputDescription.chbCoupleVertical.Checked = false;
                             if (InputInterface.Orientation == 0) inputDescription.chbCoupleHorizontal.Enabled = ButtonCanCouple();

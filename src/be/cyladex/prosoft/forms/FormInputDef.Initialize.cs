@@ -474,7 +474,7 @@ namespace be.cyladex.prosoft.forms
                     {
                         if (((AURUS_OLED_Interface)InputInterface).mOledTable.getCoupledButton(tbcAurusOLED.SelectedIndex, i) == otherButton)
                         {
-                            if ( ((AURUS_OLED_Interface)InputInterface).mOledTable.mPages[tbcAurusOLED.SelectedIndex].mButtons[i].IsCoupled == 2) // Coupled buttons with a height of 2 panels
+                            if ( ((AURUS_OLED_Interface)InputInterface).mOledTable.mPages[tbcAurusOLED.SelectedIndex].mButtons[i].IsCoupled == OLEDButton.COUPLE_BELOW) // Coupled buttons with a height of 2 panels
                                 coupleNr = mInputNr - 4;
                             else
                                 coupleNr = mInputNr - 1;

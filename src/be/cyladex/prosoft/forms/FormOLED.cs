@@ -683,7 +683,7 @@ namespace be.cyladex.prosoft.forms{
                         case (int) LoadTransparentSensor.RainLevel2:
                             // Coupled sensors of these loads lose their text and image and return
                             // early, leaving both text boxes and the icon group disabled.
-                            if (mButton.IsCoupled != 0){
+                            if (mButton.IsCoupled != OLEDButton.COUPLE_NONE){
                                 mButton.mText.Clear();
                                 mButton.mImageName = null;
                                 textBox1.Enabled = false;
@@ -700,7 +700,7 @@ namespace be.cyladex.prosoft.forms{
                         case (int) LoadTransparentSensor.LightSensor2:
                         case (int) LoadTransparentSensor.CO2:
                         case (int) LoadTransparentSensor.Humidity:
-                            if (mButton.IsCoupled != 0){
+                            if (mButton.IsCoupled != OLEDButton.COUPLE_NONE){
                                 mButton.mImageName = null;
                                 grbIcons.Enabled = false;
                             }
@@ -708,7 +708,7 @@ namespace be.cyladex.prosoft.forms{
                             break;
                         case (int) LoadTransparentSensor.Audio:
                         case (int) LoadTransparentSensor.Audio2:
-                            if (mButton.IsCoupled != 0 && mButton.IsCoupled != 2){
+                            if (mButton.IsCoupled != OLEDButton.COUPLE_NONE && mButton.IsCoupled != OLEDButton.COUPLE_BELOW){
                                 mButton.mImageName = null;
                                 grbIcons.Enabled = false;
                             }
@@ -723,7 +723,7 @@ namespace be.cyladex.prosoft.forms{
                         case (int) HVACAction.AdjustSetpointF:
                         case (int) HVACAction.SetSetpointSilvera:
                             disable1 = true;
-                            if (this.mButton.IsCoupled != 0){
+                            if (this.mButton.IsCoupled != OLEDButton.COUPLE_NONE){
                                 this.mButton.mImageName = null;
                                 grbIcons.Enabled = false;
                                 textBox2.Text = "";
@@ -742,7 +742,7 @@ namespace be.cyladex.prosoft.forms{
                     switch (mSwitch.getSFncSet().Act){
                         case (int) AudioAction.VolumeUp:
                         case (int) AudioAction.VolumeDown:
-                            if (mButton.IsCoupled != 0){
+                            if (mButton.IsCoupled != OLEDButton.COUPLE_NONE){
                                 mButton.mImageName = null;
                                 grbIcons.Enabled = false;
                                 // For a coupled volume button the arrow follows the action rather
@@ -755,7 +755,7 @@ namespace be.cyladex.prosoft.forms{
                             break;
                         case (int) AudioAction.PlayAlarmSound:
                         case (int) AudioAction.AlarmClockState:
-                            if (mButton.IsCoupled != 0){
+                            if (mButton.IsCoupled != OLEDButton.COUPLE_NONE){
                                 mButton.mImageName = null;
                                 grbIcons.Enabled = false;
                                 grbText.Enabled = false;
@@ -779,7 +779,7 @@ namespace be.cyladex.prosoft.forms{
                             break;
                         case (int) LoadWeather.DroogState:
                         case (int) LoadWeather.RaindropCountTicker:
-                            if (mButton.IsCoupled != 0){
+                            if (mButton.IsCoupled != OLEDButton.COUPLE_NONE){
                                 mButton.mImageName = null;
                                 grbIcons.Enabled = false;
                             }
@@ -849,11 +849,11 @@ namespace be.cyladex.prosoft.forms{
         /// </summary>
         public bool GetTextCoupled(int pagnr, int buttonnr){
             if (this.mTable.getVertical()){
-                if (this.mTable.mPages[pagnr].mButtons[buttonnr].IsCoupled == 1)
+                if (this.mTable.mPages[pagnr].mButtons[buttonnr].IsCoupled == OLEDButton.COUPLE_RIGHT)
                     return true;
             }
             else{
-                if (this.mTable.mPages[pagnr].mButtons[buttonnr].IsCoupled == 2)
+                if (this.mTable.mPages[pagnr].mButtons[buttonnr].IsCoupled == OLEDButton.COUPLE_BELOW)
                     return true;
             }
 
@@ -894,7 +894,7 @@ namespace be.cyladex.prosoft.forms{
         /// </summary>
         private void SelectArrow(){
             bool select = false;
-            if (mButton.IsCoupled == 1 || mButton.IsCoupled == 2){
+            if (mButton.IsCoupled == OLEDButton.COUPLE_RIGHT || mButton.IsCoupled == OLEDButton.COUPLE_BELOW){
                 TTFncSet fnc = mSwitch.getSFncSet();
                 if (fnc.mFnc == 0) fnc = mSwitch.getLFncSet();
                 switch (fnc.mFnc){
