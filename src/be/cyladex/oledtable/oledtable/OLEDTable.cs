@@ -49,10 +49,10 @@ namespace be.cyladex.oledtable.oledtable
             // the caller gets null instead of an exception.
             try
             {
-                // IsCoupled 1 pairs the button with the next index, and 2 with the one directly
-                // below: +2 in portrait, +4 in landscape. 0 and 3 give no partner, 3 being the
-                // second half of a pair. Example: landscape, index 1 with value 2 returns button
-                // 5.
+                // COUPLE_RIGHT pairs the button with the next index, and COUPLE_BELOW with the one
+                // directly below: +2 in portrait, +4 in landscape. COUPLE_NONE and COUPLE_SLAVE give
+                // no partner, COUPLE_SLAVE being the second half of a pair. Example: landscape,
+                // index 1 coupled below returns button 5.
                 switch (mPages[page].mButtons[index].IsCoupled) // Zet index om naar dit van dit huidige scherm
                 {
                     case OLEDButton.COUPLE_NONE:
@@ -128,17 +128,17 @@ namespace be.cyladex.oledtable.oledtable
 
             if (nieuw.mVertical)
             {
-                // Portrait: pairs sit side by side, so each value 1 button is followed by its
-                // value 3 partner.
+                // Portrait: pairs sit side by side, so each COUPLE_RIGHT button is followed by its
+                // COUPLE_SLAVE partner.
                 OLEDPage alarmpage = new OLEDPage(4);
                 alarmpage.mName = RM.GetString("AlarmPage");
 
                 // alarm knop
                 alarmpage.mButtons[0].mImageName = alarmiconname;
-                alarmpage.mButtons[0].IsCoupled = 1;
-                alarmpage.mButtons[1].IsCoupled = 3;
-                alarmpage.mButtons[2].IsCoupled = 1;
-                alarmpage.mButtons[3].IsCoupled = 3;
+                alarmpage.mButtons[0].IsCoupled = OLEDButton.COUPLE_RIGHT;
+                alarmpage.mButtons[1].IsCoupled = OLEDButton.COUPLE_SLAVE;
+                alarmpage.mButtons[2].IsCoupled = OLEDButton.COUPLE_RIGHT;
+                alarmpage.mButtons[3].IsCoupled = OLEDButton.COUPLE_SLAVE;
 
                 // Sleep knop
                 alarmpage.mButtons[4].mImageName = "sleep01";
@@ -163,12 +163,12 @@ namespace be.cyladex.oledtable.oledtable
                 sensPage.mButtons[4].ArrowName = "UpDown-down";
                 sensPage.mButtons[5].ArrowName = "UpDown-up";
 
-                sensPage.mButtons[0].IsCoupled = 1;
-                sensPage.mButtons[1].IsCoupled = 3;
-                sensPage.mButtons[2].IsCoupled = 1;
-                sensPage.mButtons[3].IsCoupled = 3;
-                sensPage.mButtons[4].IsCoupled = 1;
-                sensPage.mButtons[5].IsCoupled = 3;
+                sensPage.mButtons[0].IsCoupled = OLEDButton.COUPLE_RIGHT;
+                sensPage.mButtons[1].IsCoupled = OLEDButton.COUPLE_SLAVE;
+                sensPage.mButtons[2].IsCoupled = OLEDButton.COUPLE_RIGHT;
+                sensPage.mButtons[3].IsCoupled = OLEDButton.COUPLE_SLAVE;
+                sensPage.mButtons[4].IsCoupled = OLEDButton.COUPLE_RIGHT;
+                sensPage.mButtons[5].IsCoupled = OLEDButton.COUPLE_SLAVE;
 
                 sensPage.mButtons[6].mImageName = "RoomSelection";
                 sensPage.mButtons[6].mText.Add(RM.GetString("Zone"));
@@ -184,19 +184,19 @@ namespace be.cyladex.oledtable.oledtable
                 alarmpage.setVertical(false);
 
                 // alarm knop
-                alarmpage.mButtons[0].IsCoupled = 2;
+                alarmpage.mButtons[0].IsCoupled = OLEDButton.COUPLE_BELOW;
                 alarmpage.mButtons[0].mImageName = alarmiconname;
-                alarmpage.mButtons[4].IsCoupled = 3;
+                alarmpage.mButtons[4].IsCoupled = OLEDButton.COUPLE_SLAVE;
 
                 // Sleep knop
-                alarmpage.mButtons[1].IsCoupled = 1;
+                alarmpage.mButtons[1].IsCoupled = OLEDButton.COUPLE_RIGHT;
                 alarmpage.mButtons[1].mParam1 = 113; // Callstep
-                alarmpage.mButtons[2].IsCoupled = 3;
+                alarmpage.mButtons[2].IsCoupled = OLEDButton.COUPLE_SLAVE;
 
                 // OK
-                alarmpage.mButtons[5].IsCoupled = 1;
+                alarmpage.mButtons[5].IsCoupled = OLEDButton.COUPLE_RIGHT;
                 alarmpage.mButtons[5].mParam1 = 112; // Callstep
-                alarmpage.mButtons[6].IsCoupled = 3;
+                alarmpage.mButtons[6].IsCoupled = OLEDButton.COUPLE_SLAVE;
 
                 alarmpage.mButtons[3].mImageName = "sleep01";
                 alarmpage.mButtons[3].mText.Add(RM.GetString("Snooze"));
@@ -220,12 +220,12 @@ namespace be.cyladex.oledtable.oledtable
                 sensPage.mButtons[5].ArrowName = "UpDown-down";
                 sensPage.mButtons[6].ArrowName = "UpDown-down";
 
-                sensPage.mButtons[0].IsCoupled = 2;
-                sensPage.mButtons[1].IsCoupled = 2;
-                sensPage.mButtons[2].IsCoupled = 2;
-                sensPage.mButtons[4].IsCoupled = 3;
-                sensPage.mButtons[5].IsCoupled = 3;
-                sensPage.mButtons[6].IsCoupled = 3;
+                sensPage.mButtons[0].IsCoupled = OLEDButton.COUPLE_BELOW;
+                sensPage.mButtons[1].IsCoupled = OLEDButton.COUPLE_BELOW;
+                sensPage.mButtons[2].IsCoupled = OLEDButton.COUPLE_BELOW;
+                sensPage.mButtons[4].IsCoupled = OLEDButton.COUPLE_SLAVE;
+                sensPage.mButtons[5].IsCoupled = OLEDButton.COUPLE_SLAVE;
+                sensPage.mButtons[6].IsCoupled = OLEDButton.COUPLE_SLAVE;
 
                 sensPage.mButtons[3].mImageName = "ok01";
                 sensPage.mButtons[3].mText.Add(RM.GetString("OK"));

@@ -426,13 +426,13 @@ namespace be.cyladex.prosoft.forms
             // Buttons are looked up on the selected page by position within it: coupleNr 13 on
             // page 1 is mButtons[5].
             OLEDButton b = ((AURUS_OLED_Interface)InputInterface).mOledTable.mPages[tbcAurusOLED.SelectedIndex].mButtons[coupleNr % 8];
-            b.IsCoupled = 0;
+            b.IsCoupled = OLEDButton.COUPLE_NONE;
             b.mImageName = null;
             b.ArrowName = null;
             if (b.mText != null) b.mText.Clear();
 
             OLEDButton currentButton = ((AURUS_OLED_Interface)InputInterface).mOledTable.mPages[tbcAurusOLED.SelectedIndex].mButtons[mInputNr % 8];
-            currentButton.IsCoupled = 0;
+            currentButton.IsCoupled = OLEDButton.COUPLE_NONE;
             currentButton.ArrowName = null;
 
             if (InputInterface.Orientation == 1) inputDescription.chbCoupleHorizontal.Checked = false;

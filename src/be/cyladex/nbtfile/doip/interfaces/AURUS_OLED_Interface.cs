@@ -6,6 +6,7 @@ using be.cyladex.nbtbase.classes;
 using be.cyladex.nbtbase.interfaces;
 using be.cyladex.nbtfile.classes;
 using be.cyladex.nbtfile.doip.buttons;
+using be.cyladex.oledtable.oledtable;
 using be.cyladex.print.print;
 using System;
 using System.Collections;
@@ -171,30 +172,29 @@ namespace be.cyladex.nbtfile.doip.interfaces
                         sensPage.mButtons[i].mImageName = null;
                         sensPage.mButtons[i].mText.Clear();
                         sensPage.mButtons[i].ArrowName = null;
-                        sensPage.mButtons[i].IsCoupled = 0;
+                        sensPage.mButtons[i].IsCoupled = OLEDButton.COUPLE_NONE;
                     }
 
-                    // IsCoupled 1 marks the first button of a pair, 3 the second and 2 a lone
-                    // arrow button, following how pairs are set here. 0, set in the loop above,
-                    // means not coupled.
-                    sensPage.mButtons[0].IsCoupled = 1;
+                    // COUPLE_RIGHT marks the first button of a side-by-side pair and COUPLE_SLAVE
+                    // the second. COUPLE_NONE, set in the loop above, means not coupled.
+                    sensPage.mButtons[0].IsCoupled = OLEDButton.COUPLE_RIGHT;
                     sensPage.mButtons[0].ArrowName = "UpDown-down";
 
-                    sensPage.mButtons[1].IsCoupled = 3;
+                    sensPage.mButtons[1].IsCoupled = OLEDButton.COUPLE_SLAVE;
                     sensPage.mButtons[1].ArrowName = "UpDown-up";
 
-                    sensPage.mButtons[2].IsCoupled = 1;
+                    sensPage.mButtons[2].IsCoupled = OLEDButton.COUPLE_RIGHT;
                     sensPage.mButtons[2].ArrowName = "LeftRight-left";
                     sensPage.mButtons[2].mText.Add(rs.GetString("Preset"));
 
-                    sensPage.mButtons[3].IsCoupled = 3;
+                    sensPage.mButtons[3].IsCoupled = OLEDButton.COUPLE_SLAVE;
                     sensPage.mButtons[3].ArrowName = "LeftRight-right";
 
-                    sensPage.mButtons[4].IsCoupled = 1;
+                    sensPage.mButtons[4].IsCoupled = OLEDButton.COUPLE_RIGHT;
                     sensPage.mButtons[4].ArrowName = "LeftRight-left";
                     sensPage.mButtons[4].mText.Add(rs.GetString("Mode"));
 
-                    sensPage.mButtons[5].IsCoupled = 3;
+                    sensPage.mButtons[5].IsCoupled = OLEDButton.COUPLE_SLAVE;
                     sensPage.mButtons[5].ArrowName = "LeftRight-right";
 
                     sensPage.mButtons[6].mImageName = "RoomSelection";
@@ -272,27 +272,27 @@ namespace be.cyladex.nbtfile.doip.interfaces
                         audPage.mButtons[j].mImageName = null;
                         audPage.mButtons[j].mText.Clear();
                         audPage.mButtons[j].ArrowName = null;
-                        audPage.mButtons[j].IsCoupled = 0;
+                        audPage.mButtons[j].IsCoupled = OLEDButton.COUPLE_NONE;
                     }
 
-                    audPage.mButtons[0].IsCoupled = 1;
+                    audPage.mButtons[0].IsCoupled = OLEDButton.COUPLE_RIGHT;
                     audPage.mButtons[0].ArrowName = "LeftRight-left";
 
-                    audPage.mButtons[1].IsCoupled = 3;
+                    audPage.mButtons[1].IsCoupled = OLEDButton.COUPLE_SLAVE;
                     audPage.mButtons[1].ArrowName = "LeftRight-right";
 
-                    audPage.mButtons[2].IsCoupled = 1;
+                    audPage.mButtons[2].IsCoupled = OLEDButton.COUPLE_RIGHT;
                     audPage.mButtons[2].ArrowName = "Volume-down";
                     audPage.mButtons[2].mText.Add(rs.GetString("AudVolume"));
 
-                    audPage.mButtons[3].IsCoupled = 3;
+                    audPage.mButtons[3].IsCoupled = OLEDButton.COUPLE_SLAVE;
                     audPage.mButtons[3].ArrowName = "Volume-up";
 
-                    audPage.mButtons[4].IsCoupled = 1;
+                    audPage.mButtons[4].IsCoupled = OLEDButton.COUPLE_RIGHT;
                     audPage.mButtons[4].ArrowName = "Track-up";
                     audPage.mButtons[4].mText.Add(rs.GetString("PrevTrack"));
 
-                    audPage.mButtons[5].IsCoupled = 3;
+                    audPage.mButtons[5].IsCoupled = OLEDButton.COUPLE_SLAVE;
                     audPage.mButtons[5].ArrowName = "Track-down";
                     audPage.mButtons[5].mText.Add(rs.GetString("NextTrack"));
 
@@ -365,30 +365,30 @@ namespace be.cyladex.nbtfile.doip.interfaces
                         sensPage.mButtons[i].mImageName = null;
                         sensPage.mButtons[i].mText.Clear();
                         sensPage.mButtons[i].ArrowName = null;
-                        sensPage.mButtons[i].IsCoupled = 0;
+                        sensPage.mButtons[i].IsCoupled = OLEDButton.COUPLE_NONE;
                     }
 
-                    sensPage.mButtons[0].IsCoupled = 2;
+                    sensPage.mButtons[0].IsCoupled = OLEDButton.COUPLE_BELOW;
                     sensPage.mButtons[0].ArrowName = "UpDown-up";
 
-                    sensPage.mButtons[1].IsCoupled = 2;
+                    sensPage.mButtons[1].IsCoupled = OLEDButton.COUPLE_BELOW;
                     sensPage.mButtons[1].ArrowName = "UpDown-up";
                     sensPage.mButtons[1].mText.Add(rs.GetString("Preset"));
 
-                    sensPage.mButtons[5].IsCoupled = 3;
+                    sensPage.mButtons[5].IsCoupled = OLEDButton.COUPLE_SLAVE;
                     sensPage.mButtons[5].ArrowName = "UpDown-down";
 
                     sensPage.mButtons[3].mImageName = "onOff01";
                     sensPage.mButtons[3].mText.Add(rs.GetString("OnOff"));
 
-                    sensPage.mButtons[4].IsCoupled = 3;
+                    sensPage.mButtons[4].IsCoupled = OLEDButton.COUPLE_SLAVE;
                     sensPage.mButtons[4].ArrowName = "UpDown-down";
 
-                    sensPage.mButtons[2].IsCoupled = 2;
+                    sensPage.mButtons[2].IsCoupled = OLEDButton.COUPLE_BELOW;
                     sensPage.mButtons[2].ArrowName = "UpDown-up";
                     sensPage.mButtons[2].mText.Add(rs.GetString("Mode"));
 
-                    sensPage.mButtons[6].IsCoupled = 3;
+                    sensPage.mButtons[6].IsCoupled = OLEDButton.COUPLE_SLAVE;
                     sensPage.mButtons[6].ArrowName = "UpDown-down";
 
                     sensPage.mButtons[7].mImageName = "RoomSelection";
@@ -467,31 +467,31 @@ namespace be.cyladex.nbtfile.doip.interfaces
                         audPage.mButtons[j].mImageName = null;
                         audPage.mButtons[j].mText.Clear();
                         audPage.mButtons[j].ArrowName = null;
-                        audPage.mButtons[j].IsCoupled = 0; //not coupled
+                        audPage.mButtons[j].IsCoupled = OLEDButton.COUPLE_NONE; //not coupled
                     }
 
                     audPage.mButtons[0].mText.Add(rs.GetString("AudVolume"));
-                    audPage.mButtons[0].IsCoupled = 2;
+                    audPage.mButtons[0].IsCoupled = OLEDButton.COUPLE_BELOW;
                     audPage.mButtons[0].ArrowName = "UpDown-up";
                     audPage.mButtons[0].mImageName = "volume01";
 
-                    audPage.mButtons[1].IsCoupled = 1;
+                    audPage.mButtons[1].IsCoupled = OLEDButton.COUPLE_RIGHT;
                     audPage.mButtons[1].ArrowName = "LeftRight-left";
 
-                    audPage.mButtons[2].IsCoupled = 3;
+                    audPage.mButtons[2].IsCoupled = OLEDButton.COUPLE_SLAVE;
                     audPage.mButtons[2].ArrowName = "LeftRight-right";
 
                     audPage.mButtons[3].mImageName = "onOff01";
                     audPage.mButtons[3].mText.Add(rs.GetString("OnOff"));
 
-                    audPage.mButtons[4].IsCoupled = 3;
+                    audPage.mButtons[4].IsCoupled = OLEDButton.COUPLE_SLAVE;
                     audPage.mButtons[4].ArrowName = "UpDown-down";
 
                     audPage.mButtons[5].ArrowName = "TrackSmall-down";
-                    audPage.mButtons[5].IsCoupled = 1;
+                    audPage.mButtons[5].IsCoupled = OLEDButton.COUPLE_RIGHT;
 
                     audPage.mButtons[6].ArrowName = "TrackSmall-up";
-                    audPage.mButtons[6].IsCoupled = 3;
+                    audPage.mButtons[6].IsCoupled = OLEDButton.COUPLE_SLAVE;
 
                     audPage.mButtons[7].mImageName = "RoomSelection";
                     audPage.mButtons[7].mText.Add(rs.GetString("Zone"));
