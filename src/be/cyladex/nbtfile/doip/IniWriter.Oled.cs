@@ -797,14 +797,14 @@ namespace be.cyladex.nbtfile.doip
                 // text checksums are known.
                 w.WriteLine("p;" + numberofpages + s);
                 w.WriteLine("s;" + q);
-                String i2 = "i";
+                String iconLine = "i";
                 for (int i = 0; i < icons2.Count; i++)
-                    i2 += ";" + icons2[i];
-                w.WriteLine(i2);
-                String t2 = "t";
+                    iconLine += ";" + icons2[i];
+                w.WriteLine(iconLine);
+                String textLine = "t";
                 foreach (var t in sll)
-                    t2 += ";" + t;
-                w.WriteLine(t2);
+                    textLine += ";" + t;
+                w.WriteLine(textLine);
                 w.Flush();
                 w.Close();
             }

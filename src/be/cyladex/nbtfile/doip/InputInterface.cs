@@ -908,8 +908,8 @@ namespace be.cyladex.nbtfile.doip
                 else
                     shortText[0] = Address.ToFullIpString(false) + " " + Name;
 
-                int[] i2 = { 1 };
-                element.AddText(shortText, i2, 3);
+                int[] align = { 1 };
+                element.AddText(shortText, align, 3);
             }
         }
 
