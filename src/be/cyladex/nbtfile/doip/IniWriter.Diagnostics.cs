@@ -33,24 +33,24 @@ namespace be.cyladex.nbtfile.doip
 				lijnen.AppendLine(tabel.NbtMetaData.GetFileVersion(MetaData.FileVersionTypes.ClockFileType).ToString());
 				if (tabel.clocks != null)
 				{
-					int num = 1;
+					int clockNumber = 1;
 					foreach (TTClockLine ttclockLine in tabel.clocks.Values)
 					{
 						TTFncSet ttfncSet = ttclockLine.mOutput.CheckTTFncSetForWrite();
 						// The date is written as d/m/yyyy h:mm:00 with no zero padding, so 5 March
 						// 2024 at 7:05 becomes "5/3/2024 7:5:00". Seconds are always 0.
-						string str = ttclockLine.Date.Day.ToString() + "/" + ttclockLine.Date.Month.ToString() + "/" + ttclockLine.Date.Year.ToString() + " " + ttclockLine.Date.Hour.ToString() + ":" + ttclockLine.Date.Minute.ToString() + ":00";
-						// num is the 1-based position in clocks.Values order, not a stored id, so
+						string date = ttclockLine.Date.Day.ToString() + "/" + ttclockLine.Date.Month.ToString() + "/" + ttclockLine.Date.Year.ToString() + " " + ttclockLine.Date.Hour.ToString() + ":" + ttclockLine.Date.Minute.ToString() + ":00";
+						// clockNumber is the 1-based position in clocks.Values order, not a stored id, so
 						// it changes whenever clocks are added or removed.
-						lijnen.AppendLine("K;" + ttclockLine.mAdres.Centrale.ToString() + ";" + num.ToString() + ";" + str + ";" + ttclockLine.ClockList.ToString() + ";" + ttclockLine.repCount.ToString() + ";" + ttclockLine.repInterval.ToString() + ";" + ttfncSet.mFnc.ToString() + ";" + ttfncSet.Centrale.ToString() + ";" + ttfncSet.Load.ToString() + ";" + ttfncSet.Act.ToString() + ";" + ttfncSet.Lvl.ToString() + ";" + ttfncSet.mOpt.ToString() + ";" + ttclockLine.GetDays().ToString() + ";" + ttclockLine.AllowUserChanges.ToString() + ";" + ttclockLine.Name);
-						++num;
+						lijnen.AppendLine("K;" + ttclockLine.mAdres.Centrale.ToString() + ";" + clockNumber.ToString() + ";" + date + ";" + ttclockLine.ClockList.ToString() + ";" + ttclockLine.repCount.ToString() + ";" + ttclockLine.repInterval.ToString() + ";" + ttfncSet.mFnc.ToString() + ";" + ttfncSet.Centrale.ToString() + ";" + ttfncSet.Load.ToString() + ";" + ttfncSet.Act.ToString() + ";" + ttfncSet.Lvl.ToString() + ";" + ttfncSet.mOpt.ToString() + ";" + ttclockLine.GetDays().ToString() + ";" + ttclockLine.AllowUserChanges.ToString() + ";" + ttclockLine.Name);
+						++clockNumber;
 					}
 				}
 				lijnen.AppendLine("TTHIF");
 				// UTF-8 without a byte-order mark, so the file starts directly with the TTHIF
 				// header line.
-				var utF8Encoding = new UTF8Encoding(false);
-				File.WriteAllText(DirName + "\\clocks.ini", lijnen.ToString(), utF8Encoding);
+				var utf8WithoutBom = new UTF8Encoding(false);
+				File.WriteAllText(DirName + "\\clocks.ini", lijnen.ToString(), utf8WithoutBom);
 			}
 			catch (IOException ex)
 			{
@@ -432,7 +432,7 @@ namespace be.cyladex.nbtfile.doip
 					}
 					DoipTableManager doipTableManager = new DoipTableManager();
 					doipTableManager.DoipTable = tabel;
-					string str = tabel.MakeString(6, ttMotorGroup.Load, true, ttMotorGroup.Centrale);
+					string name = tabel.MakeString(6, ttMotorGroup.Load, true, ttMotorGroup.Centrale);
 					xmlTextWriter.WriteStartElement("ITEM");
 					xmlTextWriter.WriteAttributeString("cen", ttMotorGroup.Centrale.ToString() ?? "");
 					xmlTextWriter.WriteAttributeString("fnc", ttMotorGroup.Fnc.ToString() ?? "");
@@ -448,23 +448,23 @@ namespace be.cyladex.nbtfile.doip
 					xmlTextWriter.WriteAttributeString("opt", (motor?.getMotorFunctionType().ToString() ?? "0"));
 					xmlTextWriter.WriteAttributeString("icon", "0");
 					xmlTextWriter.WriteAttributeString("autoAdjustRunTime",motor != null ?motor.mAutoAdjustRunTimes.ToString() : false.ToString());
-					xmlTextWriter.WriteAttributeString("name", str);
+					xmlTextWriter.WriteAttributeString("name", name);
 					xmlTextWriter.WriteAttributeString("readonly", "false");
 					xmlTextWriter.WriteEndElement();
 				}
 
-				SortedList<int, OutputInterface> sortedList1 = new SortedList<int, OutputInterface>();
+				SortedList<int, OutputInterface> motorInterfaces = new SortedList<int, OutputInterface>();
 				foreach (OutputInterface outputInterface in tabel.ointerfaces.Values)
 				{
 					if (outputInterface.GetGroup() == 4)
-						sortedList1.Add(outputInterface.Address.CentralUnit << 16 | outputInterface.mMotStart, outputInterface);
+						motorInterfaces.Add(outputInterface.Address.CentralUnit << 16 | outputInterface.mMotStart, outputInterface);
 				}
 
-				foreach (OutputInterface outputInterface in sortedList1.Values)
+				foreach (OutputInterface outputInterface in motorInterfaces.Values)
 				{
 					foreach (var keyValuePair in outputInterface.mMotors)
 					{
-						string str = "(" + outputInterface.Address.ToString() + "/" + (keyValuePair.Key + 1) +
+						string name = "(" + outputInterface.Address.ToString() + "/" + (keyValuePair.Key + 1) +
 						             "): " + tabel.GetDisplayString(keyValuePair.Value);
 						xmlTextWriter.WriteStartElement("ITEM");
 						xmlTextWriter.WriteAttributeString("cen", outputInterface.Address.CentralUnit.ToString() ?? "");
@@ -473,7 +473,7 @@ namespace be.cyladex.nbtfile.doip
 						xmlTextWriter.WriteAttributeString("lvl", "0");
 						xmlTextWriter.WriteAttributeString("opt", (keyValuePair.Value.getMotorFunctionType().ToString() ?? ""));
 						xmlTextWriter.WriteAttributeString("icon", "0");
-						xmlTextWriter.WriteAttributeString("name", str);
+						xmlTextWriter.WriteAttributeString("name", name);
 						xmlTextWriter.WriteAttributeString("hasSunProtection", (keyValuePair.Value.FunctionSetSun.mFnc != 0).ToString());
 						xmlTextWriter.WriteAttributeString("hasWindProtection", (keyValuePair.Value.FunctionSetWind.mFnc != 0).ToString());
 						xmlTextWriter.WriteAttributeString("autoAdjustRunTime", keyValuePair.Value.mAutoAdjustRunTimes + "");
@@ -516,21 +516,21 @@ namespace be.cyladex.nbtfile.doip
 				xmlTextWriter.WriteAttributeString("src", "");
 				xmlTextWriter.WriteStartElement("ITEMS");
 
-				SortedList<int, InputInterface> sortedList3 = new SortedList<int, InputInterface>();
+				SortedList<int, InputInterface> audioZoneInterfaces = new SortedList<int, InputInterface>();
 				foreach (InputInterface inputInterface in tabel.InputInterfaces.Values)
 				{
 					if (inputInterface.mAudZones.Any())
-						sortedList3.Add(inputInterface.Address.CentralUnit << 16 | inputInterface.AudZoneStart, inputInterface);
+						audioZoneInterfaces.Add(inputInterface.Address.CentralUnit << 16 | inputInterface.AudZoneStart, inputInterface);
 				}
 
-				foreach (InputInterface inputInterface in sortedList3.Values)
+				foreach (InputInterface inputInterface in audioZoneInterfaces.Values)
 				{
 					foreach (var keyValuePair in inputInterface.mAudZones)
 					{
 						// The keys of mAudZones index tabel.audiozones, and the values are the
 						// zone's position on the interface, shown 1-based.
 						TTAudioZone audiozone = tabel.audiozones[keyValuePair.Key];
-						string str = "(" + inputInterface.Address.ToString() + "/" + (keyValuePair.Value + 1) + "): " + tabel.GetDisplayString(audiozone);
+						string name = "(" + inputInterface.Address.ToString() + "/" + (keyValuePair.Value + 1) + "): " + tabel.GetDisplayString(audiozone);
 						xmlTextWriter.WriteStartElement("ITEM");
 						xmlTextWriter.WriteAttributeString("cen", inputInterface.Address.CentralUnit.ToString() ?? "");
 						xmlTextWriter.WriteAttributeString("fnc", 31.ToString() ?? "");
@@ -538,27 +538,27 @@ namespace be.cyladex.nbtfile.doip
 						xmlTextWriter.WriteAttributeString("lvl", "0");
 						xmlTextWriter.WriteAttributeString("opt", "0");
 						xmlTextWriter.WriteAttributeString("icon", "0");
-						xmlTextWriter.WriteAttributeString("name", str);
+						xmlTextWriter.WriteAttributeString("name", name);
 						xmlTextWriter.WriteAttributeString("readonly", "true");
 
-						int index = 1;
+						int sourceNumber = 1;
 						// Writes src1 to srcN, one for each available source. A source id that is
 						// unknown, or any error reading it, falls back to the label "src n".
-						while (index <= audiozone.GetAvailableSources().Length)
+						while (sourceNumber <= audiozone.GetAvailableSources().Length)
 						{
 							try
 							{
-								int key = audiozone.GetAvailableSources()[index - 1];
+								int key = audiozone.GetAvailableSources()[sourceNumber - 1];
 								if (tabel.Audsources.ContainsKey(key))
-									xmlTextWriter.WriteAttributeString("src" + index.ToString(), tabel.Audsources[key].Name ?? "");
+									xmlTextWriter.WriteAttributeString("src" + sourceNumber.ToString(), tabel.Audsources[key].Name ?? "");
 								else
-									xmlTextWriter.WriteAttributeString("src" + index.ToString(), "src " + index.ToString());
+									xmlTextWriter.WriteAttributeString("src" + sourceNumber.ToString(), "src " + sourceNumber.ToString());
 							}
 							catch (Exception ex)
 							{
-								xmlTextWriter.WriteAttributeString("src" + index.ToString(), "src " + index.ToString());
+								xmlTextWriter.WriteAttributeString("src" + sourceNumber.ToString(), "src " + sourceNumber.ToString());
 							}
-							++index;
+							++sourceNumber;
 						}
 
 						xmlTextWriter.WriteEndElement();
@@ -634,7 +634,7 @@ namespace be.cyladex.nbtfile.doip
 				for (int index = 0; index < tabel.generalmoods.Count; ++index)
 				{
 					TTGeneralMood ttGeneralMood = tabel.generalmoods.Values[index];
-					string str = tabel.MakeString(10, (int)ttGeneralMood.mAdres.mNr, true, ttGeneralMood.Centrale);
+					string name = tabel.MakeString(10, (int)ttGeneralMood.mAdres.mNr, true, ttGeneralMood.Centrale);
 					xmlTextWriter.WriteStartElement("ITEM");
 					xmlTextWriter.WriteAttributeString("cen", tabel.generalmoods.Values[index].Centrale.ToString()
 					                                          ?? "");
@@ -643,7 +643,7 @@ namespace be.cyladex.nbtfile.doip
 					xmlTextWriter.WriteAttributeString("lvl", "0");
 					xmlTextWriter.WriteAttributeString("opt", "0");
 					xmlTextWriter.WriteAttributeString("icon", "0");
-					xmlTextWriter.WriteAttributeString("name", str);
+					xmlTextWriter.WriteAttributeString("name", name);
 					xmlTextWriter.WriteAttributeString("readonly", "false");
 					xmlTextWriter.WriteEndElement();
 				}
@@ -678,7 +678,7 @@ namespace be.cyladex.nbtfile.doip
 							xmlTextWriter.WriteAttributeString("bus", inputInterface.Address.Autobus.ToString() ?? "");
 							xmlTextWriter.WriteAttributeString("adres", inputInterface.Address.AutobusAddress.ToString() ?? "");
 							xmlTextWriter.WriteAttributeString("tds", inputInterface.GetTDS().ToString() ?? "");
-							int num = 1;
+							int interfaceIndex = 1;
 							switch (inputInterface.Kind)
 							{
 								case Interfaces.TDS12011:
@@ -687,20 +687,20 @@ namespace be.cyladex.nbtfile.doip
 									// many places back that unit is, plus one. If no such unit
 									// precedes it, the lookup throws a missing-key error and the
 									// whole diagnostics file is abandoned.
-									for (num = 2;
-										tabel.InputInterfaces[inputInterface.Address.GetHashCode() - num + 1].Kind !=
+									for (interfaceIndex = 2;
+										tabel.InputInterfaces[inputInterface.Address.GetHashCode() - interfaceIndex + 1].Kind !=
 										Interfaces.TDS12010;
-										++num)
+										++interfaceIndex)
 									{
 									}
 
 									break;
 								case Interfaces.IRB10:
 									// Works the same way for an IRB10, walking back to its IR10.
-									for (num = 2;
-										tabel.InputInterfaces[inputInterface.Address.GetHashCode() - num + 1].Kind !=
+									for (interfaceIndex = 2;
+										tabel.InputInterfaces[inputInterface.Address.GetHashCode() - interfaceIndex + 1].Kind !=
 										Interfaces.IR10;
-										++num)
+										++interfaceIndex)
 									{
 									}
 
@@ -709,11 +709,11 @@ namespace be.cyladex.nbtfile.doip
 								case Interfaces.TPC7:
 								case Interfaces.TPC7_2:
 								case Interfaces.TM2:
-									num = 2;
+									interfaceIndex = 2;
 									break;
 							}
 
-							xmlTextWriter.WriteAttributeString("index", num.ToString() ?? "");
+							xmlTextWriter.WriteAttributeString("index", interfaceIndex.ToString() ?? "");
 							xmlTextWriter.WriteEndElement();
 						}
 					}
