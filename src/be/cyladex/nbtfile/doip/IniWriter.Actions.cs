@@ -70,13 +70,13 @@ namespace be.cyladex.nbtfile.doip
 						// resolves to a motor.
 						var feedback = (TTMotorBase)table.GetDevice(group.GetAllFunctionSets().First().GetTTAdres());
 						if (feedback.HashFeedback())
-							result[0] = (byte)((int)ControlInterfaceEvents.GoUp);
+							result[0] = (byte)ControlInterfaceEvents.GoUp;
 						return result;
 					}
 					var motor = (TTMotorBase)table.TryGetDevice(cen, dev, nr);
 					if (motor != null)
 						if (motor.HashFeedback())
-							result[0] = (byte)((int)ControlInterfaceEvents.GoUp);
+							result[0] = (byte)ControlInterfaceEvents.GoUp;
 					return result;
 				case (int)Devices.CONTROLS_FLAG:
 					result[0] = (byte)ControlInterfaceEvents.FlagOn;
@@ -131,14 +131,14 @@ namespace be.cyladex.nbtfile.doip
 							// Without coupling, up/down actions produce no parameters at all, not
 							// even the light parameter.
 							if (coupled == (int)RelayCoupling.none) return result;
-							result[0] = (byte)((int)ControlInterfaceEvents.RelaySwitch);
-							result[1] = (byte)((int)ControlInterfaceEvents.RelayStop);
+							result[0] = (byte)ControlInterfaceEvents.RelaySwitch;
+							result[1] = (byte)ControlInterfaceEvents.RelayStop;
 							return result;
 						// Series actions set both bytes regardless of coupling and skip the light
 						// check.
 						case (byte)Action.UpDownSeries:
-							result[0] = (byte)((int)ControlInterfaceEvents.RelaySwitch);
-							result[1] = (byte)((int)ControlInterfaceEvents.RelayStop);
+							result[0] = (byte)ControlInterfaceEvents.RelaySwitch;
+							result[1] = (byte)ControlInterfaceEvents.RelayStop;
 							return result;
 						case (byte)Action.UpDownSeries2:
 							result[0] = (byte)ControlInterfaceEvents.RelaySeries;
