@@ -89,23 +89,23 @@ namespace be.cyladex.nbtfile.doip
         private string GetDaysString()
         {
             string[] dayNames = TTScreenSaver.GetDayNames();
-            string str = "";
-            short index = 0;
-            while (index <= 6)
+            string days = "";
+            short day = 0;
+            while (day <= 6)
             {
-                if (this.GetExecuteOnDay(index))
+                if (this.GetExecuteOnDay(day))
                 {
-                    if (str.Length > 0)
+                    if (days.Length > 0)
                     {
-                        str = str + ", ";
+                        days = days + ", ";
                     }
-                    str = str + dayNames[index];
+                    days = days + dayNames[day];
                 }
-                index = (short)(index + 1);
+                day = (short)(day + 1);
             }
-            if (str.Length > 0)
+            if (days.Length > 0)
             {
-                return ("(" + str + ")");
+                return ("(" + days + ")");
             }
             return "";
         }
@@ -249,7 +249,7 @@ namespace be.cyladex.nbtfile.doip
         /// </summary>
         public bool IsTempSensorClock(DoipTable tabel)
         {
-            bool flag = false;            
+            bool isTempSensor = false;            
             if (this.mOutput != null)
             {
                 if (this.mOutput.mFnc == 20)
@@ -257,11 +257,11 @@ namespace be.cyladex.nbtfile.doip
                     TTSensor device = (TTSensor)tabel.GetDevice(this.mOutput.GetTTAdres());
                     if (device != null)
                     {
-                        flag = device.IsTemperatureSensor();
+                        isTempSensor = device.IsTemperatureSensor();
                     }
                 }
             }
-            return flag;
+            return isTempSensor;
         }
             
         public bool IsThermoStatClock(DoipTable tabel)
@@ -301,29 +301,29 @@ namespace be.cyladex.nbtfile.doip
             ResourceManager s = new ResourceManager("be.cyladex.resources.Resources.MainForm", typeof(ProsoftNames).Assembly);
             // The time is padded to five characters so that entries line up, for example " 9:00"
             // beside "10:00".
-            string str = this.Date.ToShortTimeString().PadLeft(5, ' ') + " ";
-            str = str + new ShortNames().FncShort[(int)this.mOutput.mFnc] + " ";
-            str = str + tabel.MakeString(this.mOutput.mFnc, this.mOutput.Load, this.mOutput.Centrale) + " ";
+            string nodeText = this.Date.ToShortTimeString().PadLeft(5, ' ') + " ";
+            nodeText = nodeText + new ShortNames().FncShort[(int)this.mOutput.mFnc] + " ";
+            nodeText = nodeText + tabel.MakeString(this.mOutput.mFnc, this.mOutput.Load, this.mOutput.Centrale) + " ";
             selector.setFncSet(this.mOutput, -1);
             string optionString = selector.GetOptionString();
-            if (!((optionString.Trim().Equals("")))) {str = str + optionString + " ";}
-            str += selector.GetLevelString();
+            if (!((optionString.Trim().Equals("")))) {nodeText = nodeText + optionString + " ";}
+            nodeText += selector.GetLevelString();
             int repInterval = this.repInterval;
             if (0 == repInterval)
             {
-                str = this.Date.ToShortDateString() + " " + str;
-                return str;
+                nodeText = this.Date.ToShortDateString() + " " + nodeText;
+                return nodeText;
             }
             if (3 == repInterval)
             {
                 // Lists 1 and 2 show the weekday mask instead of a repeat count.
                 if (this.ClockList == 2 || this.ClockList == 1)
-                {str += this.GetDaysString();}
+                {nodeText += this.GetDaysString();}
                 else if (this.repCount > 1)
-                {str = Date.ToShortDateString() + " " + str + " " + string.Format(s.GetString("REP_X_DAYS"), repCount);}
+                {nodeText = Date.ToShortDateString() + " " + nodeText + " " + string.Format(s.GetString("REP_X_DAYS"), repCount);}
                 else if (showdaily)
-                {str = str + ", " + s.GetString("Daily");}
-                return str;
+                {nodeText = nodeText + ", " + s.GetString("Daily");}
+                return nodeText;
             }
 
             if (repInterval == 4)
@@ -361,60 +361,60 @@ namespace be.cyladex.nbtfile.doip
                 // This branch handles repInterval 4, so the test against 1 here is never true.
                 if (this.repInterval == 1)
                 {
-                    return (string.Format(s.GetString("EVERY_X_DAYOFWEEK"), dayName) + " " + str);
+                    return (string.Format(s.GetString("EVERY_X_DAYOFWEEK"), dayName) + " " + nodeText);
                 }
-                str = dayName + " " + string.Format(s.GetString("REP_X_WEEKS"), this.repCount) + " " + str;
-                return str;
+                nodeText = dayName + " " + string.Format(s.GetString("REP_X_WEEKS"), this.repCount) + " " + nodeText;
+                return nodeText;
             }
 
             if (repInterval == 5)
             {
-                str = this.Date.ToShortDateString() + " " + str;
+                nodeText = this.Date.ToShortDateString() + " " + nodeText;
                 if (this.repCount > 1)
                 {
-                    str = str + " " + string.Format(s.GetString("REP_X_MONTHS"), this.repCount);
+                    nodeText = nodeText + " " + string.Format(s.GetString("REP_X_MONTHS"), this.repCount);
                 }
                 else if (showdaily)
                 {
-                    str = str + ", " + s.GetString("Monthly");
+                    nodeText = nodeText + ", " + s.GetString("Monthly");
                 }
-                return str;
+                return nodeText;
             }
 
             if (repInterval == 8)
             {
-                str = this.Date.ToShortDateString() + " " + str;
+                nodeText = this.Date.ToShortDateString() + " " + nodeText;
                 if (this.repCount > 1)
                 {
-                    str = str + " " + string.Format(s.GetString("REP_X_YEARS"), this.repCount);
+                    nodeText = nodeText + " " + string.Format(s.GetString("REP_X_YEARS"), this.repCount);
                 }
                 else if (showdaily)
                 {
-                    str = str + ", " + s.GetString("Yearly");
+                    nodeText = nodeText + ", " + s.GetString("Yearly");
                 }
-                return str;
+                return nodeText;
             }
 
             if (repInterval == 1)
             {
-                str = this.Date.ToShortDateString() + " " + str;
+                nodeText = this.Date.ToShortDateString() + " " + nodeText;
                 if (this.repCount > 1)
                 {
-                    str = str + " " + string.Format(s.GetString("REP_X_MINS"), this.repCount);
+                    nodeText = nodeText + " " + string.Format(s.GetString("REP_X_MINS"), this.repCount);
                 }
-                return str;
+                return nodeText;
             }
             if (repInterval == 2)
             {
-                str = this.Date.ToShortDateString() + " " + str;
+                nodeText = this.Date.ToShortDateString() + " " + nodeText;
                 if (this.repCount > 1)
                 {
-                    str = str + " " + string.Format(s.GetString("REP_X_HOURS"), this.repCount);
+                    nodeText = nodeText + " " + string.Format(s.GetString("REP_X_HOURS"), this.repCount);
                 }
-                return str;
+                return nodeText;
             }
 
-            return str;
+            return nodeText;
         }
 
         public void Print(PrintElement element, DoipTable tabel, int key, bool extended, int page)
@@ -424,28 +424,28 @@ namespace be.cyladex.nbtfile.doip
             if (((key >> 8) & 1) != 0)
             {
                 element.AddBlankLine();
-                string str = "";
+                string listHeading = "";
                 if (this.mLijst == 0)
                 {
-                    str = manager.GetString("LST_CONT");
+                    listHeading = manager.GetString("LST_CONT");
                 }
                 else if (this.mLijst == 1)
                 {
-                    str = manager.GetString("LST_WORKD");
+                    listHeading = manager.GetString("LST_WORKD");
                 }
                 else if (this.mLijst == 2)
                 {
-                    str = manager.GetString("LST_WKEND");
+                    listHeading = manager.GetString("LST_WKEND");
                 }
                 else if (this.mLijst == 3)
                 {
-                    str = manager.GetString("LST_SIMU");
+                    listHeading = manager.GetString("LST_SIMU");
                 }
                 else if (this.mLijst == 4)
                 {
-                    str = manager.GetString("LST_SPEC");
+                    listHeading = manager.GetString("LST_SPEC");
                 }
-                element.AddText(str, 4, 1);
+                element.AddText(listHeading, 4, 1);
                 element.AddBlankLine(6);
             }
             element.AddText(this.MakeNodeText(tabel, true), 3, 10);
@@ -516,8 +516,8 @@ namespace be.cyladex.nbtfile.doip
                 }
                 return false;
             }
-            int num = this.repInterval;
-            if (num == 0)
+            int interval = this.repInterval;
+            if (interval == 0)
             {
                 if (this.Date.Date == pbDay.Date)
                 {
@@ -525,7 +525,7 @@ namespace be.cyladex.nbtfile.doip
                 }
                 return false;
             }
-            if (num == 1)
+            if (interval == 1)
             {
                 // Minute and hour steps are walked to pbDay. A repCount of 0 or less would never
                 // end this loop.
@@ -534,22 +534,22 @@ namespace be.cyladex.nbtfile.doip
                     ticks = ticks.AddMinutes(this.repCount);
                 }
             }
-            else if (num == 2)
+            else if (interval == 2)
             {
                 while (DateTime.Compare(ticks.Date, pbDay.Date) < 0)
                 {
                     ticks = ticks.AddHours(this.repCount);
                 }
             }
-            else if (num == 3)
+            else if (interval == 3)
             {
                 ticks = this.RecalToDateWithDays(ticks, pbDay.Date, this.repCount);
             }
-            else if (num == 4)
+            else if (interval == 4)
             {
                 ticks = this.RecalToDateWithDays(ticks, pbDay.Date, 7 * this.repCount);
             }
-            else if (num == 5)
+            else if (interval == 5)
             {
                 int stepCounter = this.repCount;
                 dtm = new DateTime(ticks.Ticks);
@@ -569,7 +569,7 @@ namespace be.cyladex.nbtfile.doip
                 }
                 ticks = dtm;
             }
-            else if (num == 8)
+            else if (interval == 8)
             {
                 int stepCounter = this.repCount;
                 dtm = new DateTime(ticks.Ticks);
@@ -588,7 +588,7 @@ namespace be.cyladex.nbtfile.doip
                 }
                 ticks = dtm;
             }
-            else if (num == 6)
+            else if (interval == 6)
             {
                 if (!werkdag)
                 {
@@ -596,7 +596,7 @@ namespace be.cyladex.nbtfile.doip
                 }
                 ticks = this.RecalToDateWithDays(ticks, pbDay.Date, this.repCount);
             }
-            else if (num == 7)
+            else if (interval == 7)
             {
                 if (werkdag)
                 {
