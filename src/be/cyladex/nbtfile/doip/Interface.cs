@@ -187,8 +187,8 @@ namespace be.cyladex.nbtfile.doip
 			{
 				// Last channel of the new range, for example start 5 with count 4 gives 4 + (5 -
 				// 1) = 8, so the name becomes "Name (5 - 8)".
-				int num = value + (mDimStart - 1); ;
-				Name = Name.Substring(0, brPos).Trim() + " (" +mDimStart + " - "+ num + ")" ;
+				int lastChannel = value + (mDimStart - 1); ;
+				Name = Name.Substring(0, brPos).Trim() + " (" +mDimStart + " - "+ lastChannel + ")" ;
 			}
 			// The new count is stored after the name is built from it.
 			mDimCount = value;

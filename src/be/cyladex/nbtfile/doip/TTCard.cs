@@ -145,15 +145,15 @@ namespace be.cyladex.nbtfile.doip
             else
                 ID = string.Format("{0:##0}", i);
             // Fixed widths keep IDs right-aligned and names padded to 26 for a column list.
-            string str = ID.PadLeft(10) + "  " + this.Name.PadRight(26);
+            string line = ID.PadLeft(10) + "  " + this.Name.PadRight(26);
             if (this.Reader == 255)
-                str += "All " + (this.Input + 1);
+                line += "All " + (this.Input + 1);
             else
             {
                 string busAdr = new BusAdres(mCentrale, mBus, Reader).ToString();
-                str += busAdr.PadLeft(3) + " " + (this.Input + 1);
+                line += busAdr.PadLeft(3) + " " + (this.Input + 1);
             }
-            return str;
+            return line;
         }
 
         public void Print(PrintElement element, DoipTable tabel, int key, bool extended, int page)

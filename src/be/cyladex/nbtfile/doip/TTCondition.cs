@@ -42,17 +42,17 @@ namespace be.cyladex.nbtfile.doip
 
         private int GetOutputCount()
         {
-            int num = 0;
+            int count = 0;
             short index = 0;
             while (index < 5)
             {
                 if (((this.mOutp[index] != null) && (this.mOutp[index].mFnc != 0)))
                 {
-                    num++;
+                    count++;
                 }
                 index = (short)(index + 1);
             }
-            return num;
+            return count;
         }
 
         /// <summary>
@@ -63,21 +63,21 @@ namespace be.cyladex.nbtfile.doip
         internal void SetOptions(string[] sets)
         {
             int outputCount = this.GetOutputCount();
-            int num = sets.Length - 1;
+            int count = sets.Length - 1;
             bool setConditions = false;
-            if (num > outputCount)
+            if (count > outputCount)
             {
-                num = num / 2;
+                count = count / 2;
                 setConditions = true;
             }
             int index = 0;
-            while (index < num)
+            while (index < count)
             {
                 // int.Parse and byte.Parse throw on text that is not a number.
                 this.setLogic(index, int.Parse(sets[index + 1]));
                 if (setConditions)
                 {
-                    this.SetCondition(index, byte.Parse(sets[index + 1 + num]));
+                    this.SetCondition(index, byte.Parse(sets[index + 1 + count]));
                 }
                 index++;
             }

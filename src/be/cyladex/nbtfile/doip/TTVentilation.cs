@@ -76,12 +76,12 @@ namespace be.cyladex.nbtfile.doip
             {
                 foreach (FanSpeed item in list)
                 {
-                    int num = (int)item;
+                    int speed = (int)item;
                     // Speed value 0 gets no function set; every other speed value becomes its key,
                     // so a duplicate value in the list would throw on Add.
-                    if (num != 0)
+                    if (speed != 0)
                     {
-                        mFunctionSetList.Add(num, new TTFncSet(1, (short)0, mAdres.Centrale, 0, 255, 0));
+                        mFunctionSetList.Add(speed, new TTFncSet(1, (short)0, mAdres.Centrale, 0, 255, 0));
                     }
                 }
             }

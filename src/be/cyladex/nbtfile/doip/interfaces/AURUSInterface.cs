@@ -208,11 +208,11 @@ namespace be.cyladex.nbtfile.doip.interfaces
             // lines.
             if (Sensors.ContainsValue(index))
             {
-                int obj = Sensors.Keys[Sensors.IndexOfValue(index)];
-                string adres = TTSensor.getZoneAdres(obj, tabel);
+                int sensorKey = Sensors.Keys[Sensors.IndexOfValue(index)];
+                string adres = TTSensor.getZoneAdres(sensorKey, tabel);
 
                 element.AddData(RsmSta.GetString("IDS_Sensorzone") + " " + adres + ":", 
-                    tabel.Sensors[obj].Name, 3, 10);
+                    tabel.Sensors[sensorKey].Name, 3, 10);
             }
             element.AddBlankLine();
         }
