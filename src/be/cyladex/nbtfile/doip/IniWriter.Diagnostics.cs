@@ -792,31 +792,31 @@ namespace be.cyladex.nbtfile.doip
 				// Every byte of the XML is written inverted (XOR 255), so 0x3C becomes 0xC3.
 				// Reading it back means applying the same XOR to every byte except the three
 				// trailing ones.
-				for (int position = 0; position < memoryStream.Length; ++position)
+				for (int index1 = 0; index1 < memoryStream.Length; ++index1)
 				{
-					byte xmlByte = (byte)memoryStream.ReadByte();
-					var val = (byte)(xmlByte ^ 255);
+					byte num = (byte)memoryStream.ReadByte();
+					var val = (byte)(num ^ 255);
 					fileStream.WriteByte(val);
 				}
 
 				Random random = new Random();
 				// Random.Next(255) returns 0 to 254, so a trailer byte is never 255 before
 				// inversion and never 0 after it. Each trailer byte is inverted like the body.
-				byte randomByte1 = (byte)random.Next(byte.MaxValue);
-				fileStream.WriteByte((byte)(randomByte1 ^ byte.MaxValue));
-				byte randomByte2 = (byte)random.Next(byte.MaxValue);
-				fileStream.WriteByte((byte)(randomByte2 ^ byte.MaxValue));
-				byte checkByte;
-				// The third trailer byte is redrawn until it differs from
-				// (randomByte1*10 + randomByte2*7)/2 truncated to a byte, so the trailer never matches
-				// that derived value. Example: randomByte1 = 4, randomByte2 = 6 gives (40 + 42) / 2 =
-				// 41, so 41 is never written as the third byte.
-				for (checkByte = (byte)random.Next(byte.MaxValue); checkByte == (byte)((randomByte1 * 10 + randomByte2 * 7) / 2);
-					checkByte = (byte)random.Next(byte.MaxValue))
+				byte num1 = (byte)random.Next(byte.MaxValue);
+				fileStream.WriteByte((byte)(num1 ^ byte.MaxValue));
+				byte num2 = (byte)random.Next(byte.MaxValue);
+				fileStream.WriteByte((byte)(num2 ^ byte.MaxValue));
+				byte num3;
+				// The third trailer byte is redrawn until it differs from (num1*10 + num2*7)/2
+				// truncated to a byte, so the trailer never matches that derived value. Example:
+				// num1 = 4, num2 = 6 gives (40 + 42) / 2 = 41, so 41 is never written as the third
+				// byte.
+				for (num3 = (byte)random.Next(byte.MaxValue); num3 == (byte)((num1 * 10 + num2 * 7) / 2);
+					num3 = (byte)random.Next(byte.MaxValue))
 				{
 				}
 
-				fileStream.WriteByte((byte)(checkByte ^ byte.MaxValue));
+				fileStream.WriteByte((byte)(num3 ^ byte.MaxValue));
 				fileStream.Close();
 				memoryStream.Close();
 			}
