@@ -206,12 +206,12 @@ namespace be.cyladex.nbtfile.doip
 				for (int i = 0; i < serType.mInternalSourceCount && i < serType.GetInputs().Count; i++)
 				{
 					var sc = serType.mInternalSources.Values[i];
-					var int1 = true;
-					int int2 = 0;
-                    int2 = serType.mInternalSources.Keys[i];
+					var internalSource = true;
+					int numberOnDevice = 0;
+                    numberOnDevice = serType.mInternalSources.Keys[i];
 					var sname = "";
 					var use = false;
-					if (int1)
+					if (internalSource)
 					{
 						try
 						{
@@ -229,7 +229,7 @@ namespace be.cyladex.nbtfile.doip
 					if (use)
 						sname = serType.GetInputs().Values[i];
 
-					TTAudioSource target = AddSource(audioInterface, sc, int1, int2, i, serialBrand, serialType, serialOutput, sname, outputPrefix);
+					TTAudioSource target = AddSource(audioInterface, sc, internalSource, numberOnDevice, i, serialBrand, serialType, serialOutput, sname, outputPrefix);
 					list.Add(target);
 				}
 			}
