@@ -469,7 +469,7 @@ namespace be.cyladex.nbtfile.doip
             // central unit 1, so a cycle of functions that point at each other still ends.
             if (count >= 20) return 1;
             count++;
-            int fnc2;
+            int slotFnc;
             // Starts at 1, so when nothing matches the method returns central unit 1. Because c is
             // only reassigned by recursive calls that themselves fall back to 1, the "c != 0"
             // checks below always return after the first matching chain, even when that chain
@@ -495,8 +495,8 @@ namespace be.cyladex.nbtfile.doip
                             switch (fnc)
                             {
                                 case (int)TTFnc.Fnc.HEATING:
-                                    fnc2 = sensor.GetFnc(l);
-                                    switch (fnc2)
+                                    slotFnc = sensor.GetFnc(l);
+                                    switch (slotFnc)
                                     {
                                         case (int)TTFnc.Fnc.HEATING:
                                         case (int)TTFnc.Fnc.HVRESET:
