@@ -629,18 +629,18 @@ namespace be.cyladex.nbtfile.doip
                               {
                                  // Cast without a type check. A non-AV interface throws, and the
                                  // line is logged.
-                                 var inter2 = (AVSoftInterface) inter;
-                                 if (inter2.OldAudioSourceStart != -1 &&
-                                     inter2.OldAudioSourceStart < 256)
+                                 var avInterface = (AVSoftInterface) inter;
+                                 if (avInterface.OldAudioSourceStart != -1 &&
+                                     avInterface.OldAudioSourceStart < 256)
                                     loadNr &= 255;
                                  audSource = new TTAudioSource(interFaceName, loadNr, inter.Address.CentralUnit,
                                     bool.Parse(pars[8]),
                                     bool.Parse(pars[9]), int.Parse(pars[10]), pars[5], pars[6]);
 
-                                 inter2.mAudSources.Add(audSource.GetHashCode(), chnlNr);
+                                 avInterface.mAudSources.Add(audSource.GetHashCode(), chnlNr);
                                  table.Audsources.Add(audSource.GetHashCode(), audSource);
-                                 if (inter2.mIRtable == null) inter2.mIRtable = new SerialTable(inter2.GetKind());
-                                 var serialOutput = inter2.mIRtable.mOutputs[int.Parse(pars[7])];
+                                 if (avInterface.mIRtable == null) avInterface.mIRtable = new SerialTable(avInterface.GetKind());
+                                 var serialOutput = avInterface.mIRtable.mOutputs[int.Parse(pars[7])];
                                  TTSerialDevice serialDevice = null;
                                  foreach (var d in serialOutput.mDevices)
                                  {
@@ -675,20 +675,20 @@ namespace be.cyladex.nbtfile.doip
                               // a warning.
                               try
                               {
-                                 var inter2 = (AVSoftInterface) inter;
-                                 if (inter2.OldAudioOtherStart != -1 &&
-                                     inter2.OldAudioOtherStart < 256 &&
+                                 var avInterface = (AVSoftInterface) inter;
+                                 if (avInterface.OldAudioOtherStart != -1 &&
+                                     avInterface.OldAudioOtherStart < 256 &&
                                      loadNr >= 256)
                                  {
                                     loadNr &= 255;
                                  }
 
                                  var otherDevice = new TTOtherDevice(interFaceName, loadNr, inter.Address.CentralUnit);
-                                 inter2 = (AVSoftInterface) inter;
-                                 inter2.mOtherDevs.Add(otherDevice.GetHashCode(), chnlNr);
+                                 avInterface = (AVSoftInterface) inter;
+                                 avInterface.mOtherDevs.Add(otherDevice.GetHashCode(), chnlNr);
                                  table.otherdevices.Add(otherDevice.GetHashCode(), otherDevice);
-                                 if (inter2.mIRtable == null) inter2.mIRtable = new SerialTable(inter2.GetKind());
-                                 var serialOutput = inter2.mIRtable.mOutputs[int.Parse(pars[7])];
+                                 if (avInterface.mIRtable == null) avInterface.mIRtable = new SerialTable(avInterface.GetKind());
+                                 var serialOutput = avInterface.mIRtable.mOutputs[int.Parse(pars[7])];
                                  TTSerialDevice serialDevice = null;
                                  foreach (var d in serialOutput.mDevices)
                                  {
