@@ -40,16 +40,16 @@ namespace be.cyladex.nbtfile.doip.CurveConfiguration
                 item.IsStopKelvinCoupledToMaximumKelvin = listToComplete[1].IsStartKelvinCoupledToMaximumKelvin;
                 
                 //Set midnight adjustment
-                SinusCurveConfigurationItem item2 = listToComplete.Last();
+                SinusCurveConfigurationItem lastItem = listToComplete.Last();
                 // The trailing filler starts where the last real segment stops and runs on to
                 // midnight.
-                item2.StartTime = listToComplete[listToComplete.Count -2].StopTime;
-                item2.StartKelvin = listToComplete[listToComplete.Count - 2].StopKelvin;
-                item2.StopKelvin = listToComplete[listToComplete.Count - 2].StopKelvin;
-                item2.IsStartKelvinCoupledToMiniumKelvin = listToComplete[listToComplete.Count - 2].IsStopKelvinCoupledToMiniumKelvin;
-                item2.IsStartKelvinCoupledToMaximumKelvin = listToComplete[listToComplete.Count - 2].IsStopKelvinCoupledToMaximumKelvin;
-                item2.IsStopKelvinCoupledToMiniumKelvin = listToComplete[listToComplete.Count - 2].IsStopKelvinCoupledToMiniumKelvin;
-                item2.IsStopKelvinCoupledToMaximumKelvin = listToComplete[listToComplete.Count - 2].IsStopKelvinCoupledToMaximumKelvin;
+                lastItem.StartTime = listToComplete[listToComplete.Count -2].StopTime;
+                lastItem.StartKelvin = listToComplete[listToComplete.Count - 2].StopKelvin;
+                lastItem.StopKelvin = listToComplete[listToComplete.Count - 2].StopKelvin;
+                lastItem.IsStartKelvinCoupledToMiniumKelvin = listToComplete[listToComplete.Count - 2].IsStopKelvinCoupledToMiniumKelvin;
+                lastItem.IsStartKelvinCoupledToMaximumKelvin = listToComplete[listToComplete.Count - 2].IsStopKelvinCoupledToMaximumKelvin;
+                lastItem.IsStopKelvinCoupledToMiniumKelvin = listToComplete[listToComplete.Count - 2].IsStopKelvinCoupledToMiniumKelvin;
+                lastItem.IsStopKelvinCoupledToMaximumKelvin = listToComplete[listToComplete.Count - 2].IsStopKelvinCoupledToMaximumKelvin;
             }
             else
             {
