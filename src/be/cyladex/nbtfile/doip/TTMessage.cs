@@ -38,21 +38,21 @@ namespace be.cyladex.nbtfile.doip {
 
         public int RequiredPages { get { return 1; } }
 
-        public TTMessage(String name, short nr, string text1, string text2, int beeps) : base(name, new TTAdres(0,  54, nr)) {
+        public TTMessage(String name, short nr, string text1, string text2, int beeps) : base(name, new TTAdres(0, (byte)Functions.TPDISP, nr)) {
 			mText1 = text1;
 			mText2 = text2;
 			mBeeps = beeps;
 		}
 
         public TTMessage(short nr)
-            : base("Message", new TTAdres(0, 54, nr))
+            : base("Message", new TTAdres(0, (byte)Functions.TPDISP, nr))
         {
             mText1 = "";
             mText2 = "";
             mBeeps = 0;
         }
         public TTMessage(String name, short nr)
-            : base(name, new TTAdres(0, 54, nr))
+            : base(name, new TTAdres(0, (byte)Functions.TPDISP, nr))
         {
             mText1 = "";
             mText2 = "";
@@ -104,8 +104,8 @@ namespace be.cyladex.nbtfile.doip {
         {
             ResourceManager rm = new ResourceManager("be.cyladex.resources.Resources.MessageForm", typeof(ProsoftNames).Assembly);
             ShortNames shrtNms = new ShortNames();
-            String txt = shrtNms.FncShort[54] + " " + key.ToString().PadLeft(2, '0');
-            txt += " " + tabel.MakeString(54, key,-1);
+            String txt = shrtNms.FncShort[(int)Functions.TPDISP] + " " + key.ToString().PadLeft(2, '0');
+            txt += " " + tabel.MakeString((int)Functions.TPDISP, key,-1);
             element.AddText(txt, 4, 1);
             element.AddBlankLine(6);
             // E-mails print recipients, subject and body; the other types print target displays,
