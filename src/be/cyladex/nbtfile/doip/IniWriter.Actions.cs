@@ -130,7 +130,7 @@ namespace be.cyladex.nbtfile.doip
 						case (byte)Action.UpDown:
 							// Without coupling, up/down actions produce no parameters at all, not
 							// even the light parameter.
-							if (coupled == (int)RelayCoupling.none) return result;
+							if (coupled == OLEDButton.COUPLE_NONE) return result;
 							result[0] = (byte)ControlInterfaceEvents.RelaySwitch;
 							result[1] = (byte)ControlInterfaceEvents.RelayStop;
 							return result;
@@ -145,12 +145,12 @@ namespace be.cyladex.nbtfile.doip
 							break;
 						case (byte)Action.Up:
 						case (byte)Action.DownUp:
-							if (coupled == (int)RelayCoupling.none) return result;
+							if (coupled == OLEDButton.COUPLE_NONE) return result;
 							result[0] = (byte)ControlInterfaceEvents.Feedback;
 							break;
 						case (byte)Action.Down:
 						case (byte)Action.UpDown2:
-							if (coupled == (int)RelayCoupling.none) return result;
+							if (coupled == OLEDButton.COUPLE_NONE) return result;
 							result[0] = (byte)ControlInterfaceEvents.RelayOn;
 							break;
 					}
@@ -226,12 +226,12 @@ namespace be.cyladex.nbtfile.doip
 								break;
 							case (byte)Action.Up:
 							case (byte)Action.DownUp:
-								if (coupled == (int)RelayCoupling.none) return result;
+								if (coupled == OLEDButton.COUPLE_NONE) return result;
 								par = (int)ControlInterfaceEvents.Feedback;
 								break;
 							case (byte)Action.Down:
 							case (byte)Action.UpDown2:
-								if (coupled == (int)RelayCoupling.none) return result;
+								if (coupled == OLEDButton.COUPLE_NONE) return result;
 								par = (int)ControlInterfaceEvents.RelayOn;
 								break;
 						}

@@ -28,9 +28,6 @@ namespace be.cyladex.nbtfile.doip
             RelayImpulse, RelaySeries, Feedback, GoUp, FlagOn, LogicSet
         }
 
-        /// <summary>TTButton.IsCoupled: 0 when the relay has no partner.</summary>
-        private enum RelayCoupling { none = 0 }
-
         /// <summary>Actions of a binary (flag) output: the OFF and ON of Actions.</summary>
         private enum LogicActions { LogicReset = 0, LogicSet = 255 }
 
