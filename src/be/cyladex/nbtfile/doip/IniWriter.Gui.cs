@@ -549,14 +549,14 @@ namespace be.cyladex.nbtfile.doip
                                         // unset or unavailable get an empty name.
                                         for (int j = 0; j < 8; j++)
                                         {
-                                            int z = TTAudioSource.GenerateLookUpKey((byte)a.mInputs[j].CentralNr, a.mInputs[j].Nr);
+                                            int sourceKey = TTAudioSource.GenerateLookUpKey((byte)a.mInputs[j].CentralNr, a.mInputs[j].Nr);
                                             if (a.mInputs[j].Nr != 0 && a.mInputs[j].Available)
                                             {
 
-                                                TTAudioSource ts = doipTableManager.DoipTable.Audsources[z];
+                                                TTAudioSource ts = doipTableManager.DoipTable.Audsources[sourceKey];
                                                 if (ts != null)
                                                 {
-                                                    textWriter.WriteAttributeString("source" + j, z.ToString());
+                                                    textWriter.WriteAttributeString("source" + j, sourceKey.ToString());
 
                                                     int sz = TTAudioSource.GenerateLookUpKey((byte)a.mInputs[j].CentralNr, a.mInputs[j].Nr);
                                                     if (!sources.Contains(sz)) sources.Add(sz);

@@ -558,10 +558,10 @@ namespace be.cyladex.nbtfile.doip
                         // 8 buttons. That is also the width of the bistables byte, where button k
                         // sets bit k.
                         TTButton kkort = ii.GetButtonForKey((j * 8) + k);
-                        int x = 0;
+                        int bistableBit = 0;
                         if (kkort.IsBistable)
-                            x = 1;
-                        bistables |= (byte)(x << k);
+                            bistableBit = 1;
+                        bistables |= (byte)(bistableBit << k);
 
                         // Only the first four pages decide the page count. Page 0 always counts,
                         // and a later page counts when any button on it has a short or long
