@@ -789,14 +789,14 @@ namespace be.cyladex.nbtfile.doip
                 var sll = WriteOledExtraStrings(ii, extraStrings);
 
                 StreamWriter w = new StreamWriter(DirName + "\\aurus\\aurus" + ii.Address.GetHashCode() + "\\aurus.cfg", false, Encoding.ASCII);
-                String s = "";
-                int q = 0;
+                String pageSums = "";
+                int sumPlaceholder = 0;
                 for (int i = 0; i < sums.Length; i++)
-                    s += ";" + sums[i];
+                    pageSums += ";" + sums[i];
                 // The initial "s;0" is a placeholder. WriteOLEDS replaces it once all icon and
                 // text checksums are known.
-                w.WriteLine("p;" + numberofpages + s);
-                w.WriteLine("s;" + q);
+                w.WriteLine("p;" + numberofpages + pageSums);
+                w.WriteLine("s;" + sumPlaceholder);
                 String iconLine = "i";
                 for (int i = 0; i < icons2.Count; i++)
                     iconLine += ";" + icons2[i];
