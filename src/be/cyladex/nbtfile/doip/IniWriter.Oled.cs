@@ -386,10 +386,10 @@ namespace be.cyladex.nbtfile.doip
 
                         // write bmp.cfg
                         StreamWriter w = new StreamWriter(DirName + "\\aurus\\aurus_bmp\\bmp.cfg", false, Encoding.ASCII);
-                        string str = "s";
+                        string sumsLine = "s";
                         for (int i = 0; i < sums.Count; i++)
-                            str += ";" + sums[i];
-                        w.WriteLine(str);
+                            sumsLine += ";" + sums[i];
+                        w.WriteLine(sumsLine);
                         w.Flush();
                         w.Close();
                     }
