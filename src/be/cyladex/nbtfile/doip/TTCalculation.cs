@@ -95,9 +95,9 @@ namespace be.cyladex.nbtfile.doip
         public void ProcesLineFromNbt(DoipTable table, string line, int version, bool fixAudioZoneLoad = false)
         {
             var stringArray = line.Split(new[] {';'}, StringSplitOptions.RemoveEmptyEntries);
-            var str = stringArray[0];
+            var lineKind = stringArray[0];
             // Only lines starting with "-" carry a function set; all others are ignored.
-            if (str != "-") return;
+            if (lineKind != "-") return;
             ProcesFunctionSetFromNbt(stringArray, version);
         }
 
@@ -120,13 +120,13 @@ namespace be.cyladex.nbtfile.doip
 
         public void Print(PrintElement element, DoipTable tabel, int key, bool extended, int page)
         {
-            var temp = new ShortNames();
+            var shortNames = new ShortNames();
             element.AddData(GetDisplayString(true, true, tabel), "", 4, 1);
             element.AddBlankLine(6);
             foreach (var ts in mFunctionSets)
                 element.AddText(new[]
                 {
-                    temp.FncShort[ts.mFnc], tabel.GetDisplayString(ts.Centrale, ts.mFnc, ts.Load)
+                    shortNames.FncShort[ts.mFnc], tabel.GetDisplayString(ts.Centrale, ts.mFnc, ts.Load)
                 }, new[] {10, 80}, 3);
         }
     }

@@ -133,7 +133,7 @@ namespace be.cyladex.nbtfile.doip
 
         public override void Print(PrintElement element, DoipTable tabel, int key, bool extended, int page)
         {
-            var temp = new ShortNames();
+            var shortNames = new ShortNames();
             ResourceManager rman = new ResourceManager("be.cyladex.resources.NBTRes.ProSoftRes", typeof(ProsoftNames).Assembly);
             string tc = GetDisplayString(true, true, tabel);
             element.AddText(tc, 4, 1);
@@ -141,7 +141,7 @@ namespace be.cyladex.nbtfile.doip
 
             // The argument order here is fnc, load, centrale, while the Calculation print passes
             // centrale, fnc, load.
-            element.AddText(new string[] { rman.GetString("TC"), temp.FncShort[DaliDimmer.mFnc], tabel.GetDisplayString(DaliDimmer.Centrale, DaliDimmer.mFnc, DaliDimmer.Load) }, new int[] { 10, 100, 140 }, 3);
+            element.AddText(new string[] { rman.GetString("TC"), shortNames.FncShort[DaliDimmer.mFnc], tabel.GetDisplayString(DaliDimmer.Centrale, DaliDimmer.mFnc, DaliDimmer.Load) }, new int[] { 10, 100, 140 }, 3);
 
         }
             
