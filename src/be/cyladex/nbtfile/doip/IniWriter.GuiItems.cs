@@ -584,18 +584,18 @@ namespace be.cyladex.nbtfile.doip
             TTDeviceList<int, TTLocalMood> localmoods = tabel.localmoods;
             for (int i = 0; i < localmoods.Count; i++)
             {
-                bool b = false;
+                bool found = false;
                 // Local moods, timed moods and step functions are scanned over ten output slots.
                 // General moods below are scanned over five extended functions.
                 for (int j = 0; j < 10; j++)
                 {
                     if (localmoods.Values[i].mOutput[j].mFnc == fnc && localmoods.Values[i].mOutput[j].Load == ld)
                     {
-                        b = true;
+                        found = true;
                         break;
                     }
                 }
-                if (b)
+                if (found)
                 {
                     c = ZoekCentrale((int)TTFnc.Fnc.MOOD, localmoods.Keys[i], tabel, count);
                     if (c != 0) return c;
@@ -604,14 +604,14 @@ namespace be.cyladex.nbtfile.doip
             TTDeviceList<int, TTGeneralMood> generalmoods = tabel.generalmoods;
             for (int i = 0; i < generalmoods.Count; i++)
             {
-                bool b = false;
+                bool found = false;
                 for (int j = 0; j < 5; j++)
                     if (generalmoods.Values[i].GetExtFncs(j).mFnc == fnc && generalmoods.Values[i].GetExtFncs(j).Load == ld)
                     {
-                        b = true;
+                        found = true;
                         break;
                     }
-                if (b)
+                if (found)
                 {
                     c = ZoekCentrale((int)TTFnc.Fnc.EXTENDED_ADVANCED_MOD, generalmoods.Keys[i], tabel, count);
                     if (c != 0) return c;
@@ -620,16 +620,16 @@ namespace be.cyladex.nbtfile.doip
             TTDeviceList<int, TTLocalMood> timedlmoods = tabel.timedlmoods;
             for (int i = 0; i < timedlmoods.Count; i++)
             {
-                bool b = false;
+                bool found = false;
                 for (int j = 0; j < 10; j++)
                 {
                     if (timedlmoods.Values[i].mOutput[j].mFnc == fnc && timedlmoods.Values[i].mOutput[j].Load == ld)
                     {
-                        b = true;
+                        found = true;
                         break;
                     }
                 }
-                if (b)
+                if (found)
                 {
                     c = ZoekCentrale((int)TTFnc.Fnc.TIMEDMOOD, timedlmoods.Keys[i], tabel, count);
                     if (c != 0) return c;
@@ -638,16 +638,16 @@ namespace be.cyladex.nbtfile.doip
             TTDeviceList<int, TTLocalMood> stepfuncties = tabel.stepfuncties;
             for (int i = 0; i < stepfuncties.Count; i++)
             {
-                bool b = false;
+                bool found = false;
                 for (int j = 0; j < 10; j++)
                 {
                     if (stepfuncties.Values[i].mOutput[j].mFnc == fnc && stepfuncties.Values[i].mOutput[j].Load == ld)
                     {
-                        b = true;
+                        found = true;
                         break;
                     }
                 }
-                if (b)
+                if (found)
                 {
                     c = ZoekCentrale((int)TTFnc.Fnc.STEP_FUNC, stepfuncties.Keys[i], tabel, count);
                     if (c != 0) return c;
