@@ -331,13 +331,13 @@ namespace be.cyladex.nbtfile.doip
 			catch (Exception)
 			{
 			}
-			bool b = true;
+			bool allWritten = true;
 			// Every interface is written even after one fails; the result is false if any failed.
 			foreach (InputInterface inpif in doipTabelManager.DoipTable.InputInterfaces.Values)
-				b &= inpif.WriteInterfaceData(doipTabelManager, writeAction, mDirName);
+				allWritten &= inpif.WriteInterfaceData(doipTabelManager, writeAction, mDirName);
 			foreach (OutputInterface outif in doipTabelManager.DoipTable.ointerfaces.Values)
-				b &= outif.WriteInterfaceData(doipTabelManager, writeAction, mDirName);
-			return b;
+				allWritten &= outif.WriteInterfaceData(doipTabelManager, writeAction, mDirName);
+			return allWritten;
 		}
 
 		private bool WriteMitsubishiSpeed(DoipTable tabel)
