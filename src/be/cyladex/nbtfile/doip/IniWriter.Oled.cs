@@ -22,7 +22,7 @@ namespace be.cyladex.nbtfile.doip
     {
         private void WriteButtonsToDiagnostics(InputInterface ii, int p, XmlTextWriter writer)
         {
-            String n = "";
+            String name = "";
 
             // j is the 1-based input number starting at p. Empty slots are skipped, and the load
             // is the interface's first input number plus j - 1.
@@ -33,13 +33,13 @@ namespace be.cyladex.nbtfile.doip
                 if (button == null)
                     continue;
 
-                String pp = (ii.InpStart + j - 1).ToString() + " (" + ii.Address.ToString() + "/" + j.ToString() + ")";
+                String inputPrefix = (ii.InpStart + j - 1).ToString() + " (" + ii.Address.ToString() + "/" + j.ToString() + ")";
 
                 // Inputs without a description get a generic name built from the load number.
                 if (button.GetInfo().Trim().Equals(""))
-                    n = pp + ": " + Rsm.GetString("DIG_INP_NUMBER") + " " + (ii.InpStart + j - 1).ToString();
+                    name = inputPrefix + ": " + Rsm.GetString("DIG_INP_NUMBER") + " " + (ii.InpStart + j - 1).ToString();
                 else
-                    n = pp + ": " + button.GetInfo().Trim();
+                    name = inputPrefix + ": " + button.GetInfo().Trim();
 
                 //            <ITEM cen="11" fnc="5" ld="1" lvl="0" opt="0" icon="0" name="x">
                 writer.WriteStartElement("ITEM");
@@ -54,7 +54,7 @@ namespace be.cyladex.nbtfile.doip
                 writer.WriteAttributeString("opt", "0");
                 writer.WriteAttributeString("icon", "0");
                 writer.WriteAttributeString("readonly", "true");
-                writer.WriteAttributeString("name", n);
+                writer.WriteAttributeString("name", name);
                 writer.WriteEndElement();
             }
         }
@@ -74,8 +74,8 @@ namespace be.cyladex.nbtfile.doip
                 writer.WriteAttributeString("lvl", "0");
                 writer.WriteAttributeString("opt", "0");
                 writer.WriteAttributeString("icon", "0");
-                String mw = tabel.MakeString(fnc, lijst.Keys[i], true, 0);
-                writer.WriteAttributeString("name", mw);
+                String name = tabel.MakeString(fnc, lijst.Keys[i], true, 0);
+                writer.WriteAttributeString("name", name);
                 writer.WriteAttributeString("readonly", "false");
                 writer.WriteEndElement();
             }
@@ -93,15 +93,15 @@ namespace be.cyladex.nbtfile.doip
                 writer.WriteAttributeString("lvl", "0");
                 writer.WriteAttributeString("opt", "0");
                 writer.WriteAttributeString("icon", "0");
-                string n;
+                string name;
                 // nameStyle 1 prefixes the name with address and load, and takes the text from the
                 // device's own function and central unit rather than fnc.
                 if (nameStyle == 1)
-                    n = "(" + px.Value.mAdres + "/" + px.Value.Load + "): " +
+                    name = "(" + px.Value.mAdres + "/" + px.Value.Load + "): " +
                     tabel.GetDisplayString(px.Value.Centrale, px.Value.Fnc, px.Value.Load);
                 else
-                    n = tabel.MakeString(fnc, px.Value.Load, true, 0);
-                writer.WriteAttributeString("name", n);
+                    name = tabel.MakeString(fnc, px.Value.Load, true, 0);
+                writer.WriteAttributeString("name", name);
                 writer.WriteAttributeString("readonly", "false");
                 writer.WriteEndElement();
             }
@@ -121,8 +121,8 @@ namespace be.cyladex.nbtfile.doip
                 writer.WriteAttributeString("lvl", "0");
                 writer.WriteAttributeString("opt", "0");
                 writer.WriteAttributeString("icon", "0");
-                String mw = tabel.MakeString(fnc, lijst.Keys[i], true, 0);
-                writer.WriteAttributeString("name", mw);
+                String name = tabel.MakeString(fnc, lijst.Keys[i], true, 0);
+                writer.WriteAttributeString("name", name);
                 writer.WriteAttributeString("readonly", "false");
                 writer.WriteEndElement();
             }
