@@ -134,26 +134,26 @@ namespace be.cyladex.nbtfile.doip
         {
             try
             {
-                bool has = false;
+                bool hasOledPanel = false;
                 foreach (InputInterface ii in tabel.InputInterfaces.Values)
                 {
                     if (ii is AURUS_OLED_Interface)
                     {
-                        has = true;
+                        hasOledPanel = true;
                         break;
                     }
                 }
-                if (!has)
+                if (!hasOledPanel)
                     return true;
 
                 string alarmiconname = "Mess_Alarm_icon";
                 if (!tofile)
                 {
-                    int c = 0;
+                    int suffix = 0;
                     while (OLEDLibrary.mOledIcons.ContainsKey(alarmiconname))
                     {
-                        alarmiconname = "Mess_Alarm_icon" + c;
-                        c++;
+                        alarmiconname = "Mess_Alarm_icon" + suffix;
+                        suffix++;
                     }
                     OLEDIcon icon = new OLEDIcon(alarmiconname, OLEDLibrary.mOledIcons["exclimationMark01"].mOnImage,
                         OLEDLibrary.mOledIcons["visit03"].mOnImage, true, 10);
@@ -185,8 +185,8 @@ namespace be.cyladex.nbtfile.doip
                         {
                             try
                             {
-                                bool bok = WriteOLEDToMicros((AURUS_OLED_Interface)ii, allIcons, alarmiconname, tabel, tofile);
-                                if (!bok)
+                                bool written = WriteOLEDToMicros((AURUS_OLED_Interface)ii, allIcons, alarmiconname, tabel, tofile);
+                                if (!written)
                                     ok = false;
                             }
                             catch (AggregateException)
