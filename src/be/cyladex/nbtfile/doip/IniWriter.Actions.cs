@@ -279,12 +279,12 @@ namespace be.cyladex.nbtfile.doip
 		{
 			if (tekst.Length > 0)
 			{
-				var b = Encoding.Unicode.GetBytes(tekst);
+				var textBytes = Encoding.Unicode.GetBytes(tekst);
 				// Cutting at 14 bytes can split a surrogate pair, since the limit counts bytes,
 				// not characters.
-				for (int i = 0; (i < b.Length) && (i < 14); i++)
+				for (int i = 0; (i < textBytes.Length) && (i < 14); i++)
 				{
-					bytes.Add(b[i]);
+					bytes.Add(textBytes[i]);
 				}
 			}
 			bytes.Add(0);
