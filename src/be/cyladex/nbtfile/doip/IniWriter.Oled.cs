@@ -332,27 +332,27 @@ namespace be.cyladex.nbtfile.doip
                                 continue;
                             StreamReader rd = new StreamReader(info.FullName + "\\aurus.cfg");
                             List<string> lines = new List<string>();
-                            string l;
-                            int s = 0;
-                            while ((l = rd.ReadLine()) != null)
+                            string cfgLine;
+                            int panelSum = 0;
+                            while ((cfgLine = rd.ReadLine()) != null)
                             {
-                                string[] parts = l.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
+                                string[] parts = cfgLine.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
                                 switch (parts[0])
                                 {
                                     // A "p" line reads "p;<page count>;<page sums...>". Index 1
                                     // holds the page count, not a checksum, so summing starts at
                                     // index 2. For example, "p;2;10;20;0" adds 30.
                                     case "p":
-                                        lines.Add(l);
+                                        lines.Add(cfgLine);
                                         for (int j = 2; j < parts.Length; j++)
-                                            s += int.Parse(parts[j]);
+                                            panelSum += int.Parse(parts[j]);
                                         break;
                                     case "s":
                                         break;
                                     case "t":
-                                        lines.Add(l);
+                                        lines.Add(cfgLine);
                                         for (int j = 1; j < parts.Length; j++)
-                                            s += int.Parse(parts[j]);
+                                            panelSum += int.Parse(parts[j]);
                                         break;
                                     case "i":
                                         // The checksum of every panel's aurus.cfg is rebuilt here,
@@ -360,12 +360,12 @@ namespace be.cyladex.nbtfile.doip
                                         // depends on the icon checksums in sums and on the shared
                                         // strings checksum. Any old "s" line is dropped and a
                                         // fresh one is appended last.
-                                        lines.Add(l);
+                                        lines.Add(cfgLine);
                                         // Icon numbers in the "i" line are 1-based file numbers
                                         // (bmp1.img is sums[0]), so one is subtracted before
                                         // indexing sums.
                                         for (int j = 1; j < parts.Length; j++)
-                                            s += sums[int.Parse(parts[j]) - 1];
+                                            panelSum += sums[int.Parse(parts[j]) - 1];
                                         break;
                                 }
                             }
@@ -374,7 +374,7 @@ namespace be.cyladex.nbtfile.doip
                             // The "s" line carries the grand total of page, text and icon sums
                             // plus the txt.img checksum, followed by the txt.img checksum itself.
                             // For example, a panel total of 30 with sum 5 gives "s;35;5".
-                            lines.Add("s;" + (s + sum) + ";" + sum);
+                            lines.Add("s;" + (panelSum + sum) + ";" + sum);
 
                             rd.Close();
                             StreamWriter wt = new StreamWriter(info.FullName + "\\aurus.cfg", false, Encoding.ASCII);
