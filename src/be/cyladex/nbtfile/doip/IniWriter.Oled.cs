@@ -832,8 +832,7 @@ namespace be.cyladex.nbtfile.doip
                 int length = 28;
                 if (i + length > extraStrings.Count)
                     length = extraStrings.Count - i;
-                int s = WriteOledExtraStrings(DirName + "\\aurus\\aurus" + ii.Address.GetHashCode() + "\\strings" + (i / 28) + ".cfg", extraStrings.GetRange(i, length));
-                sums.Add(s);
+                sums.Add(WriteOledExtraStrings(DirName + "\\aurus\\aurus" + ii.Address.GetHashCode() + "\\strings" + (i / 28) + ".cfg", extraStrings.GetRange(i, length)));
             }
             return sums.ToArray();
         }
