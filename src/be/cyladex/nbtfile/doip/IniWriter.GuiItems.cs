@@ -188,8 +188,8 @@ namespace be.cyladex.nbtfile.doip
                         Motors.Add((ushort)ttfs.Load | (ttfs.Centrale << 16));
                     break;
                 case (int)TTFnc.Fnc.LCS122_CMD:
-                    int k = TTAudioZone.GenerateLookUpKey(ttfs.Centrale, ttfs.Load);
-                    if (!AudZones.Contains(k)) AudZones.Add(k);
+                    int zoneKey = TTAudioZone.GenerateLookUpKey(ttfs.Centrale, ttfs.Load);
+                    if (!AudZones.Contains(zoneKey)) AudZones.Add(zoneKey);
                     break;
             }
         }
