@@ -715,7 +715,7 @@ namespace be.cyladex.prosoft.forms
                             inputDescription.chbCoupleVertical.Enabled = true;
                             inputDescription.chbCoupleVertical.Checked = true;
                             break;
-                        // State 3 marks a button that another one is coupled to. In horizontal
+                        // COUPLE_SLAVE marks a button that another one is coupled to. In horizontal
                         // orientation it is shown checked and locked. Otherwise the loop finds the
                         // button whose partner is this one and mirrors that button's vertical
                         // state, still locked.

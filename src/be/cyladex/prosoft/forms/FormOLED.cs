@@ -844,8 +844,8 @@ namespace be.cyladex.prosoft.forms{
         public bool GetTextCoupled() => GetTextCoupled(tabControl1.SelectedIndex, mButtonNr);
 
         /// <summary>
-        /// The coupling value that means "text shared" depends on orientation: 1 when vertical, 2
-        /// when horizontal.
+        /// The coupling value that means "text shared" depends on orientation: COUPLE_RIGHT when
+        /// vertical, COUPLE_BELOW when horizontal.
         /// </summary>
         public bool GetTextCoupled(int pagnr, int buttonnr){
             if (this.mTable.getVertical()){
@@ -888,8 +888,8 @@ namespace be.cyladex.prosoft.forms{
         }
 
         /// <summary>
-        /// Arrows are offered only for coupled buttons (value 1 or 2) whose function and action are
-        /// listed below. Everything else hides the list. The function comes from the long press
+        /// Arrows are offered only for coupled masters (COUPLE_RIGHT or COUPLE_BELOW) whose
+        /// function and action are listed below. Everything else hides the list. The function comes from the long press
         /// when the short press has none.
         /// </summary>
         private void SelectArrow(){
