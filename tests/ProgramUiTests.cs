@@ -160,6 +160,27 @@ namespace Tests
 			}
 		}
 
+		// Wind sensor presets: another day or night item chosen in the boxes is stored in the sensor.
+		[Fact]
+		public void WindPresetsChosenInTheBoxesAreStoredInTheSensor()
+		{
+			var sensor = new TTSensor((int)Sensors.WIND_SENSOR, 0, 10, 5, 0, 0, new int[2], new int[2], new int[2], new int[2], "Wind", 0, 1, 1, "m/s", 0, 40, 1, "");
+			using (var form = new Form())
+			using (var presets = new WindPresetControl { CurrentSensor = sensor })
+			{
+				form.Controls.Add(presets);
+				form.Show();
+				var day = Field<DomainUpDown>(presets, "udPresetDay");
+				var night = Field<DomainUpDown>(presets, "udPresetNight");
+				day.SelectedIndex = day.Items.Count / 2;
+				night.SelectedIndex = night.Items.Count / 4;
+
+				Assert.NotEqual(10f, sensor.GetDay());
+				Assert.Equal(((DudObject)day.SelectedItem).GetFloatIndex(), sensor.GetDay());
+				Assert.Equal(((DudObject)night.SelectedItem).GetFloatIndex(), sensor.GetNight());
+			}
+		}
+
 		// New interface: discontinued groups start hidden, and the chosen type is what the
 		// dialog gives back.
 		[Fact]
