@@ -59,7 +59,8 @@ namespace be.cyladex.guitable.usercontrols
         }
 
         /// <summary>
-        /// Returns null when the custom host cannot be resolved or the port is not an integer;
+        /// Returns null when the custom host cannot be resolved while DNS is reachable, or the
+        /// port is not an integer;
         /// "Default" always succeeds.
         /// </summary>
         public GuiConnectionSetting GetIPInfo()
@@ -92,6 +93,7 @@ namespace be.cyladex.guitable.usercontrols
                         try
                         {
                             IPHostEntry host = Dns.GetHostEntry("www.vendor.example");
+                            return null;
                         }
                         catch (Exception ex2)
                         {
@@ -102,8 +104,6 @@ namespace be.cyladex.guitable.usercontrols
                                 return null;
                             
                         }
-
-                        return null;
                     }
                 }
 
