@@ -255,5 +255,21 @@ namespace Tests
 				Assert.True(form.mOk);
 			}
 		}
+
+		// Panel connection, Custom: a host name that is not resolved while the DNS check host is not
+		// either (no DNS reached) is taken as typed, with its port.
+		[Fact]
+		public void ACustomHostNameIsTakenAsTypedWhenNoDnsIsReached()
+		{
+			using (var setter = new be.cyladex.guitable.usercontrols.ConnectionSetter())
+			{
+				setter.SetIPInfo(new GuiConnectionSetting(false, "panel.invalid", 55957));
+				var info = setter.GetIPInfo();
+
+				Assert.NotNull(info);
+				Assert.Equal("panel.invalid", info.HostName);
+				Assert.Equal(55957, info.PortNr);
+			}
+		}
 	}
 }
