@@ -293,7 +293,7 @@ namespace be.cyladex.nbtfile.doip
                 return -1;
 
             int key = TTOtherDevice.GenerateLookUpKey((byte)inputInterface.Address.CentralUnit, adres);
-            if (DoipTable.audiozones.ContainsKey(key))
+            if (DoipTable.otherdevices.ContainsKey(key))
                 return -1;
             return (short)adres;
         }
