@@ -332,7 +332,7 @@ namespace be.cyladex.nbtfile.doip
                                         new TTFncSet((byte)ObjectTypes.Relay, t, (byte)area, (byte)0,
                                             (byte)lm.GetRlvl(t, area), (byte)0), stwr, 'r');
                         }
-                        for (short t = 1; t < tabel.GetMaxDimmer(); t++)
+                        for (short t = 1; t <= tabel.GetMaxDimmer(); t++)
                         {
                             if (lm.GetDlvl(t, area) != 3)
                                 if (tabel.GetName((byte)ObjectTypes.Dimmer, t, area) != "")
