@@ -186,6 +186,38 @@ namespace Tests
 			}
 		}
 
+		// A general mood that dims the last dimmer (504, named, on a TDS13609 whose dimmers are 497 to 504) to 40 %
+		// is saved and opened again: the level comes back.
+		[Fact]
+		public void GeneralMoodLevelOfTheLastDimmerSurvivesSaveAndOpen()
+		{
+			var workspace = (ProsoftWorkspaceContext)WorkspaceFactory.CreateNewWorkspaceContext("ProsoftTests");
+			var table = new DoipTable(5);
+			workspace.DoipTableManager.DoipTable = table;
+			table.InitTabel();
+			var address = table.GetNextIOAdress(table.Centrales.Values[0], true);
+			var dimmers = new OutputInterface((int)be.cyladex.nbtbase.constants.Interfaces.TDS13609, address, 0, 497, 0, 0, "");
+			dimmers.mDimmers[7].Name = "Hall";
+			table.ointerfaces.Add(address.GetHashCode(), dimmers);
+			var mood = new TTGeneralMood("Evening", 1, 3, false);
+			mood.SetDlvl(504, 40, 1);
+			table.generalmoods.Add(mood.GetHashCode(), mood);
+			string file = Path.Combine(Path.GetTempPath(), "prosoft-test-" + Guid.NewGuid().ToString("N") + ".nbt");
+			try
+			{
+				Assert.True(workspace.DoipWriter.WriteToDisk(file, workspace.DoipTableManager, workspace.IconConfigurationRepository));
+				workspace.DoipTableManager.DoipTable = new DoipTable(3);
+				new NbtLoaderService().LoadFile(file, workspace.WorkFolderService, workspace, "3.0.0.0", "");
+
+				Assert.Equal(40, workspace.DoipTableManager.DoipTable.generalmoods[mood.GetHashCode()].GetDlvl(504, 1));
+			}
+			finally
+			{
+				File.Delete(file);
+				workspace.Dispose();
+			}
+		}
+
 		// A function selector's tunable-white button (FncSelector) on a set stored without brightness (254): the
 		// user ticks "Set brightness"; the dialog offers the default 100 %, so OK does not store "no brightness" again.
 		[Fact]
