@@ -60,7 +60,7 @@ namespace be.cyladex.prosoft.Classes
             var userCredentials = GetSavedCloudUserCredentials();
 
             id = 0;
-            if (!File.Exists(_deviceCredentailsPersistancyPath))
+            if (userCredentials == null || !File.Exists(_deviceCredentailsPersistancyPath))
                 return null;
 
             string[] deviceCredentailsData = File.ReadAllLines(_deviceCredentailsPersistancyPath);
