@@ -74,5 +74,29 @@ namespace Tests
 				store.ClearPersistancyDeviceCredentials();
 			}
 		}
+
+		// A device login left behind once the cloud login is cleared belongs to no user: none is
+		// given.
+		[Fact]
+		public void DeviceLoginWithoutACloudLoginIsNotGiven()
+		{
+			EnsureStoreFolder();
+			var store = new CredentialStore();
+			try
+			{
+				store.SaveCloudUserCredentials("first@example.org", "one");
+				store.SaveDeviceCredentials(7, "first@example.org", "ui_15000_7", "two");
+				store.ClearPersistancyCloudCredentials();
+
+				long id;
+				Assert.Null(store.GetSavedDeviceCredentials(out id));
+				Assert.Equal(0, id);
+			}
+			finally
+			{
+				store.ClearPersistancyCloudCredentials();
+				store.ClearPersistancyDeviceCredentials();
+			}
+		}
 	}
 }
