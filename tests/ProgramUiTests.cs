@@ -562,6 +562,73 @@ namespace Tests
 			}
 		}
 
+		// Guisoft, a manual smart GUI: four lights dropped on the page stack in rows; with the page scrolled down two
+		// rows, a fifth dropped below the last visible one goes after the four.
+		[Fact]
+		public void AButtonDroppedOnAScrolledSmartGuiPageGoesInTheRowUnderThePointer()
+		{
+			string built = AppDomain.CurrentDomain.BaseDirectory;
+			foreach (var file in new[] { "GUI Icons", "Resources" }.SelectMany(f => Directory.GetFiles(Path.Combine(built, f), "*", SearchOption.AllDirectories)))
+			{
+				string to = Path.Combine(Application.StartupPath, file.Substring(built.Length).TrimStart('/'));
+				Directory.CreateDirectory(Path.GetDirectoryName(to));
+				File.Copy(file, to, true);
+			}
+			var seen = new List<string>();
+			var driver = new UiDriver(() => string.Join(" ", seen));
+			driver.Tick += (s, e) =>
+			{
+				var top = Application.OpenForms.Cast<Form>().LastOrDefault();
+				if (top is be.cyladex.prosoft.forms.cloud.FormLogin) top.Close();
+				else if (top != null && (top.GetType().Name == "MessageBoxForm" || top is FormNewGui || top is FormSmartGui))
+				{
+					seen.Add(top.GetType().Name);
+					if (top is FormNewGui) Field<RadioButton>(top, "rdbManualGui").Checked = true;
+					if (top is FormSmartGui) { Field<Button>(top, "btnNew").PerformClick(); Field<TextBox>(top, "txbGuiName").Focus(); Field<TextBox>(top, "txbGuiName").Text = "Hall panel"; }
+					var ok = top is FormSmartGui ? Field<Button>(top, "btnOK") : top is FormNewGui ? Field<OKCancelPanel>(top, "okCancelPanel1").OKButton
+						: top.Controls.OfType<Button>().First(b => b.Text == "OK");
+					top.BeginInvoke(new Action(() => ok.PerformClick()));
+				}
+			};
+			driver.Start();
+			var main = OpenMainWindow(3);
+			for (int i = 0; i < 5; i++)
+			{
+				var relay = WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces.Values[0].mRelays[i];
+				relay.Name = "Light " + i;
+				relay.Icon = 2;
+				relay.Room = 1;
+			}
+			try
+			{
+				main.GetType().GetMethod("tsbGuisoft_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { main, EventArgs.Empty });
+				Assert.Contains("FormSmartGui", seen);
+				var rooms = Field<ComboBox>(main, "cmbRooms");
+				rooms.SelectedItem = rooms.Items.Cast<object>().Single(r => r.ToString() == WorkspaceContext.Current.DoipTableManager.DoipTable.rooms[1].Name);
+				var items = Field<ListView>(main, "lsvGuiRoomItems").Items.Cast<ListViewItem>().OrderBy(i => ((GuiButton)i.Tag).mDisplayName).ToList();
+				var page = main.pnlGUI;
+				Action<ListViewItem, int> drop = (item, y) =>
+				{
+					var at = page.PointToScreen(new System.Drawing.Point(20, y));
+					main.panel_DragDrop(page, new DragEventArgs(new DataObject(item.Tag), 0, at.X, at.Y, DragDropEffects.Copy, DragDropEffects.Copy));
+				};
+				for (int i = 0; i < 4; i++) drop(items[i], page.Height - 1);
+				page.AutoScrollMinSize = new System.Drawing.Size(0, 2000);
+				page.AutoScrollPosition = new System.Drawing.Point(0, 64);
+				drop(items[4], 110);
+
+				var placed = WorkspaceContext.Current.DoipTableManager.DoipTable.guis.Values[0].mPages.SelectMany(p => p.mItems).OrderBy(b => b.Top).ToList();
+				Assert.Equal(5, placed.Count);
+				Assert.Equal(((GuiButton)items[4].Tag).mFncSet.GetTTAdres(), placed[4].mFncSet.GetTTAdres());
+			}
+			finally
+			{
+				main.Dispose();
+				WorkspaceContext.Current.Dispose();
+				driver.Stop();
+			}
+		}
+
 		// Edit > Functions, GMD, New: the list's kind 10 opens the general mood form (Functions.GENERALMOOD is the GMD
 		// code), and a mood named there and taken with OK is in the table (NewProjectIsSavedAndOpensAgain saves and opens one).
 		[Fact]
