@@ -969,6 +969,14 @@ namespace be.cyladex.prosoft
                     centralUnit.Value.PreviewPropertyChanged += CentralUnit_PreviewPropertyChanged;
                 }
             }
+            else if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Reset)
+            {
+                foreach (var centralUnit in (TTSortedList<int, CentralUnit>)sender)
+                {
+                    centralUnit.Value.PropertyChanged += CentralUnit_PropertyChanged;
+                    centralUnit.Value.PreviewPropertyChanged += CentralUnit_PreviewPropertyChanged;
+                }
+            }
             else if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Remove)
             {
                 foreach (var centralUnit in e.OldItems.OfType<KeyValuePair<int, CentralUnit>>())
@@ -1176,7 +1184,7 @@ namespace be.cyladex.prosoft
             {
                 ((TTSortedList<int, CentralUnit>)e.NewValue).CollectionChanged += Centrals_CollectionChanged;
 
-                Centrals_CollectionChanged(this, new System.Collections.Specialized.NotifyCollectionChangedEventArgs(System.Collections.Specialized.NotifyCollectionChangedAction.Reset));
+                Centrals_CollectionChanged(e.NewValue, new System.Collections.Specialized.NotifyCollectionChangedEventArgs(System.Collections.Specialized.NotifyCollectionChangedAction.Reset));
             }
         }
 
