@@ -111,5 +111,29 @@ namespace Tests
 				workspace.Dispose();
 			}
 		}
+
+		// A table whose central-unit list is replaced by a new one: a unit of the new list that gets a new public
+		// address drops the connection the workspace keeps for its serial number.
+		[Fact]
+		public void UnitOfAReplacedCentralUnitListDropsItsConnectionOnANewAddress()
+		{
+			var workspace = (ProsoftWorkspaceContext)WorkspaceFactory.CreateNewWorkspaceContext("ProsoftTests");
+			try
+			{
+				var table = new DoipTable(5);
+				workspace.DoipTableManager.DoipTable = table;
+				var unit = new CentralUnit(1, 0, "Unit one", "1234", "", "", 0, 0);
+				table.Centrales = new be.cyladex.nbtbase.classes.TTSortedList<int, CentralUnit> { { 1, unit } };
+				workspace.CentralUnitConnections[1234] = null;
+
+				unit.PublicIp = "10.0.0.2";
+
+				Assert.False(workspace.CentralUnitConnections.ContainsKey(1234));
+			}
+			finally
+			{
+				workspace.Dispose();
+			}
+		}
 	}
 }
