@@ -138,12 +138,14 @@ namespace be.cyladex.nbtfile.interfaces.Fix
                 {
                     iiInterface.SensStart = nextInterfaceStart;
                     nextInterfaceStart = nextInterfaceStart + iiInterface.mSensCount;
-                    // An interface's sensors are only moved after its new SensStart is set,
-                    // because MoveSensor builds the new Load from that start.
-                    foreach (KeyValuePair<TTSensor, Tuple<InputInterface, List<TTFncSet>, List<TTSensor>, List<LcdInfo>, List<InputInterface>, List<Room>, List<ItemList>>> kvp in adresToFix.Where(x => x.Value.Item1 == iiInterface))
-                    {
-                        MoveSensor(kvp.Key, iiInterface, kvp.Value.Item2, kvp.Value.Item4, kvp.Value.Item5, kvp.Value.Item6, kvp.Value.Item7, doipTable);
-                    }
+                }
+                // The sensors are only moved after every new SensStart is set, because MoveSensor
+                // builds the new Load from that start. Sensors moving up go from the highest Load
+                // down and sensors moving down from the lowest up, so none lands on the key of a
+                // sensor that has not moved yet.
+                foreach (KeyValuePair<TTSensor, Tuple<InputInterface, List<TTFncSet>, List<TTSensor>, List<LcdInfo>, List<InputInterface>, List<Room>, List<ItemList>>> kvp in adresToFix.OrderByDescending(x => Math.Sign(x.Value.Item1.SensStart + x.Value.Item1.Sensors[x.Key.GetHashCode()] - x.Key.Load) * x.Key.Load))
+                {
+                    MoveSensor(kvp.Key, kvp.Value.Item1, kvp.Value.Item2, kvp.Value.Item4, kvp.Value.Item5, kvp.Value.Item6, kvp.Value.Item7, doipTable);
                 }
                 // The search runs again on the updated table. This loop only ends if each pass
                 // removes at least one overlap.
