@@ -286,5 +286,35 @@ namespace Tests
 			sensor.SetType((int)be.cyladex.nbtbase.constants.Sensors.HUMIDITY_SENSOR);
 			Assert.Equal(60, sensor.GetTDSValueFromLevel(60f, 28));
 		}
+
+		// Opening a file (nbtLezer) packs the interfaces whose sensor zones start inside an airco IP interface's range
+		// right after that range: eight sensors at 50 to 57 move up by six to 56 to 63, each keeping its offset.
+		[Fact]
+		public void SensorsShiftedUpByLessThanTheirCountKeepTheirZonesAndOffsets()
+		{
+			var table = new DoipTable(5);
+			table.InitTabel();
+			var airco = InputInterface.CreateInputInterface("Airco", (int)be.cyladex.nbtbase.constants.Interfaces.TDS_AIRCO_IP, new BusAdres(1, 1, 10), 0, 0, 0, 0, 0);
+			airco.SensStart = 40;
+			airco.mSensCount = 16;
+			var inputs = InputInterface.CreateInputInterface("Inputs", 9, new BusAdres(1, 1, 11), 0, 0, 0, 0, 0);
+			inputs.SensStart = 50;
+			inputs.mSensCount = 8;
+			for (int i = 0; i < 8; i++)
+			{
+				var sensor = new TTSensor("Zone " + i, 1, (short)(50 + i));
+				table.Sensors.Add(sensor.GetHashCode(), sensor);
+				inputs.Sensors.Add(sensor.GetHashCode(), i);
+			}
+			table.InputInterfaces.Add(airco.Address.GetHashCode(), airco);
+			table.InputInterfaces.Add(inputs.Address.GetHashCode(), inputs);
+
+			be.cyladex.nbtfile.interfaces.Fix.FixTools.FixSensorZoneRangeOverlapsBecauseOfAircoIp(table);
+
+			Assert.Equal(Enumerable.Range(56, 8), table.Sensors.Values.Select(x => (int)x.Load));
+			Assert.Equal(Enumerable.Range(0, 8).Select(i => "Zone " + i), table.Sensors.Values.Select(x => x.Name));
+			Assert.Equal(table.Sensors.Keys, inputs.Sensors.Keys);
+			Assert.Equal(Enumerable.Range(0, 8), inputs.Sensors.Values);
+		}
 	}
 }
