@@ -1294,6 +1294,16 @@ namespace be.cyladex.prosoft.forms
 							}
 							tabel.DeleteOInterface(adres);
 							oldAdres = (new BusAdres(toConvert.Nr, 0, 107)).GetHashCode();
+							// A dimmer module of its own at 107 makes way: like the one at 106, it
+							// moves with all its dimmers to the next free IO address.
+							if (this.tabel.ointerfaces.ContainsKey(oldAdres))
+							{
+								old = this.tabel.ointerfaces[oldAdres];
+								tabel.DeleteOInterface(oldAdres);
+								bAdres = tabel.GetNextIOAdress(toConvert, true);
+								tabel.ointerfaces.Add(bAdres.GetHashCode(), new OutputInterface(rsmCatalog.GetString("TDS13609") + " Dimmer 1-8", (short) be.cyladex.nbtbase.constants.Interfaces.TDS13609, bAdres, 0, old.mDimStart, 0, 0));
+								tabel.ointerfaces[bAdres.GetHashCode()].mDimmers = old.mDimmers;
+							}
 							tabel.ointerfaces.Add(oldAdres, new OutputInterface(rsmTable.GetString("PICOS_DIMMERS"), (short) be.cyladex.nbtbase.constants.Interfaces.NIT_4_Dimmer, new BusAdres(toConvert.Nr, 0, 107), 0, 1, 0, 0));
 							tabel.ointerfaces[oldAdres].mDimmers = dim1;
 						}
