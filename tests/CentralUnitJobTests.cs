@@ -261,6 +261,28 @@ namespace Tests
 			}
 		}
 
+		// Convert (FormHardware), Yes, of the new MICROS project's unit with a second dimmer module added at 107: it
+		// becomes a DOMUS G3, its module at 105 the PICOS dimmers at 107 and the other one a TDS13609 on the bus.
+		[Fact]
+		public void MicrosUnitWithDimmerModulesAt105And107ConvertsToDomus()
+		{
+			var closer = new UiDriver();
+			var main = OpenNewProjectOnStandIn(closer);
+			try
+			{
+				var table = WorkspaceContext.Current.DoipTableManager.DoipTable;
+				var dimmers = new OutputInterface("Dimmers", 252, new BusAdres(1, 0, 107), 0, 9, 0, 0);
+				table.ointerfaces.Add(dimmers.Address.GetHashCode(), dimmers);
+				ConvertUnit(main, closer, "Yes");
+				Assert.Equal("DOMUS G3", table.Centrales[1].Name);
+				Assert.Equal("104 105 106 152 204", string.Join(" ", table.ointerfaces.Values.Select(o => o.GetKind()).OrderBy(k => k)));
+			}
+			finally
+			{
+				Close(main, closer);
+			}
+		}
+
 		// Transmit of the new MICROS project converted to a DOMUS G3 (Convert, Yes), whose PICOS input modules
 		// (kinds 55-57, inputs from 1, 9 and 17) then get their offsets, to the stand-in as a DOMUS G3 unit (it reports
 		// type 10009, which the connection maps to 6; the unit is first reached after the conversion, the address being set last).
