@@ -1730,6 +1730,41 @@ namespace NBTTABLE
 
 		private sealed class VersionBinder : global::System.Runtime.Serialization.SerializationBinder
 		{
+			// The types a project table is written with: Tables and what its serialized fields hold, generic
+			// arguments and element types included, with the comparer of its sorted lists and what a GuiItem
+			// writes of its own. Any other type named in a file is refused.
+			private static readonly HashSet<global::System.Type> tableTypes = nbtLezer.VersionBinder.TableTypes();
+
+			private static HashSet<global::System.Type> TableTypes()
+			{
+				HashSet<global::System.Type> types = new HashSet<global::System.Type>();
+				Stack<global::System.Type> todo = new Stack<global::System.Type>(new global::System.Type[] { typeof(Tables), typeof(GuiIcon), typeof(global::System.Drawing.Rectangle), typeof(global::System.Drawing.Point), Comparer<int>.Default.GetType() });
+				while (todo.Count > 0)
+				{
+					global::System.Type type = todo.Pop();
+					if (!types.Add(type))
+					{
+						continue;
+					}
+					if (type.IsArray)
+					{
+						todo.Push(type.GetElementType());
+					}
+					foreach (global::System.Type argument in type.GetGenericArguments())
+					{
+						todo.Push(argument);
+					}
+					if (type.IsSerializable && !type.IsInterface && !typeof(global::System.Runtime.Serialization.ISerializable).IsAssignableFrom(type))
+					{
+						foreach (global::System.Reflection.MemberInfo member in global::System.Runtime.Serialization.FormatterServices.GetSerializableMembers(type))
+						{
+							todo.Push(((global::System.Reflection.FieldInfo)member).FieldType);
+						}
+					}
+				}
+				return types;
+			}
+
 			public override global::System.Type BindToType(string assemblyName, string typeName)
 			{
 				global::System.Type type = null;
@@ -1818,6 +1853,10 @@ namespace NBTTABLE
 							}
 						}
 					}
+				}
+				if (type == null || !nbtLezer.VersionBinder.tableTypes.Contains(type))
+				{
+					throw new global::System.Runtime.Serialization.SerializationException(string.Format("nbtlezer: {0} is no type of a project table", typeName));
 				}
 				return type;
 			}
