@@ -321,9 +321,11 @@ namespace Belvevik
 
             String sVExec = Assembly.GetExecutingAssembly().FullName;
 
-            // Returns null when the renamed type does not exist, and the formatter then falls back
-            // to its own lookup.
+            // Only the card list and its cards are read from a card file: a renamed type that does
+            // not exist, or any other type, is refused.
             tTemp = Type.GetType(String.Format("{0}, {1}", typeName, sVExec));
+            if (tTemp != typeof(ClsCards) && tTemp != typeof(ClsCard))
+                throw new SerializationException(String.Format("{0} is no type of a card file", typeName));
 
             return tTemp;
         }

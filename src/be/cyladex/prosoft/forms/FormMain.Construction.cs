@@ -12,7 +12,7 @@ namespace be.cyladex.prosoft.forms {
                 string filename = DlgOpen.FileName;
                 try {
                     System.IO.Stream s = System.IO.File.Open(filename, System.IO.FileMode.Open, System.IO.FileAccess.Read);
-                    System.Runtime.Serialization.IFormatter f = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+                    System.Runtime.Serialization.IFormatter f = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter { Binder = new Belvevik.Vers0ToVers1Bind() };
                     byte type0 = (byte)s.ReadByte();
                     byte type1 = (byte)s.ReadByte();
                     byte type2 = (byte)s.ReadByte();
