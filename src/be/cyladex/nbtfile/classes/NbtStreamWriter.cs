@@ -36,8 +36,8 @@ namespace be.cyladex.nbtfile.classes {
         }
 
         /// <summary>
-        /// A null item becomes a single space field. Any exception while building or writing the
-        /// line is swallowed, so that line is silently lost.
+        /// A null item becomes a single space field. An exception while building or writing the
+        /// line is passed on to the caller.
         /// </summary>
         internal void WriteData(IEnumerable<Object> objects)
         {
@@ -55,7 +55,7 @@ namespace be.cyladex.nbtfile.classes {
             }
             catch (Exception e)
             {
-
+                throw;
             }
         }
 
