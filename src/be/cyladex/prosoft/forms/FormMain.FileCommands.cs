@@ -188,7 +188,7 @@ namespace be.cyladex.prosoft.forms
                 string file = DlgSave.FileName;
                 // Without the extension, "proj" is saved as "proj.nbt".
                 if (!file.EndsWith(".nbt")) file += ".nbt";
-                SaveNBT(file);
+                if (!SaveNBT(file)) return;
                 mFilename = file; Text = Application.ProductName + " - " + mFilename;
 
                 Saved = true;
@@ -244,7 +244,7 @@ namespace be.cyladex.prosoft.forms
             else SaveNBT(mFilename);
         }
 
-        private void SaveNBT(string filename)
+        private bool SaveNBT(string filename)
         {
             Cursor = Cursors.WaitCursor;
             Application.DoEvents();
@@ -275,7 +275,7 @@ namespace be.cyladex.prosoft.forms
                     MessageBox.Show("Error writing nbt file", "CYLADEX " + RsmPro.GetString("Domotic_System")
                         , MessageBoxButtons.OK
                         , MessageBoxIcon.Information);
-                    return;
+                    return false;
                 }
             }
             catch (UnauthorizedAccessException ex)
@@ -285,7 +285,7 @@ namespace be.cyladex.prosoft.forms
                 MessageBox.Show(RsmText.GetString("msbText10"), "CYLADEX " + RsmPro.GetString("Domotic_System")
                     , MessageBoxButtons.OK
                     , MessageBoxIcon.Information);
-                return;
+                return false;
             }
             catch (Exception ex)
             {
@@ -297,11 +297,12 @@ namespace be.cyladex.prosoft.forms
                 MessageBox.Show(RsmText.GetString("msbText11"), "CYLADEX " + RsmPro.GetString("Domotic_System")
                     , MessageBoxButtons.OK
                     , MessageBoxIcon.Information);
-                return;
+                return false;
             }
            
             Cursor = Cursors.Default;
             Application.DoEvents();
+            return true;
         }
 
         private void saveToolStripButton_Click(object sender, EventArgs e)
