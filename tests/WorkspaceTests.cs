@@ -135,5 +135,41 @@ namespace Tests
 				workspace.Dispose();
 			}
 		}
+
+		// A project of the old format (its table as the formatter writes it, between the "K&N" 3.0.0.0 marks) opens with
+		// its room, while one whose payload is a type no project table holds (a Hashtable) is refused by the reader's
+		// binder before that type is made.
+		[Fact]
+		public void AnOldFormatProjectOpensAndOneHoldingAnotherTypeIsRefused()
+		{
+			var workspace = (ProsoftWorkspaceContext)WorkspaceFactory.CreateNewWorkspaceContext("ProsoftTests");
+			string file = Path.Combine(Path.GetTempPath(), "prosoft-test-" + Guid.NewGuid().ToString("N") + ".nbt");
+			Action<object> write = payload =>
+			{
+				using (var stream = File.Create(file))
+				{
+					stream.Write(new byte[] { 75, 38, 78, 3, 0, 0, 0, 5 }, 0, 8);
+					new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(stream, payload);
+					stream.Write(new byte[] { 75, 38, 78 }, 0, 3);
+				}
+			};
+			try
+			{
+				var tables = new Tables(5);
+				tables.rooms.Add(1, new NBTTABLE.Room("Kitchen"));
+				write(tables);
+				new NbtLoaderService().LoadFile(file, workspace.WorkFolderService, workspace, "3.0.0.0", "");
+				Assert.Equal("Kitchen", workspace.DoipTableManager.DoipTable.rooms[1].Name);
+
+				write(new System.Collections.Hashtable());
+				Assert.Throws<System.Runtime.Serialization.SerializationException>(() => new NbtLoaderService().LoadFile(file, workspace.WorkFolderService, workspace, "3.0.0.0", ""));
+			}
+			finally
+			{
+				File.Delete(file);
+				workspace.Dispose();
+			}
+		}
+
 	}
 }
