@@ -171,5 +171,23 @@ namespace Tests
 			}
 		}
 
+		// A card file's list (what the card import reads with the card binder) comes back with its card, while a file
+		// whose payload is a type no card file holds (a Hashtable) is refused before that type is made.
+		[Fact]
+		public void ACardListIsReadAndAnotherTypeInACardFileIsRefused()
+		{
+			var formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+			var stream = new MemoryStream();
+			var cards = new Belvevik.ClsCards();
+			cards.Add(new Belvevik.ClsCard("Front door", 1234));
+			formatter.Serialize(stream, cards);
+			formatter.Serialize(stream, new System.Collections.Hashtable());
+			stream.Position = 0;
+			formatter.Binder = new Belvevik.Vers0ToVers1Bind();
+
+			Assert.Equal("Front door", ((Belvevik.ClsCard)((Belvevik.ClsCards)formatter.Deserialize(stream))[0]).Name);
+			Assert.Throws<System.Runtime.Serialization.SerializationException>(() => formatter.Deserialize(stream));
+		}
+
 	}
 }
