@@ -189,5 +189,25 @@ namespace Tests
 			Assert.Throws<System.Runtime.Serialization.SerializationException>(() => formatter.Deserialize(stream));
 		}
 
+		// A record the export writer cannot write (here its file is already closed) is not silently dropped: the
+		// failure reaches the writer's caller, whose save then reports it.
+		[Fact]
+		public void ARecordTheExportCannotWriteFailsTheWrite()
+		{
+			string file = Path.Combine(Path.GetTempPath(), "prosoft-test-" + Guid.NewGuid().ToString("N") + ".ini");
+			try
+			{
+				var writer = new be.cyladex.nbtfile.classes.NbtStreamWriter(file);
+				writer.Close();
+				var writeData = typeof(be.cyladex.nbtfile.classes.NbtStreamWriter).GetMethod("WriteData", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(object[]) }, null);
+
+				var failure = Assert.Throws<TargetInvocationException>(() => writeData.Invoke(writer, new object[] { new object[] { "G", 1 } }));
+				Assert.IsType<ObjectDisposedException>(failure.InnerException);
+			}
+			finally
+			{
+				File.Delete(file);
+			}
+		}
 	}
 }
