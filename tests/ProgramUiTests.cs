@@ -673,6 +673,44 @@ namespace Tests
 			}
 		}
 
+		// File > Save As to a file in a folder where it cannot be written (/proc): the save reports it, and the project
+		// stays unsaved under its own name, so closing the window still asks to save it.
+		[Fact]
+		public void ASaveAsThatCannotWriteTheFileLeavesTheProjectUnsaved()
+		{
+			var captions = new List<string>();
+			var driver = new UiDriver(() => string.Join(" ", captions));
+			var main = NewMainWindow(captions, driver);
+			var dialog = Field<SaveFileDialog>(main, "DlgSave");
+			bool named = false;
+			driver.Tick += (s, e) =>
+			{
+				var top = Application.OpenForms.Cast<Form>().LastOrDefault();
+				if (named || top == null || top.GetType().Name != "DialogForm") return;
+				named = true;
+				((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).Text = "/proc/project.nbt";
+				((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).PerformClick();
+			};
+			try
+			{
+				main.SetSaved(false);
+				string name = main.mFilename;
+				captions.Clear();
+				main.GetType().GetMethod("saveAsToolStripMenuItem_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { null, EventArgs.Empty });
+
+				Assert.True(named);
+				Assert.Contains(captions, c => c.StartsWith("CYLADEX"));
+				Assert.False(main.Saved);
+				Assert.Equal(name, main.mFilename);
+			}
+			finally
+			{
+				main.Dispose();
+				WorkspaceContext.Current.Dispose();
+				driver.Stop();
+			}
+		}
+
 		// Edit > Inputs > New > TDS12022 (OLED) on a project with a named relay and dimmer: a click on its second key shows the
 		// key's function tab, whose selector offers the relay function and lists the relay; picked there, it is the
 		// key's short function after OK. The selector offers None and Dimmer too, and the third key set to the dimmer
