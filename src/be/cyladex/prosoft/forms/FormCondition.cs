@@ -225,7 +225,7 @@ namespace be.cyladex.prosoft.forms
 						{
 							mCondition.SetOutput(c-1,mCondition.GetOutput(c));
 							mCondition.SetCondition(c-1,mCondition.GetCondition(c));
-							mCondition.setLogic(c,mCondition.GetLogic(c+1));
+							mCondition.setLogic(c-1,mCondition.GetLogic(c));
 
 							mCondition.SetOutput(c,new TTFncSet());
 							c--;
