@@ -375,6 +375,34 @@ namespace Tests
 			}
 		}
 
+		// A condition over the first and third inputs, with AND before the third: OK moves the third input up beside the
+		// first, and the AND with it.
+		[Fact]
+		public void AConditionInputMovedUpKeepsItsLogic()
+		{
+			var driver = new UiDriver();
+			var main = NewMainWindow(new List<string>(), driver);
+			try
+			{
+				using (var form = new FormCondition(-1, main))
+				{
+					var condition = Field<TTCondition>(form, "mCondition");
+					condition.SetOutput(0, new TTFncSet(15, 1, 1));
+					condition.SetOutput(2, new TTFncSet(15, 2, 1));
+					condition.setLogic(2, 1);
+					form.GetType().GetMethod("btnOK_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { form, EventArgs.Empty });
+					Assert.Equal(2, condition.GetOutput(1).Load);
+					Assert.Equal(1, condition.GetLogic(1));
+				}
+			}
+			finally
+			{
+				main.Dispose();
+				WorkspaceContext.Current.Dispose();
+				driver.Stop();
+			}
+		}
+
 		// Edit > Outputs > Edit on the first MICROS module: its eight relays have rows, the first one takes a name, the
 		// Light icon and a room, and OK gives the list back usable (Mono leaves a dialog's owner disabled when the
 		// dialog is only hidden), so its OK closes it. The relay keeps what was set. Edit again opens the same module
