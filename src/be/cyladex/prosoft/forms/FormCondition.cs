@@ -247,8 +247,22 @@ namespace be.cyladex.prosoft.forms
 			else
 				FrmList.FillDataGrid();
 
+			this.DialogResult=DialogResult.OK;
 			this.Close(); // Mono gives a disposed dialog's owner no input back; a closed one it does
 			this.Dispose();
+		}
+
+		private void FormCondition_FormClosing(object sender, FormClosingEventArgs e)
+		{
+			// Closing without OK, also by the window's close box, drops a new condition as Cancel
+			// does. Under Mono, Cancel's DialogResult comes here before its Click, which then finds
+			// mNew cleared.
+			if (mNew && this.DialogResult!=DialogResult.OK)
+			{
+				WorkspaceContext.Current.DoipTableManager.DoipTable.conditions.Remove(mKey);
+				mNew=false;
+				FrmList.FillDataGrid();
+			}
 		}
 
 		/// <summary>
@@ -430,6 +444,7 @@ namespace be.cyladex.prosoft.forms
 			this.MaximizeBox = false;
 			this.MinimizeBox = false;
 			this.Name = "FormCondition";
+			this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.FormCondition_FormClosing);
 			this.ShowIcon = false;
 			this.ShowInTaskbar = false;
 			this.grbFormula.ResumeLayout(false);
