@@ -334,9 +334,9 @@ namespace Tests
 		}
 
 		// Edit > Functions as the main window opens it: the list's kind picked, New, the name typed in the function form
-		// of type TForm and OK, then the list's OK. The check gets the step reached (3 when every form came), whether
-		// the list took input again, and the main window.
-		private static void AddFunctionThroughTheList<TForm>(Functions kind, string name, Action<int, bool, FormMain> check) where TForm : Form
+		// of type TForm and OK (or, with closeBox, the form closed as its window's close box does), then the list's OK.
+		// The check gets the step reached (3 when every form came), whether the list took input again, and the main window.
+		private static void AddFunctionThroughTheList<TForm>(Functions kind, string name, Action<int, bool, FormMain> check, bool closeBox = false) where TForm : Form
 		{
 			int step = 0, ticks = 0;
 			bool listEnabled = false;
@@ -351,6 +351,7 @@ namespace Tests
 					Field<TTLineSeparatedComboBox>(top, "cmbList").SelectKey((int)kind);
 					top.BeginInvoke(new Action(() => Field<Button>(top, "btnNew").PerformClick()));
 				}
+				else if (step == 1 && top is TForm && closeBox) { step = 2; top.BeginInvoke(new Action(() => top.Close())); }
 				else if (step == 1 && top is TForm)
 				{
 					step = 2;
@@ -373,6 +374,18 @@ namespace Tests
 				WorkspaceContext.Current.Dispose();
 				driver.Stop();
 			}
+		}
+
+		// Edit > Functions, Condition, New, then the window's close box: the condition the form put in the table on
+		// opening is gone again, as after Cancel.
+		[Fact]
+		public void ANewConditionClosedByItsCloseBoxIsNotKept()
+		{
+			AddFunctionThroughTheList<FormCondition>(Functions.COND, null, (step, listEnabled, main) =>
+			{
+				Assert.Equal(3, step);
+				Assert.Empty(WorkspaceContext.Current.DoipTableManager.DoipTable.conditions);
+			}, true);
 		}
 
 		// A condition over the first and third inputs, with AND before the third: OK moves the third input up beside the
