@@ -234,8 +234,33 @@ namespace be.cyladex.prosoft.forms
             if (mNew) FrmList.FillDataGrid(mKey);
             else FrmList.FillDataGrid();
             FrmList.FrmMain.SetSaved(false);
+            DialogResult = DialogResult.OK;
             Close(); // Mono gives a disposed dialog's owner no input back; a closed one it does
             Dispose();
+        }
+
+        void FormLMD_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            // Closing without OK, also by the window's close box, removes a new item as Cancel
+            // does. Under Mono, Cancel's DialogResult comes here before its Click, which then finds
+            // mNew cleared.
+            if (mNew && DialogResult != DialogResult.OK)
+            {
+                switch (mOption)
+                {
+                    case 9:
+                        WorkspaceContext.Current.DoipTableManager.DoipTable.timedlmoods.Remove(mKey);
+                        break;
+                    case 118:
+                        WorkspaceContext.Current.DoipTableManager.DoipTable.stepfuncties.Remove(mKey);
+                        break;
+                    case 8:
+                        WorkspaceContext.Current.DoipTableManager.DoipTable.localmoods.Remove(mKey);
+                        break;
+                }
+                mNew = false;
+                FrmList.FillDataGrid();
+            }
         }
 
         void cbxToggle_CheckedChanged(object sender, EventArgs e)
@@ -884,6 +909,7 @@ namespace be.cyladex.prosoft.forms
             this.MaximizeBox = false;
             this.MinimizeBox = false;
             this.Name = "FormLMD";
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.FormLMD_FormClosing);
             this.ShowIcon = false;
             this.ShowInTaskbar = false;
             this.grbName.ResumeLayout(false);
