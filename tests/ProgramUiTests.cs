@@ -388,6 +388,18 @@ namespace Tests
 			}, true);
 		}
 
+		// Edit > Functions, Local mood, New, then the window's close box: the mood the form put in the table on opening
+		// is gone again, as after Cancel.
+		[Fact]
+		public void ANewLocalMoodClosedByItsCloseBoxIsNotKept()
+		{
+			AddFunctionThroughTheList<FormLMD>(Functions.LMD, null, (step, listEnabled, main) =>
+			{
+				Assert.Equal(3, step);
+				Assert.Empty(WorkspaceContext.Current.DoipTableManager.DoipTable.localmoods);
+			}, true);
+		}
+
 		// A condition over the first and third inputs, with AND before the third: OK moves the third input up beside the
 		// first, and the AND with it.
 		[Fact]
