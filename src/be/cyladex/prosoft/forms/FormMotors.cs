@@ -267,8 +267,22 @@ namespace be.cyladex.prosoft.forms
                 FrmList.FillDataGrid(mKey);
                 // Marks the installation as changed so it will be saved.
                 FrmList.FrmMain.SetSaved(false);
+                DialogResult = DialogResult.OK;
                 Close();
                 Dispose();
+            }
+        }
+
+        private void FormMotors_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            // Closing without OK, also by the window's close box, removes a new function as Cancel
+            // does. Under Mono, Cancel's DialogResult comes here before its Click, which then finds
+            // mNew cleared.
+            if (mNew && DialogResult != DialogResult.OK)
+            {
+                WorkspaceContext.Current.DoipTableManager.DoipTable.motorfncs.Remove(mKey);
+                mNew = false;
+                FrmList.FillDataGrid();
             }
         }
 
@@ -468,6 +482,7 @@ namespace be.cyladex.prosoft.forms
             this.MaximizeBox = false;
             this.MinimizeBox = false;
             this.Name = "FormMotors";
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.FormMotors_FormClosing);
             this.ShowIcon = false;
             this.ShowInTaskbar = false;
             this.panel1.ResumeLayout(false);
