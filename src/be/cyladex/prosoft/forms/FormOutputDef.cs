@@ -709,9 +709,8 @@ namespace be.cyladex.prosoft.forms
 
             if (mNew)
             {
-                // A new interface is added before the range prompt. Cancelling the prompt resets
+                // A new interface is added after the range prompt. Cancelling the prompt resets
                 // the range to 64 and keeps the dialog open.
-                WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces.Add(mKey, OutputInterface);
                 if ((int)OutputInterface.Kind == 239 ||
                     (int)OutputInterface.Kind == 242)
                 {
@@ -728,6 +727,7 @@ namespace be.cyladex.prosoft.forms
                         }
                     }
                 }
+                WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces.Add(mKey, OutputInterface);
 
                 if (FrmList.IsMultipleType(OutputInterface.GetKind()))
                 {
