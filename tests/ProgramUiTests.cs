@@ -376,6 +376,48 @@ namespace Tests
 			}
 		}
 
+		// Edit > Outputs > New, a TDS13621 (DALI) with a range of 32: Cancel on the range question keeps the form open
+		// with the range back at 64, and OK again adds the interface, once.
+		[Fact]
+		public void ADaliInterfaceIsAddedByOkAfterTheRangeQuestionWasCancelled()
+		{
+			int step = 0;
+			Exception error = null;
+			var driver = new UiDriver(() => step);
+			driver.Tick += (s, e) =>
+			{
+				var top = Application.OpenForms.Cast<Form>().LastOrDefault();
+				if (top is be.cyladex.prosoft.forms.cloud.FormLogin) { top.Close(); return; }
+				if (top == null || NewInterfaceSteps(top, ref step, Interfaces.TDS13621)) return;
+				Action ok = () => { try { Field<Button>(top, "btnOK").PerformClick(); } catch (Exception ex) { error = ex; top.Close(); } };
+				if (step == 2 && top is FormOutputDef)
+				{
+					step = 10;
+					var range = Field<DomainUpDown>(top, "dudDaliRange");
+					range.SelectedItem = range.Items.OfType<int>().First(x => x == 32);
+					top.BeginInvoke(ok);
+				}
+				else if (step == 10 && top.GetType().Name == "MessageBoxForm") { step = 11; top.Close(); }
+				else if (step == 11 && top is FormOutputDef) { step = 3; top.BeginInvoke(ok); }
+			};
+			driver.Start();
+			var main = OpenMainWindow(3);
+			try
+			{
+				main.GetType().GetMethod("outputsToolStripMenuItem_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { main, EventArgs.Empty });
+				Assert.Null(error);
+				Assert.Equal(4, step);
+				Assert.Single(WorkspaceContext.Current.DoipTableManager.DoipTable.ointerfaces.Values, i => i.GetKind() == (int)Interfaces.TDS13621);
+			}
+			finally
+			{
+				main.SetSaved(true);
+				main.Dispose();
+				WorkspaceContext.Current.Dispose();
+				driver.Stop();
+			}
+		}
+
 		// Edit > Functions, Condition, New, then the window's close box: the condition the form put in the table on
 		// opening is gone again, as after Cancel.
 		[Fact]
