@@ -149,7 +149,7 @@ namespace be.cyladex.prosoft.forms
                 // suffix 5.
                 mFunction = new TTMotorFnc(FrmList.FrmMain.ShortNames.FncShort[6] + " " + (mKey & 0xffff), 0, 0, FrmList.FrmMain.ActiveCentrale.Nr, (short)mKey, 0, 0, 60);
                 // The new function enters the table before the user confirms, so Cancel has to
-                // remove it again by mKey.
+                // remove it again by the same key.
                 WorkspaceContext.Current.DoipTableManager.DoipTable.motorfncs.Add(mFunction.GetHashCode(), mFunction);
             }
             else
@@ -247,7 +247,7 @@ namespace be.cyladex.prosoft.forms
         private void CancelButton_Click(object sender, EventArgs e)
         {
             if (mNew)
-                WorkspaceContext.Current.DoipTableManager.DoipTable.motorfncs.Remove(mKey);
+                WorkspaceContext.Current.DoipTableManager.DoipTable.motorfncs.Remove(mFunction.GetHashCode());
 
             FrmList.FillDataGrid();
             Close(); // Mono gives a disposed dialog's owner no input back; a closed one it does
@@ -280,7 +280,7 @@ namespace be.cyladex.prosoft.forms
             // mNew cleared.
             if (mNew && DialogResult != DialogResult.OK)
             {
-                WorkspaceContext.Current.DoipTableManager.DoipTable.motorfncs.Remove(mKey);
+                WorkspaceContext.Current.DoipTableManager.DoipTable.motorfncs.Remove(mFunction.GetHashCode());
                 mNew = false;
                 FrmList.FillDataGrid();
             }
