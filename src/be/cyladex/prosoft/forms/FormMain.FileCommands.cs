@@ -129,6 +129,8 @@ namespace be.cyladex.prosoft.forms
                 // the window open.
                 if (result == DialogResult.Yes) saveToolStripMenuItem_Click(sender, e);
                 else if (result == DialogResult.Cancel) e.Cancel = true;
+                // A save that could not write the file leaves the project unsaved, and the window open.
+                if (result == DialogResult.Yes && !Saved) e.Cancel = true;
             }
             // Hiding the window and deleting the work folder are each wrapped so a failure cannot
             // stop the shutdown steps below.
