@@ -806,6 +806,54 @@ namespace Tests
 			}
 		}
 
+		// Closing the window of a changed project, Yes to saving it and a Save As to a file in a folder where it cannot be
+		// written (/proc): the save reports it, and the window stays open with the project unsaved.
+		[Fact]
+		public void ClosingWithASaveThatCannotWriteTheFileKeepsTheWindowOpen()
+		{
+			var captions = new List<string>();
+			var driver = new UiDriver(() => string.Join(" ", captions));
+			FormMain main = null;
+			bool named = false;
+			driver.Tick += (s, e) =>
+			{
+				var top = Application.OpenForms.Cast<Form>().LastOrDefault();
+				if (top is be.cyladex.prosoft.forms.cloud.FormLogin) top.Close();
+				else if (top != null && top.GetType().Name == "MessageBoxForm")
+				{
+					captions.Add(top.Text);
+					var yes = top.Controls.OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Yes");
+					if (yes != null) yes.PerformClick(); else top.Close();
+				}
+				else if (!named && top != null && top.GetType().Name == "DialogForm")
+				{
+					named = true;
+					var dialog = Field<SaveFileDialog>(main, "DlgSave");
+					((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).Text = "/proc/project.nbt";
+					((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).PerformClick();
+				}
+			};
+			driver.Start();
+			main = OpenMainWindow(3);
+			try
+			{
+				main.SetSaved(false);
+				var closing = new FormClosingEventArgs(CloseReason.UserClosing, false);
+				main.GetType().GetMethod("FormMain_FormClosing", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { main, closing });
+
+				Assert.True(named);
+				Assert.Equal(2, captions.Count);
+				Assert.True(closing.Cancel);
+				Assert.False(main.Saved);
+			}
+			finally
+			{
+				main.Dispose();
+				WorkspaceContext.Current.Dispose();
+				driver.Stop();
+			}
+		}
+
 		// Edit > Inputs > New > TDS12022 (OLED) on a project with a named relay and dimmer: a click on its second key shows the
 		// key's function tab, whose selector offers the relay function and lists the relay; picked there, it is the
 		// key's short function after OK. The selector offers None and Dimmer too, and the third key set to the dimmer
