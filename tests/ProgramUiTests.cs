@@ -768,46 +768,8 @@ namespace Tests
 			}
 		}
 
-		// File > Save As to a file in a folder where it cannot be written (/proc): the save reports it, and the project
-		// stays unsaved under its own name, so closing the window still asks to save it.
-		[Fact]
-		public void ASaveAsThatCannotWriteTheFileLeavesTheProjectUnsaved()
-		{
-			var captions = new List<string>();
-			var driver = new UiDriver(() => string.Join(" ", captions));
-			var main = NewMainWindow(captions, driver);
-			var dialog = Field<SaveFileDialog>(main, "DlgSave");
-			bool named = false;
-			driver.Tick += (s, e) =>
-			{
-				var top = Application.OpenForms.Cast<Form>().LastOrDefault();
-				if (named || top == null || top.GetType().Name != "DialogForm") return;
-				named = true;
-				((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).Text = "/proc/project.nbt";
-				((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).PerformClick();
-			};
-			try
-			{
-				main.SetSaved(false);
-				string name = main.mFilename;
-				captions.Clear();
-				main.GetType().GetMethod("saveAsToolStripMenuItem_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { null, EventArgs.Empty });
-
-				Assert.True(named);
-				Assert.Contains(captions, c => c.StartsWith("CYLADEX"));
-				Assert.False(main.Saved);
-				Assert.Equal(name, main.mFilename);
-			}
-			finally
-			{
-				main.Dispose();
-				WorkspaceContext.Current.Dispose();
-				driver.Stop();
-			}
-		}
-
 		// Closing the window of a changed project, Yes to saving it and a Save As to a file in a folder where it cannot be
-		// written (/proc): the save reports it, and the window stays open with the project unsaved.
+		// written (/proc): the save reports it, and the window stays open with the project unsaved under its own name.
 		[Fact]
 		public void ClosingWithASaveThatCannotWriteTheFileKeepsTheWindowOpen()
 		{
@@ -838,6 +800,7 @@ namespace Tests
 			try
 			{
 				main.SetSaved(false);
+				string name = main.mFilename;
 				var closing = new FormClosingEventArgs(CloseReason.UserClosing, false);
 				main.GetType().GetMethod("FormMain_FormClosing", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { main, closing });
 
@@ -845,6 +808,7 @@ namespace Tests
 				Assert.Equal(2, captions.Count);
 				Assert.True(closing.Cancel);
 				Assert.False(main.Saved);
+				Assert.Equal(name, main.mFilename);
 			}
 			finally
 			{
