@@ -200,6 +200,19 @@ namespace Tests
 				Assert.Equal(7, form.GetInterfaceType());
 			}
 		}
+
+		// The program reads its default icons and the rotate cursor beside the exe (here the runner's).
+		private static void CopyGuiFilesBesideTheProgram()
+		{
+			string built = AppDomain.CurrentDomain.BaseDirectory;
+			foreach (var file in new[] { "GUI Icons", "Resources" }.SelectMany(f => Directory.GetFiles(Path.Combine(built, f), "*", SearchOption.AllDirectories)))
+			{
+				string to = Path.Combine(Application.StartupPath, file.Substring(built.Length).TrimStart('/'));
+				Directory.CreateDirectory(Path.GetDirectoryName(to));
+				File.Copy(file, to, true);
+			}
+		}
+
 		// The main window on a new MICROS project, as Program.Main and File > New give it; the sign-in form and
 		// message boxes are closed as a user would, and each one's caption is kept.
 		private static FormMain NewMainWindow(List<string> captions, System.Windows.Forms.Timer driver)
@@ -592,14 +605,7 @@ namespace Tests
 		[Fact]
 		public void AnOutputDroppedOnAGuiPageIsBoundToItsFunction()
 		{
-			// The program reads its default icons and the rotate cursor beside the exe (here the runner's).
-			string built = AppDomain.CurrentDomain.BaseDirectory;
-			foreach (var file in new[] { "GUI Icons", "Resources" }.SelectMany(f => Directory.GetFiles(Path.Combine(built, f), "*", SearchOption.AllDirectories)))
-			{
-				string to = Path.Combine(Application.StartupPath, file.Substring(built.Length).TrimStart('/'));
-				Directory.CreateDirectory(Path.GetDirectoryName(to));
-				File.Copy(file, to, true);
-			}
+			CopyGuiFilesBesideTheProgram();
 			var seen = new List<string>();
 			var driver = new UiDriver(() => string.Join(" ", seen));
 			driver.Tick += (s, e) =>
@@ -662,13 +668,7 @@ namespace Tests
 		[Fact]
 		public void AButtonDroppedOnAScrolledSmartGuiPageGoesInTheRowUnderThePointer()
 		{
-			string built = AppDomain.CurrentDomain.BaseDirectory;
-			foreach (var file in new[] { "GUI Icons", "Resources" }.SelectMany(f => Directory.GetFiles(Path.Combine(built, f), "*", SearchOption.AllDirectories)))
-			{
-				string to = Path.Combine(Application.StartupPath, file.Substring(built.Length).TrimStart('/'));
-				Directory.CreateDirectory(Path.GetDirectoryName(to));
-				File.Copy(file, to, true);
-			}
+			CopyGuiFilesBesideTheProgram();
 			var seen = new List<string>();
 			var driver = new UiDriver(() => string.Join(" ", seen));
 			driver.Tick += (s, e) =>
