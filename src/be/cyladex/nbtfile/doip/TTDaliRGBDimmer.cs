@@ -81,11 +81,11 @@ namespace be.cyladex.nbtfile.doip
         /// <param name="cen"></param>
         /// <param name="fnc">Fnc that is used to identify this instance</param>
         /// <param name="loadNr">Channel loadnr supporting this diming set</param>
-        /// <param name="loadCnt"># of following channels that are used for this bus.</param>
+        /// <param name="loadCnt">The central unit of the Dali function set; the caller gives the dimmer's own.</param>
         public TTDaliRGBDimmer(string name, short nr, byte cen, byte fnc, short loadNr, byte loadCnt) : base(name, nr, cen)
         {
-            // This assignment goes to the default set, which is replaced on the next line, so the
-            // new set keeps whatever central unit the TTFncSet constructor gives it.
+            // This assignment goes to the default set, which is replaced on the next line; the new
+            // set takes its central unit from loadCnt, the third argument of TTFncSet(fnc, ld, centrale).
             _daliDimmer.Centrale = cen;
             _daliDimmer = new TTFncSet(fnc, loadNr, loadCnt) {NbtType = 'd'};
 
