@@ -372,10 +372,11 @@ namespace be.cyladex.prosoft.forms
                         IPAddress gw = IPAddress.Parse(txbGateway.Text.Trim());
                         if (validate.Match(txbSubnetMask.Text.Trim()).Success)
                         {
-                            // The mask is only parsed when it matches the dotted pattern, which
-                            // also allows a "/0" to "/32" suffix.
+                            // The mask is parsed when it matches the dotted pattern, so one with a
+                            // "/0" to "/32" suffix fails the parse; any other mask is refused too.
                             IPAddress subnet = IPAddress.Parse(txbSubnetMask.Text.Trim());
                         }
+                        else throw new FormatException();
                         IPAddress dns = IPAddress.Parse(txbNameServer.Text.Trim());
                     }
                     catch (Exception)
