@@ -203,6 +203,38 @@ namespace Tests
 			}
 		}
 
+		// A subnet mask that is not in dotted form (a bare prefix "24") is refused like the other
+		// fields: the dialog stays open and the unit gets no setup with it.
+		[Fact]
+		public void IpSetupWithAMaskNotDottedIsRefused()
+		{
+			var closer = new UiDriver();
+			var main = OpenNewProjectOnStandIn(closer);
+			try
+			{
+				Assert.True(Pump(main.mConnector.GetConnectionForKey(1).IsConnectedOrRunning, 60), "connected");
+				var com = new FormCom(WorkspaceContext.Current.DoipTableManager, main);
+				main.mFrmSsh = com;
+				com.Show();
+				using (var config = new FormConfigIP(Row(com), false, 1, ((ProsoftWorkspaceContext)WorkspaceContext.Current).WorkFolderService))
+				{
+					config.Show();
+					((RadioButton)config.Controls.Find("rdbStaticIP", true)[0]).Checked = true;
+					foreach (var field in new[] { "txbIpAdres:127.0.0.1", "txbSubnetMask:24", "txbGateway:127.0.0.254", "txbNameServer:127.0.0.53" })
+						config.Controls.Find(field.Split(':')[0], true)[0].Text = field.Split(':')[1];
+					((Button)config.Controls.Find("btnOK", true)[0]).PerformClick();
+					Assert.NotEqual(DialogResult.OK, config.DialogResult);
+				}
+				string setup = CentralUnitStandIn.UnitRoot + "/cyladex/system/ipsetup.cf";
+				Assert.False(File.Exists(setup) && File.ReadAllText(setup).Contains("NETMASK=24"), File.Exists(setup) ? File.ReadAllText(setup) : "");
+			}
+			finally
+			{
+				main.mFrmSsh = null;
+				Close(main, closer);
+			}
+		}
+
 		// The unit list (Central units, FormHardware) with two units added: each shows in its row,
 		// and a click on a row picks that unit, so Delete removes the one clicked.
 		[Fact]
