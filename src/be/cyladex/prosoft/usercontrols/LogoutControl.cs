@@ -59,8 +59,8 @@ namespace be.cyladex.prosoft.usercontrols
                     // The suffix cycles "..", "...", "." once per second.
                     if (dots == "....") dots = ".";
                     // The loop runs on a pool thread, so the text is set through the control's
-                    // thread.
-                    lnkLogOut.Invoke(new Action(()=>{ if (!_cancellationTokenSource.IsCancellationRequested) lnkLogOut.Text = _fixedLabelText+dots; }));
+                    // thread, without waiting for it: the UI thread may be waiting for this loop.
+                    lnkLogOut.BeginInvoke(new Action(()=>{ if (!_cancellationTokenSource.IsCancellationRequested) lnkLogOut.Text = _fixedLabelText+dots; }));
                 }
             },_cancellationTokenSource.Token,TaskCreationOptions.None,TaskScheduler.Default);
         }
@@ -87,9 +87,9 @@ namespace be.cyladex.prosoft.usercontrols
             {
                 if (_cancellationTokenSource!=null)
                     _cancellationTokenSource.Cancel();
-                // Bounded wait for the animation loop to end; the UI thread is held at most 1.5
-                // seconds. A step already waiting in Invoke runs after the text is restored, so the
-                // step writes nothing once cancelled.
+                // Bounded wait for the animation loop to end, which it does at once when cancelled.
+                // A step it already posted runs after the text is restored, so the step writes
+                // nothing once cancelled.
                 _loggingOutAnimation.Wait(new TimeSpan(0, 0, 0, 1, 500));
                 lnkLogOut.Invoke(new Action(() => {
                         lnkLogOut.LinkBehavior = LinkBehavior.AlwaysUnderline;
