@@ -42,6 +42,11 @@ namespace be.cyladex.prosoft
         /// </summary>
         private static bool _hasStoredCredentialsBeenProcessed;
 
+        /// <summary>
+        /// Held by each load of the stored credentials, so one load runs at a time.
+        /// </summary>
+        private static readonly object _storedCredentialsLock = new object();
+
         private static IWorkspaceContext _current;
 
         #endregion - Variables in use to
@@ -1023,12 +1028,16 @@ namespace be.cyladex.prosoft
             if (e.PropertyName == "IsAvailable")
             {
                 // Coming back online without valid credentials resets the static flag and reloads
-                // the stored credentials synchronously on the thread that raised the event.
-                if (CloudAvailabilityService.IsAvailable && !CloudService.HasValidCloudCredentials)
+                // the stored credentials synchronously on the thread that raised the event. A load
+                // still running is waited for first, and its outcome decides on the reload.
+                lock (_storedCredentialsLock)
                 {
-                    _hasStoredCredentialsBeenProcessed = false;
+                    if (CloudAvailabilityService.IsAvailable && !CloudService.HasValidCloudCredentials)
+                    {
+                        _hasStoredCredentialsBeenProcessed = false;
 
-                    LoadStoredCredentials();
+                        LoadStoredCredentials();
+                    }
                 }
 
                 OnPropertyChanged("IsCloudBackendAvailable");
@@ -1370,7 +1379,7 @@ namespace be.cyladex.prosoft
         private void OnCredentialStoreChanged()
         {
             if (CredentialStore != null && !_hasStoredCredentialsBeenProcessed)
-                Task.Factory.StartNew(LoadStoredCredentials, CancellationToken.None, TaskCreationOptions.None, TaskScheduler.Default);
+                Task.Factory.StartNew(() => { lock (_storedCredentialsLock) LoadStoredCredentials(); }, CancellationToken.None, TaskCreationOptions.None, TaskScheduler.Default);
 
             else if (CredentialStore != null)
             {
