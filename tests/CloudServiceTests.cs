@@ -157,6 +157,66 @@ namespace Tests
 			poll.Stop();
 			Assert.True(poll.IsAvailable);
 		}
+
+		// The start's load of the stored logins (WorkspaceContext) still reading them when the cloud comes back: the
+		// reload waits for it, and the load keeps the store and this PC's device.
+		[Fact]
+		public void CloudBackDuringTheStartsLoadOfTheStoredLoginsWaitsForIt()
+		{
+			Func<string, string> s = _cloud.Setting;
+			var signIn = new CredentialManager(new CloudDeviceRestClient(_cloud.BaseUrl, s("CloudDeviceResource"), new XsrfTokenSupplier()), int.Parse(s("TdsNumber"))) { RequestNewDeviceCredentialsOnCloudUserChanged = true };
+			signIn.SetCloudUserCredentials(new NetworkCredential(CloudStandIn.Email, CloudStandIn.Password));
+			signIn.CloudUser = new CloudUserRestClient(_cloud.BaseUrl, s("CloudUserResource"), new XsrfTokenSupplier()).GetUser(signIn.GetUserCredentials());
+			var store = new HeldCredentialStore { CloudUser = signIn.GetUserCredentials(), Device = new NetworkCredential(signIn.DeviceUserName, signIn.DevicePassword), DeviceId = signIn.Device.DeviceId };
+			var processed = typeof(WorkspaceContext).GetField("_hasStoredCredentialsBeenProcessed", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+			var wasProcessed = processed.GetValue(null);
+			processed.SetValue(null, true);
+			var tables = WorkspaceFactory.CreateNewWorkspaceContext("ProsoftTests").DoipTableManager;
+			var availability = new CloudAvailabilityService(null) { IsAvailable = false };
+			processed.SetValue(null, false);
+			try
+			{
+				new WorkspaceContext(tables, store, _credentials, _service, availability, null, null, null, null, null, null, null, int.Parse(s("TdsNumber")));
+				Assert.True(store.Reading.Wait(10000));
+				var back = new Thread(() => availability.IsAvailable = true);
+				back.Start();
+				back.Join(2000);
+				var deviceSet = new ManualResetEventSlim();
+				_credentials.PropertyChanged += (sender, e) => { if (e.PropertyName == "Device") deviceSet.Set(); };
+				store.LetGo.Set();
+				Assert.True(back.Join(10000) && deviceSet.Wait(10000));
+				Assert.Equal(0, store.Cleared);
+				Assert.True(_service.HasValidCloudCredentials);
+			}
+			finally
+			{
+				store.LetGo.Set();
+				processed.SetValue(null, wasProcessed);
+				((IDisposable)tables).Dispose();
+			}
+		}
+
+		// Stored logins in memory; the first read of the device login waits until it is let go.
+		private class HeldCredentialStore : ICredentialStore
+		{
+			public NetworkCredential CloudUser, Device;
+			public long DeviceId;
+			public int Cleared, Reads;
+			public readonly ManualResetEventSlim Reading = new ManualResetEventSlim(), LetGo = new ManualResetEventSlim();
+			public void ClearPersistancyCloudCredentials() { Cleared++; }
+			public void ClearPersistancyDeviceCredentials() { Cleared++; }
+			public NetworkCredential GetSavedCloudUserCredentials() { return CloudUser; }
+			public NetworkCredential GetSavedDeviceCredentials(out long id)
+			{
+				id = DeviceId;
+				if (Interlocked.Increment(ref Reads) == 1) { Reading.Set(); LetGo.Wait(); }
+				return Device;
+			}
+			public bool HasCloudCredentialsStored() { return true; }
+			public bool HasDeviceCredentialsStored() { return true; }
+			public void SaveCloudUserCredentials(string cloudUserName, string cloudUserPassword) { }
+			public void SaveDeviceCredentials(long deviceId, string cloudUserName, string deviceName, string devicePassword) { }
+		}
 	
 		// The remote connection's cloud part: the relay's host key fingerprint as the repository hands it to
 		// the SSH host key check (MD5 of the key, as SSH.NET reports it).
