@@ -88,6 +88,27 @@ namespace Tests
 			}
 		}
 
+		// Log out: when the log out ends, the link's "Logging out..." steps stop at once and the link reads "Log out"
+		// again, without holding the window.
+		[Fact]
+		public void TheEndOfALogOutStopsTheLinksStepsAtOnce()
+		{
+			using (var form = new Form())
+			{
+				var control = new LogoutControl();
+				form.Controls.Add(control);
+				form.Show();
+				var loggingOut = typeof(LogoutControl).GetProperty("IsLoggingOut", BindingFlags.NonPublic | BindingFlags.Instance);
+				loggingOut.SetValue(control, true);
+				while (Field<System.Threading.Tasks.Task>(control, "_loggingOutAnimation").Status != System.Threading.Tasks.TaskStatus.Running) System.Threading.Thread.Sleep(10);
+				System.Threading.Thread.Sleep(100);
+				var watch = Stopwatch.StartNew();
+				loggingOut.SetValue(control, false);
+				Assert.True(watch.ElapsedMilliseconds < 1000, watch.ElapsedMilliseconds + " ms");
+				Assert.Equal("Log out", Field<LinkLabel>(control, "lnkLogOut").Text);
+			}
+		}
+
 		// Factory reset: the unit's network console may start an image's progress at "0/total"; the line sets the
 		// rootfs bar to 0 and the next lines are still followed.
 		[Fact]
