@@ -228,11 +228,11 @@ namespace be.cyladex.nbtfile.interfaces.Fix
             }
             foreach (Room room in roomHashReference)
             {
-                // Rooms were only collected when they hold the old hash or have it as their audio
-                // zone. A room that matched only on the audio zone gives IndexOf -1 here, and that
-                // index throws.
+                // Rooms were collected when they hold the old hash or have it as their audio zone.
+                // A room that matched only on the audio zone has no sensor zone to re-key.
                 int index = Array.IndexOf(room.GetSensorZones(), oldHashKeyOfSensor);
-                room.GetSensorZones()[index] = sensor.GetHashCode();
+                if (index >= 0)
+                    room.GetSensorZones()[index] = sensor.GetHashCode();
             }
             foreach (ItemList itemList in servusList)
             {
