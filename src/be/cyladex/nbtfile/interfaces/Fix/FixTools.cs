@@ -145,7 +145,7 @@ namespace be.cyladex.nbtfile.interfaces.Fix
                 // sensor that has not moved yet.
                 foreach (KeyValuePair<TTSensor, Tuple<InputInterface, List<TTFncSet>, List<TTSensor>, List<LcdInfo>, List<InputInterface>, List<Room>, List<ItemList>>> kvp in adresToFix.OrderByDescending(x => Math.Sign(x.Value.Item1.SensStart + x.Value.Item1.Sensors[x.Key.GetHashCode()] - x.Key.Load) * x.Key.Load))
                 {
-                    MoveSensor(kvp.Key, kvp.Value.Item1, kvp.Value.Item2, kvp.Value.Item4, kvp.Value.Item5, kvp.Value.Item6, kvp.Value.Item7, doipTable);
+                    MoveSensor(kvp.Key, kvp.Value.Item1, kvp.Value.Item2, kvp.Value.Item3, kvp.Value.Item4, kvp.Value.Item5, kvp.Value.Item6, kvp.Value.Item7, doipTable);
                 }
                 // The search runs again on the updated table. This loop only ends if each pass
                 // removes at least one overlap.
@@ -190,6 +190,7 @@ namespace be.cyladex.nbtfile.interfaces.Fix
             this TTSensor sensor,
             InputInterface interfaceOfSensor,
             List<TTFncSet> ffnSet,
+            List<TTSensor> sensorList,
             List<LcdInfo> interfaceHashList,
             List<InputInterface> remoteControllerInterfaces,
             List<Room> roomHashReference,
@@ -219,6 +220,9 @@ namespace be.cyladex.nbtfile.interfaces.Fix
             //Aanpassen van alle referenties
             foreach (TTFncSet ttFncSet in ffnSet)
                 ttFncSet.Load = be.cyladex.nbtbase.Extensions.TTFncSetEx.GetHashForFncSet(sensor.Load, sensor.Centrale);
+            // Other sensors were collected when their first slot points at this sensor's hash.
+            foreach (TTSensor ttSensor in sensorList)
+                ttSensor.SetLd1(0, sensor.GetHashCode());
             foreach (LcdInfo lcdInfo in interfaceHashList)
                 lcdInfo.mKey = sensor.GetHashCode();
             foreach (InputInterface remoteControllerInterface in remoteControllerInterfaces)
