@@ -503,12 +503,14 @@ namespace be.cyladex.nbtfile.interfaces.Fix
             }
             List<User> deletedUsers = new List<User>();
             // Any local user without a matching email among the remote users is removed, including
-            // users that have no email at all. The by-tag and by-card passes run after this one,
-            // so they can add such users back.
+            // users that have no email at all. An email-less user that an email-less remote user
+            // matches by tag or card is kept for the by-tag and by-card passes that run after this
+            // one, which would otherwise add it back as a new user.
             foreach (User user in doipTable.users.Users)
             {
                 CloudUserInfo foundUser = remoteUsers.FirstOrDefault(x => user.EmailAddress == x.Email && !string.IsNullOrEmpty(user.EmailAddress));
-                if (foundUser == null && !addedUsers.Any(x => x == user))
+                bool keptByTagOrCard = string.IsNullOrEmpty(user.EmailAddress) && remoteUsers.Any(x => string.IsNullOrEmpty(x.Email) && ((x.TagNumber.HasValue && x.TagNumber == user.ProximityTag) || (x.CardNumber.HasValue && x.CardNumber == user.ProximityCard)));
+                if (foundUser == null && !keptByTagOrCard && !addedUsers.Any(x => x == user))
                 {
                     deletedUsers.Add(user);
                 }
