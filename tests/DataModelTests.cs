@@ -316,5 +316,40 @@ namespace Tests
 			Assert.Equal(table.Sensors.Keys, inputs.Sensors.Keys);
 			Assert.Equal(Enumerable.Range(0, 8), inputs.Sensors.Values);
 		}
+
+		// A table with an airco IP interface at 40 to 55 and an interface starting inside it at 50, holding one sensor.
+		private static DoipTable AircoOverlapTable(out TTSensor sensor)
+		{
+			var table = new DoipTable(5);
+			table.InitTabel();
+			var airco = InputInterface.CreateInputInterface("Airco", (int)be.cyladex.nbtbase.constants.Interfaces.TDS_AIRCO_IP, new BusAdres(1, 1, 10), 0, 0, 0, 0, 0);
+			airco.SensStart = 40;
+			airco.mSensCount = 16;
+			var inputs = InputInterface.CreateInputInterface("Inputs", 9, new BusAdres(1, 1, 11), 0, 0, 0, 0, 0);
+			inputs.SensStart = 50;
+			inputs.mSensCount = 1;
+			sensor = new TTSensor("Zone", 1, 50);
+			table.Sensors.Add(sensor.GetHashCode(), sensor);
+			inputs.Sensors.Add(sensor.GetHashCode(), 0);
+			table.InputInterfaces.Add(airco.Address.GetHashCode(), airco);
+			table.InputInterfaces.Add(inputs.Address.GetHashCode(), inputs);
+			return table;
+		}
+
+		// A room whose audio zone value equals the key of a sensor that the airco overlap fix moves: the sensor is
+		// moved and the room, which holds it in no sensor zone, is left as it is.
+		[Fact]
+		public void RoomWithAMovedSensorKeyAsAudioZoneDoesNotStopTheOverlapFix()
+		{
+			var table = AircoOverlapTable(out var sensor);
+			var room = new Room("Hall", sensor.GetHashCode(), new int[5]);
+			table.rooms.Add(7, room);
+
+			be.cyladex.nbtfile.interfaces.Fix.FixTools.FixSensorZoneRangeOverlapsBecauseOfAircoIp(table);
+
+			Assert.Equal(56, sensor.Load);
+			Assert.Equal(new int[5], room.GetSensorZones());
+		}
+
 	}
 }
