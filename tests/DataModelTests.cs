@@ -351,5 +351,21 @@ namespace Tests
 			Assert.Equal(new int[5], room.GetSensorZones());
 		}
 
+		// A sensor whose first slot points at a sensor that the airco overlap fix moves follows it to its new key.
+		[Fact]
+		public void SensorReferringToAMovedSensorFollowsIt()
+		{
+			var table = AircoOverlapTable(out var sensor);
+			var referring = new TTSensor("Other", 1, 3);
+			referring.SetFnc(0, 20);
+			referring.SetLd1(0, sensor.GetHashCode());
+			table.Sensors.Add(referring.GetHashCode(), referring);
+
+			be.cyladex.nbtfile.interfaces.Fix.FixTools.FixSensorZoneRangeOverlapsBecauseOfAircoIp(table);
+
+			Assert.Equal(56, sensor.Load);
+			Assert.Equal(sensor.GetHashCode(), referring.GetLd1(0));
+		}
+
 	}
 }
