@@ -367,5 +367,20 @@ namespace Tests
 			Assert.Equal(sensor.GetHashCode(), referring.GetLd1(0));
 		}
 
+		// The cloud user sync (FixUserTable) keeps a table user without e-mail whose tag a cloud user without
+		// e-mail still carries: the same user stays, with its access rules.
+		[Fact]
+		public void UserWithoutEmailMatchedByTagStaysAfterTheCloudUserSync()
+		{
+			var table = new DoipTable(5);
+			table.InitTabel();
+			var user = new be.cyladex.nbtfile.users.User(2, "Ben") { ProximityTag = 4711 };
+			table.users.Users.Add(user);
+			var remote = new be.cyladex.nbtfile.CloudUserInfo { IdInProsoft = 2, Name = "Ben", Email = "", TagNumber = 4711, Roles = new List<string>() };
+
+			be.cyladex.nbtfile.interfaces.Fix.FixTools.FixUserTable(table, new List<be.cyladex.nbtfile.CloudUserInfo> { remote });
+
+			Assert.Same(user, table.users.Users.Single(u => u.ProximityTag == 4711));
+		}
 	}
 }
