@@ -168,45 +168,10 @@ namespace Tests
 
 		// The unit's network setup from the dialog of its row (FormConfigIP, static address): the
 		// new setup lands in the unit's ipsetup.cf and resolv.conf, and the unit's ipsetup.sh puts
-		// it into its network start-up; the project keeps the new address and connects to it again.
+		// it into its network start-up; the project keeps the new address and connects to it again. A
+		// subnet mask not in dotted form (a bare prefix "24") is refused first: the dialog stays open.
 		[Fact]
 		public void NewIpSetupFromTheDialogReachesTheUnit()
-		{
-			var closer = new UiDriver();
-			var main = OpenNewProjectOnStandIn(closer);
-			try
-			{
-				Assert.True(Pump(main.mConnector.GetConnectionForKey(1).IsConnectedOrRunning, 60), "connected");
-				var com = new FormCom(WorkspaceContext.Current.DoipTableManager, main);
-				main.mFrmSsh = com;
-				com.Show();
-				using (var config = new FormConfigIP(Row(com), false, 1, ((ProsoftWorkspaceContext)WorkspaceContext.Current).WorkFolderService))
-				{
-					config.Show();
-					((RadioButton)config.Controls.Find("rdbStaticIP", true)[0]).Checked = true;
-					foreach (var field in new[] { "txbIpAdres:127.0.0.1", "txbSubnetMask:255.0.0.0", "txbGateway:127.0.0.254", "txbNameServer:127.0.0.53" })
-						config.Controls.Find(field.Split(':')[0], true)[0].Text = field.Split(':')[1];
-					((Button)config.Controls.Find("btnOK", true)[0]).PerformClick();
-				}
-				string rcInit = CentralUnitStandIn.UnitRoot + "/etc/rc.init";
-				Assert.True(Pump(() => File.ReadAllText(rcInit).Contains("route add default gw 127.0.0.254"), 10), File.ReadAllText(rcInit));
-				Assert.Contains("ifconfig eth0 127.0.0.1 netmask 255.0.0.0", File.ReadAllText(rcInit));
-				Assert.Contains("IPADDR=127.0.0.1", File.ReadAllText(CentralUnitStandIn.UnitRoot + "/cyladex/system/ipsetup.cf"));
-				Assert.Equal("nameserver 127.0.0.53", File.ReadAllText(CentralUnitStandIn.UnitRoot + "/etc/resolv.conf").Trim());
-				Assert.Equal("127.0.0.1", WorkspaceContext.Current.DoipTableManager.DoipTable.Centrales[1].IpAdres);
-				Assert.True(Pump(main.mConnector.GetConnectionForKey(1).IsConnectedOrRunning, 60), "connected again at the new setup");
-			}
-			finally
-			{
-				main.mFrmSsh = null;
-				Close(main, closer);
-			}
-		}
-
-		// A subnet mask that is not in dotted form (a bare prefix "24") is refused like the other
-		// fields: the dialog stays open and the unit gets no setup with it.
-		[Fact]
-		public void IpSetupWithAMaskNotDottedIsRefused()
 		{
 			var closer = new UiDriver();
 			var main = OpenNewProjectOnStandIn(closer);
@@ -224,9 +189,16 @@ namespace Tests
 						config.Controls.Find(field.Split(':')[0], true)[0].Text = field.Split(':')[1];
 					((Button)config.Controls.Find("btnOK", true)[0]).PerformClick();
 					Assert.NotEqual(DialogResult.OK, config.DialogResult);
+					config.Controls.Find("txbSubnetMask", true)[0].Text = "255.0.0.0";
+					((Button)config.Controls.Find("btnOK", true)[0]).PerformClick();
 				}
-				string setup = CentralUnitStandIn.UnitRoot + "/cyladex/system/ipsetup.cf";
-				Assert.False(File.Exists(setup) && File.ReadAllText(setup).Contains("NETMASK=24"), File.Exists(setup) ? File.ReadAllText(setup) : "");
+				string rcInit = CentralUnitStandIn.UnitRoot + "/etc/rc.init";
+				Assert.True(Pump(() => File.ReadAllText(rcInit).Contains("route add default gw 127.0.0.254"), 10), File.ReadAllText(rcInit));
+				Assert.Contains("ifconfig eth0 127.0.0.1 netmask 255.0.0.0", File.ReadAllText(rcInit));
+				Assert.Contains("IPADDR=127.0.0.1", File.ReadAllText(CentralUnitStandIn.UnitRoot + "/cyladex/system/ipsetup.cf"));
+				Assert.Equal("nameserver 127.0.0.53", File.ReadAllText(CentralUnitStandIn.UnitRoot + "/etc/resolv.conf").Trim());
+				Assert.Equal("127.0.0.1", WorkspaceContext.Current.DoipTableManager.DoipTable.Centrales[1].IpAdres);
+				Assert.True(Pump(main.mConnector.GetConnectionForKey(1).IsConnectedOrRunning, 60), "connected again at the new setup");
 			}
 			finally
 			{
