@@ -292,22 +292,7 @@ namespace Tests
 		[Fact]
 		public void SensorsShiftedUpByLessThanTheirCountKeepTheirZonesAndOffsets()
 		{
-			var table = new DoipTable(5);
-			table.InitTabel();
-			var airco = InputInterface.CreateInputInterface("Airco", (int)be.cyladex.nbtbase.constants.Interfaces.TDS_AIRCO_IP, new BusAdres(1, 1, 10), 0, 0, 0, 0, 0);
-			airco.SensStart = 40;
-			airco.mSensCount = 16;
-			var inputs = InputInterface.CreateInputInterface("Inputs", 9, new BusAdres(1, 1, 11), 0, 0, 0, 0, 0);
-			inputs.SensStart = 50;
-			inputs.mSensCount = 8;
-			for (int i = 0; i < 8; i++)
-			{
-				var sensor = new TTSensor("Zone " + i, 1, (short)(50 + i));
-				table.Sensors.Add(sensor.GetHashCode(), sensor);
-				inputs.Sensors.Add(sensor.GetHashCode(), i);
-			}
-			table.InputInterfaces.Add(airco.Address.GetHashCode(), airco);
-			table.InputInterfaces.Add(inputs.Address.GetHashCode(), inputs);
+			var table = AircoOverlapTable(8, out var inputs);
 
 			be.cyladex.nbtfile.interfaces.Fix.FixTools.FixSensorZoneRangeOverlapsBecauseOfAircoIp(table);
 
@@ -317,20 +302,24 @@ namespace Tests
 			Assert.Equal(Enumerable.Range(0, 8), inputs.Sensors.Values);
 		}
 
-		// A table with an airco IP interface at 40 to 55 and an interface starting inside it at 50, holding one sensor.
-		private static DoipTable AircoOverlapTable(out TTSensor sensor)
+		// A table with an airco IP interface at 40 to 55 and an interface starting inside it at 50, holding count
+		// sensors "Zone 0", "Zone 1", ... at 50, 51, ... with offsets 0, 1, ...
+		private static DoipTable AircoOverlapTable(int count, out InputInterface inputs)
 		{
 			var table = new DoipTable(5);
 			table.InitTabel();
 			var airco = InputInterface.CreateInputInterface("Airco", (int)be.cyladex.nbtbase.constants.Interfaces.TDS_AIRCO_IP, new BusAdres(1, 1, 10), 0, 0, 0, 0, 0);
 			airco.SensStart = 40;
 			airco.mSensCount = 16;
-			var inputs = InputInterface.CreateInputInterface("Inputs", 9, new BusAdres(1, 1, 11), 0, 0, 0, 0, 0);
+			inputs = InputInterface.CreateInputInterface("Inputs", 9, new BusAdres(1, 1, 11), 0, 0, 0, 0, 0);
 			inputs.SensStart = 50;
-			inputs.mSensCount = 1;
-			sensor = new TTSensor("Zone", 1, 50);
-			table.Sensors.Add(sensor.GetHashCode(), sensor);
-			inputs.Sensors.Add(sensor.GetHashCode(), 0);
+			inputs.mSensCount = count;
+			for (int i = 0; i < count; i++)
+			{
+				var sensor = new TTSensor("Zone " + i, 1, (short)(50 + i));
+				table.Sensors.Add(sensor.GetHashCode(), sensor);
+				inputs.Sensors.Add(sensor.GetHashCode(), i);
+			}
 			table.InputInterfaces.Add(airco.Address.GetHashCode(), airco);
 			table.InputInterfaces.Add(inputs.Address.GetHashCode(), inputs);
 			return table;
@@ -341,7 +330,8 @@ namespace Tests
 		[Fact]
 		public void RoomWithAMovedSensorKeyAsAudioZoneDoesNotStopTheOverlapFix()
 		{
-			var table = AircoOverlapTable(out var sensor);
+			var table = AircoOverlapTable(1, out _);
+			var sensor = table.Sensors.Values[0];
 			var room = new Room("Hall", sensor.GetHashCode(), new int[5]);
 			table.rooms.Add(7, room);
 
@@ -355,7 +345,8 @@ namespace Tests
 		[Fact]
 		public void SensorReferringToAMovedSensorFollowsIt()
 		{
-			var table = AircoOverlapTable(out var sensor);
+			var table = AircoOverlapTable(1, out _);
+			var sensor = table.Sensors.Values[0];
 			var referring = new TTSensor("Other", 1, 3);
 			referring.SetFnc(0, 20);
 			referring.SetLd1(0, sensor.GetHashCode());
